@@ -1,0 +1,13 @@
+using System.Threading.Tasks;
+
+namespace com.alvitra.SmartADMS
+{
+    public interface IBackgroundLocation
+    {
+
+        Task<bool> StartLogging(int? minTime, int? minDistance, int? accuracy);
+
+
+        Task<bool> StopLogging();
+    }
+}

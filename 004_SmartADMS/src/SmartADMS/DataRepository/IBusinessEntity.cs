@@ -1,0 +1,7 @@
+namespace com.alvitra.SmartADMS
+{
+    public interface IBusinessEntity
+    {
+        int ID { get; set; }
+    }
+}

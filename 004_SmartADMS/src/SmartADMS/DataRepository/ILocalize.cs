@@ -1,0 +1,9 @@
+namespace com.alvitra.SmartADMS
+{
+    public interface ILocalize
+    {
+        void SetLocale();
+
+        string GetCurrent();
+    }
+}

@@ -1,0 +1,11 @@
+using System.Threading.Tasks;
+
+namespace com.alvitra.SmartADMS
+{
+    public interface IRongta
+    {
+       
+        Task Print(ADMSTicket ticket, string address);
+      
+    }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace com.alvitra.SmartADMS
+{
+    public interface IStarMicronics
+    {
+        Task<List<Printer>> GetDevices();
+        Task Print(ADMSTicket ticket, string address);
+       
+
+    }
+}

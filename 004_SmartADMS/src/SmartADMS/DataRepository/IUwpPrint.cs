@@ -1,0 +1,13 @@
+using System.Threading.Tasks;
+
+namespace com.alvitra.SmartADMS
+{
+    public interface IUwpPrint
+    {
+        Task ShowPrintDialog(ADMSTicket ticket);
+         string GetErrorMessage();
+        
+
+
+    }
+}

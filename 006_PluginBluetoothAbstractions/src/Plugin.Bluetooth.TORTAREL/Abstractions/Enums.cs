@@ -1,0 +1,10 @@
+namespace Plugin.Bluetooth.Abstractions
+{
+    public enum BluetoothDeviceType
+    {
+        Classic = 0,
+        Dual,
+        Le,
+        Unknown
+    }
+}

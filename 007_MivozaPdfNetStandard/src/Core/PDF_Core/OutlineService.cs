@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.DigitalSignatures;
+
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// PdfCosSignatureDictionary class represents dictionary containing digital signature information.
+    /// </summary>
+    internal class PdfCosSignatureDictionary : PdfCosDictionaryContainer
+    {
+        /// <summary>
+        /// Contains reference to the digital signature instance.
+        /// </summary>
+        private PdfDigitalSignature propDigSignature;
+
+        /// <summary>
+        /// Contains offset to signature content in the file.
+        /// </summary>
+        private long contentsOffset;
+
+        /// <summary>
+        /// Contains offset to the end of signature content in the file.
+        /// </summary>
+        private long contentsEndOffset;
+
+        /// <summary>
+        /// Contains offset to byte range content in the file.
+        /// </summary>
+        private long byteRangeOffset;
+
+        /// <summary>
+        /// Initializes a new instance of the PdfCosSignatureDictionary class.
+        /// </summary>
+        /// <param name="signature">Digital signature.</param>
+        internal PdfCosSignatureDictionary(PdfDigitalSignature signature)
+        {
+            this.propDigSignature = signature;
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the PdfCosSignatureDictionary class.
+        /// </summary>
+        /// <param name="cosDsb">PdfCosDictionary.</param>
+        internal PdfCosSignatureDictionary(PdfCosDictionary cosDsb)
+        {
+            foreach (string key in cosDsb.Keys)
+            {
+                this[key] = cosDsb[key].DeployEditor();
+            }
+
+            PdfCosString contents = cosDsb[PdfNames.Contents] as PdfCosString;
+            if (contents != null)
+            {
+                string data = ProjectTable.EditStore(contents.BinaryValue);
+                this[PdfNames.Contents] = new PdfCosRawString(data);
+            }
+
+            this[PdfNames.ByteRange] = new PdfCosRawString("[                                ]");
+        }
+
+        /// <summary>
+        /// Gets offset of signature content in the file.
+        /// </summary>
+        internal long ContentsOffset
+        {
+            get
+            {
+                return this.contentsOffset;
+            }
+
+            set
+            {
+                this.contentsOffset = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets offset of the end of signature content in the file.
+        /// </summary>
+        internal long ContentsEndOffset
+        {
+            get
+            {
+                return this.contentsEndOffset;
+            }
+
+            set
+            {
+                this.contentsEndOffset = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets offset of byte range in the file.
+        /// </summary>
+        internal long ByteRangeOffset
+        {
+            get
+            {
+                return this.byteRangeOffset;
+            }
+
+            set
+            {
+                this.byteRangeOffset = value;
+            }
+        }
+
+        /// <summary>
+        /// Writes the signature dictionary to file and records the offsets of its contents and byte range.
+        /// </summary>
+        internal override void Save(ControlResolver saveContext, long objectNumber)
+        {
+            byte[] dummy = new byte[this.propDigSignature.RegisterToolbar()]; // signature placeholder
+            string dummyStr = ProjectTable.EditStore(dummy);
+            this[PdfNames.Contents] = new PdfCosRawString(dummyStr);
+
+            // save
+            saveContext.ClosePciture[this.ObjectNumber] = saveContext.SplitNetwork.Position;
+            PluginSite.OrderQueue(saveContext.SplitNetwork, new long[] { this.ObjectNumber });
+            PluginSite.BatchBuildAction(saveContext.SplitNetwork, "0 obj\n");
+
+            PluginSite.BatchBuildAction(saveContext.SplitNetwork, "<<\n"); // start dictionary
+            foreach (KeyValuePair<PdfCosName, PdfCosObject> pair in this.InternalItems)
+            {
+                PdfCosDictionaryContainer dict = pair.Value as PdfCosDictionaryContainer;
+                if (dict != null)
+                {
+                    PluginSite.BatchBuildAction(saveContext.SplitNetwork, pair.Key.Value + " ");
+                    PluginSite.OrderQueue(saveContext.SplitNetwork, new long[] { dict.ObjectNumber });
+                    PluginSite.BatchBuildAction(saveContext.SplitNetwork, "0 R\n");
+                }
+                else
+                {
+                    PluginSite.BatchBuildAction(saveContext.SplitNetwork, pair.Key.Value + " ");
+
+                    if (pair.Key.Equals(PdfNames.ByteRange))
+                    {
+                        this.byteRangeOffset = saveContext.SplitNetwork.Position;
+                    }
+
+                    if (pair.Key.Equals(PdfNames.Contents))
+                    {
+                        this.contentsOffset = saveContext.SplitNetwork.Position;
+                    }
+
+                    pair.Value.Save(saveContext, objectNumber);
+
+                    if (pair.Key.Equals(PdfNames.Contents))
+                    {
+                        this.contentsEndOffset = saveContext.SplitNetwork.Position;
+                    }
+                }
+            }
+
+            PluginSite.BatchBuildAction(saveContext.SplitNetwork, ">>"); // end dictionary
+
+            PluginSite.BatchBuildAction(saveContext.SplitNetwork, "\nendobj\r\n");
+        }
+    }
+}

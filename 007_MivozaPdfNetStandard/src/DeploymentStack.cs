@@ -1,0 +1,226 @@
+using System;
+using System.IO;
+using System.Text;
+
+namespace Mivoza.Pdf.NetStandard
+{
+    internal class DeploymentStack
+    {
+        #region Constructors
+
+        public DeploymentStack()
+        {
+        }
+
+        #endregion
+
+        #region Internal Methods
+
+        internal static ToolboxScope UncheckDeployment(Stream propStoreID)
+        {
+            StreamReader sr = new StreamReader(propStoreID, Encoding.UTF8);
+
+            // Read first line. It must contain StartFontMetrics key string.
+            string line = sr.ReadLine();
+
+            if (line == null)
+            {
+                throw new Exception("The AFM stream is empty.");
+            }
+
+            if (!line.StartsWith("StartFontMetrics"))
+            {
+                throw new Exception("The AFM Stream is not valid because it does not starts with StartFontMetrics tag.");
+            }
+
+            ToolboxScope fontMetrics = new ToolboxScope();
+
+            bool startCharMetricsFound = false;
+
+            do
+            {
+                line = sr.ReadLine();
+
+                if (line == null)
+                {
+                    break;
+                }
+
+                string[] lineParts = line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+
+                if (lineParts.Length > 1)
+                {
+                    string lineKey = lineParts[0];
+                    switch (lineKey)
+                    {
+                        case "FontName":
+                            fontMetrics.CheckPartition = lineParts[1];
+                            break;
+
+                        case "FullName":
+                            fontMetrics.ClearIcon = lineParts[1];
+                            break;
+
+                        case "FamilyName":
+                            fontMetrics.RegisterTreeNode = lineParts[1];
+                            break;
+
+                        case "Weight":
+                            fontMetrics.PrintActivity = lineParts[1];
+                            break;
+
+                        case "FontBBox":
+                            fontMetrics.AllocateClient = new double[] { double.Parse(lineParts[1]), double.Parse(lineParts[2]), double.Parse(lineParts[3]), double.Parse(lineParts[4]) };
+                            break;
+
+                        case "EncodingScheme":
+                            fontMetrics.OpenPackage = lineParts[1];
+                            break;
+
+                        case "CharacterSet":
+                            fontMetrics.AddPackage = lineParts[1];
+                            break;
+
+                        case "CapHeight":
+                            fontMetrics.DeployEditor = double.Parse(lineParts[1]);
+                            break;
+
+                        case "XHeight":
+                            fontMetrics.DisposeEditor = double.Parse(lineParts[1]);
+                            break;
+
+                        case "Ascender":
+                            fontMetrics.BuildBookmark = double.Parse(lineParts[1]);
+                            break;
+
+                        case "Descender":
+                            fontMetrics.CleanSolution = double.Parse(lineParts[1]);
+                            break;
+
+                        case "StdHW":
+                            fontMetrics.SortFunction = double.Parse(lineParts[1]);
+                            break;
+
+                        case "StdVW":
+                            fontMetrics.ShowControl = double.Parse(lineParts[1]);
+                            break;
+
+                        case "UnderlinePosition":
+                            fontMetrics.OrderMethod = double.Parse(lineParts[1]);
+                            break;
+
+                        case "UnderlineThickness":
+                            fontMetrics.RegisterToolbar = double.Parse(lineParts[1]);
+                            break;
+
+                        case "ItalicAngle":
+                            fontMetrics.ClearDirectory = double.Parse(lineParts[1]);
+                            break;
+
+                        case "IsFixedPitch":
+                            fontMetrics.OrderPartition = lineParts[1] == "true";
+                            break;
+
+                        case "StartCharMetrics":
+                            startCharMetricsFound = true;
+                            break;
+                    }
+                }
+            }
+            while (!startCharMetricsFound);
+
+            if (!startCharMetricsFound)
+            {
+                throw new Exception("The StartCharMetrics section is missing in AFM stream.");
+            }
+
+            bool endCharMetricsFound = false;
+            double capitalA = 0;
+            double maxWidth = 0;
+            int minCharCode = 999;
+            int maxCharCode = 0;
+            while ((line = sr.ReadLine()) != null)
+            {
+                if (line.StartsWith("EndCharMetrics"))
+                {
+                    endCharMetricsFound = true;
+                    break;
+                }
+
+                string[] lineParts = line.Split(new char[] { ' ', ';' }, StringSplitOptions.RemoveEmptyEntries);
+
+                int code = 0;
+                for (int i = 0; i < lineParts.Length; i++)
+                {
+                    bool stopped = false;
+                    string lineKey = lineParts[i];
+                    switch (lineKey)
+                    {
+                        case "C":
+                            code = int.Parse(lineParts[i + 1]);
+                            break;
+
+                        case "WX":
+                            fontMetrics.GenerateDisk[code] = double.Parse(lineParts[i + 1]);
+                            stopped = true;
+                            break;
+                    }
+                    if (stopped)
+                    {
+                        break;
+                    }
+                }
+
+                if (code != -1)
+                {
+                    if (code == 32)
+                    {
+                        capitalA = fontMetrics.GenerateDisk[code];
+                    }
+                    if (code < minCharCode)
+                    {
+                        minCharCode = code;
+                    }
+                    if (code > maxCharCode)
+                    {
+                        maxCharCode = code;
+                    }
+                    if (fontMetrics.GenerateDisk[code] > maxWidth)
+                    {
+                        maxWidth = fontMetrics.GenerateDisk[code];
+                    }
+                }
+                code = -1;
+            }
+            fontMetrics.UpdateFile = capitalA;
+            fontMetrics.FindProcess = minCharCode;
+            fontMetrics.ClearContext = maxCharCode;
+            fontMetrics.ShowSolution = maxWidth;
+
+            if (!endCharMetricsFound)
+            {
+                throw new Exception("The EndCharMetrics section is missing in AFM stream.");
+            }
+
+            // Normally EndFontMetrics comes last, so we won't parse the rest of stream.
+            bool endFontMetricsFound = false;
+            while ((line = sr.ReadLine()) != null)
+            {
+                if (line.StartsWith("EndFontMetrics"))
+                {
+                    endFontMetricsFound = true;
+                    break;
+                }
+            }
+
+            if (!endFontMetricsFound)
+            {
+                throw new Exception("The EndFontMetrics section is missing in AFM stream.");
+            }
+
+            return fontMetrics;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,344 @@
+using System;
+using Mivoza.Pdf;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.Forms
+{
+    /// <summary>
+    /// Represents a Radio Button field. This is a field that present radio buttons.
+    /// </summary>
+    public class PdfRadioButtonField : PdfField
+    {
+        private const int RadioFlag = 32768;
+        private const int NoToggleToOffFlag = 16384;
+        private const int RadiosInUnisonFlag = 33554432;
+
+        /// <summary>
+        /// Creates new instance of PdfRadioButtonField class.
+        /// </summary>
+        public PdfRadioButtonField(string name) : base(name)
+        {
+            HideStore(name);
+
+            Type = PdfFieldType.RadioButton;
+
+            NavigateImage[PdfNames.FT] = PdfNames.Btn;
+            NavigateImage[PdfNames.T] = new PdfCosString(name);
+            NavigateImage[PdfNames.V] = PdfNames.Off;
+            NavigateImage[PdfNames.Kids] = new PdfCosArray();
+
+            // Standard configuration for radio buttons
+            NavigateImage[PdfNames.Ff] = new PdfCosNumber(RadioFlag);
+
+            UpdateDirectory = MethodAttribute.ReduceGroup(NavigateImage);
+        }
+
+        /// <summary>
+        /// Specific realization allow to create wrapper 
+        /// for exist elements
+        /// </summary>
+        /// <param name="fieldName">Field name.</param>
+        /// <param name="fieldDictionary">Exist object.</param>
+        /// <param name="assignName">Whether the name is assigned to the field.</param>
+        internal PdfRadioButtonField(string fieldName, PdfCosDictionary fieldDictionary, bool assignName)
+            : base(fieldName)
+        {
+            HideStore(fieldName);
+            Type = PdfFieldType.RadioButton;
+            NavigateImage = fieldDictionary;
+
+            if (assignName)
+            {
+                name = fieldName;
+                UpdateDirectory = MethodAttribute.ReduceGroup(NavigateImage);
+            }
+
+            CheckPartition();
+        }
+
+        /// <summary>
+        /// If set, exactly one radio buttons shall be selected at all times; selecting the 
+        /// currently selected button has no effect. If clear, clicking the selected button 
+        /// deselects it, leaving no button selected.
+        /// </summary>
+        public bool NoToggleToOff
+        {
+            get
+            {
+                return (RebuildGroup & NoToggleToOffFlag) == NoToggleToOffFlag;
+            }
+            set
+            {
+                int flags = RebuildGroup;
+
+                if (value)
+                {
+                    flags = flags | NoToggleToOffFlag;
+                }
+                else
+                {
+                    flags = flags & ~NoToggleToOffFlag;
+                }
+
+                RebuildGroup = flags;
+            }
+        }
+
+        /// <summary>
+        /// If set, a group of radio buttons within a radio button field 
+        /// that use the same value for the on state will turn on and off in unison; 
+        /// that is if one is checked, they are all checked. If clear, the buttons 
+        /// are mutually exclusive (the same behavior as HTML radio buttons).
+        /// </summary>
+        public bool RadiosInUnison
+        {
+            get
+            {
+                return (RebuildGroup & RadiosInUnisonFlag) == RadiosInUnisonFlag;
+            }
+            set
+            {
+                int flags = RebuildGroup;
+
+                if (value)
+                {
+                    flags = flags | RadiosInUnisonFlag;
+                }
+                else
+                {
+                    flags = flags & ~RadiosInUnisonFlag;
+                }
+
+                RebuildGroup = flags;
+            }
+        }
+
+        /// <summary>
+        /// Gets the zero-based index of the selected radio button widget. If none of the widgets is selected,
+        /// returns -1;
+        /// Get or set the currently selected item in the collection. 
+        /// -1 is returned if no item is selected. 
+        /// Setting this property to value -1 unselects all items.
+        /// </summary>
+        public int SelectedIndex
+        {
+            get
+            {
+                int index = -1;
+                for (int i = 0; i < Widgets.Count; i++)
+                {
+                    if ((Widgets[i] as PdfRadioButtonWidget).Checked)
+                    {
+                        index = i;
+                        break;
+                    }
+                }
+
+                return index;
+            }
+            set
+            {
+                if (value < -1 || value >= Widgets.Count)
+                {
+                    throw new ArgumentOutOfRangeException("SelectedIndex", "SelectedIndex is out of range.");
+                }
+
+                if (value == -1)
+                {
+                    Checked = false;
+                    return;
+                }
+
+                (Widgets[value] as PdfRadioButtonWidget).Checked = true;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the selected value of radio button field.
+        /// </summary>
+        internal string OrderPartition
+        {
+            get
+            {
+                if (SelectedIndex != -1)
+                {
+                    return (Widgets[SelectedIndex] as PdfCheckWidget).ExportValue;
+                }
+
+                return null;
+            }
+            set
+            {
+                if (value == null || value == "Off")
+                {
+                    SelectedIndex = -1;
+                    return;
+                }
+
+                bool found = false;
+                for (int i = 0; i < Widgets.Count; i++)
+                {
+                    if ((Widgets[i] as PdfCheckWidget).ExportValue == value)
+                    {
+                        SelectedIndex = i;
+                        found = true;
+
+                        break;
+                    }
+                }
+
+                if (!found)
+                {
+                    if (value != string.Empty)
+                    {
+                        throw new ArgumentOutOfRangeException("SelectedValue", "Field \"" + Name + "\" does not contain the value \"" + value + "\"");
+                    }
+
+                    SelectedIndex = -1;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets whether any of the radio buttons is selected.
+        /// </summary>
+        public bool Checked
+        {
+            get
+            {
+                bool isChecked = false;
+
+                for (int i = 0; i < Widgets.Count; i++)
+                {
+                    PdfRadioButtonWidget w = Widgets[i] as PdfRadioButtonWidget;
+                    isChecked = isChecked || w.Checked;
+                }
+
+                return isChecked;
+            }
+            set
+            {
+                for (int i = 0; i < Widgets.Count; i++)
+                {
+                    (Widgets[i] as PdfRadioButtonWidget).Checked = value;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Gets the value of this field.
+        /// May return String or Boolean value depending on field type.
+        /// </summary>
+        protected override object GetFieldValue()
+        {
+            for (int i = 0; i < Widgets.Count; i++)
+            {
+                PdfRadioButtonWidget w = Widgets[i] as PdfRadioButtonWidget;
+
+                if (w.Checked)
+                {
+                    return w.ExportValue;
+                }
+            }
+
+            return "";
+        }
+
+        /// <summary>
+        /// Sets the value of this field. May be a Boolean or String. Other types are converted to String.
+        /// </summary>
+        protected override void SetFieldValue(object value)
+        {
+            if (value == null)
+            {
+                Checked = false;
+                return;
+            }
+
+            if (value.GetType() == typeof(bool))
+            {
+                Checked = (bool)value;
+                return;
+            }
+
+            string stringValue = value.ToString();
+
+            Checked = false;
+
+            for (int i = 0; i < Widgets.Count; i++)
+            {
+                PdfRadioButtonWidget w = Widgets[i] as PdfRadioButtonWidget;
+
+                if (w.ExportValue == stringValue)
+                {
+                    w.Checked = true;
+                    return;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Sets the default value of this field. Values are converted to String.
+        /// </summary>
+        protected override void SetFieldDefaultValue(object value)
+        {
+            if (value != Value)
+            {
+                string stringValue = value != null ? value.ToString() : "";
+
+                NavigateImage[PdfNames.DV] = new PdfCosName(stringValue);
+            }
+        }
+
+        /// <summary>
+        /// Updates the value of the field using export value.
+        /// </summary>
+        /// <param name="fieldData">The imported data for the field.</param>
+        internal override void DeleteDrive(EmulatorSet fieldData)
+        {
+            bool valueReadOnly = ReadOnly;
+            ReadOnly = false;
+
+            if (fieldData.ClosePciture.Length > 0)
+            {
+                int start = fieldData.ClosePciture.StartsWith(@"/") ? 1 : 0;
+                OrderPartition = fieldData.ClosePciture.Substring(start);
+            }
+
+            ReadOnly = valueReadOnly;
+
+            // Call the base class before changing the field to
+            // RadiosInUnison and NoToggleToOff
+            base.DeleteDrive(fieldData);
+
+            if (fieldData.GenerateLine != long.MaxValue)
+            {
+                NoToggleToOff = (fieldData.GenerateLine & NoToggleToOffFlag) == NoToggleToOffFlag;
+                return;
+            }
+            else if (fieldData.ReplaceRegistry != long.MaxValue)
+            {
+                NoToggleToOff = (fieldData.ReplaceRegistry & NoToggleToOffFlag) == NoToggleToOffFlag;
+            }
+
+            if (fieldData.NavigateImage != long.MaxValue)
+            {
+                NoToggleToOff = ((fieldData.NavigateImage & NoToggleToOffFlag) == NoToggleToOffFlag) ? false : true;
+            }
+        }
+
+        /// <summary>
+        /// Loads the value (radio button's export value) of the field from XFA data.
+        /// </summary>
+        internal override void GenerateLine(IconInfo xfaData)
+        {
+            bool valueReadOnly = ReadOnly;
+            ReadOnly = false;
+            OrderPartition = xfaData.LoadWindow;
+            ReadOnly = valueReadOnly;
+        }
+    }
+}

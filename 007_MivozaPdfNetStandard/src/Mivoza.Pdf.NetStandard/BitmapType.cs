@@ -1,0 +1,74 @@
+using Mivoza.Pdf.Actions;
+using Mivoza.Pdf.Annotations;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.NetStandard
+{
+	internal class BitmapType : PdfAction
+	{
+		protected ActivatorQueue rendition;
+
+		internal BitmapType()
+			: this(new PdfCosDictionaryContainer())
+		{
+			this.CosAction[PdfNames.Type] = PdfNames.Action;
+			this.CosAction[PdfNames.S] = PdfNames.Rendition;
+			this.JoinQueue = new ActivatorQueue();
+			this.BuildIcon = 0;
+			this.CosAction[PdfNames.Next] = null;
+		}
+
+		internal BitmapType(PdfCosDictionary aCosAction)
+			: base(aCosAction)
+		{
+			PdfCosDictionaryContainer container = aCosAction[PdfNames.R] as PdfCosDictionaryContainer;
+
+			if (container != null)
+			{
+				this.rendition = new ActivatorQueue(container);
+			}
+		}
+
+		internal ActivatorQueue JoinQueue
+		{
+			get
+			{
+				return this.rendition;
+			}
+			set
+			{
+				this.rendition = value;
+
+				if (this.rendition != null)
+				{
+					this.CosAction[PdfNames.R] = this.rendition.EditStore;
+				}
+				else
+				{
+					this.CosAction[PdfNames.R] = null;
+				}
+			}
+		}
+
+		internal PdfScreenAnnotation SplitNetwork
+		{
+			set
+			{
+				this.CosAction[PdfNames.AN] = value.ViewProcess;
+			}
+		}
+
+		internal int BuildIcon
+		{
+			get
+			{
+				return this.CosAction.RemoveProject("/OP", 0);
+			}
+			set
+			{
+				this.CosAction[PdfNames.OP] = new PdfCosNumber(value);
+			}
+		}
+	}
+}

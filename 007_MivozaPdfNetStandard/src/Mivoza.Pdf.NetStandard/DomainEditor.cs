@@ -1,0 +1,39 @@
+using System;
+using Mivoza.Pdf.Graphics;
+namespace Mivoza.Pdf.NetStandard
+{
+	internal class DomainEditor : ToolboxSet
+	{
+		internal DomainEditor()
+		{
+		}
+		internal override byte[] UncheckDeployment(byte[] data)
+		{
+			if (data == null)
+			{
+				return null;
+			}
+			byte[] digits = data;
+			if (digits.Length % 2 == 1)
+			{
+				digits = new byte[data.Length + 1];
+				digits[0] = 48;
+				Array.Copy(data, 0, digits, 1, data.Length);
+			}
+			byte[] codewords = new byte[digits.Length / 2];
+			for (int i = 0; i < codewords.Length; i++)
+			{
+				if (digits[2 * i] < 48 || digits[2 * i] > 57)
+				{
+					throw new PdfBarcodeException("Data can not be encoded using DataMatrix Numeric encoding because it contains an invalid character in position " + 2 * i);
+				}
+				if (digits[2 * i + 1] < 48 || digits[2 * i + 1] > 57)
+				{
+					throw new PdfBarcodeException("Data can not be encoded using DataMatrix Numeric encoding because it contains an invalid character in position " + (2 * i + 1));
+				}
+				codewords[i] = (byte)((digits[2 * i] - 48) * 10 + (digits[2 * i + 1] - 48) + 130);
+			}
+			return codewords;
+		}
+	}
+}

@@ -1,0 +1,123 @@
+using System;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Graphics.OptionalContent;
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.Graphics
+{
+	public class PdfPageGraphics : PdfGraphics
+	{
+		internal PdfPageGraphics(PdfPage pdfPage) : base(pdfPage)
+		{
+			this.gsStream = new PdfCosStream();
+			this.gsStream.InternalStream = new PdfBlockStream();
+			this.gsStream.CanAdd = true;
+			this.qStream = new PdfCosStream();
+			this.qStream.InternalStream = new PdfBlockStream();
+			this.qStream.CanAdd = true;
+			this.qStream.InternalStream.SupportBatchWrite(" Q\n");
+		}
+
+		internal PdfCosStream ClipStream
+		{
+			get
+			{
+				return this.gsStream;
+			}
+			set
+			{
+				this.gsStream = value;
+			}
+		}
+
+		internal PdfCosStream Qstream
+		{
+			get
+			{
+				return this.qStream;
+			}
+			set
+			{
+				this.qStream = value;
+			}
+		}
+
+		internal void InitClip(PdfStandardRectangle clipBox)
+		{
+			this.gsStream.InternalStream.Position = 0L;
+			this.gsStream.InternalStream.SetLength(0L);
+			this.gsStream.InternalStream.SupportBatchWrite(" q\n");
+			int rotation = (this.graphicsContainer as PdfPage).Rotation;
+			PdfContentStreamExtensions.BuildClip(this.gsStream.InternalStream, clipBox.LLX, clipBox.LLY, clipBox.URX, clipBox.URY, rotation);
+		}
+
+		internal override void Compile()
+		{
+			(this.graphicsContainer as PdfPage).GenerateDisk = false;
+			(this.graphicsContainer as PdfPage).SetGraphicsPosition(PdfPageGraphicsPosition.UnderExistingPageContent);
+			(this.graphicsContainer as PdfPage).Graphics = null;
+			PdfCosArray pdfCosArray = this.graphicsContainer.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
+			pdfCosArray.Clear();
+			this.cStream = new PdfCosStream();
+			this.cStream.InternalStream = new PdfBlockStream();
+			this.cStream.CanAdd = true;
+			pdfCosArray.Add(this.cStream);
+		}
+
+		public void Compress()
+		{
+			this.cStream[PdfNames.Filter] = PdfNames.FlateDecode;
+			this.cStream.InternalStream = (this.cStream.InternalStream.FlateEncode() as PdfBlockStream);
+			PdfCosArray pdfCosArray = this.graphicsContainer.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
+			int index = pdfCosArray.IndexOf(this.cStream);
+			this.cStream = new PdfCosStream();
+			this.cStream.InternalStream = new PdfBlockStream();
+			this.cStream.CanAdd = true;
+			pdfCosArray.Insert(index + 1, this.cStream);
+		}
+
+		public void BeginOptionalContentGroup(PdfOptionalContentGroup ocg)
+		{
+			PdfPage pdfPage = this.graphicsContainer as PdfPage;
+			bool flag = pdfPage.Document == null;
+			if (flag)
+			{
+				throw new InvalidOperationException("The page must be included in a document before creating optional content.");
+			}
+			PdfCosDictionary pdfCosDictionary = this.graphicsContainer.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
+			bool flag2 = pdfCosDictionary == null;
+			if (flag2)
+			{
+				pdfCosDictionary = new PdfCosDictionary();
+				this.graphicsContainer.ContentStreamContainer[PdfNames.Resources] = pdfCosDictionary;
+			}
+			PdfCosDictionary pdfCosDictionary2 = pdfCosDictionary[PdfNames.Properties] as PdfCosDictionary;
+			bool flag3 = pdfCosDictionary2 == null;
+			if (flag3)
+			{
+				pdfCosDictionary2 = new PdfCosDictionary();
+				pdfCosDictionary[PdfNames.Properties] = pdfCosDictionary2;
+			}
+			pdfCosDictionary2[ocg.Name] = ocg.Context;
+			pdfPage.Document.OptionalContentProperties.OrderList.Add(ocg);
+			bool flag4 = pdfPage.OptionalContentGroups.IndexOf(ocg) == -1;
+			if (flag4)
+			{
+				pdfPage.OptionalContentGroups.Arranged = true;
+				pdfPage.OptionalContentGroups.Add(ocg);
+				pdfPage.OptionalContentGroups.Arranged = false;
+			}
+			this.cStream.InternalStream.SupportJoin(ocg.Name);
+		}
+
+		public void EndOptionalContentGroup()
+		{
+			this.cStream.InternalStream.StopEditing();
+		}
+
+		private PdfCosStream gsStream;
+
+		private PdfCosStream qStream;
+	}
+}

@@ -1,0 +1,100 @@
+using System;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.NetStandard
+{
+    internal class ComponentContext
+    {
+        PdfCosDictionary dictionary;
+        ReferenceQueue embeddedFiles;
+
+        internal ComponentContext() : this(new PdfCosDictionaryContainer())
+        {
+            dictionary[PdfNames.Type] = PdfNames.Filespec;
+        }
+
+        internal ComponentContext(PdfCosDictionary dictionary)
+        {
+            this.dictionary = dictionary;
+
+            PdfCosDictionary store = dictionary[PdfNames.EF] as PdfCosDictionary;
+
+            if (store != null)
+            {
+                embeddedFiles = new ReferenceQueue(store);
+            }
+        }
+
+        internal PdfCosDictionary EditStore
+        {
+            get
+            {
+                return dictionary;
+            }
+        }
+
+        internal string BatchBuildAction
+        {
+            get
+            {
+                string fileName = dictionary.FreeView("/UF", null);
+
+                if (fileName == null)
+                {
+                    fileName = dictionary.FreeView("/F", string.Empty);
+                }
+
+                return fileName;
+            }
+            set
+            {
+                if (string.IsNullOrEmpty(value)) throw new ArgumentNullException("FileName");
+
+                dictionary[PdfNames.F] = new PdfCosString(value);
+                dictionary[PdfNames.UF] = new PdfCosString(value);
+            }
+        }
+
+        internal string ExtractAddin
+        {
+            get
+            {
+                return dictionary.FreeView("/Desc", string.Empty);
+            }
+            set
+            {
+                if (value != null)
+                {
+                    dictionary[PdfNames.Desc] = new PdfCosString(value);
+                }
+                else
+                {
+                    dictionary[PdfNames.Desc] = null;
+                }
+            }
+        }        
+        
+
+        internal ReferenceQueue LoadWindow
+        {
+            get
+            {
+                return embeddedFiles;
+            }
+            set
+            {
+                embeddedFiles = value;
+
+                if (embeddedFiles != null)
+                {
+                    dictionary[PdfNames.EF] = embeddedFiles.EditStore;
+                }
+                else
+                {
+                    dictionary[PdfNames.EF] = null;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,399 @@
+using System.Collections.Generic;
+using System;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Annotations;
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.Forms
+{
+    public class PdfTextBoxWidget : PdfFieldWidget
+	{
+		public PdfTextBoxWidget()
+		{
+		}
+
+		internal PdfTextBoxWidget(PdfCosDictionary cosDictionary)
+			: base(cosDictionary)
+		{
+		}
+
+		internal PdfTextBoxField QuotePciture
+		{
+			get
+			{
+				return Field as PdfTextBoxField;
+			}
+		}
+
+		public PdfStringHorizontalAlign Align
+		{
+			get
+			{
+				PdfCosDictionary parent = ViewProcess[PdfNames.Parent] as PdfCosDictionary;
+
+				int align = ViewProcess.RemoveProject(PdfNames.Q, -1);
+
+				while ((align == -1 && (parent != null)))
+				{
+					align = parent.RemoveProject(PdfNames.Q, -1);
+
+					parent = parent[PdfNames.Parent] as PdfCosDictionary;
+				}
+
+				if (align == -1)
+				{
+					align = 0;
+				}
+
+				return (PdfStringHorizontalAlign)align;
+			}
+
+			set
+			{
+				if (value != Align)
+				{
+					ViewProcess[PdfNames.Q] = new PdfCosNumber((int)value);
+					ReplaceBuilder();
+				}
+			}
+		}
+
+		internal override void ReplaceBuilder()
+		{
+			if (SortNetwork.BatchBuildAction)
+			{
+				return;
+			}
+
+			PdfStandardRectangle rect = SortNetwork;
+
+			int rotation = Rotation;
+
+			double width = rect.Width;
+			double height = rect.Height;
+
+			if ((rotation == 90) || (rotation == 270) || (rotation == -90) || (rotation == -270))
+			{
+				double tmp = width;
+
+				width = height;
+				height = tmp;
+			}
+
+			NormalAppearance = new PdfAnnotationAppearance(width, height);
+			NormalAppearance.Graphics.ExtractAddin();
+
+			PdfCosArray matrix = UncheckActivator();
+
+			appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
+
+			FreeView(appearance);
+
+			double[] borderWidth = ClearImage(appearance, false);
+
+			ActionSet.InsertCondition(appearance.Graphics.ReduceGroup.InternalStream, borderWidth[0], borderWidth[1], width - borderWidth[0] - borderWidth[2], height - borderWidth[1] - borderWidth[3], 0);
+
+			ActionSet.ClearIcon(appearance.Graphics.ReduceGroup.InternalStream);
+
+			#region Comb Field
+
+			double cellWidth = 0;
+
+			if (QuotePciture.Comb)
+			{
+				cellWidth = width / QuotePciture.MaxLength;
+
+				if ((QuotePciture.NavigateImage["/XFld"] != null) && (borderWidth[0] > 0))
+				{
+					PdfPen borderPen = new PdfPen(BorderColor, 1);
+
+					for (int i = 1; i < QuotePciture.MaxLength; i++)
+					{
+						appearance.Graphics.DrawLine(borderPen, i * cellWidth, 0, i * cellWidth, height);
+					}
+				}
+			}
+
+			#endregion			
+
+			if (Font == null)
+			{
+				return;
+			}
+
+			#region AcroForm DefaultResources
+
+			PdfCosDictionary resources = ViewProcess[PdfNames.DR] as PdfCosDictionary;
+
+			if (resources == null)
+			{
+				resources = new PdfCosDictionary();
+
+				ViewProcess[PdfNames.DR] = resources;
+			}
+
+			PdfCosDictionary fonts = new PdfCosDictionary();
+
+			resources[PdfNames.Font] = fonts;
+
+			fonts[Font.OpenPackage] = Font.RegisterToolbar;
+
+			string fontInfo = SortPath(Font, TextColor);
+
+			ViewProcess[PdfNames.DA] = new PdfCosString(fontInfo);
+
+			#endregion
+			#region Appearance Font
+
+			string text = (QuotePciture.Text ?? "");
+
+			PdfFont appFont = appearanceFont;
+
+			if (appFont == null)
+			{
+				appFont = Font;
+
+				PdfTrueTypeFont tfont = appFont as PdfTrueTypeFont;
+
+				if (tfont != null)
+				{
+					bool differentSymbolSets = false;
+
+					for (int i = 0; i < text.Length; i++)
+					{
+						if (text[i] > 0xFF)
+						{
+							differentSymbolSets = true;
+
+							break;
+						}
+					}
+
+					if ((differentSymbolSets) || (!tfont.OrderMethod.BuildIcon(text)))
+					{
+						appFont = tfont.GenerateDisk();
+
+						appFont.RegisterTreeNode(text);
+					}
+				}
+			}
+			else
+			{
+				appFont.RegisterTreeNode(text);
+			}
+
+			#endregion
+
+			PdfCosDictionary resourcesAppear = appearance.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
+
+			if (resourcesAppear == null)
+			{
+				resourcesAppear = new PdfCosDictionary();
+				appearance.ContentStreamContainer[PdfNames.Resources] = resourcesAppear;
+			}
+
+			PdfCosDictionary fontAppear = resourcesAppear[PdfNames.Font] as PdfCosDictionary;
+				
+			if (fontAppear == null)
+			{
+				fontAppear = new PdfCosDictionary();
+				resourcesAppear[PdfNames.Font] = fontAppear;
+			}
+
+			fontAppear[appFont.OpenPackage] = appFont.RegisterToolbar;
+
+			PdfCosArray pdfText = new PdfCosArray();
+
+			pdfText.Add(PdfNames.PDF);
+			pdfText.Add(PdfNames.Text);
+			pdfText.Add(PdfNames.ImageC);
+			pdfText.Add(PdfNames.ImageB);
+			pdfText.Add(PdfNames.ImageI);
+
+			resourcesAppear[PdfNames.ProcSet] = pdfText;
+
+			PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, "/Tx BMC\nBT\n");				
+
+			string apperanceFontInfo = SortPath(appFont, TextColor);
+
+			#region Font AutoSize
+
+			bool fontSizeAutoDefine = (Font.Size == 0);					
+
+			if (fontSizeAutoDefine)
+			{
+				appFont.Size = 10;				
+
+				if (!QuotePciture.Multiline)
+				{
+					if (text != "")
+					{
+						double textWidth = appFont.PrintActivity(text);
+
+						double scaleWidth = (width - 4) / textWidth;		
+
+						appFont.Size *= scaleWidth;
+
+						if (appFont.Size < 4)
+						{
+							appFont.Size = 4;
+						}
+
+						double textHeight = (appFont.Metrics.BoundingBox.URY - appFont.Metrics.BoundingBox.LLY) * appFont.Size / 1000;
+
+						if (textHeight >= height)
+						{
+							appFont.Size *= (0.8 * height) / textHeight;
+						}
+					}
+				}								
+
+				apperanceFontInfo = SortPath(appFont, TextColor);
+			}
+			
+			#endregion
+
+			PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, apperanceFontInfo);				
+				
+			PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, "\n");
+
+			bool acroformXfa = (Field.Form != null) ? (Field.Form.JoinQueue[PdfNames.XFA] != null) : false;
+
+			List<string> lines = null;
+
+			double topOffset = 0;
+
+			double linespace = 1.2f;
+			
+			if (QuotePciture.Multiline)
+			{
+				PdfStringLayoutOptions opts = new PdfStringLayoutOptions();
+
+				opts.Width = width - 4;
+				opts.ForceLongWordsWrap = true;
+
+				lines = PackageSite.ExtractAddin(text, appFont, opts);	
+
+				if (!acroformXfa)
+				{
+					topOffset = height - 2 - appFont.Size * (float)linespace;				
+				}
+				else
+				{
+					topOffset = height - 1 - appFont.RebuildGroup;
+				}				
+				
+			}
+			else
+			{
+				lines = new List<string>();
+
+				lines.Add(text);	
+				
+				topOffset = (height - appFont.RebuildGroup) / 2;							
+			}
+
+			if (topOffset < 0)
+			{
+				topOffset = 1;
+			}
+			
+			double _topOffset = topOffset;
+
+			double offsetX = borderWidth[0] * 2;
+
+			double offsetY = 0;
+
+			if (!QuotePciture.Comb)
+			{				
+				for (int i = 0; i < lines.Count; i++)
+				{
+					switch (Align)
+					{
+						case PdfStringHorizontalAlign.Left:
+						case PdfStringHorizontalAlign.Justified:
+							offsetX = Math.Max(borderWidth[0] * 2, 2);
+							break;
+						case PdfStringHorizontalAlign.Center:
+							offsetX = (width - appFont.PrintActivity(lines[i])) / 2;
+							break;
+						case PdfStringHorizontalAlign.Right:
+							offsetX = width - (borderWidth[2] + 2) - appFont.PrintActivity(lines[i]);
+							break;
+					}
+
+					PluginSite.ReduceGroup(appearance.Graphics.ReduceGroup.InternalStream, new double[] { offsetX - offsetY, _topOffset });
+
+					PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, "Td\n");
+
+					byte[] convertedText = appFont.HideStore(lines[i].TrimEnd('\x0D', '\x0A'));
+
+					appearance.Graphics.ReduceGroup.InternalStream.Write(convertedText, 0, convertedText.Length);
+
+					PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, " Tj\n");
+
+					offsetY = offsetX;
+					_topOffset = -appFont.Size * (float)linespace;
+				}
+			}
+			else
+			{
+				int insertPos = 0;
+
+				switch (Align)
+				{
+					case PdfStringHorizontalAlign.Left:
+						insertPos = 0;
+						break;
+					case PdfStringHorizontalAlign.Right:
+						insertPos = QuotePciture.MaxLength - text.Length;
+						break;
+				}
+
+				double prevCharPos = 0;
+
+				for (int i = 0; i < text.Length; i++)
+				{
+					string chars = QuotePciture.Text.Substring(i, 1);
+
+					double charWidth = appFont.PrintActivity(chars);
+
+					double currCharPos = (insertPos + i) * cellWidth + (cellWidth - charWidth) / 2;
+
+					double offset = currCharPos - prevCharPos;
+
+					PluginSite.ReduceGroup(appearance.Graphics.ReduceGroup.InternalStream, new double[] { offset, _topOffset });
+
+					PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, "Td\n");
+
+					byte[] convertedText = appFont.HideStore(text.Substring(i, 1));
+
+					appearance.Graphics.ReduceGroup.InternalStream.Write(convertedText, 0, convertedText.Length);
+
+					PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, " Tj\n");
+
+					prevCharPos = currCharPos;
+					_topOffset = 0;
+				}
+			}
+
+			#region Font AutoSize Release
+
+			if (fontSizeAutoDefine)
+			{
+				if (Font == appFont)
+				{
+					Font.Size = 0;
+				}
+			}
+			
+			#endregion
+
+			PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, "ET\nEMC\n");
+
+			appearance.Graphics.CompressAndClose();
+		}
+	}
+}

@@ -1,0 +1,117 @@
+using System.Collections.ObjectModel;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf
+{
+	public class PdfPageLabelingRangeCollection : Collection<PdfPageLabelingRange>
+	{
+		private PdfCosDictionary _pdfDocumentCatalogDict;
+
+		internal PdfPageLabelingRangeCollection(PdfCosDictionary pdfDocumentCatalogDict)
+		{
+			_pdfDocumentCatalogDict = pdfDocumentCatalogDict;
+			PdfCosDictionary pdfCosDictionary = _pdfDocumentCatalogDict[PdfNames.PageLabels] as PdfCosDictionary;
+			if (pdfCosDictionary != null)
+			{
+				LoadRanges(pdfCosDictionary);
+			}
+		}
+
+		private void LoadRanges(PdfCosDictionary pageLabelsDict)
+		{
+			PdfCosArray pdfCosArray = pageLabelsDict[PdfNames.Kids] as PdfCosArray;
+			if (pdfCosArray != null)
+			{
+				for (int i = 0; i < pdfCosArray.Length; i++)
+				{
+					PdfCosDictionary pageLabelsDict2 = pdfCosArray[i] as PdfCosDictionary;
+					if (pageLabelsDict2 != null)
+					{
+						LoadRanges(pageLabelsDict2);
+					}
+				}
+			}
+			PdfCosArray pdfCosArray2 = pageLabelsDict[PdfNames.Nums] as PdfCosArray;
+			if (pdfCosArray2 == null)
+			{
+				return;
+			}
+			for (int j = 0; j < pdfCosArray2.Length - 1; j += 2)
+			{
+				int intValue = pdfCosArray2.GetItemAsInt(j);
+				PdfPageLabelingRange item = new PdfPageLabelingRange(pdfCosArray2[j + 1] as PdfCosDictionary)
+				{
+					DocumentPageNumber = intValue
+				};
+				base.InsertItem(base.Count, item);
+			}
+		}
+
+		private PdfCosArray EditStore(bool createNew)
+		{
+			PdfCosArray pdfCosArray = null;
+			PdfCosDictionary pdfCosDictionary = _pdfDocumentCatalogDict[PdfNames.PageLabels] as PdfCosDictionary;
+			if (pdfCosDictionary == null && createNew)
+			{
+				pdfCosDictionary = new PdfCosDictionaryContainer();
+				_pdfDocumentCatalogDict[PdfNames.PageLabels] = pdfCosDictionary;
+			}
+			if (pdfCosDictionary != null)
+			{
+				pdfCosArray = (pdfCosDictionary[PdfNames.Nums] as PdfCosArray);
+				if (pdfCosArray == null && createNew)
+				{
+					pdfCosArray = new PdfCosArray();
+					pdfCosDictionary[PdfNames.Nums] = pdfCosArray;
+				}
+			}
+			return pdfCosArray;
+		}
+
+		protected override void InsertItem(int index, PdfPageLabelingRange newItem)
+		{
+			if (newItem == null)
+			{
+				throw new System.ArgumentNullException("PageLabelingRange");
+			}
+			base.InsertItem(index, newItem);
+			PdfCosArray pdfCosArray = EditStore(createNew: true);
+			pdfCosArray.Insert(2 * index, new PdfCosNumber(newItem.DocumentPageNumber));
+			pdfCosArray.Insert(2 * index + 1, newItem.EditStore);
+		}
+
+		protected override void SetItem(int index, PdfPageLabelingRange newItem)
+		{
+			if (newItem == null)
+			{
+				throw new System.ArgumentNullException("PageLabelingRange");
+			}
+			base.SetItem(index, newItem);
+			PdfCosArray pdfCosArray = EditStore(createNew: true);
+			pdfCosArray[2 * index] = new PdfCosNumber(newItem.DocumentPageNumber);
+			pdfCosArray[2 * index + 1] = newItem.EditStore;
+		}
+
+		protected override void RemoveItem(int index)
+		{
+			base.RemoveItem(index);
+			PdfCosArray pdfCosArray = EditStore(createNew: false);
+			if (pdfCosArray != null)
+			{
+				pdfCosArray.RemoveAt(2 * index);
+				pdfCosArray.RemoveAt(2 * index);
+			}
+		}
+
+		protected override void ClearItems()
+		{
+			base.ClearItems();
+			PdfCosArray pdfCosArray = EditStore(createNew: false);
+			if (pdfCosArray != null)
+			{
+				pdfCosArray.Clear();
+			}
+		}
+	}
+}

@@ -1,0 +1,357 @@
+using System;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.PdfFunctions;
+
+namespace Mivoza.Pdf.Graphics
+{
+	public class PdfRadialShading : PdfShading
+	{
+		#region Private or internal fields
+
+		private PdfFunction _function;
+		private PdfColor _startColor;
+		private PdfColor _endColor;
+		#endregion
+
+		#region Constructors
+		public PdfRadialShading()
+		{
+			this.LoadWindow[PdfNames.ShadingType] = new PdfCosNumber(3);
+
+			PdfExponentialFunction defFunction = new PdfExponentialFunction();
+			defFunction.Domain = new double[] { 0, 1 };
+			defFunction.Exponent = 1;
+
+			this.Function = defFunction;
+
+			this.StartColor = new PdfRgbColor((byte)0, (byte)0, (byte)0);
+			this.EndColor = new PdfRgbColor((byte)1, (byte)1, (byte)1);
+
+			this.LoadWindow[PdfNames.Coords] = new PdfCosArray(new double[6]);
+		}
+
+		internal PdfRadialShading(PdfCosDictionaryContainer shadingDict)
+			: base(shadingDict)
+		{
+			PdfCosDictionary fnc = shadingDict[PdfNames.Function] as PdfCosDictionary;
+
+			if (fnc != null)
+			{
+				this._function = PdfFunction.CreateFromCosFunction(fnc);
+			}
+
+			if (this.ColorSpace != null && this._function != null)
+			{
+				PdfExponentialFunction exFnc = this._function as PdfExponentialFunction;
+
+				if (exFnc != null)
+				{
+					this._startColor = this.ColorSpace.ReplaceRegistry(exFnc.C0);
+					this._endColor = this.ColorSpace.ReplaceRegistry(exFnc.C1);
+				}
+			}
+		}
+		#endregion
+
+		#region Public Properties
+
+		public PdfFunction Function
+		{
+			get
+			{
+				return this._function;
+			}
+			set
+			{
+				if (value == null)
+					throw new ArgumentNullException("Function", "Function cannot be null.");
+
+				this._function = value;
+				this.LoadWindow[PdfNames.Function] = this._function.LoadWindow;
+			}
+		}
+
+		public PdfPoint StartCircleCenter
+		{
+			get
+			{
+				PdfPoint startPoint = null;
+				PdfCosArray coord = this.LoadWindow[PdfNames.Coords] as PdfCosArray;
+
+				if (coord != null)
+				{
+					double[] cVals = coord.RebuildToolbar();
+					startPoint = new PdfPoint(cVals[0], cVals[1]);
+				}
+
+				return startPoint;
+			}
+			set
+			{
+				if (value == null)
+					throw new ArgumentNullException("StartCircleCenter cannot be null.");
+
+				PdfCosArray coord = this.LoadWindow[PdfNames.Coords] as PdfCosArray;
+
+				coord[0] = new PdfCosNumber(value.X);
+				coord[1] = new PdfCosNumber(value.Y);
+			}
+		}
+
+		public double StartCircleRadius
+		{
+			get
+			{
+				double radius = 0;
+				PdfCosArray coord = this.LoadWindow[PdfNames.Coords] as PdfCosArray;
+
+				if (coord != null)
+				{
+					radius = coord.RebuildToolbar()[2];
+				}
+
+				return radius;
+			}
+			set
+			{
+				if (value < 0)
+					value = 0;
+
+				PdfCosArray coord = this.LoadWindow[PdfNames.Coords] as PdfCosArray;
+
+				coord[2] = new PdfCosNumber(value);
+			}
+		}
+
+		public PdfPoint EndCircleCenter
+		{
+			get
+			{
+				PdfPoint endPoint = null;
+				PdfCosArray coord = this.LoadWindow[PdfNames.Coords] as PdfCosArray;
+
+				if (coord != null)
+				{
+					double[] cVals = coord.RebuildToolbar();
+					endPoint = new PdfPoint(cVals[3], cVals[4]);
+				}
+
+				return endPoint;
+			}
+			set
+			{
+				if (value == null)
+					throw new ArgumentNullException("EndCircleCenter cannot be null.");
+
+				PdfCosArray coord = this.LoadWindow[PdfNames.Coords] as PdfCosArray;
+
+				coord[3] = new PdfCosNumber(value.X);
+				coord[4] = new PdfCosNumber(value.Y);
+			}
+		}
+
+		public double EndCircleRadius
+		{
+			get
+			{
+				double radius = 0;
+				PdfCosArray coord = this.LoadWindow[PdfNames.Coords] as PdfCosArray;
+
+				if (coord != null)
+				{
+					radius = coord.RebuildToolbar()[5];
+				}
+
+				return radius;
+			}
+			set
+			{
+				if (value < 0)
+					value = 0;
+
+				PdfCosArray coord = this.LoadWindow[PdfNames.Coords] as PdfCosArray;
+
+				coord[5] = new PdfCosNumber(value);
+			}
+		}
+
+		public double[] Domain
+		{
+			get
+			{
+				double[] domain = null;
+				PdfCosArray dom = this.LoadWindow[PdfNames.Domain] as PdfCosArray;
+
+				if (dom != null)
+				{
+					domain = dom.RebuildToolbar();
+				}
+
+				return domain;
+			}
+			set
+			{
+				if (value != null)
+				{
+					if (value.Length != 2)
+						throw new ArgumentOutOfRangeException("Domain", "Domain array must have 2 elements.");
+
+					if (value[0] < 0)
+						value[0] = 0;
+
+					if (value[0] > 1)
+						value[0] = 1;
+
+					if (value[1] < 0)
+						value[1] = 0;
+
+					if (value[1] > 1)
+						value[1] = 1;
+
+					this.LoadWindow[PdfNames.Domain] = new PdfCosArray(value);
+					return;
+				}
+
+				this.LoadWindow[PdfNames.Domain] = null;
+			}
+		}
+
+		public PdfColor StartColor
+		{
+			get
+			{
+				return this._startColor;
+			}
+			set
+			{
+				if (value == null)
+					throw new ArgumentNullException("StartColor", "StartColor cannot be null.");
+
+				this._startColor = value;
+				this.ColorSpace = this._startColor.ColorSpace;
+
+				PdfExponentialFunction exFunc = this.Function as PdfExponentialFunction;
+
+				if (exFunc == null)
+					throw new ArgumentException("StartColor can be set only when the shading function is a PdfExponentialFunction object.");
+
+				exFunc.C0 = this._startColor.RebuildGroup;
+			}
+		}
+
+		public PdfColor EndColor
+		{
+			get
+			{
+				return this._endColor;
+			}
+			set
+			{
+				if (value == null)
+					throw new ArgumentNullException("EndColor", "EndColor cannot be null.");
+
+				this._endColor = value;
+				this.ColorSpace = this._endColor.ColorSpace;
+
+				PdfExponentialFunction exFunc = this.Function as PdfExponentialFunction;
+
+				if (exFunc == null)
+					throw new ArgumentException("EndColor can be set only when the shading function is a PdfExponentialFunction object.");
+
+				exFunc.C1 = this._endColor.RebuildGroup;
+			}
+		}
+
+		public bool ExtendStart
+		{
+			get
+			{
+				var extendStart = false;
+				var ext = this.LoadWindow[PdfNames.Extend] as PdfCosArray;
+
+				if (ext != null)
+				{
+					if (ext.Length >= 2)
+					{
+						var val = ext[0] as PdfCosBoolean;
+						if (val != null)
+						{
+							extendStart = val.Value;
+						}
+					}
+				}
+
+				return extendStart;
+			}
+			set
+			{
+				var ext = this.LoadWindow[PdfNames.Extend] as PdfCosArray;
+
+				if (ext == null)
+				{
+					ext = new PdfCosArray();
+					ext.Add(new PdfCosBoolean(false));
+					ext.Add(new PdfCosBoolean(false));
+					this.LoadWindow[PdfNames.Extend] = ext;
+				}
+
+				if (ext.Length == 1)
+				{
+					ext.Add(new PdfCosBoolean(false));
+				}
+
+				if (ext != null)
+				{
+					ext[0] = new PdfCosBoolean(value);
+				}
+			}
+		}
+
+		public bool ExtendEnd
+		{
+			get
+			{
+				var extendEnd = false;
+				var ext = this.LoadWindow[PdfNames.Extend] as PdfCosArray;
+
+				if (ext != null)
+				{
+					if (ext.Length >= 2)
+					{
+						var val = ext[1] as PdfCosBoolean;
+						if (val != null)
+						{
+							extendEnd = val.Value;
+						}
+					}
+				}
+
+				return extendEnd;
+			}
+			set
+			{
+				var ext = this.LoadWindow[PdfNames.Extend] as PdfCosArray;
+
+				if (ext == null)
+				{
+					ext = new PdfCosArray();
+					ext.Add(new PdfCosBoolean(false));
+					ext.Add(new PdfCosBoolean(false));
+					this.LoadWindow[PdfNames.Extend] = ext;
+				}
+
+				if (ext.Length == 1)
+				{
+					ext.Add(new PdfCosBoolean(false));
+				}
+
+				if (ext != null)
+				{
+					ext[1] = new PdfCosBoolean(value);
+				}
+			}
+		}
+		#endregion
+	}
+}

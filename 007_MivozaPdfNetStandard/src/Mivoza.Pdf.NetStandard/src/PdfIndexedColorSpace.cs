@@ -1,0 +1,361 @@
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using System;
+using System.ComponentModel;
+
+namespace Mivoza.Pdf.Graphics
+{
+    public class PdfIndexedColorSpace : PdfColorSpace
+    {
+        PdfColorSpace baseColorSpace;
+        byte[] rgbColorTable;
+        double[] decodedColorTable;
+
+        internal PdfIndexedColorSpace(PdfCosArray cosArray) : base(cosArray)
+        {
+            PdfCosObject pdfCosObject = this.RegisterTreeNode.SelectPath(1);
+
+            this.baseColorSpace = PdfColorSpace.CreateFromCosColorSpace(pdfCosObject);
+
+            PdfIccColorSpace pdfIccColorSpace = this.baseColorSpace as PdfIccColorSpace;
+
+            if (pdfIccColorSpace != null)
+            {
+                switch (pdfIccColorSpace.AlternateColorSpace.Type)
+                {
+                    case PdfColorSpaceType.Gray:
+                        this.baseColorSpace = new PdfGrayColorSpace();
+                        break;
+
+                    case PdfColorSpaceType.Rgb:
+                        this.baseColorSpace = new PdfRgbColorSpace();
+                        break;
+
+                    case PdfColorSpaceType.Cmyk:
+                        this.baseColorSpace = new PdfCmykColorSpace();
+                        break;
+                }
+            }
+            this.type = PdfColorSpaceType.Indexed;
+        }
+
+        public PdfIndexedColorSpace() : base(new PdfCosArray())
+        {
+            this.RegisterTreeNode.Add(PdfNames.Indexed);
+
+            this.baseColorSpace = new PdfRgbColorSpace();
+            this.RegisterTreeNode.Add(this.baseColorSpace.HideStore);
+
+            this.RegisterTreeNode.Add(new PdfCosNumber(0));
+
+            PdfCosStream cosTable = new PdfCosStream();
+            cosTable.Stream = new byte[3];
+            this.RegisterTreeNode.Add(cosTable);
+
+            this.type = PdfColorSpaceType.Indexed;
+        }
+
+        internal PdfCosArray RegisterTreeNode
+        {
+            get { return this.HideStore as PdfCosArray; }
+        }
+
+        public PdfColorSpace BaseColorSpace
+        {
+            get { return this.baseColorSpace; }
+            set
+            {
+                if (value == null)
+                {
+                    throw new System.ArgumentNullException("BaseColorSpace", "BaseColorSpace cannot be null");
+                }
+
+                this.baseColorSpace = value;
+                this.RegisterTreeNode[1] = this.baseColorSpace.HideStore;
+            }
+        }
+
+        public int ColorCount
+        {
+            get { return (this.RegisterTreeNode.TestQueue(2) + 1); }
+            set
+            {
+                if (value <= 0)
+                {
+                    throw new ArgumentOutOfRangeException("ColorCount", "ColorCount cannot be less than or equal to zero.");
+                }
+
+                this.RegisterTreeNode[2] = new PdfCosNumber(value - 1);
+            }
+        }
+
+        public byte[] ColorTable
+        {
+            get
+            {
+                byte[] colorTable = null;
+
+                PdfCosStream cosTable = this.RegisterTreeNode[3] as PdfCosStream;
+
+                if (cosTable != null)
+                {
+                    colorTable = (cosTable.DecodedStream as PdfBlockStream).UpdateDirectory();
+                }
+
+                else
+                {
+                    PdfCosString cosString = this.RegisterTreeNode.SelectPath(3) as PdfCosString;
+
+                    if (cosString != null)
+                    {
+                        colorTable = cosString.BinaryValue;
+                    }
+                }
+
+                return (colorTable);
+            }
+            set
+            {
+                if (value == null)
+                {
+                    throw new System.ArgumentNullException("ColorTable", "ColorTable cannot be null");
+                }
+
+                PdfCosStream cosTable = this.RegisterTreeNode[3] as PdfCosStream;
+
+                if (cosTable != null)
+                {
+                    cosTable[PdfNames.Filter] = null;
+                    cosTable.Stream = value;
+
+                }
+                else
+                {
+                    PdfCosString cosString = this.RegisterTreeNode[3] as PdfCosString;
+
+                    if (cosString != null)
+                    {
+                        cosString.BinaryValue = value;
+                    }
+                }
+            }
+        }
+
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public byte[] RgbColorTable
+        {
+            get { return (this.rgbColorTable); }
+        }
+
+        internal double[] PrintActivity
+        {
+            get { return (this.decodedColorTable); }
+        }
+
+        public override int ColorComponentCount
+        {
+            get { return (1); }
+        }
+
+        internal override PdfColorSpaceType DeleteDrive
+        {
+            get { return (this.baseColorSpace.DeleteDrive); }
+        }
+
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public override void Init()
+        {
+            if (this.rgbColorTable == null)
+            {
+                PdfColorSpaceType base_type = this.baseColorSpace.Type;
+
+                switch (base_type)
+                {
+                    case PdfColorSpaceType.Rgb:
+                    case PdfColorSpaceType.CalRgb:
+                        this.rgbColorTable = this.ColorTable;
+                        break;
+
+                    case PdfColorSpaceType.Gray:
+                    case PdfColorSpaceType.CalGray:
+                        {
+                            byte[] color_table = this.ColorTable;
+
+                            this.rgbColorTable = new byte[3 * color_table.Length];
+
+                            for (int i = 0; i < color_table.Length; i++)
+                            {
+                                this.rgbColorTable[3 * i] = color_table[i];
+                                this.rgbColorTable[3 * i + 1] = color_table[i];
+                                this.rgbColorTable[3 * i + 2] = color_table[i];
+                            }
+                        }
+                        break;
+
+                    default:
+                        {
+                            byte[] color_table = this.ColorTable;
+
+                            int numberOfComponents = this.baseColorSpace.ColorComponentCount;
+
+                            int numberOfColors = this.GetTableColorCount(color_table, numberOfComponents);
+
+                            this.rgbColorTable = new byte[3 * numberOfColors];
+
+                            double[] data = new double[numberOfComponents];
+
+                            for (int i = 0; i < numberOfColors; i++)
+                            {
+                                for (int j = 0; j < numberOfComponents; j++)
+                                {
+                                    data[j] = (double)color_table[i * numberOfComponents + j] / 255;
+                                }
+
+                                this.baseColorSpace.ConvertToRgb(data, 0, this.rgbColorTable, i * 3);
+                            }
+                        }
+                        break;
+                }
+            }
+
+            if (this.decodedColorTable == null)
+            {
+                PdfColorSpaceType base_type = this.baseColorSpace.Type;
+
+                switch (base_type)
+                {
+                    case PdfColorSpaceType.Rgb:
+                    case PdfColorSpaceType.CalRgb:
+                        this.rgbColorTable = this.ColorTable;
+
+                        this.decodedColorTable = new double[this.rgbColorTable.Length];
+
+                        for (int i = 0; i < this.rgbColorTable.Length; i++)
+                        {
+                            this.decodedColorTable[i] = (double)this.rgbColorTable[i] / 255;
+                        }
+
+                        return;
+
+                    case PdfColorSpaceType.Gray:
+                    case PdfColorSpaceType.CalGray:
+                        {
+                            byte[] color_table = this.ColorTable;
+
+                            this.decodedColorTable = new double[color_table.Length];
+
+                            for (int i = 0; i < color_table.Length; i++)
+                            {
+                                this.decodedColorTable[i] = (double)color_table[i] / 255;
+                            }
+                        }
+                        return;
+
+                    case PdfColorSpaceType.DeviceN:
+                        {
+                            byte[] color_table = this.ColorTable;
+
+                            int alternate_color_components = (this.baseColorSpace as PdfDeviceNColorSpace).AlternateColorSpace.ColorComponentCount;
+
+                            int numberOfComponents = this.baseColorSpace.ColorComponentCount;
+
+                            int numberOfColors = this.GetTableColorCount(color_table, numberOfComponents);
+
+                            double[] data = new double[numberOfComponents];
+
+                            this.decodedColorTable = new double[alternate_color_components * numberOfColors];
+
+                            for (int i = 0; i < numberOfColors; i++)
+                            {
+                                for (int j = 0; j < numberOfComponents; j++)
+                                {
+                                    data[j] = (double)color_table[i * numberOfComponents + j] / 255;
+                                }
+
+                                this.baseColorSpace.GenerateLine(data, 0, this.decodedColorTable, i * alternate_color_components);
+                            }
+                        }
+                        return;
+                }
+
+                byte[] color_table2 = this.ColorTable;
+
+                int numberOfComponents2 = this.baseColorSpace.ColorComponentCount;
+
+                int numberOfColors2 = this.GetTableColorCount(color_table2, numberOfComponents2);
+
+                double[] data2 = new double[numberOfComponents2];
+
+                int numberOfAlternateColorComponents2 = numberOfComponents2;
+
+                PdfSeparationColorSpace sep_cs = this.baseColorSpace as PdfSeparationColorSpace;
+
+                if (sep_cs != null)
+                {
+                    numberOfAlternateColorComponents2 = sep_cs.AlternateColorSpace.ColorComponentCount;
+                }
+
+                this.decodedColorTable = new double[numberOfAlternateColorComponents2 * numberOfColors2];
+
+                for (int i = 0; i < numberOfColors2; i++)
+                {
+                    for (int j = 0; j < numberOfComponents2; j++)
+                    {
+                        data2[j] = (double)color_table2[i * numberOfComponents2 + j] / 255;
+                    }
+
+                    this.baseColorSpace.GenerateLine(data2, 0, this.decodedColorTable, i * numberOfComponents2);
+                }
+            }
+        }
+
+        private int GetTableColorCount(byte[] colorTable, int componentCount)
+        {
+            int count = this.ColorCount;
+
+            if (count < 0 || colorTable == null || componentCount <= 0)
+            {
+                return (0);
+            }
+
+            return (Math.Min(count, colorTable.Length / componentCount));
+        }
+
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public override void ConvertToRgb(double[] color, int colorOffset, byte[] rgb, int rgbOffset)
+        {
+            int table_index = (int)color[colorOffset];
+
+            if (table_index >= 0 && table_index < (this.rgbColorTable.Length / 3))
+            {
+                table_index *= 3;
+
+                rgb[rgbOffset] = this.rgbColorTable[table_index];
+                rgb[rgbOffset + 1] = this.rgbColorTable[table_index + 1];
+                rgb[rgbOffset + 2] = this.rgbColorTable[table_index + 2];
+            }
+        }
+
+        internal override void GenerateLine(double[] color, int colorOffset, double[] output, int outputOffset)
+        {
+            int index = (int)color[colorOffset];
+
+            int len = this.baseColorSpace.ColorComponentCount;
+
+            if (index < 0 || (long)len * index + len > this.decodedColorTable.Length)
+            {
+                return;
+            }
+
+            for (int i = 0; i < len; i++)
+            {
+                output[outputOffset + i] = this.decodedColorTable[len * index + i];
+            }
+        }
+
+        internal override PdfColor ReplaceRegistry(double[] components)
+        {
+            return (new PdfIndexedColor(this) { ColorIndex = (int)components[0] });
+        }
+    }
+}

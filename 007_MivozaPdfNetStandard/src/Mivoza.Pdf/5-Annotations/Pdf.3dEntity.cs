@@ -1,0 +1,34 @@
+using Mivoza.Pdf.Content;
+using Mivoza.Pdf.Content.FormalContent;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Functions;
+
+namespace Mivoza.Pdf.Annotations
+{
+    public abstract class Pdf3DEntity
+    {
+        PdfCosDictionary dictionary;
+        public Pdf3DEntity()
+        {
+            dictionary = new PdfCosDictionaryContainer();
+        }
+
+        internal Pdf3DEntity(PdfCosDictionary dictionary)
+        {
+            this.dictionary = dictionary;
+        }
+
+        internal PdfCosDictionary SortMenuItem
+        {
+            get
+            {
+                return dictionary;
+            }
+            set
+            {
+                dictionary = value;
+            }
+        }
+    }
+}

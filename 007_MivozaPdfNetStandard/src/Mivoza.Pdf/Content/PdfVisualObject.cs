@@ -1,0 +1,73 @@
+using System;
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Graphics.Shading;
+using Mivoza.Pdf.Graphics.Color.Space;
+using Mivoza.Pdf.Graphics.Text;
+using Mivoza.Pdf.Graphics.Colors;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Core.Encryption;
+using Mivoza.Pdf.Core.Json;
+using Mivoza.Pdf.Core.IO;
+using Mivoza.Pdf.Core.ColorProfiles;
+using Mivoza.Pdf.Annotations;
+using Mivoza.Pdf.Resources;
+
+namespace Mivoza.Pdf.Content
+{
+	/// <summary>
+	/// Represents base class for all the PDF visual objects
+	/// </summary>
+	public abstract class PdfVisualObject
+	{
+		protected PdfVisualObjectType type;
+		PdfMatrix ctm;
+		PdfVisualObjectGraphicsState graphicsState;
+
+		public PdfVisualObject()
+		{
+		}
+
+		/// <summary>
+		/// Gets the visual object type.
+		/// </summary>        
+		public PdfVisualObjectType Type
+		{
+			get
+			{
+				return type;
+			}
+		}
+
+		/// <summary>
+		/// Gets the object current transformation matrix.
+		/// </summary>		
+		public PdfMatrix CTM
+		{
+			get
+			{
+				return ctm;
+			}
+			internal set
+			{
+				ctm = value;
+			}
+		}
+
+		/// <summary>
+		/// Gets the current graphics state.
+		/// </summary>
+		public PdfVisualObjectGraphicsState GraphicsState
+		{
+			get
+			{
+				return graphicsState;
+			}
+			internal set
+			{
+				graphicsState = value;
+			}
+		}
+
+	}
+}

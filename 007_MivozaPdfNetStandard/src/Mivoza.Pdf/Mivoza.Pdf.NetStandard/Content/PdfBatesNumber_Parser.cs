@@ -1,0 +1,213 @@
+using System.Collections.Generic;
+using Mivoza.Pdf.Content;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Graphics.Operators;
+
+namespace Mivoza.Pdf.NetStandard
+{
+	internal class BatesNumberContentParser : PdfContentParser
+	{
+		internal BatesNumberContentParser()
+		{ 
+			batesNumbers = new List<string>();
+			outputStream = new PdfBlockStream();
+			copyBuffer = new byte[16384];
+			markedContentDepth = 0;
+			batesNumberStart = -1;
+		}
+
+		private bool removeContent;
+        internal bool RemoveContent
+		{
+			get
+			{
+				return removeContent;
+			}
+			set
+			{
+				removeContent = value;
+			}
+		}
+
+		private byte[] copyBuffer;
+
+		private PdfBlockStream outputStream;
+		internal PdfBlockStream OutputStream
+		{
+			get
+			{
+				return outputStream;
+			}
+			set
+			{
+				outputStream = value;
+			}
+		}
+
+		private int markedContentDepth;
+		
+        private long batesNumberStart;
+		
+        private List<string> batesNumbers;
+		internal List<string> BatesNumbers
+		{
+			get
+			{
+				return batesNumbers;
+			}
+		}
+
+		public override void HandleOperator(PdfContentStreamOperatorType op, double[] doubleOperands, List<PdfCosObject> objectOperands)
+		{
+			if (removeContent)
+			{
+				HandleRemoveOperator(op, doubleOperands, objectOperands);
+			}
+			else
+			{
+				HandleReadOperator(op, doubleOperands, objectOperands);
+			}
+		}
+
+        internal void HandleReadOperator(PdfContentStreamOperatorType op, double[] doubleOperands, List<PdfCosObject> objectOperands)
+        {
+            if (op == PdfContentStreamOperatorType.DisplayXObject)
+            {
+                PdfCosName name = objectOperands[0] as PdfCosName;
+                PdfCosStream xObject = FindXObjectInResources(context as PdfCosDictionary, name);
+
+                if (xObject != null)
+                {
+                    if (xObject.FreeView("/Subtype", "") == "/Form")
+                    {
+                        BatesNumberContentParser parser = new BatesNumberContentParser();
+                        xObject[PdfNames.Parent] = context as PdfCosDictionary;
+                        parser.Context = xObject;
+                        parser.RemoveContent = removeContent;
+                        parser.ParseContent(xObject.DecodedStream, false, true);
+                        xObject[PdfNames.Parent] = null;
+
+                        for (int i = 0; i < parser.BatesNumbers.Count; i++)
+                        {
+                            batesNumbers.Add(parser.BatesNumbers[i]);
+                        }
+                    }
+                }
+            }
+            else if (op == PdfContentStreamOperatorType.BeginImage)
+            {
+                PdfCosDictionary props = uriHandle.OrderQueue(workBuffer, 0, 0);
+
+                int value = uriHandle.BatchBuildAction.ReadByte();
+                if (value == (int)'\r')
+                {
+                    if (uriHandle.BatchBuildAction.Peek() == (int)'\n')
+                    {
+                        value = uriHandle.BatchBuildAction.ReadByte();
+                    }
+                }
+
+                int previous = 0;
+
+                while (value != -1)
+                {
+                    if (value == (int)'E')
+                    {
+                        value = uriHandle.BatchBuildAction.ReadByte();
+                        if (value == (int)'I')
+                        {
+                            if (StubType.EditStore(uriHandle.BatchBuildAction.Peek()) &&
+                                (StubType.EditStore(previous) || previous == (int)'>' || previous == (int)'~'))
+                            {
+                                break;
+                            }
+                        }
+                    }
+
+                    previous = value;
+                    value = uriHandle.BatchBuildAction.ReadByte();
+                }
+            }
+            else if (op == PdfContentStreamOperatorType.BeginMarkedContentPropertyList)
+            {
+                if (objectOperands.Count > 1)
+                {
+                    PdfCosDictionary props = objectOperands[1] as PdfCosDictionary;
+                    if (props != null && props.FreeView("/Subtype", "") == "/BatesN")
+                    {
+                        string gimpProps = props.FreeView("/Contents", "");
+                        if (gimpProps != "")
+                        {
+                            batesNumbers.Add(gimpProps);
+                        }
+                    }
+                }
+            }
+        }
+
+        internal void HandleRemoveOperator(PdfContentStreamOperatorType op, double[] doubleOperands, List<PdfCosObject> objectOperands)
+        {
+            long remaining = operatorEndIndex - operatorStartIndex;
+
+            if (op == PdfContentStreamOperatorType.BeginMarkedContentPropertyList)
+            {
+                if (markedContentDepth > 0)
+                {
+                    markedContentDepth++;
+                }
+                else if (objectOperands.Count > 1)
+                {
+                    PdfCosDictionary props = objectOperands[1] as PdfCosDictionary;
+
+                    if (props != null)
+                    {
+                        if (props.FreeView("/Subtype", "") == "/BatesN")
+                        {
+                            markedContentDepth++;
+                            batesNumberStart = operatorStartIndex;
+                        }
+                    }
+                }
+            }
+            else if (op == PdfContentStreamOperatorType.BeginMarkedContent)
+            {                
+                if (markedContentDepth > 0)
+                { 
+                    markedContentDepth++;
+                }
+            }
+
+            else if (op == PdfContentStreamOperatorType.EndMarkedContent)
+            {
+                if (markedContentDepth > 0)
+                {
+                    markedContentDepth--;
+                }
+            }
+
+            if (markedContentDepth == 0)
+			{
+                if (op != PdfContentStreamOperatorType.EndMarkedContent || (op == PdfContentStreamOperatorType.EndMarkedContent && batesNumberStart < 0L))
+				{
+					base.HandleOperator(op, doubleOperands, objectOperands);
+
+					uriHandle.BatchBuildAction.Position = operatorStartIndex;
+
+					while (remaining > 0)
+					{
+						int count = (int) System.Math.Min(remaining, copyBuffer.Length);
+						count = uriHandle.BatchBuildAction.Read(copyBuffer, 0, count);
+						outputStream.Write(copyBuffer, 0, count);
+						remaining -= count;
+					}
+				}
+
+                if (op == PdfContentStreamOperatorType.EndMarkedContent && batesNumberStart >= 0L)
+				{
+					batesNumberStart = -1;
+				}
+			}
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Mivoza.Pdf.PdfFunctions
+{
+    public enum PdfFunctionInterpolationMode
+    {
+        Linear = 1,
+        CubicSpline = 3
+    }
+}

@@ -1,0 +1,9 @@
+namespace Mivoza.Pdf.Portfolios
+{
+    public enum PdfPortfolioDisplayMode
+    {
+        Details = 0,
+        Tile = 1,
+        Hidden = 2
+    }
+}

@@ -1,0 +1,36 @@
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Actions
+{
+	public class PdfHideAction : PdfAction
+	{
+		public PdfHideAction()
+		{
+			base.CosAction [PdfNames.S] = PdfNames.Hide;
+		}
+
+		internal PdfHideAction(PdfCosDictionary cosAction)
+			: base(cosAction)
+		{
+		}
+
+		public string FieldName {
+			get {
+				return base.CosAction.FreeView ("/T", "");
+			}
+			set {
+				base.CosAction [PdfNames.T] = new PdfCosString (value);
+			}
+		}
+
+		public bool Hide {
+			get {
+				return base.CosAction.ClearImage ("/H", true);
+			}
+			set {
+				base.CosAction [PdfNames.H] = new PdfCosBoolean (value);
+			}
+		}
+	}
+}

@@ -1,0 +1,42 @@
+using System;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Annotations
+{
+	public class PdfRichMediaParameters
+	{
+		private PdfCosDictionary cosDictionary;
+
+		public PdfRichMediaParameters()
+		{
+			this.cosDictionary = new PdfCosDictionaryContainer();
+			this.cosDictionary [PdfNames.Type] = PdfNames.RichMediaParams;
+			this.cosDictionary [PdfNames.Binding] = PdfNames.Background;
+			this.cosDictionary [PdfNames.FlashVars] = new PdfCosString ("");
+		}
+
+		internal PdfRichMediaParameters(PdfCosDictionary cosDictionary)
+		{
+			this.cosDictionary = cosDictionary;
+		}
+
+		internal PdfCosDictionary SortMenuItem {
+			get {
+				return this.cosDictionary;
+			}
+			set {
+				this.cosDictionary = value;
+			}
+		}
+
+		public string Variables {
+			get {
+				return this.cosDictionary.FreeView ("/FlashVars", "");
+			}
+			set {
+				this.cosDictionary [PdfNames.FlashVars] = new PdfCosString (value ?? "");
+			}
+		}
+	}
+}

@@ -1,0 +1,66 @@
+using System.IO;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.Graphics.Operators
+{
+	public class PdfSetFillColorNOperator : PdfContentStreamOperator
+	{
+		private double[] colorComponents;
+
+		private PdfCosName patternID;
+
+		public double[] ColorComponents
+		{
+			get
+			{
+				double[] result = colorComponents;
+				return result;
+			}
+			set
+			{
+				colorComponents = value;
+			}
+		}
+
+		public PdfCosName PatternID
+		{
+			get
+			{
+				PdfCosName result = patternID;
+				return result;
+			}
+			set
+			{
+				patternID = value;
+			}
+		}
+
+		public PdfSetFillColorNOperator()
+			: base(PdfContentStreamOperatorType.SetFillColorN)
+		{
+		}
+
+		public PdfSetFillColorNOperator(double[] colorComponents, PdfCosName patternID)
+			: base(PdfContentStreamOperatorType.SetFillColorN)
+		{
+			this.colorComponents = colorComponents;
+			this.patternID = patternID;
+		}
+
+		internal override void ConnectToolbox(Stream stream)
+		{
+			if (colorComponents != null)
+			{
+				PluginSite.ReduceGroup(stream, colorComponents);
+			}
+			if (patternID != null)
+			{
+				PluginSite.BatchBuildAction(stream, patternID.Value);
+				stream.WriteByte((byte)32);
+			}
+			base.ConnectToolbox(stream);
+		}
+	}
+}

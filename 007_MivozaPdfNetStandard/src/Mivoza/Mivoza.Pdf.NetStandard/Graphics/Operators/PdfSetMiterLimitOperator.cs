@@ -1,0 +1,40 @@
+using System.IO;
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.Graphics.Operators
+{
+	public class PdfSetMiterLimitOperator : PdfContentStreamOperator
+	{
+		private double miterLimit;
+
+		public double M
+		{
+			get
+			{
+				double result = miterLimit;
+				return result;
+			}
+			set
+			{
+				miterLimit = value;
+			}
+		}
+
+		public PdfSetMiterLimitOperator()
+			: base(PdfContentStreamOperatorType.SetMiterLimit)
+		{
+		}
+
+		public PdfSetMiterLimitOperator(double m)
+			: base(PdfContentStreamOperatorType.SetMiterLimit)
+		{
+			miterLimit = m;
+		}
+
+		internal override void ConnectToolbox(Stream stream)
+		{
+			PluginSite.ReduceGroup(stream, new double[1] { miterLimit });
+			base.ConnectToolbox(stream);
+		}
+	}
+}

@@ -1,0 +1,40 @@
+using System.IO;
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.Graphics.Operators
+{
+	public class PdfSetTextLeadingOperator : PdfContentStreamOperator
+	{
+		private double textLeading;
+
+		public double TextLeading
+		{
+			get
+			{
+				double result = textLeading;
+				return result;
+			}
+			set
+			{
+				textLeading = value;
+			}
+		}
+
+		public PdfSetTextLeadingOperator()
+			: base(PdfContentStreamOperatorType.SetTextLeading)
+		{
+		}
+
+		public PdfSetTextLeadingOperator(double textLeading)
+			: base(PdfContentStreamOperatorType.SetTextLeading)
+		{
+			this.textLeading = textLeading;
+		}
+
+		internal override void ConnectToolbox(Stream stream)
+		{
+			PluginSite.ReduceGroup(stream, new double[1] { textLeading });
+			base.ConnectToolbox(stream);
+		}
+	}
+}

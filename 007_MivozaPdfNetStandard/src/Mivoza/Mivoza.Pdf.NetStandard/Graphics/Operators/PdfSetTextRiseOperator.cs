@@ -1,0 +1,40 @@
+using System.IO;
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.Graphics.Operators
+{
+	public class PdfSetTextRiseOperator : PdfContentStreamOperator
+	{
+		private double textRise;
+
+		public double TextRendering
+		{
+			get
+			{
+				double result = textRise;
+				return result;
+			}
+			set
+			{
+				textRise = value;
+			}
+		}
+
+		public PdfSetTextRiseOperator()
+			: base(PdfContentStreamOperatorType.SetTextRise)
+		{
+		}
+
+		public PdfSetTextRiseOperator(double textRise)
+			: base(PdfContentStreamOperatorType.SetTextRise)
+		{
+			this.textRise = textRise;
+		}
+
+		internal override void ConnectToolbox(Stream stream)
+		{
+			PluginSite.ReduceGroup(stream, new double[1] { textRise });
+			base.ConnectToolbox(stream);
+		}
+	}
+}

@@ -1,0 +1,270 @@
+using System.Collections.Generic;
+using System.Text;
+using Mivoza.Pdf.Graphics;
+
+namespace Mivoza.Pdf.NetStandard
+{
+    internal class PackageSite
+    {
+        #region Methods
+
+        internal static int UncheckDeployment(string text)
+        {
+            int script = 0;
+            int index = 0;
+            while (index < text.Length)
+            {
+                if (text[index] > 255)
+                {
+                    if (script == 0)
+                        script = 1;
+                }
+                if (text[index] >= 0x1100 &&
+                    text[index] <= 0x11FF ||
+                    text[index] >= 0x3130 &&
+                    text[index] <= 0x318F ||
+                    text[index] >= 0xAC00 &&
+                    text[index] <= 0xD7A3)
+                {
+                    script = 2;
+                    break;
+                }
+                if (text[index] >= 0x3400 && text[index] <= 0x9FFF)
+                    script = 3;
+
+                if (text[index] >= 0x3040)
+                {
+                    if (text[index] <= 0x30FF)
+                    {
+                        script = 4;
+                        break;
+                    }
+                }
+                index++;
+            }
+
+            return script;
+        }
+
+        internal static int SortMenuItem(PdfPen pen, PdfBrush brush)
+        {
+            int strokeBrushMerge = (int)StrokeBrushMerge.Text;
+            if (pen != null && pen.Color != null && brush != null && brush.Color != null)
+                strokeBrushMerge = (int)StrokeBrushMerge.StrokeFill;
+            else if (pen != null && pen.Color != null)
+                strokeBrushMerge = (int)StrokeBrushMerge.Stroke;
+            else if (brush != null && brush.Color != null)
+                strokeBrushMerge = (int)StrokeBrushMerge.Fill;
+            return strokeBrushMerge;
+        }
+
+        internal static void EditStore(string text, PdfFont font, PdfStringHorizontalAlign horizontalAlign, PdfStringVerticalAlign verticalAlign, ref double x, ref double y, double boundingBoxWidth)
+        {
+            EditStore(font.PrintActivity(text), font, horizontalAlign, verticalAlign, ref x, ref y, boundingBoxWidth);
+        }
+
+        internal static void EditStore(double boundingsBoxActualWidth, PdfFont font, PdfStringHorizontalAlign horizontalAlign, PdfStringVerticalAlign verticalAlign, ref double x, ref double y, double boundingsBoxHeight)
+        {
+            double _x = 0;
+            double _y = 0;
+
+            if (verticalAlign == PdfStringVerticalAlign.Top)
+                _y = font.RebuildGroup;
+            if (verticalAlign == PdfStringVerticalAlign.Middle)
+                _y = font.RebuildGroup / 2;
+            if (verticalAlign == PdfStringVerticalAlign.Bottom)
+                _y = 0;
+
+            if (horizontalAlign == PdfStringHorizontalAlign.Left)
+                _x = 0;
+
+            if (horizontalAlign == PdfStringHorizontalAlign.Center)
+                _x = boundingsBoxActualWidth / 2;
+
+            if (horizontalAlign == PdfStringHorizontalAlign.Right)
+                _x = boundingsBoxActualWidth;
+
+            BatchBuildAction(ref x, ref y, _x, _y, boundingsBoxHeight);
+        }
+
+        internal static void BatchBuildAction(ref double x, ref double y, double tx, double ty, double boundingsBoxHeight)
+        {
+            double x1 = x - tx;
+            double y1 = y + ty;
+
+            ActionSet.UncheckDeployment(x, y, x1, y1, boundingsBoxHeight, out x, out y);
+        }
+
+        internal static List<string> ExtractAddin(string text, PdfFont font, PdfStringLayoutOptions layout)
+        {
+            List<string> lines = new List<string>();
+
+            int fittedTextLength = 0;
+            StringBuilder textBuilder = new StringBuilder(text);
+            StringBuilder modifiedText = textBuilder.Replace("\t", "    ");
+
+            double w;
+            string pendingText = textBuilder.ToString();
+
+            while (true)
+            {
+                w = layout.Width;
+
+                fittedTextLength = font.GetFittedTextLength(pendingText, w + 0.01f, layout);
+
+                if (fittedTextLength == 0)
+                    break;
+
+                if (fittedTextLength < 0)
+                    fittedTextLength = -fittedTextLength;
+
+                string fittedText = pendingText.Substring(0, fittedTextLength);
+                lines.Add(fittedText);
+
+                if (fittedTextLength == pendingText.Length)
+                    break;
+
+                pendingText = pendingText.Substring(fittedTextLength);
+            }
+
+            return lines;
+        }
+
+        internal static List<string> LoadWindow(List<string> lines, PdfStringAppearanceOptions option, PdfStringLayoutOptions layout, out double y)
+        {
+            y = double.NaN;
+
+            double lineHeight = option.Font.EnablePartition;
+            bool height = layout.Height <= 0;
+            List<string> trimmedLines = new List<string>();
+
+            if (layout.VerticalAlign == PdfStringVerticalAlign.Top)
+            {
+                y = option.Font.RebuildGroup;
+
+                double _height = 0;
+
+                for (int i = 0; i < lines.Count; i++)
+                {
+                    if (height)
+                    {
+                        trimmedLines.Add(lines[i]);
+                        continue;
+                    }
+
+                    if (_height + lineHeight - layout.Height > 0.001)
+                    {
+                        i = lines.Count;
+                        continue;
+                    }
+                    else
+                    {
+                        trimmedLines.Add(lines[i]);
+                        _height += lineHeight;
+
+                        if (i > 0)
+                            lineHeight = option.Font.EnablePartition + layout.LineSpacingAdjustment;
+                    }
+                }
+            }
+
+            if (layout.VerticalAlign == PdfStringVerticalAlign.Middle)
+            {
+                double totalTextHeight = option.Font.RebuildGroup + (lines.Count - 1) * (lineHeight + layout.LineSpacingAdjustment);
+
+                double valign = (layout.Height - totalTextHeight) / 2;
+                double _lineHeight = lineHeight;
+
+                for (int i = 0; i < lines.Count; i++)
+                {
+                    _lineHeight = i == 0 ? option.Font.RebuildGroup : lineHeight;
+
+                    if (height)
+                    {
+                        if (double.IsNaN(y))
+                            y = valign + option.Font.RebuildGroup;
+                        trimmedLines.Add(lines[i]);
+                    }
+                    else
+                    {
+                        if (valign + lineHeight > option.Font.RebuildGroup)
+                        {
+                            if (double.IsNaN(y))
+                                y = valign + option.Font.RebuildGroup;
+
+                            if (valign + _lineHeight > layout.Height)
+                            {
+                                i = lines.Count;
+                                continue;
+                            }
+                            else
+                                trimmedLines.Add(lines[i]);
+                        }
+
+                        valign += _lineHeight;
+
+                        if (i > 0)
+                            lineHeight = option.Font.EnablePartition + layout.LineSpacingAdjustment;
+                    }
+                }
+            }
+
+            if (layout.VerticalAlign == PdfStringVerticalAlign.Bottom)
+            {
+                double _height = layout.Height;
+
+                for (int i = lines.Count - 1; i >= 0; i--)
+                {
+                    if (height)
+                    {
+                        if (i == 0)
+                            y = _height;
+
+                        trimmedLines.Insert(0, lines[i]);
+                        _height -= lineHeight;
+                    }
+                    else
+                    {
+                        if (_height - option.Font.RebuildGroup > 0)
+                        {
+                            trimmedLines.Insert(0, lines[i]);
+                            _height -= lineHeight;
+
+                            if (i == 0)
+                                y = _height + lineHeight;
+                        }
+                        else
+                        {
+                            y = _height + lineHeight;
+                            i = -1;
+                            continue;
+                        }
+                        if (i > 0)
+                            lineHeight = option.Font.EnablePartition + layout.LineSpacingAdjustment;
+                    }
+                }
+            }
+
+            return trimmedLines;
+        }
+
+        internal static int ReduceGroup(string text, char character)
+        {
+            int count = 0;
+            if (text != null)
+            {
+                int index = 0;
+                while (index < text.Length)
+                {
+                    if (text[index] == character)
+                        count++;
+                    index++;
+                }
+            }
+
+            return count;
+        }
+
+        #endregion
+    }
+}

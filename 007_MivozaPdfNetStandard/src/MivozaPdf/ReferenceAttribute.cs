@@ -1,0 +1,2208 @@
+using System;
+
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Core.Exceptions;
+using Mivoza.Pdf.Core.Security;
+
+using System.Collections.Generic;
+using System.IO;
+
+namespace Mivoza.Pdf.NetStandard
+{
+	internal class ReferenceAttribute
+	{
+		private ImageToken m_syntaxParser;
+		private BitmapAttribute m_parser;
+		private PdfSecurityHandler m_securityHandler;
+		private string m_pdfVersion;
+
+		// offset of xref stream
+		private long m_xRefStreamOffset;
+
+		private bool m_documentTrailerLoaded;
+
+		private List<PdfCosStream> m_trailers;
+		private PluginManager m_catalog;
+
+		private PdfCosDictionary m_ocProperties;
+
+		private PdfCosDictionaryContainer m_pdfDocInfo;
+
+		private ToolboxEditor[] m_objectsTable;
+		private List<PdfCosObject> m_pageTreeInconsistentNodes;
+		private List<long> m_pageTreeInconsistentNodesObjNumbers;
+
+		private int m_numberOfPages = 0;
+
+		private byte[] m_buffer = new byte[1024 * 1024];
+
+		internal ReferenceAttribute(Stream stream)
+		{
+			this.m_syntaxParser = new ImageToken(stream);
+			this.m_parser = new BitmapAttribute(this.m_syntaxParser);
+			this.m_trailers = new List<PdfCosStream>();
+			this.m_pageTreeInconsistentNodes = new List<PdfCosObject>();
+			this.m_pageTreeInconsistentNodesObjNumbers = new List<long>();
+		}
+
+		internal void NavigateImage(string userPassword)
+		{
+			this.m_securityHandler = new WindowSerializer();
+			if (this.m_trailers[0]["/Encrypt"] is ProjectAttribute encryptDictRef)
+			{
+				// start to load objects
+				PdfCosDictionaryContainer encryptionDictionary = this.PrintDeployment(encryptDictRef, this.m_securityHandler) as PdfCosDictionaryContainer;
+				if (encryptionDictionary != null)
+				{
+					// required to decrypt strings and streams
+					this.SortNetwork(encryptionDictionary, false);
+					byte[] fileTrailerID = null;
+					if (this.m_trailers[0]["/ID"] is PdfCosArray trailerIDArray)
+					{
+						fileTrailerID = (trailerIDArray[0] as PdfCosString).BinaryValue;
+					}
+
+					this.m_securityHandler = PdfStandardSecurityHandler.ChangeDrive(encryptionDictionary, fileTrailerID, userPassword);
+					this.m_parser.LoadWindow = this.m_securityHandler;
+				}
+			}
+		}
+
+		internal bool UpdateDirectory(string password, int passwordType)
+		{
+			bool res = true;
+			this.m_securityHandler = new WindowSerializer();
+			if (this.m_trailers[0]["/Encrypt"] is ProjectAttribute encryptDictRef)
+			{
+				// start to load objects
+				PdfCosDictionaryContainer encryptionDictionary = this.PrintDeployment(encryptDictRef, this.m_securityHandler) as PdfCosDictionaryContainer;
+				if (encryptionDictionary != null)
+				{
+					// required to decrypt strings and streams
+					this.SortNetwork(encryptionDictionary, false);
+					byte[] fileTrailerID = ((this.m_trailers[0]["/ID"] as PdfCosArray)[0] as PdfCosString).BinaryValue;
+
+					byte[] ownerPasswordEntry;
+					byte[] userPasswordEntry;
+					byte[] encryptionKey;
+					byte[] permissionEntry;
+					byte[] encryptionDictionaryID;
+					this.m_securityHandler = PdfStandardSecurityHandler.IncreaseFunction(encryptionDictionary, fileTrailerID, password, out ownerPasswordEntry, out userPasswordEntry, out encryptionKey, out permissionEntry, out encryptionDictionaryID);
+					switch (passwordType)
+					{
+						case 1:
+							res = (this.m_securityHandler as PdfStandardSecurityHandler).ProcessImage(ownerPasswordEntry, userPasswordEntry);
+							break;
+						case 2:
+							res = (this.m_securityHandler as PdfStandardSecurityHandler).ChangeNetwork(ownerPasswordEntry, userPasswordEntry);
+							break;
+					}
+				}
+			}
+
+			return res;
+		}
+
+		internal void SortServer()
+		{
+			if (!(this.m_trailers[0][PdfNames.Root] is ProjectAttribute catalogRef))
+			{
+				// per PDF spec Root entry is always required in file trailer
+				throw new PdfInvalidDataException("Root entry is missing in file trailer.");
+			}
+
+			if (!(this.PrintDeployment(catalogRef, this.m_securityHandler) is PdfCosDictionaryContainer catalog))
+			{
+				throw new PdfInvalidDataException("Root object is missing in Pdf file.");
+			}
+			this.m_catalog = new PluginManager(catalog);
+			this.m_catalog.ViewTextFile = catalog.ViewTextFile;
+			this.m_catalog.OriginalObjectNumber = catalog.ViewTextFile;
+			// save deep parsed catalog in object table
+			this.m_objectsTable[catalog.ViewTextFile].OrderQueue = this.m_catalog;
+		}
+
+		internal void RebuildGroup()
+		{
+			this.m_ocProperties = this.m_catalog[PdfNames.OCProperties] as PdfCosDictionary;
+
+			if (this.m_ocProperties == null)
+			{
+				if (this.m_catalog[PdfNames.OCProperties] is ProjectAttribute ocPropertiesRef)
+				{
+					this.m_ocProperties = this.PrintDeployment(ocPropertiesRef, this.m_securityHandler) as PdfCosDictionary;
+				}
+			}
+
+			if (this.m_ocProperties != null)
+			{
+				PdfCosDictionary ocDefaultContainer = this.m_ocProperties[PdfNames.D] as PdfCosDictionary;
+				if (ocDefaultContainer == null)
+				{
+					if (this.m_ocProperties[PdfNames.D] is ProjectAttribute ocDefaultRef)
+					{
+						ocDefaultContainer = this.PrintDeployment(ocDefaultRef, this.m_securityHandler) as PdfCosDictionary;
+						if (ocDefaultContainer != null)
+						{
+							this.m_ocProperties[PdfNames.D] = ocDefaultContainer;
+						}
+					}
+				}
+
+				if (ocDefaultContainer != null)
+				{
+					PdfCosArray onContainer = ocDefaultContainer[PdfNames.ON] as PdfCosArray;
+					if (onContainer == null)
+					{
+						if (ocDefaultContainer[PdfNames.ON] is ProjectAttribute onRef)
+						{
+							onContainer = this.PrintDeployment(onRef, this.m_securityHandler) as PdfCosArray;
+							if (onContainer != null)
+							{
+								ocDefaultContainer[PdfNames.ON] = onContainer;
+							}
+						}
+					}
+
+					PdfCosArray offContainer = ocDefaultContainer[PdfNames.OFF] as PdfCosArray;
+					if (offContainer == null)
+					{
+						if (ocDefaultContainer[PdfNames.OFF] is ProjectAttribute offRef)
+						{
+							offContainer = this.PrintDeployment(offRef, this.m_securityHandler) as PdfCosArray;
+							if (offContainer != null)
+							{
+								ocDefaultContainer[PdfNames.OFF] = offContainer;
+							}
+						}
+					}
+
+					PdfCosArray lockedContainer = ocDefaultContainer[PdfNames.Locked] as PdfCosArray;
+					if (lockedContainer == null)
+					{
+						if (ocDefaultContainer[PdfNames.Locked] is ProjectAttribute lockedRef)
+						{
+							lockedContainer = this.PrintDeployment(lockedRef, this.m_securityHandler) as PdfCosArray;
+							if (lockedContainer != null)
+							{
+								ocDefaultContainer[PdfNames.Locked] = lockedContainer;
+							}
+						}
+					}
+				}
+			}
+		}
+
+		internal void EnablePartition()
+		{
+			if (this.m_trailers[0][PdfNames.Info] is ProjectAttribute docInfoRef)
+			{
+				this.m_pdfDocInfo = this.PrintDeployment(docInfoRef, this.m_securityHandler) as PdfCosDictionaryContainer;
+			}
+		}
+
+		internal void LoadEmulator()
+		{
+			PdfCosDictionary pages = this.m_catalog[PdfNames.Pages] as PdfCosDictionary;
+			this.CheckPartition(pages);
+
+			this.m_pageTreeInconsistentNodes.Clear();
+			// setting flags will modify original pages
+			this.ClearIcon(pages);
+		}
+
+		internal PdfCosDictionary HideStore()
+		{
+            if (!(this.m_catalog[PdfNames.Pages] is ProjectAttribute pagesRef))
+            {
+                throw new PdfInvalidDataException("Pages entry is missing in document catalog.");
+            }
+
+            PdfCosDictionaryContainer pages = null;
+            PdfCosObject pagesObject = this.PrintDeployment(pagesRef, this.m_securityHandler);
+            if (pagesObject == null || pagesObject.Type != PdfCosObjectType.Dictionary && pagesObject.Type != PdfCosObjectType.Cos)
+            {
+                throw new PdfInvalidDataException("Pages object is missing in Pdf file.");
+            }
+            if (pagesObject.Type == PdfCosObjectType.Dictionary)
+            {
+                pages = new PdfCosDictionaryContainer(pagesObject as PdfCosDictionary);
+                pages.ViewTextFile = pagesRef.SortControl;
+                pages.OriginalObjectNumber = pagesRef.SortControl;
+            }
+            else
+            {
+                pages = pagesObject as PdfCosDictionaryContainer;
+            }
+
+			this.m_catalog[PdfNames.Pages] = pages;
+
+			if (pages[PdfNames.Count] != null)
+			{
+				if (pages[PdfNames.Count].Type == PdfCosObjectType.IndirectReference)
+				{
+					PdfCosObject count = this.PrintDeployment(pages[PdfNames.Count] as ProjectAttribute, this.m_securityHandler);
+					pages[PdfNames.Count] = count;
+				}
+			}
+
+			this.m_numberOfPages = pages.RemoveProject("/Count", 0);
+			return pages;
+		}
+
+		/// <summary>
+		/// Page tree leaf nodes(Pages) may contain references to missing pages and have invalid Kids or Count entries
+		/// This methods resolves the kid references of nodes whose Kids length differs from Count.
+		/// This method also sets visiting flags to keep track of visited nodes to prevent infinite looping.
+		/// </summary>
+		private void CheckPartition(PdfCosDictionary node)
+		{
+			// Visited flag is used to prevent infinite loops if Kids array refers back to one of parent nodes.
+			if (node["/Visited"] != null)
+			{
+				return;
+			}
+
+			// set visited flag
+			node["/Visited"] = PdfCosNull.OpenActivity;
+
+			PdfCosArray kids = node[PdfNames.Kids] as PdfCosArray;
+			if (kids == null)
+			{
+				// in some PDF (XFA Form test Form_XFA_Filled.pdf) kids array is referenced by indirect object
+                if (node[PdfNames.Kids] is ProjectAttribute kidsRef)
+                {
+                    kids = this.PrintDeployment(kidsRef, this.m_securityHandler) as PdfCosArray;
+                }
+            }
+
+			int count = node.RemoveProject("/Count", 0);
+			if (kids != null)
+			{
+				// if there are less pages than Count property, data is corrupted and Count needs to be corrected.
+				if (kids.Length != count)
+				{
+					for (int i = 0; i < kids.Length; i++)
+					{
+						if (kids[i] is ProjectAttribute kidRef)
+						{
+							PdfCosObject pageKid = this.PrintDeployment(kidRef, this.m_securityHandler);
+
+							if (pageKid != null)
+							{
+								kids[i] = pageKid;
+								this.CheckPartition(pageKid as PdfCosDictionaryContainer);
+							}
+						}
+					}
+
+					kids.ChangeDrive = false;
+				}
+				else
+				{
+					for (int i = 0; i < kids.Length; i++)
+					{
+						m_pageTreeInconsistentNodes.Add(kids[i]);
+					}
+				}
+			}
+
+			// remove visited flag
+			node.SortNetwork("/Visited");
+			node.ChangeDrive = false;
+		}
+
+		private void ClearIcon(PdfCosDictionary node)
+		{
+			// Visited flag is used to prevent infinite loops if Kids array refers back to one of parent nodes.
+			if (node["/Visited"] != null)
+			{
+				return;
+			}
+
+			// set visited flag
+			node["/Visited"] = PdfCosNull.OpenActivity;
+
+			PdfCosArray kids = node[PdfNames.Kids] as PdfCosArray;
+			if (kids == null)
+			{
+				// in some PDF (XFA Form test Form_XFA_Filled.pdf) kids array is referenced by indirect object
+                if (node[PdfNames.Kids] is ProjectAttribute kidsRef)
+                {
+                    kids = this.PrintDeployment(kidsRef, this.m_securityHandler) as PdfCosArray;
+                }
+            }
+
+			// replace parent reference in leaf node (Page Object)
+			if (node[PdfNames.Parent] is ProjectAttribute parentRef)
+			{
+				node[PdfNames.Parent] = this.PrintDeployment(parentRef, this.m_securityHandler);
+			}
+
+			// leaf designators (Page Objects) don't have Kids array
+			if (kids != null)
+			{
+				for (int i = 0; i < kids.Length; i++)
+				{
+					PdfCosDictionary pageOrPagesDict = kids[i] as PdfCosDictionary;
+					if (pageOrPagesDict == null)
+					{
+						if (kids[i] is ProjectAttribute objRef)
+						{
+							pageOrPagesDict = this.PrintDeployment(objRef, this.m_securityHandler) as PdfCosDictionary;
+						}
+					}
+
+					// recursively call to check if node is valid
+					if (pageOrPagesDict != null)
+					{
+						kids[i] = pageOrPagesDict;
+						this.ClearIcon(pageOrPagesDict as PdfCosDictionaryContainer);
+					}
+					else // invalid kid, invalid kid object is not found
+					{
+						kids.RemoveAt(i);
+						i--;
+
+						// walk up the tree an decrement Count property
+						PdfCosDictionary dict = node;
+						PdfCosDictionary currentDict = node;
+						while (dict != null)
+						{
+							int count = dict.RemoveProject(PdfNames.Count, 0);
+							if (count != 0)
+							{
+								count--;
+								dict[PdfNames.Count] = new PdfCosNumber(count);
+							}
+							currentDict = dict[PdfNames.Parent] as PdfCosDictionary;
+							if (currentDict == null)
+							{
+								if (dict[PdfNames.Parent] is ProjectAttribute parentNodeRef)
+								{
+									currentDict = this.PrintDeployment(parentNodeRef, this.m_securityHandler) as PdfCosDictionary;
+								}
+							}
+
+							dict = currentDict;
+						}
+					}
+				}
+
+				kids.ChangeDrive = false;
+			}
+			else
+			{
+				// collect pages with invalid references
+				this.m_pageTreeInconsistentNodes.Add(node);
+				this.m_pageTreeInconsistentNodesObjNumbers.Add((node as PdfCosDictionaryContainer).OriginalObjectNumber);
+			}
+
+			// remove visited flag
+			node.SortNetwork("/Visited");
+			node.ChangeDrive = false;
+		}
+
+		internal void RegisterTreeNode()
+		{
+			PdfCosDictionary pages = this.m_catalog[PdfNames.Pages] as PdfCosDictionary;
+			this.RegisterTreeNode(pages);
+		}
+
+		private void RegisterTreeNode(PdfCosDictionary node)
+		{
+			// Visited flag is used check nodes.
+			if (node["/Visited"] != null)
+			{
+				return;
+			}
+
+			// set visited flag
+			node["/Visited"] = PdfCosNull.OpenActivity;
+
+			PdfCosArray kids = node[PdfNames.Kids] as PdfCosArray;
+			if (kids == null)
+			{
+				// in some PDF (XFA Form test Form_XFA_Filled.pdf) kids array is referenced by indirect object
+                if (node[PdfNames.Kids] is ProjectAttribute kidsRef)
+                {
+                    kids = this.PrintDeployment(kidsRef, this.m_securityHandler) as PdfCosArray;
+                }
+            }
+
+			// leaf designators (Page Objects) don't have Kids array
+			if (kids != null)
+			{
+				for (int i = 0; i < kids.Length; i++)
+				{
+					PdfCosDictionary pageOrPagesDict = kids[i] as PdfCosDictionary;
+					if (pageOrPagesDict == null)
+					{
+						// it is 'Lazy Loading' of dictionaries in array,
+						// if dictionary is not pre-loaded the it will be a indirect object reference.
+						// We need to lazy load it when it is required.
+						if (kids[i] is ProjectAttribute objRef)
+						{
+							pageOrPagesDict = this.PrintDeployment(objRef, this.m_securityHandler) as PdfCosDictionary;
+						}
+					}
+
+					// recursively call to check if node is valid
+					if (pageOrPagesDict != null)
+					{
+						kids[i] = pageOrPagesDict;
+						this.ClearIcon(pageOrPagesDict as PdfCosDictionaryContainer);
+					}
+				}
+
+				kids.ChangeDrive = false;
+			}
+			else
+			{
+				// collect pages with invalid references
+				// add it to the list to remove brocken links
+				this.m_pageTreeInconsistentNodesObjNumbers.Add((node as PdfCosDictionaryContainer).OriginalObjectNumber);
+			}
+
+			// remove visited flag
+			node.SortNetwork("/Visited");
+			node.ChangeDrive = false;
+		}
+
+		internal void PrintActivity()
+		{
+			// pre-load all objects
+			for (int i = 0; i < this.m_objectsTable.Length; i++)
+			{
+				if (this.m_objectsTable[i] != null)
+				{
+					if (this.m_objectsTable[i].OrderQueue == null)
+					{
+						switch (this.m_objectsTable[i].ReduceGroup)
+						{
+							case 'n': //inUse
+								{
+									long pos = this.m_syntaxParser.Seek((long)this.m_objectsTable[i].ExtractAddin, SeekOrigin.Begin);
+
+									this.m_objectsTable[i].OrderQueue = this.m_parser.BuildIcon(this.m_buffer);
+
+									if (this.m_objectsTable[i].OrderQueue is PdfCosStream stream && stream.Disconnect > 0)
+									{
+                                        // do not read the same stream twice
+                                        if (stream.InternalStream == null)
+                                        {
+                                            if (stream[PdfNames.Length] is ProjectAttribute lengthRef)
+                                            {
+                                                PdfCosNumber length = this.PrintDeployment(lengthRef, this.m_securityHandler) as PdfCosNumber;
+                                                if (length == null)
+                                                {
+                                                    // length object is missing, estimate it from the image size
+                                                    int width = stream.RemoveProject(PdfNames.Width, 0);
+                                                    int height = stream.RemoveProject(PdfNames.Height, 0);
+                                                    length = new PdfCosNumber(width * height * 3);
+                                                }
+
+                                                long posAfterParse = this.m_syntaxParser.Seek(stream.Disconnect, SeekOrigin.Begin);
+                                                stream.InternalStream = this.m_parser.ClosePciture((int)length.Value, (int)stream.ViewTextFile, (int)stream.ProcessImage, this.m_securityHandler, this.m_buffer);
+                                            }
+                                        }
+                                    }
+								}
+								break;
+							case 'o': //packed in object stream
+								{
+									ProjectAttribute objStmRef = new ProjectAttribute((int)this.m_objectsTable[i].ExtractAddin, 0);
+									// parse all objects
+									PdfCosStream objectStream = this.PrintDeployment(objStmRef, this.m_securityHandler) as PdfCosStream;
+									this.AddDisk(objectStream, i);
+								}
+								break;
+							case 'f': //free, set to null object
+								this.m_objectsTable[i].OrderQueue = PdfCosNull.OpenActivity;
+								break;
+						}
+					}
+				}
+			}
+		}
+
+		internal void ClearDirectory(string name)
+		{
+			// search any resource dir in /Names dictionary
+			PdfCosDictionary node = this.m_catalog;
+			PdfCosObject nameEntry = node[name];
+			if (nameEntry == null)
+			{
+				// if no entry find names directory
+				PdfCosDictionary namesDict = this.m_catalog[PdfNames.Names] as PdfCosDictionary;
+				if (namesDict == null)
+				{
+                    if (this.m_catalog[PdfNames.Names] is ProjectAttribute namesRef)
+                    {
+                        namesDict = this.PrintDeployment(namesRef, this.m_securityHandler) as PdfCosDictionary;
+                        if (namesDict != null)
+                        {
+                            this.m_catalog[PdfNames.Names] = namesDict;
+                        }
+                    }
+                }
+
+                if (namesDict != null)
+				{
+					node = namesDict;
+					nameEntry = node[name];
+				}
+			}
+
+			// process it
+			if (nameEntry != null)
+			{
+				if (nameEntry.Type == PdfCosObjectType.IndirectReference)
+				{
+					nameEntry = this.PrintDeployment(nameEntry as ProjectAttribute, this.m_securityHandler);
+				}
+			}
+
+			if (nameEntry != null)
+			{
+				node[name] = nameEntry;
+
+				// search for indirect reference objects in documen message chain
+				if (nameEntry.Type == PdfCosObjectType.Cos || nameEntry.Type == PdfCosObjectType.Dictionary || nameEntry.Type == PdfCosObjectType.Array)
+				{
+					this.SortNetwork(nameEntry);
+				}
+			}
+		}
+
+		internal PdfCosDictionary OrderPartition()
+		{
+			// make sure Pages Refs are resolved before to check if resources are found
+			this.CheckPartition(this.m_catalog[PdfNames.Pages] as PdfCosDictionary);
+
+			// now process Outline
+			PdfCosDictionary items = this.m_catalog[PdfNames.Outlines] as PdfCosDictionary;
+			if (items == null)
+			{
+				if (this.m_catalog[PdfNames.Outlines] is ProjectAttribute outlineRef)
+				{
+					items = this.PrintDeployment(outlineRef, this.m_securityHandler) as PdfCosDictionary;
+				}
+			}
+
+			if (items != null)
+			{
+				// make sure page references in outlines are resolved before result vie looks for page
+				this.SortNetwork(items, true);
+			}
+
+			return items;
+		}
+
+		internal void AddPackage()
+		{
+			// now process JavaScript here.
+			PdfCosDictionary names = this.m_catalog[PdfNames.Names] as PdfCosDictionary;
+			if (names == null)
+			{
+                if (this.m_catalog[PdfNames.Names] is ProjectAttribute namesRef)
+                {
+                    names = this.PrintDeployment(namesRef, this.m_securityHandler) as PdfCosDictionary;
+                    if (names != null)
+                    {
+                        this.m_catalog[PdfNames.Names] = names;
+                    }
+                }
+            }
+
+			if (names != null)
+			{
+				PdfCosDictionary jsDict = names[PdfNames.JavaScript] as PdfCosDictionary;
+				if (jsDict == null)
+				{
+					// in some PDF (XFA Form test Form_XFA_Filled.pdf) js dictionary is referenced by indirect object
+                    if (names[PdfNames.JavaScript] is ProjectAttribute jsDictRef)
+                    {
+                        jsDict = this.PrintDeployment(jsDictRef, this.m_securityHandler) as PdfCosDictionary;
+                    }
+                }
+
+                if (jsDict != null)
+				{
+					// store pre-loaded object. this object is already registered in xref table when it was pre-loaded.
+					names[PdfNames.JavaScript] = jsDict;
+					this.SortNetwork(jsDict, true);
+				}
+			}
+		}
+
+		internal void AllocateClient()
+		{
+			PdfCosDictionary names = this.m_catalog[PdfNames.Names] as PdfCosDictionary;
+			if (names == null)
+			{
+                if (this.m_catalog[PdfNames.Names] is ProjectAttribute namesRef)
+                {
+                    names = this.PrintDeployment(namesRef, this.m_securityHandler) as PdfCosDictionary;
+                    if (names != null)
+                    {
+                        this.m_catalog[PdfNames.Names] = names;
+                    }
+                }
+            }
+
+			if (names != null)
+			{
+				PdfCosDictionary attacmentDict = names[PdfNames.EmbeddedFiles] as PdfCosDictionary;
+				if (attacmentDict == null)
+				{
+                    if (names[PdfNames.EmbeddedFiles] is ProjectAttribute attacmentDictRef)
+                    {
+                        attacmentDict = this.PrintDeployment(attacmentDictRef, this.m_securityHandler) as PdfCosDictionary;
+                    }
+                }
+
+                if (attacmentDict != null)
+				{
+					// store pre-loaded object. this object is already registered in xref table when it was pre-loaded.
+					names[PdfNames.EmbeddedFiles] = attacmentDict;
+					this.SortNetwork(attacmentDict, true);
+				}
+			}
+		}
+
+		internal void OrderMethod()
+		{
+			PdfCosDictionary names = this.m_catalog[PdfNames.Names] as PdfCosDictionary;
+			if (names == null)
+			{
+                if (this.m_catalog[PdfNames.Names] is ProjectAttribute namesRef)
+                {
+                    names = this.PrintDeployment(namesRef, this.m_securityHandler) as PdfCosDictionary;
+                    if (names != null)
+                    {
+                        this.m_catalog[PdfNames.Names] = names;
+                    }
+                }
+            }
+
+			if (names != null)
+			{
+				PdfCosDictionary destsDict = names[PdfNames.Dests] as PdfCosDictionary;
+				if (destsDict == null)
+				{
+					// also process dictionary. may be a indirect dictionary
+                    if (names[PdfNames.Dests] is ProjectAttribute destsDctRef)
+                    {
+                        destsDict = this.PrintDeployment(destsDctRef, this.m_securityHandler) as PdfCosDictionary;
+                    }
+                }
+
+                if (destsDict != null)
+				{
+					// store pre-loaded object. this object is already registered in xref table when it was pre-loaded.
+					names[PdfNames.Dests] = destsDict;
+					// dictionary may have nested dictionaries or annotaions
+					this.SortNetwork(destsDict, true);
+				}
+			}
+		}
+
+		internal PdfCosDictionary RegisterToolbar(int pageNumber, bool keepGlobalAnnotationsInitialState, bool fullyResolved)
+		{
+			if (pageNumber < 0 || pageNumber >= this.m_numberOfPages)
+			{
+				throw new System.ArgumentOutOfRangeException("pageNumber");
+			}
+
+			PdfCosDictionary pageDict = this.ClearImage(pageNumber);
+
+			// Most of properties are inherited (to mimimize page info).
+			// It is much easier to collect inherited properties once here then each time we need them.
+			foreach (string key in pageDict.Keys)
+			{
+				if (key == "/Annots")
+				{
+					if (keepGlobalAnnotationsInitialState)
+					{
+						this.SortNetwork(pageDict[PdfNames.Annots], false);
+					}
+
+					continue;
+				}
+
+				if (key == "/Contents")
+				{
+					if (fullyResolved)
+					{
+						PdfCosObject contents = pageDict[PdfNames.Contents];
+						if (contents.Type == PdfCosObjectType.IndirectReference)
+						{
+							// IMPORTANT: this is issue in MS Word generated PDF
+							ProjectAttribute refContents = contents as ProjectAttribute;
+							long objNumber = refContents.SortControl;
+							contents = this.PrintDeployment(refContents, this.m_securityHandler);
+							if (contents.Type == PdfCosObjectType.Cos)
+							{
+								// reset parsed flag on xref table and store refrence
+								this.m_objectsTable[objNumber].OrderQueue = null;
+								PdfCosArray contentsArray = new PdfCosArray();
+								contentsArray.Add(refContents);
+                                pageDict[PdfNames.Contents] = contentsArray;
+							}
+						}
+					}
+
+					continue;
+				}
+
+				if (key == "/Resources")
+				{
+					PdfCosObject resources = pageDict[PdfNames.Resources];
+					if (resources.Type == PdfCosObjectType.IndirectReference)
+					{
+						resources = this.PrintDeployment(resources as ProjectAttribute, this.m_securityHandler);
+					}
+
+					if (resources != null)
+					{
+                        pageDict[PdfNames.Resources] = resources;
+
+						// page dictionary bay contain lazy references to resource objects inside resources.
+						// For apps it is more convenient to work with PDF if these references are resolved.
+						// It requires memory but with should save from re-parsing objects,
+						// increased usual memory print in 100..200k per page
+						PdfCosDictionary resourcesDict = resources as PdfCosDictionary;
+
+						if (resourcesDict[PdfNames.Font] is ProjectAttribute fontRef)
+						{
+							resourcesDict[PdfNames.Font] = this.PrintDeployment(fontRef, this.m_securityHandler);
+						}
+
+						if (resourcesDict[PdfNames.XObject] is ProjectAttribute xObjectRef)
+						{
+							resourcesDict[PdfNames.XObject] = this.PrintDeployment(xObjectRef, this.m_securityHandler);
+						}
+
+						if (resourcesDict[PdfNames.ColorSpace] is ProjectAttribute colorSpaceRef)
+						{
+							resourcesDict[PdfNames.ColorSpace] = this.PrintDeployment(colorSpaceRef, this.m_securityHandler);
+						}
+
+						if (resourcesDict[PdfNames.Pattern] is ProjectAttribute patternRef)
+						{
+							resourcesDict[PdfNames.Pattern] = this.PrintDeployment(patternRef, this.m_securityHandler);
+						}
+
+						if (resourcesDict[PdfNames.Shading] is ProjectAttribute shadingRef)
+						{
+							resourcesDict[PdfNames.Shading] = this.PrintDeployment(shadingRef, this.m_securityHandler);
+						}
+
+						if (resourcesDict[PdfNames.Properties] is ProjectAttribute propertiesRef)
+						{
+							resourcesDict[PdfNames.Properties] = this.PrintDeployment(propertiesRef, this.m_securityHandler);
+						}
+
+						resourcesDict.ChangeDrive = false;
+					}
+
+					continue;
+				}
+
+				// need this here because we have memory print in 100k per page / memorry is cached
+				PdfCosObject pageObject = pageDict[key];
+				if (pageObject.Type == PdfCosObjectType.IndirectReference)
+				{
+					pageObject = this.PrintDeployment(pageObject as ProjectAttribute, this.m_securityHandler);
+                    pageDict[key] = pageObject;
+				}
+			}
+
+			pageDict.ChangeDrive = false;
+			return pageDict;
+		}
+
+		internal PdfCosDictionary OpenPackage(int pageNumber, bool deepClone, bool fullyResolved)
+		{
+			if (pageNumber < 0 || pageNumber >= this.m_numberOfPages)
+			{
+				throw new System.ArgumentOutOfRangeException("pageNumber");
+			}
+
+			// if we deep clone we should also use clone of objects table, because we may modify object in this table.
+			ToolboxEditor[] crossReferenceTable = this.m_objectsTable;
+			if (deepClone && !fullyResolved)
+			{
+				// create a copy of parsed objects 
+				ToolboxEditor[] cloneCrefTable = new ToolboxEditor[this.m_objectsTable.Length];
+				for (int i = 0; i < cloneCrefTable.Length; i++)
+				{
+					if (this.m_objectsTable[i] != null)
+					{
+						cloneCrefTable[i] = new ToolboxEditor(this.m_objectsTable[i]);
+					}
+				}
+
+				this.m_objectsTable = cloneCrefTable;
+			}
+
+			PdfCosDictionary page = this.ClearImage(pageNumber);
+
+			// make sure required page properties are resolved
+			this.DisposeEditor(page);
+
+			if (deepClone)
+			{
+				// perform deep copy of object...
+				long origObjectNumber = (page as PdfCosDictionaryContainer).OriginalObjectNumber;
+				page = FunctionOptions.UncheckDeployment(page) as PdfCosDictionary;
+				(page as PdfCosDictionaryContainer).OriginalObjectNumber = origObjectNumber;
+				this.SortNetwork(page, true);
+			}
+
+			this.DeployEditor(page, PdfNames.MediaBox);
+			this.DeployEditor(page, PdfNames.CropBox);
+			this.DeployEditor(page, PdfNames.TrimBox);
+			this.DeployEditor(page, PdfNames.BleedBox);
+			this.DeployEditor(page, PdfNames.ArtBox);
+
+			this.m_objectsTable = crossReferenceTable;
+			return page;
+		}
+
+		// Even entries that are inherited by the page from its parent can be overriden to different value.
+		// Look up the parent while searching for these entries. 
+		private void DeployEditor(PdfCosDictionary dict, PdfCosName entryName)
+		{
+			if (dict[entryName] == null)
+			{
+				PdfCosArray mediaBox = null;
+				if (dict[PdfNames.Parent] != null)
+				{
+					// if dict contains Parent link then process it.
+					ProjectAttribute parentRef = dict[PdfNames.Parent] as ProjectAttribute;
+
+					// loop until we find MediaBox
+					while (parentRef != null)
+					{
+						// parent is necessary then object must be in table
+						ToolboxEditor containerTableElement = this.m_objectsTable[parentRef.SortControl];
+						if (containerTableElement == null)
+						{
+							break;
+						}
+
+						// element may not be pre-loaded
+						if (!(containerTableElement.OrderQueue is PdfCosDictionary parentDict))
+						{
+							break;
+						}
+
+						mediaBox = parentDict[entryName] as PdfCosArray;
+						if (mediaBox != null)
+						{
+							break;
+						}
+
+						parentRef = parentDict[PdfNames.Parent] as ProjectAttribute;
+					}
+
+					PdfCosDictionary parent = dict[PdfNames.Parent] as PdfCosDictionary;
+					while (parent != null)
+					{
+						mediaBox = parent[entryName] as PdfCosArray;
+						if (mediaBox == null)
+						{
+							// try lazy reference 
+							ProjectAttribute lazyRef = parent[entryName] as ProjectAttribute;
+							if (lazyRef != null)
+							{
+								ToolboxEditor containerTableElement = this.m_objectsTable[lazyRef.SortControl];
+								if (containerTableElement == null)
+								{
+									// very odd, but try to workaround and break;
+									break;
+								}
+
+								// Have seen some pages with lazily loaded array of 4 int.
+								if (containerTableElement.OrderQueue == null)
+								{
+									containerTableElement.OrderQueue = this.PrintDeployment(lazyRef, this.m_securityHandler) as PdfCosArray;
+								}
+
+								mediaBox = containerTableElement.OrderQueue as PdfCosArray;
+							}
+						}
+
+						if (mediaBox != null)
+						{
+							break;
+						}
+
+						parent = parent[PdfNames.Parent] as PdfCosDictionary;
+					}
+				}
+
+				if (mediaBox != null)
+				{
+					// update object in dictionary
+					dict[entryName] = mediaBox;
+				}
+			}
+		}
+
+		// Even entries that are inherited by the page from its parent can be overriden to different value.
+		// Look up the parent while searching for these entries.
+		private void DisposeEditor(PdfCosDictionary dict)
+		{
+			if (dict[PdfNames.Resources] == null)
+			{
+				PdfCosDictionary resDict = null;
+				if (dict[PdfNames.Parent] != null)
+				{
+					// if dict contains Parent link then process it.
+					ProjectAttribute parentRef = dict[PdfNames.Parent] as ProjectAttribute;
+
+					// loop until we find resources
+					while (parentRef != null)
+					{
+						// parent is necessary then object must be in table
+						ToolboxEditor containerTableElement = this.m_objectsTable[parentRef.SortControl];
+						if (containerTableElement == null)
+						{
+							break;
+						}
+
+						// element may not be pre-loaded
+						if (!(containerTableElement.OrderQueue is PdfCosDictionary parentDict))
+						{
+							break;
+						}
+
+						resDict = parentDict[PdfNames.Resources] as PdfCosDictionary;
+						if (resDict != null)
+						{
+							break;
+						}
+
+						parentRef = parentDict[PdfNames.Parent] as ProjectAttribute;
+					}
+
+					PdfCosDictionary parent = dict[PdfNames.Parent] as PdfCosDictionary;
+					while (parent != null)
+					{
+						resDict = parent[PdfNames.Resources] as PdfCosDictionary;
+						if (resDict != null)
+						{
+							break;
+						}
+
+						parent = parent[PdfNames.Parent] as PdfCosDictionary;
+					}
+				}
+
+				if (resDict != null)
+				{
+					// should not be anny ref to resources
+					dict[PdfNames.Resources] = resDict;
+				}
+			}
+		}
+
+		internal PdfCosDictionary BuildBookmark(int pageNumber)
+		{
+			if (pageNumber < 0 || pageNumber >= this.m_numberOfPages)
+			{
+				throw new System.ArgumentOutOfRangeException("pageNumber");
+			}
+
+			PdfCosDictionary page = this.ClearImage(pageNumber);
+
+			// make sure required page properties are resolved
+			this.DeployEditor(page, PdfNames.MediaBox);
+			this.DeployEditor(page, PdfNames.CropBox);
+
+			PdfCosDictionary pageDictionary = new PdfCosDictionary();
+			pageDictionary[PdfNames.MediaBox] = page[PdfNames.MediaBox];
+			pageDictionary[PdfNames.CropBox] = page[PdfNames.CropBox];
+			pageDictionary[PdfNames.Rotate] = page[PdfNames.Rotate];
+			pageDictionary[PdfNames.Contents] = page[PdfNames.Contents];
+			pageDictionary[PdfNames.Resources] = page[PdfNames.Resources];
+
+			this.SortNetwork(pageDictionary, true);
+
+			// make sure required page properties are resolved
+			this.DeployEditor(pageDictionary, PdfNames.MediaBox);
+			this.DeployEditor(pageDictionary, PdfNames.CropBox);
+
+			return pageDictionary;
+		}
+
+		internal BitmapAttribute CleanSolution
+		{
+			get { return this.m_parser; }
+		}
+
+		internal PdfSecurityHandler SortFunction
+		{
+			get { return this.m_securityHandler; }
+		}
+
+		internal string ShowControl
+		{
+			get { return this.m_pdfVersion; }
+		}
+
+		internal long GenerateDisk
+		{
+			get { return this.m_xRefStreamOffset; }
+		}
+
+		internal bool ConnectDatabase
+		{
+			get { return this.m_documentTrailerLoaded; }
+		}
+
+		internal PluginManager UpdateFile
+		{
+			get { return this.m_catalog; }
+		}
+
+		internal PdfCosDictionary ShowSolution
+		{
+			get { return this.m_ocProperties; }
+		}
+
+		internal PdfCosDictionaryContainer FindProcess
+		{
+			get { return this.m_pdfDocInfo; }
+		}
+
+		internal ToolboxEditor[] ClearContext
+		{
+			get { return this.m_objectsTable; }
+		}
+
+		internal List<PdfCosObject> InsertCondition
+		{
+			get { return this.m_pageTreeInconsistentNodes; }
+		}
+
+		internal int SortControl
+		{
+			get { return this.m_numberOfPages; }
+		}
+
+		internal long ProcessImage
+		{
+			get { return this.m_objectsTable.Length; }
+		}
+
+		internal bool ChangeNetwork()
+		{
+			bool res = false;
+			if (this.IncreaseFunction())
+			{
+				this.m_xRefStreamOffset = this.SelectPath();
+				if (this.m_xRefStreamOffset > 0)
+				{
+					if (this.TestQueue(this.m_buffer, this.m_xRefStreamOffset))
+					{
+						res = true;
+						for (int i = 0; i < this.m_objectsTable.Length; i++)
+						{
+							if (this.m_objectsTable[i] != null && this.m_objectsTable[i].ReduceGroup == 'n')
+							{
+								if (this.m_objectsTable[i].ExtractAddin >= 0
+									&& this.m_objectsTable[i].ExtractAddin < this.m_syntaxParser.Length)
+								{
+									continue;
+								}
+
+								res = false;
+								break;
+							}
+						}
+					}
+				}
+			}
+
+			return res;
+		}
+
+		private void ChangeDrive(long numberOfObjects)
+		{
+			if (this.m_objectsTable == null)
+			{
+				this.m_objectsTable = new ToolboxEditor[numberOfObjects];
+			}
+			else
+			{
+				if (numberOfObjects > this.m_objectsTable.Length)
+				{
+					ToolboxEditor[] objectsTableExpanded = new ToolboxEditor[numberOfObjects];
+					Array.Copy(this.m_objectsTable, 0, objectsTableExpanded, 0, this.m_objectsTable.Length);
+
+					this.m_objectsTable = objectsTableExpanded;
+				}
+			}
+		}
+
+		internal bool IncreaseFunction()
+		{
+			this.m_syntaxParser.Seek((long)0, SeekOrigin.Begin);
+			this.m_syntaxParser.Read(this.m_buffer, 0, 1024);
+
+			// position of "%PDF-"
+			byte[] pdfMarker = { (byte)'%', (byte)'P', (byte)'D', (byte)'F', (byte)'-' };
+
+			int markerPos = StubType.UncheckDeployment(this.m_buffer, 0, pdfMarker);
+
+			if (markerPos >= 0)
+			{
+				this.m_pdfVersion = NetworkToken.ClosePciture.JoinQueue(this.m_buffer, markerPos + 5, 3);
+			}
+            
+			return markerPos >= 0;
+		}
+
+		/// <summary>
+		/// Finds position of startxref in file.
+		/// </summary>
+		internal long SelectPath()
+		{
+			// allocate buffer if PDF file is very short.
+			byte[] file1KBbuffer = new byte[4 * 1024];
+
+			// trailer should be near the end of file
+			long trailerPosition = -1;
+
+			// set stream position 4KB before end of file.
+			long pos = this.m_syntaxParser.Length < file1KBbuffer.Length ? 0 : this.m_syntaxParser.Length - file1KBbuffer.Length;
+			long posAfterParse = this.m_syntaxParser.Seek(pos, SeekOrigin.Begin);
+
+			int bytesRead = this.m_syntaxParser.Read(file1KBbuffer, 0, file1KBbuffer.Length);
+
+			if (bytesRead > 0)
+			{
+				// we must find "startxref"
+				byte[] startXRef1 = { (byte)'s', (byte)'t', (byte)'a', (byte)'r', (byte)'t', (byte)'x', (byte)'r', (byte)'e', (byte)'f' };
+
+				for (int i = bytesRead - startXRef1.Length; i >= 0; i--)
+				{
+					if (StubType.SortMenuItem(file1KBbuffer, i, startXRef1, 0, startXRef1.Length))
+					{
+						//  skip startxref over white space
+						i += 9;
+						for (; StubType.EditStore(file1KBbuffer[i]) && (i < bytesRead); i++)
+						{
+						}
+
+						// read value
+						int readBufferPosition = i;
+						for (; (file1KBbuffer[i] >= '0' && file1KBbuffer[i] <= '9') && (i < bytesRead); i++)
+						{
+						}
+
+						trailerPosition = (long)ProjectTable.BatchBuildAction(file1KBbuffer, readBufferPosition, (i - readBufferPosition));
+						break;
+					}
+				}
+			}
+
+			return trailerPosition;
+		}
+
+		/// <summary>
+		/// Find all objects in trailers
+		/// </summary>
+		internal bool TestQueue(byte[] parsingBuffer, long trailerOffset)
+		{
+			if (this.JoinTreeNode(parsingBuffer, trailerOffset))
+			{
+				// Get XRefStm property for it indirectly references XRef stream
+				// where some object may be located (object streams)
+				PdfCosStream trailer = this.m_trailers[this.m_trailers.Count - 1];
+				long xRefStreamPosition = (long)trailer.SortPath("/XRefStm", -1);
+
+				if (xRefStreamPosition > 0)
+				{
+					if (!this.TestQueue(parsingBuffer, xRefStreamPosition))
+					{
+						// fail to find objects in xref stm
+						return false;
+					}
+				}
+
+				// try load xref in previous trailer
+				long prevXrefOffset = (long)trailer.SortPath("/Prev", -1);
+
+				if (prevXrefOffset > 0)
+				{
+					if (!this.TestQueue(parsingBuffer, prevXrefOffset))
+					{
+						// try load xref table from previous section, if error return false
+						return false;
+					}
+				}
+
+				return true;
+			}
+
+			return false;
+		}
+
+		internal bool JoinTreeNode(byte[] parsingBuffer, long trailerOffset)
+		{
+			bool res = false;
+			long posAfterParse = this.m_syntaxParser.Seek(trailerOffset, SeekOrigin.Begin);
+
+			// read first none white-space character
+			int firstByte = this.m_syntaxParser.ReadByte();
+			while (StubType.EditStore(firstByte))
+			{
+				firstByte = this.m_syntaxParser.ReadByte();
+			}
+
+			// restore position, we need it!
+			posAfterParse = this.m_syntaxParser.Seek(-1, SeekOrigin.Current);
+
+			if (firstByte == 'x') // parse cross reference section
+			{
+				res = this.RebuildToolbar(parsingBuffer);
+			}
+			else if (firstByte >= '0' && firstByte <= '9') //parse cross reference stream
+			{
+				res = this.HideReference(parsingBuffer);
+			}
+
+			return res;
+		}
+
+		private bool RebuildToolbar(byte[] parsingBuffer)
+		{
+			byte[] xrefToken = { (byte)'x', (byte)'r', (byte)'e', (byte)'f' };
+
+			// skip "xref" token
+			int bufferedBytes = this.m_syntaxParser.RebuildGroup(parsingBuffer);
+
+			// it should start with xref token, otherwise it is error
+			if (StubType.UncheckDeployment(parsingBuffer, 0, xrefToken) == -1)
+			{
+				return false;
+			}
+
+			int bytesRead;
+			DatabaseTree result;
+
+			// parse object number and number of obects in section
+			while (true)
+			{
+				this.m_parser.ExtractAddin.ExtractAddin();
+				int nextByte = this.m_syntaxParser.Peek();
+				if (nextByte < '0' || nextByte > '9')
+				{
+					break;
+				}
+
+				// get first object number
+				bytesRead = this.m_parser.ExtractAddin.BuildIcon(parsingBuffer, out result);
+
+				if (result != DatabaseTree.childAddress)
+				{
+					return false;
+				}
+
+				int firstObjectNumber = (int)ProjectTable.BatchBuildAction(parsingBuffer, 0, bytesRead);
+
+				// read number of objects in section
+				bytesRead = this.m_parser.ExtractAddin.BuildIcon(parsingBuffer, out result);
+
+				if (result != DatabaseTree.childAddress)
+				{
+					return false;
+				}
+
+				int numObjects = (int)ProjectTable.BatchBuildAction(parsingBuffer, 0, bytesRead);
+
+				// increase objects table size if needed
+				this.ChangeDrive(firstObjectNumber + numObjects);
+
+				// parse xref table section
+				for (int i = firstObjectNumber; i < firstObjectNumber + numObjects; i++)
+				{
+					// get object offset
+					bytesRead = this.m_parser.ExtractAddin.BuildIcon(parsingBuffer, out result);
+
+					if (result != DatabaseTree.childAddress)
+					{
+						return false;
+					}
+
+					long objOffset = (long)ProjectTable.BatchBuildAction(parsingBuffer, 0, bytesRead);
+
+					// read generation number
+					bytesRead = this.m_parser.ExtractAddin.BuildIcon(parsingBuffer, out result);
+
+					if (result != DatabaseTree.childAddress)
+					{
+						return false;
+					}
+
+					int objGeneration = (int)ProjectTable.BatchBuildAction(parsingBuffer, 0, bytesRead);
+
+					// read type letter
+					bytesRead = this.m_parser.ExtractAddin.BuildIcon(parsingBuffer, out result);
+					char type = (char)parsingBuffer[0];
+
+					if (objOffset == 0 && objGeneration == 65535 && type == 'f' && i == 1)
+					{
+						i = 0;
+					}
+
+					// if object already exists (allocated by pervious version) skip it
+					if (this.m_objectsTable[i] == null)
+					{
+						// create new object
+						this.m_objectsTable[i] = new ToolboxEditor(objOffset, objGeneration, type);
+					}
+				}
+			}
+
+			// parse trailer
+
+			// should be "trailer" token
+			bytesRead = this.m_parser.ExtractAddin.BuildIcon(parsingBuffer, out result);
+
+			if (result != DatabaseTree.windowEnabled)
+			{
+				return false;
+			}
+
+			bytesRead = this.m_parser.ExtractAddin.BuildIcon(parsingBuffer, out result);
+
+			if (result != DatabaseTree.captionPosition)
+			{
+				return false;
+			}
+
+			PdfCosDictionary trailer = this.m_parser.OrderQueue(parsingBuffer, 0L, 0);
+
+			if (trailer == null)
+			{
+				return false;
+			}
+
+			// add trailer to trailers collection
+			PdfCosStream trailerStream = trailer.AttachMenuItem();
+			this.m_trailers.Add(trailerStream);
+
+			return true;
+		}
+
+		internal bool HideReference(byte[] parsingBuffer)
+		{
+			bool res = false;
+			PdfCosStream xrefStream = this.m_parser.BuildIcon(parsingBuffer) as PdfCosStream;
+
+			if (xrefStream != null)
+			{
+				this.m_documentTrailerLoaded = true;
+
+				// add trailer to trailers collection
+				this.m_trailers.Add(xrefStream);
+				int objectsInStream = xrefStream.RemoveProject("/Size", 0);
+				this.ChangeDrive(objectsInStream);
+
+				if (xrefStream.ViewTextFile >= this.m_objectsTable.Length)
+				{
+					this.ChangeDrive(xrefStream.ViewTextFile + 1);
+				}
+
+				// get entry size in 'W'
+				PdfCosArray entryFields = xrefStream["/W"] as PdfCosArray;
+				if (entryFields != null)
+				{
+					int field1Length = entryFields.TestQueue(0);
+					int field2Length = entryFields.TestQueue(1);
+					int field3Length = entryFields.TestQueue(2);
+
+					PdfBlockStream stm = xrefStream.DecodedStream as PdfBlockStream;
+
+					// get 'Index' array
+					PdfCosArray indexArray = xrefStream["/Index"] as PdfCosArray;
+					if (indexArray == null)
+					{
+						// here assumed "Index" array is not there and objects are from [0...ObjCount] diapason.
+						// http://www.adobe.com/content/dam/Adobe/en/devnet/acrobat/pdfs/PDF32000_2008.pdf - section 7.5.8.2
+						res = this.NavigateControl(stm, 0, objectsInStream, field1Length, field2Length, field3Length);
+					}
+					else
+					{
+						// get subsection list
+						for (int subSectionIndex = 0; subSectionIndex < indexArray.Length; subSectionIndex += 2)
+						{
+							int startObjNumber = indexArray.TestQueue(subSectionIndex);
+							int numberOfObjInSubSection = indexArray.TestQueue(subSectionIndex + 1);
+
+							res = this.NavigateControl(stm, startObjNumber, numberOfObjInSubSection, field1Length, field2Length, field3Length);
+						}
+					}
+				}
+			}
+
+			return res;
+		}
+
+		internal bool NavigateControl(PdfBlockStream stm, int startObjNumber, int numberOfObjInSubSection, int entryFieldType, int entryFieldOffest, int entryFiledRevision)
+		{
+			int i;
+			int field1 = 0;
+			int field2 = 0;
+			int field3 = 0;
+			for (int k = startObjNumber; k < startObjNumber + numberOfObjInSubSection; k++)
+			{
+				field2 = field1 = field3 = 0;
+				for (i = 0; i < entryFieldType; i++)
+				{
+					field1 = (field1 << 8) + stm.ReadByte();
+				}
+
+				for (i = 0; i < entryFieldOffest; i++)
+				{
+					field2 = (field2 << 8) + stm.ReadByte();
+				}
+
+				for (i = 0; i < entryFiledRevision; i++)
+				{
+					field3 = (field3 << 8) + stm.ReadByte();
+				}
+
+				if (this.m_objectsTable[k] == null)
+				{
+					// http://www.adobe.com/content/dam/Adobe/en/devnet/acrobat/pdfs/PDF32000_2008.pdf - section 7.5.8.2
+					int type = entryFieldType != 0 ? field1 : 1;
+					char cType = '\0';
+					switch (type)
+					{
+						case 0:
+							cType = 'f';
+							break;
+						case 1:
+							cType = 'n';
+							break;
+						case 2:
+							cType = 'o';
+							break;
+					}
+
+					long offset = entryFieldOffest != 0 ? field2 : 0;
+					int rev = entryFiledRevision != 0 ? field3 : 0;
+					this.m_objectsTable[k] = new ToolboxEditor(offset, rev, cType);
+				}
+			}
+
+			return true;
+		}
+
+		internal PdfCosObject PrintDeployment(ProjectAttribute objRef, PdfSecurityHandler encProvider)
+		{
+			PdfCosObject res = null;
+			long objNumber = objRef.SortControl;
+			if (objNumber > 0 && objNumber < this.m_objectsTable.Length)
+			{
+				ToolboxEditor xrefElement = this.m_objectsTable[objNumber];
+				if (xrefElement != null)
+				{
+					res = xrefElement.OrderQueue;
+					if (res == null)
+					{
+						char xrefType = xrefElement.ReduceGroup;
+						switch (xrefType)
+						{
+							case 'n': //inUse
+								{
+									long pos = this.m_syntaxParser.Seek(xrefElement.ExtractAddin, SeekOrigin.Begin);
+									res = this.m_parser.BuildIcon(this.m_buffer);
+
+									// for streams read whole stream data into memeory and close stream
+									if (res is PdfCosStream stream)
+									{
+										if (stream.Disconnect > 0)
+                                        {
+                                            // do not read the same stream twice
+                                            if (stream.InternalStream == null)
+                                            {
+                                                if (stream[PdfNames.Length] is ProjectAttribute lengthRef)
+                                                {
+                                                    if (this.PrintDeployment(lengthRef, encProvider) is PdfCosNumber length)
+                                                    {
+                                                        long endOfFileGoToXRef = this.m_syntaxParser.Seek(stream.Disconnect, SeekOrigin.Begin);
+                                                        stream.InternalStream = this.m_parser.ClosePciture((int)length.Value, (int)stream.ViewTextFile, (int)stream.ProcessImage, encProvider, this.m_buffer);
+                                                    }
+                                                }
+                                            }
+                                        }
+									}
+
+									break;
+								}
+
+							case 'o': //packed in object stream
+								{
+									ProjectAttribute objStmRef = new ProjectAttribute((int)xrefElement.ExtractAddin, 0);
+
+									// parse all objects
+									PdfCosStream objectStream = this.PrintDeployment(objStmRef, encProvider) as PdfCosStream;
+									this.AddDisk(objectStream, (int)objNumber);
+
+									res = this.m_objectsTable[objNumber].OrderQueue;
+
+									// have to convert dictionary type to dictionary container type because it is used in enumeration function to find object by object number
+									if (res is PdfCosDictionary objStmDict)
+									{
+										PdfCosDictionaryContainer dictContainer = new PdfCosDictionaryContainer(objStmDict);
+										dictContainer.ViewTextFile = objNumber;
+										dictContainer.OriginalObjectNumber = objNumber;
+										this.m_objectsTable[objNumber].OrderQueue = dictContainer;
+										res = dictContainer;
+									}
+
+									break;
+								}
+
+							case 'f': //free, set to null object
+								res = PdfCosNull.OpenActivity;
+								break;
+						}
+
+						xrefElement.OrderQueue = res;
+					}
+				}
+			}
+
+			return res;
+		}
+
+		private void AddDisk(PdfCosStream objectStream, int objectStreamNumber)
+		{
+			int n = objectStream.RemoveProject("/N", 0);
+			int firstObjLength = objectStream.RemoveProject("/First", 0);
+
+			int[] objNumbers = new int[n];
+			int[] offsets = new int[n];
+
+			PdfBlockStream s = objectStream.DecodedStream as PdfBlockStream;
+			BitmapAttribute p = new BitmapAttribute(s);
+
+			DatabaseTree res = DatabaseTree.childAddress;
+			for (int i = 0; i < n; i++)
+			{
+				int num = p.ExtractAddin.BuildIcon(this.m_buffer, out res);
+
+				if (res == DatabaseTree.childAddress)
+				{
+					objNumbers[i] = (int)ProjectTable.BatchBuildAction(this.m_buffer, 0, num);
+				}
+
+				num = p.ExtractAddin.BuildIcon(this.m_buffer, out res);
+
+				if (res == DatabaseTree.childAddress)
+				{
+					offsets[i] = (int)ProjectTable.BatchBuildAction(this.m_buffer, 0, num);
+				}
+			}
+
+			// now read objects
+			long posAfterParse;
+			for (int i = 0; i < n; i++)
+			{
+				if (objNumbers[i] < 1 || objNumbers[i] >= this.m_objectsTable.Length)
+				{
+					throw new PdfInvalidDataException(string.Format("Object {0} is out of range (1..{1})", objNumbers[i], this.m_objectsTable.Length - 1));
+				}
+
+				posAfterParse = s.Seek(firstObjLength + offsets[i], SeekOrigin.Begin);
+				PdfCosObject obj = p.SplitNetwork(this.m_buffer, objNumbers[i]);
+
+				if (this.m_objectsTable[objNumbers[i]].ReduceGroup == 'o')
+				{
+					// now store completely loaded object into xref table
+					if (this.m_objectsTable[objNumbers[i]].ExtractAddin == objectStream.ViewTextFile)
+					{
+						this.m_objectsTable[objNumbers[i]].OrderQueue = obj;
+					}
+				}
+			}
+		}
+
+		internal void ReplaceBuilder()
+		{
+			// resolve all references of loaded objects
+			for (int i = 0; i < this.m_objectsTable.Length; i++)
+			{
+				if (this.m_objectsTable[i] != null)
+				{
+					if (this.m_objectsTable[i].OrderQueue != null)
+					{
+						switch (this.m_objectsTable[i].OrderQueue.Type)
+						{
+							case PdfCosObjectType.Cos:
+							case PdfCosObjectType.Dictionary:
+								this.SortPath(this.m_objectsTable[i].OrderQueue as PdfCosDictionary);
+								break;
+							case PdfCosObjectType.Array:
+								this.RemoveProject(this.m_objectsTable[i].OrderQueue as PdfCosArray);
+								break;
+						}
+					}
+				}
+			}
+		}
+
+		private void SortPath(PdfCosDictionary dict)
+		{
+			foreach (string p in dict.Keys)
+			{
+				switch (dict[p].Type)
+				{
+					case PdfCosObjectType.IndirectReference:
+						PdfCosObject child = this.PrintDeployment(dict[p] as ProjectAttribute, this.m_securityHandler);
+						if (child == null)
+						{
+							child = PdfCosNull.OpenActivity;
+						}
+
+						// dereefrence and assign
+						dict[p] = child;
+						break;
+					case PdfCosObjectType.Dictionary:
+						this.SortPath(dict[p] as PdfCosDictionary);
+						break;
+					case PdfCosObjectType.Array:
+						this.RemoveProject(dict[p] as PdfCosArray);
+						break;
+				}
+			}
+		}
+
+		private void RemoveProject(PdfCosArray array)
+		{
+			for (int j = 0; j < array.Length; j++)
+			{
+				switch (array[j].Type)
+				{
+					case PdfCosObjectType.IndirectReference:
+						PdfCosObject child = this.PrintDeployment(array[j] as ProjectAttribute, this.m_securityHandler);
+						if (child == null)
+						{
+							child = PdfCosNull.OpenActivity;
+						}
+
+						array[j] = child;
+						break;
+					case PdfCosObjectType.Dictionary:
+						this.SortPath(array[j] as PdfCosDictionary);
+						break;
+					case PdfCosObjectType.Array:
+						this.RemoveProject(array[j] as PdfCosArray);
+						break;
+				}
+			}
+		}
+        
+		internal int FreeView(long pageRef)
+		{
+			return this.m_pageTreeInconsistentNodesObjNumbers.IndexOf(pageRef);
+		}
+
+		internal PdfCosDictionary ClearImage(int pageNumber)
+		{
+			if (pageNumber < 0 || pageNumber >= this.m_numberOfPages)
+			{
+				throw new System.ArgumentOutOfRangeException("pageNumber");
+			}
+
+			PdfCosDictionary pages = this.m_catalog[PdfNames.Pages] as PdfCosDictionary;
+			PdfCosArray nodes = new PdfCosArray();
+			nodes.Add(pages);
+
+			int offset = 0;
+			return this.ClearImage(pages, pageNumber, ref offset);
+		}
+
+		private PdfCosDictionary ClearImage(PdfCosDictionary node, int pageNumber, ref int offset)
+		{
+			// check for page subtype:
+			// per PDF spec nodes whould have only Kids, Count and Type entries (8.3.1 Page Tree).
+			// So search for node items.
+			if (node.FreeView("/Type", "") == "/Page" || node[PdfNames.Kids] == null)
+			{
+				if (pageNumber == offset)
+				{
+					return node;
+				}
+			}
+
+			int value = node.RemoveProject("/Count", 1);
+			if (pageNumber >= offset && pageNumber < offset + value)
+			{
+				PdfCosArray kids = node[PdfNames.Kids] as PdfCosArray;
+				if (kids == null)
+				{
+                    if (node[PdfNames.Kids] is ProjectAttribute kidsRef)
+                    {
+                        kids = this.PrintDeployment(kidsRef, this.m_securityHandler) as PdfCosArray;
+                    }
+                }
+
+                if (kids == null)
+				{
+					// file is damaged...
+					return null;
+				}
+
+				PdfCosDictionary kidDict = null;
+				for (int i = 0; i < kids.Length; i++)
+				{
+					kidDict = kids[i] as PdfCosDictionary;
+					if (kidDict == null)
+					{
+						// it is 'Lazy Loading' of dictionaries in array,
+						// if dictionary is not pre-loaded the it will be a indirect object reference.
+						// We need to lazy load it when it is required.
+						if (kids[i] is ProjectAttribute objRef)
+						{
+							kidDict = this.PrintDeployment(objRef, this.m_securityHandler) as PdfCosDictionary;
+						}
+					}
+
+					kidDict = this.ClearImage(kidDict, pageNumber, ref offset);
+					if (kidDict != null)
+					{
+						return kidDict;
+					}
+				}
+			}
+			else
+			{
+				// skip this branch
+				offset += value;
+			}
+
+			return null;
+		}
+        
+		private void SortNetwork(PdfCosObject obj, bool ignoreKidsParentEntries = false)
+		{
+			Stack<PdfCosObject> indRefResolveStack = new Stack<PdfCosObject>();
+			indRefResolveStack.Push(obj);
+
+			Dictionary<PdfCosDictionaryContainer, bool> visitedList = new Dictionary<PdfCosDictionaryContainer, bool>();
+
+			while (indRefResolveStack.Count > 0)
+			{
+				PdfCosObject current = indRefResolveStack.Pop();
+				PdfCosObjectType currentType = current.Type;
+
+				if (currentType == PdfCosObjectType.Cos || currentType == PdfCosObjectType.Dictionary)
+				{
+					if (current.Type == PdfCosObjectType.Cos)
+					{
+						if (ignoreKidsParentEntries)
+						{
+							(current as PdfCosDictionaryContainer).ViewTextFile = 0;
+							(current as PdfCosDictionaryContainer).ChangeDrive = true;
+						}
+					}
+
+					// keep in mind: already resolved dictionaries can also have nested indirect references
+					PdfCosDictionary dictObj = current as PdfCosDictionary;
+					string[] keys = dictObj.Keys;
+
+					for (int curKeyIndex = 0; curKeyIndex < keys.Length; curKeyIndex++)
+					{
+						current = dictObj[keys[curKeyIndex]];
+						PdfCosObjectType curChildObjType = current.Type;
+
+						// value could have several indirect referneces in pdf (used in many Datasources)
+						if (curChildObjType == PdfCosObjectType.IndirectReference)
+						{
+							current = this.PrintDeployment(current as ProjectAttribute, this.m_securityHandler);
+							if (current != null)
+							{
+	                            PdfCosObject origObj = dictObj[keys[curKeyIndex]];
+	                            curChildObjType = current.Type;
+								dictObj[keys[curKeyIndex]] = current;
+								if (current.Type == PdfCosObjectType.Cos)
+								{
+									current = current as PdfCosDictionaryContainer;
+									curChildObjType = PdfCosObjectType.Dictionary;
+
+									// In some MS Word Generated PDF some kids have parent ref to Page.
+									// We only need to preload only resolvable references. Page or Pages reference is not resolvble.
+									string curDictType = (current as PdfCosDictionary).FreeView("/Type", "");
+									if (curDictType == "/Page" || curDictType == "/Pages")
+									{
+										curChildObjType = PdfCosObjectType.IndirectReference;
+										dictObj[keys[curKeyIndex]] = origObj;
+									}
+								}
+							}
+						}
+
+						if (curChildObjType == PdfCosObjectType.Array || curChildObjType == PdfCosObjectType.Dictionary)
+						{
+							indRefResolveStack.Push(current);
+						}
+					}
+
+					dictObj.ChangeDrive = false;
+				}
+				else if (currentType == PdfCosObjectType.Array)
+				{
+					// value could have several inderect referneces in pdf (used in many Datasources)
+					PdfCosArray currArray = current as PdfCosArray;
+					for (int arrayElementIndex = 0; arrayElementIndex < currArray.Length; arrayElementIndex++)
+					{
+						current = currArray[arrayElementIndex];
+						PdfCosObjectType curChildObjType = current.Type;
+						if (curChildObjType == PdfCosObjectType.IndirectReference)
+						{
+							current = this.PrintDeployment(currArray[arrayElementIndex] as ProjectAttribute, this.m_securityHandler);
+							if (current != null)
+							{
+								// In some PDF files there are pages that are in same /Array as illustrations and embedded files.
+								// By dereferencing "rectangular" pattern we accedistally dereference particular page.
+								// At the end our loop will keep on dereferencing page object, for example calling somepage.Next().Next(). ...
+								// So we have to exclude cccurance of pages variable...
+								if (current.Type == PdfCosObjectType.Cos)
+								{
+									if ((current as PdfCosDictionary).FreeView("/Type", "") != "/Page")
+									{
+										currArray[arrayElementIndex] = current;
+										curChildObjType = PdfCosObjectType.Dictionary;
+									}
+								}
+								else
+								{
+									curChildObjType = current.Type;
+									currArray[arrayElementIndex] = current;
+								}
+							}
+						}
+
+						if (curChildObjType == PdfCosObjectType.Array || curChildObjType == PdfCosObjectType.Dictionary)
+						{
+							indRefResolveStack.Push(current);
+						}
+					}
+
+					currArray.ChangeDrive = false;
+				}
+			}
+
+			visitedList.Clear();
+		}
+
+		/// <summary>
+		/// Rebuilds the objects table by scanning the whole file for objects and trailers
+		/// </summary>
+		internal bool NavigateDisk(long offset)
+		{
+			this.m_syntaxParser.Position = offset;
+			long trailerOffsetValue = this.m_syntaxParser.Position;
+			this.m_syntaxParser.Read(this.m_buffer, 0, 1024);
+			this.m_syntaxParser.Position = trailerOffsetValue;
+
+			// position of "%PDF-"
+			byte[] pdfMarker = { (byte)'%', (byte)'P', (byte)'D', (byte)'F', (byte)'-' };
+
+			int markerPos = StubType.UncheckDeployment(this.m_buffer, 0, pdfMarker);
+
+			// skip version.
+			if (markerPos >= 0)
+			{
+				this.m_syntaxParser.Position = trailerOffsetValue + markerPos + 8;
+			}
+
+			PdfCosObject encrypt = null;
+			PdfCosObject id = null;
+			PdfCosObject root = null;
+			PdfCosObject info = null;
+			PdfCosObject prev = null;
+
+			long tokenPosition = 0;
+			long objNumber = 0;
+			long maxObjNumber = 0;
+			long gen = 0;
+			long objOffset = 0;
+			long lastNumberPosition = 0;
+			List<long[]> bruteForceOffsets = new List<long[]>();
+			int bytesRead = 0;
+
+			DatabaseTree resultType;
+
+			do
+			{
+				tokenPosition = this.m_syntaxParser.Position;
+				bytesRead = this.m_parser.ExtractAddin.BuildIcon(this.m_buffer, out resultType);
+				if (resultType == DatabaseTree.childAddress)
+				{
+					// keep the last two numbers and their positions: "objNumber gen obj"
+					objOffset = lastNumberPosition;
+					objNumber = gen;
+					lastNumberPosition = tokenPosition;
+					gen = (int)ProjectTable.BatchBuildAction(this.m_buffer, 0, bytesRead);
+				}
+
+				if (resultType == DatabaseTree.propStoreInitialized)
+				{
+					// got it.
+					long[] bruteForceOffsetsArr = {objNumber, gen, objOffset};
+					bruteForceOffsets.Add(bruteForceOffsetsArr);
+
+					if (objNumber > maxObjNumber)
+					{
+						maxObjNumber = objNumber;
+					}
+
+					PdfCosDictionary dict = this.AttachMenuItem(ref encrypt, ref id);
+
+					if (dict != null)
+					{
+						if (dict.GetKeyValueAsString(PdfNames.Type, string.Empty) == "/XRef")
+						{
+							if (dict[PdfNames.Encrypt] != null)
+							{
+								encrypt = dict[PdfNames.Encrypt];
+							}
+
+							if (dict[PdfNames.ID] != null)
+							{
+								id = dict[PdfNames.ID];
+							}
+
+							if (dict[PdfNames.Root] != null)
+							{
+								root = dict[PdfNames.Root];
+							}
+
+							if (dict[PdfNames.Info] != null)
+							{
+								info = dict[PdfNames.Info];
+							}
+
+							if (dict[PdfNames.Prev] != null)
+							{
+								prev = dict[PdfNames.Prev];
+							}
+
+							PdfCosStream xrefStmContainerDict = new PdfCosStream();
+							xrefStmContainerDict[PdfNames.Size] = new PdfCosNumber(maxObjNumber + 1);
+							xrefStmContainerDict[PdfNames.Root] = root;
+							xrefStmContainerDict[PdfNames.Encrypt] = encrypt;
+							xrefStmContainerDict[PdfNames.Info] = info;
+							xrefStmContainerDict[PdfNames.Prev] = prev;
+							xrefStmContainerDict[PdfNames.ID] = id;
+							this.m_trailers.Insert(0, xrefStmContainerDict);
+						}
+					}
+				}
+
+				if (resultType == DatabaseTree.captionPosition)
+				{
+					// trailer dictionary
+					PdfCosDictionary trailerDict = this.m_parser.OrderQueue(this.m_buffer, 0L, 0);
+
+					if (trailerDict[PdfNames.Encrypt] != null)
+					{
+						encrypt = trailerDict[PdfNames.Encrypt];
+					}
+
+					if (trailerDict[PdfNames.ID] != null)
+					{
+						id = trailerDict[PdfNames.ID];
+					}
+
+					if (trailerDict[PdfNames.Root] != null)
+					{
+						root = trailerDict[PdfNames.Root];
+					}
+
+					if (trailerDict[PdfNames.Info] != null)
+					{
+						info = trailerDict[PdfNames.Info];
+					}
+
+					if (trailerDict[PdfNames.Prev] != null)
+					{
+						prev = trailerDict[PdfNames.Prev];
+					}
+
+					PdfCosStream trailerContainerDict = new PdfCosStream();
+					trailerContainerDict[PdfNames.Size] = new PdfCosNumber(maxObjNumber + 1);
+					trailerContainerDict[PdfNames.Root] = root;
+					trailerContainerDict[PdfNames.Encrypt] = encrypt;
+					trailerContainerDict[PdfNames.Info] = info;
+					trailerContainerDict[PdfNames.Prev] = prev;
+					trailerContainerDict[PdfNames.ID] = id;
+					this.m_trailers.Insert(0, trailerContainerDict);
+				}
+
+				if (resultType == DatabaseTree.urlHandle)
+				{
+					int x = this.m_syntaxParser.ReadByte();
+				}
+			} while (resultType != DatabaseTree.keywords);
+
+			this.ChangeDrive(maxObjNumber + 1);
+			for (int i = 0; i < bruteForceOffsets.Count; i++)
+			{
+				long[] items = bruteForceOffsets[i];
+				objNumber = items[0];
+				gen = items[1];
+				objOffset = items[2];
+				this.m_objectsTable[objNumber] = new ToolboxEditor(objOffset, (int)gen, 'n');
+			}
+
+			// add FreeEntry...
+			this.m_objectsTable[0] = new ToolboxEditor(0, 65536, 'f');
+
+			return true;
+		}
+
+		/// <summary>
+		/// Reads the object that follows an 'obj' keyword and skips its stream data.
+		/// </summary>
+		/// <returns>The object dictionary or null.</returns>
+		/// <param name="encrypt">Encrypt entry of a cross reference stream.</param>
+		/// <param name="id">ID entry of a cross reference stream.</param>
+		private PdfCosDictionary AttachMenuItem(ref PdfCosObject encrypt, ref PdfCosObject id)
+		{
+			DatabaseTree parseResultType;
+
+			// read token
+			long streamLength = 0;
+			long streamPos = 0;
+			PdfCosDictionary dict = null;
+
+			int bytesRead = this.m_parser.ExtractAddin.BuildIcon(this.m_buffer, out parseResultType);
+
+			// if it's a dictionary then do your thing
+			if (parseResultType == DatabaseTree.captionPosition)
+			{
+				dict = this.m_parser.OrderQueue(this.m_buffer, 0L, 0);
+				if (dict == null)
+				{
+					throw new PdfInvalidDataException("Cannot parse dictionary.");
+				}
+
+				if (dict.FreeView("/Type", string.Empty) == "/XRef")
+				{
+					// need Encrypt id to decrypt encrypt dictionary
+					if (dict[PdfNames.Encrypt] != null)
+					{
+						encrypt = dict[PdfNames.Encrypt];
+					}
+
+					if (dict[PdfNames.ID] != null)
+					{
+						id = dict[PdfNames.ID];
+					}
+				}
+
+				streamLength = dict.RemoveProject("/Length", 0);
+				if (streamLength == 0 && dict[PdfNames.Length] is ProjectAttribute)
+				{
+					// assume length is 1, as stream must be terminated by CRLF
+					streamLength += 1;
+				}
+			}
+
+			while (parseResultType != DatabaseTree.managerLength && parseResultType != DatabaseTree.dataAvailable && parseResultType != DatabaseTree.urlHandle && parseResultType != DatabaseTree.keywords)
+			{
+				bytesRead = this.m_parser.ExtractAddin.BuildIcon(this.m_buffer, out parseResultType);
+			}
+
+			// at the end of "stream" keyword after CR and LF bytes.
+			if (parseResultType == DatabaseTree.managerLength)
+			{
+				int c = this.m_syntaxParser.ReadByte();
+				if (c == 0x0d)
+				{
+					c = this.m_syntaxParser.Peek();
+
+					if (c == 0x0a)
+					{
+						int ccc = this.m_syntaxParser.ReadByte();
+					}
+				}
+
+				// remember position of content
+				streamPos = this.m_syntaxParser.Position;
+
+				if (streamLength > 0)
+				{
+					// we have correct length
+					this.m_syntaxParser.Position = streamPos + streamLength;
+					this.m_parser.ExtractAddin.BuildIcon(this.m_buffer, out parseResultType);
+
+					// it they don't match then calculate actual length
+					if (parseResultType != DatabaseTree.nextValues)
+					{
+						this.m_syntaxParser.Position = streamPos;
+
+						// look for endstream
+						byte[] endstream = { (byte)'e', (byte)'n', (byte)'d', (byte)'s', (byte)'t', (byte)'r', (byte)'e', (byte)'a', (byte)'m' };
+
+						byte[] endobj = { (byte)'e', (byte)'n', (byte)'d', (byte)'o', (byte)'b', (byte)'j' };
+
+						int length = endobj.Length;
+
+						int bytesRead1 = this.m_syntaxParser.Read(this.m_buffer, 0, length);
+
+						while (!StubType.SortMenuItem(this.m_buffer, 0, endstream, 0, length)
+								&& !StubType.SortMenuItem(this.m_buffer, 0, endobj, 0, length))
+						{
+							int nextByte = this.m_syntaxParser.ReadByte();
+
+							if (nextByte == -1)
+							{
+								break;
+							}
+
+							for (int ii = 0; ii < length - 1; ii++)
+							{
+								this.m_buffer[ii] = this.m_buffer[ii + 1];
+							}
+
+							this.m_buffer[length - 1] = (byte)nextByte;
+						}
+
+						// at this position we have 'endstream' or 'endobj' keyword
+						streamLength = this.m_syntaxParser.Position - streamPos - length;
+					}
+				}
+			}
+
+			return dict;
+		}
+
+		/// <summary>
+		/// Gets the document catalog from the objects table
+		/// </summary>
+		internal void UncheckFunction()
+		{
+			// get root dictionary
+			if (this.m_trailers[0][PdfNames.Root] is ProjectAttribute rootRef)
+			{
+				ToolboxEditor xrefResource = this.m_objectsTable[rootRef.SortControl];
+
+				this.m_catalog = new PluginManager(xrefResource.OrderQueue as PdfCosDictionary);
+			}
+		}
+	}
+}

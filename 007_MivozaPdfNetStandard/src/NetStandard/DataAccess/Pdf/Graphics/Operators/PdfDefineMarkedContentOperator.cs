@@ -1,0 +1,47 @@
+using System;
+using System.IO;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.Graphics.Operators
+{
+    public class PdfDefineMarkedContentOperator : PdfContentStreamOperator
+    {
+        private PdfCosName tag;
+
+        public PdfDefineMarkedContentOperator()
+            : base(PdfContentStreamOperatorType.DefineMarkedContent)
+        {
+        }
+
+        public PdfDefineMarkedContentOperator(PdfCosName tag)
+            : base(PdfContentStreamOperatorType.DefineMarkedContent)
+        {
+            this.tag = tag;
+        }
+
+        public PdfCosName Tag
+        {
+            get
+            {
+                return tag;
+            }
+            set
+            {
+                if (value == null)
+                    throw new ArgumentNullException("Tag");
+                tag = value;
+            }
+        }
+
+        internal override void ConnectToolbox(Stream output)
+        {
+            if (tag != null)
+            {
+                PluginSite.BatchBuildAction(output, tag.Value);
+                output.WriteByte((byte)' ');
+            }
+            base.ConnectToolbox(output);
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using System.IO;
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.Graphics.Operators
+{
+    public class PdfLineToOperator : PdfContentStreamOperator
+    {
+        private double x;
+        private double y;
+
+        public PdfLineToOperator()
+            : base(PdfContentStreamOperatorType.LineTo)
+        {
+        }
+
+        public PdfLineToOperator(double x, double y)
+            : base(PdfContentStreamOperatorType.LineTo)
+        {
+            this.x = x;
+            this.y = y;
+        }
+
+        public double X
+        {
+            get
+            {
+                return x;
+            }
+            set
+            {
+                x = value;
+            }
+        }
+
+        public double Y
+        {
+            get
+            {
+                return y;
+            }
+            set
+            {
+                y = value;
+            }
+        }
+
+        internal override void ConnectToolbox(Stream output)
+        {
+            PluginSite.ReduceGroup(output, new[] { x, y });
+            base.ConnectToolbox(output);
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using System.IO;
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.Graphics.Operators
+{
+    public class PdfMoveTextPositionSetLeadingOperator : PdfContentStreamOperator
+    {
+        private double tx;
+        private double ty;
+
+        public PdfMoveTextPositionSetLeadingOperator()
+            : base(PdfContentStreamOperatorType.MoveTextPositionSetLeading)
+        {
+        }
+
+        public PdfMoveTextPositionSetLeadingOperator(double tx, double ty)
+            : base(PdfContentStreamOperatorType.MoveTextPositionSetLeading)
+        {
+            this.tx = tx;
+            this.ty = ty;
+        }
+
+        public double TX
+        {
+            get
+            {
+                return tx;
+            }
+            set
+            {
+                tx = value;
+            }
+        }
+
+        public double TY
+        {
+            get
+            {
+                return ty;
+            }
+            set
+            {
+                ty = value;
+            }
+        }
+
+        internal override void ConnectToolbox(Stream output)
+        {
+            PluginSite.ReduceGroup(output, new[] { tx, ty });
+            base.ConnectToolbox(output);
+        }
+    }
+}

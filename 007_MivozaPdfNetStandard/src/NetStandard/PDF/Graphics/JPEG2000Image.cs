@@ -1,0 +1,73 @@
+using System;
+using System.IO;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.Graphics
+{
+    /// <summary>
+    /// Represents JPEG2000 image in PDF.
+    /// </summary>
+    public class PdfJpeg2000Image : PdfImage
+    {
+        /// <summary>
+        /// Initializes a new instance of <see cref="PdfJpeg2000Image"/> from JPEG2000 stream.
+        /// </summary>
+        /// <param name="stream">Stream that contains JPEG2000 image data.</param>
+        public PdfJpeg2000Image(Stream stream)
+        {
+            LoadImage(stream);
+        }
+        
+        private void LoadImage(Stream stream)
+        {
+            var buffer = new byte[65536];
+            SplitNetwork.InternalStream = new PdfBlockStream();
+            int readed = stream.Read(buffer, 0, buffer.Length);
+            while (readed > 0)
+            {
+                SplitNetwork.InternalStream.Write(buffer, 0, readed);
+                readed = stream.Read(buffer, 0, buffer.Length);
+            }
+
+            SplitNetwork[PdfNames.Filter] = PdfNames.JPXDecode;
+
+            string guid = Guid.NewGuid().ToString("N").ToUpper();
+            SplitNetwork[PdfNames.Name] = new PdfCosName("/Image_" + guid);
+        }
+
+        /// <inheritdoc />
+        public override int Width
+        {
+            get { return SplitNetwork.RemoveProject("/Width", 0); }
+            set
+            {
+                if (value <= 0)
+                {
+                    throw new ArgumentOutOfRangeException(nameof(Width), "Width cannot be less than or equal to zero.");
+                }
+
+                SplitNetwork[PdfNames.Width] = new PdfCosNumber(value);
+            }
+        }
+
+
+        /// <inheritdoc />
+        public override int Height
+        {
+            get { return SplitNetwork.RemoveProject("/Height", 0); }
+            set
+            {
+                if (value <= 0)
+                {
+                    throw new ArgumentOutOfRangeException(nameof(Height), "Height cannot be less than or equal to zero.");
+                }
+
+                SplitNetwork[PdfNames.Height] = new PdfCosNumber(value);
+            }
+        }
+
+
+    }
+}

@@ -1,0 +1,127 @@
+using System;
+using System.IO;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.Graphics
+{
+    /// <summary>
+    /// Represents Jpeg image in PDF.
+    /// </summary>
+    public class PdfJpegImage : PdfImage
+    {
+        /// <summary>
+        /// Initializes a new instance of <see cref="PdfJpegImage"/> from stream.
+        /// </summary>
+        /// <param name="stream">Stream that contains JPEG image data.</param>
+        public PdfJpegImage(Stream stream)
+        {
+            LoadImage(stream);
+        }
+        
+        private void LoadImage(Stream stream)
+        {
+            SplitNetwork = new PdfCosStream();
+            SplitNetwork[PdfNames.Subtype] = PdfNames.Image;
+            PdfBlockStream blockStream = stream as PdfBlockStream;
+            if (blockStream != null)
+            {
+                SplitNetwork.InternalStream = blockStream;
+            }
+            else
+            {
+                var buffer = new byte[65536];
+                SplitNetwork.InternalStream = new PdfBlockStream();
+                int readed = stream.Read(buffer, 0, buffer.Length);
+                while (readed > 0)
+                {
+                    SplitNetwork.InternalStream.Write(buffer, 0, readed);
+                    readed = stream.Read(buffer, 0, buffer.Length);
+                }
+
+                SplitNetwork.InternalStream.Position = 0;
+            }
+
+            SplitNetwork[PdfNames.Filter] = PdfNames.DCTDecode;
+
+            GroupQueue jpegInfo = new GroupQueue(SplitNetwork.InternalStream);
+            jpegInfo.IncreaseMemory();
+
+            PdfCosArray decode = new PdfCosArray();
+            int start = 0;
+            int end = 1;
+
+            if (jpegInfo.HideReference && jpegInfo.JoinTreeNode == 4)
+            {
+                start = 1;
+                end = 0;
+            }
+
+            for (int i = 0; i < jpegInfo.JoinTreeNode; i++)
+            {
+                decode.Add(new PdfCosNumber(start));
+                decode.Add(new PdfCosNumber(end));
+            }
+
+            SplitNetwork[PdfNames.Decode] = decode;
+
+            DecodeImageDimensionAndComponentsType(jpegInfo);
+        }
+        
+        private void DecodeImageDimensionAndComponentsType(GroupQueue jpegInfo)
+        {
+            BuildIcon = (ProjectType)jpegInfo.RebuildToolbar;
+            this.Width = jpegInfo.SelectPath;
+            this.Height = jpegInfo.TestQueue;
+            SplitNetwork[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
+
+            switch (jpegInfo.JoinTreeNode)
+            {
+                case 1:
+                    ColorSpace = new PdfGrayColorSpace();
+                    break;
+                case 3:
+                    ColorSpace = new PdfRgbColorSpace();
+                    break;
+                case 4:
+                    ColorSpace = new PdfCmykColorSpace();
+                    break;
+                default:
+                    break;
+            }
+        }
+
+        /// <inheritdoc />
+        public override int Width
+        {
+            get { return SplitNetwork.RemoveProject("/Width", 0); }
+            set
+            {
+                if (value <= 0)
+                {
+                    throw new ArgumentOutOfRangeException(nameof(Width), "Width cannot be less than or equal to zero.");
+                }
+
+                SplitNetwork[PdfNames.Width] = new PdfCosNumber(value);
+            }
+        }
+
+
+        /// <inheritdoc />
+        public override int Height
+        {
+            get { return SplitNetwork.RemoveProject("/Height", 0); }
+            set
+            {
+                if (value <= 0)
+                {
+                    throw new ArgumentOutOfRangeException(nameof(Height), "Height cannot be less than or equal to zero.");
+                }
+
+                SplitNetwork[PdfNames.Height] = new PdfCosNumber(value);
+            }
+        }
+
+    }
+}

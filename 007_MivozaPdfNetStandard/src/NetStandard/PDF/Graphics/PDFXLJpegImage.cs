@@ -1,0 +1,133 @@
+using System;
+using System.IO;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.Graphics
+{
+    /// <summary>
+    /// Represents JPEG image XL in PDF.
+    /// </summary>
+    public class PdfXLJpegImage : PdfImage
+    {
+        /// <summary>
+        /// Initializes a new instance of <see cref="PdfXLJpegImage"/> from stream.
+        /// </summary>
+        /// <param name="stream">Stream that contains JPEG XL (PDF XL) image data.</param>
+        public PdfXLJpegImage(Stream stream) : this(stream, false)
+        {
+        }
+        
+        /// <summary>
+        /// Initializes a new instance of <see cref="PdfXLJpegImage"/> from stream.
+        /// </summary>
+        /// <param name="stream">Stream that contains JPEG XL (PDF XL) image data.</param>
+        /// <param name="disposeStream">Indicates whether to dispose stream after copying data into image. </param>
+        public PdfXLJpegImage(Stream stream, bool disposeStream)
+        {
+            if (stream == null)
+            {
+                throw new ArgumentNullException(nameof(stream));
+            }
+
+            LoadImage(stream, disposeStream);
+        }
+        
+        private void LoadImage(Stream stream, bool disposeStream)
+        {            
+            long initPosition = stream.Position;
+            var sourceBlockStream = new ToolbarList(stream, disposeStream);
+            sourceBlockStream.managerLength += CopyImageData;
+            SplitNetwork = sourceBlockStream;
+
+            SplitNetwork[PdfNames.Subtype] = PdfNames.Image;            
+            SplitNetwork[PdfNames.Filter] = PdfNames.DCTDecode;
+            var jpegInfo = new GroupQueue(stream);
+            jpegInfo.IncreaseMemory();
+            stream.Position = initPosition;
+            
+
+            PdfCosArray decode = new PdfCosArray();
+            int start = 0;
+            int end = 1;
+
+            if (jpegInfo.HideReference && jpegInfo.JoinTreeNode == 4)
+            {
+                start = 1;
+                end = 0;
+            }
+
+            for (int i = 0; i < jpegInfo.JoinTreeNode; i++)
+            {
+                decode.Add(new PdfCosNumber(start));
+                decode.Add(new PdfCosNumber(end));
+            }
+
+            SplitNetwork[PdfNames.Decode] = decode;
+
+            DecodeImageDimensionAndComponentsType(jpegInfo);
+        }
+        
+        private void DecodeImageDimensionAndComponentsType(GroupQueue jpegInfo)
+        {
+            BuildIcon = (ProjectType)jpegInfo.RebuildToolbar;
+            this.Width = jpegInfo.SelectPath;
+            this.Height = jpegInfo.TestQueue;
+            SplitNetwork[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
+
+            switch (jpegInfo.JoinTreeNode)
+            {
+                case 1:
+                    ColorSpace = new PdfGrayColorSpace();
+                    break;
+                case 3:
+                    ColorSpace = new PdfRgbColorSpace();
+                    break;
+                case 4:
+                    ColorSpace = new PdfCmykColorSpace();
+                    break;
+                default:
+                    break;
+            }
+        }
+
+        /// <inheritdoc />
+        public override int Width
+        {
+            get { return SplitNetwork.RemoveProject("/Width", 0); }
+            set
+            {
+                if (value <= 0)
+                {
+                    throw new ArgumentOutOfRangeException(nameof(Width), "Width cannot be less than or equal to zero.");
+                }
+
+                SplitNetwork[PdfNames.Width] = new PdfCosNumber(value);
+            }
+        }
+
+
+        /// <inheritdoc />
+        public override int Height
+        {
+            get { return SplitNetwork.RemoveProject("/Height", 0); }
+            set
+            {
+                if (value <= 0)
+                {
+                    throw new ArgumentOutOfRangeException(nameof(Height), "Height cannot be less than or equal to zero.");
+                }
+
+                SplitNetwork[PdfNames.Height] = new PdfCosNumber(value);
+            }
+        }
+
+
+        private void CopyImageData(Stream stream, ControlResolver blockStream, long position)
+        {
+            blockStream.BuildIcon.OrderMethod(stream, blockStream.SplitNetwork, (int)position, 0);            
+        }
+        
+    }
+}

@@ -1,0 +1,35 @@
+using System.IO;
+
+namespace Mivoza.Pdf.NetStandard
+{
+    internal class Bookmark
+    {
+        private Stream target;
+        private ToolboxQueue zlibStream;
+
+        private byte[] buffer = new byte[16384];
+
+        internal Bookmark(Stream target)
+        {
+            this.target = target;
+            this.zlibStream = new ToolboxQueue(target, StreamCollection.propStoreID, ReferenceProvider.childAddress);
+        }
+
+        internal void BatchBuildAction(Stream input)
+        {
+            int cp = input.Read(buffer, 0, buffer.Length);
+            while (cp > 0)
+            {
+                int cpWritten = zlibStream.DeleteDrive(buffer, 0, cp);
+                cp = input.Read(buffer, 0, buffer.Length);
+            }
+        }
+
+        internal void ExtractAddin()
+        {
+            zlibStream.GenerateLine();
+            zlibStream.ReplaceRegistry();
+            target.Position = 0;
+        }
+    }
+}

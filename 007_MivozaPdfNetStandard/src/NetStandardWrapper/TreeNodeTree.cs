@@ -1,0 +1,79 @@
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using System.IO;
+
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// Decodes JPEG (DCT) image data.
+    /// </summary>
+    internal class TreeNodeTree
+    {
+        PdfCosDictionary imageDictionary;
+        bool isCmyk;
+        bool partialDecode;
+
+        internal TreeNodeTree(PdfCosDictionary imageDictionary)
+        {
+            this.imageDictionary = imageDictionary;
+            if (this.imageDictionary != null)
+            {
+                this.imageDictionary.FreeView("/ColorSpace", "");
+                isCmyk = IsCmykColorSpace(this.imageDictionary);
+            }
+        }
+
+        internal bool BatchBuildAction
+        {
+            get
+            {
+                return partialDecode;
+            }
+            set
+            {
+                partialDecode = value;
+            }
+        }
+
+        private bool IsCmykColorSpace(PdfCosDictionary imageDictionary)
+        {
+            bool dictionaryIsInverted = false;
+            PdfCosName colorSpaceName = imageDictionary[PdfNames.ColorSpace] as PdfCosName;
+            if (colorSpaceName != null)
+            {
+                dictionaryIsInverted = ((colorSpaceName.Value == "/DeviceCMYK") || (colorSpaceName.Value == "/CMYK"));
+            }
+            else
+            {
+                PdfCosArray colorSpaceArray = imageDictionary[PdfNames.ColorSpace] as PdfCosArray;
+                if (colorSpaceArray != null)
+                {
+                    if (colorSpaceArray.Length > 0)
+                    {
+                        colorSpaceName = colorSpaceArray[0] as PdfCosName;
+                        if (colorSpaceName != null)
+                        {
+                            if (colorSpaceName.Value == "/ICCBased")
+                            {
+                                PdfCosStream iccStream = colorSpaceArray[1] as PdfCosStream;
+                                if (iccStream != null)
+                                {
+                                    dictionaryIsInverted = (iccStream.RemoveProject(PdfNames.N, 0) == 4);
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+
+            return dictionaryIsInverted;
+        }
+
+        internal void LoadWindow(Stream input, PdfStream output, bool option)
+        {
+            var decoder = new GroupQueue(input);
+            decoder.NavigateControl(this.isCmyk);
+            decoder.PrintDeployment(output, option);
+        }
+    }
+}

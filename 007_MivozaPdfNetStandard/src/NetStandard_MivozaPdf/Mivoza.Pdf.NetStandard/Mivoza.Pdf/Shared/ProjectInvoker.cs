@@ -1,0 +1,783 @@
+using System.IO;
+using System.Linq;
+using Mivoza.Pdf;
+using Mivoza.Pdf.Core;
+
+namespace Mivoza.Pdf.NetStandard
+{
+    /// <summary>
+    /// Internal PDF syntax tokenizer implementation.
+    /// </summary>
+    internal class ProjectInvoker
+    {
+        private PdfStream propStoreID;
+
+        /// <summary>
+        /// Initializes a new instance of <see cref="ProjectInvoker"/> class.
+        /// </summary>
+        /// <param name="propStoreID">The PDF document stream.</param>
+        internal ProjectInvoker(PdfStream propStoreID)
+        {
+            this.propStoreID = propStoreID;
+        }
+
+        /// <summary>
+        /// Determines whether the specified character is HEX character.
+        /// </summary>
+        /// <param name="propStoreID">The character code.</param>
+        /// <returns>true if the character is valid HEX character; otherwise, false</returns>
+        internal static bool SortMenuItem(int propStoreID)
+        {
+            if (propStoreID < 48 || propStoreID > 57)
+            {
+                if (propStoreID < 65 || propStoreID > 70)
+                {
+                    if (propStoreID < 97 || propStoreID > 102)
+                    {
+                        return false;
+                    }
+                }
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// Gets integer value from input character which is a valid HEX character.
+        /// </summary>
+        /// <param name="propStoreID">The character</param>
+        /// <returns>integer value</returns>
+        internal static int EditStore(int propStoreID)
+        {
+            if (propStoreID >= 48)
+            {
+                if (propStoreID <= 57)
+                {
+                    return (propStoreID - 48);
+                }
+            }
+
+            if (propStoreID >= 65 && propStoreID <= 70)
+            {
+                return (propStoreID - 65 + 10);
+            }
+
+            if (propStoreID >= 97 && propStoreID <= 102)
+            {
+                return (propStoreID - 97 + 10);
+            }
+
+            return 0;
+        }
+
+        /// <summary>
+        /// Gets PDF reserved token from the buffer.
+        /// </summary>
+        /// <param name="propStoreID">The buffer with token content.</param>
+        /// <param name="keywordsList">The buffer content length.</param>
+        /// <returns>PDF reserved token</returns>
+        internal static DatabaseTree BatchBuildAction(byte[] propStoreID, int keywordsList)
+        {
+            if (keywordsList > 0)
+            {
+                switch (propStoreID[0])
+                {
+                    case 82: // R
+                        if (keywordsList == 1)
+                        {
+                            if (propStoreID[0] == 82)
+                            {
+                                return DatabaseTree.colorLength;
+                            }
+                        }
+                        break;
+                    case 116: // t
+                        if (keywordsList == 4)
+                        {
+                            if (propStoreID[0] == 116 && propStoreID[1] == 114 && propStoreID[2] == 117 && propStoreID[3] == 101)
+                            {
+                                return DatabaseTree.filterDisposed;
+                            }
+                        }
+                        else if (keywordsList == 7)
+                        {
+                            if (propStoreID[0] == 116 && propStoreID[1] == 114 && propStoreID[2] == 97 && propStoreID[3] == 105 && propStoreID[4] == 108 && propStoreID[5] == 101 && propStoreID[6] == 114)
+                            {
+                                return DatabaseTree.windowEnabled;
+                            }
+                        }
+                        break;
+                    case 102: // f
+                        if (keywordsList == 5)
+                        {
+                            if (propStoreID[0] == 102 && propStoreID[1] == 97 && propStoreID[2] == 108 && propStoreID[3] == 115 && propStoreID[4] == 101)
+                            {
+                                return DatabaseTree.childData;
+                            }
+                        }
+                        break;
+                    case 110: // n
+                        if (keywordsList == 4)
+                        {
+                            if (propStoreID[0] == 110 && propStoreID[1] == 117 && propStoreID[2] == 108 && propStoreID[3] == 108)
+                            {
+                                return DatabaseTree.childAddress;
+                            }
+                        }
+                        break;
+                    case 111: // o
+                        if (keywordsList == 3)
+                        {
+                            if (propStoreID[0] == 111 && propStoreID[1] == 98 && propStoreID[2] == 106)
+                            {
+                                return DatabaseTree.propStoreInitialized;
+                            }
+                        }
+                        break;
+                    case 101: // e
+                        if (keywordsList == 6)
+                        {
+                            if (propStoreID[0] == 101 && propStoreID[1] == 110 && propStoreID[2] == 100 && propStoreID[3] == 111 && propStoreID[4] == 98 && propStoreID[5] == 106)
+                            {
+                                return DatabaseTree.dataAvailable;
+                            }
+                        }
+                        else if (keywordsList == 9)
+                        {
+                            if (propStoreID[0] == 101 && propStoreID[1] == 110 && propStoreID[2] == 100 && propStoreID[3] == 115 && propStoreID[4] == 116 && propStoreID[5] == 114 && propStoreID[6] == 101 && propStoreID[7] == 97 && propStoreID[8] == 109)
+                            {
+                                return DatabaseTree.nextValues;
+                            }
+                        }
+
+                        break;
+                    case 115: // s
+                        if (keywordsList == 6)
+                        {
+                            if (propStoreID[0] == 115 && propStoreID[1] == 116 && propStoreID[2] == 114 && propStoreID[3] == 101 && propStoreID[4] == 97 && propStoreID[5] == 109)
+                            {
+                                return DatabaseTree.managerLength;
+                            }
+                        }
+                        else if (keywordsList == 9)
+                        {
+                            if (propStoreID[0] == 115 && propStoreID[1] == 116 && propStoreID[2] == 97 && propStoreID[3] == 114 && propStoreID[4] == 116 && propStoreID[5] == 120 && propStoreID[6] == 114 && propStoreID[7] == 101 && propStoreID[8] == 102)
+                            {
+                                return DatabaseTree.nextVersion;
+                            }
+                        }
+                        break;
+                    case 120: // x
+                        if (keywordsList == 4)
+                        {
+                            if (propStoreID[0] == 120 && propStoreID[1] == 114 && propStoreID[2] == 101 && propStoreID[3] == 102)
+                            {
+                                return DatabaseTree.containerCollection;
+                            }
+                        }
+                        break;
+                }
+            }
+            return DatabaseTree.currentReason;
+        }
+
+        internal void ExtractAddin()
+        {
+            int a;
+
+            do
+            {
+                a = propStoreID.ReadByte();
+            } while (StubType.EditStore(a));
+
+            // step back over the first non-whitespace byte that was read
+            if (a != -1)
+            {
+                propStoreID.Seek(-1, SeekOrigin.Current);
+            }
+        }
+
+        internal void LoadWindow()
+        {
+            int a;
+
+            do
+            {
+                a = propStoreID.ReadByte();
+
+                if (a == '\n')
+                {
+                    break;
+                }
+            } while (a != '\r' && a != -1);
+        }
+
+        internal int ReduceGroup(byte[] propStoreID, out DatabaseTree keywordsList)
+        {
+            int a = 0; // bytes written to buffer
+            keywordsList = DatabaseTree.propStoreID; // No number
+            bool b = false;
+            bool c = false;
+            int d = this.propStoreID.ReadByte();
+
+            if (d != -1)
+            {
+                switch (d)
+                {
+                    case '.':
+                        propStoreID[a++] = (byte)d;
+                        keywordsList = DatabaseTree.keywordsList;
+                        b = true;
+                        break;
+                    case '+':
+                    case '-':
+                    case '0':
+                    case '1':
+                    case '2':
+                    case '3':
+                    case '4':
+                    case '5':
+                    case '6':
+                    case '7':
+                    case '8':
+                    case '9':
+                        propStoreID[a++] = (byte)d;
+                        c = true;
+                        break;
+                    default:
+                        long ff = this.propStoreID.Seek(-1, SeekOrigin.Current);
+                        break;
+                }
+            }
+
+            if (c)
+            {
+                // Can have an initial sign and a certain number of digits
+                bool ch = false;
+
+                while (a < propStoreID.Length)
+                {
+                    d = this.propStoreID.ReadByte();
+
+                    if (d != -1)
+                    {
+                        if (d == '.')
+                        {
+                            propStoreID[a++] = (byte)d;
+                            keywordsList = DatabaseTree.keywordsList;
+                            b = true;
+                            ch = true;
+                        }
+                        else if (d >= '0' && d <= '9')
+                        {
+                            propStoreID[a++] = (byte)d;
+                        }
+                        else
+                        {
+                            long ii = this.propStoreID.Seek(-1, SeekOrigin.Current);
+                            ch = true;
+                        }
+                    }
+                    else
+                    {
+                        ch = true;
+                    }
+
+                    if (ch)
+                    {
+                        break;
+                    }
+                }
+            }
+
+            if (b)
+            {
+                bool jj = false;
+
+                while (a < propStoreID.Length)
+                {
+                    d = this.propStoreID.ReadByte();
+
+                    if (d != -1)
+                    {
+                        if (d >= '0' && d <= '9')
+                        {
+                            propStoreID[a++] = (byte)d;
+                        }
+                        else
+                        {
+                            long ii = this.propStoreID.Seek(-1, SeekOrigin.Current);
+                            jj = true;
+                        }
+                    }
+                    else
+                    {
+                        jj = true;
+                    }
+
+                    if (jj)
+                    {
+                        break;
+                    }
+                }
+            }
+
+            return a;
+        }
+
+        internal int OrderQueue(byte[] propStoreID)
+        {
+            // index to the first available byte in the buffer
+            int a = 0;
+
+            // whitespace and delimiter characters end the name
+            bool b = false;
+            while (a < propStoreID.Length)
+            {
+                int c = this.propStoreID.ReadByte();
+                switch (c)
+                {
+                    case -1:
+                        b = true;
+                        break;
+                    case 0:
+                    case '\t':
+                    case '\n':
+                    case '\f':
+                    case '\r':
+                    case ' ':
+                    case (int)'/':
+                    case '(':
+                    case ')':
+                    case '<':
+                    case '>':
+                    case (int)'[':
+                    case ']':
+                    case '{':
+                    case '}':
+                    case '%':
+                        // the terminating character is left in the stream
+                        long jj = this.propStoreID.Seek(-1, SeekOrigin.Current);
+                        b = true;
+                        break;
+                    case '#':
+                        // Parse out an HEX-string byte
+                        int d = 0;
+                        c = this.propStoreID.ReadByte();
+                        switch (c)
+                        {
+                            case -1:
+                                b = true;
+                                break;
+                            case '0':
+                            case '1':
+                            case '2':
+                            case '3':
+                            case '4':
+                            case '5':
+                            case '6':
+                            case '7':
+                            case '8':
+                            case '9':
+                                d = (c - (int)'0') << 4;
+                                break;
+                            case 'a':
+                            case 'b':
+                            case 'c':
+                            case 'd':
+                            case 'e':
+                            case 'f':
+                                d = (c - (int)'a' + 10) << 4;
+                                break;
+                            case 'A':
+                            case 'B':
+                            case 'C':
+                            case 'D':
+                            case 'E':
+                            case 'F':
+                                d = (c - (int)'A' + 10) << 4;
+                                break;
+                            default:
+                                long kk = this.propStoreID.Seek(-1, SeekOrigin.Current);
+                                b = true;
+                                break;
+                        }
+
+                        if (b)
+                        {
+                            break;
+                        }
+
+                        c = this.propStoreID.ReadByte();
+                        switch (c)
+                        {
+                            case -1:
+                                propStoreID[a++] = (byte)d;
+                                b = true;
+                                break;
+                            case '0':
+                            case '1':
+                            case '2':
+                            case '3':
+                            case '4':
+                            case '5':
+                            case '6':
+                            case '7':
+                            case '8':
+                            case '9':
+                                c -= (int)'0';
+                                break;
+                            case 'a':
+                            case 'b':
+                            case 'c':
+                            case 'd':
+                            case 'e':
+                            case 'f':
+                                c -= (int)'a' - 10;
+                                break;
+                            case 'A':
+                            case 'B':
+                            case 'C':
+                            case 'D':
+                            case 'E':
+                            case 'F':
+                                c -= (int)'A' - 10;
+                                break;
+                            default:
+                                this.propStoreID.Seek(-1, SeekOrigin.Current);
+                                b = true;
+                                break;
+                        }
+
+                        if (b)
+                        {
+                            break;
+                        }
+
+                        propStoreID[a++] = (byte)(d + c);
+                        break;
+                    default:
+                        propStoreID[a++] = (byte)c;
+                        break;
+                }
+                if (b)
+                {
+                    break;
+                }
+            }
+
+            return a;
+        }
+
+        internal int JoinQueue(byte[] propStoreID)
+        {
+            int a = 0;
+            int b = 0; // strings end pointer
+            int c = 1; // parentheses indentation level
+            int d = 0; // octal character value
+            int e = 0; // value being read
+
+            while (a < propStoreID.Length)
+            {
+                e = this.propStoreID.ReadByte();
+
+                switch (e)
+                {
+                    case -1:
+                        b = a;
+                        a = propStoreID.Length;
+                        break;
+                    case '(':
+                        c++;
+                        propStoreID[a++] = (byte)e;
+                        break;
+                    case ')':
+                        c--;
+
+                        if (c == 0)
+                        {
+                            b = a;
+                            a = propStoreID.Length;
+                        }
+                        else
+                        {
+                            propStoreID[a++] = (byte)e;
+                        }
+                        break;
+                    case '\\':
+                        // escapes
+                        e = this.propStoreID.ReadByte();
+                        switch (e)
+                        {
+                            case -1:
+                                b = a;
+                                a = propStoreID.Length;
+                                break;
+                            case '\r':
+                                // line split
+                                e = this.propStoreID.ReadByte();
+
+                                if (e != '\n' && e != -1)
+                                {
+                                    long kk = this.propStoreID.Seek(-1, SeekOrigin.Current);
+                                }
+                                break;
+                            case '\n':
+                                // line split
+                                break;
+                            case 'n':
+                                propStoreID[a++] = (byte)'\n';
+                                break;
+                            case 'r':
+                                propStoreID[a++] = (byte)'\r';
+                                break;
+                            case 't':
+                                propStoreID[a++] = (byte)'\t';
+                                break;
+                            case 'b':
+                                propStoreID[a++] = (byte)'\b';
+                                break;
+                            case 'f':
+                                propStoreID[a++] = (byte)'\f';
+                                break;
+                            case '(':
+                                propStoreID[a++] = (byte)'(';
+                                break;
+                            case ')':
+                                propStoreID[a++] = (byte)')';
+                                break;
+                            case '\\':
+                                propStoreID[a++] = (byte)'\\';
+                                break;
+                            case '0':
+                            case '1':
+                            case '2':
+                            case '3':
+                            case '4':
+                            case '5':
+                            case '6':
+                            case '7':
+                            case '8':
+                            case '9':
+                                // octal character
+                                d = e - '0';
+
+                                e = this.propStoreID.ReadByte();
+
+                                if (e >= '0' && e <= '9')
+                                {
+                                    d = (d << 3) + e - '0';
+                                    e = this.propStoreID.ReadByte();
+
+                                    if (e >= '0' && e <= '9')
+                                    {
+                                        d = (d << 3) + e - '0';
+                                    }
+                                    else if (e != -1)
+                                    {
+                                        long hh = this.propStoreID.Seek(-1, SeekOrigin.Current);
+                                    }
+                                }
+                                else if (e != -1)
+                                {
+                                    long ii = this.propStoreID.Seek(-1, SeekOrigin.Current);
+                                }
+
+                                propStoreID[a++] = (byte)d;
+                                break;
+                            default:
+                                propStoreID[a++] = (byte)e;
+                                break;
+                        }
+                        break;
+                    default:
+                        propStoreID[a++] = (byte)e;
+                        break;
+                }
+            }
+
+            return b;
+        }
+
+        internal int SplitNetwork(byte[] propStoreID)
+        {
+            // index to the first available byte in the buffer
+            int a = 0;
+            int b = 0;
+            bool c = false;
+            int d = 0;
+
+            while (a < propStoreID.Length)
+            {
+                int e = this.propStoreID.ReadByte();
+
+                switch (e)
+                {
+                    case -1:
+                        b = a;
+                        a = propStoreID.Length;
+                        break;
+                    case '0':
+                    case '1':
+                    case '2':
+                    case '3':
+                    case '4':
+                    case '5':
+                    case '6':
+                    case '7':
+                    case '8':
+                    case '9':
+                    case 'a':
+                    case 'b':
+                    case 'c':
+                    case 'd':
+                    case 'e':
+                    case 'f':
+                    case 'A':
+                    case 'B':
+                    case 'C':
+                    case 'D':
+                    case 'E':
+                    case 'F':
+                        if (c)
+                        {
+                            propStoreID[a] = (byte)(d * 16 + EditStore(e));
+                            a++;
+                        }
+                        else
+                        {
+                            d = EditStore(e);
+                        }
+
+                        c = !c;
+                        break;
+                    case '\n':
+                    case '\r':
+                    case '\t':
+                    case 0:
+                    case '\f':
+                    case ' ':
+                        break;
+                    case '>':
+                        b = a;
+                        a = propStoreID.Length;
+                        break;
+                    default:
+                        break;
+                }
+            }
+
+            return b;
+        }
+
+        internal int BuildIcon(byte[] propStoreID, out DatabaseTree keywordsList)
+        {
+            // number of bytes written to the buffer
+            int a = 0;
+            // read character
+            int b;
+            bool c = true;
+
+            while (c)
+            {
+                b = this.propStoreID.ReadByte();
+
+                switch (b)
+                {
+                    case 0:
+                    case ' ':
+                    case '\t':
+                    case '\f':
+                    case '\r':
+                    case '\n':
+                        ExtractAddin();
+                        break;
+                    case '%':
+                        LoadWindow();
+                        break;
+                    case '/':
+                        a = OrderQueue(propStoreID);
+                        keywordsList = DatabaseTree.valuesLength;
+                        return a;
+                    case '(':
+                        a = JoinQueue(propStoreID);
+                        keywordsList = DatabaseTree.versionSet;
+                        return a;
+                    case ')':
+                        keywordsList = DatabaseTree.urlHandle;
+                        c = false;
+                        break;
+                    case '<':
+                        b = this.propStoreID.ReadByte();
+
+                        if (b == '<')
+                        {
+                            keywordsList = DatabaseTree.captionPosition;
+                        }
+                        else
+                        {
+                            long jj = this.propStoreID.Seek(-1, SeekOrigin.Current);
+                            a = SplitNetwork(propStoreID);
+                            keywordsList = DatabaseTree.versionSet;
+                        }
+                        return a;
+                    case '>':
+                        b = this.propStoreID.ReadByte();
+                        if (b == '>')
+                        {
+                            keywordsList = DatabaseTree.sessionSet;
+                            return a;
+                        }
+                        else
+                        {
+                            keywordsList = DatabaseTree.urlHandle;
+                            c = false;
+                        }
+                        break;
+                    case '[':
+                        keywordsList = DatabaseTree.addressCache;
+                        return a;
+                    case ']':
+                        keywordsList = DatabaseTree.childVersion;
+                        return a;
+                    case '{':
+                        keywordsList = DatabaseTree.messageHandle;
+                        return a;
+                    case '}':
+                        keywordsList = DatabaseTree.windowCount;
+                        return a;
+                    case '-':
+                    case '0':
+                    case '1':
+                    case '2':
+                    case '3':
+                    case '4':
+                    case '5':
+                    case '6':
+                    case '7':
+                    case '8':
+                    case '9':
+                    case '+':
+                    case '.':
+                        {
+                            long ii = this.propStoreID.Seek(-1, SeekOrigin.Current);
+                            a = ReduceGroup(propStoreID, out keywordsList);
+                            return a;
+                        }
+                    case -1:
+                        keywordsList = DatabaseTree.keywords;
+                        return a;
+                    default:
+                        this.propStoreID.Seek(-1, SeekOrigin.Current);
+                        a = OrderQueue(propStoreID);
+
+                        keywordsList = BatchBuildAction(propStoreID, a);
+                        return a;
+                }
+            }
+
+            keywordsList = DatabaseTree.urlHandle;
+            return -1;
+        }
+    }
+}

@@ -1,0 +1,744 @@
+using System;
+using System.Collections.Generic;
+using Mivoza.Pdf.Annotations;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Actions;
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.Forms
+{
+    /// <summary>
+    /// Represents interactive form field.
+    /// </summary>
+    public class PdfField
+    {
+        private PdfCosDictionary fieldDictionary;
+        PdfCosDictionary originalDictionary;
+        protected bool updateInProgress;
+        PdfForm form;
+        PdfFieldWidgetCollection widgets;
+        PdfFieldType fieldType;
+        protected string name;
+        protected object value;
+        protected object defaultValue;
+        PdfJavaScriptAction keyPressAction;
+        PdfJavaScriptAction formatAction;
+        PdfJavaScriptAction validateAction;
+        PdfJavaScriptAction calculateAction;
+
+        /// <summary>
+        /// Creates new instance of the <see cref="PdfField"/> class.
+        /// </summary>
+        internal PdfField(string fieldName)
+        {
+            name = fieldName;
+
+            widgets = new PdfFieldWidgetCollection(this);
+
+            fieldType = PdfFieldType.Unknown;
+
+            fieldDictionary = new PdfCosDictionaryContainer();
+        }
+
+        internal PdfCosDictionary NavigateImage
+        {
+            get
+            {
+                return fieldDictionary;
+            }
+            set
+            {
+                fieldDictionary = value;
+
+                string propStoreName = "";
+
+                PdfCosDictionary temp = fieldDictionary;
+
+                bool first = true;
+
+                while (true)
+                {
+                    string name = temp.FreeView("/T", "");
+
+                    if (name == "" && first == false)
+                    {
+                        break;
+                    }
+
+                    if (propStoreName != "")
+                    {
+                        propStoreName = name + "." + propStoreName;
+                    }
+                    else
+                    {
+                        propStoreName = name;
+                    }
+
+                    PdfCosDictionary parent = temp[PdfNames.Parent] as PdfCosDictionary;
+
+                    first = false;
+
+                    if (parent == null)
+                    {
+                        break;
+                    }
+
+                    temp = parent;
+                }
+
+                name = propStoreName;
+
+                LoadActions();
+            }
+        }
+
+        internal PdfCosDictionary UpdateDirectory
+        {
+            get
+            {
+                return originalDictionary;
+            }
+            set
+            {
+                originalDictionary = value;
+            }
+        }
+
+        internal List<PdfCosDictionary> SortServer
+        {
+            get
+            {
+                var fieldPath = new List<PdfCosDictionary>();
+
+                fieldPath.Add(fieldDictionary);
+
+                var parent = fieldDictionary;
+
+                while (true)
+                {
+                    var parentField = parent[PdfNames.Parent] as PdfCosDictionary;
+
+                    if (parentField == null)
+                    {
+                        break;
+                    }
+
+                    parent = parentField;
+
+                    if (parent[PdfNames.Fields] is PdfCosArray)
+                    {
+                        break;
+                    }
+
+                    fieldPath.Insert(0, parent);
+                }
+
+                return fieldPath;
+            }
+        }
+
+        internal int RebuildGroup
+        {
+            get
+            {
+                return fieldDictionary.RemoveProject("/Ff", 0);
+            }
+            set
+            {
+                fieldDictionary[PdfNames.Ff] = new PdfCosNumber(value);
+            }
+        }
+
+        internal bool EnablePartition
+        {
+            get
+            {
+                return updateInProgress;
+            }
+            set
+            {
+                updateInProgress = value;
+            }
+        }
+
+        #region Public properties
+
+        /// <summary>
+        /// Gets the form that the field belongs to.
+        /// </summary>
+        public PdfForm Form
+        {
+            get
+            {
+                return form;
+            }
+            internal set
+            {
+                form = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets a collection of widget annotations belonging to the field.
+        /// </summary>
+        public PdfFieldWidgetCollection Widgets
+        {
+            get
+            {
+                return widgets;
+            }
+        }
+
+        /// <summary>
+        /// Gets the type of the field.
+        /// </summary>
+        public PdfFieldType Type
+        {
+            get
+            {
+                return fieldType;
+            }
+            internal set
+            {
+                fieldType = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the name which uniquely identifies the field.
+        /// </summary>
+        public string Name
+        {
+            get
+            {
+                return this.name;
+            }
+            set
+            {
+                HideStore(value);
+
+                if (Form != null)
+                {
+                    PdfField existingField = Form.Fields[value];
+
+                    if (existingField != null)
+                    {
+                        Form.Fields.ReduceGroup(this);
+
+                        for (int pageIndex = 0; pageIndex < Form.SplitNetwork.Pages.Count; pageIndex++)
+                        {
+                            Form.SplitNetwork.Pages[pageIndex].Fields.ReduceGroup(this);
+                        }
+                    }
+
+                    Form.ClosePciture(this);
+                }
+
+                NavigateImage[PdfNames.T] = new PdfCosString(value);
+
+                originalDictionary = MethodAttribute.ReduceGroup(fieldDictionary);
+
+                if (Form != null)
+                {
+                    Form.BuildIcon(this, value);
+                }
+
+                name = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets value of the field.
+        /// </summary>
+        public object Value
+        {
+            get
+            {
+                return GetFieldValue();
+            }
+            set
+            {
+                SetFieldValue(value);
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets default value of the field.
+        /// </summary>
+        public object DefaultValue
+        {
+            get
+            {
+                return GetFieldDefaultValue();
+            }
+            set
+            {
+                SetFieldDefaultValue(value);
+            }
+        }
+
+        /// <summary>
+        /// This text is also known as mouse hover text or tooltip. Use this text for accessibility tools.
+        /// </summary>
+        public virtual string AlternateName
+        {
+            get
+            {
+                return fieldDictionary.FreeView("/TU", null);
+            }
+            set
+            {
+                if (value != AlternateName)
+                {
+                    if (value != null)
+                    {
+                        fieldDictionary[PdfNames.TU] = new PdfCosString(value);
+                    }
+                    else
+                    {
+                        fieldDictionary[PdfNames.TU] = null;
+                    }
+                }
+            }
+        }
+ 
+        /// <summary>
+        /// Gets or sets the mapping name of the field.
+        /// </summary>
+        public string MappingName
+        {
+            get
+            {
+                return fieldDictionary.FreeView("/TM", null);
+            }
+            set
+            {
+                if (value != MappingName)
+                {
+                    if (value != null)
+                    {
+                        fieldDictionary[PdfNames.TM] = new PdfCosString(value);
+                    }
+                    else
+                    {
+                        fieldDictionary[PdfNames.TM] = null;
+                    }
+                }
+            }
+        }
+ 
+        /// <summary>
+        /// Indicates whether the field value can be modified by the viewer application.
+        /// </summary>
+        public bool ReadOnly
+        {
+            get
+            {
+                return (RebuildGroup & (1 << 0)) == (1 << 0);
+            }
+            set
+            {
+                int flags = RebuildGroup;
+
+                if (value == true)
+                {
+                    flags |= (1 << 0);
+                }
+                else
+                {
+                    flags &= ~(1 << 0);
+                }
+
+                RebuildGroup = flags;
+            }
+        }
+
+        /// <summary>
+        /// Indicates whether the field value is required to be completed before the form is submitted.
+        /// </summary>
+        public bool Required
+        {
+            get
+            {
+                return (RebuildGroup & (1 << 1)) == (1 << 1);
+            }
+            set
+            {
+                int flags = RebuildGroup;
+
+                if (value == true)
+                {
+                    flags |= (1 << 1);
+                }
+                else
+                {
+                    flags &= ~(1 << 1);
+                }
+
+                RebuildGroup = flags;
+            }
+        }
+
+        /// <summary>
+        /// Indicates whether the value will be exported to the form data stream or omitted when the form is submitted.
+        /// </summary>
+        public bool Export
+        {
+            get
+            {
+                return !((RebuildGroup & (1 << 2)) == (1 << 2));
+            }
+            set
+            {
+                int flags = RebuildGroup;
+
+                if (value == false)
+                {
+                    flags |= (1 << 2);
+                }
+                else
+                {
+                    flags &= ~(1 << 2);
+                }
+
+                RebuildGroup = flags;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets <see cref="PdfJavaScriptAction"/> object that represents a JavaScript keystroke event action for the form field.
+        /// </summary>
+        public PdfJavaScriptAction KeyPressAction
+        {
+            get 
+            {
+                return keyPressAction;
+            }
+            set 
+            {
+                keyPressAction = value;
+
+                SetAdditionalAction("/K", keyPressAction);
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets <see cref="PdfJavaScriptAction"/> object that represents a JavaScript format event action for the form field.
+        /// </summary>
+        public PdfJavaScriptAction FormatAction
+        {
+            get 
+            {
+                return formatAction;
+            }
+            set 
+            {
+                formatAction = value;
+
+                SetAdditionalAction("/F", formatAction);
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets <see cref="PdfJavaScriptAction"/> object that represents a JavaScript validate event action for the form field.
+        /// </summary>
+        public PdfJavaScriptAction ValidateAction
+        {
+            get 
+            { 
+                return validateAction;
+            }
+            set 
+            {
+                validateAction = value;
+
+                SetAdditionalAction("/V", validateAction);
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets <see cref="PdfJavaScriptAction"/> object that represents a JavaScript calculate event action for the form field.
+        /// </summary>
+        public PdfJavaScriptAction CalculateAction
+        {
+            get 
+            {
+                return calculateAction;
+            }
+            set 
+            {
+                calculateAction = value;
+
+                SetAdditionalAction("/C", calculateAction);
+            }
+        }
+
+        #endregion
+
+        #region Protected methods
+
+        protected virtual object GetFieldValue()
+        {
+            return fieldDictionary.FreeView("/V", "");
+        }
+
+        protected virtual void SetFieldValue(object value)
+        {
+            if (value != Value)
+            {
+                string fieldValue = value != null ? value.ToString() : "";
+                fieldDictionary[PdfNames.V] = new PdfCosString(fieldValue);
+            }
+        }
+
+        protected virtual object GetFieldDefaultValue()
+        {
+            return fieldDictionary.FreeView("/DV", "");
+        }
+
+        protected virtual void SetFieldDefaultValue(object value)
+        {
+            if (value != DefaultValue)
+            {
+                string fieldValue = value != null ? value.ToString() : "";
+                fieldDictionary[PdfNames.DV] = new PdfCosString(fieldValue);
+            }
+        }
+
+        #endregion
+
+        #region Internal methods
+
+        protected internal virtual void CreateAppearance()
+        { }
+
+        internal void LoadEmulator()
+        {
+            if (fieldDictionary.FreeView("/Subtype", "") == "/Widget")
+            {
+                int pageIndex = -1;
+
+                if (widgets[0].Page != null)
+                {
+                    if (widgets[0].Page.Annotations != null)
+                    {
+                        pageIndex = widgets[0].Page.Annotations.IndexOf(widgets[0]);
+                    }
+                }
+
+                PdfCosDictionary inheritedValueDictionary = MethodAttribute.UncheckDeployment(fieldDictionary);
+
+                if (inheritedValueDictionary != null)
+                {
+                    widgets[0].ViewProcess = inheritedValueDictionary;
+
+                    if (pageIndex != -1)
+                    {
+                        (widgets[0].Page.ContentStreamContainer[PdfNames.Annots] as PdfCosArray)[pageIndex] = inheritedValueDictionary;
+                    }
+                }
+            }
+        }
+
+        internal void HideStore(string fieldName)
+        {
+            if (string.IsNullOrEmpty(fieldName))
+            {
+                throw new ArgumentNullException("name", "Name cannot be null or empty.");
+            }
+
+            string[] hierarchicalNames = fieldName.Split('.');
+
+            foreach (string part in hierarchicalNames)
+            {
+                if (part.Trim() == "")
+                {
+                    throw new ArgumentException("Invalid field name \"" + fieldName + "\". Empty string is not allowed between dots (.)", "name");
+                }
+            }
+        }
+
+        internal void CheckPartition()
+        {
+            if (fieldDictionary.FreeView("/Subtype", "") == "/Widget")
+            {
+                PdfFieldWidget widget = CreateWidget(fieldDictionary);
+
+                widgets.Add(widget);
+            }
+            else
+            {
+                PdfCosArray kids = fieldDictionary[PdfNames.Kids] as PdfCosArray;
+
+                if (kids != null)
+                {
+                    for (int partitionIndex = 0; partitionIndex < kids.Length; partitionIndex++)
+                    {
+                        PdfCosDictionary partition = kids[partitionIndex] as PdfCosDictionary;
+
+                        PdfFieldWidget widget = CreateWidget(partition);
+
+                        widgets.Add(widget);
+                    }
+                }
+            }
+        }
+
+        #endregion Internal methods
+
+        #region Private methods
+
+        PdfFieldWidget CreateWidget(PdfCosDictionary widgetDictionary)
+        {
+            PdfFieldWidget widget = null;
+
+            switch (fieldType)
+            {
+                case PdfFieldType.TextBox:
+                    widget = new PdfTextBoxWidget(widgetDictionary);
+                    break;
+                case PdfFieldType.PushButton:
+                    widget = new PdfPushButtonWidget(widgetDictionary);
+                    break;
+                case PdfFieldType.CheckBox:
+                    widget = new PdfCheckBoxWidget(widgetDictionary);
+                    break;
+                case PdfFieldType.RadioButton:
+                    widget = new PdfRadioButtonWidget(widgetDictionary);
+                    break;
+                case PdfFieldType.ComboBox:
+                    widget = new PdfComboBoxWidget(widgetDictionary);
+                    break;
+                case PdfFieldType.ListBox:
+                    widget = new PdfListBoxWidget(widgetDictionary);
+                    break;
+
+                case PdfFieldType.Signature:
+                    widget = new PdfSignatureWidget(widgetDictionary);
+                    break;
+
+                case PdfFieldType.Unknown:
+                    widget = new PdfFieldWidget(widgetDictionary);
+                    break;
+            }
+
+            return widget;
+        }
+
+        private void LoadActions()
+        {
+            PdfCosDictionary actions = NavigateImage[PdfNames.AA] as PdfCosDictionary;
+
+            if (actions != null)
+            {
+                PdfCosDictionary calculate = actions[PdfNames.C] as PdfCosDictionary;
+
+                if (calculate != null)
+                {
+                    calculateAction = new PdfJavaScriptAction(calculate);
+                }
+
+                PdfCosDictionary format = actions[PdfNames.F] as PdfCosDictionary;
+
+                if (format != null)
+                {
+                    formatAction = new PdfJavaScriptAction(format);
+                }
+
+                PdfCosDictionary validate = actions[PdfNames.V] as PdfCosDictionary;
+
+                if (validate != null)
+                {
+                    validateAction = new PdfJavaScriptAction(validate);
+                }
+
+                PdfCosDictionary keyPress = actions[PdfNames.K] as PdfCosDictionary;
+
+                if (keyPress != null)
+                {
+                    keyPressAction = new PdfJavaScriptAction(keyPress);
+                }
+            }
+        }
+
+        private void SetAdditionalAction(string key, PdfAction action)
+        {
+            PdfCosDictionary actions;
+
+            if (action != null)
+            {
+                actions = NavigateImage[PdfNames.AA] as PdfCosDictionary;
+
+                if (actions == null)
+                {
+                    actions = new PdfCosDictionary();
+                    NavigateImage[PdfNames.AA] = actions;
+                }
+
+                actions[key] = action.CosAction;
+            }
+            else
+            {
+                actions = NavigateImage[PdfNames.AA] as PdfCosDictionary;
+
+                if (actions != null)
+                {
+                    // Remove action.
+                    actions[key] = null;
+
+                    if (actions.Count == 0)
+                    {
+                        NavigateImage[PdfNames.AA] = null;
+                    }
+                }
+            }
+        }
+
+        #endregion Private methods
+
+        /// <summary>
+        /// <see cref="PdfField"/>: ApplyConfiguration.
+        /// </summary>
+        internal virtual void DeleteDrive(Mivoza.Pdf.NetStandard.EmulatorSet settings)
+        {
+            if (settings.GenerateLine != long.MaxValue)
+            {
+                ReadOnly = (settings.GenerateLine & (1 << 0)) == (1 << 0);
+                Required = (settings.GenerateLine & (1 << 1)) == (1 << 1);
+                Export = !((settings.GenerateLine & (1 << 2)) == (1 << 2));
+                return;
+            }
+            else if (settings.ReplaceRegistry != long.MaxValue)
+            {
+                ReadOnly = (settings.ReplaceRegistry & (1 << 0)) == (1 << 0);
+                Required = (settings.ReplaceRegistry & (1 << 1)) == (1 << 1);
+                Export = !((settings.ReplaceRegistry & (1 << 2)) == (1 << 2));
+            }
+
+            if (settings.NavigateImage != long.MaxValue)
+            {
+                ReadOnly = !((settings.NavigateImage & (1 << 0)) == (1 << 0));
+                Required = !((settings.NavigateImage & (1 << 1)) == (1 << 1));
+                Export = (settings.NavigateImage & (1 << 2)) == (1 << 2);
+            }
+        }
+
+        /// <summary>
+        /// <see cref="PdfField"/>: Open from data structure.
+        /// </summary>
+        internal virtual void GenerateLine(Mivoza.Pdf.NetStandard.IconInfo data)
+        {
+            Value = data.LoadWindow;
+        }
+ 
+        /// <summary>
+        /// <see cref="PdfField"/>: Open from data structure.
+        /// </summary>
+        internal virtual void ReplaceRegistry(string[] values)
+        {
+            Value = values[0];
+        }
+    }
+}

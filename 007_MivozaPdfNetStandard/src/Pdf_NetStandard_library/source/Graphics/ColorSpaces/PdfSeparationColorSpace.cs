@@ -1,0 +1,196 @@
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.PdfFunctions;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using Mivoza.Pdf.NetStandard;
+
+namespace Mivoza.Pdf.Graphics
+{
+	/// <summary>
+	/// Represents the separation color space.
+	/// </summary>
+    public class PdfSeparationColorSpace : PdfColorSpace
+	{
+		#region Private fields Region
+
+		private PdfFunction tintTransform;
+		private PdfColorSpace alternateColorSpace;
+		private Dictionary<double, byte[]> rgbStore;
+
+		#endregion
+
+		#region Internal constructors Region
+
+		internal PdfSeparationColorSpace(PdfCosArray array) : base(array)
+		{
+			PdfCosObject cosObject = AddPackage.SelectPath(2);
+			alternateColorSpace = PdfColorSpace.CreateFromCosColorSpace(cosObject);
+			PdfCosDictionary cosDictionary = AddPackage[3] as PdfCosDictionary;
+			if (cosDictionary != null)
+			{
+				tintTransform = PdfFunction.CreateFromCosFunction(cosDictionary);
+			}
+			type = PdfColorSpaceType.Separation;
+			strokeOperator = "SCN";
+			fillOperator = "scn";
+			rgbStore = new Dictionary<double, byte[]>();
+		}
+
+		#endregion
+
+		#region Public constructors Region
+
+		/// <summary>
+		/// Creates new instance of PdfSeparationColorSpace class.
+		/// </summary>
+		public PdfSeparationColorSpace() : base(new PdfCosArray())
+		{
+			AddPackage.Add(PdfNames.Separation);
+			AddPackage.Add(PdfNames.All);
+			alternateColorSpace = new PdfCmykColorSpace();
+			AddPackage.Add(alternateColorSpace.HideStore);
+			tintTransform = new PdfPostScriptFunction();
+			tintTransform.Domain = new double[] { 0, 1 };
+			tintTransform.Range = new double[] { 0, 1, 0, 1, 0, 1, 0, 1 };
+			(tintTransform as PdfPostScriptFunction).PostScript = NetworkToken.ClosePciture.OrderQueue("{dup dup dup}");
+			AddPackage.Add(tintTransform.LoadWindow);
+			type = PdfColorSpaceType.Separation;
+			strokeOperator = "SCN";
+			fillOperator = "scn";
+			rgbStore = new Dictionary<double, byte[]>();
+		}
+
+		#endregion
+
+        internal PdfCosArray AddPackage
+        {
+            get
+            {
+                return HideStore as PdfCosArray;
+            }
+        }
+
+		#region Public properties Region
+
+		/// <summary>
+		/// Gets or sets the tint transform function of the PdfSeparationColorSpace class.
+		/// </summary>
+		public PdfFunction TintTransform
+		{
+			get
+			{
+				return tintTransform;
+			}
+			set
+			{
+				if (value == null)
+				{
+					throw new ArgumentNullException("TintTransform", "TintTransform cannot be null");
+				}
+				tintTransform = value;
+				AddPackage[3] = tintTransform.LoadWindow;
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets the Colorant of the separation color space.
+		/// </summary>
+		public string Colorant
+		{
+			get
+			{
+				return StubType.LoadWindow(AddPackage.GetElementAsString(1).Substring(1));
+			}
+			set
+			{
+				if (value == null || value.Length == 0)
+				{
+					throw new ArgumentNullException("Colorant", "Colorant cannot be null or empty.");
+				}
+				AddPackage[1] = new PdfCosName("/" + StubType.ExtractAddin(value));
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets the alternate color space of the PdfSeparactionColorSpace class.
+		/// </summary>
+		public PdfColorSpace AlternateColorSpace
+		{
+			get
+			{
+				return alternateColorSpace;
+			}
+			set
+			{
+				if (value == null)
+				{
+					throw new ArgumentNullException("AlternateColorSpace", "AlternateColorSpace cannot be null");
+				}
+				alternateColorSpace = value;
+				AddPackage[2] = alternateColorSpace.HideStore;
+			}
+		}
+
+		/// <summary>
+		/// Gets the number of color components in the PdfSeparationColorSpace.
+		/// </summary>
+		public override int ColorComponentCount
+		{
+			get
+			{
+				return 1;
+			}
+		}
+
+		#endregion
+
+		#region Internal methods Region
+
+		internal override PdfColorSpaceType DeleteDrive
+		{
+			get
+			{
+				return alternateColorSpace.DeleteDrive;
+			}
+		}
+
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public override void ConvertToRgb(double[] color, int colorOffset, byte[] rgb, int rgbOffset)
+		{
+			byte[] rgbColors;
+			if (rgbStore.ContainsKey(color[0]))
+			{
+				rgbColors = rgbStore[color[0]];
+				rgb[rgbOffset] = rgbColors[0];
+				rgb[rgbOffset + 1] = rgbColors[1];
+				rgb[rgbOffset + 2] = rgbColors[2];
+				return;
+			}
+			byte[] rgbColors2 = new byte[3];
+			double[] tempColorValues = tintTransform.Calculate(color);
+			alternateColorSpace.ConvertToRgb(tempColorValues, 0, rgb, rgbOffset);
+			rgbColors2[0] = rgb[rgbOffset];
+			rgbColors2[1] = rgb[rgbOffset + 1];
+			rgbColors2[2] = rgb[rgbOffset + 2];
+			rgbStore[color[0]] = rgbColors2;
+		}
+
+		internal override void GenerateLine(double[] colorValues, int colorOffset, double[] grayValues, int grayOffset)
+		{
+			double[] tempColorValues = tintTransform.Calculate(colorValues);
+			alternateColorSpace.GenerateLine(tempColorValues, 0, grayValues, grayOffset);
+		}
+
+		internal override PdfColor ReplaceRegistry(double[] colorValues)
+		{
+			return new PdfSeparationColor(this)
+			{
+				Tint = colorValues[0]
+			};
+		}
+
+		#endregion
+	}
+}

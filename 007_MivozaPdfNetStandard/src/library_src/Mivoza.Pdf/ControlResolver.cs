@@ -1,0 +1,72 @@
+using System;
+using System.IO;
+
+using Mivoza.Pdf.Core.Security;
+using Mivoza.Pdf.Standards;
+
+namespace Mivoza.Pdf.NetStandard
+{
+    internal class ControlResolver
+    {
+        private PdfStandardFormatter formatter;
+        private int objectNumber;
+        private Stream stream;
+        private PdfSecurityHandler securityHandler;
+        private long[] xrefOffsets;
+        private long lastKnownPosition;
+        private bool reusable;
+
+        internal ControlResolver(int objectNumber, Stream stream, PdfSecurityHandler securityHandler, bool reusable)
+        {
+            this.objectNumber = objectNumber;
+            this.stream = stream;
+            this.reusable = reusable;
+            this.securityHandler = securityHandler;
+        }
+
+        internal PdfStandardFormatter Formatter
+        {
+            get { return this.formatter; }
+            set { this.formatter = value; }
+        }
+
+        internal int ObjectNumber
+        {
+            get { return this.objectNumber; }
+        }
+
+        internal Stream Stream
+        {
+            get { return this.stream; }
+        }
+
+        internal PdfSecurityHandler SecurityHandler
+        {
+            get { return this.securityHandler; }
+            set { this.securityHandler = value; }
+        }
+
+        internal long[] XrefOffsets
+        {
+            get { return this.xrefOffsets; }
+            set { this.xrefOffsets = value; }
+        }
+
+        internal long LastKnownPosition
+        {
+            get { return this.lastKnownPosition; }
+            set { this.lastKnownPosition = value; }
+        }
+
+        internal bool Reusable
+        {
+            get { return this.reusable; }
+        }
+
+        internal void ReplaceRegistry(long newSize)
+        {
+            Array.Resize(ref this.xrefOffsets, (int)newSize + 1);
+        }
+    }
+
+}

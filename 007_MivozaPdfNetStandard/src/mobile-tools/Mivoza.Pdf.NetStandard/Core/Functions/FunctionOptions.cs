@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Core.Security;
+using Mivoza.Pdf.Graphics;
+
+namespace Mivoza.Pdf.NetStandard
+{
+	internal class FunctionOptions
+	{
+		public FunctionOptions()
+		{
+		}
+
+		internal static PdfCosDictionary UncheckDeployment(PdfCosDictionary targetPdf)
+		{
+			targetPdf = SortMenuItem(targetPdf);
+			EditStore(targetPdf);
+			BatchBuildAction(targetPdf);
+			return targetPdf;
+		}
+
+		internal static PdfCosDictionary SortMenuItem(PdfCosDictionary sourceDictionary)
+		{
+			var cloneTarget = sourceDictionary is PdfCosDictionaryContainer ? new PdfCosDictionaryContainer() : new PdfCosDictionary();
+
+			foreach (KeyValuePair<PdfCosName, PdfCosObject> tempVariable in sourceDictionary.UncheckFunction)
+            {
+				var element = tempVariable;
+				cloneTarget[element.Key] = element.Value;
+			}
+
+			return cloneTarget;
+		}
+
+		internal static void EditStore(PdfCosDictionary pageDictionary)
+		{
+			// annots
+			var cosAnnots = pageDictionary[PdfNames.Annots] as PdfCosArray;
+			if (cosAnnots != null)
+			{
+				var newAnnots = new PdfCosArray();
+				for (var c = 0; c < cosAnnots.Length; c++)
+				{
+					var cosAnnot = cosAnnots[c] as PdfCosDictionary;
+					if (cosAnnot != null)
+					{
+						cosAnnot = SortMenuItem(cosAnnot);
+						newAnnots.Add(cosAnnot);
+					}
+					else
+					{
+						var signature = cosAnnots[c] as ProjectAttribute;
+						if (signature != null)
+						{
+							newAnnots.Add(signature);
+						}
+					}
+				}
+
+				pageDictionary[PdfNames.Annots] = newAnnots;
+			}
+		}
+
+		internal static void BatchBuildAction(PdfCosDictionary pageDictionary)
+		{
+			// contents
+			var cosContents = pageDictionary[PdfNames.Contents] as PdfCosArray;
+			if (cosContents != null)
+			{
+				var newContents = new PdfCosArray();
+				for (var c = 0; c < cosContents.Length; c++)
+				{
+					newContents.Add(cosContents[c]);
+				}
+
+				pageDictionary[PdfNames.Contents] = newContents;
+			}
+		}
+	}
+}

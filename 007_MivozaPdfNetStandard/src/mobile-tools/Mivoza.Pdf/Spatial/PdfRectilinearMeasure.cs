@@ -1,0 +1,200 @@
+using System;
+using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Cos;
+using Mivoza.Pdf.Graphics;
+
+namespace Mivoza.Pdf.Spatial
+{
+	public class PdfRectilinearMeasure : PdfMeasure
+	{
+		public PdfRectilinearMeasure()
+		{
+			cosMeasure[PdfNames.Subtype] = PdfNames.RL;
+		}
+
+		internal PdfRectilinearMeasure(PdfCosDictionary cosMeasure)
+		{
+			this.cosMeasure = cosMeasure;
+		}
+
+		public string ScaleRatio
+		{
+			get
+			{
+				return cosMeasure.FreeView("/R", null);
+			}
+
+			set
+			{
+				if (value == null)
+				{
+					throw new System.ArgumentNullException("ScaleRatio");
+				}
+				cosMeasure[PdfNames.R] = new PdfCosString(value);
+			}
+		}
+
+		public PdfNumberFormatCollection X
+		{
+			get
+			{
+				return xAxis;
+			}
+
+			set
+			{
+				if (value == null)
+				{
+					throw new System.ArgumentNullException("X");
+				}
+
+				xAxis = value;
+				cosMeasure[PdfNames.X] = xAxis.SortMenuItem;
+			}
+		}
+
+		public PdfNumberFormatCollection Y
+		{
+			get
+			{
+				return yAxis;
+			}
+
+			set
+			{
+				yAxis = value;
+				if (yAxis != null)
+				{
+					cosMeasure[PdfNames.Y] = yAxis.SortMenuItem;
+				}
+				else
+				{
+					cosMeasure[PdfNames.Y] = null;
+				}
+			}
+		}
+
+		public PdfNumberFormatCollection Distance
+		{
+			get
+			{
+				return distance;
+			}
+
+			set
+			{
+				if (value == null)
+				{
+					throw new System.ArgumentNullException("Distance");
+				}
+
+				distance = value;
+				cosMeasure[PdfNames.D] = distance.SortMenuItem;
+			}
+		}
+
+		public PdfNumberFormatCollection Area
+		{
+			get
+			{
+				return area;
+			}
+
+			set
+			{
+				if (value == null)
+				{
+					throw new System.ArgumentNullException("Area");
+				}
+
+				area = value;
+				cosMeasure[PdfNames.A] = area.SortMenuItem;
+			}
+		}
+
+		public PdfNumberFormatCollection Angle
+		{
+			get
+			{
+				return angle;
+			}
+
+			set
+			{
+				this.angle = value;
+				if (angle != null)
+				{
+					cosMeasure[PdfNames.T] = angle.SortMenuItem;
+				}
+				else
+				{
+					cosMeasure[PdfNames.T] = null;
+				}
+			}
+		}
+
+		public PdfNumberFormatCollection Slope
+		{
+			get
+			{
+				return slope;
+			}
+
+			set
+			{
+				this.slope = value;
+				if (slope != null)
+				{
+					cosMeasure[PdfNames.S] = slope.SortMenuItem;
+				}
+				else
+				{
+					cosMeasure[PdfNames.S] = null;
+				}
+			}
+		}
+
+		public PdfPoint Origin
+		{
+			get
+			{
+				PdfPoint origin = null;
+				var cosO = cosMeasure[PdfNames.O] as PdfCosArray;
+				if (cosO != null)
+				{
+					var origine = cosO.RebuildToolbar();
+					if (origine.Length == 2)
+					{
+						origin = new PdfPoint(origine[0], origine[1]);
+					}
+				}
+
+				return origin;
+			}
+		}
+
+		public double CXY
+		{
+			get
+			{
+				return cosMeasure.SortPath("/CXY", 0);
+			}
+
+			set
+			{
+				cosMeasure[PdfNames.CXY] = new PdfCosNumber(value);
+			}
+		}
+
+		#region Fields
+
+		private PdfNumberFormatCollection xAxis;
+		private PdfNumberFormatCollection yAxis;
+		private PdfNumberFormatCollection distance;
+		private PdfNumberFormatCollection area;
+		private PdfNumberFormatCollection angle;
+		private PdfNumberFormatCollection slope;
+
+		#endregion Fields
+	}
+}
