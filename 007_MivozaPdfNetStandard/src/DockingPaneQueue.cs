@@ -1,5 +1,5 @@
 namespace Mivoza.Pdf.NetStandard {
-    internal class UnitBarcodeCharacter : BarcodeCharacter {
+    internal class UnitBarcodeCharacter : FileCollection {
         internal UnitBarcodeCharacter() {
         }
 

@@ -3,15 +3,15 @@ namespace Mivoza.Pdf.NetStandard {
     /// <summary>
     /// This class represents generic barcode character table.
     /// </summary>
-    internal class BarcodeCharacter {
+    internal class FileCollection {
         protected char symbol;
         protected int value;
         protected byte[] bars;
 
-        internal BarcodeCharacter() {
+        internal FileCollection() {
         }
 
-        internal BarcodeCharacter(char symbol, int value, byte[] bars) {
+        internal FileCollection(char symbol, int value, byte[] bars) {
             this.symbol = symbol;
             this.value = value;
             this.bars = bars;

@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <summary>
         /// This dictionary represents allowed patterns for barcodes.
         /// </summary>
-        internal Dictionary<char, BarcodeCharacter> characters;
+        internal Dictionary<char, FileCollection> characters;
 
         /// <summary>
         /// This constructor initializes new instance of this class.
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Graphics {
             startSymbol = '\0';
             stopSymbol = '\0';
             allowedSymbols = "";
-            characters = new Dictionary<char, BarcodeCharacter>();
+            characters = new Dictionary<char, FileCollection>();
             barWidthReduction = 0;
 
             Initialize();
@@ -219,7 +219,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <summary>
         /// Gets or sets dictionary that represents character arrangements.
         /// </summary>
-        internal Dictionary<char, BarcodeCharacter> Characters {
+        internal Dictionary<char, FileCollection> Characters {
             get {
                 return characters;
             }
@@ -365,7 +365,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <returns></returns>
         internal override double RenderCharacter(char symbol, double offset, double barTop, double barHeight, double barWidth) {
 
-            BarcodeCharacter character = characters[symbol];
+            FileCollection character = characters[symbol];
 
             double startOffset = offset;
 
@@ -393,7 +393,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <returns></returns>
         internal virtual double GetCharacterSize(char symbol) {
             //get character 
-            BarcodeCharacter character = characters[symbol];
+            FileCollection character = characters[symbol];
 
             if (character == null) {
                 return 0;

@@ -18,8 +18,8 @@ namespace Mivoza.Pdf.Annotations
 		public PdfRichMediaAsset()
 		{
 			assetContext = new ComponentContext();
-			assetContext.LoadWindow = new ReferenceQueue();
-			assetContext.LoadWindow.BatchBuildAction = new GroupDictionary();
+			assetContext.LoadWindow = new EmbeddedFilesDictionary();
+			assetContext.LoadWindow.BatchBuildAction = new EmbeddedFileStream();
 		}
 
 		/// <summary>

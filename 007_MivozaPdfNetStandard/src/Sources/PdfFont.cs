@@ -531,7 +531,7 @@ namespace Mivoza.Pdf.Graphics {
                             if (subtype == "/CIDFontType2") {
                                 returnFont = new PdfTrueTypeFont(fontDictionary, false);
                             } else {
-                                returnFont = new CommandToken(fontDictionary);
+                                returnFont = new BookmarkToken(fontDictionary);
                             }
                         }
                     }

@@ -6,7 +6,7 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// PdfCosNullObject class represents a PDF null object that keeps a reference to its source object.
     /// </summary>
-    internal class PdfCosNullObject : PdfCosObject
+    internal class PackageType : PdfCosObject
     {
         /// <summary>
         /// Contains source of PDF object.
@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Initializes a new instance of the PdfCosNullObject class.
         /// </summary>
-        internal PdfCosNullObject()
+        internal PackageType()
         {
         }
 
@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Initializes a new instance of the PdfCosNullObject class.
         /// </summary>
         /// <param name="parentObj">Source object.</param>
-        internal PdfCosNullObject(object parentObj)
+        internal PackageType(object parentObj)
         {
             this.srcObject = parentObj;
         }

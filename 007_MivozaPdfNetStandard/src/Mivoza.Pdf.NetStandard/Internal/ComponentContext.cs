@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.NetStandard
     internal class ComponentContext
     {
         PdfCosDictionary dictionary;
-        ReferenceQueue embeddedFiles;
+        EmbeddedFilesDictionary embeddedFiles;
 
         internal ComponentContext() : this(new PdfCosDictionaryContainer())
         {
@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.NetStandard
 
             if (store != null)
             {
-                embeddedFiles = new ReferenceQueue(store);
+                embeddedFiles = new EmbeddedFilesDictionary(store);
             }
         }
 
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.NetStandard
         }        
         
 
-        internal ReferenceQueue LoadWindow
+        internal EmbeddedFilesDictionary LoadWindow
         {
             get
             {

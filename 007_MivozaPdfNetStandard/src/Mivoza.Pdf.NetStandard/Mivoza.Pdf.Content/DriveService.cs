@@ -10,11 +10,11 @@ using Mivoza.Pdf.Core.Encodings;
 
 namespace Mivoza.Pdf.NetStandard
 {
-    internal class PdfTextDecoder
+    internal class DriveService
     {
         private PdfEncoding mDecodingEncoding;
 
-        internal PdfTextDecoder(PdfCosDictionary fontDictionary, PdfEncodingCollection differencesEncodingsList)
+        internal DriveService(PdfCosDictionary fontDictionary, PdfEncodingCollection differencesEncodingsList)
         {
             mDecodingEncoding = InitializeDecodingEncoding(fontDictionary, differencesEncodingsList);
         }

@@ -12,7 +12,7 @@ namespace Mivoza.Pdf.Portfolios
   /// </summary>
   public class PdfPortfolio : PdfDocument
   {
-    private PortfolioCollection collContainer;
+    private PortfolioCollectionDictionary collContainer;
     private PdfVersionExtension extension;
     private PdfPortfolioItemCollection sortedList;
 
@@ -416,7 +416,7 @@ namespace Mivoza.Pdf.Portfolios
       PdfCosDictionary collectionDictionary = pdfFile.Catalog[PdfNames.Collection] as PdfCosDictionary;
       if (collectionDictionary != null)
       {
-        collContainer = new PortfolioCollection(collectionDictionary);
+        collContainer = new PortfolioCollectionDictionary(collectionDictionary);
 
         // redefine cur doc
         string curDoc = collContainer.DataStore.GetString("/D", string.Empty);
@@ -465,7 +465,7 @@ namespace Mivoza.Pdf.Portfolios
       }
       else
       {
-        collContainer = new PortfolioCollection();
+        collContainer = new PortfolioCollectionDictionary();
         collContainer.DisplayMode = PdfPortfolioDisplayMode.Details;
         pdfFile.Catalog[PdfNames.Collection] = collContainer.DataStore;
       }

@@ -115,7 +115,7 @@ namespace Mivoza.Pdf.Graphics
         internal override double JoinTreeNode(char symbol, double left, double top, double height,
             double xDimension)
         {
-            DockingPaneQueue barcodeSymbol = (DockingPaneQueue)(object)this.previousGenerator[symbol];
+            UnitBarcodeCharacter barcodeSymbol = (UnitBarcodeCharacter)(object)this.previousGenerator[symbol];
             double actualLeft = left;
             left = this.left + left;
             if (barcodeSymbol != null)

@@ -526,7 +526,7 @@ namespace Mivoza.Pdf.Core.Security
 				Array.Copy(userKeyValue, 32, vs, 0, 8);
 				Array.Copy(userKeyValue, 40, ved, 0, 8);
 				var pcb = userPassword ?? "";
-				var authPassword = PasswordNormalizer.Normalize(pcb);
+				var authPassword = DirectoryList.UncheckDeployment(pcb);
 
 				byte[] vsv = Encoding.UTF8.GetBytes(authPassword);
 				int vsvl = (vsv.Length > 127) ? 127 : vsv.Length;
@@ -584,7 +584,7 @@ namespace Mivoza.Pdf.Core.Security
 				Array.Copy(ownerKeyValue, 32, vs, 0, 8);
 				Array.Copy(ownerKeyValue, 40, ved, 0, 8);
 				var pcb = ownerPassword ?? "";
-				var authPassword = PasswordNormalizer.Normalize(pcb);
+				var authPassword = DirectoryList.UncheckDeployment(pcb);
 
 				byte[] vsv = Encoding.UTF8.GetBytes(authPassword);
 				int vsvl = (vsv.Length > 127) ? 127 : vsv.Length;

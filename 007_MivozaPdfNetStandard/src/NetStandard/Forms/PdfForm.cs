@@ -344,7 +344,7 @@ namespace Mivoza.Pdf.Forms
         {
             if (dataFormat == PdfFormDataFormat.FDF)
             {
-                BitmapSite fdf = BitmapSite.ReduceGroup(stream);
+                FdfDocument fdf = FdfDocument.Parse(stream);
                 this.NavigateImage(fdf);
             }
 
@@ -360,11 +360,11 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal void NavigateImage(BitmapSite fdf)
+        internal void NavigateImage(FdfDocument fdf)
         {
-            for (int i = 0; i < fdf.ExtractAddin.Count; i++)
+            for (int i = 0; i < fdf.Fields.Count; i++)
             {
-                EmulatorSet field = fdf.ExtractAddin[i];
+                EmulatorSet field = fdf.Fields[i];
                 PdfField pdfField = this.fields[field.BuildIcon];
 
                 if (pdfField != null)

@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.NetStandard
 {
     #region Classes
 
-    internal class FdfFieldData
+    internal class EmulatorSet
     {
         private string name;
         private long flags = Int64.MaxValue;
@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.NetStandard
         private string[] values;
         private PdfCosArray indices;
 
-        internal FdfFieldData()
+        internal EmulatorSet()
         { 
         }
 
@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.NetStandard
         #endregion
     }
 
-    internal class FdfFieldDataList : List<FdfFieldData> 
+    internal class FdfFieldDataList : List<EmulatorSet> 
     {
         internal FdfFieldDataList()
         { 
@@ -271,7 +271,7 @@ namespace Mivoza.Pdf.NetStandard
                 }
                 else
                 {
-                    FdfFieldData formData = new FdfFieldData();
+                    EmulatorSet formData = new EmulatorSet();
                     formData.Name = fieldName;
 
                     PdfCosArray valuesArray = field[PdfNames.V] as PdfCosArray;

@@ -205,7 +205,7 @@ namespace Mivoza.Pdf.Forms
             this.Dictionary[PdfNames.DV] = new PdfCosName(exportValue);
         }
 
-        internal override void SetAcroFormData(FdfFieldData formData)
+        internal override void SetAcroFormData(EmulatorSet formData)
         {
             bool isReadOnly = ReadOnly;
 

@@ -29,8 +29,8 @@ namespace Mivoza.Pdf.Annotations
             action.JoinQueue = new ActivatorQueue();
             action.JoinQueue.ExtractAddin = new PathManager();
             action.JoinQueue.ExtractAddin.LoadWindow = new ComponentContext();
-            action.JoinQueue.ExtractAddin.LoadWindow.LoadWindow = new ReferenceQueue();
-            action.JoinQueue.ExtractAddin.LoadWindow.LoadWindow.BatchBuildAction = new GroupDictionary();
+            action.JoinQueue.ExtractAddin.LoadWindow.LoadWindow = new EmbeddedFilesDictionary();
+            action.JoinQueue.ExtractAddin.LoadWindow.LoadWindow.BatchBuildAction = new EmbeddedFileStream();
             ViewProcess[PdfNames.A] = action.CosAction;
         }
 

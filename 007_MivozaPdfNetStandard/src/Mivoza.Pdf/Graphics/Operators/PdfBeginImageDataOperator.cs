@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			{
 				outputStream.Write("BI\n");	
 
-				PdfCosResolver cosResolver = new PdfCosResolver(0, outputStream, new PdfCosWriterSerializer(), false);
+				ControlResolver cosResolver = new ControlResolver(0, outputStream, new WindowSerializer(), false);
 				foreach (KeyValuePair<PdfCosName, PdfCosObject> item in _dictionary.Items)
 				{
 					outputStream.Write(item.Key.Value);

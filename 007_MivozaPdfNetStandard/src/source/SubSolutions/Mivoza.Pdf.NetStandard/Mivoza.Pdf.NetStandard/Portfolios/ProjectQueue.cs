@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Portfolios
             mDictionary = new PdfCosDictionary();
 
             mDictionary[PdfNames.Type] = PdfNames.Collection;
-            Folder = new PdfPortfolioFolder();
+            RootFolder = new PdfPortfolioFolder();
         }
 
         internal PortfolioCollectionDictionary(PdfCosDictionary grandparent)
@@ -44,15 +44,15 @@ namespace Mivoza.Pdf.Portfolios
                 return;
             }
 
-            Folder = new PdfPortfolioFolder();
+            RootFolder = new PdfPortfolioFolder();
         }
 
-        internal PdfCosDictionary Dictionary
+        internal PdfCosDictionary DataStore
         {
             get { return mDictionary; }
         }
 
-        internal PdfPortfolioDisplayMode InitialViewMode
+        internal PdfPortfolioDisplayMode DisplayMode
         {
             get
             {
@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Portfolios
             }
         }
 
-        internal PdfPortfolioItem InitialDocument
+        internal PdfPortfolioItem StartupDocument
         {
             get { return mInitialDocument; }
             set { mInitialDocument = value; }
@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.Portfolios
             }
         }
 
-        internal PdfPortfolioFolder Folder
+        internal PdfPortfolioFolder RootFolder
         {
             get { return mFolder; }
             set
