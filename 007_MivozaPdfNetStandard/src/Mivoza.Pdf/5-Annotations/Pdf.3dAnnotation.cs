@@ -1,8 +1,6 @@
 using Mivoza.Pdf.Content;
-using Mivoza.Pdf.Content.FormalContent;
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
-using Mivoza.Pdf.Functions;
 
 namespace Mivoza.Pdf.Annotations
 {

@@ -4,7 +4,6 @@ using System.IO;
 using Mivoza.Pdf.Imaging;
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
-using Mivoza.Pdf.Core.Filters;
 
 namespace Mivoza.Pdf.NetStandard
 {

@@ -1,4 +1,3 @@
-using Mivoza.Pdf.Core.Filters;
 using Mivoza.Pdf.NetStandard;
 using System.Globalization;
 using System.Collections.Generic;

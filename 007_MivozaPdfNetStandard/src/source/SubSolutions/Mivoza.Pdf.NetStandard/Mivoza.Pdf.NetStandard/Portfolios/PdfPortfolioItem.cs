@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Mivoza.Pdf.Util;
 using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Core;
 

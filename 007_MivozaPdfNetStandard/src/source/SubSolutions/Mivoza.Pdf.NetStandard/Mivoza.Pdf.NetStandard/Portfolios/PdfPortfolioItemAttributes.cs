@@ -2,7 +2,6 @@ using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Core;
 using System;
 using System.Collections.Generic;
-    using Mivoza.Pdf.Util;
 
 namespace Mivoza.Pdf.Portfolios
 {

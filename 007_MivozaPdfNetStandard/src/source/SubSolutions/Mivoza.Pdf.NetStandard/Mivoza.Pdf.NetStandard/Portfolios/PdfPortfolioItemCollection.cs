@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Mivoza.Pdf.Util;
 using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Core;
 using System.Collections.ObjectModel;

@@ -4,7 +4,6 @@ using Mivoza.Pdf.Content;
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Core.Encodings;
-using Mivoza.Pdf.Core.Filters;
 using Mivoza.Pdf.Graphics;
 using Mivoza.Pdf.Graphics.Operators;
 using Mivoza.Pdf.Imaging;
