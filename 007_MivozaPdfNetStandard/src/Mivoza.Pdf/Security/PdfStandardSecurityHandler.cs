@@ -834,7 +834,7 @@ namespace Mivoza.Pdf.Core.Security
 		{
 			if (encryptionDictionary == null)
 			{
-				return new PdfNullSecurityHandler();
+				return new WindowSerializer();
 			}
 
 			byte[] userKey;

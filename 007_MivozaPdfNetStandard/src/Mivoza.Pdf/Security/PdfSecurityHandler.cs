@@ -1,0 +1,160 @@
+using System;
+using System.IO;
+using Mivoza.Pdf.Core.Cos;
+
+namespace Mivoza.Pdf.Core.Security
+{
+	/// <summary>
+	/// Base class for the security handlers that define the encryption of a PDF document.
+	/// </summary>
+	public abstract class PdfSecurityHandler
+	{
+		#region fields
+
+		/// <summary>
+		/// First part of the document file identifier, used to compute the encryption keys.
+		/// </summary>
+		protected byte[] documentID;
+
+		#endregion
+
+		#region constructors
+
+		/// <summary>
+		/// Initializes instance of PdfSecurityHandler class.
+		/// </summary>
+		protected PdfSecurityHandler()
+		{
+		}
+
+		#endregion
+
+		#region properties
+
+		/// <summary>
+		/// Gets or sets the document file identifier.
+		/// </summary>
+		internal byte[] DocumentID
+		{
+			get { return documentID; }
+			set { documentID = value; }
+		}
+
+		/// <summary>
+		/// Gets or sets the document file identifier (name used by the document save code).
+		/// </summary>
+		internal byte[] GenerateDisk
+		{
+			get { return documentID; }
+			set { documentID = value; }
+		}
+
+		#endregion
+
+		#region methods
+
+		/// <summary>
+		/// Prepares the encryption keys before the document is written.
+		/// </summary>
+		internal abstract void Initialize();
+
+		/// <summary>
+		/// Encrypts the data of a string or stream that belongs to the given object.
+		/// </summary>
+		internal abstract byte[] Encrypt(byte[] bytes, int number, int generation);
+
+		/// <summary>
+		/// Decrypts the data of a string or stream that belongs to the given object.
+		/// </summary>
+		internal abstract byte[] Decrypt(byte[] bytes, int number, int generation);
+
+		/// <summary>
+		/// Builds the /Encrypt dictionary written in the file trailer.
+		/// </summary>
+		internal abstract PdfCosDictionaryContainer GetEncryptionDictionary();
+
+		/// <summary>
+		/// Prepares the encryption keys (called by the document before writing).
+		/// </summary>
+		internal void OpenPackage()
+		{
+			Initialize();
+		}
+
+		/// <summary>
+		/// Gets the /Encrypt dictionary for the file trailer.
+		/// </summary>
+		internal PdfCosDictionaryContainer RegisterToolbar()
+		{
+			return GetEncryptionDictionary();
+		}
+
+		/// <summary>
+		/// Encrypts string data while the document is written.
+		/// </summary>
+		internal byte[] PrintActivity(byte[] bytes, int number, int generation)
+		{
+			if (bytes == null)
+			{
+				return null;
+			}
+			return Encrypt(bytes, number, generation);
+		}
+
+		/// <summary>
+		/// Encrypts stream data while the document is written. The data is read from the current position.
+		/// </summary>
+		internal virtual Stream PrintActivity(Stream stream, int number, int generation)
+		{
+			if (stream == null)
+			{
+				return null;
+			}
+			return ToBlockStream(Encrypt(ReadToEnd(stream), number, generation));
+		}
+
+		/// <summary>
+		/// Decrypts string data read from a document.
+		/// </summary>
+		internal byte[] ClearDirectory(byte[] bytes, int number, int generation)
+		{
+			if (bytes == null)
+			{
+				return null;
+			}
+			return Decrypt(bytes, number, generation);
+		}
+
+		/// <summary>
+		/// Decrypts stream data read from a document. The data is read from the current position.
+		/// </summary>
+		internal virtual Stream ClearDirectory(Stream stream, int number, int generation)
+		{
+			if (stream == null)
+			{
+				return null;
+			}
+			return ToBlockStream(Decrypt(ReadToEnd(stream), number, generation));
+		}
+
+		private static byte[] ReadToEnd(Stream stream)
+		{
+			MemoryStream buffer = new MemoryStream();
+			stream.CopyTo(buffer);
+			return buffer.ToArray();
+		}
+
+		private static PdfBlockStream ToBlockStream(byte[] data)
+		{
+			PdfBlockStream result = new PdfBlockStream();
+			if (data != null && data.Length > 0)
+			{
+				result.Write(data, 0, data.Length);
+			}
+			result.Position = 0;
+			return result;
+		}
+
+		#endregion
+	}
+}
