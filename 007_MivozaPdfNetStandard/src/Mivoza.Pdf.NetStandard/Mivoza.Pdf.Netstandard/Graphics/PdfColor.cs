@@ -32,12 +32,12 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal double[] ColorComponents
+        internal double[] RebuildGroup
         {
             get
             {
                 double[] cs = new double[this.colorSpace.ColorComponentCount];
-                PopulateColorComponentArray(cs, 0);
+                SortServer(cs, 0);
                 return cs;
             }
         }
@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Graphics
         /// <returns>Resulting RGB color.</returns>
         public virtual PdfRgbColor ToRgbColor()
         {
-            return colorSpace.GetRgb(this.ColorComponents);
+            return colorSpace.GetRgb(this.RebuildGroup);
         }
     }
 }

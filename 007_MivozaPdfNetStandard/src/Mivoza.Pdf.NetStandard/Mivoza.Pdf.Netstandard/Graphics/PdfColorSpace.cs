@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Gets or sets the internal dictionary array object.
         /// </summary>
-        internal PdfCosObject CosColorSpace
+        internal PdfCosObject HideStore
         {
             get
             {
@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal virtual string Name
+        internal virtual string NavigateImage
         {
             get
             {
@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Graphics
             get { return 1; }
         }
 
-        internal virtual PdfColorSpaceType DefaultDecodeType
+        internal virtual PdfColorSpaceType DeleteDrive
         {
             get
             {
@@ -159,7 +159,7 @@ namespace Mivoza.Pdf.Graphics
 
         }
 
-        internal virtual PdfColor GetPdfColor(double[] colorComponentArray)
+        internal virtual PdfColor ReplaceRegistry(double[] colorComponentArray)
         {
             return null;
         }

@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Graphics
             namedColorantNames = new PdfDeviceNColorantNameCollection(namesArray);
 
             alternateColorSpace = new PdfCmykColorSpace();
-            CosArray.Add(alternateColorSpace.CosColorSpace);
+            CosArray.Add(alternateColorSpace.HideStore);
 
             tintTransform = new PdfPostScriptFunction();
             tintTransform.Domain = new double[] { 0, 1 };
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return this.CosColorSpace as PdfCosArray;
+                return this.HideStore as PdfCosArray;
             }
         }
 
@@ -131,7 +131,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentNullException("AlternateColorSpace", "AlternateColorSpace cannot be null");
                 }
                 alternateColorSpace = value;
-                CosArray[2] = alternateColorSpace.CosColorSpace;
+                CosArray[2] = alternateColorSpace.HideStore;
             }
         }
 
@@ -169,11 +169,11 @@ namespace Mivoza.Pdf.Graphics
             get { return namedColorantNames.Count; }
         }
 
-        internal override PdfColorSpaceType DefaultDecodeType
+        internal override PdfColorSpaceType DeleteDrive
         {
             get
             {
-                return alternateColorSpace.DefaultDecodeType;
+                return alternateColorSpace.DeleteDrive;
             }
         }
 
@@ -215,13 +215,13 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override void ConvertToCmyk(double[] color, int colorOffset, double[] cmyk, int cmykOffset)
+        internal override void GenerateLine(double[] color, int colorOffset, double[] cmyk, int cmykOffset)
         {
             double[] tcomp = tintTransform.Calculate(color);
-            alternateColorSpace.ConvertToCmyk(tcomp, 0, cmyk, cmykOffset);
+            alternateColorSpace.GenerateLine(tcomp, 0, cmyk, cmykOffset);
         }
 
-        internal override PdfColor GetPdfColor(double[] colorComponentArray)
+        internal override PdfColor ReplaceRegistry(double[] colorComponentArray)
         {
             PdfDeviceNColor color = new PdfDeviceNColor(this);
             color.ColorComponents = new double[this.ColorComponentCount];

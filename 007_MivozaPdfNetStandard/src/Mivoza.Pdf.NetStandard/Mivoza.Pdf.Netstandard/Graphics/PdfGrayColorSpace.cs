@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Graphics
             return base.GetHashCode();
         }
 
-        internal override string Name
+        internal override string NavigateImage
         {
             get { return "/DeviceGray"; }
         }
@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Graphics
             get { return 1; }
         }
 
-        internal override PdfColorSpaceType DefaultDecodeType
+        internal override PdfColorSpaceType DeleteDrive
         {
             get
             {
@@ -74,12 +74,12 @@ namespace Mivoza.Pdf.Graphics
             rgb[rgbOffset] = rgb[rgbOffset + 1] = rgb[rgbOffset + 2] = (byte)((color[colorOffset] * 255) + 0.5);
         }
 
-        internal override void ConvertToCmyk(double[] color, int colorOffset, double[] cmyk, int cmykOffset)
+        internal override void GenerateLine(double[] color, int colorOffset, double[] cmyk, int cmykOffset)
         {
             cmyk[cmykOffset] = color[colorOffset];
         }
 
-        internal override PdfColor GetPdfColor(double[] colorComponentArray)
+        internal override PdfColor ReplaceRegistry(double[] colorComponentArray)
         {
             if (colorComponentArray == null || colorComponentArray.Length == 0)
             {
