@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			}
 		}
 
-		internal override void WriteToStream(Stream outputStream)
+		internal override void ConnectToolbox(Stream outputStream)
 		{
 			if (_dictionary != null)
 			{

@@ -50,14 +50,14 @@ namespace Mivoza.Pdf.Graphics.Operators
 			}
 		}
 
-		internal override void WriteToStream(Stream outputStream)
+		internal override void ConnectToolbox(Stream outputStream)
 		{
 			if (_tag != null)
 			{
 				outputStream.Write(_tag.Value);
 				outputStream.WriteByte((byte)' ');
 			}
-			base.WriteToStream(outputStream);
+			base.ConnectToolbox(outputStream);
 		}
 	}
 }

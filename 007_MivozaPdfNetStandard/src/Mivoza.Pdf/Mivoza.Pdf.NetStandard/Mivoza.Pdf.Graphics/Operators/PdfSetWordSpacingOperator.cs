@@ -39,10 +39,10 @@ namespace Mivoza.Pdf.Graphics.Operators
 		/// Writes operator to specified stream
 		/// </summary>
 		/// <param name="stream">Stream to write operator data to.</param>
-		internal override void WriteOperatorData(Stream stream)
+		internal override void ConnectToolbox(Stream stream)
 		{
 			PdfWriter.WriteNumbers(stream, new double[] { WordSpacing });
-			base.WriteOperatorData(stream);
+			base.ConnectToolbox(stream);
 		}
 	}
 }

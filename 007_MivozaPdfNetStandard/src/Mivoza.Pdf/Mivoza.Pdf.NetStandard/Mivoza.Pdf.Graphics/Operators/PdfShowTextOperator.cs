@@ -53,14 +53,14 @@ namespace Mivoza.Pdf.Graphics.Operators
 		/// Writes operator to specified stream
 		/// </summary>
 		/// <param name="stream">Stream to write operator data to.</param>
-		internal override void WriteOperatorData(Stream stream)
+		internal override void ConnectToolbox(Stream stream)
 		{
 			if (m_text != null)
 			{
 				var bs = m_text;
 				var bvalue = (bs.BinaryValue != null) ? bs.BinaryValue : PdfConvert.StringToPdfEncodedBytes(bs.Value);
 				bs.WriteValue(stream, bvalue);
-				base.WriteOperatorData(stream);
+				base.ConnectToolbox(stream);
 			}
 		}
 	}
