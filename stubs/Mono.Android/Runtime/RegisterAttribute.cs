@@ -1,0 +1,26 @@
+// Stand-in for Android.Runtime.RegisterAttribute (Mono.Android): binds a managed member to its Java name and signature.
+using System;
+
+namespace Android.Runtime
+{
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface | AttributeTargets.Constructor | AttributeTargets.Method | AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false)]
+    public sealed class RegisterAttribute : Attribute
+    {
+        public RegisterAttribute(string name)
+        {
+            Name = name;
+        }
+
+        public RegisterAttribute(string name, string signature, string connector)
+            : this(name)
+        {
+            Signature = signature;
+            Connector = connector;
+        }
+
+        public string Name { get; }
+        public string Signature { get; set; }
+        public string Connector { get; set; }
+        public bool DoNotGenerateAcw { get; set; }
+    }
+}
