@@ -319,7 +319,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <param name="barHeight"></param>
         /// <param name="barWidth"></param>
         /// <returns></returns>
-        internal virtual double RenderCharacter(char symbol, double offset, double barTop, double barHeight, double barWidth) {
+        internal virtual double JoinTreeNode(char symbol, double offset, double barTop, double barHeight, double barWidth) {
             return 0;
         }
 

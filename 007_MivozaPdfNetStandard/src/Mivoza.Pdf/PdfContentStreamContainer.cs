@@ -30,11 +30,11 @@ namespace Mivoza.Pdf
 			}
 		}
 
-		internal virtual void PrepareContent()
+		internal virtual void AddPackage()
 		{
 		}
 
-		internal virtual void CompleteContent()
+		internal virtual void AllocateClient()
 		{
 		}
 

@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Annotations
 
             annotationType = PdfAnnotationType.Redaction;
 
-            UpdateAppearance();
+            ReplaceBuilder();
         }
 
         internal PdfRedactionAnnotation(PdfCosDictionary dictionary)
@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Annotations
                         Dictionary[PdfNames.IC] = null;
                     }
 
-                    UpdateAppearance();
+                    ReplaceBuilder();
                 }
             }
         }
@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.Annotations
                     Dictionary[PdfNames.C] = null;
                 }
 
-                UpdateAppearance();
+                ReplaceBuilder();
             }
         }
 
@@ -175,7 +175,7 @@ namespace Mivoza.Pdf.Annotations
 
                     bsDict[PdfNames.W] = new PdfCosNumber(value);
 
-                    UpdateAppearance();
+                    ReplaceBuilder();
                 }
             }
         }
@@ -204,20 +204,20 @@ namespace Mivoza.Pdf.Annotations
             }
         }
 
-        internal override PdfStandardRectangle StandardRectangle
+        internal override PdfStandardRectangle SortNetwork
         {
             get
             {
-                return base.StandardRectangle;
+                return base.SortNetwork;
             }
             set
             {
-                base.StandardRectangle = value;
-                UpdateAppearance();
+                base.SortNetwork = value;
+                ReplaceBuilder();
             }
         }
 
-        internal override void UpdateAppearance()
+        internal override void ReplaceBuilder()
         {
             var appearanceStream = new PdfCosStream();
             appearanceStream[PdfNames.Type] = PdfNames.XObject;
@@ -249,7 +249,7 @@ namespace Mivoza.Pdf.Annotations
 
             appearanceStream[PdfNames.Resources] = resources;
 
-            var grid = StandardRectangle;
+            var grid = SortNetwork;
 
             var width = grid.Width;
             var height = grid.Height;
@@ -332,7 +332,7 @@ namespace Mivoza.Pdf.Annotations
 
             appearanceStream[PdfNames.Resources] = resources;
 
-            var grid = StandardRectangle;
+            var grid = SortNetwork;
 
             var width = grid.Width;
             var height = grid.Height;

@@ -265,13 +265,13 @@ namespace Mivoza.Pdf.Annotations
                     }
 
                     isStandardAppearance = true;
-                    UpdateAppearance();
+                    ReplaceBuilder();
                 }
             }
         }
 
 
-        internal override void UpdateAppearance()
+        internal override void ReplaceBuilder()
         {
             if (isStandardAppearance)
             {
@@ -280,7 +280,7 @@ namespace Mivoza.Pdf.Annotations
                     var width = 0.0;
                     var height = 0.0;
 
-                    var tRectangle = StandardRectangle;
+                    var tRectangle = SortNetwork;
 
                     if (tRectangle != null)
                     {

@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Graphics
 			PdfContentStreamExtensions.BuildClip(this.gsStream.InternalStream, clipBox.LLX, clipBox.LLY, clipBox.URX, clipBox.URY, rotation);
 		}
 
-		internal override void Compile()
+		internal override void ExtractAddin()
 		{
 			(this.graphicsContainer as PdfPage).GenerateDisk = false;
 			(this.graphicsContainer as PdfPage).SetGraphicsPosition(PdfPageGraphicsPosition.UnderExistingPageContent);

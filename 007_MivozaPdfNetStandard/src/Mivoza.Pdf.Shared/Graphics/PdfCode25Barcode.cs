@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         /// <param name="symbol">The symbol.</param>
         /// <returns>Width.</returns>
-        internal override double RebuildToolbar(char symbol)
+        internal override double GetCharacterSize(char symbol)
         {
             Mivoza.Pdf.NetStandard.FileCollection  fileCollection = this.previousGenerator[symbol];
 

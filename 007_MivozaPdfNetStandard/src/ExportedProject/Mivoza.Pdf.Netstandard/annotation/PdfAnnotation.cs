@@ -141,8 +141,8 @@ namespace Mivoza.Pdf.Annotations
 
 			doubleBuffer = new double[32];
 
-			InitAppearance();
-			InitFromDictionary();
+			AddDisk();
+			RemoveProject();
 		}
 
 		/// <summary>
@@ -790,7 +790,7 @@ namespace Mivoza.Pdf.Annotations
 		/// <summary>
 		/// Initializes annotation appearance.
 		/// </summary>
-		internal virtual void InitAppearance()
+		internal virtual void AddDisk()
 		{
 			PdfCosDictionary apDictionary = cosDictionary[PdfNames.AP] as PdfCosDictionary;
 			if (apDictionary != null)
@@ -810,7 +810,7 @@ namespace Mivoza.Pdf.Annotations
 		/// <summary>
 		/// Initializes and extracts from the underlying dictionary all additional actions.
 		/// </summary>
-		internal virtual void InitFromDictionary()
+		internal virtual void RemoveProject()
 		{
 			// Additional-Actions
 			PdfCosDictionary aaDictionary = cosDictionary[PdfNames.AA] as PdfCosDictionary;

@@ -205,7 +205,7 @@ namespace Mivoza.Pdf.Forms
             this.Dictionary[PdfNames.DV] = new PdfCosName(exportValue);
         }
 
-        internal override void SetAcroFormData(EmulatorSet formData)
+        internal override void DeleteDrive(EmulatorSet formData)
         {
             bool isReadOnly = ReadOnly;
 
@@ -219,14 +219,14 @@ namespace Mivoza.Pdf.Forms
 
             ReadOnly = isReadOnly;
 
-            base.SetAcroFormData(formData);
+            base.DeleteDrive(formData);
         }
 
-        internal override void SetXfaData(XfaFieldData xfaData)
+        internal override void GenerateLine(IconInfo xfaData)
         {
             bool oldReadOnly = ReadOnly;
             ReadOnly = false;
-            Value = xfaData.Value;
+            Value = xfaData.LoadWindow;
             ReadOnly = oldReadOnly;
         }
     }
