@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Core;
+using Mivoza.Pdf.NetStandard;
 
 
 namespace Mivoza.Pdf.Portfolios
@@ -13,7 +14,7 @@ namespace Mivoza.Pdf.Portfolios
     {
         #region Members
 
-        FileSpecification mFileSpecification;
+        ComponentContext mFileSpecification;
         PdfCosString name;
         PdfPortfolioItemAttributes pdfPortfolioItemAttributes;
         PdfPortfolioFolder mParent;
@@ -27,11 +28,11 @@ namespace Mivoza.Pdf.Portfolios
         /// </summary>
         public PdfPortfolioItem()
         {
-            PdfCosEmbeddedFileStream embeddedFileStream = new PdfCosEmbeddedFileStream();
-            EmbeddedFile embeddedFile = new EmbeddedFile();
-            embeddedFile.EmbeddedFileStreamObject = embeddedFileStream;
-            mFileSpecification = new FileSpecification();
-            mFileSpecification.EmbeddedFile = embeddedFile;
+            EmbeddedFileStream embeddedFileStream = new EmbeddedFileStream();
+            EmbeddedFilesDictionary embeddedFile = new EmbeddedFilesDictionary();
+            embeddedFile.File = embeddedFileStream;
+            mFileSpecification = new ComponentContext();
+            mFileSpecification.LoadWindow = embeddedFile;
 
             name = new PdfCosString();
 
@@ -43,7 +44,7 @@ namespace Mivoza.Pdf.Portfolios
         internal PdfPortfolioItem(PdfCosDictionary dictionary)
         {
             name = new PdfCosString();
-            mFileSpecification = new FileSpecification(dictionary);
+            mFileSpecification = new ComponentContext(dictionary);
             PdfCosDictionary ciDictionay = dictionary[PdfNames.CI] as PdfCosDictionary;
             if (ciDictionay != null)
             {
@@ -64,7 +65,7 @@ namespace Mivoza.Pdf.Portfolios
 
         #region Properties
 
-        internal FileSpecification InnerFileSpecification
+        internal ComponentContext InnerFileSpecification
         {
             get { return mFileSpecification; }
             set { mFileSpecification = value; }
@@ -87,11 +88,11 @@ namespace Mivoza.Pdf.Portfolios
 
                 if (mFileSpecification != null)
                 {
-                    if (mFileSpecification.EmbeddedFile != null)
+                    if (mFileSpecification.LoadWindow != null)
                     {
-                        if (mFileSpecification.EmbeddedFile.EmbeddedFileStreamObject != null)
+                        if (mFileSpecification.LoadWindow.File != null)
                         {
-                            payload = mFileSpecification.EmbeddedFile.EmbeddedFileStreamObject.InnerData;
+                            payload = mFileSpecification.LoadWindow.File.Data;
                         }
                     }
                 }
@@ -106,23 +107,23 @@ namespace Mivoza.Pdf.Portfolios
 
                 if (mFileSpecification == null)
                 {
-                    mFileSpecification = new FileSpecification();
+                    mFileSpecification = new ComponentContext();
                 }
 
-                if (mFileSpecification.EmbeddedFile == null)
+                if (mFileSpecification.LoadWindow == null)
                 {
-                    mFileSpecification.EmbeddedFile = new EmbeddedFile();
+                    mFileSpecification.LoadWindow = new EmbeddedFilesDictionary();
                 }
 
-                if (mFileSpecification.EmbeddedFile.EmbeddedFileStreamObject == null)
+                if (mFileSpecification.LoadWindow.File == null)
                 {
-                    mFileSpecification.EmbeddedFile.EmbeddedFileStreamObject = new PdfCosEmbeddedFileStream();
+                    mFileSpecification.LoadWindow.File = new EmbeddedFileStream();
                 }
 
-                mFileSpecification.EmbeddedFile.EmbeddedFileStreamObject.InnerData = value;
+                mFileSpecification.LoadWindow.File.Data = value;
 
-                mFileSpecification.EmbeddedFile.EmbeddedFileStreamObject.CreationDate = DateTime.Now;
-                mFileSpecification.EmbeddedFile.EmbeddedFileStreamObject.ModificationDate = DateTime.Now;
+                mFileSpecification.LoadWindow.File.CreationDate = DateTime.Now;
+                mFileSpecification.LoadWindow.File.ModifyDate = DateTime.Now;
             }
         }
 
@@ -133,13 +134,13 @@ namespace Mivoza.Pdf.Portfolios
         {
             get
             {
-                return mFileSpecification.InnerFileName;
+                return mFileSpecification.BatchBuildAction;
             }
             set
             {
                 if (value != this.FileName)
                 {
-                    mFileSpecification.InnerFileName = value;
+                    mFileSpecification.BatchBuildAction = value;
                     name.Value = value;
                 }
             }
@@ -156,11 +157,11 @@ namespace Mivoza.Pdf.Portfolios
 
                 if (mFileSpecification != null)
                 {
-                    if (mFileSpecification.EmbeddedFile != null)
+                    if (mFileSpecification.LoadWindow != null)
                     {
-                        if (mFileSpecification.EmbeddedFile.EmbeddedFileStreamObject != null)
+                        if (mFileSpecification.LoadWindow.File != null)
                         {
-                            mimeType = mFileSpecification.EmbeddedFile.EmbeddedFileStreamObject.InternetMediaType;
+                            mimeType = mFileSpecification.LoadWindow.File.MimeType;
                         }
                     }
                 }
@@ -171,22 +172,22 @@ namespace Mivoza.Pdf.Portfolios
             {
                 if (mFileSpecification == null)
                 {
-                    mFileSpecification = new FileSpecification();
+                    mFileSpecification = new ComponentContext();
                 }
 
-                if (mFileSpecification.EmbeddedFile == null)
+                if (mFileSpecification.LoadWindow == null)
                 {
-                    mFileSpecification.EmbeddedFile = new EmbeddedFile();
+                    mFileSpecification.LoadWindow = new EmbeddedFilesDictionary();
                 }
 
-                if (mFileSpecification.EmbeddedFile.EmbeddedFileStreamObject == null)
+                if (mFileSpecification.LoadWindow.File == null)
                 {
-                    mFileSpecification.EmbeddedFile.EmbeddedFileStreamObject = new PdfCosEmbeddedFileStream();
+                    mFileSpecification.LoadWindow.File = new EmbeddedFileStream();
                 }
 
-                mFileSpecification.EmbeddedFile.EmbeddedFileStreamObject.InternetMediaType = value;
+                mFileSpecification.LoadWindow.File.MimeType = value;
 
-                mFileSpecification.EmbeddedFile.EmbeddedFileStreamObject.ModificationDate = DateTime.Now;
+                mFileSpecification.LoadWindow.File.ModifyDate = DateTime.Now;
             }
         }
 
@@ -195,10 +196,10 @@ namespace Mivoza.Pdf.Portfolios
         /// </summary>
         public string Description
         {
-            get { return mFileSpecification.Description; }
+            get { return mFileSpecification.ExtractAddin; }
             set
             {
-                mFileSpecification.Description = value;
+                mFileSpecification.ExtractAddin = value;
                 ModifyDate = DateTime.Now;
             }
         }
@@ -214,11 +215,11 @@ namespace Mivoza.Pdf.Portfolios
 
                 if (mFileSpecification != null)
                 {
-                    if (mFileSpecification.EmbeddedFile != null)
+                    if (mFileSpecification.LoadWindow != null)
                     {
-                        if (mFileSpecification.EmbeddedFile.EmbeddedFileStreamObject != null)
+                        if (mFileSpecification.LoadWindow.File != null)
                         {
-                            result = mFileSpecification.EmbeddedFile.EmbeddedFileStreamObject.CreationDate;
+                            result = mFileSpecification.LoadWindow.File.CreationDate;
                         }
                     }
                 }
@@ -228,20 +229,20 @@ namespace Mivoza.Pdf.Portfolios
             {
                 if (mFileSpecification == null)
                 {
-                    mFileSpecification = new FileSpecification();
+                    mFileSpecification = new ComponentContext();
                 }
 
-                if (mFileSpecification.EmbeddedFile == null)
+                if (mFileSpecification.LoadWindow == null)
                 {
-                    mFileSpecification.EmbeddedFile = new EmbeddedFile();
+                    mFileSpecification.LoadWindow = new EmbeddedFilesDictionary();
                 }
 
-                if (mFileSpecification.EmbeddedFile.EmbeddedFileStreamObject == null)
+                if (mFileSpecification.LoadWindow.File == null)
                 {
-                    mFileSpecification.EmbeddedFile.EmbeddedFileStreamObject = new PdfCosEmbeddedFileStream();
+                    mFileSpecification.LoadWindow.File = new EmbeddedFileStream();
                 }
 
-                mFileSpecification.EmbeddedFile.EmbeddedFileStreamObject.CreationDate = value;
+                mFileSpecification.LoadWindow.File.CreationDate = value;
             }
         }
 
@@ -256,11 +257,11 @@ namespace Mivoza.Pdf.Portfolios
 
                 if (mFileSpecification != null)
                 {
-                    if (mFileSpecification.EmbeddedFile != null)
+                    if (mFileSpecification.LoadWindow != null)
                     {
-                        if (mFileSpecification.EmbeddedFile.EmbeddedFileStreamObject != null)
+                        if (mFileSpecification.LoadWindow.File != null)
                         {
-                            result = mFileSpecification.EmbeddedFile.EmbeddedFileStreamObject.ModificationDate;
+                            result = mFileSpecification.LoadWindow.File.ModifyDate;
                         }
                     }
                 }
@@ -270,20 +271,20 @@ namespace Mivoza.Pdf.Portfolios
             {
                 if (mFileSpecification == null)
                 {
-                    mFileSpecification = new FileSpecification();
+                    mFileSpecification = new ComponentContext();
                 }
 
-                if (mFileSpecification.EmbeddedFile == null)
+                if (mFileSpecification.LoadWindow == null)
                 {
-                    mFileSpecification.EmbeddedFile = new EmbeddedFile();
+                    mFileSpecification.LoadWindow = new EmbeddedFilesDictionary();
                 }
 
-                if (mFileSpecification.EmbeddedFile.EmbeddedFileStreamObject == null)
+                if (mFileSpecification.LoadWindow.File == null)
                 {
-                    mFileSpecification.EmbeddedFile.EmbeddedFileStreamObject = new PdfCosEmbeddedFileStream();
+                    mFileSpecification.LoadWindow.File = new EmbeddedFileStream();
                 }
 
-                mFileSpecification.EmbeddedFile.EmbeddedFileStreamObject.ModificationDate = value;
+                mFileSpecification.LoadWindow.File.ModifyDate = value;
             }
         }
 
@@ -304,11 +305,11 @@ namespace Mivoza.Pdf.Portfolios
 
                     if (pdfPortfolioItemAttributes != null)
                     {
-                        mFileSpecification.Dictionary[PdfNames.CI] = pdfPortfolioItemAttributes.Dictionary;
+                        mFileSpecification.EditStore[PdfNames.CI] = pdfPortfolioItemAttributes.Dictionary;
                     }
                     else
                     {
-                        mFileSpecification.Dictionary[PdfNames.CI] = null;
+                        mFileSpecification.EditStore[PdfNames.CI] = null;
                     }
                 }
             }

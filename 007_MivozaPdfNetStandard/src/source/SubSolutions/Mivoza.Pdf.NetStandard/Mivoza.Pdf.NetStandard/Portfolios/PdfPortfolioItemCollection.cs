@@ -139,7 +139,7 @@ namespace Mivoza.Pdf.Portfolios
                 }
 
                 mList.Insert(index * 2, newItem.InnerName);
-                mList.Insert(index * 2 + 1, newItem.InnerFileSpecification.Dictionary);
+                mList.Insert(index * 2 + 1, newItem.InnerFileSpecification.EditStore);
             }
         }
 
@@ -152,7 +152,7 @@ namespace Mivoza.Pdf.Portfolios
         {
             base.SetItem(index, newItem);
             mList[index * 2] = newItem.InnerName;
-            mList[index * 2 + 1] = newItem.InnerFileSpecification.Dictionary;
+            mList[index * 2 + 1] = newItem.InnerFileSpecification.EditStore;
         }
 
         /// <summary>
