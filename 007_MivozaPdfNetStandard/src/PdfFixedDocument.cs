@@ -1247,7 +1247,7 @@ namespace Mivoza.Pdf
 
                 for (int i = 0; i < this.optionalContentProperties.OrderQueue.Count; ++i)
                 {
-                    if (this.optionalContentProperties.OrderQueue[i].DefaultState == PdfOptionalContentGroupState.On)
+                    if (this.optionalContentProperties.OrderQueue[i].DefaultState == PdfOptionalContentGroupDefaultState.On)
                     {
                         this.optionalContentProperties.JoinQueue.Add(this.optionalContentProperties.OrderQueue[i]);
                     }
@@ -1261,17 +1261,17 @@ namespace Mivoza.Pdf
                         this.optionalContentProperties.BuildIcon.Add(this.optionalContentProperties.OrderQueue[i]);
                     }
 
-                    if (this.optionalContentProperties.OrderQueue[i].VisibilityState != PdfOptionalContentGroupState.Off)
+                    if (this.optionalContentProperties.OrderQueue[i].VisibilityState != PdfOptionalContentGroupVisibilityState.VisibleWhenOn)
                     {
                         viewOCGs.Add(this.optionalContentProperties.OrderQueue[i].ExtractAddin);
                     }
 
-                    if (this.optionalContentProperties.OrderQueue[i].PrintState != PdfOptionalContentGroupState.Off)
+                    if (this.optionalContentProperties.OrderQueue[i].PrintState != PdfOptionalContentGroupPrintState.PrintWhenVisible)
                     {
                         printOCGs.Add(this.optionalContentProperties.OrderQueue[i].ExtractAddin);
                     }
 
-                    if (this.optionalContentProperties.OrderQueue[i].ExportState != PdfOptionalContentGroupState.Off)
+                    if (this.optionalContentProperties.OrderQueue[i].ExportState != PdfOptionalContentGroupExportState.ExportWhenVisible)
                     {
                         exportOCGs.Add(this.optionalContentProperties.OrderQueue[i].ExtractAddin);
                     }
