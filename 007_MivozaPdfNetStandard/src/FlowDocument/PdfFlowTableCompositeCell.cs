@@ -246,7 +246,7 @@ namespace Mivoza.Pdf.FlowDocument
 				int result = containerCollection[i].FindProcess(contentLeftOffset, contentTop, width, height, 
 					layoutInfoWidth, ref x);
 
-				if (containerCollection[i].InsertCondition() == PdfFlowContentType.Image)
+				if (containerCollection[i] is PdfFlowImageContent)
 				{
 					switch (HorizontalAlign)
 					{
