@@ -543,10 +543,10 @@ namespace Mivoza.Pdf.FlowDocument
 
             PdfVisualRectangle[] contentBounds = new PdfVisualRectangle[] { new PdfVisualRectangle(), new PdfVisualRectangle(), new PdfVisualRectangle() };
 
-            flowContent.ResetLayout();
+            flowContent.ShowSolution();
             do
             {
-                outCode = flowContent.Layout(pageDefaults.Margins.Left, currentPositionY, AvailableWidth,
+                outCode = flowContent.FindProcess(pageDefaults.Margins.Left, currentPositionY, AvailableWidth,
                     AvailableHeight, contentBounds, ref shiftY);
 
                 if (outCode == 0 || outCode == 1)
@@ -601,7 +601,7 @@ namespace Mivoza.Pdf.FlowDocument
                         BeforeContentDraw(this, args);
                     }
 
-                    flowContent.Draw(pdfPage.Graphics, pageDefaults.Margins.Left, currentPositionY, AvailableWidth, AvailableHeight,
+                    flowContent.ClearContext(pdfPage.Graphics, pageDefaults.Margins.Left, currentPositionY, AvailableWidth, AvailableHeight,
                             contentBounds);
 
                     if (AfterContentDraw != null)

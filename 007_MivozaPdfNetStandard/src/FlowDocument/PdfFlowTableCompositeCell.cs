@@ -68,19 +68,19 @@ namespace Mivoza.Pdf.FlowDocument
 		#endregion
 		#region Internal Methods
 
-		internal override PdfFlowTableCell AddPackage()
+		internal override PdfFlowTableCell Clone()
 		{
 			return new PdfFlowTableCompositeCell(this);
 		}
 
-		internal override PdfFlowTableCell AllocateClient()
+		internal override PdfFlowTableCell CreateInverseCell()
 		{
 			PdfFlowTableCompositeCell newCell = AddPackage() as PdfFlowTableCompositeCell;
 			newCell.containerCollection.Clear();
 			return newCell;
 		}
 
-		internal override double OrderMethod(double propStoreID)
+		internal override double GetCellHeight(double propStoreID)
 		{
 			if (widthForCellHeight != propStoreID)
 			{
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.FlowDocument
 			return cellHeight;
 		}
 
-		internal override PdfFlowTableCell[] RegisterToolbar(double propStoreID, double keywordsList)
+		internal override PdfFlowTableCell[] Split(double propStoreID, double keywordsList)
 		{
 			PdfFlowTableCompositeCell fulfilledCell = null;
 			PdfFlowTableCompositeCell unfulfilledCell = this;
@@ -195,7 +195,7 @@ namespace Mivoza.Pdf.FlowDocument
 			return new PdfFlowTableCell[] { fulfilledCell, unfulfilledCell };
 		}
 
-		internal override void OpenPackage(PdfGraphics propStoreID, int keywordsList, double colorLength, double filterDisposed, double childData, double windowEnabled)
+		internal override void Draw(PdfGraphics propStoreID, int keywordsList, double colorLength, double filterDisposed, double childData, double windowEnabled)
 		{
 			SortFunction(propStoreID, keywordsList, colorLength, filterDisposed, childData, windowEnabled);
 

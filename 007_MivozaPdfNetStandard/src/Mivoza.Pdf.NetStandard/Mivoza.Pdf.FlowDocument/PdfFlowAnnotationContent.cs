@@ -352,7 +352,7 @@ namespace Mivoza.Pdf.FlowDocument
 
             return this.layoutResult;
         }
-        internal override void ClearContext(PdfGraphics graphics, double availableX, double availableY, double availableWidth, double availableHeight, double extentHeight, PdfVisualRectangle[] rects)
+        internal override void ClearContext(PdfGraphics graphics, double availableX, double availableY, double availableWidth, double availableHeight, PdfVisualRectangle[] rects)
         {
             if (Background != null)
             {

@@ -508,7 +508,7 @@ namespace Mivoza.Pdf.FlowDocument
                             height = _data.rowTheHeightsSum;
                         }
 
-                        cell.OpenPackage(graphics, j, xToBeUsed, yToBeUsed, width, height);
+                        cell.Draw(graphics, j, xToBeUsed, yToBeUsed, width, height);
                     }
 
                     xToBeUsed += colXs[j];
@@ -684,7 +684,7 @@ namespace Mivoza.Pdf.FlowDocument
                             widthToBeUsed = widthToBeUsed + colXs[k];
                         }
 
-                        height = cell.OrderMethod(widthToBeUsed);
+                        height = cell.GetCellHeight(widthToBeUsed);
 
                         if (collisionMap.ContainsKey(cell))
                         {
@@ -835,10 +835,10 @@ namespace Mivoza.Pdf.FlowDocument
                         y2toBeUsed = y2toBeUsed + rowYs[j];
                     }
 
-                    cellMapped = cellData.cell.RegisterToolbar(cellData.layoutedWidth, y2toBeUsed);
+                    cellMapped = cellData.cell.Split(cellData.layoutedWidth, y2toBeUsed);
                     if (cellMapped[0] == null)
                     {
-                        cellMapped[0] = cellData.cell.AllocateClient();
+                        cellMapped[0] = cellData.cell.CreateInverseCell();
                     }
 
                     SpannedCellInfo cell1Data = new SpannedCellInfo();
@@ -1011,7 +1011,7 @@ namespace Mivoza.Pdf.FlowDocument
 
                     int realColumnIndex = rowMap[rowIndex].Cells.IndexOf(cell);
                     if (row.Cells[realColumnIndex] != null && cellData == null)
-                        cells = row.Cells[realColumnIndex].RegisterToolbar(cellWidth, availableHeight);
+                        cells = row.Cells[realColumnIndex].Split(cellWidth, availableHeight);
                     else
                         cells = new PdfFlowTableCell[2];
 

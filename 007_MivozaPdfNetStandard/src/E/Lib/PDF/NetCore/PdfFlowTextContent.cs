@@ -259,7 +259,7 @@ namespace Mivoza.Pdf.FlowDocument
 
         }
 
-        internal override void ClearContext(PdfGraphics graphics, double left, double top, double width, double height, double heightAvailable, PdfVisualRectangle[] childData)
+        internal override void ClearContext(PdfGraphics graphics, double left, double top, double width, double height, PdfVisualRectangle[] childData)
         {
             PdfFormattedContent formattedContentFitted = null;
 

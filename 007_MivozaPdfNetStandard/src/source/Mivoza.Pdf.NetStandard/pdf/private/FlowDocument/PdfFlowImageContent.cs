@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.FlowDocument
 
                 PdfVisualRectangle[] visualRect = new PdfVisualRectangle[3] { new PdfVisualRectangle(), new PdfVisualRectangle(), new PdfVisualRectangle() };
 
-				BeginActivity();
+				ShowSolution();
                 int processResult = FindProcess(0, 0, width, 999999999, visualRect, ref time);
 
                 keepTime = 0;
@@ -139,12 +139,12 @@ namespace Mivoza.Pdf.FlowDocument
             return contentHeight;
         }
 
-		internal override PdfGraphicAlign GetVerticalAlignValue()
+		internal override PdfGraphicAlign InsertCondition()
         {
             return horizontalAlign;
         }
 
-		internal override PdfFlowContent[] Split(double width, double height)
+		internal override PdfFlowContent[] UpdateFile(double width, double height)
         {
             PdfFlowContent[] splitResult = new PdfFlowContent[2];
 
@@ -152,7 +152,7 @@ namespace Mivoza.Pdf.FlowDocument
 
             PdfVisualRectangle[] visualRect = new PdfVisualRectangle[3] { new PdfVisualRectangle(), new PdfVisualRectangle(), new PdfVisualRectangle() };
 
-			BeginActivity();
+			ShowSolution();
             int processResult = FindProcess(0, 0, width, height, visualRect, ref time);
 
 			keepTime = 0;
@@ -171,7 +171,7 @@ namespace Mivoza.Pdf.FlowDocument
             return splitResult;
         }
 
-		internal override void BeginActivity()
+		internal override void ShowSolution()
         {
 			keepTime = 0;
         }
@@ -323,7 +323,7 @@ namespace Mivoza.Pdf.FlowDocument
             return layoutResult;
         }
 
-		internal override void DrawContent(PdfGraphics graphics, double left, double top, double width, double height, double keepBottomMargin, PdfVisualRectangle[] visualRect)
+		internal override void ClearContext(PdfGraphics graphics, double left, double top, double width, double height, PdfVisualRectangle[] visualRect)
         {
             PdfImage image = this.image;
 

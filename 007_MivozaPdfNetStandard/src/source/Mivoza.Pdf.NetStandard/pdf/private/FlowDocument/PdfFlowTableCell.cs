@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.FlowDocument
 			browserIsStarting = false;
         }
 
-        internal virtual bool IsProcesed
+        internal virtual bool OccupyLayoutArea
         {
 			get { return !browserIsStarting; } 
         }
@@ -178,18 +178,24 @@ namespace Mivoza.Pdf.FlowDocument
 			set { bordersSpecified = value;}
 		}
 
-		internal bool BrowserIsStarting
+		internal bool CleanSolution
 		{
 			get { return browserIsStarting; } 
 			set { browserIsStarting = value;}
 		}
+
+		internal abstract PdfFlowTableCell Clone();
+
+		internal abstract PdfFlowTableCell CreateInverseCell();
+
+		internal abstract PdfFlowTableCell[] Split(double width, double height);
 
 		internal virtual double GetCellHeight(double width)
 		{
 			return cellHeight;
 		}
 
-		internal virtual void DrawCell(PdfGraphics graphics, int columnIndex, double left, double top, double width, double height)
+		internal virtual void Draw(PdfGraphics graphics, int columnIndex, double left, double top, double width, double height)
 		{
 			
 		}
