@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Portfolios
       {
         PdfVersion result = PdfVersion.Unknown;
 
-        string output = DocumentFile.Catalog.GetString("/Version", string.Empty);
+        string output = pdfFile.Catalog.GetString("/Version", string.Empty);
         switch (output)
         {
           case "/1.0":
@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Portfolios
             break;
         }
 
-        DocumentFile.Catalog[PdfNames.Version] = new PdfCosName(output);
+        pdfFile.Catalog[PdfNames.Version] = new PdfCosName(output);
       }
     }
 
@@ -146,11 +146,11 @@ namespace Mivoza.Pdf.Portfolios
           if (extension != null)
           {
             // Extensions dictionary
-            PdfCosDictionary extensionsDictionary = DocumentFile.Catalog[PdfNames.Extensions] as PdfCosDictionary;
+            PdfCosDictionary extensionsDictionary = pdfFile.Catalog[PdfNames.Extensions] as PdfCosDictionary;
             if (extensionsDictionary == null)
             {
               extensionsDictionary = new PdfCosDictionary();
-              DocumentFile.Catalog[PdfNames.Extensions] = extensionsDictionary;
+              pdfFile.Catalog[PdfNames.Extensions] = extensionsDictionary;
             }
 
             // ADBE Dictionary
@@ -168,7 +168,7 @@ namespace Mivoza.Pdf.Portfolios
           else
           {
             // Extensions dictionary
-            PdfCosDictionary extensionsDictionary = DocumentFile.Catalog[PdfNames.Extensions] as PdfCosDictionary;
+            PdfCosDictionary extensionsDictionary = pdfFile.Catalog[PdfNames.Extensions] as PdfCosDictionary;
             if (extensionsDictionary != null)
             {
               // ADBE Dictionary
@@ -291,11 +291,11 @@ namespace Mivoza.Pdf.Portfolios
       {
         if (sortedList.Count > 0)
         {
-          PdfCosDictionary namesDictionary = DocumentFile.Catalog[PdfNames.Names] as PdfCosDictionary;
+          PdfCosDictionary namesDictionary = pdfFile.Catalog[PdfNames.Names] as PdfCosDictionary;
           if (namesDictionary == null)
           {
             namesDictionary = new PdfCosDictionary();
-            DocumentFile.Catalog[PdfNames.Names] = namesDictionary;
+            pdfFile.Catalog[PdfNames.Names] = namesDictionary;
           }
 
           PdfCosDictionary embeddedFilesNode = namesDictionary[PdfNames.EmbeddedFiles] as PdfCosDictionary;
