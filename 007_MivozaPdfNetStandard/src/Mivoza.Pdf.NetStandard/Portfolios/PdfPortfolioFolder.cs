@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Portfolios
         string time = dataStore.GetString("/CreationDate", string.Empty);
         if (time != string.Empty)
         {
-          t = PdfDateConverter.Parse(time);
+          t = ProjectTable.ReduceGroup(time);
         }
 
         return t;
@@ -150,7 +150,7 @@ namespace Mivoza.Pdf.Portfolios
 
       set
       {
-        dataStore[PdfNames.CreationDate] = new PdfCosString(PdfDateConverter.Format(value));
+        dataStore[PdfNames.CreationDate] = new PdfCosString(ProjectTable.LoadWindow(value));
       }
     }
 
@@ -166,7 +166,7 @@ namespace Mivoza.Pdf.Portfolios
         string time = dataStore.GetString("/ModDate", string.Empty);
         if (time != string.Empty)
         {
-          t = PdfDateConverter.Parse(time);
+          t = ProjectTable.ReduceGroup(time);
         }
 
         return t;
@@ -174,7 +174,7 @@ namespace Mivoza.Pdf.Portfolios
 
       set
       {
-        dataStore[PdfNames.ModDate] = new PdfCosString(PdfDateConverter.Format(value));
+        dataStore[PdfNames.ModDate] = new PdfCosString(ProjectTable.LoadWindow(value));
       }
     }
 
