@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 
 using Mivoza.Pdf;
+using Mivoza.Pdf.Content;
 using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Core.Encodings;
 using Mivoza.Pdf.Graphics;
