@@ -57,6 +57,14 @@ namespace Android.Runtime
             Array.Copy(a, dest, Math.Min(a.Length, dest.Length));
         }
 
+        public static void CopyArray(byte[] src, IntPtr dest)
+        {
+            if (src == null || dest == IntPtr.Zero)
+                return;
+            var a = (byte[])JavaVM.Resolve(dest);
+            Array.Copy(src, a, Math.Min(a.Length, src.Length));
+        }
+
         public static Array GetArray(IntPtr handle, JniHandleOwnership transfer, Type elementType)
         {
             if (handle == IntPtr.Zero)
