@@ -138,10 +138,10 @@ namespace Android.Runtime
             Guard(() => JavaVM.Call(JavaVM.Resolve(handle), key, Signature.Arguments(key.Substring(key.IndexOf('.') + 1), (long*)args)));
         }
 
-        public static unsafe IntPtr CallObjectMethod(IntPtr handle, IntPtr methodId, JValue* args)
+        public static unsafe void CallVoidMethod(IntPtr handle, IntPtr methodId, params JValue[] args)
         {
-            var (_, key) = Method(methodId);
-            return JavaVM.NewRef(Guard(() => JavaVM.Call(JavaVM.Resolve(handle), key, Signature.Arguments(key.Substring(key.IndexOf('.') + 1), (long*)args))));
+            fixed (JValue* p = args)
+                CallVoidMethod(handle, methodId, p);
         }
 
         public static unsafe IntPtr NewObject(IntPtr classHandle, IntPtr methodId, JValue* args)
@@ -149,6 +149,12 @@ namespace Android.Runtime
             var (cls, key) = Method(methodId);
             string sig = key.Substring(key.IndexOf('.') + 1);
             return JavaVM.NewRef(Guard(() => JavaVM.New(cls, sig, Signature.Arguments(sig, (long*)args))));
+        }
+
+        public static unsafe IntPtr NewObject(IntPtr classHandle, IntPtr methodId, params JValue[] args)
+        {
+            fixed (JValue* p = args)
+                return NewObject(classHandle, methodId, p);
         }
 
         // ---- Java exceptions become their managed peers ----
