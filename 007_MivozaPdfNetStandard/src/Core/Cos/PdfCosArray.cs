@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Gets or sets value indicating if Cos object was modified.
         /// </summary>
-        internal bool IsModified
+        internal bool ChangeDrive
         {
             get
             {
@@ -100,9 +100,9 @@ namespace Mivoza.Pdf.Core.Cos
                     {
                         if (dict.Type == PdfCosObjectType.Dictionary)
                         {
-                            if (dict.IsModified)
+                            if (dict.ChangeDrive)
                             {
-                                return dict.IsModified;
+                                return dict.ChangeDrive;
                             }
                         }
                     }
@@ -110,9 +110,9 @@ namespace Mivoza.Pdf.Core.Cos
                     var arr = this.items[i] as PdfCosArray;
                     if (arr != null)
                     {
-                        if (arr.IsModified)
+                        if (arr.ChangeDrive)
                         {
-                            return arr.IsModified;
+                            return arr.ChangeDrive;
                         }
                     }
                 }
@@ -391,7 +391,7 @@ namespace Mivoza.Pdf.Core.Cos
                 var dictContainer = this.items[i] as PdfCosDictionaryContainer;
                 if (dictContainer != null)
                 {
-                    PluginSite.OrderQueue(saveContext.SplitNetwork, new long[] { dictContainer.ObjectNumber });
+                    PluginSite.OrderQueue(saveContext.SplitNetwork, new long[] { dictContainer.SortControl });
                     PluginSite.BatchBuildAction(saveContext.SplitNetwork, "0 R ");
                 }
                 else
@@ -475,7 +475,7 @@ namespace Mivoza.Pdf.Core.Cos
                 if (dictContainer != null)
                 {
                     builder.AppendFormat(
-                        CultureInfo.InvariantCulture, "{0} 0 R ", dictContainer.ObjectNumber == 0 ? dictContainer.LoadedObjectNumber : dictContainer.ObjectNumber);
+                        CultureInfo.InvariantCulture, "{0} 0 R ", dictContainer.SortControl == 0 ? dictContainer.ViewTextFile : dictContainer.SortControl);
                 }
                 else
                 {

@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="key">Key.</param>
         /// <param name="defaultValue">Default value.</param>
         /// <returns>PdfCosArray.</returns>
-        internal PdfCosArray GetKeyValueAsArray(string key, PdfCosArray defaultValue)
+        internal PdfCosArray AddDisk(string key, PdfCosArray defaultValue)
         {
             PdfCosArray keyArr = this[key] as PdfCosArray;
             if (keyArr != null)
@@ -147,7 +147,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="key">Key.</param>
         /// <param name="defaultValue">Default value.</param>
         /// <returns>PDF number.</returns>
-        internal double GetKeyValueAsNumber(string key, double defaultValue)
+        internal double SortPath(string key, double defaultValue)
         {
             PdfCosNumber keyInt = this[key] as PdfCosNumber;
             if (keyInt != null)
@@ -166,7 +166,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="key">Key.</param>
         /// <param name="defaultValue">Default value.</param>
         /// <returns>PDF number.</returns>
-        internal int GetKeyValueAsNumber2(string key, int defaultValue)
+        internal int RemoveProject(string key, int defaultValue)
         {
             PdfCosNumber keyInt = this[key] as PdfCosNumber;
             if (keyInt != null)
@@ -185,7 +185,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="key">Key.</param>
         /// <param name="defaultValue">Default value.</param>
         /// <returns>PDF number.</returns>
-        internal int GetKeyValueAsNumber2(PdfCosName key, int defaultValue)
+        internal int RemoveProject(PdfCosName key, int defaultValue)
         {
             PdfCosNumber keyInt = this[key] as PdfCosNumber;
             if (keyInt != null)
@@ -204,7 +204,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="key">Key.</param>
         /// <param name="defaultValue">Default value.</param>
         /// <returns>string.</returns>
-        internal string GetKeyValueAsString(string key, string defaultValue)
+        internal string FreeView(string key, string defaultValue)
         {
             PdfCosObject keyObj = this[key];
             if (keyObj != null)
@@ -223,7 +223,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="key">Key.</param>
         /// <param name="defaultValue">Default value.</param>
         /// <returns>PDF boolean.</returns>
-        internal bool GetKeyValueAsBool(string key, bool defaultValue)
+        internal bool ClearImage(string key, bool defaultValue)
         {
             PdfCosBoolean keyBool = this[key] as PdfCosBoolean;
             if (keyBool != null)
@@ -297,7 +297,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// Removes the element with the specified key.
         /// </summary>
         /// <param name="key">Key.</param>
-        internal void RemoveKey(string key)
+        internal void SortNetwork(string key)
         {
             this.ValidateKey(key);
             PdfCosName name = PdfNames.GetMatchingName(key);
@@ -309,7 +309,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// Creates a new instance of PdfCosDictionaryContainer.
         /// </summary>
         /// <returns>PdfCosDictionaryContainer.</returns>
-        internal PdfCosDictionaryContainer Clone()
+        internal PdfCosDictionaryContainer NavigateDisk()
         {
             return new PdfCosDictionaryContainer(this.items);
         }
@@ -318,7 +318,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// Creates a new instance of PdfCosStream.
         /// </summary>
         /// <returns>PdfCosStream.</returns>
-        internal PdfCosStream CloneStream()
+        internal PdfCosStream AttachMenuItem()
         {
             return new PdfCosStream(this.items);
         }
@@ -326,7 +326,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Gets or sets value indicating if Cos object was modified.
         /// </summary>
-        internal bool IsModified
+        internal bool ChangeDrive
         {
             get
             {
@@ -342,9 +342,9 @@ namespace Mivoza.Pdf.Core.Cos
                     {
                         if (dict.Type == PdfCosObjectType.Dictionary)
                         {
-                            if (dict.IsModified)
+                            if (dict.ChangeDrive)
                             {
-                                return dict.IsModified;
+                                return dict.ChangeDrive;
                             }
                         }
                     }
@@ -352,9 +352,9 @@ namespace Mivoza.Pdf.Core.Cos
                     var arr = pair.Value as PdfCosArray;
                     if (arr != null)
                     {
-                        if (arr.IsModified)
+                        if (arr.ChangeDrive)
                         {
-                            return arr.IsModified;
+                            return arr.ChangeDrive;
                         }
                     }
                 }
@@ -371,7 +371,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Gets internal items.
         /// </summary>
-        internal Dictionary<PdfCosName, PdfCosObject> InternalItems
+        internal Dictionary<PdfCosName, PdfCosObject> UncheckFunction
         {
             get
             {
@@ -458,7 +458,7 @@ namespace Mivoza.Pdf.Core.Cos
                         CultureInfo.InvariantCulture,
                         "{0} {1} 0 R\n",
                         pair.Key,
-                        dictContainer.ObjectNumber == 0 ? dictContainer.LoadedObjectNumber : dictContainer.ObjectNumber);
+                        dictContainer.SortControl == 0 ? dictContainer.ViewTextFile : dictContainer.SortControl);
                 }
                 else
                 {
@@ -502,7 +502,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="objectNumber">Object number of Cos object.</param>       
         internal override void Save(ControlResolver saveContext, long objectNumber)
         {
-            this.Write(saveContext, objectNumber);
+            this.DeployPath(saveContext, objectNumber);
         }
 
         /// <summary>
@@ -510,7 +510,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// </summary>
         /// <param name="saveContext">Save context.</param>
         /// <param name="objectNumber">Object number of Cos object.</param>       
-        internal void Write(ControlResolver saveContext, long objectNumber)
+        internal void DeployPath(ControlResolver saveContext, long objectNumber)
         {
             PluginSite.BatchBuildAction(saveContext.SplitNetwork, "<<");
             this.WriteItems(saveContext, objectNumber);

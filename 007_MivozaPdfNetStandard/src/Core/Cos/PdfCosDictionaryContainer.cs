@@ -30,6 +30,8 @@ namespace Mivoza.Pdf.Core.Cos
         /// </summary>
         private long originalObjectNumber;
 
+        private long generationNumber;
+
         /// <summary>
         /// Contains identifier of the save context the object number was last assigned in.
         /// </summary>
@@ -72,12 +74,28 @@ namespace Mivoza.Pdf.Core.Cos
                 this[key] = dictionary[key];
             }
 
-            this.IsModified = false;
+            this.ChangeDrive = false;
         }
 
         /// <summary>
         /// Gets indirect object number. Setting the value has no effect.
         /// </summary>
+        /// <summary>
+        /// Gets or sets the generation number the object was loaded with.
+        /// </summary>
+        internal long ProcessImage
+        {
+            get
+            {
+                return this.generationNumber;
+            }
+
+            set
+            {
+                this.generationNumber = value;
+            }
+        }
+
         [EditorBrowsable(EditorBrowsableState.Never)]
         public long Number
         {
@@ -94,7 +112,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Gets or sets indirect object number.
         /// </summary>
-        internal long ObjectNumber
+        internal long SortControl
         {
             get
             {
@@ -126,7 +144,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Gets or sets object number of the object in the loaded document.
         /// </summary>
-        internal long LoadedObjectNumber
+        internal long ViewTextFile
         {
             get
             {
@@ -169,7 +187,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="saveContext">Save context.</param>
         /// <param name="objectNumber">Next free object number.</param>
         /// <returns>Next free object number after the assignment.</returns>
-        internal virtual long AssignObjectNumberCore(ControlResolver saveContext, long objectNumber)
+        internal virtual long BuildBookmark(ControlResolver saveContext, long objectNumber)
         {
             if (saveContext.JoinQueue != this.setObjectNumberContextID)
             {
@@ -202,7 +220,7 @@ namespace Mivoza.Pdf.Core.Cos
         [EditorBrowsable(EditorBrowsableState.Never)]
         public long AssignObjectNumber(object saveContext, long objectNumber)
         {
-            return this.AssignObjectNumberCore(saveContext as ControlResolver, objectNumber);
+            return this.BuildBookmark(saveContext as ControlResolver, objectNumber);
         }
 
         /// <summary>
@@ -212,7 +230,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="objectNumber">Object number of Cos object.</param>
         internal override void Save(ControlResolver saveContext, long objectNumber)
         {
-            if (this.IsModified || !saveContext.GenerateLine)
+            if (this.ChangeDrive || !saveContext.GenerateLine)
             {
                 if (saveContext.JoinQueue != this.saveContextID)
                 {

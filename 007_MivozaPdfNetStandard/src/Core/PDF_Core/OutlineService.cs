@@ -119,18 +119,18 @@ namespace Mivoza.Pdf.NetStandard
             this[PdfNames.Contents] = new PdfCosRawString(dummyStr);
 
             // save
-            saveContext.ClosePciture[this.ObjectNumber] = saveContext.SplitNetwork.Position;
-            PluginSite.OrderQueue(saveContext.SplitNetwork, new long[] { this.ObjectNumber });
+            saveContext.ClosePciture[this.SortControl] = saveContext.SplitNetwork.Position;
+            PluginSite.OrderQueue(saveContext.SplitNetwork, new long[] { this.SortControl });
             PluginSite.BatchBuildAction(saveContext.SplitNetwork, "0 obj\n");
 
             PluginSite.BatchBuildAction(saveContext.SplitNetwork, "<<\n"); // start dictionary
-            foreach (KeyValuePair<PdfCosName, PdfCosObject> pair in this.InternalItems)
+            foreach (KeyValuePair<PdfCosName, PdfCosObject> pair in this.UncheckFunction)
             {
                 PdfCosDictionaryContainer dict = pair.Value as PdfCosDictionaryContainer;
                 if (dict != null)
                 {
                     PluginSite.BatchBuildAction(saveContext.SplitNetwork, pair.Key.Value + " ");
-                    PluginSite.OrderQueue(saveContext.SplitNetwork, new long[] { dict.ObjectNumber });
+                    PluginSite.OrderQueue(saveContext.SplitNetwork, new long[] { dict.SortControl });
                     PluginSite.BatchBuildAction(saveContext.SplitNetwork, "0 R\n");
                 }
                 else

@@ -24,41 +24,41 @@ namespace Mivoza.Pdf.NetStandard
             this.securityHandler = securityHandler;
         }
 
-        internal PdfStandardFormatter Formatter
+        internal PdfStandardFormatter OrderQueue
         {
             get { return this.formatter; }
             set { this.formatter = value; }
         }
 
-        internal int ObjectNumber
+        internal int JoinQueue
         {
             get { return this.objectNumber; }
         }
 
-        internal Stream Stream
+        internal Stream SplitNetwork
         {
             get { return this.stream; }
         }
 
-        internal PdfSecurityHandler SecurityHandler
+        internal PdfSecurityHandler BuildIcon
         {
             get { return this.securityHandler; }
             set { this.securityHandler = value; }
         }
 
-        internal long[] XrefOffsets
+        internal long[] ClosePciture
         {
             get { return this.xrefOffsets; }
             set { this.xrefOffsets = value; }
         }
 
-        internal long LastKnownPosition
+        internal long DeleteDrive
         {
             get { return this.lastKnownPosition; }
             set { this.lastKnownPosition = value; }
         }
 
-        internal bool Reusable
+        internal bool GenerateLine
         {
             get { return this.reusable; }
         }
