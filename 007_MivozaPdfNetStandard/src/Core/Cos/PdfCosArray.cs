@@ -269,7 +269,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// </summary>
         /// <param name="index">Element index.</param>
         /// <returns>Element at specified index.</returns>
-        internal PdfCosObject GetElement(int index)
+        internal PdfCosObject SelectPath(int index)
         {
             if (index < 0 || index >= this.items.Count)
             {
@@ -286,7 +286,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <returns>PDF number.</returns>
         public double GetElementAsNumber(int index)
         {
-            var number = this.GetElement(index) as PdfCosNumber;
+            var number = this.SelectPath(index) as PdfCosNumber;
             if (number == null)
             {
                 return 0;
@@ -300,9 +300,9 @@ namespace Mivoza.Pdf.Core.Cos
         /// </summary>
         /// <param name="index">Element index.</param>
         /// <returns>PDF number.</returns>
-        internal int GetElementAsNumber2(int index)
+        internal int TestQueue(int index)
         {
-            var number = this.GetElement(index) as PdfCosNumber;
+            var number = this.SelectPath(index) as PdfCosNumber;
             if (number == null)
             {
                 return 0;
@@ -318,7 +318,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <returns>string.</returns>
         public string GetElementAsString(int index)
         {
-            PdfCosObject obj = this.GetElement(index);
+            PdfCosObject obj = this.SelectPath(index);
             if (obj != null)
             {
                 return obj.ToString();
@@ -334,7 +334,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <returns>PDF boolean.</returns>
         public bool GetElementAsBool(int index)
         {
-            var boolean = this.GetElement(index) as PdfCosBoolean;
+            var boolean = this.SelectPath(index) as PdfCosBoolean;
             if (boolean == null)
             {
                 return false;
@@ -347,7 +347,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// Used to get this instance as array of int values.
         /// </summary>
         /// <returns>Array of int values.</returns>
-        internal int[] GetAsIntArray()
+        internal int[] JoinTreeNode()
         {
             int[] arr = new int[this.items.Count];
             for (int i = 0; i < arr.Length; i++)
@@ -363,7 +363,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// Used to get this instance as array of double values.
         /// </summary>
         /// <returns>Array of double values.</returns>
-        internal double[] GetAsDoubleArray()
+        internal double[] RebuildToolbar()
         {
             double[] arr = new double[this.items.Count];
             for (int i = 0; i < arr.Length; i++)
@@ -451,8 +451,8 @@ namespace Mivoza.Pdf.Core.Cos
 
             for (int i = 0; i < this.Length; i++)
             {
-                PdfCosObject obj1 = obj.GetElement(i);
-                if (!this.GetElement(i).IsLogicalMatch(obj1))
+                PdfCosObject obj1 = obj.SelectPath(i);
+                if (!this.SelectPath(i).IsLogicalMatch(obj1))
                 {
                     return false;
                 }

@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (Dictionary[PdfNames.IC] is PdfCosArray icArray)
                 {
-                    var components = icArray.GetDoubleArray();
+                    var components = icArray.RebuildToolbar();
 
                     switch (components.Length)
                     {
@@ -98,7 +98,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (Dictionary[PdfNames.C] is PdfCosArray cArray)
                 {
-                    var components = cArray.GetDoubleArray();
+                    var components = cArray.RebuildToolbar();
 
                     switch (components.Length)
                     {

@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Graphics
 
 		internal PdfStandardRectangle(PdfCosArray newData)
 		{
-			double[] array = newData.UpdateHash();
+			double[] array = newData.RebuildToolbar();
 			bool flag = array[0] > array[2];
 			if (flag)
 			{
@@ -243,7 +243,7 @@ namespace Mivoza.Pdf.Graphics
 
 		internal double[] GetAsNumbersArray()
 		{
-			return this.data.UpdateHash();
+			return this.data.RebuildToolbar();
 		}
 
 		internal bool IsZeroSized
