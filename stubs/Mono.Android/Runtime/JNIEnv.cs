@@ -71,6 +71,12 @@ namespace Android.Runtime
                 return null;
             var src = (Array)JavaVM.Resolve(handle);
             var result = Array.CreateInstance(elementType, src.Length);
+            if (src.GetType().GetElementType() == elementType && elementType.IsPrimitive)
+            {
+                Array.Copy(src, result, src.Length);
+                Release(handle, transfer);
+                return result;
+            }
             for (int i = 0; i < src.Length; i++)
             {
                 object item = src.GetValue(i);
