@@ -20,6 +20,21 @@ namespace Xamarin.Forms
         /// <summary>Calm needed after the last main-thread work before the screen counts as settled (ms).</summary>
         public static int QuietMs { get; set; } = 40;
 
+        /// <summary>
+        /// Whether loading the app starts reading commands from stdin. SMARTADMS_CONSOLE=0/1 decides; otherwise on,
+        /// except inside a test host (tests drive the app through Execute).
+        /// </summary>
+        public static bool Interactive { get; set; } = DefaultInteractive();
+
+        static bool DefaultInteractive()
+        {
+            var env = Environment.GetEnvironmentVariable("SMARTADMS_CONSOLE");
+            if (env == "0") return false;
+            if (env == "1") return true;
+            string entry = System.Reflection.Assembly.GetEntryAssembly()?.GetName().Name ?? "";
+            return !entry.StartsWith("testhost", StringComparison.OrdinalIgnoreCase) && !entry.Contains("TestRunner") && !entry.StartsWith("xunit", StringComparison.OrdinalIgnoreCase);
+        }
+
         /// <summary>Set by `quit` (or back on the first page): the app has been left.</summary>
         public static bool Finished { get; private set; }
 
