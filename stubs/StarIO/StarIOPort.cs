@@ -38,7 +38,7 @@ namespace StarIO
             if (timeoutMillis < 0)
                 throw new StarIOPortException("Invalid argument.");
             var printer = Printer.Find(portName) ?? throw new StarIOPortException("Failed to open port");
-            return new PrinterPort(printer, portName, portSettings ?? "", timeoutMillis);
+            return new PrinterPort(printer);
         }
 
         [JavaMember("releasePort.(Lcom/starmicronics/stario/StarIOPort;)V")]
@@ -49,8 +49,6 @@ namespace StarIO
 
         protected abstract void Close();
 
-        [JavaMember("getPortName.()Ljava/lang/String;")] public abstract string GetPortName();
-        [JavaMember("getPortSettings.()Ljava/lang/String;")] public abstract string GetPortSettings();
         [JavaMember("writePort.([BII)V")] public abstract void WritePort(byte[] data, int offset, int size);
         [JavaMember("readPort.([BII)I")] public abstract int ReadPort(byte[] data, int offset, int size);
         [JavaMember("beginCheckedBlock.()Lcom/starmicronics/stario/StarPrinterStatus;")] public abstract StarPrinterStatus BeginCheckedBlock();
@@ -63,17 +61,12 @@ namespace StarIO
     internal sealed class PrinterPort : StarIOPort
     {
         readonly Printer printer;
-        readonly string portName, portSettings;
-        readonly int timeoutMillis;
         bool open = true;
-        int? blockStart;
+        bool inBlock;
 
-        public PrinterPort(Printer printer, string portName, string portSettings, int timeoutMillis)
+        public PrinterPort(Printer printer)
         {
             this.printer = printer;
-            this.portName = portName;
-            this.portSettings = portSettings;
-            this.timeoutMillis = timeoutMillis;
         }
 
         protected override void Close() => open = false;
@@ -83,9 +76,6 @@ namespace StarIO
             if (!open)
                 throw new StarIOPortException("The port is closed.");
         }
-
-        public override string GetPortName() => portName;
-        public override string GetPortSettings() => portSettings;
 
         public override void WritePort(byte[] data, int offset, int size)
         {
@@ -106,18 +96,17 @@ namespace StarIO
         public override StarPrinterStatus BeginCheckedBlock()
         {
             CheckOpen();
-            var status = printer.Status();
-            blockStart = status.etbCounter;
-            return status;
+            inBlock = true;
+            return printer.Status();
         }
 
         /// <summary>Ends the block: the printer counts it (ETB) unless it is off line, and its status says which.</summary>
         public override StarPrinterStatus EndCheckedBlock()
         {
             CheckOpen();
-            if (blockStart == null)
+            if (!inBlock)
                 throw new StarIOPortException("beginCheckedBlock has not been called.");
-            blockStart = null;
+            inBlock = false;
             printer.CountBlock();
             return printer.Status();
         }

@@ -8,7 +8,7 @@ namespace Com.Starmicronics.Stario
     [global::Android.Runtime.RegisterAttribute("com/starmicronics/stario/StarIOPort", DoNotGenerateAcw = true)]
     public abstract class StarIOPort : global::Java.Lang.Object
     {
-        internal new static IntPtr class_ref
+        internal static IntPtr class_ref
         {
             get
             {

@@ -10,8 +10,6 @@ namespace Android.Runtime
         internal long value;
 
         public JValue(IntPtr value) { this.value = (long)value; }
-        public JValue(bool value) { this.value = value ? 1 : 0; }
         public JValue(int value) { this.value = value; }
-        public JValue(long value) { this.value = value; }
     }
 }

@@ -57,7 +57,6 @@ namespace Java.Interop.JavaSide
     [JavaClass("java/lang/Throwable")]
     public class JavaThrowable : System.Exception
     {
-        [JavaMember("<init>.()V")]
         public JavaThrowable() { }
 
         [JavaMember("<init>.(Ljava/lang/String;)V")]
@@ -74,9 +73,6 @@ namespace Java.Interop.JavaSide
     [JavaClass("java/lang/Exception")]
     public class JavaException : JavaThrowable
     {
-        [JavaMember("<init>.()V")]
-        public JavaException() { }
-
         [JavaMember("<init>.(Ljava/lang/String;)V")]
         public JavaException(string message) : base(message) { }
     }
@@ -94,12 +90,6 @@ namespace Java.Interop.JavaSide
         public string EnumName { get; }
         public int EnumOrdinal { get; }
 
-        [JavaMember("name.()Ljava/lang/String;")]
-        public string Name() => EnumName;
-
-        [JavaMember("ordinal.()I")]
-        public int Ordinal() => EnumOrdinal;
-
         [JavaMember("toString.()Ljava/lang/String;")]
         public override string ToString() => EnumName;
     }
@@ -110,9 +100,6 @@ namespace Java.Interop.JavaSide
     {
         [JavaMember("<init>.([B)V")]
         public static string FromBytes(byte[] bytes) => System.Text.Encoding.UTF8.GetString(bytes);
-
-        [JavaMember("<init>.(Ljava/lang/String;)V")]
-        public static string FromString(string s) => s;
     }
 
     /// <summary>java.util.ArrayList on the Java side.</summary>
@@ -121,15 +108,6 @@ namespace Java.Interop.JavaSide
     {
         [JavaMember("<init>.()V")]
         public JavaArrayList() { }
-
-        [JavaMember("size.()I")]
-        public int Size() => Count;
-
-        [JavaMember("get.(I)Ljava/lang/Object;")]
-        public object Get(int index) => this[index];
-
-        [JavaMember("add.(Ljava/lang/Object;)Z")]
-        public bool AddItem(object item) { Add(item); return true; }
     }
 
     /// <summary>The Java object of a managed subclass of Java.Lang.Object (its Java callable wrapper):
@@ -268,7 +246,6 @@ namespace Java.Interop.JavaSide
                 case CallableWrapper w: return w.Class;
                 case JavaClass _: return FindClass("java/lang/Class");
                 case byte[] _: return FindClass("[B");
-                case int[] _: return FindClass("[I");
                 case Array _: return FindClass("[Ljava/lang/Object;");
             }
             lock (gate)
@@ -353,8 +330,7 @@ namespace Java.Interop.JavaSide
             return FindMember(cls, key) != null || ObjectMethod(key) || cls.Interfaces.Any(i => HasMethod(i, key));
         }
 
-        static bool ObjectMethod(string key) =>
-            key == "toString.()Ljava/lang/String;" || key == "hashCode.()I" || key == "equals.(Ljava/lang/Object;)Z" || key == "getClass.()Ljava/lang/Class;";
+        static bool ObjectMethod(string key) => key == "toString.()Ljava/lang/String;";
 
         /// <summary>Creates an object of a Java-side class with the constructor of that signature.</summary>
         public static object New(JavaClass cls, string signature, object[] args)
@@ -387,13 +363,8 @@ namespace Java.Interop.JavaSide
             var m = FindMember(cls, key);
             if (m != null)
                 return InvokeMember(m, target, args);
-            switch (key)
-            {
-                case "toString.()Ljava/lang/String;": return target.ToString();
-                case "hashCode.()I": return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(target);
-                case "equals.(Ljava/lang/Object;)Z": return ReferenceEquals(target, args[0]) || (target is string s && s.Equals(args[0]));
-                case "getClass.()Ljava/lang/Class;": return cls;
-            }
+            if (ObjectMethod(key))
+                return target.ToString();
             throw new JavaException("java.lang.NoSuchMethodError: " + key + " in " + cls.Name);
         }
 

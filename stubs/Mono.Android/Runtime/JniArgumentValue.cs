@@ -12,7 +12,5 @@ namespace Java.Interop
         public JniArgumentValue(IntPtr value) { this.value = (long)value; }
         public JniArgumentValue(bool value) { this.value = value ? 1 : 0; }
         public JniArgumentValue(int value) { this.value = value; }
-        public JniArgumentValue(long value) { this.value = value; }
-        public JniArgumentValue(JniObjectReference value) { this.value = (long)value.Handle; }
     }
 }

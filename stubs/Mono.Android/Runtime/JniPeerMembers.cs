@@ -27,11 +27,6 @@ namespace Java.Interop
         JniType type;
 
         public JniPeerMembers(string jniPeerTypeName, Type managedPeerType)
-            : this(jniPeerTypeName, managedPeerType, false)
-        {
-        }
-
-        public JniPeerMembers(string jniPeerTypeName, Type managedPeerType, bool isInterface)
         {
             JniPeerTypeName = jniPeerTypeName;
             ManagedPeerType = managedPeerType;
