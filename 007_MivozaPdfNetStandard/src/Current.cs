@@ -849,7 +849,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                if (orientation == ProjectType.Unspecified || orientation == ProjectType.Normal || orientation == ProjectType.Mirrored || orientation == ProjectType.ReflectedX)
+                if (orientation == ProjectType.Unspecified || orientation == ProjectType.propStoreID || orientation == ProjectType.keywordsList || orientation == ProjectType.filterDisposed)
                 {
                     return this.Width;
                 }
@@ -861,7 +861,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                if (orientation == ProjectType.Unspecified || orientation == ProjectType.Normal || orientation == ProjectType.Mirrored || orientation == ProjectType.ReflectedX)
+                if (orientation == ProjectType.Unspecified || orientation == ProjectType.propStoreID || orientation == ProjectType.keywordsList || orientation == ProjectType.filterDisposed)
                 {
                     return this.Height;
                 }

@@ -194,7 +194,7 @@ namespace Mivoza.Pdf.Graphics
 
 				if (m_measure != null)
 				{
-					contentStreamContainer[PdfNames.Measure] = m_measure.m_cosMeasure;
+					contentStreamContainer[PdfNames.Measure] = m_measure.JoinQueue;
 				}
 				else
 				{

@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			assetContext = new ComponentContext();
 			assetContext.LoadWindow = new EmbeddedFilesDictionary();
-			assetContext.LoadWindow.BatchBuildAction = new EmbeddedFileStream();
+			assetContext.LoadWindow.File = new EmbeddedFileStream();
 		}
 
 		/// <summary>

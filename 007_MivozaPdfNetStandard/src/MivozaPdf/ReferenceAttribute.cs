@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.NetStandard
 						fileTrailerID = (trailerIDArray[0] as PdfCosString).BinaryValue;
 					}
 
-					this.m_securityHandler = PdfStandardSecurityHandler.ChangeDrive(encryptionDictionary, fileTrailerID, userPassword);
+					this.m_securityHandler = PdfStandardSecurityHandler.CreateSecurityHandler(encryptionDictionary, fileTrailerID, userPassword);
 					this.m_parser.LoadWindow = this.m_securityHandler;
 				}
 			}
@@ -88,14 +88,14 @@ namespace Mivoza.Pdf.NetStandard
 					byte[] encryptionKey;
 					byte[] permissionEntry;
 					byte[] encryptionDictionaryID;
-					this.m_securityHandler = PdfStandardSecurityHandler.IncreaseFunction(encryptionDictionary, fileTrailerID, password, out ownerPasswordEntry, out userPasswordEntry, out encryptionKey, out permissionEntry, out encryptionDictionaryID);
+					this.m_securityHandler = PdfStandardSecurityHandler.ProcessEncryptionDictionary(encryptionDictionary, fileTrailerID, password, out ownerPasswordEntry, out userPasswordEntry, out encryptionKey, out permissionEntry, out encryptionDictionaryID);
 					switch (passwordType)
 					{
 						case 1:
-							res = (this.m_securityHandler as PdfStandardSecurityHandler).ProcessImage(ownerPasswordEntry, userPasswordEntry);
+							res = (this.m_securityHandler as PdfStandardSecurityHandler).ValidateUserPassword(ownerPasswordEntry, userPasswordEntry);
 							break;
 						case 2:
-							res = (this.m_securityHandler as PdfStandardSecurityHandler).ChangeNetwork(ownerPasswordEntry, userPasswordEntry);
+							res = (this.m_securityHandler as PdfStandardSecurityHandler).ValidateOwnerPassword(ownerPasswordEntry, userPasswordEntry);
 							break;
 					}
 				}

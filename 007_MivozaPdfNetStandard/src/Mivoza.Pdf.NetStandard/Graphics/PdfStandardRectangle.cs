@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Graphics
 			this.data = new PdfCosArray(newData);
 		}
 
-		internal PdfCosArray CosData
+		internal PdfCosArray SortMenuItem
 		{
 			get
 			{
@@ -241,12 +241,12 @@ namespace Mivoza.Pdf.Graphics
 			return result;
 		}
 
-		internal double[] GetAsNumbersArray()
+		internal double[] EditStore()
 		{
 			return this.data.RebuildToolbar();
 		}
 
-		internal bool IsZeroSized
+		internal bool BatchBuildAction
 		{
 			get
 			{
@@ -254,7 +254,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal PdfPoint[] Transform(PdfPoint[] points)
+		internal PdfPoint[] ExtractAddin(PdfPoint[] points)
 		{
 			return PdfContentStreamExtensions.Transform(new PdfPoint[]
 			{

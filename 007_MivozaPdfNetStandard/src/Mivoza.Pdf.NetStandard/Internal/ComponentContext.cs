@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.NetStandard
 
                 if (embeddedFiles != null)
                 {
-                    dictionary[PdfNames.EF] = embeddedFiles.EditStore;
+                    dictionary[PdfNames.EF] = embeddedFiles.CosDictionary;
                 }
                 else
                 {

@@ -22,10 +22,10 @@ namespace Mivoza.Pdf.NetStandard
             this.length = objectState.length;
             this.objectType = objectState.objectType;
 
-            this.cosObject = objectState.CosObject;
+            this.cosObject = objectState.OrderQueue;
         }
 
-        internal long Position
+        internal long ExtractAddin
         {
             get { return this.position; }
         }
@@ -35,12 +35,12 @@ namespace Mivoza.Pdf.NetStandard
             get { return this.length; }
         }
 
-        internal char ObjectType
+        internal char ReduceGroup
         {
             get { return this.objectType; }
         }
 
-        internal PdfCosObject CosObject
+        internal PdfCosObject OrderQueue
         {
             get { return this.cosObject; }
             set { this.cosObject = value; }

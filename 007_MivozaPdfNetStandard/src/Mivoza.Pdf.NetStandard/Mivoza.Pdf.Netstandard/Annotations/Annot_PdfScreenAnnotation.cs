@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Annotations
             action.JoinQueue.ExtractAddin = new PathManager();
             action.JoinQueue.ExtractAddin.LoadWindow = new ComponentContext();
             action.JoinQueue.ExtractAddin.LoadWindow.LoadWindow = new EmbeddedFilesDictionary();
-            action.JoinQueue.ExtractAddin.LoadWindow.LoadWindow.BatchBuildAction = new EmbeddedFileStream();
+            action.JoinQueue.ExtractAddin.LoadWindow.LoadWindow.File = new EmbeddedFileStream();
             ViewProcess[PdfNames.A] = action.CosAction;
         }
 

@@ -156,6 +156,7 @@ namespace Mivoza.Pdf.NetStandard
 
     internal enum ProjectType
     {
+        Unspecified = 0,
         propStoreID = 1,
         keywordsList = 2,
         colorLength = 3,

@@ -191,7 +191,7 @@ namespace Mivoza.Pdf
                 content = System.Text.Encoding.UTF8.GetBytes(value);
                 metadataStream[PdfNames.Filter] = null;
 
-                stream = metadataStream.InternalStream;
+                stream = (PdfBlockStream)metadataStream.InternalStream;
                 stream.SetLength(0);
                 stream.Write(content, 0, content.Length);
             }
