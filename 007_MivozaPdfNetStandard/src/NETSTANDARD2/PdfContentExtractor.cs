@@ -231,8 +231,8 @@ namespace Mivoza.Pdf.Content
 
             if (contents != null)
             {
-                OptionsScope p = new OptionsScope();
-                p.OpenActivity = includeImageData;
+                PdfImageResourceScanner p = new PdfImageResourceScanner();
+                p.IncludeInlineImages = includeImageData;
                 p.Context = Page.ContentStreamContainer;
 
                 for (int i = 0; i < contents.Length; i++)
@@ -247,15 +247,15 @@ namespace Mivoza.Pdf.Content
                 }
                 p.HandleEndParsing();
 
-                for (int i = 0; i < p.ListConnection.Count; i++)
+                for (int i = 0; i < p.Images.Count; i++)
                 {
-                    for (int j = 0; j < p.ListConnection[i].ImageCorners.Length; j++)
+                    for (int j = 0; j < p.Images[i].ImageCorners.Length; j++)
                     {
-                        p.ListConnection[i].ImageCorners[j] = ServerProvider.UncheckDeployment(p.ListConnection[i].ImageCorners[j], Page);
+                        p.Images[i].ImageCorners[j] = ServerProvider.UncheckDeployment(p.Images[i].ImageCorners[j], Page);
                     }
                 }
 
-                r = new PdfVisualImageCollection(p.ListConnection);
+                r = new PdfVisualImageCollection(p.Images);
             }
 
             return r;

@@ -252,7 +252,7 @@ namespace Mivoza.Pdf.Standards
             bool colorTracked = false;
             bool cmykTracked = false;
             bool rgbTracked = false;
-            SolutionScope parser = new SolutionScope();
+            DeviceColorSpaceScanner parser = new DeviceColorSpaceScanner();
             parser.Context = page;
             for (int i = 0; i < contents.Length; i++)
             {
@@ -263,9 +263,9 @@ namespace Mivoza.Pdf.Standards
                     parser.ParseContent(content.DecodedStream, false, false);
                     content.InternalStream.Position = basePos;
                 }
-                colorTracked = colorTracked || parser.ReplaceBuilder;
-                cmykTracked = cmykTracked || parser.SortPath;
-                rgbTracked = rgbTracked || parser.RemoveProject;
+                colorTracked = colorTracked || parser.UsesDeviceRgb;
+                cmykTracked = cmykTracked || parser.UsesDeviceCmyk;
+                rgbTracked = rgbTracked || parser.UsesDeviceGray;
             }
             parser.HandleEndParsing();
             if ((colorTracked || cmykTracked) && !m_rgboutputprofile && !m_cmykoutputprofile)
