@@ -109,7 +109,7 @@ namespace Xamarin.Forms
             ConsoleScreen.OpenDialog(new ConsoleDialog(title, message, buttons, answer =>
             {
                 int i = ConsoleDialog.MatchButton(buttons, answer);
-                if (i < 0) return false;
+                if (i < 0 && accept != null) return false;     // an alert with one button closes on any answer
                 tcs.TrySetResult(accept != null && i == 0);
                 return true;
             }));

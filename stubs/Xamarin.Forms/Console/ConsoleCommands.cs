@@ -56,6 +56,8 @@ namespace Xamarin.Forms
             if (app == null) throw new ArgumentNullException(nameof(app));
             HookErrors();
             Finished = false;
+            lock (gate) { dialogs.Clear(); notes.Clear(); }
+            scanner = null;
             Application.Current = app;
             MainThread.Invoke(app.SendStart);
             return Settle();
@@ -74,7 +76,8 @@ namespace Xamarin.Forms
 
         static string Settle()
         {
-            bool settled = MainThread.WaitIdle(WaitingForUser, QuietMs, SettleTimeoutMs);
+            // on the main thread itself (a platform call) there is nothing to wait for: the caller is the work
+            bool settled = MainThread.IsMainThread || MainThread.WaitIdle(WaitingForUser, QuietMs, SettleTimeoutMs);
             if (!settled) Notify("(still working...)");
             var sb = new StringBuilder();
             lock (gate) { foreach (var n in notes) sb.AppendLine(n); notes.Clear(); }

@@ -137,7 +137,8 @@ namespace Xamarin.Forms
 
         static string KindName(object o) => o.GetType().Name;
 
-        static string Quote(string s) => s ?? "";
+        /// <summary>An empty field shows its placeholder in parentheses.</summary>
+        static string Empty(string placeholder) => string.IsNullOrEmpty(placeholder) ? "(empty)" : "(" + placeholder + ")";
 
         static string Number(double d) => d.ToString("0.##", CultureInfo.InvariantCulture);
 
@@ -159,11 +160,11 @@ namespace Xamarin.Forms
                 case Label l: text = l.Text ?? l.FormattedText?.ToString(); return true;
                 case Button b: text = !string.IsNullOrEmpty(b.Text) ? b.Text : b.Image != null ? "(image " + b.Image.File + ")" : ""; return true;
                 case Entry e:
-                    text = string.IsNullOrEmpty(e.Text) ? "(" + Quote(e.Placeholder) + ")" : e.IsPassword ? new string('*', e.Text.Length) : e.Text;
+                    text = string.IsNullOrEmpty(e.Text) ? Empty(e.Placeholder) : e.IsPassword ? new string('*', e.Text.Length) : e.Text;
                     if (e.IsReadOnly) text += " (read-only)";
                     return true;
-                case Editor ed: text = string.IsNullOrEmpty(ed.Text) ? "(" + Quote(ed.Placeholder) + ")" : ed.Text.Replace("\r", "").Replace("\n", " / "); return true;
-                case SearchBar sb: text = string.IsNullOrEmpty(sb.Text) ? "(" + Quote(sb.Placeholder) + ")" : sb.Text; return true;
+                case Editor ed: text = string.IsNullOrEmpty(ed.Text) ? Empty(ed.Placeholder) : ed.Text.Replace("\r", "").Replace("\n", " / "); return true;
+                case SearchBar sb: text = string.IsNullOrEmpty(sb.Text) ? Empty(sb.Placeholder) : sb.Text; return true;
                 case Switch sw: text = sw.IsToggled ? "on" : "off"; return true;
                 case Picker p:
                     text = p.SelectedIndex >= 0 && p.SelectedIndex < p.Items.Count ? p.Items[p.SelectedIndex] : "(" + (p.Title ?? "none") + ")";
@@ -219,7 +220,7 @@ namespace Xamarin.Forms
                 if (i.Row >= 0) { sb.Append('[').Append(i.Row).Append("] ").AppendLine(i.Text); continue; }
                 if (i.Name != null) sb.Append('[').Append(i.Name).Append("] ");
                 sb.Append(i.Kind);
-                if (i.Text != null) sb.Append(": ").Append(i.Text);
+                if (!string.IsNullOrEmpty(i.Text)) sb.Append(": ").Append(i.Text);
                 sb.AppendLine();
             }
             foreach (var d in Dialogs)
