@@ -296,7 +296,7 @@ namespace LinkOS.Plugin
         public void Write(byte[] data)
         {
             Receive(data);
-            Console.WriteLine("[Zebra " + Address + "] " + data.Length + " bytes -> " + FilePath);
+            Xamarin.Forms.ConsoleScreen.Notify("Zebra printer " + Address + ": " + data.Length + " bytes written to " + FilePath);
         }
 
         public byte[] SendAndWaitForResponse(byte[] dataToSend, int initialResponseTimeout, int responseCompletionTimeout, string terminator)

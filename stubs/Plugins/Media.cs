@@ -1,12 +1,5 @@
-// Stand-in for Plugin.Media (Xam.Plugin.Media): the app only names its namespaces (using directives),
-// so each holds one empty type for the namespace to exist.
-namespace Plugin.Media
-{
-    public static class CrossMedia
-    {
-    }
-}
-
+// Stand-in for Plugin.Media (Xam.Plugin.Media): the app only names its namespaces Plugin.Media and
+// Plugin.Media.Abstractions (using directives, no member), so one empty type makes both exist.
 namespace Plugin.Media.Abstractions
 {
     public interface IMedia

@@ -129,7 +129,7 @@ namespace Plugin.Messaging
             text.AppendLine(email.Message);
             File.WriteAllText(Path.Combine(folder, "message.txt"), text.ToString());
 
-            Console.WriteLine("[e-mail] to " + string.Join(", ", email.Recipients) + ": \"" + email.Subject + "\" written to " + folder);
+            Xamarin.Forms.ConsoleScreen.Notify("e-mail to " + string.Join(", ", email.Recipients) + ": \"" + email.Subject + "\" written to " + folder);
         }
     }
 }
