@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Graphics
 					containerStream.InternalStream.WriteByte((byte)' ');
 				}
 
-				containerStream.InternalStream = Tools.GetDataStream(containerStream.InternalStream);
+				containerStream.InternalStream = LineType.OrderQueue(containerStream.InternalStream);
 				containerStream[PdfNames.Filter] = PdfNames.FlateDecode;
 			}
 			else
