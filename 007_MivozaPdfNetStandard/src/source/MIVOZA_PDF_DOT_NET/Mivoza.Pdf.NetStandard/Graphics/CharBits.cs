@@ -1,12 +1,17 @@
 namespace Mivoza.Pdf.NetStandard
 {
     /// <summary>
-    /// Byte values the content-stream parser tests for.
+    /// Byte values of the white-space characters the content parser tests after an inline image's ID operator.
     /// </summary>
-    internal static class CharBits
+    internal enum CharBits : byte
     {
-        internal const byte LF = 0x0A;
-        internal const byte CR = 0x0D;
-        internal const byte Space = 0x20;
+        /// <summary>Line feed.</summary>
+        LF = 0x0A,
+
+        /// <summary>Carriage return.</summary>
+        CR = 0x0D,
+
+        /// <summary>Space.</summary>
+        Space = 0x20
     }
 }
