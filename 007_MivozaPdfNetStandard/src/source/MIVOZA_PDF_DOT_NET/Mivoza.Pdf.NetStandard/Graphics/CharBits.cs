@@ -1,17 +1,12 @@
 namespace Mivoza.Pdf.NetStandard
 {
     /// <summary>
-    /// Byte values of the white-space characters the content parser tests after an inline image's ID operator.
+    /// Byte values the content-stream parser tests for.
     /// </summary>
-    internal enum CharBits : byte
+    internal static class CharBits
     {
-        /// <summary>Line feed.</summary>
-        LF = 0x0A,
-
-        /// <summary>Carriage return.</summary>
-        CR = 0x0D,
-
-        /// <summary>Space.</summary>
-        Space = 0x20
+        internal const byte LF = 0x0A;
+        internal const byte CR = 0x0D;
+        internal const byte Space = 0x20;
     }
 }
