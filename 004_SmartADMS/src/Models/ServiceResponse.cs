@@ -2,6 +2,8 @@ namespace com.alvitra.SmartADMS
 {
     public class ServiceResponse : IBusinessEntity
     {
+        public enum ReturnCodes { SUCCESS = 0 }
+
         public ServiceResponse()
         {
             Success = false;

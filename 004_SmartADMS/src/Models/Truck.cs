@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace com.alvitra.SmartADMS
 {
@@ -42,5 +43,29 @@ namespace com.alvitra.SmartADMS
         public int ImageWidth { get; set; }
         public int ImageHeight { get; set; }
         public byte[] ImageThumbnailData { get; set; }
+    }
+
+    public class TruckImageResponse
+    {
+        public TruckImageResponse()
+        {
+            this.ImageData = new byte[0];
+            this.ImageFound = false;
+            this.Response = new ServiceResponse();
+        }
+        public byte[] ImageData { get; set; }
+        public bool ImageFound { get; set; }
+        public ServiceResponse Response { get; set; }
+    }
+
+    public class TrucksResponse
+    {
+        public TrucksResponse()
+        {
+            this.Trucks = new List<Truck>();
+            this.Response = new ServiceResponse();
+        }
+        public List<Truck> Trucks { get; set; }
+        public ServiceResponse Response { get; set; }
     }
 }

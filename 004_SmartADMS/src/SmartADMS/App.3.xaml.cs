@@ -35,7 +35,7 @@ namespace com.alvitra.SmartADMS
         public enum AppFontSize { Micro, Small, Medium, Large }
         public enum CorrectionLevelOption { Low, Middle, Q, High }
         public enum TrackingTime { Unknown, CrewTime, Now }
-        public enum Roles { Super, Inspection, Hauling, None }
+        public enum Roles { Super, Inspection, Hauling, None, Office }
         public enum WorkOrderStatus { Complete, Received, PreInspect, Assigned, Approved, Hold }
 
         #endregion

@@ -9,7 +9,6 @@ using System.Reflection;
 using Plugin.QuameRia;
 using Plugin.QuameRia.Abstractions;
 using C1.Xamarin.Forms.Core;
-using com.alvitra.SmartADMS.Extensions;
 using Xamarin.Forms.Xaml;
 
 namespace com.alvitra.SmartADMS

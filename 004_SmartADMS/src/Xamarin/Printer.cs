@@ -4,7 +4,7 @@ using System;
 using System.Text;
 using Xamarin.Forms;
 
-namespace com.alvitra.SmartADMS
+namespace com.alvitra.SmartADMS.Managers
 {
     public class Printer
     {

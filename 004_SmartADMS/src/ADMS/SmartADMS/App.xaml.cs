@@ -58,6 +58,9 @@ namespace com.alvitra.SmartADMS
                                 case "Hauling":
                                     Helpers.Settings.DeviceRole = Roles.Hauling;
                                     break;
+                                case "Office":
+                                    Helpers.Settings.DeviceRole = Roles.Office;
+                                    break;
                                 default:
                                     Helpers.Settings.DeviceRole = Roles.Super;
                                     break;

@@ -5,7 +5,7 @@ namespace com.alvitra.SmartADMS
     public interface IBackgroundLocation
     {
 
-        Task<bool> StartLogging(int? minTime, int? minDistance, int? accuracy);
+        Task<bool> StartLogging(int? minTime, int? minDistance, int? accuracy = null);
 
 
         Task<bool> StopLogging();

@@ -4,7 +4,7 @@ namespace com.alvitra.SmartADMS
 {
     public interface IMobileImageUtils
     {
-        Task<byte[]> ResizeImage(byte[] image, int width, int height, int quality, bool png);
+        Task<byte[]> ResizeImage(byte[] image, int width, int height, int quality, bool png = false);
         Task<bool> DeleteImage(string imagePath);
         Task<byte[]> ImageToBinary(string imagePath);
         Task<byte[]> ContentImageToBinary(string imagePath);

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using com.alvitra.SmartADMS.Managers;
 
 namespace com.alvitra.SmartADMS
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Net.Http;
 
-using AlviTra = com.alvitra.smarttrack;
 using AppEntities = com.alvitra.SmartADMS;
 
 namespace com.alvitra.SmartADMS.Managers

@@ -1,4 +1,3 @@
-using com.alvitra.SmartADMS.Interfaces;
 using System;
 using System.IO;
 using System.Linq;

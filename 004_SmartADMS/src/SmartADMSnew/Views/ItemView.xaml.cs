@@ -59,7 +59,7 @@ namespace com.alvitra.SmartADMS.Views
 
 
 
-        class ItemTemplateSelector : DataTemplateSelector
+        class ItemTemplateSelector : Xamarin.Forms.DataTemplateSelector
         {
             public ItemTemplateSelector()
             {

@@ -5,6 +5,7 @@ using System.Text;
 using System.Threading.Tasks;
 using Plugin.Connectivity;
 using Xamarin.Forms;
+using Models = com.alvitra.SmartADMS;
 
 namespace com.alvitra.SmartADMS
 {

@@ -1,4 +1,5 @@
 using com.alvitra.SmartADMS.Managers;
+using BluetoothDevice = com.alvitra.SmartADMS.Managers.Printer;
 using ZXing;
 using ZXing.Net.Mobile.Forms;
 using System;

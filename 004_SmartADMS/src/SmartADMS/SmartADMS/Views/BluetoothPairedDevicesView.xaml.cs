@@ -11,6 +11,7 @@ using Plugin.Bluetooth.Abstractions;
 using LinkOS.Plugin;
 using LinkOS.Plugin.Abstractions;
 using com.alvitra.SmartADMS.Helpers;
+using com.alvitra.SmartADMS.Managers;
 
 namespace com.alvitra.SmartADMS.Views
 {

@@ -57,7 +57,7 @@ namespace com.alvitra.SmartADMS.Views
         }
 
         #region Classes
-        class ItemTemplateSelector : DataTemplateSelector
+        class ItemTemplateSelector : Xamarin.Forms.DataTemplateSelector
         {
             public ItemTemplateSelector()
             {

@@ -1,6 +1,5 @@
 using System;
 using Acr.UserDialogs;
-using com.alvitra.SmartADMS.Models;
 using Plugin.Bluetooth.Abstractions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -8,7 +8,6 @@ using Plugin.Connectivity;
 using Acr.UserDialogs;
 
 using com.alvitra.SmartADMS.Helpers;
-using com.alvitra.SmartADMS.Models;
 using com.alvitra.SmartADMS.Managers;
 
 namespace com.alvitra.SmartADMS.Views
