@@ -10,7 +10,6 @@ using System.IO;
 using System.Text;
 using System.Text.Json;
 using System.Text.RegularExpressions;
-using System.Threading.Tasks;
 using LinkOS.Plugin.Abstractions;
 
 namespace LinkOS.Plugin.Abstractions
@@ -208,32 +207,33 @@ namespace LinkOS.Plugin
         {
             if (handler == null)
                 throw new ArgumentNullException(nameof(handler));
-            Task.Run(() =>
+            // The list is at hand, so the printers are reported at once, on the caller's thread, and then the end.
+            var found = new List<IDiscoveredPrinter>();
+            try
             {
-                try
+                foreach (JsonElement printer in Listed())
                 {
-                    foreach (JsonElement printer in Listed())
+                    if (!string.Equals(Text(printer, "connection"), connection, StringComparison.OrdinalIgnoreCase))
+                        continue;
+                    string address = Text(printer, "address");
+                    if (string.IsNullOrEmpty(address))
+                        continue;
+                    switch (connection)
                     {
-                        if (!string.Equals(Text(printer, "connection"), connection, StringComparison.OrdinalIgnoreCase))
-                            continue;
-                        string address = Text(printer, "address");
-                        if (string.IsNullOrEmpty(address))
-                            continue;
-                        switch (connection)
-                        {
-                            case "bluetooth": handler.FoundPrinter(new DiscoveredPrinterBluetooth(address, Text(printer, "name") ?? address)); break;
-                            case "network": handler.FoundPrinter(new DiscoveredPrinterNetwork(address)); break;
-                            default: handler.FoundPrinter(new DiscoveredPrinterUsb(address)); break;
-                        }
+                        case "bluetooth": found.Add(new DiscoveredPrinterBluetooth(address, Text(printer, "name") ?? address)); break;
+                        case "network": found.Add(new DiscoveredPrinterNetwork(address)); break;
+                        default: found.Add(new DiscoveredPrinterUsb(address)); break;
                     }
                 }
-                catch (Exception ex)
-                {
-                    handler.DiscoveryError(ex.Message);
-                    return;
-                }
-                handler.DiscoveryFinished();
-            });
+            }
+            catch (Exception ex) when (ex is JsonException || ex is IOException || ex is InvalidOperationException)
+            {
+                handler.DiscoveryError(ex.Message);
+                return;
+            }
+            foreach (IDiscoveredPrinter printer in found)
+                handler.FoundPrinter(printer);
+            handler.DiscoveryFinished();
         }
 
         /// <summary>The printer's "device.languages", as listed in devices.json until a setvar changes it.</summary>

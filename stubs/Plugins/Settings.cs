@@ -26,6 +26,7 @@ namespace Plugin.Settings
     {
         private readonly object gate = new object();
         private string loadedFrom;
+        private DateTime loadedStamp;
         private JsonObject values;
 
         public T GetValueOrDefault<T>(string key, T defaultValue = default)
@@ -68,21 +69,25 @@ namespace Plugin.Settings
 
         private JsonObject Load()
         {
+            // read again when the data folder or the file changed (e.g. the app's data was cleared)
             string path = FilePath;
-            if (values == null || loadedFrom != path)
+            DateTime stamp = File.Exists(path) ? File.GetLastWriteTimeUtc(path) : DateTime.MinValue;
+            if (values == null || loadedFrom != path || loadedStamp != stamp)
             {
-                values = File.Exists(path) ? JsonNode.Parse(File.ReadAllText(path)) as JsonObject ?? new JsonObject() : new JsonObject();
+                values = stamp != DateTime.MinValue ? JsonNode.Parse(File.ReadAllText(path)) as JsonObject ?? new JsonObject() : new JsonObject();
                 loadedFrom = path;
+                loadedStamp = stamp;
             }
             return values;
         }
 
-        private static void Save(JsonObject all)
+        private void Save(JsonObject all)
         {
             string path = FilePath;
             string temp = path + ".tmp";
             File.WriteAllText(temp, all.ToJsonString(new JsonSerializerOptions { WriteIndented = true }));
             File.Move(temp, path, true);
+            loadedStamp = File.GetLastWriteTimeUtc(path);
         }
     }
 }
