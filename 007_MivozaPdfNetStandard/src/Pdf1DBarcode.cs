@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <summary>
         /// This dictionary represents allowed patterns for barcodes.
         /// </summary>
-        internal Dictionary<char, FileCollection> characters;
+        internal Dictionary<char, FileCollection> previousGenerator;
 
         /// <summary>
         /// This constructor initializes new instance of this class.
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Graphics {
             startSymbol = '\0';
             stopSymbol = '\0';
             allowedSymbols = "";
-            characters = new Dictionary<char, FileCollection>();
+            previousGenerator = new Dictionary<char, FileCollection>();
             barWidthReduction = 0;
 
             Initialize();
@@ -221,10 +221,10 @@ namespace Mivoza.Pdf.Graphics {
         /// </summary>
         internal Dictionary<char, FileCollection> Characters {
             get {
-                return characters;
+                return previousGenerator;
             }
             set {
-                characters = value;
+                previousGenerator = value;
             }
         }
 
@@ -365,7 +365,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <returns></returns>
         internal override double JoinTreeNode(char symbol, double offset, double barTop, double barHeight, double barWidth) {
 
-            FileCollection character = characters[symbol];
+            FileCollection character = previousGenerator[symbol];
 
             double startOffset = offset;
 
@@ -393,7 +393,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <returns></returns>
         internal virtual double GetCharacterSize(char symbol) {
             //get character 
-            FileCollection character = characters[symbol];
+            FileCollection character = previousGenerator[symbol];
 
             if (character == null) {
                 return 0;
@@ -430,7 +430,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <param name="checkValue"></param>
         /// <returns></returns>
         protected char GetSymbolByValue(int checkValue) {
-            using (var enumerator = characters.GetEnumerator()) {
+            using (var enumerator = previousGenerator.GetEnumerator()) {
                 while (enumerator.MoveNext()) {
                     var pair = enumerator.Current;
 

@@ -28,24 +28,24 @@ namespace Mivoza.Pdf.Graphics {
             stopSymbol = 'B';
             allowedSymbols = "0123456789-$:/.+";
 
-            characters['0'] = new Mivoza.Pdf.NetStandard.FileCollection('0', 0, new byte[] { 1, 1, 1, 1, 1, 2, 2 });
-            characters['1'] = new Mivoza.Pdf.NetStandard.FileCollection('1', 0, new byte[] { 1, 1, 1, 1, 2, 2, 1 });
-            characters['2'] = new Mivoza.Pdf.NetStandard.FileCollection('2', 0, new byte[] { 1, 1, 1, 2, 1, 1, 2 });
-            characters['3'] = new Mivoza.Pdf.NetStandard.FileCollection('3', 0, new byte[] { 2, 2, 1, 1, 1, 1, 1 });
-            characters['4'] = new Mivoza.Pdf.NetStandard.FileCollection('4', 0, new byte[] { 1, 1, 2, 1, 1, 2, 1 });
-            characters['5'] = new Mivoza.Pdf.NetStandard.FileCollection('5', 0, new byte[] { 2, 1, 1, 1, 1, 2, 1 });
-            characters['6'] = new Mivoza.Pdf.NetStandard.FileCollection('6', 0, new byte[] { 1, 2, 1, 1, 1, 1, 2 });
-            characters['7'] = new Mivoza.Pdf.NetStandard.FileCollection('7', 0, new byte[] { 1, 2, 1, 1, 2, 1, 1 });
-            characters['8'] = new Mivoza.Pdf.NetStandard.FileCollection('8', 0, new byte[] { 1, 2, 2, 1, 1, 1, 1 });
-            characters['9'] = new Mivoza.Pdf.NetStandard.FileCollection('9', 0, new byte[] { 2, 1, 1, 2, 1, 1, 1 });
-            characters['-'] = new Mivoza.Pdf.NetStandard.FileCollection('-', 0, new byte[] { 1, 1, 1, 2, 2, 1, 1 });
-            characters['$'] = new Mivoza.Pdf.NetStandard.FileCollection('$', 0, new byte[] { 1, 1, 2, 2, 1, 1, 1 });
-            characters[':'] = new Mivoza.Pdf.NetStandard.FileCollection(':', 0, new byte[] { 2, 1, 1, 1, 2, 1, 2 });
-            characters['/'] = new Mivoza.Pdf.NetStandard.FileCollection('/', 0, new byte[] { 2, 1, 2, 1, 1, 1, 2 });
-            characters['.'] = new Mivoza.Pdf.NetStandard.FileCollection('.', 0, new byte[] { 2, 1, 2, 1, 2, 1, 1 });
-            characters['+'] = new Mivoza.Pdf.NetStandard.FileCollection('+', 0, new byte[] { 1, 1, 2, 1, 2, 1, 2 });
-            characters['A'] = new Mivoza.Pdf.NetStandard.FileCollection('A', 0, new byte[] { 1, 1, 2, 2, 1, 2, 1 });
-            characters['B'] = new Mivoza.Pdf.NetStandard.FileCollection('B', 0, new byte[] { 1, 1, 1, 2, 1, 2, 2 });
+            previousGenerator['0'] = new Mivoza.Pdf.NetStandard.FileCollection('0', 0, new byte[] { 1, 1, 1, 1, 1, 2, 2 });
+            previousGenerator['1'] = new Mivoza.Pdf.NetStandard.FileCollection('1', 0, new byte[] { 1, 1, 1, 1, 2, 2, 1 });
+            previousGenerator['2'] = new Mivoza.Pdf.NetStandard.FileCollection('2', 0, new byte[] { 1, 1, 1, 2, 1, 1, 2 });
+            previousGenerator['3'] = new Mivoza.Pdf.NetStandard.FileCollection('3', 0, new byte[] { 2, 2, 1, 1, 1, 1, 1 });
+            previousGenerator['4'] = new Mivoza.Pdf.NetStandard.FileCollection('4', 0, new byte[] { 1, 1, 2, 1, 1, 2, 1 });
+            previousGenerator['5'] = new Mivoza.Pdf.NetStandard.FileCollection('5', 0, new byte[] { 2, 1, 1, 1, 1, 2, 1 });
+            previousGenerator['6'] = new Mivoza.Pdf.NetStandard.FileCollection('6', 0, new byte[] { 1, 2, 1, 1, 1, 1, 2 });
+            previousGenerator['7'] = new Mivoza.Pdf.NetStandard.FileCollection('7', 0, new byte[] { 1, 2, 1, 1, 2, 1, 1 });
+            previousGenerator['8'] = new Mivoza.Pdf.NetStandard.FileCollection('8', 0, new byte[] { 1, 2, 2, 1, 1, 1, 1 });
+            previousGenerator['9'] = new Mivoza.Pdf.NetStandard.FileCollection('9', 0, new byte[] { 2, 1, 1, 2, 1, 1, 1 });
+            previousGenerator['-'] = new Mivoza.Pdf.NetStandard.FileCollection('-', 0, new byte[] { 1, 1, 1, 2, 2, 1, 1 });
+            previousGenerator['$'] = new Mivoza.Pdf.NetStandard.FileCollection('$', 0, new byte[] { 1, 1, 2, 2, 1, 1, 1 });
+            previousGenerator[':'] = new Mivoza.Pdf.NetStandard.FileCollection(':', 0, new byte[] { 2, 1, 1, 1, 2, 1, 2 });
+            previousGenerator['/'] = new Mivoza.Pdf.NetStandard.FileCollection('/', 0, new byte[] { 2, 1, 2, 1, 1, 1, 2 });
+            previousGenerator['.'] = new Mivoza.Pdf.NetStandard.FileCollection('.', 0, new byte[] { 2, 1, 2, 1, 2, 1, 1 });
+            previousGenerator['+'] = new Mivoza.Pdf.NetStandard.FileCollection('+', 0, new byte[] { 1, 1, 2, 1, 2, 1, 2 });
+            previousGenerator['A'] = new Mivoza.Pdf.NetStandard.FileCollection('A', 0, new byte[] { 1, 1, 2, 2, 1, 2, 1 });
+            previousGenerator['B'] = new Mivoza.Pdf.NetStandard.FileCollection('B', 0, new byte[] { 1, 1, 1, 2, 1, 2, 2 });
         }
     }
 }

@@ -30,18 +30,18 @@ namespace Mivoza.Pdf.Graphics {
             allowedSymbols = "0123456789-";
             enableCheckSum = true;
 
-            characters['0'] = new Mivoza.Pdf.NetStandard.FileCollection('0', 0, new byte[] { 1, 1, 1, 1, 2 });
-            characters['1'] = new Mivoza.Pdf.NetStandard.FileCollection('1', 1, new byte[] { 2, 1, 1, 1, 2 });
-            characters['2'] = new Mivoza.Pdf.NetStandard.FileCollection('2', 2, new byte[] { 1, 2, 1, 1, 2 });
-            characters['3'] = new Mivoza.Pdf.NetStandard.FileCollection('3', 3, new byte[] { 2, 2, 1, 1, 1 });
-            characters['4'] = new Mivoza.Pdf.NetStandard.FileCollection('4', 4, new byte[] { 1, 1, 2, 1, 2 });
-            characters['5'] = new Mivoza.Pdf.NetStandard.FileCollection('5', 5, new byte[] { 2, 1, 2, 1, 1 });
-            characters['6'] = new Mivoza.Pdf.NetStandard.FileCollection('6', 6, new byte[] { 1, 2, 2, 1, 1 });
-            characters['7'] = new Mivoza.Pdf.NetStandard.FileCollection('7', 7, new byte[] { 1, 1, 1, 2, 2 });
-            characters['8'] = new Mivoza.Pdf.NetStandard.FileCollection('8', 8, new byte[] { 2, 1, 1, 2, 1 });
-            characters['9'] = new Mivoza.Pdf.NetStandard.FileCollection('9', 9, new byte[] { 2, 1, 1, 1, 1 });
-            characters['-'] = new Mivoza.Pdf.NetStandard.FileCollection('-', 10, new byte[] { 1, 1, 2, 1, 1 });
-            characters['*'] = new Mivoza.Pdf.NetStandard.FileCollection('*', 0, new byte[] { 1, 1, 2, 2, 1 });
+            previousGenerator['0'] = new Mivoza.Pdf.NetStandard.FileCollection('0', 0, new byte[] { 1, 1, 1, 1, 2 });
+            previousGenerator['1'] = new Mivoza.Pdf.NetStandard.FileCollection('1', 1, new byte[] { 2, 1, 1, 1, 2 });
+            previousGenerator['2'] = new Mivoza.Pdf.NetStandard.FileCollection('2', 2, new byte[] { 1, 2, 1, 1, 2 });
+            previousGenerator['3'] = new Mivoza.Pdf.NetStandard.FileCollection('3', 3, new byte[] { 2, 2, 1, 1, 1 });
+            previousGenerator['4'] = new Mivoza.Pdf.NetStandard.FileCollection('4', 4, new byte[] { 1, 1, 2, 1, 2 });
+            previousGenerator['5'] = new Mivoza.Pdf.NetStandard.FileCollection('5', 5, new byte[] { 2, 1, 2, 1, 1 });
+            previousGenerator['6'] = new Mivoza.Pdf.NetStandard.FileCollection('6', 6, new byte[] { 1, 2, 2, 1, 1 });
+            previousGenerator['7'] = new Mivoza.Pdf.NetStandard.FileCollection('7', 7, new byte[] { 1, 1, 1, 2, 2 });
+            previousGenerator['8'] = new Mivoza.Pdf.NetStandard.FileCollection('8', 8, new byte[] { 2, 1, 1, 2, 1 });
+            previousGenerator['9'] = new Mivoza.Pdf.NetStandard.FileCollection('9', 9, new byte[] { 2, 1, 1, 1, 1 });
+            previousGenerator['-'] = new Mivoza.Pdf.NetStandard.FileCollection('-', 10, new byte[] { 1, 1, 2, 1, 1 });
+            previousGenerator['*'] = new Mivoza.Pdf.NetStandard.FileCollection('*', 0, new byte[] { 1, 1, 2, 2, 1 });
         }
 
         /// <summary>
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Graphics {
                         weight = 10;
                     }
 
-                    FileCollection previousCharacter = characters[data[i]];
+                    FileCollection previousCharacter = previousGenerator[data[i]];
 
                     if (previousCharacter != null) {
                         checkSum += previousCharacter.Value * weight;
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Graphics {
                             weight = 9;
                         }
 
-                        FileCollection previousCharacter = characters[data[i]];
+                        FileCollection previousCharacter = previousGenerator[data[i]];
 
                         if (previousCharacter != null) {
                             checkSum += previousCharacter.Value * weight;

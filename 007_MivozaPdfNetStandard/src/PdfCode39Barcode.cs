@@ -41,50 +41,50 @@ namespace Mivoza.Pdf.Graphics
             allowedSymbols = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ-. $/+%";
 
             // bars and spaces: 1 = narrow, 3 = wide (drawn wideToNarrowRatio wide)
-            characters['0'] = new FileCollection('0', 0, new byte[] { 1, 1, 1, 3, 3, 1, 3, 1, 1 });
-            characters['1'] = new FileCollection('1', 1, new byte[] { 3, 1, 1, 3, 1, 1, 1, 1, 3 });
-            characters['2'] = new FileCollection('2', 2, new byte[] { 1, 1, 3, 3, 1, 1, 1, 1, 3 });
-            characters['3'] = new FileCollection('3', 3, new byte[] { 3, 1, 3, 3, 1, 1, 1, 1, 1 });
-            characters['4'] = new FileCollection('4', 4, new byte[] { 1, 1, 1, 3, 3, 1, 1, 1, 3 });
-            characters['5'] = new FileCollection('5', 5, new byte[] { 3, 1, 1, 3, 3, 1, 1, 1, 1 });
-            characters['6'] = new FileCollection('6', 6, new byte[] { 1, 1, 3, 3, 3, 1, 1, 1, 1 });
-            characters['7'] = new FileCollection('7', 7, new byte[] { 1, 1, 1, 3, 1, 1, 3, 1, 3 });
-            characters['8'] = new FileCollection('8', 8, new byte[] { 3, 1, 1, 3, 1, 1, 3, 1, 1 });
-            characters['9'] = new FileCollection('9', 9, new byte[] { 1, 1, 3, 3, 1, 1, 3, 1, 1 });
-            characters['A'] = new FileCollection('A', 10, new byte[] { 3, 1, 1, 1, 1, 3, 1, 1, 3 });
-            characters['B'] = new FileCollection('B', 11, new byte[] { 1, 1, 3, 1, 1, 3, 1, 1, 3 });
-            characters['C'] = new FileCollection('C', 12, new byte[] { 3, 1, 3, 1, 1, 3, 1, 1, 1 });
-            characters['D'] = new FileCollection('D', 13, new byte[] { 1, 1, 1, 1, 3, 3, 1, 1, 3 });
-            characters['E'] = new FileCollection('E', 14, new byte[] { 3, 1, 1, 1, 3, 3, 1, 1, 1 });
-            characters['F'] = new FileCollection('F', 15, new byte[] { 1, 1, 3, 1, 3, 3, 1, 1, 1 });
-            characters['G'] = new FileCollection('G', 16, new byte[] { 1, 1, 1, 1, 1, 3, 3, 1, 3 });
-            characters['H'] = new FileCollection('H', 17, new byte[] { 3, 1, 1, 1, 1, 3, 3, 1, 1 });
-            characters['I'] = new FileCollection('I', 18, new byte[] { 1, 1, 3, 1, 1, 3, 3, 1, 1 });
-            characters['J'] = new FileCollection('J', 19, new byte[] { 1, 1, 1, 1, 3, 3, 3, 1, 1 });
-            characters['K'] = new FileCollection('K', 20, new byte[] { 3, 1, 1, 1, 1, 1, 1, 3, 3 });
-            characters['L'] = new FileCollection('L', 21, new byte[] { 1, 1, 3, 1, 1, 1, 1, 3, 3 });
-            characters['M'] = new FileCollection('M', 22, new byte[] { 3, 1, 3, 1, 1, 1, 1, 3, 1 });
-            characters['N'] = new FileCollection('N', 23, new byte[] { 1, 1, 1, 1, 3, 1, 1, 3, 3 });
-            characters['O'] = new FileCollection('O', 24, new byte[] { 3, 1, 1, 1, 3, 1, 1, 3, 1 });
-            characters['P'] = new FileCollection('P', 25, new byte[] { 1, 1, 3, 1, 3, 1, 1, 3, 1 });
-            characters['Q'] = new FileCollection('Q', 26, new byte[] { 1, 1, 1, 1, 1, 1, 3, 3, 3 });
-            characters['R'] = new FileCollection('R', 27, new byte[] { 3, 1, 1, 1, 1, 1, 3, 3, 1 });
-            characters['S'] = new FileCollection('S', 28, new byte[] { 1, 1, 3, 1, 1, 1, 3, 3, 1 });
-            characters['T'] = new FileCollection('T', 29, new byte[] { 1, 1, 1, 1, 3, 1, 3, 3, 1 });
-            characters['U'] = new FileCollection('U', 30, new byte[] { 3, 3, 1, 1, 1, 1, 1, 1, 3 });
-            characters['V'] = new FileCollection('V', 31, new byte[] { 1, 3, 3, 1, 1, 1, 1, 1, 3 });
-            characters['W'] = new FileCollection('W', 32, new byte[] { 3, 3, 3, 1, 1, 1, 1, 1, 1 });
-            characters['X'] = new FileCollection('X', 33, new byte[] { 1, 3, 1, 1, 3, 1, 1, 1, 3 });
-            characters['Y'] = new FileCollection('Y', 34, new byte[] { 3, 3, 1, 1, 3, 1, 1, 1, 1 });
-            characters['Z'] = new FileCollection('Z', 35, new byte[] { 1, 3, 3, 1, 3, 1, 1, 1, 1 });
-            characters['-'] = new FileCollection('-', 36, new byte[] { 1, 3, 1, 1, 1, 1, 3, 1, 3 });
-            characters['.'] = new FileCollection('.', 37, new byte[] { 3, 3, 1, 1, 1, 1, 3, 1, 1 });
-            characters[' '] = new FileCollection(' ', 38, new byte[] { 1, 3, 3, 1, 1, 1, 3, 1, 1 });
-            characters['$'] = new FileCollection('$', 39, new byte[] { 1, 3, 1, 3, 1, 3, 1, 1, 1 });
-            characters['/'] = new FileCollection('/', 40, new byte[] { 1, 3, 1, 3, 1, 1, 1, 3, 1 });
-            characters['+'] = new FileCollection('+', 41, new byte[] { 1, 3, 1, 1, 1, 3, 1, 3, 1 });
-            characters['%'] = new FileCollection('%', 42, new byte[] { 1, 1, 1, 3, 1, 3, 1, 3, 1 });
-            characters['*'] = new FileCollection('*', 0, new byte[] { 1, 3, 1, 1, 3, 1, 3, 1, 1 });
+            previousGenerator['0'] = new FileCollection('0', 0, new byte[] { 1, 1, 1, 3, 3, 1, 3, 1, 1 });
+            previousGenerator['1'] = new FileCollection('1', 1, new byte[] { 3, 1, 1, 3, 1, 1, 1, 1, 3 });
+            previousGenerator['2'] = new FileCollection('2', 2, new byte[] { 1, 1, 3, 3, 1, 1, 1, 1, 3 });
+            previousGenerator['3'] = new FileCollection('3', 3, new byte[] { 3, 1, 3, 3, 1, 1, 1, 1, 1 });
+            previousGenerator['4'] = new FileCollection('4', 4, new byte[] { 1, 1, 1, 3, 3, 1, 1, 1, 3 });
+            previousGenerator['5'] = new FileCollection('5', 5, new byte[] { 3, 1, 1, 3, 3, 1, 1, 1, 1 });
+            previousGenerator['6'] = new FileCollection('6', 6, new byte[] { 1, 1, 3, 3, 3, 1, 1, 1, 1 });
+            previousGenerator['7'] = new FileCollection('7', 7, new byte[] { 1, 1, 1, 3, 1, 1, 3, 1, 3 });
+            previousGenerator['8'] = new FileCollection('8', 8, new byte[] { 3, 1, 1, 3, 1, 1, 3, 1, 1 });
+            previousGenerator['9'] = new FileCollection('9', 9, new byte[] { 1, 1, 3, 3, 1, 1, 3, 1, 1 });
+            previousGenerator['A'] = new FileCollection('A', 10, new byte[] { 3, 1, 1, 1, 1, 3, 1, 1, 3 });
+            previousGenerator['B'] = new FileCollection('B', 11, new byte[] { 1, 1, 3, 1, 1, 3, 1, 1, 3 });
+            previousGenerator['C'] = new FileCollection('C', 12, new byte[] { 3, 1, 3, 1, 1, 3, 1, 1, 1 });
+            previousGenerator['D'] = new FileCollection('D', 13, new byte[] { 1, 1, 1, 1, 3, 3, 1, 1, 3 });
+            previousGenerator['E'] = new FileCollection('E', 14, new byte[] { 3, 1, 1, 1, 3, 3, 1, 1, 1 });
+            previousGenerator['F'] = new FileCollection('F', 15, new byte[] { 1, 1, 3, 1, 3, 3, 1, 1, 1 });
+            previousGenerator['G'] = new FileCollection('G', 16, new byte[] { 1, 1, 1, 1, 1, 3, 3, 1, 3 });
+            previousGenerator['H'] = new FileCollection('H', 17, new byte[] { 3, 1, 1, 1, 1, 3, 3, 1, 1 });
+            previousGenerator['I'] = new FileCollection('I', 18, new byte[] { 1, 1, 3, 1, 1, 3, 3, 1, 1 });
+            previousGenerator['J'] = new FileCollection('J', 19, new byte[] { 1, 1, 1, 1, 3, 3, 3, 1, 1 });
+            previousGenerator['K'] = new FileCollection('K', 20, new byte[] { 3, 1, 1, 1, 1, 1, 1, 3, 3 });
+            previousGenerator['L'] = new FileCollection('L', 21, new byte[] { 1, 1, 3, 1, 1, 1, 1, 3, 3 });
+            previousGenerator['M'] = new FileCollection('M', 22, new byte[] { 3, 1, 3, 1, 1, 1, 1, 3, 1 });
+            previousGenerator['N'] = new FileCollection('N', 23, new byte[] { 1, 1, 1, 1, 3, 1, 1, 3, 3 });
+            previousGenerator['O'] = new FileCollection('O', 24, new byte[] { 3, 1, 1, 1, 3, 1, 1, 3, 1 });
+            previousGenerator['P'] = new FileCollection('P', 25, new byte[] { 1, 1, 3, 1, 3, 1, 1, 3, 1 });
+            previousGenerator['Q'] = new FileCollection('Q', 26, new byte[] { 1, 1, 1, 1, 1, 1, 3, 3, 3 });
+            previousGenerator['R'] = new FileCollection('R', 27, new byte[] { 3, 1, 1, 1, 1, 1, 3, 3, 1 });
+            previousGenerator['S'] = new FileCollection('S', 28, new byte[] { 1, 1, 3, 1, 1, 1, 3, 3, 1 });
+            previousGenerator['T'] = new FileCollection('T', 29, new byte[] { 1, 1, 1, 1, 3, 1, 3, 3, 1 });
+            previousGenerator['U'] = new FileCollection('U', 30, new byte[] { 3, 3, 1, 1, 1, 1, 1, 1, 3 });
+            previousGenerator['V'] = new FileCollection('V', 31, new byte[] { 1, 3, 3, 1, 1, 1, 1, 1, 3 });
+            previousGenerator['W'] = new FileCollection('W', 32, new byte[] { 3, 3, 3, 1, 1, 1, 1, 1, 1 });
+            previousGenerator['X'] = new FileCollection('X', 33, new byte[] { 1, 3, 1, 1, 3, 1, 1, 1, 3 });
+            previousGenerator['Y'] = new FileCollection('Y', 34, new byte[] { 3, 3, 1, 1, 3, 1, 1, 1, 1 });
+            previousGenerator['Z'] = new FileCollection('Z', 35, new byte[] { 1, 3, 3, 1, 3, 1, 1, 1, 1 });
+            previousGenerator['-'] = new FileCollection('-', 36, new byte[] { 1, 3, 1, 1, 1, 1, 3, 1, 3 });
+            previousGenerator['.'] = new FileCollection('.', 37, new byte[] { 3, 3, 1, 1, 1, 1, 3, 1, 1 });
+            previousGenerator[' '] = new FileCollection(' ', 38, new byte[] { 1, 3, 3, 1, 1, 1, 3, 1, 1 });
+            previousGenerator['$'] = new FileCollection('$', 39, new byte[] { 1, 3, 1, 3, 1, 3, 1, 1, 1 });
+            previousGenerator['/'] = new FileCollection('/', 40, new byte[] { 1, 3, 1, 3, 1, 1, 1, 3, 1 });
+            previousGenerator['+'] = new FileCollection('+', 41, new byte[] { 1, 3, 1, 1, 1, 3, 1, 3, 1 });
+            previousGenerator['%'] = new FileCollection('%', 42, new byte[] { 1, 1, 1, 3, 1, 3, 1, 3, 1 });
+            previousGenerator['*'] = new FileCollection('*', 0, new byte[] { 1, 3, 1, 1, 3, 1, 3, 1, 1 });
         }
 
         /// <summary>
@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Graphics
             for (int i = 0; i < dataToEncode.Length; i++)
             {
                 FileCollection character;
-                if (characters.TryGetValue(dataToEncode[i], out character))
+                if (previousGenerator.TryGetValue(dataToEncode[i], out character))
                 {
                     sum += character.Value;
                 }
@@ -115,7 +115,7 @@ namespace Mivoza.Pdf.Graphics
         internal override double GetCharacterSize(char symbol)
         {
             FileCollection character;
-            if (!characters.TryGetValue(symbol, out character) || character == null)
+            if (!previousGenerator.TryGetValue(symbol, out character) || character == null)
             {
                 return 0;
             }
@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Graphics
         internal override double JoinTreeNode(char symbol, double offset, double barTop, double barHeight, double barWidth)
         {
             FileCollection character;
-            characters.TryGetValue(symbol, out character);
+            previousGenerator.TryGetValue(symbol, out character);
 
             double startOffset = offset;
             offset = left + offset;

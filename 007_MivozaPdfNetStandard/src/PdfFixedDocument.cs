@@ -117,7 +117,7 @@ namespace Mivoza.Pdf
 
             for (int i = 0; i < sourceFile.PageCount; ++i)
             {
-                srcPage = sourceFile.JoinQueue(i, true);
+                srcPage = sourceFile.ExtractPage(i, true);
                 this.Pages.Insert(pageIndex + i, srcPage);
             }
 
@@ -1368,7 +1368,7 @@ namespace Mivoza.Pdf
             }
             else
             {
-                this.pdfFile.ClearDirectory(stream, this.id, securityHandler, this.savesSinceModified);
+                this.pdfFile.AppendUpdate(stream, this.id, securityHandler, this.savesSinceModified);
             }
 
             this.WriteSignatures(stream);
@@ -1447,7 +1447,7 @@ namespace Mivoza.Pdf
                 this.context.OrderQueue.ReduceGroup(this);
             }
 
-            this.pdfFile.PrintActivity(this.context, this.id);
+            this.pdfFile.EndUpdate(this.context, this.id);
             this.WriteSignatures(this.context.SplitNetwork);
         }
 

@@ -43,9 +43,9 @@ namespace Mivoza.Pdf.Graphics
 			resources[PdfNames.ProcSet] = procSet;
 			contentStreamContainer[PdfNames.Resources] = resources;
 			m_graphics = new PdfGraphics(this);
-			m_graphics.m_containerStrm = contentStreamContainer as PdfCosStream;
-			m_graphics.m_containerStrm.InternalStream = new PdfBlockStream();
-			ActionSet.GenerateLine(m_graphics.m_containerStrm.InternalStream, 0, 0, width, height, 0);
+			m_graphics.ReduceGroup = contentStreamContainer as PdfCosStream;
+			m_graphics.ReduceGroup.InternalStream = new PdfBlockStream();
+			ActionSet.GenerateLine(m_graphics.ReduceGroup.InternalStream, 0, 0, width, height, 0);
 		}
 
 		/// <summary>
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			contentStreamContainer[PdfNames.Subtype] = PdfNames.Form;
 			m_graphics = new PdfGraphics(this);
-			m_graphics.m_containerStrm = contentStreamContainer as PdfCosStream;
+			m_graphics.ReduceGroup = contentStreamContainer as PdfCosStream;
 			PdfCosDictionary groupAccess = contentStreamContainer[PdfNames.Group] as PdfCosDictionary;
 
 			if (groupAccess != null)
@@ -82,9 +82,9 @@ namespace Mivoza.Pdf.Graphics
 			resources[PdfNames.ProcSet] = procSet;
 			contentStreamContainer[PdfNames.Resources] = resources;
 			m_graphics = new PdfGraphics(this);
-			m_graphics.m_containerStrm = contentStreamContainer as PdfCosStream;
-			m_graphics.m_containerStrm.InternalStream = new PdfBlockStream();
-			ActionSet.GenerateLine(m_graphics.m_containerStrm.InternalStream, 0, 0, width, height, 0);
+			m_graphics.ReduceGroup = contentStreamContainer as PdfCosStream;
+			m_graphics.ReduceGroup.InternalStream = new PdfBlockStream();
+			ActionSet.GenerateLine(m_graphics.ReduceGroup.InternalStream, 0, 0, width, height, 0);
 			var val = image.Orientation;
 			image.Orientation = Rotation.Rotate0;
 
@@ -291,8 +291,8 @@ namespace Mivoza.Pdf.Graphics
 
 		internal override void AddPackage()
 		{
-			ActionSet.EnablePartition(m_graphics.m_containerStrm.InternalStream, 1, 0, 0, 1, 0, Height);
-			ActionSet.EnablePartition(m_graphics.m_containerStrm.InternalStream, 1, 0, 0, -1, 0, 0);
+			ActionSet.EnablePartition(m_graphics.ReduceGroup.InternalStream, 1, 0, 0, 1, 0, Height);
+			ActionSet.EnablePartition(m_graphics.ReduceGroup.InternalStream, 1, 0, 0, -1, 0, 0);
 		}
 
 		internal override void AllocateClient()
@@ -302,7 +302,7 @@ namespace Mivoza.Pdf.Graphics
 			double bottom = bbox.GetElementAsNumber(1);
 			double right = bbox.GetElementAsNumber(2);
 			double top = bbox.GetElementAsNumber(3);
-			ActionSet.GenerateLine(m_graphics.m_containerStrm.InternalStream, left, bottom, right, top, 0);
+			ActionSet.GenerateLine(m_graphics.ReduceGroup.InternalStream, left, bottom, right, top, 0);
 		}
 
 		#endregion

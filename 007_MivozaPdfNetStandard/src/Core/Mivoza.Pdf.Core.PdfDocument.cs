@@ -26,7 +26,7 @@ namespace Mivoza.Pdf
 			pdfFile = new PdfFile();
 		}
 
-		internal PdfFile InternalFile
+		internal PdfFile SortFunction
 		{
 			get { return this.pdfFile; }
 		}

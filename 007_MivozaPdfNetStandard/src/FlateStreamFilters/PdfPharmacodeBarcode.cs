@@ -69,8 +69,8 @@ namespace Mivoza.Pdf.Graphics
 			intercharacterGapSize = 2.8f;
 
 			allowedSymbols = "0123456789";
-			symbolTable['0'] = new BarcodeSymbol('0', 0, new byte[] { 3 });
-			symbolTable['1'] = new BarcodeSymbol('1', 1, new byte[] { 1 });
+			previousGenerator['0'] = new BarcodeSymbol('0', 0, new byte[] { 3 });
+			previousGenerator['1'] = new BarcodeSymbol('1', 1, new byte[] { 1 });
 		}
 
 		/// <summary>
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <returns>The width of encoded character.</returns>
 		internal override double JoinTreeNode(char symbol, double x, double y, double height, double width)
 		{
-			BarcodeSymbol character = symbolTable[symbol];
+			BarcodeSymbol character = previousGenerator[symbol];
 
 			double startX = x;
 

@@ -53,44 +53,44 @@ namespace Mivoza.Pdf.Graphics
 
 
 
-			symbolTable['0'] = new PostalBarcodeSymbol('0', 1 << 8 | 1, new byte[] { 0, 0, 2, 2 });
-			symbolTable['1'] = new PostalBarcodeSymbol('1', 1 << 8 | 2, new byte[] { 0, 6, 3, 2 });
-			symbolTable['2'] = new PostalBarcodeSymbol('2', 1 << 8 | 3, new byte[] { 0, 6, 2, 3 });
-			symbolTable['3'] = new PostalBarcodeSymbol('3', 1 << 8 | 4, new byte[] { 6, 0, 3, 2 });
-			symbolTable['4'] = new PostalBarcodeSymbol('4', 1 << 8 | 5, new byte[] { 6, 0, 2, 3 });
-			symbolTable['5'] = new PostalBarcodeSymbol('5', 1 << 8 | 0,  new byte[] { 6, 6, 3, 3 });
-			symbolTable['6'] = new PostalBarcodeSymbol('6', 2 << 8 | 1, new byte[] { 0, 3, 6, 2 });
-			symbolTable['7'] = new PostalBarcodeSymbol('7', 2 << 8 | 2, new byte[] { 0, 2, 0, 2 });
-			symbolTable['8'] = new PostalBarcodeSymbol('8', 2 << 8 | 3, new byte[] { 0, 2, 6, 3 });
-			symbolTable['9'] = new PostalBarcodeSymbol('9', 2 << 8 | 4, new byte[] { 6, 3, 0, 2 });
-			symbolTable['A'] = new PostalBarcodeSymbol('A', 2 << 8 | 5, new byte[] { 6, 3, 6, 3 });
-			symbolTable['B'] = new PostalBarcodeSymbol('B', 2 << 8 | 0,  new byte[] { 6, 2, 0, 3 });
-			symbolTable['C'] = new PostalBarcodeSymbol('C', 3 << 8 | 1, new byte[] { 0, 3, 2, 6 });
-			symbolTable['D'] = new PostalBarcodeSymbol('D', 3 << 8 | 2, new byte[] { 0, 2, 3, 6 });
-			symbolTable['E'] = new PostalBarcodeSymbol('E', 3 << 8 | 3, new byte[] { 0, 2, 2, 0 });
-			symbolTable['F'] = new PostalBarcodeSymbol('F', 3 << 8 | 4, new byte[] { 6, 3, 3, 6 });
-			symbolTable['G'] = new PostalBarcodeSymbol('G', 3 << 8 | 5, new byte[] { 6, 3, 2, 0 });
-			symbolTable['H'] = new PostalBarcodeSymbol('H', 3 << 8 | 0,  new byte[] { 6, 2, 3, 0 });
-			symbolTable['I'] = new PostalBarcodeSymbol('I', 4 << 8 | 1, new byte[] { 3, 0, 6, 2 });
-			symbolTable['J'] = new PostalBarcodeSymbol('J', 4 << 8 | 2, new byte[] { 3, 6, 0, 2 });
-			symbolTable['K'] = new PostalBarcodeSymbol('K', 4 << 8 | 3, new byte[] { 3, 6, 6, 3 });
-			symbolTable['L'] = new PostalBarcodeSymbol('L', 4 << 8 | 4, new byte[] { 2, 0, 0, 2 });
-			symbolTable['M'] = new PostalBarcodeSymbol('M', 4 << 8 | 5, new byte[] { 2, 0, 6, 3 });
-			symbolTable['N'] = new PostalBarcodeSymbol('N', 4 << 8 | 0, new byte[] { 2, 6, 0, 3 });
-			symbolTable['O'] = new PostalBarcodeSymbol('O', 5 << 8 | 1, new byte[] { 3, 0, 2, 6 });
-			symbolTable['P'] = new PostalBarcodeSymbol('P', 5 << 8 | 2, new byte[] { 3, 6, 3, 6 });
-			symbolTable['Q'] = new PostalBarcodeSymbol('Q', 5 << 8 | 3, new byte[] { 3, 6, 2, 0 });
-			symbolTable['R'] = new PostalBarcodeSymbol('R', 5 << 8 | 4, new byte[] { 2, 0, 3, 6 });
-			symbolTable['S'] = new PostalBarcodeSymbol('S', 5 << 8 | 5, new byte[] { 2, 0, 2, 0 });
-			symbolTable['T'] = new PostalBarcodeSymbol('T', 5 << 8 | 0, new byte[] { 2, 6, 3, 0 });
-			symbolTable['U'] = new PostalBarcodeSymbol('U', 0 << 8 | 1, new byte[] { 3, 3, 6, 6 });
-			symbolTable['V'] = new PostalBarcodeSymbol('V', 0 << 8 | 2, new byte[] { 3, 2, 0, 6 });
-			symbolTable['W'] = new PostalBarcodeSymbol('W', 0 << 8 | 3, new byte[] { 3, 2, 6, 0 });
-			symbolTable['X'] = new PostalBarcodeSymbol('X', 0 << 8 | 4, new byte[] { 2, 3, 0, 6 });
-			symbolTable['Y'] = new PostalBarcodeSymbol('Y', 0 << 8 | 5, new byte[] { 2, 3, 6, 0 });
-			symbolTable['Z'] = new PostalBarcodeSymbol('Z', 0 << 8 | 0, new byte[] { 2, 2, 0, 0 });
-			symbolTable['('] = new PostalBarcodeSymbol('(', 0, new byte[] { 3 });
-			symbolTable[')'] = new PostalBarcodeSymbol(')', 0, new byte[] { 2 });
+			previousGenerator['0'] = new PostalBarcodeSymbol('0', 1 << 8 | 1, new byte[] { 0, 0, 2, 2 });
+			previousGenerator['1'] = new PostalBarcodeSymbol('1', 1 << 8 | 2, new byte[] { 0, 6, 3, 2 });
+			previousGenerator['2'] = new PostalBarcodeSymbol('2', 1 << 8 | 3, new byte[] { 0, 6, 2, 3 });
+			previousGenerator['3'] = new PostalBarcodeSymbol('3', 1 << 8 | 4, new byte[] { 6, 0, 3, 2 });
+			previousGenerator['4'] = new PostalBarcodeSymbol('4', 1 << 8 | 5, new byte[] { 6, 0, 2, 3 });
+			previousGenerator['5'] = new PostalBarcodeSymbol('5', 1 << 8 | 0,  new byte[] { 6, 6, 3, 3 });
+			previousGenerator['6'] = new PostalBarcodeSymbol('6', 2 << 8 | 1, new byte[] { 0, 3, 6, 2 });
+			previousGenerator['7'] = new PostalBarcodeSymbol('7', 2 << 8 | 2, new byte[] { 0, 2, 0, 2 });
+			previousGenerator['8'] = new PostalBarcodeSymbol('8', 2 << 8 | 3, new byte[] { 0, 2, 6, 3 });
+			previousGenerator['9'] = new PostalBarcodeSymbol('9', 2 << 8 | 4, new byte[] { 6, 3, 0, 2 });
+			previousGenerator['A'] = new PostalBarcodeSymbol('A', 2 << 8 | 5, new byte[] { 6, 3, 6, 3 });
+			previousGenerator['B'] = new PostalBarcodeSymbol('B', 2 << 8 | 0,  new byte[] { 6, 2, 0, 3 });
+			previousGenerator['C'] = new PostalBarcodeSymbol('C', 3 << 8 | 1, new byte[] { 0, 3, 2, 6 });
+			previousGenerator['D'] = new PostalBarcodeSymbol('D', 3 << 8 | 2, new byte[] { 0, 2, 3, 6 });
+			previousGenerator['E'] = new PostalBarcodeSymbol('E', 3 << 8 | 3, new byte[] { 0, 2, 2, 0 });
+			previousGenerator['F'] = new PostalBarcodeSymbol('F', 3 << 8 | 4, new byte[] { 6, 3, 3, 6 });
+			previousGenerator['G'] = new PostalBarcodeSymbol('G', 3 << 8 | 5, new byte[] { 6, 3, 2, 0 });
+			previousGenerator['H'] = new PostalBarcodeSymbol('H', 3 << 8 | 0,  new byte[] { 6, 2, 3, 0 });
+			previousGenerator['I'] = new PostalBarcodeSymbol('I', 4 << 8 | 1, new byte[] { 3, 0, 6, 2 });
+			previousGenerator['J'] = new PostalBarcodeSymbol('J', 4 << 8 | 2, new byte[] { 3, 6, 0, 2 });
+			previousGenerator['K'] = new PostalBarcodeSymbol('K', 4 << 8 | 3, new byte[] { 3, 6, 6, 3 });
+			previousGenerator['L'] = new PostalBarcodeSymbol('L', 4 << 8 | 4, new byte[] { 2, 0, 0, 2 });
+			previousGenerator['M'] = new PostalBarcodeSymbol('M', 4 << 8 | 5, new byte[] { 2, 0, 6, 3 });
+			previousGenerator['N'] = new PostalBarcodeSymbol('N', 4 << 8 | 0, new byte[] { 2, 6, 0, 3 });
+			previousGenerator['O'] = new PostalBarcodeSymbol('O', 5 << 8 | 1, new byte[] { 3, 0, 2, 6 });
+			previousGenerator['P'] = new PostalBarcodeSymbol('P', 5 << 8 | 2, new byte[] { 3, 6, 3, 6 });
+			previousGenerator['Q'] = new PostalBarcodeSymbol('Q', 5 << 8 | 3, new byte[] { 3, 6, 2, 0 });
+			previousGenerator['R'] = new PostalBarcodeSymbol('R', 5 << 8 | 4, new byte[] { 2, 0, 3, 6 });
+			previousGenerator['S'] = new PostalBarcodeSymbol('S', 5 << 8 | 5, new byte[] { 2, 0, 2, 0 });
+			previousGenerator['T'] = new PostalBarcodeSymbol('T', 5 << 8 | 0, new byte[] { 2, 6, 3, 0 });
+			previousGenerator['U'] = new PostalBarcodeSymbol('U', 0 << 8 | 1, new byte[] { 3, 3, 6, 6 });
+			previousGenerator['V'] = new PostalBarcodeSymbol('V', 0 << 8 | 2, new byte[] { 3, 2, 0, 6 });
+			previousGenerator['W'] = new PostalBarcodeSymbol('W', 0 << 8 | 3, new byte[] { 3, 2, 6, 0 });
+			previousGenerator['X'] = new PostalBarcodeSymbol('X', 0 << 8 | 4, new byte[] { 2, 3, 0, 6 });
+			previousGenerator['Y'] = new PostalBarcodeSymbol('Y', 0 << 8 | 5, new byte[] { 2, 3, 6, 0 });
+			previousGenerator['Z'] = new PostalBarcodeSymbol('Z', 0 << 8 | 0, new byte[] { 2, 2, 0, 0 });
+			previousGenerator['('] = new PostalBarcodeSymbol('(', 0, new byte[] { 3 });
+			previousGenerator[')'] = new PostalBarcodeSymbol(')', 0, new byte[] { 2 });
 		}
 
 		/// <summary>
@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.Graphics
 
 				for (int i = 0; i < data.Length; i++)
 				{
-					PostalBarcodeSymbol ch = (PostalBarcodeSymbol)symbolTable[data[i]];
+					PostalBarcodeSymbol ch = (PostalBarcodeSymbol)previousGenerator[data[i]];
 					sum1 += ch.Value >> 8;
 					sum2 += ch.Value & 0xFF;
 				}

@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return assetContext.LoadWindow.BatchBuildAction.EditStore;
+				return assetContext.LoadWindow.File.Data;
 			}
 			set
 			{
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Annotations
 					throw new ArgumentNullException();
 				}
 
-				assetContext.LoadWindow.BatchBuildAction.EditStore = value;
+				assetContext.LoadWindow.File.Data = value;
 			}
 		}
 
@@ -98,7 +98,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return assetContext.LoadWindow.BatchBuildAction.BatchBuildAction;
+				return assetContext.LoadWindow.File.MimeType;
 			}
 			set
 			{
@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Annotations
 				{
 					throw new ArgumentNullException("MimeType", "MimeType cannot be null or empty.");
 				}
-				assetContext.LoadWindow.BatchBuildAction.BatchBuildAction = value;
+				assetContext.LoadWindow.File.MimeType = value;
 			}
 		}
 	}

@@ -38,7 +38,7 @@ namespace Mivoza.Pdf
 		{
 		}
 
-		internal string AddXObjectResource(PdfCosDictionary xObject)
+		internal string OpenPackage(PdfCosDictionary xObject)
 		{
 			PdfCosDictionary resources = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 			if (resources == null)
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf
 			return resourceName;
 		}
 
-		internal string AddColorSpaceResource(PdfColorSpace colorSpace)
+		internal string DeployEditor(PdfColorSpace colorSpace)
 		{
 			if (colorSpace.Type == PdfColorSpaceType.Rgb || colorSpace.Type == PdfColorSpaceType.Cmyk || colorSpace.Type == PdfColorSpaceType.Gray)
 			{
@@ -127,7 +127,7 @@ namespace Mivoza.Pdf
 			return resourceName;
 		}
 
-		internal string AddFontResource(PdfFont font)
+		internal string DisposeEditor(PdfFont font)
 		{
 			PdfCosDictionary resources = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 			if (resources == null)
@@ -169,7 +169,7 @@ namespace Mivoza.Pdf
 			return resourceName;
 		}
 
-		internal string AddGraphicsStateResource(PdfExtendedGraphicState graphicState)
+		internal string BuildBookmark(PdfExtendedGraphicState graphicState)
 		{
 			PdfCosDictionary resources = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 			if (resources == null)
@@ -211,7 +211,7 @@ namespace Mivoza.Pdf
 			return resourceName;
 		}
 
-		internal string AddPatternResource(PdfPattern pattern)
+		internal string CleanSolution(PdfPattern pattern)
 		{
 			PdfCosDictionary resources = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 			if (resources == null)
@@ -253,7 +253,7 @@ namespace Mivoza.Pdf
 			return resourceName;
 		}
 
-		internal string AddShadingResource(PdfShading shading)
+		internal string SortFunction(PdfShading shading)
 		{
 			PdfCosDictionary resources = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 			if (resources == null)

@@ -687,7 +687,7 @@ namespace Mivoza.Pdf.Core {
         /// <summary>
         /// Gets the catalog.
         /// </summary>
-        internal PluginManager Catalog
+        internal PluginManager ClosePciture
         {
             get { return m_catalog; }
         }
@@ -721,7 +721,7 @@ namespace Mivoza.Pdf.Core {
         /// <summary>
         /// Gets and sets the object store.
         /// </summary>
-        internal ReferenceAttribute ObjectStore
+        internal ReferenceAttribute ReplaceRegistry
         {
             get
             {
@@ -922,7 +922,7 @@ namespace Mivoza.Pdf.Core {
         /// <param name="fileId">The file identifier data.</param>
         /// <param name="securityHandler">The security handler.</param>
         /// <param name="useObjectStreams">If true, objects are written in object streams with an XREF stream, otherwise with an XREF table.</param>
-        internal void WriteFile(Stream stream, byte[] fileId, PdfSecurityHandler securityHandler, bool useObjectStreams)
+        internal void EnablePartition(Stream stream, byte[] fileId, PdfSecurityHandler securityHandler, bool useObjectStreams)
         {
             WriteFileHeader(stream);
 
@@ -1172,7 +1172,7 @@ namespace Mivoza.Pdf.Core {
         /// <param name="securityHandler">The securityHandler.</param>
         /// <param name="nextObjectNumber">The first object number to use; 1 starts a new file.</param>
         /// <returns>The writer stream.</returns>
-        internal ControlResolver BeginUpdate(Stream stream, PdfSecurityHandler securityHandler, long nextObjectNumber)
+        internal ControlResolver RegisterTreeNode(Stream stream, PdfSecurityHandler securityHandler, long nextObjectNumber)
         {
             bool hasUpdate = true;
             if (nextObjectNumber == 1)

@@ -152,7 +152,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (Dictionary[PdfNames.BS] is PdfCosDictionary bsDict)
                 {
-                    tValue = bsDict.GetDoubleValue("/W", 1);
+                    tValue = bsDict.SortPath("/W", 1);
                 }
 
                 return tValue;

@@ -12,14 +12,14 @@ namespace Mivoza.Pdf.Graphics
 		{
 			this.gsStream = new PdfCosStream();
 			this.gsStream.InternalStream = new PdfBlockStream();
-			this.gsStream.CanAdd = true;
+			this.gsStream.ListConnection = true;
 			this.qStream = new PdfCosStream();
 			this.qStream.InternalStream = new PdfBlockStream();
-			this.qStream.CanAdd = true;
+			this.qStream.ListConnection = true;
 			this.qStream.InternalStream.SupportBatchWrite(" Q\n");
 		}
 
-		internal PdfCosStream ClipStream
+		internal PdfCosStream SortServer
 		{
 			get
 			{
@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal PdfCosStream Qstream
+		internal PdfCosStream RebuildGroup
 		{
 			get
 			{
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal void InitClip(PdfStandardRectangle clipBox)
+		internal void EnablePartition(PdfStandardRectangle clipBox)
 		{
 			this.gsStream.InternalStream.Position = 0L;
 			this.gsStream.InternalStream.SetLength(0L);
@@ -59,22 +59,22 @@ namespace Mivoza.Pdf.Graphics
 			(this.graphicsContainer as PdfPage).Graphics = null;
 			PdfCosArray pdfCosArray = this.graphicsContainer.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
 			pdfCosArray.Clear();
-			this.cStream = new PdfCosStream();
-			this.cStream.InternalStream = new PdfBlockStream();
-			this.cStream.CanAdd = true;
-			pdfCosArray.Add(this.cStream);
+			this.ReduceGroup = new PdfCosStream();
+			this.ReduceGroup.InternalStream = new PdfBlockStream();
+			this.ReduceGroup.ListConnection = true;
+			pdfCosArray.Add(this.ReduceGroup);
 		}
 
 		public void Compress()
 		{
-			this.cStream[PdfNames.Filter] = PdfNames.FlateDecode;
-			this.cStream.InternalStream = (this.cStream.InternalStream.FlateEncode() as PdfBlockStream);
+			this.ReduceGroup[PdfNames.Filter] = PdfNames.FlateDecode;
+			this.ReduceGroup.InternalStream = (this.ReduceGroup.InternalStream.FlateEncode() as PdfBlockStream);
 			PdfCosArray pdfCosArray = this.graphicsContainer.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
-			int index = pdfCosArray.IndexOf(this.cStream);
-			this.cStream = new PdfCosStream();
-			this.cStream.InternalStream = new PdfBlockStream();
-			this.cStream.CanAdd = true;
-			pdfCosArray.Insert(index + 1, this.cStream);
+			int index = pdfCosArray.IndexOf(this.ReduceGroup);
+			this.ReduceGroup = new PdfCosStream();
+			this.ReduceGroup.InternalStream = new PdfBlockStream();
+			this.ReduceGroup.ListConnection = true;
+			pdfCosArray.Insert(index + 1, this.ReduceGroup);
 		}
 
 		public void BeginOptionalContentGroup(PdfOptionalContentGroup ocg)
@@ -108,12 +108,12 @@ namespace Mivoza.Pdf.Graphics
 				pdfPage.OptionalContentGroups.Add(ocg);
 				pdfPage.OptionalContentGroups.Arranged = false;
 			}
-			this.cStream.InternalStream.SupportJoin(ocg.Name);
+			this.ReduceGroup.InternalStream.SupportJoin(ocg.Name);
 		}
 
 		public void EndOptionalContentGroup()
 		{
-			this.cStream.InternalStream.StopEditing();
+			this.ReduceGroup.InternalStream.StopEditing();
 		}
 
 		private PdfCosStream gsStream;

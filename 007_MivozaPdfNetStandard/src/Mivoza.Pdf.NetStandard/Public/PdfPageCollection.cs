@@ -19,7 +19,7 @@ namespace Mivoza.Pdf
 		internal PdfPageCollection(PdfFixedDocument document, bool initializeResources, bool initializeContent, bool useExternalContent)
 		{
 			_document = document;
-			_pages = _document.CosDocument.Catalog[PdfNames.Pages] as PdfCosDictionaryContainer;
+			_pages = _document.SortFunction.ClosePciture[PdfNames.Pages] as PdfCosDictionaryContainer;
 
 			int itemCount = _pages.GetIntegerNumberValue("/Count", 0);
 
@@ -31,14 +31,14 @@ namespace Mivoza.Pdf
 				_pages[PdfNames.Count] = new PdfCosNumber(0);
 			}
 
-			if (document.CosDocument.XRefTable != null)
+			if (document.SortFunction.ReplaceRegistry != null)
 			{
-				itemCount = document.CosDocument.XRefTable.XRefTableEntries.Count;
+				itemCount = document.SortFunction.ReplaceRegistry.SortControl;
 			}
 
 			for (int i = 0; i < itemCount; i++)
 			{
-				var page = new PdfPage(document.CosDocument.XRefTable.XRefTableEntries[i] as PdfCosDictionaryContainer,
+				var page = new PdfPage(document.SortFunction.ReplaceRegistry.OpenPackage(i, true, false) as PdfCosDictionaryContainer,
 										initializeResources, initializeContent, useExternalContent);
 				page.Document = document;
 				page.ContentStreamContainer.ChangeDrive = false;

@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 stream = value;
                 if (stream != null)
-                    ViewProcess[PdfNames._3DD] = stream.LoadWindow;
+                    ViewProcess[PdfNames._3DD] = stream.CosDictionary;
                 else
                     ViewProcess[PdfNames._3DD] = null;
             }

@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.Actions
 			set {
 				this.view = value;
 				if (value != null) {
-					base.CosAction [PdfNames.V] = value.OrderQueue;
+					base.CosAction [PdfNames.V] = value.CosDictionary;
 				} else {
 					base.CosAction [PdfNames.V] = null;
 				}

@@ -40,10 +40,10 @@ namespace Mivoza.Pdf.Annotations
 		/// </summary>
 		protected override void InsertItem(int index, Pdf3DView newItem)
 		{
-			if (viewsArray.IndexOf(newItem.OrderQueue) == -1)
+			if (viewsArray.IndexOf(newItem.CosDictionary) == -1)
 			{
 				base.InsertItem(index, newItem);
-				viewsArray.Insert(index, newItem.OrderQueue);
+				viewsArray.Insert(index, newItem.CosDictionary);
 			}
 		}
 
@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Annotations
 		protected override void SetItem(int index, Pdf3DView newItem)
 		{
 			base.SetItem(index, newItem);
-			viewsArray[index] = newItem.OrderQueue;
+			viewsArray[index] = newItem.CosDictionary;
 		}
 
 		/// <summary>
@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Annotations
 			Pdf3DView view = this[index];
 
 			base.RemoveItem(index);
-			viewsArray.Remove(view.OrderQueue);
+			viewsArray.Remove(view.CosDictionary);
 		}
 
 		/// <summary>

@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Annotations
                 byte[] payload = null;
                 if (action != null)
                 {
-                    payload = action.JoinQueue.ExtractAddin.LoadWindow.LoadWindow.BatchBuildAction.EditStore;
+                    payload = action.JoinQueue.ExtractAddin.LoadWindow.LoadWindow.File.Data;
                 }
                 return payload;
             }
@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Annotations
                 }
                 if (action != null)
                 {
-                    action.JoinQueue.ExtractAddin.LoadWindow.LoadWindow.BatchBuildAction.EditStore = value;
+                    action.JoinQueue.ExtractAddin.LoadWindow.LoadWindow.File.Data = value;
                 }
             }
         }
@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.Annotations
                 string mimeType = null;
                 if (action != null)
                 {
-                    mimeType = action.JoinQueue.ExtractAddin.LoadWindow.LoadWindow.BatchBuildAction.BatchBuildAction;
+                    mimeType = action.JoinQueue.ExtractAddin.LoadWindow.LoadWindow.File.MimeType;
                 }
                 return mimeType;
             }
@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Annotations
                 if (action != null)
                 {
                     action.JoinQueue.ExtractAddin.ExtractAddin = value;
-                    action.JoinQueue.ExtractAddin.LoadWindow.LoadWindow.BatchBuildAction.BatchBuildAction = value;
+                    action.JoinQueue.ExtractAddin.LoadWindow.LoadWindow.File.MimeType = value;
                 }
             }
         }

@@ -1097,13 +1097,13 @@ namespace Mivoza.Pdf.Graphics
 
         private void DrawFormattedContentBlock(PdfFormattedContent formattedContent, double x, double y, double width, double height, double rotation)
         {
-            GroupSerializer fj = formattedContent.SplitNetwork(width);
+            GroupSerializer fj = formattedContent.ComputeLines(width);
 
-            if (fj.UncheckDeployment <= 0)
+            if (fj.Height <= 0)
             {
                 return;
             }
-            double startPosY = fj[0].SplitNetwork;
+            double startPosY = fj[0].Decent;
 
             PdfCosDictionary resourceDictionary = this.graphicsContainer.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 
@@ -1139,13 +1139,13 @@ namespace Mivoza.Pdf.Graphics
             ActionSet.EnablePartition(this.contentStream.InternalStream, m.M11, m.M12, m.M21, m.M22, m.TX, m.TY);
             ActionSet.EnablePartition(this.contentStream.InternalStream, 1, 0, 0, 1, 0, startPosY);
 
-            int columnNumber = formattedContent.BuildIcon(height);
+            int columnNumber = formattedContent.CountFittedLines(height);
 
             DrawParagraphBackgrounds(fj, columnNumber, width);
 
             DrawTextBlockBackgrounds(fj, columnNumber);
 
-            DrawTextLines(fj, columnNumber, formattedContent.LoadWindow);
+            DrawTextLines(fj, columnNumber, formattedContent.WrapWidth);
 
             DrawTextDecorations(fj, columnNumber);
 
@@ -1153,7 +1153,7 @@ namespace Mivoza.Pdf.Graphics
 
             PdfGraphicsState oldState = this.graphicsStates.Pop();
 
-            AddLinkAnnotations(fj, x, y + startPosY, columnNumber, formattedContent.LoadWindow);
+            AddLinkAnnotations(fj, x, y + startPosY, columnNumber, formattedContent.WrapWidth);
         }
 
         private void DrawParagraphBackgrounds(GroupSerializer lines, int lineCount, double contentWidth)
@@ -1164,46 +1164,46 @@ namespace Mivoza.Pdf.Graphics
 
             for (int k = 0; k < lineCount; k++)
             {
-                if (lines[k].DeleteDrive)
+                if (lines[k].IsParagraphBeginning)
                 {
-                    locationY += lines[k].ReplaceRegistry.SpacingBefore;
+                    locationY += lines[k].SourceParagraph.SpacingBefore;
 
-                    firstParagraphBeforeSpacing = k == 0 ? lines[k].JoinQueue : 0;
+                    firstParagraphBeforeSpacing = k == 0 ? lines[k].Height : 0;
                 }
-                if (lines[k].GenerateLine)
+                if (lines[k].IsParagraphEnd)
                 {
-                    locationY += lines[k].ReplaceRegistry.SpacingAfter;
+                    locationY += lines[k].SourceParagraph.SpacingAfter;
 
-                    if (lines[k].ReplaceRegistry.BackgroundColor != null)
+                    if (lines[k].SourceParagraph.BackgroundColor != null)
                     {
-                        if (lines[k].ReplaceRegistry.BackgroundColor.Color != null)
+                        if (lines[k].SourceParagraph.BackgroundColor.Color != null)
                         {
-                            this.OrderQueue.FindProcess(this.contentStream.InternalStream, lines[k].ReplaceRegistry.BackgroundColor, this.graphicsContainer);
+                            this.OrderQueue.FindProcess(this.contentStream.InternalStream, lines[k].SourceParagraph.BackgroundColor, this.graphicsContainer);
 
-                            ActionSet.InsertCondition(this.contentStream.InternalStream, 0, locationY - lines[k].ReplaceRegistry.BackgroundBaselineOffset, contentWidth, -(locationY - columnLocationY + firstParagraphBeforeSpacing), 0);
+                            ActionSet.InsertCondition(this.contentStream.InternalStream, 0, locationY - lines[k].SourceParagraph.BackgroundBaselineOffset, contentWidth, -(locationY - columnLocationY + firstParagraphBeforeSpacing), 0);
                             ActionSet.OpenPackage(this.contentStream.InternalStream);
                         }
                     }
 
                     columnLocationY = locationY;
                 }
-                if (lines[k].GenerateLine)
+                if (lines[k].IsParagraphEnd)
                 {
-                    locationY += lines[k].JoinQueue;
+                    locationY += lines[k].Height;
                     continue;
                 }
 
-                PdfFormattedParagraphLineSpacing type = lines[k].ReplaceRegistry.LineSpacingMode;
+                PdfFormattedParagraphLineSpacing type = lines[k].SourceParagraph.LineSpacingMode;
                 switch (type)
                 {
                     case PdfFormattedParagraphLineSpacing.Single:
-                        locationY += lines[k].JoinQueue;
+                        locationY += lines[k].Height;
                         break;
                     case PdfFormattedParagraphLineSpacing.Exact:
-                        locationY += lines[k].ReplaceRegistry.LineSpacing;
+                        locationY += lines[k].SourceParagraph.LineSpacing;
                         break;
                     case PdfFormattedParagraphLineSpacing.Multiple:
-                        locationY += (lines[k].JoinQueue * lines[k].ReplaceRegistry.LineSpacing);
+                        locationY += (lines[k].Height * lines[k].SourceParagraph.LineSpacing);
                         break;
                 }
             }
@@ -1221,12 +1221,12 @@ namespace Mivoza.Pdf.Graphics
 
             for (int k = 0; k < lineCount; k++)
             {
-                textBlocks = lines[k].OrderQueue;
-                columnLocationX = lines[k].NavigateImage;
+                textBlocks = lines[k].Blocks;
+                columnLocationX = lines[k].X;
 
-                if (lines[k].DeleteDrive)
+                if (lines[k].IsParagraphBeginning)
                 {
-                    locationY += lines[k].ReplaceRegistry.SpacingBefore;
+                    locationY += lines[k].SourceParagraph.SpacingBefore;
                 }
 
                 textBlocksCount = 0;
@@ -1234,7 +1234,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     textBlock = (PdfFormattedTextBlock)textBlocks[textBlocksCount];
 
-                    double adjustedWidth = lines[k].ReplaceRegistry.HorizontalAlign == PdfStringHorizontalAlign.Justified && lines[k].GenerateLine == false && lines[k].ClosePciture == false ? textBlock.GenerateLine : textBlock.DeleteDrive;
+                    double adjustedWidth = lines[k].SourceParagraph.HorizontalAlign == PdfStringHorizontalAlign.Justified && lines[k].IsParagraphEnd == false && lines[k].IsLineEnd == false ? textBlock.GenerateLine : textBlock.DeleteDrive;
                     double adjustedOffset = Math.Max(textBlock.LoadEmulator, textBlock.CheckPartition);
 
                     adjustedWidth -= adjustedOffset;
@@ -1247,7 +1247,7 @@ namespace Mivoza.Pdf.Graphics
                         {
                             this.OrderQueue.FindProcess(this.contentStream.InternalStream, textBlock.BackgroundColor, this.graphicsContainer);
 
-                            ActionSet.InsertCondition(this.contentStream.InternalStream, columnLocationX, locationY - textBlock.BackgroundBaselineOffset, adjustedWidth, -lines[k].JoinQueue, 0);
+                            ActionSet.InsertCondition(this.contentStream.InternalStream, columnLocationX, locationY - textBlock.BackgroundBaselineOffset, adjustedWidth, -lines[k].Height, 0);
                             ActionSet.OpenPackage(this.contentStream.InternalStream);
                         }
                     }
@@ -1304,29 +1304,29 @@ namespace Mivoza.Pdf.Graphics
                     textBlocksCount++;
                 }
 
-                if (lines[k].GenerateLine)
+                if (lines[k].IsParagraphEnd)
                 {
-                    locationY += lines[k].JoinQueue;
+                    locationY += lines[k].Height;
                     continue;
                 }
 
-                PdfFormattedParagraphLineSpacing type = lines[k].ReplaceRegistry.LineSpacingMode;
+                PdfFormattedParagraphLineSpacing type = lines[k].SourceParagraph.LineSpacingMode;
                 switch (type)
                 {
                     case PdfFormattedParagraphLineSpacing.Single:
-                        locationY += lines[k].JoinQueue;
+                        locationY += lines[k].Height;
                         break;
                     case PdfFormattedParagraphLineSpacing.Exact:
-                        locationY += lines[k].ReplaceRegistry.LineSpacing;
+                        locationY += lines[k].SourceParagraph.LineSpacing;
                         break;
                     case PdfFormattedParagraphLineSpacing.Multiple:
-                        locationY += (lines[k].JoinQueue * lines[k].ReplaceRegistry.LineSpacing);
+                        locationY += (lines[k].Height * lines[k].SourceParagraph.LineSpacing);
                         break;
                 }
 
-                if (lines[k].GenerateLine)
+                if (lines[k].IsParagraphEnd)
                 {
-                    locationY += lines[k].ReplaceRegistry.SpacingAfter;
+                    locationY += lines[k].SourceParagraph.SpacingAfter;
                 }
             }
         }
@@ -1343,14 +1343,14 @@ namespace Mivoza.Pdf.Graphics
 
             for (int k = 0; k < lineCount; k++)
             {
-                if (lines[k].DeleteDrive)
+                if (lines[k].IsParagraphBeginning)
                 {
-                    ActionSet.SortPath(this.contentStream.InternalStream, 0, -lines[k].ReplaceRegistry.SpacingBefore);
+                    ActionSet.SortPath(this.contentStream.InternalStream, 0, -lines[k].SourceParagraph.SpacingBefore);
                 }
 
-                textBlocks = lines[k].OrderQueue;
+                textBlocks = lines[k].Blocks;
 
-                double offsetX = lines[k].NavigateImage;
+                double offsetX = lines[k].X;
 
                 if (offsetX != 0)
                 {
@@ -1410,9 +1410,9 @@ namespace Mivoza.Pdf.Graphics
 
                     double adjustedOffset = Math.Max(textBlock.CheckPartition, textBlock.LoadEmulator);
 
-                    if (lines[k].ReplaceRegistry.HorizontalAlign == PdfStringHorizontalAlign.Justified)
+                    if (lines[k].SourceParagraph.HorizontalAlign == PdfStringHorizontalAlign.Justified)
                     {
-                        if (lines[k].GenerateLine == false && lines[k].ClosePciture == false)
+                        if (lines[k].IsParagraphEnd == false && lines[k].IsLineEnd == false)
                         {
                             blockWidth = textBlock.GenerateLine;
                             encodedText = textBlock.Font.CheckPartition(textToRender, blockWidth);
@@ -1480,29 +1480,29 @@ namespace Mivoza.Pdf.Graphics
                 }
                 if (k < lines.Count - 1)
                 {
-                    if (lines[k].GenerateLine)
+                    if (lines[k].IsParagraphEnd)
                     {
-                        ActionSet.SortPath(this.contentStream.InternalStream, 0, -lines[k].ReplaceRegistry.SpacingAfter);
-                        ActionSet.SortPath(this.contentStream.InternalStream, -offsetX, -lines[k + 1].JoinQueue);
+                        ActionSet.SortPath(this.contentStream.InternalStream, 0, -lines[k].SourceParagraph.SpacingAfter);
+                        ActionSet.SortPath(this.contentStream.InternalStream, -offsetX, -lines[k + 1].Height);
                     }
                     else
                     {
-                        PdfFormattedParagraphLineSpacing type = lines[k + 1].ReplaceRegistry.LineSpacingMode;
+                        PdfFormattedParagraphLineSpacing type = lines[k + 1].SourceParagraph.LineSpacingMode;
                         switch (type)
                         {
                             case PdfFormattedParagraphLineSpacing.Single:
                                 {
-                                    ActionSet.SortPath(this.contentStream.InternalStream, -offsetX, -lines[k + 1].JoinQueue);
+                                    ActionSet.SortPath(this.contentStream.InternalStream, -offsetX, -lines[k + 1].Height);
                                     break;
                                 }
                             case PdfFormattedParagraphLineSpacing.Exact:
                                 {
-                                    ActionSet.SortPath(this.contentStream.InternalStream, -offsetX, -lines[k + 1].ReplaceRegistry.LineSpacing);
+                                    ActionSet.SortPath(this.contentStream.InternalStream, -offsetX, -lines[k + 1].SourceParagraph.LineSpacing);
                                     break;
                                 }
                             case PdfFormattedParagraphLineSpacing.Multiple:
                                 {
-                                    ActionSet.SortPath(this.contentStream.InternalStream, -offsetX, -lines[k + 1].JoinQueue * lines[k + 1].ReplaceRegistry.LineSpacing);
+                                    ActionSet.SortPath(this.contentStream.InternalStream, -offsetX, -lines[k + 1].Height * lines[k + 1].SourceParagraph.LineSpacing);
                                     break;
                                 }
                         }
@@ -1617,13 +1617,13 @@ namespace Mivoza.Pdf.Graphics
 
             for (int k = 0; k < lineCount; k++)
             {
-                textBlocks = lines[k].OrderQueue;
+                textBlocks = lines[k].Blocks;
 
-                columnLocationX = lines[k].NavigateImage;
+                columnLocationX = lines[k].X;
 
-                if (lines[k].DeleteDrive)
+                if (lines[k].IsParagraphBeginning)
                 {
-                    locationY += lines[k].ReplaceRegistry.SpacingBefore;
+                    locationY += lines[k].SourceParagraph.SpacingBefore;
                 }
 
                 textBlocksCount = 0;
@@ -1632,7 +1632,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     textBlock = (PdfFormattedTextBlock)textBlocks[textBlocksCount];
 
-                    double adjustedWidth = lines[k].ReplaceRegistry.HorizontalAlign == PdfStringHorizontalAlign.Justified && (lines[k].GenerateLine == false && lines[k].ClosePciture == false) ? textBlock.GenerateLine : textBlock.DeleteDrive;
+                    double adjustedWidth = lines[k].SourceParagraph.HorizontalAlign == PdfStringHorizontalAlign.Justified && (lines[k].IsParagraphEnd == false && lines[k].IsLineEnd == false) ? textBlock.GenerateLine : textBlock.DeleteDrive;
                     double adjustedOffset = Math.Max(textBlock.LoadEmulator, textBlock.CheckPartition);
 
                     adjustedWidth -= adjustedOffset;
@@ -1748,29 +1748,29 @@ namespace Mivoza.Pdf.Graphics
                     textBlocksCount++;
                 }
 
-                if (lines[k].GenerateLine)
+                if (lines[k].IsParagraphEnd)
                 {
-                    locationY += lines[k].JoinQueue;
+                    locationY += lines[k].Height;
                     continue;
                 }
 
-                PdfFormattedParagraphLineSpacing type = lines[k].ReplaceRegistry.LineSpacingMode;
+                PdfFormattedParagraphLineSpacing type = lines[k].SourceParagraph.LineSpacingMode;
                 switch (type)
                 {
                     case PdfFormattedParagraphLineSpacing.Single:
-                        locationY += lines[k].JoinQueue;
+                        locationY += lines[k].Height;
                         break;
                     case PdfFormattedParagraphLineSpacing.Exact:
-                        locationY += lines[k].ReplaceRegistry.LineSpacing;
+                        locationY += lines[k].SourceParagraph.LineSpacing;
                         break;
                     case PdfFormattedParagraphLineSpacing.Multiple:
-                        locationY += (lines[k].JoinQueue * lines[k].ReplaceRegistry.LineSpacing);
+                        locationY += (lines[k].Height * lines[k].SourceParagraph.LineSpacing);
                         break;
                 }
 
-                if (lines[k].GenerateLine)
+                if (lines[k].IsParagraphEnd)
                 {
-                    locationY += lines[k].ReplaceRegistry.SpacingAfter;
+                    locationY += lines[k].SourceParagraph.SpacingAfter;
                 }
             }
         }
@@ -1787,13 +1787,13 @@ namespace Mivoza.Pdf.Graphics
 
             for (int k = 0; k < lineCount; k++)
             {
-                textBlocks = lines[k].OrderQueue;
+                textBlocks = lines[k].Blocks;
 
-                columnLocationX = lines[k].NavigateImage;
+                columnLocationX = lines[k].X;
 
-                if (lines[k].DeleteDrive)
+                if (lines[k].IsParagraphBeginning)
                 {
-                    locationY += lines[k].ReplaceRegistry.SpacingBefore;
+                    locationY += lines[k].SourceParagraph.SpacingBefore;
                 }
 
                 textBlocksCount = 0;
@@ -1802,7 +1802,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     textBlock = (PdfFormattedTextBlock)textBlocks[textBlocksCount];
 
-                    double adjustedWidth = lines[k].ReplaceRegistry.HorizontalAlign == PdfStringHorizontalAlign.Justified && (lines[k].GenerateLine == false && lines[k].ClosePciture == false) ? textBlock.GenerateLine : textBlock.DeleteDrive;
+                    double adjustedWidth = lines[k].SourceParagraph.HorizontalAlign == PdfStringHorizontalAlign.Justified && (lines[k].IsParagraphEnd == false && lines[k].IsLineEnd == false) ? textBlock.GenerateLine : textBlock.DeleteDrive;
                     double adjustedOffset = Math.Max(textBlock.LoadEmulator, textBlock.CheckPartition);
 
                     adjustedWidth -= adjustedOffset;
@@ -1825,7 +1825,7 @@ namespace Mivoza.Pdf.Graphics
                             link.BorderColor = null;
                             link.Action = textBlock.Action;
                             link.HighlightStyle = Annotations.PdfLinkAnnotationHighlightStyle.None;
-                            link.VisualRectangle = new PdfVisualRectangle(x + columnLocationX, y + locationY - lines[k].JoinQueue, adjustedWidth, lines[k].JoinQueue);
+                            link.VisualRectangle = new PdfVisualRectangle(x + columnLocationX, y + locationY - lines[k].Height, adjustedWidth, lines[k].Height);
                         }
                     }
 
@@ -1885,29 +1885,29 @@ namespace Mivoza.Pdf.Graphics
                     textBlocksCount++;
                 }
 
-                if (lines[k].GenerateLine)
+                if (lines[k].IsParagraphEnd)
                 {
-                    locationY += lines[k].JoinQueue;
+                    locationY += lines[k].Height;
                     continue;
                 }
 
-                PdfFormattedParagraphLineSpacing type = lines[k].ReplaceRegistry.LineSpacingMode;
+                PdfFormattedParagraphLineSpacing type = lines[k].SourceParagraph.LineSpacingMode;
                 switch (type)
                 {
                     case PdfFormattedParagraphLineSpacing.Single:
-                        locationY += lines[k].JoinQueue;
+                        locationY += lines[k].Height;
                         break;
                     case PdfFormattedParagraphLineSpacing.Exact:
-                        locationY += lines[k].ReplaceRegistry.LineSpacing;
+                        locationY += lines[k].SourceParagraph.LineSpacing;
                         break;
                     case PdfFormattedParagraphLineSpacing.Multiple:
-                        locationY += (lines[k].JoinQueue * lines[k].ReplaceRegistry.LineSpacing);
+                        locationY += (lines[k].Height * lines[k].SourceParagraph.LineSpacing);
                         break;
                 }
 
-                if (lines[k].GenerateLine)
+                if (lines[k].IsParagraphEnd)
                 {
-                    locationY += lines[k].ReplaceRegistry.SpacingAfter;
+                    locationY += lines[k].SourceParagraph.SpacingAfter;
                 }
             }
         }

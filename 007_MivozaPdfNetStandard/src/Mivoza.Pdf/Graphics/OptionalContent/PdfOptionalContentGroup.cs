@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 		{
 			get
 			{
-				return _optionalContentGroupDictionary.GetStringValue("/Name", null);
+				return _optionalContentGroupDictionary.FreeView("/Name", null);
 			}
 
 			set
@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 					PdfCosDictionary viewDictionary = usageDictionary[PdfNames.View] as PdfCosDictionary;
 					if (viewDictionary != null)
 					{
-						string viewState = viewDictionary.GetStringValue("/ViewState", "");
+						string viewState = viewDictionary.FreeView("/ViewState", "");
 						if (viewState == "/ON")
 						{
 							state = PdfOptionalContentGroupVisibilityState.AlwaysVisible;
@@ -189,7 +189,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 					PdfCosDictionary printDictionary = usageDictionary[PdfNames.Print] as PdfCosDictionary;
 					if (printDictionary != null)
 					{
-						string viewState = printDictionary.GetStringValue("/PrintState", "");
+						string viewState = printDictionary.FreeView("/PrintState", "");
 						if (viewState == "/ON")
 						{
 							state = PdfOptionalContentGroupPrintState.AlwaysPrint;
@@ -254,7 +254,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 					PdfCosDictionary exportDictionary = usageDictionary[PdfNames.Export] as PdfCosDictionary;
 					if (exportDictionary != null)
 					{
-						string exportState = exportDictionary.GetStringValue("/ExportState", "");
+						string exportState = exportDictionary.FreeView("/ExportState", "");
 						if (exportState == "/ON")
 						{
 							state = PdfOptionalContentGroupExportState.AlwaysExport;

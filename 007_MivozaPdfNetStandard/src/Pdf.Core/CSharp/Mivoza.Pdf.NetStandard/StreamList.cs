@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.NetStandard
             _resources[PdfNames.Properties] = _propertyResources;
         }
 
-		internal string OptionalContentGroupName
+		internal string SplitEmulator
 		{
 			get
 			{
@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-        internal PdfBlockStream OptionalContentStream
+        internal PdfBlockStream Disconnect
         {
             get
             {
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal PdfCosDictionary Resources
+        internal PdfCosDictionary QuotePciture
         {
             get
             {
@@ -252,11 +252,11 @@ namespace Mivoza.Pdf.NetStandard
 
                 if (this._optionalContentGroupLevel > 0)
                 {
-                    this.PluginSite.BatchBuildAction(_optionalContentStream, "\nBI\n");
+                    PluginSite.BatchBuildAction(_optionalContentStream, "\nBI\n");
 
-                    metadata.BuildStream(this._optionalContentWriter, 0);
+                    metadata.DeployPath(this._optionalContentWriter, 0);
 
-                    this.PluginSite.BatchBuildAction(_optionalContentStream, "\nID");
+                    PluginSite.BatchBuildAction(_optionalContentStream, "\nID");
                 }
 
                 int firstImageDataByte = this.uriHandle.BatchBuildAction.ReadByte();
@@ -446,7 +446,7 @@ namespace Mivoza.Pdf.NetStandard
                         optionalContentBegin = true;
                         if (_optionalContentGroupLevel == 0)
                         {
-                            this.PluginSite.BatchBuildAction(_optionalContentStream, "\n");
+                            PluginSite.BatchBuildAction(_optionalContentStream, "\n");
 
                             int depth = graphicsState.Count;
 
@@ -458,7 +458,7 @@ namespace Mivoza.Pdf.NetStandard
                             for (int i = 0; i < depth - 1; i++)
                             {
                                 this.HandleOptionalContentState(_optionalContentStream, statesStack[i]);
-                                this.PluginSite.BatchBuildAction(_optionalContentStream, "q\n");
+                                PluginSite.BatchBuildAction(_optionalContentStream, "q\n");
                             }
 
                           
@@ -470,20 +470,20 @@ namespace Mivoza.Pdf.NetStandard
                             HandleOptionalContentState(_optionalContentStream, currentGraphicsState);
                             if (this._textBegan)
                             {
-                                this.PluginSite.BatchBuildAction(_optionalContentStream, "BT\n");
+                                PluginSite.BatchBuildAction(_optionalContentStream, "BT\n");
 
                                 if (!String.IsNullOrEmpty(currentGraphicsState.FontDictionaryID))
                                 {
-                                    this.PluginSite.BatchBuildAction(_optionalContentStream, currentGraphicsState.FontDictionaryID + " ");
-                                    this.PluginSite.ReduceGroup(_optionalContentStream, new double[] { currentGraphicsState.FontSize });
-                                    this.PluginSite.BatchBuildAction(_optionalContentStream, "Tf\n");
+                                    PluginSite.BatchBuildAction(_optionalContentStream, currentGraphicsState.FontDictionaryID + " ");
+                                    PluginSite.ReduceGroup(_optionalContentStream, new double[] { currentGraphicsState.FontSize });
+                                    PluginSite.BatchBuildAction(_optionalContentStream, "Tf\n");
                                 }
 
-                                this.PluginSite.OrderQueue(_optionalContentStream, new long[] { (int)currentGraphicsState.TextRenderingMode });
-                                this.PluginSite.BatchBuildAction(_optionalContentStream, "Tr\n");
+                                PluginSite.OrderQueue(_optionalContentStream, new long[] { (int)currentGraphicsState.TextRenderingMode });
+                                PluginSite.BatchBuildAction(_optionalContentStream, "Tr\n");
 
-                                this.PluginSite.ReduceGroup(_optionalContentStream, new double[] { currentGraphicsState.Tm.M11, currentGraphicsState.Tm.M12, currentGraphicsState.Tm.M21, currentGraphicsState.Tm.M22, currentGraphicsState.Tm.TX, currentGraphicsState.Tm.TY });
-                                this.PluginSite.BatchBuildAction(_optionalContentStream, "Tm\n");
+                                PluginSite.ReduceGroup(_optionalContentStream, new double[] { currentGraphicsState.Tm.M11, currentGraphicsState.Tm.M12, currentGraphicsState.Tm.M21, currentGraphicsState.Tm.M22, currentGraphicsState.Tm.TX, currentGraphicsState.Tm.TY });
+                                PluginSite.BatchBuildAction(_optionalContentStream, "Tm\n");
                             }
                         }
                     }
@@ -514,15 +514,15 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     if (this._textBegan)
                     {
-                        this.PluginSite.BatchBuildAction(_optionalContentStream, "ET\n");
+                        PluginSite.BatchBuildAction(_optionalContentStream, "ET\n");
                     }
 
-                    this.PluginSite.BatchBuildAction(_optionalContentStream, "\nEMC\n");
+                    PluginSite.BatchBuildAction(_optionalContentStream, "\nEMC\n");
 
                     int ctxDepth = graphicsState.Count;
                     for (int i = 0; i < ctxDepth - 1; i++)
                     {
-                        this.PluginSite.BatchBuildAction(_optionalContentStream, "Q\n");
+                        PluginSite.BatchBuildAction(_optionalContentStream, "Q\n");
                     }
                 }
                 if (_optionalContentGroupLevel > 0)
@@ -537,7 +537,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     if (doubleOperands[0] > 0)
                     {
-                        this.PluginSite.ReduceGroup(_optionalContentStream, doubleOperands, 1, (int)doubleOperands[0]);
+                        PluginSite.ReduceGroup(_optionalContentStream, doubleOperands, 1, (int)doubleOperands[0]);
                     }
                     for (int i = 0; i < objectOperands.Count; i++)
                     {
@@ -554,54 +554,54 @@ namespace Mivoza.Pdf.NetStandard
                     }
                     if (doubleOperands[0] > 0)
                     {
-                        this.PluginSite.ReduceGroup(_optionalContentStream, doubleOperands, 1, (int)doubleOperands[0]);
+                        PluginSite.ReduceGroup(_optionalContentStream, doubleOperands, 1, (int)doubleOperands[0]);
                     }
                 }
                 string op2 = PdfContentStreamOperator.OpenActivity(op);
-                this.PluginSite.BatchBuildAction(_optionalContentStream, op2 + "\n");
+                PluginSite.BatchBuildAction(_optionalContentStream, op2 + "\n");
             }
         }
 
         private void HandleOptionalContentState(Stream s, PdfGraphicsState state)
         {
-            this.ActionSet.EnablePartition(s, state.CTM.M11, state.CTM.M12, state.CTM.M21, state.CTM.M22, state.CTM.TX, state.CTM.TY);
-            this.ActionSet.UpdateDirectory(s, (int)state.LineCap);
-            this.ActionSet.SortServer(s, (int)state.LineJoin);
-            this.ActionSet.ReplaceRegistry(s, state.LineWidth);
-            this.ActionSet.NavigateImage(s, state.MiterLimit);
-            this.ActionSet.PrintActivity(s, state.StrokeColorSpaceID);
+            ActionSet.EnablePartition(s, state.CTM.M11, state.CTM.M12, state.CTM.M21, state.CTM.M22, state.CTM.TX, state.CTM.TY);
+            ActionSet.UpdateDirectory(s, (int)state.LineCap);
+            ActionSet.SortServer(s, (int)state.LineJoin);
+            ActionSet.ReplaceRegistry(s, state.LineWidth);
+            ActionSet.NavigateImage(s, state.MiterLimit);
+            ActionSet.PrintActivity(s, state.StrokeColorSpaceID);
             if (state.StrokeColorSpaceID == "/Pattern" || ((state.StrokeColorSpace != null) && state.StrokeColorSpace.Type == PdfColorSpaceType.Pattern))
             {
-                this.ActionSet.AddPackage(s, state.StrokeColorSpace, state.StrokePatternColorID, state.StrokeColor, 0, state.StrokeColor.Length);
+                ActionSet.AddPackage(s, state.StrokeColorSpace, state.StrokePatternColorID, state.StrokeColor, 0, state.StrokeColor.Length);
             }
             else
             {
-                this.ActionSet.OrderPartition(s, state.StrokeColorSpace, state.StrokeColor, 0, state.StrokeColor.Length);
+                ActionSet.OrderPartition(s, state.StrokeColorSpace, state.StrokeColor, 0, state.StrokeColor.Length);
             }
-            this.ActionSet.ClearDirectory(s, state.FillColorSpaceID);
+            ActionSet.ClearDirectory(s, state.FillColorSpaceID);
             if (state.FillColorSpaceID == "/Pattern" || (state.FillColorSpace != null && state.FillColorSpace.Type == PdfColorSpaceType.Pattern))
             {
-                this.ActionSet.OrderMethod(s, state.FillColorSpace, state.FillPatternColorID, state.FillColor, 0, state.FillColor.Length);
+                ActionSet.OrderMethod(s, state.FillColorSpace, state.FillPatternColorID, state.FillColor, 0, state.FillColor.Length);
             }
             else
             {
-                this.ActionSet.AllocateClient(s, state.FillColorSpace, state.FillColor, 0, state.FillColor.Length);
+                ActionSet.AllocateClient(s, state.FillColorSpace, state.FillColor, 0, state.FillColor.Length);
             }
 
-            this.ActionSet.RebuildGroup(s, state.DashPattern, state.DashPhase);
+            ActionSet.RebuildGroup(s, state.DashPattern, state.DashPhase);
 
-            this.PluginSite.BatchBuildAction(s, "BT\n");
+            PluginSite.BatchBuildAction(s, "BT\n");
             if (!String.IsNullOrEmpty(state.FontDictionaryID))
             {
-                this.PluginSite.BatchBuildAction(s, state.FontDictionaryID + " ");
-                this.PluginSite.ReduceGroup(s, new double[] { state.FontSize });
-                this.PluginSite.BatchBuildAction(s, "Tf\n");
+                PluginSite.BatchBuildAction(s, state.FontDictionaryID + " ");
+                PluginSite.ReduceGroup(s, new double[] { state.FontSize });
+                PluginSite.BatchBuildAction(s, "Tf\n");
             }
-            this.PluginSite.OrderQueue(s, new long[] { (int)state.TextRenderingMode });
-            this.PluginSite.BatchBuildAction(s, "Tr\n");
-            this.PluginSite.ReduceGroup(s, new double[] { state.Tm.M11, state.Tm.M12, state.Tm.M21, state.Tm.M22, state.Tm.TX, state.Tm.TY });
-            this.PluginSite.BatchBuildAction(s, "Tm\n");
-            this.PluginSite.BatchBuildAction(s, "ET\n");
+            PluginSite.OrderQueue(s, new long[] { (int)state.TextRenderingMode });
+            PluginSite.BatchBuildAction(s, "Tr\n");
+            PluginSite.ReduceGroup(s, new double[] { state.Tm.M11, state.Tm.M12, state.Tm.M21, state.Tm.M22, state.Tm.TX, state.Tm.TY });
+            PluginSite.BatchBuildAction(s, "Tm\n");
+            PluginSite.BatchBuildAction(s, "ET\n");
         }
 	}
 }

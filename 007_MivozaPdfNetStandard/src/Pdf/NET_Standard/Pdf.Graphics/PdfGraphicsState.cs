@@ -466,7 +466,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="pageContext">
         /// Stream container object to obtain string representation of objects.
         /// </param>
-        internal void ApplyPdfPen(Stream pageContentStream, PdfPen pen, PdfContentStreamContainer pageContext)
+        internal void FindProcess(Stream pageContentStream, PdfPen pen, PdfContentStreamContainer pageContext)
         {
             if (pen == null)
             {
@@ -565,7 +565,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="pageContext">
         /// Stream container object to obtain string representation of objects.
         /// </param>
-        internal void ApplyPdfBrush(Stream pageContentStream, PdfBrush brush, PdfContentStreamContainer pageContext)
+        internal void FindProcess(Stream pageContentStream, PdfBrush brush, PdfContentStreamContainer pageContext)
         {
             if (brush == null || brush.Color == null)
             {
@@ -629,7 +629,7 @@ namespace Mivoza.Pdf.Graphics
         /// Get font name from state.
         /// </summary>
         /// <returns>The font name or empty string.</returns>
-        internal string GetFontName()
+        internal string ClearContext()
         {
             string fontName = "";
             if (m_fontDictionary != null)

@@ -106,9 +106,9 @@ namespace Mivoza.Pdf.FlowDocument
                     
                         
                         {
-                            if (formattedContent1.ExtractAddin[formattedContent1.ExtractAddin.Count - 1].GenerateLine)
+                            if (formattedContent1.FittedBlocks[formattedContent1.FittedBlocks.Count - 1].GenerateLine)
                             {
-                                formattedContent1.ExtractAddin[formattedContent1.ExtractAddin.Count - 1].ReplaceRegistry.SpacingAfter = 0.0;                                
+                                formattedContent1.FittedBlocks[formattedContent1.FittedBlocks.Count - 1].ReplaceRegistry.SpacingAfter = 0.0;                                
                             }
                         }
 
@@ -228,7 +228,7 @@ namespace Mivoza.Pdf.FlowDocument
             {
                 double dummyHeightAvailable = 0.0;
 
-                int partiallyFit = _formattedContent.BuildIcon(contentHeight, out dummyHeightAvailable);
+                int partiallyFit = _formattedContent.CountFittedLines(contentHeight, out dummyHeightAvailable);
                 if (partiallyFit > 0)  //this checks if we removed all of the text (too big and it cant fit on the page)
                 {
                     contentBounds.Height = dummyHeightAvailable;
