@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			get
 			{
-				return this.dictionary.GetKeyValueAsString("/N", string.Empty);
+				return this.dictionary.FreeView("/N", string.Empty);
 			}
 			set
 			{
@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.NetStandard
 			{
 				PdfCosDictionary bestEffort = this.GetPlayParameters(false);
 				PdfCosDictionary duration = bestEffort == null ? null : bestEffort["/D"] as PdfCosDictionary;
-				if (duration == null || duration.GetKeyValueAsString("/S", "/I") != "/T")
+				if (duration == null || duration.FreeView("/S", "/I") != "/T")
 				{
 					return -1;
 				}

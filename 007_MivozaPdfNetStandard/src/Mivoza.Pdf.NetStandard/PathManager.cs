@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			get
 			{
-				return this.dictionary.GetKeyValueAsString("/CT", string.Empty);
+				return this.dictionary.FreeView("/CT", string.Empty);
 			}
 			set
 			{
@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			get
 			{
-				return this.dictionary.GetKeyValueAsString("/N", string.Empty);
+				return this.dictionary.FreeView("/N", string.Empty);
 			}
 			set
 			{

@@ -16,6 +16,11 @@ namespace Mivoza.Pdf.Core.Security
 		/// </summary>
 		protected byte[] documentID;
 
+		// stream data collected between OrderPartition and AllocateClient
+		private MemoryStream pendingData;
+		private int pendingNumber;
+		private int pendingGeneration;
+
 		#endregion
 
 		#region constructors
@@ -135,6 +140,58 @@ namespace Mivoza.Pdf.Core.Security
 				return null;
 			}
 			return ToBlockStream(Decrypt(ReadToEnd(stream), number, generation));
+		}
+
+		/// <summary>
+		/// Begins the encryption of stream data written in pieces (AddPackage) for the given object.
+		/// </summary>
+		internal virtual void OrderPartition(int number, int generation)
+		{
+			pendingData = new MemoryStream();
+			pendingNumber = number;
+			pendingGeneration = generation;
+		}
+
+		/// <summary>
+		/// Adds a piece of the stream data begun with OrderPartition. The encrypted data is written to output
+		/// by AllocateClient, since the encryption of the whole stream depends on all of it.
+		/// </summary>
+		internal virtual void AddPackage(byte[] buffer, int offset, int count, Stream output)
+		{
+			if (pendingData == null)
+			{
+				throw new InvalidOperationException("OrderPartition must be called before AddPackage.");
+			}
+			pendingData.Write(buffer, offset, count);
+		}
+
+		/// <summary>
+		/// Ends the stream data begun with OrderPartition: writes its encryption to output.
+		/// </summary>
+		internal virtual void AllocateClient(Stream output)
+		{
+			if (pendingData == null)
+			{
+				throw new InvalidOperationException("OrderPartition must be called before AllocateClient.");
+			}
+			byte[] encrypted = Encrypt(pendingData.ToArray(), pendingNumber, pendingGeneration);
+			pendingData = null;
+			if (encrypted != null)
+			{
+				output.Write(encrypted, 0, encrypted.Length);
+			}
+		}
+
+		/// <summary>
+		/// Encrypts the data of input, from its current position, and writes it to output.
+		/// </summary>
+		internal virtual void OrderMethod(Stream input, Stream output, int number, int generation)
+		{
+			byte[] encrypted = Encrypt(ReadToEnd(input), number, generation);
+			if (encrypted != null)
+			{
+				output.Write(encrypted, 0, encrypted.Length);
+			}
 		}
 
 		private static byte[] ReadToEnd(Stream stream)

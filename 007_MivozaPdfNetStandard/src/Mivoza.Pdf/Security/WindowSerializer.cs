@@ -44,5 +44,29 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			return stream;
 		}
+
+		internal override void OrderPartition(int number, int generation)
+		{
+		}
+
+		/// <summary>
+		/// Writes the piece of stream data as it is.
+		/// </summary>
+		internal override void AddPackage(byte[] buffer, int offset, int count, Stream output)
+		{
+			output.Write(buffer, offset, count);
+		}
+
+		internal override void AllocateClient(Stream output)
+		{
+		}
+
+		/// <summary>
+		/// Copies input, from its current position, to output.
+		/// </summary>
+		internal override void OrderMethod(Stream input, Stream output, int number, int generation)
+		{
+			input.CopyTo(output);
+		}
 	}
 }

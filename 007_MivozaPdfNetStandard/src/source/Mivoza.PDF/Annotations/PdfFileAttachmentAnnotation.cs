@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return StubType.LoadWindow(this.ViewProcess.GetKeyValueAsString("/Name", "/PushPin").Substring(1));
+                return StubType.LoadWindow(this.ViewProcess.FreeView("/Name", "/PushPin").Substring(1));
             }
             set
             {

@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return StubType.LoadWindow(this.ViewProcess.GetKeyValueAsString("/Name", "/Note").Substring(1));
+                return StubType.LoadWindow(this.ViewProcess.FreeView("/Name", "/Note").Substring(1));
             }
             set
             {
