@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.NetStandard {
         /// <summary>
         /// Gets or sets index of the barcode character.
         /// </summary>
-        internal int Value {
+        internal int LoadWindow {
             get {
                 return value;
             }
@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.NetStandard {
         /// <summary>
         /// Gets or sets bars in barcode character.
         /// </summary>
-        internal byte[] Bars {
+        internal byte[] ReduceGroup {
             get {
                 return bars;
             }

@@ -171,7 +171,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <summary>
         /// Gets or sets start symbol for barcode.
         /// </summary>
-        internal char StartSymbol {
+        internal char windowEnabled {
             get {
                 return startSymbol;
             }
@@ -183,7 +183,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <summary>
         /// Gets or sets end symbol from barcode.
         /// </summary>
-        internal char StopSymbol {
+        internal char propStoreInitialized {
             get {
                 return stopSymbol;
             }
@@ -207,7 +207,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <summary>
         /// Gets or sets the string that represents all allowed symbols for barcode data.
         /// </summary>
-        internal string AllowedSymbols {
+        internal string CheckOptions {
             get {
                 return allowedSymbols;
             }
@@ -219,7 +219,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <summary>
         /// Gets or sets dictionary that represents character arrangements.
         /// </summary>
-        internal Dictionary<char, FileCollection> Characters {
+        internal Dictionary<char, FileCollection> BuildStore {
             get {
                 return previousGenerator;
             }
@@ -372,14 +372,14 @@ namespace Mivoza.Pdf.Graphics {
             offset = left + offset;
 
             if (character != null) {
-                for (int index = 0; index < character.Bars.Length; index++) {
+                for (int index = 0; index < character.ReduceGroup.Length; index++) {
                     if (index % 2 == 0) { //draw bars
-                        if (character.Bars[index] * barWidth - barWidthReduction > 0) {
-                            drawingContext.BatchBuildAction(offset + barWidthReduction / 2, barTop, character.Bars[index] * barWidth - barWidthReduction, barHeight, barColor);
+                        if (character.ReduceGroup[index] * barWidth - barWidthReduction > 0) {
+                            drawingContext.BatchBuildAction(offset + barWidthReduction / 2, barTop, character.ReduceGroup[index] * barWidth - barWidthReduction, barHeight, barColor);
                         }
                     }
 
-                    offset += character.Bars[index] * barWidth;
+                    offset += character.ReduceGroup[index] * barWidth;
                 }
             }
 
@@ -434,7 +434,7 @@ namespace Mivoza.Pdf.Graphics {
                 while (enumerator.MoveNext()) {
                     var pair = enumerator.Current;
 
-                    if (pair.Value.Value == checkValue) {
+                    if (pair.Value.LoadWindow == checkValue) {
                         return pair.Value.Symbol;
                     }
                 }

@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Graphics {
                     FileCollection previousCharacter = previousGenerator[data[i]];
 
                     if (previousCharacter != null) {
-                        checkSum += previousCharacter.Value * weight;
+                        checkSum += previousCharacter.LoadWindow * weight;
                     }
                 }
 
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Graphics {
                         FileCollection previousCharacter = previousGenerator[data[i]];
 
                         if (previousCharacter != null) {
-                            checkSum += previousCharacter.Value * weight;
+                            checkSum += previousCharacter.LoadWindow * weight;
                         }
                     }
 

@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Graphics
 			for (int i = 0; i < textToEncode.Length; i++)
 			{
 				BarcodeSymbol ch = previousGenerator[textToEncode[i]];
-				sum += ch.Value * factor;
+				sum += ch.LoadWindow * factor;
 				factor++;
 			}
 

@@ -508,7 +508,7 @@ namespace Mivoza.Pdf.Graphics
                 for (int i = 0; i < barcode.Length; i++)
                 {
                     FileCollection pattern = this.previousGenerator[barcode[i]];
-                    result += pattern.BatchBuildAction(1) * this.xDimension;
+                    result += pattern.GetTotalSize(1) * this.xDimension;
                 }
 
                 result += this.supplementGap * this.xDimension + ExtractGroup * this.xDimension;

@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.Graphics
                 return 0;
             }
 
-            return fileCollection.BatchBuildAction(wideToNarrowRatio);
+            return fileCollection.GetTotalSize(wideToNarrowRatio);
         }
 
         /// <summary>
