@@ -13,7 +13,7 @@ namespace Xamarin.Forms
     public abstract class Element : BindableObject, IElementController
     {
         Element parent;
-        readonly Dictionary<BindableProperty, string> dynamicResources = new Dictionary<BindableProperty, string>();
+        readonly Dictionary<BindableProperty, (string key, bool fromStyle)> dynamicResources = new Dictionary<BindableProperty, (string key, bool fromStyle)>();
         internal Dictionary<string, object> NameScope;   // set on the root of a XAML file
 
         public static readonly BindableProperty ClassIdProperty = BindableProperty.Create(nameof(ClassId), typeof(string), typeof(Element), null);
@@ -91,37 +91,41 @@ namespace Xamarin.Forms
             return false;
         }
 
-        public void SetDynamicResource(BindableProperty property, string key)
+        public void SetDynamicResource(BindableProperty property, string key) => SetDynamicResource(property, key, false);
+
+        /// <summary>Follows the resource <paramref name="key"/>; a style's setter sets it at style precedence.</summary>
+        internal void SetDynamicResource(BindableProperty property, string key, bool fromStyle)
         {
             if (dynamicResources.Count == 0) ResourceDictionary.AnyValueChanged += OnAnyResourceChanged;
-            dynamicResources[property] = key;
-            ApplyDynamicResource(property, key);
+            dynamicResources[property] = (key, fromStyle);
+            ApplyDynamicResource(property, key, fromStyle);
         }
 
         public void RemoveDynamicResource(BindableProperty property) => dynamicResources.Remove(property);
 
+        internal void RemoveStyleDynamicResource(BindableProperty property)
+        {
+            if (dynamicResources.TryGetValue(property, out var d) && d.fromStyle) dynamicResources.Remove(property);
+        }
+
         void OnAnyResourceChanged(object sender, string key)
         {
             foreach (var kv in dynamicResources.ToList())
-                if (key == null || kv.Value == key) ApplyDynamicResource(kv.Key, kv.Value);
+                if (key == null || kv.Value.key == key) ApplyDynamicResource(kv.Key, kv.Value.key, kv.Value.fromStyle);
         }
 
         void RefreshDynamicResources()
         {
-            foreach (var kv in dynamicResources.ToList()) ApplyDynamicResource(kv.Key, kv.Value);
+            foreach (var kv in dynamicResources.ToList()) ApplyDynamicResource(kv.Key, kv.Value.key, kv.Value.fromStyle);
         }
 
-        void ApplyDynamicResource(BindableProperty property, string key)
+        void ApplyDynamicResource(BindableProperty property, string key, bool fromStyle)
         {
             if (!TryFindResource(key, out var value)) return;      // not (yet) defined: keep the current value, as Xamarin.Forms does
             if (property == VisualElement.StyleProperty) { ((VisualElement)this).Style = value as Style; return; }
-            if (value is OnPlatformValue op) value = op.Resolve(property.ReturnType);
-            SetValue(property, value);
+            if (fromStyle) SetValueFromStyle(property, value); else SetValue(property, value);
         }
     }
-
-    /// <summary>Marker for resource values that pick a value per platform (kept for &lt;OnPlatform&gt;/&lt;OnIdiom&gt; in resources).</summary>
-    internal abstract class OnPlatformValue { public abstract object Resolve(Type target); }
 
     public class VisualElement : Element
     {

@@ -35,7 +35,12 @@ namespace Xamarin.Forms
 
         internal void UnApply(BindableObject target)
         {
-            foreach (var setter in AllSetters()) if (setter.Property != null) target.ClearStyleValue(setter.Property);
+            foreach (var setter in AllSetters())
+            {
+                if (setter.Property == null) continue;
+                (target as Element)?.RemoveStyleDynamicResource(setter.Property);
+                target.ClearStyleValue(setter.Property);
+            }
         }
     }
 
@@ -50,7 +55,7 @@ namespace Xamarin.Forms
             if (Property == null) return;
             if (Value is DynamicResource dr && target is Element e)
             {
-                if (e.TryFindResource(dr.Key, out var v)) target.SetValueFromStyle(Property, v);
+                e.SetDynamicResource(Property, dr.Key, fromStyle: true);
                 return;
             }
             if (Value is BindingBase b) { target.SetBinding(Property, b); return; }

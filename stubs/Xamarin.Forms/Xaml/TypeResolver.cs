@@ -25,7 +25,23 @@ namespace Xamarin.Forms.Xaml
             if (string.IsNullOrEmpty(xmlns) || xmlns == FormsNamespace)
                 return FindIn(typeof(View).Assembly, "Xamarin.Forms", name);
             if (xmlns == XNamespace2009 || xmlns == XNamespace2006)
-                return null;
+            {
+                switch (name)
+                {
+                    case "String": return typeof(string);
+                    case "Double": return typeof(double);
+                    case "Single": return typeof(float);
+                    case "Int32": return typeof(int);
+                    case "Int64": return typeof(long);
+                    case "Boolean": return typeof(bool);
+                    case "Decimal": return typeof(decimal);
+                    case "Char": return typeof(char);
+                    case "TimeSpan": return typeof(TimeSpan);
+                    case "DateTime": return typeof(DateTime);
+                    case "Object": return typeof(object);
+                    default: return null;
+                }
+            }
             if (xmlns.StartsWith("clr-namespace:", StringComparison.Ordinal) || xmlns.StartsWith("using:", StringComparison.Ordinal))
             {
                 string rest = xmlns.Substring(xmlns.IndexOf(':') + 1);

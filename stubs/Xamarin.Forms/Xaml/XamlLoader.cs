@@ -134,6 +134,12 @@ namespace Xamarin.Forms.Xaml
             }
 
             object instance;
+            if (!el.HasElements && !el.Attributes().Any(a => !a.IsNamespaceDeclaration && !IsX(a.Name.Namespace)) && ContentPropertyOf(type) == null
+                && (type.IsValueType || type == typeof(string)))
+            {
+                // <Color x:Key="accent">#FF0000</Color>, <x:Double>12</x:Double>, <x:String>text</x:String>
+                return ConvertValue(el.Value.Trim(), type, el);
+            }
             if (type == typeof(Style))
             {
                 var tt = el.Attribute("TargetType")?.Value ?? throw new XamlParseException("Style needs a TargetType", el);
