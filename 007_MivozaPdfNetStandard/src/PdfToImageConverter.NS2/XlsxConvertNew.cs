@@ -979,7 +979,7 @@ namespace Mivoza.Pdf.Core {
             if (securityHandler != null)
             {
                 m_encrypt = securityHandler.RegisterToolbar();
-                nextObjectNumber = m_encrypt.BuildBookmark(writerStream, nextObjectNumber);
+                nextObjectNumber = m_encrypt != null ? m_encrypt.BuildBookmark(writerStream, nextObjectNumber) : nextObjectNumber;
             }
 
             Dictionary<StoreQueue, bool> dict = m_catalog.ConnectToolbox();
