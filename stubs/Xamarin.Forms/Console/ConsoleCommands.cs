@@ -89,13 +89,16 @@ namespace Xamarin.Forms
         /// <summary>Reads commands until `quit` or the end of input, printing the screen after each.</summary>
         public static void RunInteractive(TextReader input, TextWriter output)
         {
+            // commands piped in are echoed, so the transcript reads like a session at the keyboard
+            bool echo = input != Console.In || Console.IsInputRedirected;
             output.Write(Settle());
             while (!Finished)
             {
                 output.Write("> ");
                 output.Flush();
                 string line = input.ReadLine();
-                if (line == null) break;
+                if (line == null) { output.WriteLine(); MainThread.Invoke(Leave); break; }
+                if (echo) output.WriteLine(line);
                 if (line.Trim().Length == 0) continue;
                 output.Write(Execute(line));
                 output.Flush();

@@ -15,7 +15,14 @@
 //  * A control: a View may implement IConsoleElement to say how the screen shows it (Kind and Text), and
 //    IConsoleTappable (tap), IConsoleTypeable (type), IConsoleToggleable (toggle), IConsolePickable (pick) or
 //    IConsoleListable (list rows for `item` and for `tap <row text>`). The console calls these on the main thread.
+//    A view type the app defines can instead be given a line by `ConsoleScreen.RegisterRenderer(typeof(T), v => "Kind: text")`
+//    (what an Android custom renderer is for; e.g. the head for CustomMap's pins).
 //  * A message: `ConsoleScreen.Notify(text)` prints a line above the next screen (e.g. "e-mail written to ...").
+//  * Driving it: `ConsoleScreen.Start(app)` (LoadApplication calls it) shows the first page; `ConsoleScreen.Execute(cmd)`
+//    runs one command on the main thread, waits until the app settles (no queued work, no running async handler, or
+//    only ones waiting for a dialog/scanner) and returns the printed screen. `ConsoleScreen.Dialogs`, `CurrentPage` and
+//    `Render()` let tests look without acting. `ConsoleScreen.Interactive` (SMARTADMS_CONSOLE=0/1; off in a test host)
+//    decides whether LoadApplication reads stdin.
 using System;
 using System.Collections.Generic;
 
