@@ -409,6 +409,7 @@ namespace com.alvitra.SmartADMS.Views
                         admsticket.UnloadLatitude = dla;
                         admsticket.UnloadLongitude = dlo;
                         admsticket.UnloadDateTime = DateTime.Now.ToUniversalTime();
+                        admsticket.DisposalLocationKey = Settings.SelectedDisposalKey > 0 ? Settings.SelectedDisposalKey : (int?)null;
                     }
 
 
@@ -722,10 +723,8 @@ namespace com.alvitra.SmartADMS.Views
                             await location.StopListeningAsync();
                         }
                     }
-
-
-                    SelectingItem = false;
                 }
+                SelectingItem = false;
             }
             catch (Exception ex)
             {
