@@ -64,5 +64,42 @@ namespace Mivoza.Pdf.NetStandard {
 
             graphics.DrawString(text, appearance, layout);
         }
+
+        /// <summary>
+        /// Draws the barcode text aligned to the left, the centre or the right of the given box, at its top or bottom,
+        /// over a background box of the text's size (EAN/UPC first digit, digit groups and check digit).
+        /// </summary>
+        internal void ExtractAddin(string text, PdfFont font, double left, double top, double width, double height,
+            double textWidth, PdfStringHorizontalAlign horizontalAlign, PdfStringVerticalAlign verticalAlign,
+            PdfColor textColor, PdfColor backgroundColor) {
+            if (graphics == null || font == null || string.IsNullOrEmpty(text)) {
+                return;
+            }
+
+            double textHeight = font.Size;
+            double textTop = verticalAlign == PdfStringVerticalAlign.Top ? top : top + height - textHeight;
+            double textLeft = left + (width - textWidth) / 2;
+            if (horizontalAlign == PdfStringHorizontalAlign.Left) {
+                textLeft = left;
+            } else if (horizontalAlign == PdfStringHorizontalAlign.Right) {
+                textLeft = left + width - textWidth;
+            }
+
+            if (backgroundColor != null) {
+                BatchBuildAction(textLeft - 1, textTop, textWidth + 2, textHeight, backgroundColor);
+            }
+
+            PdfStringAppearanceOptions appearance = new PdfStringAppearanceOptions();
+            appearance.Font = font;
+            appearance.Brush = new PdfBrush(textColor ?? new PdfRgbColor(0, 0, 0));
+
+            PdfStringLayoutOptions layout = new PdfStringLayoutOptions();
+            layout.X = textLeft;
+            layout.Y = verticalAlign == PdfStringVerticalAlign.Top ? textTop : textTop + textHeight;
+            layout.HorizontalAlign = PdfStringHorizontalAlign.Left;
+            layout.VerticalAlign = verticalAlign;
+
+            graphics.DrawString(text, appearance, layout);
+        }
     }
 }

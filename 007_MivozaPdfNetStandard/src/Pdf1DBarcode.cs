@@ -247,7 +247,7 @@ namespace Mivoza.Pdf.Graphics {
         /// </summary>
         /// <returns></returns>
         protected override double GetActualHeight() {
-            double height = yDimension + (TopQuietZone + BottomQuietZone) * xDimension;
+            double height = yDimension + (EnableLine + ViewBookmark) * xDimension;
 
             if (barcodeTextPosition == PdfBarcodeTextPosition.Top || barcodeTextPosition == PdfBarcodeTextPosition.Bottom) {
                 if (font != null) {
@@ -308,7 +308,7 @@ namespace Mivoza.Pdf.Graphics {
             double effectiveHeight = Height;
             double effectiveWidth = Width;
 
-            double effectiveTop = top + TopQuietZone * xDimension;
+            double effectiveTop = previousHandler + EnableLine * xDimension;
 
             string text = GetBarcodeText();
 
@@ -318,10 +318,10 @@ namespace Mivoza.Pdf.Graphics {
             }
 
             if (backgroundColor != null) {
-                drawingContext.BatchBuildAction(left, top, effectiveWidth, effectiveHeight, backgroundColor);
+                outputAvailable.BatchBuildAction(left, previousHandler, effectiveWidth, effectiveHeight, backgroundColor);
             }
 
-            effectiveHeight -= (TopQuietZone + BottomQuietZone) * xDimension;
+            effectiveHeight -= (EnableLine + ViewBookmark) * xDimension;
 
             double barHeight = effectiveHeight;
 
@@ -335,7 +335,7 @@ namespace Mivoza.Pdf.Graphics {
                 }
             }
 
-            double position = LeftQuietZone * xDimension;
+            double position = AllocateQueue * xDimension;
 
             for (int index = 0; index < symbols.Length; index++) {
 
@@ -351,7 +351,7 @@ namespace Mivoza.Pdf.Graphics {
             PdfStringVerticalAlign vertivalAlign = (barcodeTextPosition == PdfBarcodeTextPosition.Top || barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded ?
                 PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom);
 
-            drawingContext.ExtractAddin(text, font, left, top + TopQuietZone * xDimension, barcodeWidth, effectiveHeight, textWidth, vertivalAlign, textColor, backgroundColor);
+            outputAvailable.ExtractAddin(text, font, left, previousHandler + EnableLine * xDimension, barcodeWidth, effectiveHeight, textWidth, vertivalAlign, textColor, backgroundColor);
         }
 
         /// <summary>
@@ -375,7 +375,7 @@ namespace Mivoza.Pdf.Graphics {
                 for (int index = 0; index < character.ReduceGroup.Length; index++) {
                     if (index % 2 == 0) { //draw bars
                         if (character.ReduceGroup[index] * barWidth - barWidthReduction > 0) {
-                            drawingContext.BatchBuildAction(offset + barWidthReduction / 2, barTop, character.ReduceGroup[index] * barWidth - barWidthReduction, barHeight, barColor);
+                            outputAvailable.BatchBuildAction(offset + barWidthReduction / 2, barTop, character.ReduceGroup[index] * barWidth - barWidthReduction, barHeight, barColor);
                         }
                     }
 
@@ -408,7 +408,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <returns></returns>
         protected internal virtual double GetBarcodeWidth() {
 
-            double barcodeWidth = LeftQuietZone; //left margin
+            double barcodeWidth = AllocateQueue; //left margin
             string symbols = GetBarcodeSymbols();
 
             for (int index = 0; index < symbols.Length; index++) {
@@ -419,7 +419,7 @@ namespace Mivoza.Pdf.Graphics {
                 }
             }
 
-            barcodeWidth += RightQuietZone; //right margin
+            barcodeWidth += ExtractGroup; //right margin
 
             return barcodeWidth;
         }

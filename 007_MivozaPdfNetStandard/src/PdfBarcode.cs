@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <summary>
         /// This field is used to determine to which graphics barcode is drawn.
         /// </summary>
-        internal DomainStream drawingContext;
+        internal DomainStream outputAvailable;
 
         /// <summary>
         /// This field represents left coordinate of the barcode.
@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <summary>
         /// This field represents top coordinate of the barcode.
         /// </summary>
-        internal double top;
+        internal double previousHandler;
 
         /// <summary>
         /// This field represents background color if barcode. It is intended to fill entire barcode
@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Graphics {
             barColor = new PdfRgbColor(0, 0, 0);
             textColor = new PdfRgbColor(0, 0, 0);
 
-            drawingContext = new DomainStream();
+            outputAvailable = new DomainStream();
 
             xDimension = 0.8640;
             yDimension = 50;
@@ -84,19 +84,19 @@ namespace Mivoza.Pdf.Graphics {
         /// <summary>
         /// Get/Set graphics where this barcode is printed.
         /// </summary>
-        internal PdfGraphics OutputGraphics {
+        internal PdfGraphics DisconnectEditor {
             get {
-                return drawingContext.SortMenuItem;
+                return outputAvailable.SortMenuItem;
             }
             set {
-                drawingContext.SortMenuItem = value;
+                outputAvailable.SortMenuItem = value;
             }
         }
 
         /// <summary>
         /// Gets left barcode quiet zone in points.
         /// </summary>
-        internal double LeftQuietZone {
+        internal double AllocateQueue {
             get {
                 return quietZones.Left;
             }
@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <summary>
         /// Gets right barcode quiet zone in points.
         /// </summary>
-        internal double RightQuietZone {
+        internal double ExtractGroup {
             get {
                 return quietZones.Right;
             }
@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <summary>
         /// Gets top barcode quiet zone in points.
         /// </summary>
-        internal double TopQuietZone {
+        internal double EnableLine {
             get {
                 return quietZones.Top;
             }
@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <summary>
         /// Gets bottom barcode quiet zone in points.
         /// </summary>
-        internal double BottomQuietZone {
+        internal double ViewBookmark {
             get {
                 return quietZones.Bottom;
             }
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <summary>
         /// Gets or sets left coordinate for barcode.
         /// </summary>
-        internal double Left {
+        internal double ConnectActivator {
             get {
                 return left;
             }
@@ -144,12 +144,12 @@ namespace Mivoza.Pdf.Graphics {
         /// <summary>
         /// Gets or sets top coordinate for barcode.
         /// </summary>
-        internal double Top {
+        internal double DisposeIcon {
             get {
-                return top;
+                return previousHandler;
             }
             set {
-                top = value;
+                previousHandler = value;
             }
         }
 
@@ -341,7 +341,7 @@ namespace Mivoza.Pdf.Graphics {
 
             for (int index = 0; index < bars.Length; index++) {
                 if (_evenIsBar) {
-                    drawingContext.BatchBuildAction(left, top, bars[index] * barWidth, barHeight, barColor);
+                    outputAvailable.BatchBuildAction(left, top, bars[index] * barWidth, barHeight, barColor);
                 }
 
                 left += bars[index] * barWidth;

@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <returns>The width of encoded character.</returns>
 		internal override double JoinTreeNode(char symbol, double x, double y, double height, double width)
 		{
-			BarcodeSymbol character = previousGenerator[symbol];
+			BarcodeSymbol character = (BarcodeSymbol)previousGenerator[symbol];
 
 			double startX = x;
 
@@ -94,12 +94,12 @@ namespace Mivoza.Pdf.Graphics
 			// draw character
 			if (character.Widths[0] > 1)
 			{
-				canvas.FillRectangle(x + barWidthReduction / 2.0, y, width * wideToNarrowRatio - barWidthReduction, height, barColor);
+				outputAvailable.BatchBuildAction(x + barWidthReduction / 2.0, y, width * wideToNarrowRatio - barWidthReduction, height, barColor);
 				x += width * wideToNarrowRatio;
 			}
 			else
 			{
-				canvas.FillRectangle(x + barWidthReduction / 2.0, y, width - barWidthReduction, height, barColor);
+				outputAvailable.BatchBuildAction(x + barWidthReduction / 2.0, y, width - barWidthReduction, height, barColor);
 				x += width;
 			}
 

@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Graphics
 
 			for (int i = 0; i < textToEncode.Length; i++)
 			{
-				BarcodeSymbol ch = previousGenerator[textToEncode[i]];
+				FileCollection ch = previousGenerator[textToEncode[i]];
 				sum += ch.LoadWindow * factor;
 				factor++;
 			}
