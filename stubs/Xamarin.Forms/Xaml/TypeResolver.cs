@@ -17,7 +17,11 @@ namespace Xamarin.Forms.Xaml
         /// <summary>Resolves an element name given its XML namespace URI; null when unknown.</summary>
         public static Type Resolve(string xmlns, string name)
         {
-            return cache.GetOrAdd(xmlns + "|" + name, _ => ResolveCore(xmlns, name));
+            string key = xmlns + "|" + name;
+            if (cache.TryGetValue(key, out var known)) return known;
+            var t = ResolveCore(xmlns, name);
+            if (t != null) cache[key] = t;      // not found may mean "not loaded yet": look again next time
+            return t;
         }
 
         static Type ResolveCore(string xmlns, string name)
