@@ -879,7 +879,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <summary><para>Extended Channel Interpretation – Code page 437 - American, native to MS-DOS.</para></summary>
 		Cp437,
 		/// <summary>Japanese Industrial Standard - widespread in Japan.</summary>
-		ShiftJIS,
+		KanjiShiftJis,
 		/// <summary>8-bit ISO / IEC 8859-1 Latin alphabet No. 1 native to DEC VT-x terminals and ISO-/IEC-part 8859 compatible OSes and applications.</summary>
 		ISO88591,
 		/// <summary>UTF-8 (Unicode) – an ISO/IEC 10646 compatible 8-bit code that can encode the complete set of UNICODE characters using a variable length representation.</summary>
