@@ -341,7 +341,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// </summary>
 		private static byte[] PreparePassword256(string password)
 		{
-			byte[] bytes = Encoding.UTF8.GetBytes(PasswordNormalizer.Normalize(password ?? ""));
+			byte[] bytes = Encoding.UTF8.GetBytes(DirectoryList.UncheckDeployment(password ?? ""));
 			return Truncate(bytes, 127);
 		}
 
