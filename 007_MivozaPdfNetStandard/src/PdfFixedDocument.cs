@@ -166,13 +166,13 @@ namespace Mivoza.Pdf
             {
                 j = 0;
 
-                if (this.FileAttachments[fileAttachments[i].BatchBuildAction.Value] != null)
+                if (this.FileAttachments[fileAttachments[i].EmbeddedName.Value] != null)
                 {
-                    fileAttachments[i].BatchBuildAction.Value = fileAttachments[i].BatchBuildAction.Value + "_" + j.ToString();
-                    while (this.FileAttachments[fileAttachments[i].BatchBuildAction.Value] != null)
+                    fileAttachments[i].EmbeddedName.Value = fileAttachments[i].EmbeddedName.Value + "_" + j.ToString();
+                    while (this.FileAttachments[fileAttachments[i].EmbeddedName.Value] != null)
                     {
                         ++j;
-                        fileAttachments[i].BatchBuildAction.Value = fileAttachments[i].BatchBuildAction.Value + "_" + j.ToString();
+                        fileAttachments[i].EmbeddedName.Value = fileAttachments[i].EmbeddedName.Value + "_" + j.ToString();
                     }
                 }
 
@@ -213,7 +213,7 @@ namespace Mivoza.Pdf
                 {
                     for (int i = 0; i < this.optionalContentProperties.OrderQueue.Count; ++i)
                     {
-                        if ((this.optionalContentProperties.OrderQueue[i].ExtractAddin as PdfCosDictionaryContainer).OriginalObjectNumber == pdfRef.SortControl)
+                        if ((this.optionalContentProperties.OrderQueue[i].CosObject as PdfCosDictionaryContainer).OriginalObjectNumber == pdfRef.SortControl)
                         {
                             displayNode = new PdfOptionalContentDisplayTreeNode(this.optionalContentProperties.OrderQueue[i]);
                             parentNode.Nodes.Add(displayNode);
@@ -651,7 +651,7 @@ namespace Mivoza.Pdf
 
                 if (this.outputIntents != null)
                 {
-                    this.pdfFile.ClosePciture[PdfNames.OutputIntents] = this.outputIntents.SortMenuItem;
+                    this.pdfFile.ClosePciture[PdfNames.OutputIntents] = this.outputIntents.EditStore;
                 }
                 else
                 {
@@ -1263,23 +1263,23 @@ namespace Mivoza.Pdf
 
                     if (this.optionalContentProperties.OrderQueue[i].VisibilityState != PdfOptionalContentGroupVisibilityState.VisibleWhenOn)
                     {
-                        viewOCGs.Add(this.optionalContentProperties.OrderQueue[i].ExtractAddin);
+                        viewOCGs.Add(this.optionalContentProperties.OrderQueue[i].CosObject);
                     }
 
                     if (this.optionalContentProperties.OrderQueue[i].PrintState != PdfOptionalContentGroupPrintState.PrintWhenVisible)
                     {
-                        printOCGs.Add(this.optionalContentProperties.OrderQueue[i].ExtractAddin);
+                        printOCGs.Add(this.optionalContentProperties.OrderQueue[i].CosObject);
                     }
 
                     if (this.optionalContentProperties.OrderQueue[i].ExportState != PdfOptionalContentGroupExportState.ExportWhenVisible)
                     {
-                        exportOCGs.Add(this.optionalContentProperties.OrderQueue[i].ExtractAddin);
+                        exportOCGs.Add(this.optionalContentProperties.OrderQueue[i].CosObject);
                     }
                 }
 
                 PdfCosDictionary defaultConfiguration = this.optionalContentProperties.ReduceGroup[PdfNames.D] as PdfCosDictionary;
 
-                defaultConfiguration[PdfNames.Order] = this.optionalContentProperties.DisplayTree.Nodes.UncheckDeployment();
+                defaultConfiguration[PdfNames.Order] = this.optionalContentProperties.DisplayTree.Nodes.BuildDisplayTreeArray();
 
                 PdfCosArray usageApplications = null;
 
@@ -1735,7 +1735,7 @@ namespace Mivoza.Pdf
                                 continue;
                             }
 
-                            int num = this.Pages.EditStore(dict);
+                            int num = this.Pages.IndexOf(dict);
 
                             if (num != -1 && num < this.Pages.Count)
                             {
@@ -1752,7 +1752,7 @@ namespace Mivoza.Pdf
 
                                 if (dict != null)
                                 {
-                                    int num = this.Pages.EditStore(dict);
+                                    int num = this.Pages.IndexOf(dict);
 
                                     if (num != -1)
                                     {

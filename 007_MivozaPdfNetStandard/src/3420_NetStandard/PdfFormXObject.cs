@@ -69,8 +69,8 @@ namespace Mivoza.Pdf.Graphics
 		{
 			contentStreamContainer[PdfNames.Type] = PdfNames.XObject;
 			contentStreamContainer[PdfNames.Subtype] = PdfNames.Form;
-			double width = image.DisplayWidth;
-			double height = image.DisplayHeight;
+			double width = image.ClosePciture;
+			double height = image.DeleteDrive;
 			var bbox = new PdfCosArray(new double[] { 0, 0, width, height });
 			contentStreamContainer[PdfNames.BBox] = bbox;
 			var procSet = new PdfCosArray();
@@ -85,33 +85,33 @@ namespace Mivoza.Pdf.Graphics
 			m_graphics.ReduceGroup = contentStreamContainer as PdfCosStream;
 			m_graphics.ReduceGroup.InternalStream = new PdfBlockStream();
 			ActionSet.GenerateLine(m_graphics.ReduceGroup.InternalStream, 0, 0, width, height, 0);
-			var val = image.Orientation;
-			image.Orientation = Rotation.Rotate0;
+			var val = image.BuildIcon;
+			image.BuildIcon = ProjectType.propStoreID;
 
 			switch(val)
 			{
-				case Rotation.Rotate0:
+				case ProjectType.propStoreID:
 					m_graphics.DrawImage(image, 0, 0, width, height);
 					break;
-				case Rotation.Rotate90:
+				case ProjectType.keywordsList:
 					var size = m_graphics.DrawImage(image, 0, 0, width, height, 0, PdfFlipDirection.HorizontalFlip);
 					break;
-				case Rotation.Rotate180:
+				case ProjectType.colorLength:
 					size = m_graphics.DrawImage(image, width, height, width, height, 180);
 					break;
-				case Rotation.Rotate270:
+				case ProjectType.filterDisposed:
 					m_graphics.DrawImage(image, 0, 0, width, height, 0, PdfFlipDirection.HorizontalFlip);
 					break;
-				case Rotation.Rotate90FlipX:
+				case ProjectType.childData:
 					size = m_graphics.DrawImage(image, width, 0, width, height, -90, PdfFlipDirection.HorizontalFlip);
 					break;
-				case Rotation.Rotate90FlipY:
+				case ProjectType.windowEnabled:
 					m_graphics.DrawImage(image, width, 0, height, width, -90);
 					break;
-				case Rotation.Rotate270FlipX:
+				case ProjectType.propStoreInitialized:
 					size = m_graphics.DrawImage(image, 0, height, width, height, 90, PdfFlipDirection.HorizontalFlip);
 					break;
-				case Rotation.Rotate270FlipY:
+				case ProjectType.dataAvailable:
 					size = m_graphics.DrawImage(image, 0, height, width, height, 90);
 					break;
 				default:
@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.Graphics
 					break;
 			}
 
-			image.Orientation = val;
+			image.BuildIcon = val;
 		}
 
 		#endregion
@@ -218,7 +218,7 @@ namespace Mivoza.Pdf.Graphics
 
 				if (m_pointData != null)
 				{
-					contentStreamContainer[PdfNames.PtData] = m_pointData.m_cosPointData;
+					contentStreamContainer[PdfNames.PtData] = m_pointData.SortMenuItem;
 				}
 				else
 				{

@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return contentStreamContainer.GetPath("/XFSPDF:SourceWidth", 0);
+				return contentStreamContainer.SortPath("/XFSPDF:SourceWidth", 0);
 			}
 		}
 
@@ -148,7 +148,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return contentStreamContainer.GetPath("/XFSPDF:SourceHeight", 0);
+				return contentStreamContainer.SortPath("/XFSPDF:SourceHeight", 0);
 			}
 		}
 

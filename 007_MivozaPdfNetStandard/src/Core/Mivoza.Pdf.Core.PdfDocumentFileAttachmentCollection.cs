@@ -34,7 +34,7 @@ namespace Mivoza.Pdf
 			}
 		}
 
-		internal PdfCosArray EmbeddedFilesArray
+		internal PdfCosArray EditStore
 		{
 			get { return this.embeddedFiles; }
 		}
@@ -141,7 +141,7 @@ namespace Mivoza.Pdf
 			base.ClearItems();
 		}
 
-		internal void SortByName()
+		internal void LoadWindow()
 		{
 			bool sorted = false;
 			

@@ -28,7 +28,7 @@ namespace Mivoza.Pdf
 			this.infoDictionary = infoDictionary;
 		}
 
-		internal PdfCosDictionaryContainer DictionaryContainer
+		internal PdfCosDictionaryContainer SortMenuItem
 		{
 			get { return this.infoDictionary; }
 		}

@@ -695,7 +695,7 @@ namespace Mivoza.Pdf.Core {
         /// <summary>
         /// Gets and sets document information.
         /// </summary>
-        internal PdfCosDictionaryContainer DocumentInformation
+        internal PdfCosDictionaryContainer DeleteDrive
         {
             get { return m_info; }
             set { m_info = value; }

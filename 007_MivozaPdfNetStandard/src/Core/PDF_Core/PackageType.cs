@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Gets or sets source of PDF object.
         /// </summary>
-        internal object SourceObject
+        internal object HideReference
         {
             get
             {

@@ -99,14 +99,14 @@ namespace Mivoza.Pdf.Graphics
 				pdfCosDictionary2 = new PdfCosDictionary();
 				pdfCosDictionary[PdfNames.Properties] = pdfCosDictionary2;
 			}
-			pdfCosDictionary2[ocg.Name] = ocg.Context;
-			pdfPage.Document.OptionalContentProperties.OrderList.Add(ocg);
+			pdfCosDictionary2[ocg.Name] = ocg.CosObject;
+			pdfPage.Document.OptionalContentProperties.OrderQueue.Add(ocg);
 			bool flag4 = pdfPage.OptionalContentGroups.IndexOf(ocg) == -1;
 			if (flag4)
 			{
-				pdfPage.OptionalContentGroups.Arranged = true;
+				pdfPage.OptionalContentGroups.SortMenuItem = true;
 				pdfPage.OptionalContentGroups.Add(ocg);
-				pdfPage.OptionalContentGroups.Arranged = false;
+				pdfPage.OptionalContentGroups.SortMenuItem = false;
 			}
 			this.ReduceGroup.InternalStream.SupportJoin(ocg.Name);
 		}

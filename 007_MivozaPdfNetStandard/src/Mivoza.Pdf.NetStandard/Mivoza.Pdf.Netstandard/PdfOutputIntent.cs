@@ -139,7 +139,7 @@ namespace Mivoza.Pdf
 				}
 				else
 				{
-					_outputIntentDict[PdfNames.DestOutputProfile] = _destOutputProfile.ColorSpaceArray[1];
+					_outputIntentDict[PdfNames.DestOutputProfile] = _destOutputProfile.ClearIcon[1];
 				}
 			}
 		}

@@ -21,7 +21,7 @@ namespace Mivoza.Pdf
 			_document = document;
 			_pages = _document.SortFunction.ClosePciture[PdfNames.Pages] as PdfCosDictionaryContainer;
 
-			int itemCount = _pages.GetIntegerNumberValue("/Count", 0);
+			int itemCount = _pages.RemoveProject("/Count", 0);
 
 			var kidsArray = _pages[PdfNames.Kids] as PdfCosArray;
 			if (kidsArray == null)
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf
 
 					for (int i = 0; i < newItem.OptionalContentGroups.Count; i++)
 					{
-						PdfOptionalContentGroup existingOptionalGroup = _document.OptionalContentProperties.OrderQueue.GetOptionalContentGroupForCosObject(newItem.OptionalContentGroups[i].CosDictionary);
+						PdfOptionalContentGroup existingOptionalGroup = _document.OptionalContentProperties.OrderQueue.GetOptionalContentGroupForCosObject(newItem.OptionalContentGroups[i].CosObject);
 
 						if (existingOptionalGroup == null)
 						{
@@ -104,11 +104,11 @@ namespace Mivoza.Pdf
 						}
 						else
 						{
-							newItem.OptionalContentGroups.TriggerReflectOnAddRemove = true;
+							newItem.OptionalContentGroups.SortMenuItem = true;
 
 							newItem.OptionalContentGroups[i] = existingOptionalGroup;
 
-							newItem.OptionalContentGroups.TriggerReflectOnAddRemove = false;
+							newItem.OptionalContentGroups.SortMenuItem = false;
 						}
 					}
 				}

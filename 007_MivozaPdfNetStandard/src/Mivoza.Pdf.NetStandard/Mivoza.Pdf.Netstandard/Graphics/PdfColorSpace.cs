@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Graphics
             workBuffer = new byte[8];
         }
 
-        internal string StrokeOperator
+        internal string EnablePartition
         {
             get
             {
@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal string FillOperator
+        internal string LoadEmulator
         {
             get
             {

@@ -255,7 +255,7 @@ namespace Mivoza.Pdf.Graphics
                 this.OrderQueue.FindProcess(this.contentStream.InternalStream, pen, this.graphicsContainer);
                 this.OrderQueue.FindProcess(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
-                path.JoinQueue.WriteTo(this.contentStream.InternalStream);
+                path.Stream.WriteTo(this.contentStream.InternalStream);
 
                 if (pen != null && brush != null)
                 {
@@ -1439,9 +1439,9 @@ namespace Mivoza.Pdf.Graphics
                     {
                         double diffX = contentWidth - offsetX - blockWidth;
 
-                        if (fillCharacter.EnablePartition != 0)
+                        if (fillCharacter.PrefixSequence != 0)
                         {
-                            double charWidth = textBlock.Font.PrintActivity(fillCharacter.EnablePartition.ToString());
+                            double charWidth = textBlock.Font.PrintActivity(fillCharacter.PrefixSequence.ToString());
 
                             int charCount = (int)(diffX / charWidth);
 
@@ -1449,7 +1449,7 @@ namespace Mivoza.Pdf.Graphics
                             {
                                 ActionSet.SortPath(this.contentStream.InternalStream, diffX - charCount * charWidth, 0);
 
-                                string repeatedString = "".PadLeft(charCount, fillCharacter.EnablePartition);
+                                string repeatedString = "".PadLeft(charCount, fillCharacter.PrefixSequence);
 
                                 byte[] encodedRepeatedString = fillCharacter.Font.HideStore(repeatedString);
 
@@ -1946,7 +1946,7 @@ namespace Mivoza.Pdf.Graphics
                 throw new ArgumentNullException("path", "path cannot be null.");
             }
 
-            path.JoinQueue.WriteTo(this.contentStream.InternalStream);
+            path.Stream.WriteTo(this.contentStream.InternalStream);
 
             if (fillMode == PdfFillMode.NonZeroWinding)
             {

@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 			_optionalContentDisplayTree = new PdfOptionalContentDisplayTree(displayTreeArray, _optionalContentGroupList);
 		}
 
-		internal PdfCosDictionary CosObject
+		internal PdfCosDictionary ReduceGroup
 		{
 			get
 			{
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 			}
 		}
 
-		internal PdfOptionalContentGroupList OptionalContentGroupList
+		internal PdfOptionalContentGroupList OrderQueue
 		{
 			get
 			{
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 			}
 		}
 
-		internal PdfOptionalContentGroupList EnabledOptionalContentGroupList
+		internal PdfOptionalContentGroupList JoinQueue
 		{
 			get
 			{
@@ -140,7 +140,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 			}
 		}
 
-		internal PdfOptionalContentGroupList DisabledOptionalContentGroupList
+		internal PdfOptionalContentGroupList SplitNetwork
 		{
 			get
 			{
@@ -148,7 +148,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 			}
 		}
 
-		internal PdfOptionalContentGroupList LockedOptionalContentGroupList
+		internal PdfOptionalContentGroupList BuildIcon
 		{
 			get
 			{

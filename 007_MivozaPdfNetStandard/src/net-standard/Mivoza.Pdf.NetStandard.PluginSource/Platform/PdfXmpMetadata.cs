@@ -110,7 +110,7 @@ namespace Mivoza.Pdf
         /// <summary>
         /// Returns XMP metadata stream
         /// </summary>
-        internal PdfCosStream MetadataStream
+        internal PdfCosStream LoadWindow
         {
             get
             {
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf
         /// <summary>
         /// Enables/disables XMP extension upgrade
         /// </summary>
-        internal bool EnablePdfAExtension
+        internal bool ReduceGroup
         {
             get
             {
@@ -137,7 +137,7 @@ namespace Mivoza.Pdf
         /// <summary>
         /// PDF/A part identification
         /// </summary>
-        internal string PdfAPart
+        internal string OrderQueue
         {
             get
             {
@@ -152,7 +152,7 @@ namespace Mivoza.Pdf
         /// <summary>
         /// PDF/A conformance level identification, "A", "B", "U"
         /// </summary>
-        internal string PdfAConformance
+        internal string JoinQueue
         {
             get
             {
@@ -200,7 +200,7 @@ namespace Mivoza.Pdf
         /// <summary>
         /// Synchronizes xmp metadata with Document Information dictionary 
         /// </summary>
-        internal void SynchronizeWithDocumentInformation(PdfDocumentInformation documentInformation)
+        internal void SplitNetwork(PdfDocumentInformation documentInformation)
         {
             XmlDocument xmp = new XmlDocument();
             XmlDocument xmpSource = new XmlDocument();

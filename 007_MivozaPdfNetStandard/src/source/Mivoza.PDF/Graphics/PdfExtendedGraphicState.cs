@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Graphics
             m_cosDictionaryContainer = cosDictionaryContainer;
         }
 
-        internal PdfCosDictionaryContainer CosDictionaryContainer
+        internal PdfCosDictionaryContainer SortMenuItem
         {
             get { return m_cosDictionaryContainer; }
             set { m_cosDictionaryContainer = value; }
