@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.Forms
 			set
 			{
 				_fo = value;
-				GenerateDatabase("/Fo", _fo);
+				UpdateAdditionalActions("/Fo", _fo);
 			}
 		}
 
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Forms
 			set
 			{
 				_bl = value;
-				GenerateDatabase("/Bl", _bl);
+				UpdateAdditionalActions("/Bl", _bl);
 			}
 		}
 

@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Forms
             this.NavigateImage[PdfNames.Type] = PdfNames.Annot;
             this.NavigateImage[PdfNames.Subtype] = PdfNames.Widget;
             this.NavigateImage[PdfNames.H] = PdfNames.I;
-            this.NavigateImage[PdfNames.Rect] = new PdfCosArray(0, 0, 1, 1);
+            this.NavigateImage[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
             this.NavigateImage[PdfNames.F] = new PdfCosNumber(4);
             this.NavigateImage[PdfNames.T] = new PdfCosString(name);
             

@@ -161,6 +161,25 @@ namespace Mivoza.Pdf.Core.Cos
         }
 
         /// <summary>
+        /// Gets the element with the specified string key as a decimal number (FDF flags hold up to Int64.MaxValue).
+        /// </summary>
+        /// <param name="key">Key.</param>
+        /// <param name="defaultValue">Default value.</param>
+        /// <returns>PDF number.</returns>
+        internal decimal ParseDecimal(string key, decimal defaultValue)
+        {
+            PdfCosNumber keyNumber = this[key] as PdfCosNumber;
+            if (keyNumber != null)
+            {
+                return (decimal)keyNumber.Value;
+            }
+            else
+            {
+                return defaultValue;
+            }
+        }
+
+        /// <summary>
         /// Gets the element with the specified string key as an integer number.
         /// </summary>
         /// <param name="key">Key.</param>

@@ -18,10 +18,10 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         public PdfRedactionAnnotation()
         {
-            Dictionary[PdfNames.Subtype] = PdfNames.Redact;
-            Dictionary[PdfNames.Rect] = new PdfCosArray(new[] {0.0, 0.0, 1.0, 1.0});
-            Dictionary[PdfNames.C] = new PdfCosArray(new double[3]);
-            Dictionary[PdfNames.IC] = new PdfCosArray(new double[3]);
+            ViewProcess[PdfNames.Subtype] = PdfNames.Redact;
+            ViewProcess[PdfNames.Rect] = new PdfCosArray(new[] {0.0, 0.0, 1.0, 1.0});
+            ViewProcess[PdfNames.C] = new PdfCosArray(new double[3]);
+            ViewProcess[PdfNames.IC] = new PdfCosArray(new double[3]);
 
             annotationType = PdfAnnotationType.Redaction;
 
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 PdfRgbColor tValue = null;
 
-                if (Dictionary[PdfNames.IC] is PdfCosArray icArray)
+                if (ViewProcess[PdfNames.IC] is PdfCosArray icArray)
                 {
                     var components = icArray.RebuildToolbar();
 
@@ -75,11 +75,11 @@ namespace Mivoza.Pdf.Annotations
                     if (value != null)
                     {
                         var components = value.RebuildGroup;
-                        Dictionary[PdfNames.IC] = new PdfCosArray(components);
+                        ViewProcess[PdfNames.IC] = new PdfCosArray(components);
                     }
                     else
                     {
-                        Dictionary[PdfNames.IC] = null;
+                        ViewProcess[PdfNames.IC] = null;
                     }
 
                     ReplaceBuilder();
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 PdfColor tValue = null;
 
-                if (Dictionary[PdfNames.C] is PdfCosArray cArray)
+                if (ViewProcess[PdfNames.C] is PdfCosArray cArray)
                 {
                     var components = cArray.RebuildToolbar();
 
@@ -130,11 +130,11 @@ namespace Mivoza.Pdf.Annotations
                     }
 
                     var components = value.RebuildGroup;
-                    Dictionary[PdfNames.C] = new PdfCosArray(components);
+                    ViewProcess[PdfNames.C] = new PdfCosArray(components);
                 }
                 else
                 {
-                    Dictionary[PdfNames.C] = null;
+                    ViewProcess[PdfNames.C] = null;
                 }
 
                 ReplaceBuilder();
@@ -150,7 +150,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 var tValue = 1d;
 
-                if (Dictionary[PdfNames.BS] is PdfCosDictionary bsDict)
+                if (ViewProcess[PdfNames.BS] is PdfCosDictionary bsDict)
                 {
                     tValue = bsDict.SortPath("/W", 1);
                 }
@@ -166,10 +166,10 @@ namespace Mivoza.Pdf.Annotations
 
                 if (value != BorderWidth)
                 {
-                    if (!(Dictionary[PdfNames.BS] is PdfCosDictionary bsDict))
+                    if (!(ViewProcess[PdfNames.BS] is PdfCosDictionary bsDict))
                     {
                         bsDict = new PdfCosDictionary();
-                        Dictionary[PdfNames.BS] = bsDict;
+                        ViewProcess[PdfNames.BS] = bsDict;
                         bsDict[PdfNames.S] = PdfNames.S;
                     }
 
@@ -195,11 +195,11 @@ namespace Mivoza.Pdf.Annotations
 
                 if (internalAppearance != null)
                 {
-                    Dictionary[PdfNames.RO] = internalAppearance.ContentStreamContainer;
+                    ViewProcess[PdfNames.RO] = internalAppearance.ContentStreamContainer;
                 }
                 else
                 {
-                    Dictionary[PdfNames.RO] = null;
+                    ViewProcess[PdfNames.RO] = null;
                 }
             }
         }
@@ -265,12 +265,12 @@ namespace Mivoza.Pdf.Annotations
             var bbox = new[] {0.0, 0.0, width, height};
             appearanceStream[PdfNames.BBox] = new PdfCosArray(bbox);
 
-            var matrix = MatrixHelper.RotateMatrix(bbox, rotation);
+            var matrix = ActionSet.EditStore(bbox, rotation);
             appearanceStream[PdfNames.Matrix] = new PdfCosArray(matrix);
 
             appearanceStream.InternalStream = new PdfBlockStream();
 
-            ContentStreamWriter.WriteString(appearanceStream.InternalStream, actionString);
+            PluginSite.BatchBuildAction(appearanceStream.InternalStream, actionString);
 
             var borderWidth = BorderWidth;
             var modes = new[] {"", "f", "S", "B"};
@@ -279,25 +279,25 @@ namespace Mivoza.Pdf.Annotations
             if (BorderColor != null && borderWidth > 0)
             {
                 var count = BorderColor.SortServer(doubleBuffer, 0);
-                ContentStreamWriter.WriteColor(appearanceStream.InternalStream, doubleBuffer, 0, count, true);
+                PluginSite.EditStore(appearanceStream.InternalStream, doubleBuffer, 0, count, true);
                 mode = 2;
             }
 
             if (borderWidth > 0)
             {
-                ContentStreamWriter.WriteNumbers(appearanceStream.InternalStream, new[] {borderWidth});
-                ContentStreamWriter.WriteString(appearanceStream.InternalStream, "w\n");
+                PluginSite.ReduceGroup(appearanceStream.InternalStream, new[] {borderWidth});
+                PluginSite.BatchBuildAction(appearanceStream.InternalStream, "w\n");
             }
 
-            ContentStreamWriter.WriteNumbers(appearanceStream.InternalStream, new[]
+            PluginSite.ReduceGroup(appearanceStream.InternalStream, new[]
             {
                 borderWidth / 2.0, borderWidth / 2.0, width - borderWidth, height - borderWidth
             });
 
-            ContentStreamWriter.WriteString(appearanceStream.InternalStream, "re\n");
-            ContentStreamWriter.WriteString(appearanceStream.InternalStream, $"{modes[mode]}\n");
+            PluginSite.BatchBuildAction(appearanceStream.InternalStream, "re\n");
+            PluginSite.BatchBuildAction(appearanceStream.InternalStream, $"{modes[mode]}\n");
 
-            appearanceStream.InternalStream = StreamHelper.Compress(appearanceStream.InternalStream);
+            appearanceStream.InternalStream = LineType.OrderQueue(appearanceStream.InternalStream);
             appearanceStream[PdfNames.Filter] = PdfNames.FlateDecode;
 
             //create appearance states dictionary
@@ -312,7 +312,7 @@ namespace Mivoza.Pdf.Annotations
             appearanceStates[PdfNames.R] = appearancePrint;
             appearanceStates[PdfNames.D] = appearancePrint;
 
-            Dictionary[PdfNames.AP] = appearanceStates;
+            ViewProcess[PdfNames.AP] = appearanceStates;
 
             appearance = new PdfAnnotationAppearance(appearanceStream);
         }
@@ -348,7 +348,7 @@ namespace Mivoza.Pdf.Annotations
             var bbox = new[] {0.0, 0.0, width, height};
             appearanceStream[PdfNames.BBox] = new PdfCosArray(bbox);
 
-            var matrix = MatrixHelper.RotateMatrix(bbox, rotation);
+            var matrix = ActionSet.EditStore(bbox, rotation);
             appearanceStream[PdfNames.Matrix] = new PdfCosArray(matrix);
 
             appearanceStream.InternalStream = new PdfBlockStream();
@@ -361,10 +361,10 @@ namespace Mivoza.Pdf.Annotations
                 resources[PdfNames.XObject] = xObjectDict;
                 xObjectDict["/OverlayAppearance"] = internalAppearance.ContentStreamContainer;
 
-                ContentStreamWriter.WriteNumbers(appearanceStream.InternalStream, new[]
+                PluginSite.ReduceGroup(appearanceStream.InternalStream, new[]
                     {width / internalAppearance.Width,0, 0, height / internalAppearance.Height,0, 0});
 
-                ContentStreamWriter.WriteString(appearanceStream.InternalStream, " cm\n/OverlayAppearance Do");
+                PluginSite.BatchBuildAction(appearanceStream.InternalStream, " cm\n/OverlayAppearance Do");
 
             }
             else
@@ -376,20 +376,20 @@ namespace Mivoza.Pdf.Annotations
                 if (OverlayInteriorColor != null)
                 {
                     var count = OverlayInteriorColor.SortServer(doubleBuffer, 0);
-                    ContentStreamWriter.WriteColor(appearanceStream.InternalStream, doubleBuffer, 0, count, false);
+                    PluginSite.EditStore(appearanceStream.InternalStream, doubleBuffer, 0, count, false);
                     mode++;
                 }
 
-                ContentStreamWriter.WriteNumbers(appearanceStream.InternalStream, new[]
+                PluginSite.ReduceGroup(appearanceStream.InternalStream, new[]
                 {
                 borderWidth / 2.0, borderWidth / 2.0, width - borderWidth, height - borderWidth
             });
-                ContentStreamWriter.WriteString(appearanceStream.InternalStream, "re\n");
-                ContentStreamWriter.WriteString(appearanceStream.InternalStream, $"{modes[mode]}\n");
+                PluginSite.BatchBuildAction(appearanceStream.InternalStream, "re\n");
+                PluginSite.BatchBuildAction(appearanceStream.InternalStream, $"{modes[mode]}\n");
 
             }
 
-            appearanceStream.InternalStream = StreamHelper.Compress(appearanceStream.InternalStream);
+            appearanceStream.InternalStream = LineType.OrderQueue(appearanceStream.InternalStream);
             appearanceStream[PdfNames.Filter] = PdfNames.FlateDecode;
 
             return appearanceStream;

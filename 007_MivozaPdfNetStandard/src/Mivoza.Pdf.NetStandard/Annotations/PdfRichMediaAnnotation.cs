@@ -19,14 +19,14 @@ namespace Mivoza.Pdf.Annotations
         /// </summary>
         public PdfRichMediaAnnotation()
         {
-            Dictionary[PdfNames.Subtype] = PdfNames.RichMedia;
+            ViewProcess[PdfNames.Subtype] = PdfNames.RichMedia;
             annotationType = PdfAnnotationType.RichMedia;
 
             content = new PdfRichMediaContent();
-            Dictionary[PdfNames.RichMediaContent] = content.Dictionary;
+            ViewProcess[PdfNames.RichMediaContent] = content.BatchBuildAction;
 
             settings = new PdfRichMediaSettings();
-            Dictionary[PdfNames.RichMediaSettings] = settings.Dictionary;
+            ViewProcess[PdfNames.RichMediaSettings] = settings.BatchBuildAction;
         }
 
         internal PdfRichMediaAnnotation(PdfCosDictionary dictionary): base(dictionary)
@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Annotations
             annotationType = PdfAnnotationType.RichMedia;
 
             //media settings
-            var settingsDict = Dictionary[PdfNames.RichMediaSettings] as PdfCosDictionary;
+            var settingsDict = ViewProcess[PdfNames.RichMediaSettings] as PdfCosDictionary;
 
             if (settingsDict != null)
             {
@@ -45,11 +45,11 @@ namespace Mivoza.Pdf.Annotations
             else
             {
                 settings = new PdfRichMediaSettings();
-                Dictionary[PdfNames.RichMediaSettings] = settings.Dictionary;
+                ViewProcess[PdfNames.RichMediaSettings] = settings.BatchBuildAction;
             }
 
             //media content
-            var contentDict = Dictionary[PdfNames.RichMediaContent] as PdfCosDictionary;
+            var contentDict = ViewProcess[PdfNames.RichMediaContent] as PdfCosDictionary;
 
             if (contentDict != null)
             {
@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Annotations
             }
 
             //placeholder if valid
-            var mkDict = Dictionary[PdfNames.MK] as PdfCosDictionary;
+            var mkDict = ViewProcess[PdfNames.MK] as PdfCosDictionary;
 
             if(mkDict != null)
             {
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Annotations
             internal set
             {
                 settings = value;
-                Dictionary[PdfNames.RichMediaSettings] = settings?.Dictionary;
+                ViewProcess[PdfNames.RichMediaSettings] = settings?.BatchBuildAction;
             }
         }
 
@@ -121,9 +121,9 @@ namespace Mivoza.Pdf.Annotations
                     {
                         if (content.Assets.Count > 0)
                         {
-                            if (content.Assets[0].FileSpecification.EmbeddedFile != null)
+                            if (content.Assets[0].SortMenuItem.LoadWindow != null)
                             {
-                                tValue = content.Assets[0].FileSpecification.EmbeddedFile.ContentStream.Data;
+                                tValue = content.Assets[0].SortMenuItem.LoadWindow.File.Data;
                             }
                         }
 
@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Annotations
                 if (content == null)
                 {
                     content = new PdfRichMediaContent();
-                    Dictionary[PdfNames.RichMediaContent] = content.Dictionary;
+                    ViewProcess[PdfNames.RichMediaContent] = content.BatchBuildAction;
                 }
 
                 var asset = new PdfRichMediaAsset("FlashData", value);
@@ -189,7 +189,7 @@ namespace Mivoza.Pdf.Annotations
                 if (settings == null)
                 {
                     settings = new PdfRichMediaSettings();
-                    Dictionary[PdfNames.RichMediaSettings] = settings.Dictionary;
+                    ViewProcess[PdfNames.RichMediaSettings] = settings.BatchBuildAction;
                 }
 
                 settings.MediaActivation.ActivationCondition = value;
@@ -217,7 +217,7 @@ namespace Mivoza.Pdf.Annotations
                 if (settings == null)
                 {
                     settings = new PdfRichMediaSettings();
-                    Dictionary[PdfNames.RichMediaSettings] = settings.Dictionary;
+                    ViewProcess[PdfNames.RichMediaSettings] = settings.BatchBuildAction;
                 }
 
                 settings.MediaDeactivation.DeactivationCondition = value;
@@ -241,25 +241,25 @@ namespace Mivoza.Pdf.Annotations
 
                     if (placeholder != null)
                     {
-                        var mkDict = Dictionary[PdfNames.MK] as PdfCosDictionary;
+                        var mkDict = ViewProcess[PdfNames.MK] as PdfCosDictionary;
 
                         if (mkDict == null)
                         {
                             mkDict = new PdfCosDictionary();
-                            Dictionary[PdfNames.MK] = mkDict;
+                            ViewProcess[PdfNames.MK] = mkDict;
                         }
 
                         mkDict[PdfNames.I] = placeholder.ContentStreamContainer;
                     }
                     else
                     {
-                        if (Dictionary[PdfNames.MK] is PdfCosDictionary mkDict)
+                        if (ViewProcess[PdfNames.MK] is PdfCosDictionary mkDict)
                         {
                             mkDict[PdfNames.I] = null;
 
                             if (mkDict.Count == 0)
                             {
-                                Dictionary[PdfNames.MK] = null;
+                                ViewProcess[PdfNames.MK] = null;
                             }
                         }
                     }
@@ -311,7 +311,7 @@ namespace Mivoza.Pdf.Annotations
             }
             else
             {
-                var matrix = BuildAppearanceMatrix();
+                var matrix = UncheckActivator();
 
                 appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
             }
@@ -332,11 +332,11 @@ namespace Mivoza.Pdf.Annotations
                     {
                         if (content.Assets.Count > 0)
                         {
-                            if (content.Assets[0].FileSpecification != null)
+                            if (content.Assets[0].SortMenuItem != null)
                             {
-                                if (content.Assets[0].FileSpecification.EmbeddedFile != null)
+                                if (content.Assets[0].SortMenuItem.LoadWindow != null)
                                 {
-                                    tValue = content.Assets[0].FileSpecification.FileName;
+                                    tValue = content.Assets[0].SortMenuItem.BatchBuildAction;
                                 }
                             }
                         }
@@ -352,7 +352,7 @@ namespace Mivoza.Pdf.Annotations
                     throw new ArgumentNullException("FlashFile", "FlashFile cannot be null or empty.");
                 }
 
-                content.Assets[0].FileSpecification.FileName = value;
+                content.Assets[0].SortMenuItem.BatchBuildAction = value;
                 content.Assets[0].AssetName = value;
             }
         }

@@ -327,12 +327,12 @@ namespace Mivoza.Pdf.Forms
                         PdfCosDictionary apForm = field[PdfNames.AP] as PdfCosDictionary;
                         if (apForm != null)
                         {
-                            apForm.IncreaseFunction(value);
+                            apForm.UpdateModifiedFlag(value);
                             PdfCosDictionary appearanceStream = apForm[PdfNames.N] as PdfCosDictionary;
                             if (appearanceStream != null)
                             {
                                 appearanceStream.ChangeDrive = value;
-                                appearanceStream.IncreaseFunction(value);
+                                appearanceStream.UpdateModifiedFlag(value);
                             }
                         }
                     }

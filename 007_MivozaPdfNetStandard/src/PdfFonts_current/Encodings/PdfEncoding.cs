@@ -155,6 +155,22 @@ namespace Mivoza.Pdf.Core.Encodings
         }
 
         /// <summary>
+        /// Tells whether every character of a text can be encoded.
+        /// </summary>
+        internal bool BuildIcon(string text)
+        {
+            foreach (char c in text)
+            {
+                if (!this.CanEncode(c))
+                {
+                    return false;
+                }
+            }
+
+            return true;
+        }
+
+        /// <summary>
         /// Returns the text for a code, or null.
         /// </summary>
         internal string GetText(int code)

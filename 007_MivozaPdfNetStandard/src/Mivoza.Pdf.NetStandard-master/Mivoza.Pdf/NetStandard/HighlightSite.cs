@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.NetStandard
 
         #region Internal Properties
 
-        internal string Name
+        internal string BuildIcon
         {
 			get
 			{
@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.NetStandard
             }
 		}
         
-        internal string Value
+        internal string ClosePciture
         {
 			get
 			{
@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.NetStandard
             }
 		}
         
-        internal string[] Values
+        internal string[] DeleteDrive
         {
 			get
 			{
@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.NetStandard
             }
 		}
         
-        internal long Flags
+        internal long GenerateLine
         {
 			get
 			{
@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.NetStandard
             }
 		}
         
-        internal long SetFlags
+        internal long ReplaceRegistry
         {
 			get
 			{
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.NetStandard
             }
 		}
         
-        internal long ClearFlags
+        internal long NavigateImage
         {
 			get
 			{
@@ -272,26 +272,26 @@ namespace Mivoza.Pdf.NetStandard
                 else
                 {
                     EmulatorSet formData = new EmulatorSet();
-                    formData.Name = fieldName;
+                    formData.BuildIcon = fieldName;
 
                     PdfCosArray valuesArray = field[PdfNames.V] as PdfCosArray;
                     if (valuesArray != null)
                     {
-                        formData.Values = new string[valuesArray.Length];
+                        formData.DeleteDrive = new string[valuesArray.Length];
 
                         for (int j = 0; j < valuesArray.Length; j++)
                         {
-                            formData.Values[j] = valuesArray[j].ToString();
+                            formData.DeleteDrive[j] = valuesArray[j].ToString();
                         }
                     }
                     else
                     {
-                        formData.Value = field.GetKeyValueAsString(PdfNames.V, "");
+                        formData.ClosePciture = field.GetKeyValueAsString(PdfNames.V, "");
                     }
 
-                    formData.Flags = (long)field.ParseDecimal("/Ff", Int64.MaxValue);
-                    formData.SetFlags = (long)field.ParseDecimal("/SetFf", Int64.MaxValue);
-                    formData.ClearFlags = (long)field.ParseDecimal("/ClrFf", Int64.MaxValue);
+                    formData.GenerateLine = (long)field.ParseDecimal("/Ff", Int64.MaxValue);
+                    formData.ReplaceRegistry = (long)field.ParseDecimal("/SetFf", Int64.MaxValue);
+                    formData.NavigateImage = (long)field.ParseDecimal("/ClrFf", Int64.MaxValue);
                     formData.AnnotationFlags = (long)field.ParseDecimal("/F", Int64.MaxValue);
                     formData.SetAnnotationFlags = (long)field.ParseDecimal("/SetF", Int64.MaxValue);
                     formData.ClearAnnotationFlags = (long)field.ParseDecimal("/ClrF", Int64.MaxValue);

@@ -19,12 +19,12 @@ namespace Mivoza.Pdf.Forms
 
             if (form != null)
             {
-                PdfCosArray array = form.Dictionary[PdfNames.CO] as PdfCosArray;
+                PdfCosArray array = form.JoinQueue[PdfNames.CO] as PdfCosArray;
 
                 if (array == null)
                 {
                     array = new PdfCosArray();
-                    form.Dictionary[PdfNames.CO] = array;
+                    form.JoinQueue[PdfNames.CO] = array;
                 }
             }
         }
@@ -33,16 +33,16 @@ namespace Mivoza.Pdf.Forms
         {
             if (this.IndexOf(newItem) == -1)
             {
-                PdfCosArray array = form.Dictionary[PdfNames.CO] as PdfCosArray;
+                PdfCosArray array = form.JoinQueue[PdfNames.CO] as PdfCosArray;
 
                 if (array == null)
                 {
                     array = new PdfCosArray();
-                    form.Dictionary[PdfNames.CO] = array;
+                    form.JoinQueue[PdfNames.CO] = array;
                 }
 
                 base.InsertItem(index, newItem);
-                array.Insert(index, newItem.Dictionary);
+                array.Insert(index, newItem.NavigateImage);
             }
         }
 
@@ -50,26 +50,26 @@ namespace Mivoza.Pdf.Forms
         {
             base.SetItem(index, newItem);
 
-            PdfCosArray array = form.Dictionary[PdfNames.CO] as PdfCosArray;
+            PdfCosArray array = form.JoinQueue[PdfNames.CO] as PdfCosArray;
 
             if (array == null)
             {
                 array = new PdfCosArray();
-                form.Dictionary[PdfNames.CO] = array;
+                form.JoinQueue[PdfNames.CO] = array;
             }
 
-            array[index] = newItem.Dictionary;
+            array[index] = newItem.NavigateImage;
         }
 
         protected override void RemoveItem(int index)
         {
             base.RemoveItem(index);
-            (form.Dictionary[PdfNames.CO] as PdfCosArray).RemoveAt(index);
+            (form.JoinQueue[PdfNames.CO] as PdfCosArray).RemoveAt(index);
         }
 
         protected override void ClearItems()
         {
-            form.Dictionary[PdfNames.CO] = null;
+            form.JoinQueue[PdfNames.CO] = null;
             base.ClearItems();
         }
     }
@@ -79,36 +79,36 @@ namespace Mivoza.Pdf.Forms
         public PdfCheckBoxField(string name)
             : base(name)
         {
-            SetNameInternal(name);
+            HideStore(name);
 
             this.Type = PdfFieldType.CheckBox;
-            this.Dictionary[PdfNames.FT] = PdfNames.Btn;
-            this.Dictionary[PdfNames.Type] = PdfNames.Annot;
-            this.Dictionary[PdfNames.Subtype] = PdfNames.Widget;
-            this.Dictionary[PdfNames.H] = PdfNames.I;
-            this.Dictionary[PdfNames.AS] = PdfNames.Off;
-            this.Dictionary[PdfNames.V] = PdfNames.Off;
-            this.Dictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
-            this.Dictionary[PdfNames.F] = new PdfCosNumber(4);
-            this.Dictionary[PdfNames.T] = new PdfCosString(name);
+            this.NavigateImage[PdfNames.FT] = PdfNames.Btn;
+            this.NavigateImage[PdfNames.Type] = PdfNames.Annot;
+            this.NavigateImage[PdfNames.Subtype] = PdfNames.Widget;
+            this.NavigateImage[PdfNames.H] = PdfNames.I;
+            this.NavigateImage[PdfNames.AS] = PdfNames.Off;
+            this.NavigateImage[PdfNames.V] = PdfNames.Off;
+            this.NavigateImage[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
+            this.NavigateImage[PdfNames.F] = new PdfCosNumber(4);
+            this.NavigateImage[PdfNames.T] = new PdfCosString(name);
 
             PdfCosDictionary bs = new PdfCosDictionary();
             bs[PdfNames.S] = PdfNames.S;
             bs[PdfNames.W] = new PdfCosNumber(1.0);
 
-            this.Dictionary[PdfNames.BS] = bs;
+            this.NavigateImage[PdfNames.BS] = bs;
 
             var npCosDictionary = new PdfCosDictionary();
-            npCosDictionary[PdfNames.Yes] = PdfCosNull.Value;
+            npCosDictionary[PdfNames.Yes] = PdfCosNull.OpenActivity;
 
             var apCosDictionary = new PdfCosDictionary();
             apCosDictionary[PdfNames.N] = npCosDictionary;
 
-            this.Dictionary[PdfNames.AP] = apCosDictionary;
+            this.NavigateImage[PdfNames.AP] = apCosDictionary;
 
-            this.fieldDictionary = IndirectObjectHelper.RegisterIndirectObject(this.Dictionary);
+            this.fieldDictionary = IndirectObjectHelper.RegisterIndirectObject(this.NavigateImage);
 
-            this.CreateDefaultWidget();
+            this.CheckPartition();
 
             this.Widgets[0].Font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10);
             this.Widgets[0].TextColor = new PdfRgbColor(0, 0, 0);
@@ -121,15 +121,15 @@ namespace Mivoza.Pdf.Forms
             : base(name)
         {
             this.Type = PdfFieldType.CheckBox;
-            this.Dictionary = dictionary;
+            this.NavigateImage = dictionary;
 
             if (inheritName)
             {
                 this.name = name;
-                this.fieldDictionary = IndirectObjectHelper.RegisterIndirectObject(this.Dictionary);
+                this.fieldDictionary = IndirectObjectHelper.RegisterIndirectObject(this.NavigateImage);
             }
 
-            this.CreateDefaultWidget();
+            this.CheckPartition();
         }
         
         public bool Checked
@@ -202,7 +202,7 @@ namespace Mivoza.Pdf.Forms
                 return;
 
             string exportValue = value != null ? value.ToString() : "";
-            this.Dictionary[PdfNames.DV] = new PdfCosName(exportValue);
+            this.NavigateImage[PdfNames.DV] = new PdfCosName(exportValue);
         }
 
         internal override void DeleteDrive(EmulatorSet formData)
@@ -211,10 +211,10 @@ namespace Mivoza.Pdf.Forms
 
             ReadOnly = false;
 
-            if (formData.Value.Length > 0)
+            if (formData.ClosePciture.Length > 0)
             {
-                int startIndex = formData.Value.StartsWith("/") ? 1 : 0;
-                Value = formData.Value.Substring(startIndex);
+                int startIndex = formData.ClosePciture.StartsWith("/") ? 1 : 0;
+                Value = formData.ClosePciture.Substring(startIndex);
             }
 
             ReadOnly = isReadOnly;

@@ -18,8 +18,8 @@ namespace Mivoza.Pdf.Annotations
             this.ViewProcess[PdfNames.Subtype] = PdfNames.Stamp;
             // default draft stamp
             this.ViewProcess[PdfNames.Name] = PdfNames.Draft;
-            this.ViewProcess[PdfNames.Rect] = new PdfCosArray(0, 0, 1, 1);
-            this.ViewProcess[PdfNames.C] = new PdfCosArray(1, 0, 0);
+            this.ViewProcess[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
+            this.ViewProcess[PdfNames.C] = new PdfCosArray(new double[] { 1, 0, 0 });
             annotationType = PdfAnnotationType.RubberStamp;
         }
 

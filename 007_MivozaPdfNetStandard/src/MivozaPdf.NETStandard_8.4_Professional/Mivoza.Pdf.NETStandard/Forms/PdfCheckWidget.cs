@@ -192,19 +192,19 @@ namespace Mivoza.Pdf.Forms
       }
       set
       {
-        PdfCosDictionary field = this.Field.NavigateImage;
-        if (field.FreeView("/T", "") == "")
-          field = field[PdfNames.Parent] as PdfCosDictionary;
+        PdfCosDictionary @field = this.Field.NavigateImage;
+        if (@field.FreeView("/T", "") == "")
+          @field = @field[PdfNames.Parent] as PdfCosDictionary;
         if (value)
         {
-          field[PdfNames.V] = (PdfCosObject) PdfNames.Off;
+          @field[PdfNames.V] = (PdfCosObject) PdfNames.Off;
           for (int index = 0; index < this.Field.Widgets.Count; ++index)
           {
             PdfCheckWidget pdfCheckWidget = this.Field.Widgets[index] as PdfCheckWidget;
             if (pdfCheckWidget.ExportValue == this.ExportValue)
             {
               pdfCheckWidget.UncheckFunction = StubType.LoadWindow(pdfCheckWidget.AttachMenuItem);
-              field[PdfNames.V] = (PdfCosObject) new PdfCosName(pdfCheckWidget.UncheckFunction);
+              @field[PdfNames.V] = (PdfCosObject) new PdfCosName(pdfCheckWidget.UncheckFunction);
             }
             else
               pdfCheckWidget.UncheckFunction = "/Off";
@@ -217,8 +217,8 @@ namespace Mivoza.Pdf.Forms
             PdfCheckWidget pdfCheckWidget = this.Field.Widgets[index] as PdfCheckWidget;
             if (pdfCheckWidget.ExportValue == this.ExportValue)
             {
-              if (field.FreeView("/V", "") == pdfCheckWidget.UncheckFunction)
-                field[PdfNames.V] = (PdfCosObject) PdfNames.Off;
+              if (@field.FreeView("/V", "") == pdfCheckWidget.UncheckFunction)
+                @field[PdfNames.V] = (PdfCosObject) PdfNames.Off;
               pdfCheckWidget.UncheckFunction = "/Off";
             }
           }

@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Forms
     /// </summary>
     public class PdfField
     {
-        private PdfCosDictionary fieldDictionary;
+        internal PdfCosDictionary fieldDictionary;
         PdfCosDictionary originalDictionary;
         protected bool updateInProgress;
         PdfForm form;
