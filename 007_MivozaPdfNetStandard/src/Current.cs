@@ -21,8 +21,8 @@ namespace Mivoza.Pdf.NetStandard
         {
             DatabaseEventArgs reader = new DatabaseEventArgs(stream);
             ActivatorLayout header = ReadHeader(reader);
-            ActivityLoader extendedMetrics = ReadExtendedMetrics(reader, header.keywordsCollection);
-            string fontName = ReadFontName(reader, header.keywordsHeader);
+            ActivityLoader extendedMetrics = ReadExtendedMetrics(reader, (long)header.keywordsCollection);
+            string fontName = ReadFontName(reader, (long)header.keywordsHeader);
             if (fontName == "")
             {
                 int start = this.propStoreID.LastIndexOf(@"\");
@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.NetStandard
                 end = end == -1 ? this.propStoreID.Length : end;
                 fontName = this.propStoreID.Substring(start, (end - start));
             }
-            int[] widths = ReadWidths(reader, header.timerHeader, header.messageHandle, header.windowCount);
+            int[] widths = ReadWidths(reader, (long)header.timerHeader, header.messageHandle, header.windowCount);
             ToolboxScope metrics = new ToolboxScope();
             metrics.CheckPartition = fontName;
             metrics.OrderPartition = ((header.sessionSet & 1) != 1 && header.addressCache != header.childVersion) ? false : true;

@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="key">Key.</param>
         /// <param name="defaultValue">Default value.</param>
         /// <returns>PdfCosDictionaryContainer.</returns>
-        internal PdfCosDictionaryContainer GetKeyValueAsDictionary(string key, PdfCosDictionaryContainer defaultValue)
+        internal PdfCosDictionaryContainer ReplaceBuilder(string key, PdfCosDictionaryContainer defaultValue)
         {
             PdfCosDictionaryContainer keyDict = this[key] as PdfCosDictionaryContainer;
             if (keyDict != null)
