@@ -53,6 +53,8 @@ namespace Xamarin.Forms.Platform.Android
             Finish();
         }
 
+        static void MainThread(Action action) => Device.InvokeOnMainThreadAsync(action).Wait();
+
         /// <summary>The back key: what `back` does on the console.</summary>
         public virtual void OnBackPressed() => ConsoleScreen.Execute("back");
 
@@ -60,6 +62,7 @@ namespace Xamarin.Forms.Platform.Android
         {
             if (IsFinishing) return;
             IsFinishing = true;
+            if (application != null) MainThread(application.SendSleep);
             OnPause();
             OnStop();
             OnDestroy();

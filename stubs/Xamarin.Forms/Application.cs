@@ -64,14 +64,17 @@ namespace Xamarin.Forms
         protected virtual void OnSleep() { }
         protected virtual void OnResume() { }
 
-        internal void SendStart()
+        /// <summary>The platform starts the app: OnStart, then the top page appears.</summary>
+        public void SendStart()
         {
             IsRunning = true;
             OnStart();
             if (modalStack.Count > 0) modalStack[modalStack.Count - 1].SendAppearing(); else mainPage?.SendAppearing();
         }
-        internal void SendSleep() => OnSleep();
-        internal void SendResume() => OnResume();
+        /// <summary>The platform sends the app to the background (the activity pauses).</summary>
+        public void SendSleep() => OnSleep();
+        /// <summary>The platform brings the app back.</summary>
+        public void SendResume() => OnResume();
 
         /// <summary>The page on top: the last modal page, else the main page.</summary>
         internal Page TopPage => modalStack.Count > 0 ? modalStack[modalStack.Count - 1] : mainPage;

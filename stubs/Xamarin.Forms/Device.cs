@@ -29,6 +29,7 @@ namespace Xamarin.Forms
 
         public static Task InvokeOnMainThreadAsync(Action action)
         {
+            if (MainThread.IsMainThread) { action(); return Task.CompletedTask; }
             var tcs = new TaskCompletionSource<bool>();
             MainThread.Enqueue(() => { try { action(); tcs.SetResult(true); } catch (Exception e) { tcs.SetException(e); } });
             return tcs.Task;
