@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Graphics
 		public void Compress()
 		{
 			this.ReduceGroup[PdfNames.Filter] = PdfNames.FlateDecode;
-			this.ReduceGroup.InternalStream = (this.ReduceGroup.InternalStream.FlateEncode() as PdfBlockStream);
+			this.ReduceGroup.InternalStream = LineType.OrderQueue(this.ReduceGroup.InternalStream);
 			PdfCosArray pdfCosArray = this.graphicsContainer.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
 			int index = pdfCosArray.IndexOf(this.ReduceGroup);
 			this.ReduceGroup = new PdfCosStream();
@@ -108,12 +108,12 @@ namespace Mivoza.Pdf.Graphics
 				pdfPage.OptionalContentGroups.Add(ocg);
 				pdfPage.OptionalContentGroups.SortMenuItem = false;
 			}
-			this.ReduceGroup.InternalStream.SupportJoin(ocg.Name);
+			ActionSet.AttachMenuItem(this.ReduceGroup.InternalStream, ocg.Name);
 		}
 
 		public void EndOptionalContentGroup()
 		{
-			this.ReduceGroup.InternalStream.StopEditing();
+			ActionSet.UncheckFunction(this.ReduceGroup.InternalStream);
 		}
 
 		private PdfCosStream gsStream;
