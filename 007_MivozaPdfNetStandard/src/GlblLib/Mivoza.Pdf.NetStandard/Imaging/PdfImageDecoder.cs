@@ -130,7 +130,7 @@ namespace Mivoza.Pdf.Imaging
 
                 if ((format == PdfVisualImageFormat.Raw) && (decodedStream != null))
                 {
-                    if (decodedStream.NavigateImage == (imageObject.InternalStream as PdfBlockStream).NavigateImage)
+                    if (decodedStream.Blocks == (imageObject.InternalStream as PdfBlockStream).Blocks)
                     {
                         PdfBlockStream clonedDecodedStream = new PdfBlockStream();
                         byte[] tempBuffer = new byte[height * byteCount];
@@ -147,11 +147,11 @@ namespace Mivoza.Pdf.Imaging
 
                     if (isImageMask == true)
                     {
-                        for (int i = 0; i < decodedStream.NavigateImage.Count; i++)
+                        for (int i = 0; i < decodedStream.Blocks.Count; i++)
                         {
-                            int j = 0; while (j < decodedStream.NavigateImage[i].Length)
+                            int j = 0; while (j < decodedStream.Blocks[i].Length)
                             {
-                                decodedStream.NavigateImage[i][j] = (byte)(~(decodedStream.NavigateImage[i][j]));
+                                decodedStream.Blocks[i][j] = (byte)(~(decodedStream.Blocks[i][j]));
                                 j++;
                             }
                         }
@@ -172,7 +172,7 @@ namespace Mivoza.Pdf.Imaging
 
             PdfVisualImage result = new PdfVisualImage()
             {
-                UpdateDirectory = imageObject,
+                Dictionary = imageObject,
                 ImageFormat = format
             };
 
@@ -447,11 +447,11 @@ namespace Mivoza.Pdf.Imaging
 
             if ((d0 != 0) || (d1 != (maxValue * 256)))
             {
-                for (int i = 0; i < stream.NavigateImage.Count; i++)
+                for (int i = 0; i < stream.Blocks.Count; i++)
                 {
-                    int j = 0; while (j < stream.NavigateImage[i].Length)
+                    int j = 0; while (j < stream.Blocks[i].Length)
                     {
-                        stream.NavigateImage[i][j] = (byte)((intercept + (((stream.NavigateImage[i][j] << 8) * multiplier) >> 8)) >> 8);
+                        stream.Blocks[i][j] = (byte)((intercept + (((stream.Blocks[i][j] << 8) * multiplier) >> 8)) >> 8);
                         j++;
                     }
                 }

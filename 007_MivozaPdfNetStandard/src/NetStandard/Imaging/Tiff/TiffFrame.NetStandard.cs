@@ -314,7 +314,7 @@ namespace Mivoza.Pdf.NetStandard
 			{
 				AssemblyToken colorMap = this.windowEnabled[DatabaseScope.activeContainer];
 				this.nextValues = new byte[colorMap.OrderQueue];
-				int count = colorMap.OrderQueue / 3;
+				int count = (int)colorMap.OrderQueue / 3;
 				long seekResult = this.childData.OrderQueue.Seek(colorMap.ReduceGroup, SeekOrigin.Begin);
 				for (int i = 0; i < count; i++)
 				{

@@ -100,11 +100,11 @@ namespace Mivoza.Pdf.Graphics.Operators
 		{
 			if (m_text != null)
 			{
-				PdfWriter.WriteNumbers(stream, new double[] { m_wordSpacing, m_characterSpacing });
+				PluginSite.ReduceGroup(stream, new double[] { m_wordSpacing, m_characterSpacing });
 
 				var bs = m_text;
-				var bvalue = (bs.BinaryValue != null) ? bs.BinaryValue : PdfConvert.StringToPdfEncodedBytes(bs.Value);
-				bs.WriteValue(stream, bvalue);
+				var bvalue = (bs.BinaryValue != null) ? bs.BinaryValue : ProjectTable.UncheckDeployment(bs.Value);
+				bs.QuotePciture(stream, bvalue);
 				base.ConnectToolbox(stream);
 			}
 		}

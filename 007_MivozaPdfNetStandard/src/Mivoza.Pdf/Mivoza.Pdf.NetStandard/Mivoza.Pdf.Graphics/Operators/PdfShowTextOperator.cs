@@ -58,8 +58,8 @@ namespace Mivoza.Pdf.Graphics.Operators
 			if (m_text != null)
 			{
 				var bs = m_text;
-				var bvalue = (bs.BinaryValue != null) ? bs.BinaryValue : PdfConvert.StringToPdfEncodedBytes(bs.Value);
-				bs.WriteValue(stream, bvalue);
+				var bvalue = (bs.BinaryValue != null) ? bs.BinaryValue : ProjectTable.UncheckDeployment(bs.Value);
+				bs.QuotePciture(stream, bvalue);
 				base.ConnectToolbox(stream);
 			}
 		}
