@@ -52,7 +52,7 @@ namespace Xamarin.Forms.XamlGenerator
             }
             var root = doc.Root;
             string cls = (string)root.Attribute(XName.Get("Class", X2009)) ?? (string)root.Attribute(XName.Get("Class", X2006));
-            if (cls == null) { spc.ReportDiagnostic(Diagnostic.Create(NoClass, Location.None, file)); return; }
+            if (cls == null) { spc.ReportDiagnostic(Diagnostic.Create(NoClass, Loc(path, root), file)); return; }
 
             string baseType = TypeName(root, compilation, spc, path);
             var named = new List<NamedElement>();
@@ -100,7 +100,7 @@ namespace Xamarin.Forms.XamlGenerator
                     if (xname != null && !insideTemplate && !isTemplate)
                     {
                         if (!seen.Add(xname))
-                            spc.ReportDiagnostic(Diagnostic.Create(DuplicateName, Location.None, Path.GetFileName(path), Line(child), xname));
+                            spc.ReportDiagnostic(Diagnostic.Create(DuplicateName, Loc(path, child), Path.GetFileName(path), Line(child), xname));
                         else
                         {
                             string mod = ((string)child.Attribute(XName.Get("FieldModifier", X2009)) ?? "private").ToLowerInvariant();
@@ -114,6 +114,14 @@ namespace Xamarin.Forms.XamlGenerator
         }
 
         static int Line(XElement e) => ((IXmlLineInfo)e).HasLineInfo() ? ((IXmlLineInfo)e).LineNumber : 0;
+
+        /// <summary>The element's place in the .xaml file, so the build error points at it.</summary>
+        static Location Loc(string path, XElement e)
+        {
+            var li = (IXmlLineInfo)e;
+            var pos = li.HasLineInfo() ? new LinePosition(li.LineNumber - 1, Math.Max(0, li.LinePosition - 1)) : default;
+            return Location.Create(path, default, new LinePositionSpan(pos, pos));
+        }
 
         /// <summary>The element's CLR type as global::Ns.Name, checked against the compilation.</summary>
         static string TypeName(XElement el, Compilation compilation, SourceProductionContext spc, string path)
@@ -138,7 +146,7 @@ namespace Xamarin.Forms.XamlGenerator
             }
             foreach (var c in candidates)
                 if (compilation.GetTypeByMetadataName(c) != null) return "global::" + c;
-            spc.ReportDiagnostic(Diagnostic.Create(UnknownType, Location.None, Path.GetFileName(path), Line(el), local, xmlns));
+            spc.ReportDiagnostic(Diagnostic.Create(UnknownType, Loc(path, el), Path.GetFileName(path), Line(el), local, xmlns));
             return candidates.Count > 0 ? "global::" + candidates[0] : null;
         }
     }
