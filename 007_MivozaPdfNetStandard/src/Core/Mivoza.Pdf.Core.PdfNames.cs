@@ -100,6 +100,8 @@ namespace Mivoza.Pdf.Core
         public static readonly PdfCosName Btn = Create("/Btn");
         public static readonly PdfCosName ByteRange = Create("/ByteRange");
         public static readonly PdfCosName C = Create("/C");
+        public static readonly PdfCosName C0 = Create("/C0");
+        public static readonly PdfCosName C1 = Create("/C1");
         public static readonly PdfCosName C2W = Create("/C2W");
         public static readonly PdfCosName CA = Create("/CA");
         public static readonly PdfCosName ca = Create("/ca");

@@ -71,6 +71,8 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
             this.LineSpacing = source.LineSpacing;
             this.LineSpacingMode = source.LineSpacingMode;
             this.HorizontalAlign = source.HorizontalAlign;
+            this.BackgroundColor = source.BackgroundColor;
+            this.BackgroundBaselineOffset = source.BackgroundBaselineOffset;
         }
 
         /// <summary>
@@ -125,6 +127,16 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
         /// Gets or sets the horizontal alignment of the lines.
         /// </summary>
         public PdfStringHorizontalAlign HorizontalAlign { get; set; }
+
+        /// <summary>
+        /// Gets or sets the brush the paragraph area is filled with; null for none.
+        /// </summary>
+        public PdfBrush BackgroundColor { get; set; }
+
+        /// <summary>
+        /// Gets or sets how far the paragraph background reaches below the end of the paragraph (its spacing after included).
+        /// </summary>
+        public double BackgroundBaselineOffset { get; set; }
 
         /// <summary>
         /// Splits the text blocks into words: a word runs up to and including the spaces after it, or up to and

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Core;
+using Mivoza.Pdf.Core.Encodings;
 using System.Collections.ObjectModel;
 
 
