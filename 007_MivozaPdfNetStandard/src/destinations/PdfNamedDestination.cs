@@ -23,16 +23,6 @@ namespace Mivoza.Pdf.Destinations
 		}
 
 		/// <summary>
-		/// Initializes a new instance of the PdfNamedDestination class.
-		/// </summary>
-		/// <param name="name">Destination name.</param>
-		public PdfNamedDestination(string name)
-			: this()
-		{
-			Name = name;
-		}
-
-		/// <summary>
 		/// Initializes a named destination from a /Dests entry: a dictionary whose /D entry is the destination array.
 		/// </summary>
 		internal PdfNamedDestination(PdfCosDictionary namedDestinationDictionary)

@@ -49,61 +49,6 @@ namespace Mivoza.Pdf.Annotations
         }
 
         /// <summary>
-        /// Gets or sets the name of the icon: Graph, PushPin, Paperclip or Tag; other names are written escaped.
-        /// </summary>
-        public string IconName
-        {
-            get
-            {
-                return StubType.LoadWindow(this.ViewProcess.FreeView("/Name", "/PushPin").Substring(1));
-            }
-            set
-            {
-                if (string.IsNullOrEmpty(value))
-                {
-                    throw new ArgumentNullException("IconName");
-                }
-                this.ViewProcess[PdfNames.Name] = new PdfCosName("/" + StubType.ExtractAddin(value));
-            }
-        }
-
-        /// <summary>
-        /// Gets or sets the name of the attached file.
-        /// </summary>
-        public string FileName
-        {
-            get
-            {
-                return this.fileSpecification == null ? string.Empty : this.fileSpecification.BatchBuildAction;
-            }
-            set
-            {
-                this.EnsureFile();
-                this.fileSpecification.BatchBuildAction = value;
-            }
-        }
-
-        /// <summary>
-        /// Gets or sets the content of the attached file.
-        /// </summary>
-        public byte[] Payload
-        {
-            get
-            {
-                if (this.fileSpecification == null || this.fileSpecification.LoadWindow == null || this.fileSpecification.LoadWindow.File == null)
-                {
-                    return null;
-                }
-                return this.fileSpecification.LoadWindow.File.Data;
-            }
-            set
-            {
-                this.EnsureFile();
-                this.fileSpecification.LoadWindow.File.Data = value;
-            }
-        }
-
-        /// <summary>
         /// Gets or sets the position of the icon's top left corner, in visual (top-down) page coordinates.
         /// The icon keeps its size.
         /// </summary>
@@ -124,23 +69,6 @@ namespace Mivoza.Pdf.Annotations
                 double width = rectangle != null && rectangle.Width > 0 ? rectangle.Width : IconSize;
                 double height = rectangle != null && rectangle.Height > 0 ? rectangle.Height : IconSize;
                 this.VisualRectangle = new PdfVisualRectangle(value.X, value.Y, width, height);
-            }
-        }
-
-        private void EnsureFile()
-        {
-            if (this.fileSpecification == null)
-            {
-                this.fileSpecification = new ComponentContext();
-                this.ViewProcess[PdfNames.FS] = this.fileSpecification.EditStore;
-            }
-            if (this.fileSpecification.LoadWindow == null)
-            {
-                this.fileSpecification.LoadWindow = new EmbeddedFilesDictionary();
-            }
-            if (this.fileSpecification.LoadWindow.File == null)
-            {
-                this.fileSpecification.LoadWindow.File = new EmbeddedFileStream();
             }
         }
     }

@@ -36,48 +36,6 @@ namespace Mivoza.Pdf.Annotations
         }
 
         /// <summary>
-        /// Gets or sets the name of the icon (see <see cref="PdfTextAnnotationName"/>).
-        /// </summary>
-        public string IconName
-        {
-            get
-            {
-                return StubType.LoadWindow(this.ViewProcess.FreeView("/Name", "/Note").Substring(1));
-            }
-            set
-            {
-                if (string.IsNullOrEmpty(value))
-                {
-                    throw new ArgumentNullException("IconName");
-                }
-                if (PdfTextAnnotationName.UncheckDeployment(value))
-                {
-                    this.ViewProcess[PdfNames.Name] = new PdfCosName("/" + value);
-                }
-                else
-                {
-                    this.ViewProcess[PdfNames.Name] = new PdfCosName("/" + StubType.ExtractAddin(value));
-                }
-            }
-        }
-
-        /// <summary>
-        /// Gets or sets a value indicating whether the note is initially displayed open.
-        /// </summary>
-        public bool Open
-        {
-            get
-            {
-                PdfCosBoolean open = this.ViewProcess["/Open"] as PdfCosBoolean;
-                return open != null && open.Value;
-            }
-            set
-            {
-                this.ViewProcess["/Open"] = new PdfCosBoolean(value);
-            }
-        }
-
-        /// <summary>
         /// Gets or sets the position of the icon's top left corner, in visual (top-down) page coordinates.
         /// The icon keeps its size.
         /// </summary>
