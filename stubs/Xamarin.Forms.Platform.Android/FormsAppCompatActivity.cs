@@ -1,7 +1,8 @@
 // Stands in for Xamarin.Forms.Platform.Android's activities (FormsAppCompatActivity, FormsApplicationActivity): the
 // head's MainActivity derives from one and calls LoadApplication(new App()). Loading starts the app on the console
 // (ConsoleScreen.Start) and, when the console is interactive, reads commands from stdin on a thread of its own
-// until `quit`, which finishes the activity.
+// until `quit`, which finishes the activity. The life-cycle (OnCreate ... OnDestroy) is Android.App.Activity's; the
+// launcher (Android.App.ActivityThread) starts the head's MainLauncher activity.
 using System;
 using System.Threading;
 using Android.App;
@@ -16,24 +17,6 @@ namespace Xamarin.Forms.Platform.Android
 
         Application application;
         Thread console;
-
-        /// <summary>True once finished (the user quit or went back from the first page).</summary>
-        public bool IsFinishing { get; private set; }
-
-        protected virtual void OnCreate(Bundle savedInstanceState) { }
-        protected virtual void OnStart() { }
-        protected virtual void OnResume() { }
-        protected virtual void OnPause() { }
-        protected virtual void OnStop() { }
-        protected virtual void OnDestroy() { }
-
-        /// <summary>What the launcher calls to start the activity, as Android does: OnCreate, OnStart, OnResume.</summary>
-        public void Launch(Bundle savedInstanceState = null)
-        {
-            OnCreate(savedInstanceState);
-            OnStart();
-            OnResume();
-        }
 
         /// <summary>Shows the app: its first page appears on the console.</summary>
         protected void LoadApplication(Application application)
@@ -56,19 +39,15 @@ namespace Xamarin.Forms.Platform.Android
         static void MainThread(Action action) => Device.InvokeOnMainThreadAsync(action).Wait();
 
         /// <summary>The back key: what `back` does on the console.</summary>
-        public virtual void OnBackPressed() => ConsoleScreen.Execute("back");
+        public override void OnBackPressed() => ConsoleScreen.Execute("back");
 
-        public virtual void Finish()
+        /// <summary>Leaving: the app goes to sleep, then the activity closes (OnPause, OnStop, OnDestroy).</summary>
+        public override void Finish()
         {
             if (IsFinishing) return;
-            IsFinishing = true;
             if (application != null) MainThread(application.SendSleep);
-            OnPause();
-            OnStop();
-            OnDestroy();
+            base.Finish();
         }
-
-        public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, global::Android.Content.PM.Permission[] grantResults) { }
     }
 
     public class FormsApplicationActivity : FormsAppCompatActivity { }
