@@ -320,7 +320,7 @@ namespace Mivoza.Pdf.FlowDocument
             }
 
             PdfFormattedTextBlock block = new PdfFormattedTextBlock((fakeHeading.FormattedHeadingText.Paragraphs[0].Blocks[0] as PdfFormattedTextBlock));
-            block.Text = fakeHeading.HeadingNumberingText + " ";
+            block.Text = fakeHeading.HeadingNumberText + " ";
 
             fakeHeading.FormattedHeadingText.Paragraphs[0].Blocks.Insert(0, block);
         }

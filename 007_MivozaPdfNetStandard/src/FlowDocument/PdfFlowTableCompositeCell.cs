@@ -37,13 +37,13 @@ namespace Mivoza.Pdf.FlowDocument
 			if (source.Borders != null)
 			{
 				Borders = new PdfFlowContentBorders(source.Borders);
-				BuildBookmark = source.BuildBookmark;
+				DrawBorders = source.DrawBorders;
 			}
 
 			HorizontalAlign = source.HorizontalAlign;
-			DeployEditor = false;
+			DeployHorizontalAlign = false;
 			VerticalAlign = source.VerticalAlign;
-			DisposeEditor = false;
+			DeployVerticalAlign = false;
 			ColSpan = source.ColSpan;
 			RowSpan = source.RowSpan;
 
@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.FlowDocument
 
 		internal override PdfFlowTableCell CreateInverseCell()
 		{
-			PdfFlowTableCompositeCell newCell = AddPackage() as PdfFlowTableCompositeCell;
+			PdfFlowTableCompositeCell newCell = Clone() as PdfFlowTableCompositeCell;
 			newCell.containerCollection.Clear();
 			return newCell;
 		}
@@ -87,13 +87,13 @@ namespace Mivoza.Pdf.FlowDocument
 				widthForCellHeight = propStoreID;
 
 				cellHeight = 0;
-				PdfPen leftBorderPen = ConnectDatabase();
+				PdfPen leftBorderPen = BorderTop;
 				double leftBorderWidth = leftBorderPen == null ? 0 : leftBorderPen.Width / 2;
-				PdfPen topBorderPen = UpdateFile();
+				PdfPen topBorderPen = BorderRight;
 				double topBorderWidth = topBorderPen == null ? 0 : topBorderPen.Width / 2;
-				PdfPen rightBorderPen = ShowSolution();
+				PdfPen rightBorderPen = BorderBottom;
 				double rightBorderWidth = rightBorderPen == null ? 0 : rightBorderPen.Width / 2;
-				PdfPen bottomBorderPen = FindProcess();
+				PdfPen bottomBorderPen = BorderLeft;
 				double bottomBorderWidth = bottomBorderPen == null ? 0 : bottomBorderPen.Width / 2;
 
 				cellHeight = InnerMargins.Top + InnerMargins.Bottom + leftBorderWidth + rightBorderWidth;
@@ -115,13 +115,13 @@ namespace Mivoza.Pdf.FlowDocument
 			PdfFlowTableCompositeCell fulfilledCell = null;
 			PdfFlowTableCompositeCell unfulfilledCell = this;
 
-			PdfPen leftBorderPen = ConnectDatabase();
+			PdfPen leftBorderPen = BorderTop;
 			double leftBorderWidth = leftBorderPen == null ? 0 : leftBorderPen.Width / 2;
-			PdfPen topBorderPen = ShowSolution();
+			PdfPen topBorderPen = BorderBottom;
 			double topBorderWidth = topBorderPen == null ? 0 : topBorderPen.Width / 2;
-			PdfPen rightBorderPen = FindProcess();
+			PdfPen rightBorderPen = BorderLeft;
 			double rightBorderWidth = rightBorderPen == null ? 0 : rightBorderPen.Width / 2;
-			PdfPen bottomBorderPen = UpdateFile();
+			PdfPen bottomBorderPen = BorderRight;
 			double bottomBorderWidth = bottomBorderPen == null ? 0 : bottomBorderPen.Width / 2;
 
 			double contentWidth = propStoreID - InnerMargins.Left - InnerMargins.Right - rightBorderWidth - bottomBorderWidth;
@@ -144,8 +144,8 @@ namespace Mivoza.Pdf.FlowDocument
 
 			if (availableHeight < 0)
 			{
-				fulfilledCell = (PdfFlowTableCompositeCell)AllocateClient();
-				fulfilledCell.CleanSolution = true;
+				fulfilledCell = (PdfFlowTableCompositeCell)CreateInverseCell();
+				fulfilledCell.DeployBorders = true;
 
 				unfulfilledCell = this;
 			}
@@ -155,16 +155,16 @@ namespace Mivoza.Pdf.FlowDocument
 
 				if (splittedFlowContent[0] == null && availableContentIndex == 0)
 				{
-					fulfilledCell = (PdfFlowTableCompositeCell)AllocateClient();
-					fulfilledCell.CleanSolution = true;
+					fulfilledCell = (PdfFlowTableCompositeCell)CreateInverseCell();
+					fulfilledCell.DeployBorders = true;
 					unfulfilledCell = this;
 				}
 				else
 				{
-					fulfilledCell = (PdfFlowTableCompositeCell)AllocateClient();
+					fulfilledCell = (PdfFlowTableCompositeCell)CreateInverseCell();
 					fulfilledCell.InnerMargins.Bottom = 0;
 
-					unfulfilledCell = (PdfFlowTableCompositeCell)AllocateClient();
+					unfulfilledCell = (PdfFlowTableCompositeCell)CreateInverseCell();
 					unfulfilledCell.InnerMargins.Top = 0;
 
 					for (int j = 0; j < availableContentIndex; j++)
@@ -186,10 +186,10 @@ namespace Mivoza.Pdf.FlowDocument
 			}
 			else
 			{
-				fulfilledCell = (PdfFlowTableCompositeCell)AddPackage();
+				fulfilledCell = (PdfFlowTableCompositeCell)Clone();
 				fulfilledCell.InnerMargins.Bottom = 0;
 
-				unfulfilledCell = (PdfFlowTableCompositeCell)AllocateClient();
+				unfulfilledCell = (PdfFlowTableCompositeCell)CreateInverseCell();
 			}
 
 			return new PdfFlowTableCell[] { fulfilledCell, unfulfilledCell };
@@ -197,21 +197,21 @@ namespace Mivoza.Pdf.FlowDocument
 
 		internal override void Draw(PdfGraphics propStoreID, int keywordsList, double colorLength, double filterDisposed, double childData, double windowEnabled)
 		{
-			SortFunction(propStoreID, keywordsList, colorLength, filterDisposed, childData, windowEnabled);
+			PreDraw(propStoreID, keywordsList, colorLength, filterDisposed, childData, windowEnabled);
 
-			PdfPen leftBorderPen = ConnectDatabase();
+			PdfPen leftBorderPen = BorderTop;
 			double leftBorderWidth = leftBorderPen == null ? 0 : leftBorderPen.Width / 2;
-			PdfPen topBorderPen = UpdateFile();
+			PdfPen topBorderPen = BorderRight;
 			double topBorderWidth = topBorderPen == null ? 0 : topBorderPen.Width / 2;
-			PdfPen rightBorderPen = ShowSolution();
+			PdfPen rightBorderPen = BorderBottom;
 			double rightBorderWidth = rightBorderPen == null ? 0 : rightBorderPen.Width / 2;
-			PdfPen bottomBorderPen = FindProcess();
+			PdfPen bottomBorderPen = BorderLeft;
 			double bottomBorderWidth = bottomBorderPen == null ? 0 : bottomBorderPen.Width / 2;
 
 			double width = childData - InnerMargins.Left - InnerMargins.Right - bottomBorderWidth - topBorderWidth;
 			double height = windowEnabled - InnerMargins.Top - InnerMargins.Bottom - leftBorderWidth - rightBorderWidth;
 
-			ShowControl(propStoreID, leftBorderPen, topBorderPen, rightBorderPen, bottomBorderPen, colorLength, filterDisposed, childData, windowEnabled);
+			PostDraw(propStoreID, leftBorderPen, topBorderPen, rightBorderPen, bottomBorderPen, colorLength, filterDisposed, childData, windowEnabled);
 
 			double contentLeftOffset = colorLength + InnerMargins.Left + bottomBorderWidth;
 			double contentTop = filterDisposed + InnerMargins.Top + leftBorderWidth;
@@ -221,10 +221,10 @@ namespace Mivoza.Pdf.FlowDocument
 			switch (VerticalAlign)
 			{
 				case PdfGraphicAlign.Center:
-					contentTop = filterDisposed + (windowEnabled - OrderMethod(childData)) / 2 + InnerMargins.Top + leftBorderWidth;
+					contentTop = filterDisposed + (windowEnabled - GetCellHeight(childData)) / 2 + InnerMargins.Top + leftBorderWidth;
 					break;
 				case PdfGraphicAlign.Far:
-					contentTop = filterDisposed + windowEnabled - OrderMethod(childData) + InnerMargins.Top + leftBorderWidth;
+					contentTop = filterDisposed + windowEnabled - GetCellHeight(childData) + InnerMargins.Top + leftBorderWidth;
 					break;
 				default:
 					break;

@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.FlowDocument
 			}
 		}
 
-		internal virtual PdfFlowTableRow CreateInverseRow()
+		internal virtual PdfFlowTableRow LoadWindow()
 		{
 			PdfFlowTableRow row = new PdfFlowTableRow();
 			row.EnableRowSplit = _enableSplit;

@@ -143,9 +143,9 @@ namespace Mivoza.Pdf.FlowDocument
                 stringCell.Content = strCell.Content;
                 stringCell.Font = strCell.Font;
                 stringCell.HorizontalAlign = strCell.HorizontalAlign;
-                stringCell.DeployEditor = strCell.DeployEditor;
+                stringCell.DeployHorizontalAlign = strCell.DeployHorizontalAlign;
                 stringCell.VerticalAlign = strCell.VerticalAlign;
-                stringCell.DisposeEditor = strCell.DisposeEditor;
+                stringCell.DeployVerticalAlign = strCell.DeployVerticalAlign;
                 stringCell.InnerMargins = new PdfFlowContentMargins(strCell.InnerMargins);
                 stringCell.Multiline = strCell.Multiline;
 
@@ -373,7 +373,7 @@ namespace Mivoza.Pdf.FlowDocument
                 {
                     if (j == firstRowIndex)
                     {
-                        if (!(rowMap[j].ReduceGroup && rowMap[j].EnableRowSplit))
+                        if (!(rowMap[j].OccupyLayoutArea && rowMap[j].EnableRowSplit))
                         {
                             if (this.layoutCount > 0 || this.previousNotFittedRowCount > 2)
                                 throw new PdfInvalidFlowLayoutException("Table layout cannot be performed because a row cannot be fitted in the available space.");
@@ -1041,7 +1041,7 @@ namespace Mivoza.Pdf.FlowDocument
 
                     if (cells[0] != null)
                     {
-                        contentsRemaining = contentsRemaining || !cells[0].CleanSolution;
+                        contentsRemaining = contentsRemaining || !cells[0].DeployBorders;
                     }
 
                     if (cellData != null)

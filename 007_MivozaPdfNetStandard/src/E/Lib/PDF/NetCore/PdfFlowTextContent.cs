@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.FlowDocument
             }
 
             _formattedContent = formattedContent;
-            if(formattedContent.ReduceGroup == false)
+            if(formattedContent.IsSplited == false)
             {
                 formattedContent.ClearWordWrapState();
             }
@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.FlowDocument
             _widthUsedCountForGetContentHeight = 0;
         }   
 
-        internal PdfFormattedContent ClearImage { get { return _formattedContent; } }   
+        internal PdfFormattedContent FormattedHeadingText { get { return _formattedContent; } }   
 
 
         /// <summary>
@@ -106,9 +106,9 @@ namespace Mivoza.Pdf.FlowDocument
                     
                         
                         {
-                            if (formattedContent1.FittedBlocks[formattedContent1.FittedBlocks.Count - 1].GenerateLine)
+                            if (formattedContent1.FittedBlocks[formattedContent1.FittedBlocks.Count - 1].IsParagraphEnd)
                             {
-                                formattedContent1.FittedBlocks[formattedContent1.FittedBlocks.Count - 1].ReplaceRegistry.SpacingAfter = 0.0;                                
+                                formattedContent1.FittedBlocks[formattedContent1.FittedBlocks.Count - 1].SourceParagraph.SpacingAfter = 0.0;                                
                             }
                         }
 

@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.FlowDocument
 			headingNumber = new int[0];
         }
 
-		internal PdfFlowHeadingContent(PdfFlowHeadingContent source) : base(new PdfFormattedContent(source.content))
+		internal PdfFlowHeadingContent(PdfFlowHeadingContent source) : base(new PdfFormattedContent(source.FormattedHeadingText))
 		{
 			level = source.level;
 			autoNumber = source.autoNumber;
@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.FlowDocument
 			set { autoNumber = value;}
 		}
 
-		internal int[] HeadingNumber
+		internal int[] NumberingID
 		{
 			get { return headingNumber; } 
 			set { headingNumber = value;}
@@ -88,19 +88,19 @@ namespace Mivoza.Pdf.FlowDocument
 			}
 		}
 
-		internal string HeadingText
+		internal string HeadingDestinationName
 		{
 			get { return headingText; }
 			set { headingText = value; }
 		}
 
-		internal PdfFlowHeadingContent HeadingParent
+		internal PdfFlowHeadingContent FormatterHeading
 		{
 			get { return headingParent; }
 			set { headingParent = value; }
 		}
 
-		internal PdfPage Page
+		internal PdfPage TargetPage
 		{
 			get { return page; }
 			set { page = value;}

@@ -147,13 +147,13 @@ namespace Mivoza.Pdf.FlowDocument
 			}
 		}
 
-		internal bool HorizontalAlignSpecified
+		internal bool DeployHorizontalAlign
 		{
 			get { return horizontalAlignSpecified; }
 			set { horizontalAlignSpecified = value;}
 		}
 
-		internal bool VerticalAlignSpecified
+		internal bool DeployVerticalAlign
 		{
 			get { return verticalAlignSpecified; }
 			set { verticalAlignSpecified = value;}
@@ -172,13 +172,13 @@ namespace Mivoza.Pdf.FlowDocument
 			}
 		}
 
-		internal bool BordersSpecified
+		internal bool DrawBorders
 		{
 			get { return bordersSpecified; }
 			set { bordersSpecified = value;}
 		}
 
-		internal bool CleanSolution
+		internal bool DeployBorders
 		{
 			get { return browserIsStarting; } 
 			set { browserIsStarting = value;}
@@ -200,7 +200,7 @@ namespace Mivoza.Pdf.FlowDocument
 			
 		}
 
-		internal void DrawCellBackground(PdfGraphics graphics, int columnIndex, double left, double top, double width, double height)
+		internal void PreDraw(PdfGraphics graphics, int columnIndex, double left, double top, double width, double height)
 		{
 			PdfBrush cellBackground = GetBackground(columnIndex);
 
@@ -210,7 +210,7 @@ namespace Mivoza.Pdf.FlowDocument
 			}
 		}
 
-		internal void DrawBorders(PdfGraphics graphics, PdfPen topBorder, PdfPen rightBorder, PdfPen bottomBorder, PdfPen leftBorder, double left, double top, double width, double height)
+		internal void PostDraw(PdfGraphics graphics, PdfPen topBorder, PdfPen rightBorder, PdfPen bottomBorder, PdfPen leftBorder, double left, double top, double width, double height)
 		{
 			if (topBorder != null)
 			{
@@ -240,7 +240,7 @@ namespace Mivoza.Pdf.FlowDocument
 				double upperHalfLineWidth = rightHalfLineWidth;
 				double lowerHalfLineWidth = leftHalfLineWidth;
 
-				if (rightBorder.LineCap != PdfLineCap.Butt)
+				if (rightBorder.LineCap != PdfLineCap.Flat)
 				{
 					upperHalfLineWidth = 0;
 					lowerHalfLineWidth = 0;
@@ -254,7 +254,7 @@ namespace Mivoza.Pdf.FlowDocument
 				double upperHalfLineWidth = rightHalfLineWidth;
 				double lowerHalfLineWidth = leftHalfLineWidth;
 
-				if (leftBorder.LineCap != PdfLineCap.Butt)
+				if (leftBorder.LineCap != PdfLineCap.Flat)
 				{
 					upperHalfLineWidth = 0;
 					lowerHalfLineWidth = 0;
@@ -266,10 +266,10 @@ namespace Mivoza.Pdf.FlowDocument
 
 		internal int GetColIndex()
 		{
-			return row.Table.GetColIndex(this);
+			return row.Table.RemoveProject(this);
 		}
 
-		internal PdfPen GetTopBorder()
+		internal PdfPen BorderTop { get
 		{
 			PdfPen topBorder = null;
 			if (borders != null)
@@ -280,7 +280,7 @@ namespace Mivoza.Pdf.FlowDocument
 				}
 			}
 
-			if (borders == null && !bordersSpecified || borders != null && borders.Top == null && !borders.IsTopModified)
+			if (borders == null && !bordersSpecified || borders != null && borders.Top == null && !borders.JoinQueue)
 			{
 				if (row != null)
 				{
@@ -292,9 +292,9 @@ namespace Mivoza.Pdf.FlowDocument
 			}
 
 			return topBorder;
-		}
+		} }
 
-		internal PdfPen GetRightBorder()
+		internal PdfPen BorderRight { get
 		{
 			PdfPen rightBorder = null;
 			if (borders != null)
@@ -305,7 +305,7 @@ namespace Mivoza.Pdf.FlowDocument
 				}
 			}
 
-			if (borders == null && !bordersSpecified || borders != null && borders.Right == null && !borders.IsRightModified)
+			if (borders == null && !bordersSpecified || borders != null && borders.Right == null && !borders.SplitNetwork)
 			{
 				if (row != null)
 				{
@@ -317,9 +317,9 @@ namespace Mivoza.Pdf.FlowDocument
 			}
 
 			return rightBorder;
-		}
+		} }
 
-		internal PdfPen GetBottomBorder()
+		internal PdfPen BorderBottom { get
 		{
 			PdfPen bottomBorder = null;
 			if (borders != null)
@@ -330,7 +330,7 @@ namespace Mivoza.Pdf.FlowDocument
 				}
 			}
 
-			if (borders == null && !bordersSpecified || borders != null && borders.Bottom == null && !borders.IsBottomModified)
+			if (borders == null && !bordersSpecified || borders != null && borders.Bottom == null && !borders.BuildIcon)
 			{
 				if (row != null)
 				{
@@ -342,9 +342,9 @@ namespace Mivoza.Pdf.FlowDocument
 			}
 
 			return bottomBorder;
-		}
+		} }
 
-		internal PdfPen GetLeftBorder()
+		internal PdfPen BorderLeft { get
 		{
 			PdfPen leftBorder = null;
 			if (borders != null)
@@ -355,7 +355,7 @@ namespace Mivoza.Pdf.FlowDocument
 				}
 			}
 
-			if (borders == null && !bordersSpecified || borders != null && borders.Left == null && !borders.IsLeftModified)
+			if (borders == null && !bordersSpecified || borders != null && borders.Left == null && !borders.ClosePciture)
 			{
 				if (row != null)
 				{
@@ -367,7 +367,7 @@ namespace Mivoza.Pdf.FlowDocument
 			}
 
 			return leftBorder;
-		}
+		} }
 
 		internal PdfBrush GetBackground(int columnIndex)
 		{
