@@ -56,7 +56,7 @@ namespace com.alvitra.SmartADMS.Views
 				SelectedProjectKey = admsticket.ProjectKey;
 				entryTruckNum.Text = admsticket.TruckID;
 				entryIDNum.Text = admsticket.ROE.HasValue ? admsticket.ROE.Value.ToString() : "";
-				entryQuantity.Text = string.Format(App.nodec, admsticket.NetQuantity);
+				entryQuantity.Text = admsticket.NetQuantity.ToString();
 				Settings.SelectedMaterialKey = admsticket.MaterialKey;
 				Settings.SelectedMaterialName = admsticket.Material;
 				UnsavedSettings.SelectedHauler = admsticket.ContractorKey.HasValue ? HaulerManager.GetHaulerByContractorKey(admsticket.ContractorKey.Value) : null;
