@@ -210,7 +210,7 @@ namespace Xamarin.Forms
             {
                 view.SetValue(XConstraintProperty, x); view.SetValue(YConstraintProperty, y);
                 view.SetValue(WidthConstraintProperty, w); view.SetValue(HeightConstraintProperty, h);
-                Add(view);
+                base.Add(view);
             }
         }
     }
