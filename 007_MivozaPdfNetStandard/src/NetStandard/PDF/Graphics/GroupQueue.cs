@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 
 using Mivoza.Pdf.Core;
@@ -108,11 +109,60 @@ namespace Mivoza.Pdf.NetStandard
         }
 
         /// <summary>
-        /// Decodes the image samples into output (the DCTDecode filter).
+        /// Decodes the image (baseline or progressive Huffman JPEG) into output: 8-bit samples, components interleaved,
+        /// YCbCr and YCCK turned into RGB and CMYK; or, when argb is true and output is a PdfArgbStream, one ARGB pixel
+        /// per int (CMYK is inverted first when the image says so, see NavigateControl).
         /// </summary>
-        internal void PrintDeployment(PdfStream output, bool option)
+        internal void PrintDeployment(PdfStream output, bool argb)
         {
-            throw new PdfUnsupportedDataException("Decoding DCT (JPEG) image data is not supported.");
+            JpegDecoder decoder = new JpegDecoder();
+            decoder.Read(this.stream);
+            byte[] samples = decoder.GetSamples();
+            this.SelectPath = decoder.Width;
+            this.TestQueue = decoder.Height;
+            this.JoinTreeNode = decoder.ComponentCount;
+
+            PdfArgbStream argbStream = output as PdfArgbStream;
+            if (!argb || argbStream == null)
+            {
+                output.Write(samples, 0, samples.Length);
+                return;
+            }
+
+            int[] pixels = argbStream.Buffer;
+            int count = Math.Min(pixels.Length, decoder.Width * decoder.Height);
+            int n = decoder.ComponentCount;
+            for (int i = 0; i < count; i++)
+            {
+                int r, g, b;
+                if (n == 1)
+                {
+                    r = g = b = samples[i];
+                }
+                else if (n == 3)
+                {
+                    r = samples[i * 3];
+                    g = samples[i * 3 + 1];
+                    b = samples[i * 3 + 2];
+                }
+                else
+                {
+                    int c = samples[i * 4], m = samples[i * 4 + 1], y = samples[i * 4 + 2], k = samples[i * 4 + 3];
+                    if (this.invertCmyk)
+                    {
+                        c = 255 - c;
+                        m = 255 - m;
+                        y = 255 - y;
+                        k = 255 - k;
+                    }
+
+                    r = (255 - c) * (255 - k) / 255;
+                    g = (255 - m) * (255 - k) / 255;
+                    b = (255 - y) * (255 - k) / 255;
+                }
+
+                pixels[i] = unchecked((int)0xFF000000) | (r << 16) | (g << 8) | b;
+            }
         }
 
         private static int ReadExifOrientation(byte[] data, int start)
