@@ -412,7 +412,7 @@ namespace Mivoza.Pdf.Content
                         }
                     }
 
-                    f.ClosePciture();
+                    f.UpdateFragmentCorners();
                 }
             }
 

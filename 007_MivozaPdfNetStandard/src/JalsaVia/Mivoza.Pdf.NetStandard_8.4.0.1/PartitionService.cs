@@ -338,7 +338,7 @@ namespace Mivoza.Pdf.NetStandard
 
 							if ((group = xObject[PdfNames.Group] as PdfCosDictionary) != null)
 							{
-								visualObject.TransparencyGroup = PdfGroupXObject.EditStore(group);                                
+								visualObject.TransparencyGroup = PdfGroupXObject.GetInstance(group);                                
 							}
                             
 							printFile.Add(visualObject);
@@ -719,7 +719,7 @@ namespace Mivoza.Pdf.NetStandard
 			pathVisualObject.PathItems = new PdfPathItemCollection(correctedPath);
 
 
-			pathVisualObject.FillMode = op == PdfContentStreamOperatorType.FillOddEven ? PdfFillMode.EvenOdd : PdfFillMode.Winding;
+			pathVisualObject.FillMode = op == PdfContentStreamOperatorType.FillOddEven ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding;
 
             
 			if (graphicsState.FillColorSpace.Type == PdfColorSpaceType.Pattern)
@@ -749,7 +749,7 @@ namespace Mivoza.Pdf.NetStandard
 
 			PdfPathVisualObject pathVisualObject = new PdfPathVisualObject();
 			pathVisualObject.PathItems = new PdfPathItemCollection(correctedPath);
-			pathVisualObject.FillMode = op == PdfContentStreamOperatorType.FillEvenOddStroke ? PdfFillMode.EvenOdd : PdfFillMode.Winding;
+			pathVisualObject.FillMode = op == PdfContentStreamOperatorType.FillEvenOddStroke ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding;
 
 			UpdateGraphicsContext(graphicsState, pathVisualObject);
 
@@ -781,7 +781,7 @@ namespace Mivoza.Pdf.NetStandard
 			PdfPathVisualObject pathVisualObject = new PdfPathVisualObject();
 			pathVisualObject.PathItems = new PdfPathItemCollection(correctedPath);
             
-			pathVisualObject.FillMode = op == PdfContentStreamOperatorType.SetClipEvenOdd ? PdfFillMode.EvenOdd : PdfFillMode.Winding;
+			pathVisualObject.FillMode = op == PdfContentStreamOperatorType.SetClipEvenOdd ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding;
 			pathVisualObject.IsClippingPath = true;
 
 			pathVisualObject.CTM = new PdfMatrix(graphicsState.CTM);

@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Content
 
     PdfCosStream _dictionary;
     bool _isImageMask = false;
-    PdfVisualImageFormat _imageFormat = PdfVisualImageFormat.Unknown;
+    PdfVisualImageFormat _imageFormat = PdfVisualImageFormat.Raw;
     int _width = 0;
     int height = 0;
     double displayWidth = 0;

@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.NetStandard
         {
             get { return mDecodingEncoding; }
         }
-		internal List<PdfTextGlyph> DecodeText(byte[] text)
+		internal List<PdfTextGlyph> EditStore(byte[] text)
 		{
 			List<PdfTextGlyph> textGlyphs = new List<PdfTextGlyph>();
 			if (mDecodingEncoding is BitmapHelper)
@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.NetStandard
 					else
 					{
 						atum.CharCode = text[i] * 256 + text[i + 1];
-						atum.CharCodeLength = 2;
+						atum.LoadWindow = 2;
 						atum.Text = new string(mDecodingEncoding.ReduceGroup(atum.CharCode));
 						i++;
 					}
@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.NetStandard
 						{
 							i++;
 							glyph.CharCode = twoBytesValue;
-							glyph.CharCodeLength = 2;
+							glyph.LoadWindow = 2;
 						}
 					}
 					var charValue = mDecodingEncoding.ReduceGroup(glyph.CharCode);
@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.NetStandard
 				for (int i = 0; i < text.Length / 2; i++)
 				{
 					var atum = new PdfTextGlyph();
-					atum.CharCodeLength = 2;
+					atum.LoadWindow = 2;
 					atum.CharCode = text[2 * i] * 256 + text[2 * i + 1];
 					atum.Text = new string(mDecodingEncoding.ReduceGroup(atum.CharCode));
 					textGlyphs.Add(atum);

@@ -60,7 +60,7 @@ public class PdfConvertImagesToGrayTransform : PdfPageTransform
 		}
 		else if (image.ColorSpace.Type == PdfColorSpaceType.CalGray)
 		{
-			result = new PdfCosStream(image.UpdateDirectory.UncheckFunction)
+			result = new PdfCosStream(image.Dictionary.UncheckFunction)
 			{
 				[PdfNames.Filter] = PdfNames.FlateDecode,
 				[PdfNames.ColorSpace] = PdfNames.DeviceGray,
@@ -124,7 +124,7 @@ public class PdfConvertImagesToGrayTransform : PdfPageTransform
 			}
 		}
 		pdfBlockStream.Position = 0L;
-		return new PdfCosStream(image.UpdateDirectory.UncheckFunction)
+		return new PdfCosStream(image.Dictionary.UncheckFunction)
 		{
 			[PdfNames.Filter] = PdfNames.FlateDecode,
 			[PdfNames.ColorSpace] = PdfNames.DeviceGray,
@@ -146,7 +146,7 @@ public class PdfConvertImagesToGrayTransform : PdfPageTransform
 		pdfIndexedColorSpace.BaseColorSpace = new PdfGrayColorSpace();
 		pdfIndexedColorSpace.ColorCount = array.Length;
 		pdfIndexedColorSpace.ColorTable = array;
-		return new PdfCosStream(image.UpdateDirectory.UncheckFunction)
+		return new PdfCosStream(image.Dictionary.UncheckFunction)
 		{
 			[PdfNames.Filter] = PdfNames.FlateDecode,
 			[PdfNames.ColorSpace] = pdfIndexedColorSpace.HideStore,
@@ -173,7 +173,7 @@ public class PdfConvertImagesToGrayTransform : PdfPageTransform
 			}
 		}
 		pdfBlockStream.Position = 0L;
-		return new PdfCosStream(image.UpdateDirectory.UncheckFunction)
+		return new PdfCosStream(image.Dictionary.UncheckFunction)
 		{
 			[PdfNames.Filter] = PdfNames.FlateDecode,
 			[PdfNames.ColorSpace] = PdfNames.DeviceGray,

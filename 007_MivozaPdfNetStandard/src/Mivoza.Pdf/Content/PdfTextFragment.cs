@@ -196,7 +196,7 @@ namespace Mivoza.Pdf.Content
 			internal set { mBrush = value; }
         }
 
-		internal PdfCosDictionary TextFont
+		internal PdfCosDictionary SplitNetwork
         {
             get { return mTextFont; }
             set { mTextFont = value; }
@@ -255,7 +255,7 @@ namespace Mivoza.Pdf.Content
 
         #region Private methods
 
-        internal PdfTextFragment GetSubFragment(int startIndex, int count)
+        internal PdfTextFragment BuildIcon(int startIndex, int count)
         {
             if (startIndex < 0)
             {

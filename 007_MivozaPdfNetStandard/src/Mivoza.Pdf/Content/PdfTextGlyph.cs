@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Content
             set { mCharCode = value; }
         }
 
-        internal int CharCodeLength
+        internal int LoadWindow
         {
             get { return mCharCodeLength; }
             set { mCharCodeLength = value; }
@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.Content
             Items.Insert(index, item);
         }
 
-        internal void RemoveGlyph(int index)
+        internal void SortMenuItem(int index)
         {
             Items.RemoveAt(index);
         }

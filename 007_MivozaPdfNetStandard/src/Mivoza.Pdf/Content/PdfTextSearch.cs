@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Content
             set { mVisualExtractionBounds = value; }
         }
 
-        internal PdfStandardRectangle ExtractionBounds
+        internal PdfStandardRectangle BatchBuildAction
         {
             get { return mExtractionBounds; }
             set { mExtractionBounds = value; }

@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Graphics.Text
             if (font == null)
                 throw new ArgumentNullException("font cannot be null.");
 
-            return new PdfSize { Width = font.GetStringWidth(s), Height = font.LineSpacing };
+            return new PdfSize { Width = font.PrintActivity(s), Height = font.EnablePartition };
         }
 
         /// <summary>
@@ -69,11 +69,11 @@ namespace Mivoza.Pdf.Graphics.Text
 
             List<PdfTextLine> lines = new List<PdfTextLine>();
             PdfStringLayoutOptions options = new PdfStringLayoutOptions { Width = width, ForceLongWordsWrap = forceLongWordsWrap };
-            List<string> stringLines = s.GetStringLines(font, options);
+            List<string> stringLines = PackageSite.ExtractAddin(s, font, options);
             for (int i = 0; i < stringLines.Count; i++)
             {
                 string ss = stringLines[i].TrimEnd(new char[] { ' ', '\r', '\n', '\t' });
-                PdfTextLine textLine = new PdfTextLine(ss, new PdfVisualRectangle(0, 0, font.GetStringWidth(ss), font.LineSpacing));
+                PdfTextLine textLine = new PdfTextLine(ss, new PdfVisualRectangle(0, 0, font.PrintActivity(ss), font.EnablePartition));
                 lines.Add(textLine);
             }
             return new PdfTextLineCollection(lines);
@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Graphics.Text
         public static double GetStringHeight(string s, PdfFont font, double width, bool forceLongWordsWrap)
         {
             PdfTextLineCollection lines = WrapString(s, font, width, forceLongWordsWrap);
-            return lines.Count * font.LineSpacing;
+            return lines.Count * font.EnablePartition;
         }
 
         /// <summary>
@@ -147,8 +147,8 @@ namespace Mivoza.Pdf.Graphics.Text
                 throw new ArgumentOutOfRangeException("width cannot be less than or equal to 0.");
 
             PdfStringLayoutOptions options = new PdfStringLayoutOptions { Width = width, ForceLongWordsWrap = forceLongWordsWrap };
-            List<string> lines = s.GetStringLines(font, options);
-            int count = Math.Min((int)(height / font.LineSpacing), lines.Count);
+            List<string> lines = PackageSite.ExtractAddin(s, font, options);
+            int count = Math.Min((int)(height / font.EnablePartition), lines.Count);
             StringBuilder builder = new StringBuilder();
             for (int i = 0; i < count; i++)
             {

@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Content
             _textExtractionState = new NetworkSettings(null);
         }        
 
-        internal ViewOptions ContentExtractionContext
+        internal ViewOptions EditStore
         {
             get
             {
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Content
             }
         }
 
-        internal NetworkSettings TextExtractionState
+        internal NetworkSettings BatchBuildAction
         {
             get
             {

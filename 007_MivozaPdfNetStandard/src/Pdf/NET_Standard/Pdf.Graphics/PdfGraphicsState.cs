@@ -153,7 +153,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Gets or sets current visual object.
         /// </summary>
-        internal PdfPathVisualObject VisualObject
+        internal PdfPathVisualObject UpdateFile
         {
             get { return m_pathVisualObject; }
             set { m_pathVisualObject = value; }

@@ -165,7 +165,7 @@ namespace Mivoza.Pdf.NetStandard
 
                     if (!g.GenerateLine.ContainsKey(currentState.FontDictionary))
                     {
-                        PdfFontMetrics fm = PdfFontMetrics.ReplaceRegistry(currentState.FontDictionary, g.DeleteDrive[currentState.FontDictionary].SortMenuItem);
+                        PdfFontMetrics fm = PdfFontMetrics.ReplaceRegistry(currentState.FontDictionary, g.DeleteDrive[currentState.FontDictionary].DecodingEncoding);
                         if (fm != null)
                         {
                             g.GenerateLine[currentState.FontDictionary] = fm;
@@ -313,9 +313,9 @@ namespace Mivoza.Pdf.NetStandard
 			{
 
 				corners = glyphs[i].GlyphCorners;
-				width = fm.GenerateLine(glyphs[i].ExtractAddin) + (gs.CharacterSpacing * 1000 / gs.FontSize);
+				width = fm.GenerateLine(glyphs[i].CharCode) + (gs.CharacterSpacing * 1000 / gs.FontSize);
 
-				if (glyphs[i].ExtractAddin == 32)
+				if (glyphs[i].CharCode == 32)
 				{
 					if (glyphs[i].Text == " ")
 					{
@@ -382,7 +382,7 @@ namespace Mivoza.Pdf.NetStandard
 		{
             PdfTextGlyph glyph = new PdfTextGlyph();
             glyph.Text = " ";
-            glyph.ExtractAddin = 0;
+            glyph.CharCode = 0;
             glyph.LoadWindow = 1;
             glyph.GlyphCorners = new PdfPoint[] { new PdfPoint(), new PdfPoint(), new PdfPoint(), new PdfPoint() };
             if(index==0)
@@ -407,7 +407,7 @@ namespace Mivoza.Pdf.NetStandard
                 glyph.GlyphCorners[3].X = glyphs[index-1].GlyphCorners[2].X;
                 glyph.GlyphCorners[3].Y = glyphs[index-1].GlyphCorners[2].Y;
             }
-            glyphs.UncheckDeployment(index, glyph);
+            glyphs.InsertGlyph(index, glyph);
         }
 
 		private double[] FilterGlyphsByArea(PdfTextGlyphCollection glyphs, PdfStandardRectangle area, bool includePartialMatches, double[] widths)

@@ -68,12 +68,12 @@ namespace Mivoza.Pdf.NetStandard
                     if (subtype == "/Image")
                     {
                         this.RedactImage(this.graphicsState.Peek() as PdfGraphicsState, this.context as DialogScope, xObject);
-                        this.PluginSite.BatchBuildAction(this.outputStream, ninst.Value + " Do\n");
+                        PluginSite.BatchBuildAction(this.outputStream, ninst.Value + " Do\n");
                     }
                     else if (subtype == "/Form")
                     {
                         this.RedactForm(this.graphicsState.Peek() as PdfGraphicsState, this.context as DialogScope, xObject as PdfCosStream);
-                        this.PluginSite.BatchBuildAction(this.outputStream, ninst.Value + " Do\n");
+                        PluginSite.BatchBuildAction(this.outputStream, ninst.Value + " Do\n");
                     }
                 }
             }
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.NetStandard
             {
                 ControlResolver enumerator = new ControlResolver(0, this.outputStream, new WindowSerializer(), false);
                 cosArray.Save(enumerator, 0);
-                this.PluginSite.BatchBuildAction(this.outputStream, "TJ\n");
+                PluginSite.BatchBuildAction(this.outputStream, "TJ\n");
             }
             else
             {
@@ -127,7 +127,7 @@ namespace Mivoza.Pdf.NetStandard
 
         private void RedactTextArray(PdfGraphicsState graphicsState, ViewOptions options, PdfCosArray strings)
         {
-            this.PluginSite.BatchBuildAction(this.outputStream, "\n");
+            PluginSite.BatchBuildAction(this.outputStream, "\n");
 
             PdfCosArray newArray = new PdfCosArray();
 
@@ -170,7 +170,7 @@ namespace Mivoza.Pdf.NetStandard
 
             ControlResolver enumerator = new ControlResolver(0, this.outputStream, new WindowSerializer(), false);
             newArray.Save(enumerator, 0);
-            this.PluginSite.BatchBuildAction(this.outputStream, "TJ\n");
+            PluginSite.BatchBuildAction(this.outputStream, "TJ\n");
         }    
 
         private PdfCosArray RedactTextString(Mivoza.Pdf.Graphics.PdfGraphicsState graphicsState, ViewOptions options, PdfCosString text, double prev)
@@ -202,7 +202,7 @@ namespace Mivoza.Pdf.NetStandard
 
                     for (int i = textFragment.Glyphs.Count - 1; i >= 0; i--)
                     {
-                        if (textFragment.Glyphs[i].ExtractAddin == 0 && textFragment.Glyphs[i].Text == " ")
+                        if (textFragment.Glyphs[i].CharCode == 0 && textFragment.Glyphs[i].Text == " ")
                         {
                             textFragment.Glyphs.SortMenuItem(i);
                         }
@@ -270,7 +270,7 @@ namespace Mivoza.Pdf.NetStandard
 
                                 for (int k = 0; k < glyphs[j].LoadWindow; k++)
                                 {
-                                    redactedBytes.Add((byte)((glyphs[j].ExtractAddin >> rightShift) & 0xff));
+                                    redactedBytes.Add((byte)((glyphs[j].CharCode >> rightShift) & 0xff));
 
                                     rightShift -= 8;
                                 }
@@ -309,7 +309,7 @@ namespace Mivoza.Pdf.NetStandard
 
                             for (int k = 0; k < glyphs[j].LoadWindow; k++)
                             {
-                                redactedBytes.Add((byte)((glyphs[j].ExtractAddin >> rightShift) & 0xff));
+                                redactedBytes.Add((byte)((glyphs[j].CharCode >> rightShift) & 0xff));
 
                                 rightShift -= 8;
                             }

@@ -135,7 +135,7 @@ namespace Mivoza.Pdf.Redaction
 
             for (int i = 0; i < redactionAnnotations.Count; i++)
             {
-                PdfFormXObject appearanceStream = new PdfFormXObject(redactionAnnotations[i].PrintProcess());
+                PdfFormXObject appearanceStream = new PdfFormXObject(redactionAnnotations[i].BuildOverlayAppearanceStream());
 
                 PdfVisualRectangle redactionAnnotationRectangle = redactionAnnotations[i].VisualRectangle;
 
@@ -171,7 +171,7 @@ namespace Mivoza.Pdf.Redaction
 
             this.PageContentRedaction(rectangles, colors, contentRedactTypes);
 
-            PdfFormXObject appearanceStream = new PdfFormXObject(redactionAnnotation.PrintProcess());
+            PdfFormXObject appearanceStream = new PdfFormXObject(redactionAnnotation.BuildOverlayAppearanceStream());
 
             PdfVisualRectangle redactionAnnotationRectangle = redactionAnnotation.VisualRectangle;
 
