@@ -62,8 +62,6 @@ namespace Android.App
     public sealed class ActivityAttribute : Attribute
     {
         public string Label { get; set; }
-        public string Icon { get; set; }
-        public string Theme { get; set; }
         /// <summary>The activity the launcher starts.</summary>
         public bool MainLauncher { get; set; }
     }

@@ -1,5 +1,6 @@
-// Stands in for Android.Content, Android.Content.PM and Android.Content.Res: the phone's context, package
-// manager, secure-settings resolver, broadcast receivers and resources, with values from devices.json ("phone").
+// Stands in for Android.Content, Android.Content.PM, Android.Content.Res and Android.Net.Uri: the phone's context,
+// package manager, secure-settings resolver, broadcast receivers, intents to open files and resources, with values
+// from devices.json ("phone").
 using System.Collections.Generic;
 using Android.App;
 using Android.Bluetooth;
@@ -41,6 +42,15 @@ namespace Android.Content
         /// <summary>Every permission the app asks for is granted.</summary>
         public virtual Permission CheckCallingOrSelfPermission(string permission) => Permission.Granted;
 
+        /// <summary>Hands the intent to the app that handles it: ACTION_VIEW of a file opens the phone's viewer for its
+        /// type, which says on the console what it opened.</summary>
+        public virtual void StartActivity(Intent intent)
+        {
+            if (intent?.Action != Intent.ActionView || intent.Data == null)
+                throw new ActivityNotFoundException("No Activity found to handle Intent { act=" + intent?.Action + " }");
+            System.Console.WriteLine("(phone) opened " + intent.Data + " (" + intent.Type + ") in its viewer");
+        }
+
         public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
         {
             lock (receivers)
@@ -55,7 +65,34 @@ namespace Android.Content
 
     public class Intent
     {
+        public const string ActionView = "android.intent.action.VIEW";
+
+        public Intent()
+        {
+        }
+
+        public Intent(string action)
+        {
+            Action = action;
+        }
+
         public string Action { get; set; }
+        public Android.Net.Uri Data { get; private set; }
+        public string Type { get; private set; }
+
+        public Intent SetDataAndType(Android.Net.Uri data, string type)
+        {
+            Data = data;
+            Type = type;
+            return this;
+        }
+    }
+
+    public class ActivityNotFoundException : Java.Lang.Exception
+    {
+        public ActivityNotFoundException(string message) : base(message)
+        {
+        }
     }
 
     public class IntentFilter
@@ -137,5 +174,22 @@ namespace Android.Content.Res
                 };
             }
         }
+    }
+}
+
+namespace Android.Net
+{
+    public sealed class Uri
+    {
+        readonly string text;
+
+        Uri(string text)
+        {
+            this.text = text;
+        }
+
+        public static Uri Parse(string uriString) => new Uri(uriString ?? throw new System.ArgumentNullException(nameof(uriString)));
+
+        public override string ToString() => text;
     }
 }
