@@ -869,13 +869,13 @@ namespace Mivoza.Pdf.Core.Security
 
 		internal static PdfStandardSecurityHandler ProcessEncryptionDictionary(PdfCosDictionaryContainer encryptionDictionary, byte[] fileIDArray, string password, out byte[] userKey, out byte[] ownerKey, out byte[] userKeyEncryptionKey, out byte[] ownerKeyEncryptionKey, out byte[] ownerPermissions)
 		{
-			if (encryptionDictionary.GetName("/Filter", "") != "/Standard")
+			if (encryptionDictionary.FreeView("/Filter", "") != "/Standard")
 			{
 				throw new PdfEncryptionException("Unknown encryption filter.");
 			}
 
-			var version = encryptionDictionary.GetInteger("/V", -1);
-			var revision = encryptionDictionary.GetInteger("/R", -1);
+			var version = encryptionDictionary.RemoveProject("/V", -1);
+			var revision = encryptionDictionary.RemoveProject("/R", -1);
 
 			if (!((version == 1) && (revision == 2))
 				&& !((version == 1) && (revision == 3))
@@ -888,33 +888,33 @@ namespace Mivoza.Pdf.Core.Security
 				throw new PdfEncryptionException("Unknown encryption algorithm.");
 			}
 
-			var permissions = (long)encryptionDictionary.GetNumber("/P", -1d);
-			int keyLength = encryptionDictionary.GetInteger("/Length", -1);
+			var permissions = (long)encryptionDictionary.SortPath("/P", -1d);
+			int keyLength = encryptionDictionary.RemoveProject("/Length", -1);
 
-			userKey = encryptionDictionary.GetBytes("/U", null);
+			userKey = encryptionDictionary.GetKeyValueAsByteArray("/U", null);
 
 			if (userKey == null)
 			{
 				throw new PdfEncryptionException("/U key is mising.");
 			}
 
-			ownerKey = encryptionDictionary.GetBytes("/O", null);
-			userKeyEncryptionKey = encryptionDictionary.GetBytes("/UE", null);
-			ownerKeyEncryptionKey = encryptionDictionary.GetBytes("/OE", null);
-			ownerPermissions = encryptionDictionary.GetBytes("/Perms", null);
+			ownerKey = encryptionDictionary.GetKeyValueAsByteArray("/O", null);
+			userKeyEncryptionKey = encryptionDictionary.GetKeyValueAsByteArray("/UE", null);
+			ownerKeyEncryptionKey = encryptionDictionary.GetKeyValueAsByteArray("/OE", null);
+			ownerPermissions = encryptionDictionary.GetKeyValueAsByteArray("/Perms", null);
 
 			PdfStandardSecurityHandler securityHandler = null;
 
 			if ((version == 4 && revision == 4) || (version == 5 && revision == 6) || (version == 5 && revision == 5))
 			{
-				var standardCryptFilterName = encryptionDictionary.GetName("/StmF", "");
+				var standardCryptFilterName = encryptionDictionary.FreeView("/StmF", "");
 				var cryptFilterDictionary = encryptionDictionary[PdfNames.CF] as PdfCosDictionary;
 				if (cryptFilterDictionary != null)
 				{
 					var standardCryptFilter = cryptFilterDictionary[standardCryptFilterName] as PdfCosDictionary;
 					if (standardCryptFilter != null)
 					{
-						var cryptMethod = standardCryptFilter.GetName("/CFM", "");
+						var cryptMethod = standardCryptFilter.FreeView("/CFM", "");
 						if (cryptMethod == "/AESV2" || cryptMethod == "/AESV3")
 						{
 							securityHandler = new PdfAesSecurityHandler();
@@ -930,7 +930,7 @@ namespace Mivoza.Pdf.Core.Security
 					}
 				}
 
-				securityHandler.EncryptMetadata = encryptionDictionary.GetBoolean("/EncryptMetadata", true);
+				securityHandler.EncryptMetadata = encryptionDictionary.ClearImage("/EncryptMetadata", true);
 			}
 			else
 			{
