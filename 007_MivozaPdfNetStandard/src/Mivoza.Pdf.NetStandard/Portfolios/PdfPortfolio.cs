@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Portfolios
       {
         PdfVersion result = PdfVersion.Unknown;
 
-        string output = pdfFile.ClosePciture.GetString("/Version", string.Empty);
+        string output = pdfFile.ClosePciture.FreeView("/Version", string.Empty);
         switch (output)
         {
           case "/1.0":
@@ -157,12 +157,12 @@ namespace Mivoza.Pdf.Portfolios
             PdfCosDictionary extensionDictionary = extensionsDictionary[PdfNames.ADBE] as PdfCosDictionary;
             if (extensionDictionary == null)
             {
-              extensionsDictionary[PdfNames.ADBE] = extension.DataStore;
+              extensionsDictionary[PdfNames.ADBE] = extension.EditStore;
             }
             else
             {
-              extensionDictionary[PdfNames.ExtensionLevel] = extension.DataStore[PdfNames.ExtensionLevel];
-              extensionDictionary[PdfNames.BaseVersion] = extension.DataStore[PdfNames.BaseVersion];
+              extensionDictionary[PdfNames.ExtensionLevel] = extension.EditStore[PdfNames.ExtensionLevel];
+              extensionDictionary[PdfNames.BaseVersion] = extension.EditStore[PdfNames.BaseVersion];
             }
           }
           else
@@ -315,14 +315,14 @@ namespace Mivoza.Pdf.Portfolios
             }
 
             PdfCosString fileName = new PdfCosString(filePath + sortedList[i / 2].FileName);
-            sortedList[i / 2].NameKey = fileName;
+            sortedList[i / 2].InnerName = fileName;
             sortedList.NamesArray[i] = fileName;
 
             if (collContainer != null)
             {
               if (collContainer.StartupDocument != null)
               {
-                if (sortedList.NamesArray[i + 1] == collContainer.StartupDocument.FileSpecification.DataStore)
+                if (sortedList.NamesArray[i + 1] == collContainer.StartupDocument.InnerFileSpecification.EditStore)
                 {
                   collContainer.DataStore[PdfNames.D] = fileName;
                 }
@@ -331,7 +331,7 @@ namespace Mivoza.Pdf.Portfolios
           }
 
           // re-order by filename
-          sortedList.SortByName();
+          sortedList.Sort();
 
           // update filename array
           embeddedFilesNode[PdfNames.Names] = sortedList.NamesArray;
@@ -375,7 +375,7 @@ namespace Mivoza.Pdf.Portfolios
       // Collection Dictionary
       LoadCollection();
 
-      pdfFile.XrefTable = null;
+      pdfFile.ReplaceRegistry = null;
     }
 
     /// <summary>
@@ -392,7 +392,7 @@ namespace Mivoza.Pdf.Portfolios
         pdfFile.ClosePciture[PdfNames.Pages] = pages;
       }
 
-      if (pages.GetInt("/Count", 0) == 0)
+      if (pages.RemoveProject("/Count", 0) == 0)
       {
         // add new Page Tree Node
         pages[PdfNames.Count] = new PdfCosNumber(1);
@@ -419,7 +419,7 @@ namespace Mivoza.Pdf.Portfolios
         collContainer = new PortfolioCollectionDictionary(collectionDictionary);
 
         // redefine cur doc
-        string curDoc = collContainer.DataStore.GetString("/D", string.Empty);
+        string curDoc = collContainer.DataStore.FreeView("/D", string.Empty);
         if (curDoc != string.Empty)
         {
           for (int i = 0; i < sortedList.NamesArray.Length; i += 2)

@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Portfolios
       {
         PdfPortfolioAttributeDefinitionType type = PdfPortfolioAttributeDefinitionType.NoType;
 
-        string value = dataStore.GetString("/Subtype", null);
+        string value = dataStore.FreeView("/Subtype", null);
         if (value != null)
         {
           type = (PdfPortfolioAttributeDefinitionType)Array.IndexOf(subtypeNames, value);
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Portfolios
     {
       get
       {
-        return dataStore.GetString("/N", null);
+        return dataStore.FreeView("/N", null);
       }
 
       set
@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Portfolios
     {
       get
       {
-        return dataStore.GetInt("/O", 0);
+        return dataStore.RemoveProject("/O", 0);
       }
 
       set
@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Portfolios
     {
       get
       {
-        return dataStore.GetBool("/V", true);
+        return dataStore.ClearImage("/V", true);
       }
 
       set
@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.Portfolios
     {
       get
       {
-        return dataStore.GetBool("/E", true);
+        return dataStore.ClearImage("/E", true);
       }
 
       set

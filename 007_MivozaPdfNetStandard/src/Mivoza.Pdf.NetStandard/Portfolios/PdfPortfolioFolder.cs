@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Portfolios
     /// <value>
     /// The data store.
     /// </value>
-    internal PdfCosDictionary DataStore
+    internal PdfCosDictionary Dictionary
     {
       get
       {
@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Portfolios
     {
       get
       {
-        return dataStore.GetInt("/ID", -1);
+        return dataStore.RemoveProject("/ID", -1);
       }
 
       set
@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Portfolios
     {
       get
       {
-        return dataStore.GetString("/Name", string.Empty);
+        return dataStore.FreeView("/Name", string.Empty);
       }
 
       set
@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Portfolios
     {
       get
       {
-        return dataStore.GetString("/Desc", string.Empty);
+        return dataStore.FreeView("/Desc", string.Empty);
       }
 
       set
@@ -139,7 +139,7 @@ namespace Mivoza.Pdf.Portfolios
       get
       {
         DateTime t = DateTime.MinValue;
-        string time = dataStore.GetString("/CreationDate", string.Empty);
+        string time = dataStore.FreeView("/CreationDate", string.Empty);
         if (time != string.Empty)
         {
           t = ProjectTable.ReduceGroup(time);
@@ -163,7 +163,7 @@ namespace Mivoza.Pdf.Portfolios
       get
       {
         DateTime t = DateTime.MinValue;
-        string time = dataStore.GetString("/ModDate", string.Empty);
+        string time = dataStore.FreeView("/ModDate", string.Empty);
         if (time != string.Empty)
         {
           t = ProjectTable.ReduceGroup(time);
@@ -196,7 +196,7 @@ namespace Mivoza.Pdf.Portfolios
           parent = value;
           if (parent != null)
           {
-            dataStore[PdfNames.Parent] = parent.DataStore;
+            dataStore[PdfNames.Parent] = parent.Dictionary;
           }
           else
           {
@@ -236,7 +236,7 @@ namespace Mivoza.Pdf.Portfolios
           portfolioAttributes = value;
           if (portfolioAttributes != null)
           {
-            dataStore[PdfNames.CI] = portfolioAttributes.DataStore;
+            dataStore[PdfNames.CI] = portfolioAttributes.Dictionary;
           }
           else
           {
@@ -264,7 +264,7 @@ namespace Mivoza.Pdf.Portfolios
           thumbnail = value;
           if (thumbnail != null)
           {
-            dataStore[PdfNames.Thumb] = thumbnail.DataStore;
+            dataStore[PdfNames.Thumb] = thumbnail.SplitNetwork;
           }
           else
           {

@@ -1,5 +1,6 @@
 using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Core;
+using Mivoza.Pdf.NetStandard;
 using System;
 using System.Collections.Generic;
 
@@ -55,7 +56,7 @@ namespace Mivoza.Pdf.Portfolios
                     throw new System.ArgumentNullException("attributeKey", "Attribute key cannot be null or empty.");
                 }
 
-                attributeKey = "/" + attributeKey.MakeValidPdfName();
+                attributeKey = "/" + StubType.ExtractAddin(attributeKey);
 
                 return dictionary[attributeKey];
             }
@@ -71,7 +72,7 @@ namespace Mivoza.Pdf.Portfolios
                     throw new System.ArgumentException("'Type' is a reserved key, it cannot be used as an attribute key.", "attributeKey");
                 }
 
-                attributeKey = "/" + attributeKey.MakeValidPdfName();
+                attributeKey = "/" + StubType.ExtractAddin(attributeKey);
 
                 if (value != null)
                 {
@@ -79,7 +80,7 @@ namespace Mivoza.Pdf.Portfolios
                 }
                 else
                 {
-                    dictionary.Remove(attributeKey);
+                    dictionary.SortNetwork(attributeKey);
                 }
             }
         }
@@ -99,7 +100,7 @@ namespace Mivoza.Pdf.Portfolios
                 {
                     if (keys[i] != "/Type")
                     {
-                        string key = keys[i].Substring(1).MakeLogicalString();
+                        string key = StubType.LoadWindow(keys[i].Substring(1));
 
                         result.Add(key);
                     }

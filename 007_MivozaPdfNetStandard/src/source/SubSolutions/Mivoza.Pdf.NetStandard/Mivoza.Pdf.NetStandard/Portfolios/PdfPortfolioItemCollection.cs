@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Portfolios
 
         #region Properties
 
-        internal PdfCosArray Dictionary
+        internal PdfCosArray NamesArray
         {
             get { return mList; }
         }

@@ -1,5 +1,6 @@
 using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Core;
+using Mivoza.Pdf.NetStandard;
 using System;
 using System.Collections.Generic;
 
@@ -135,7 +136,7 @@ namespace Mivoza.Pdf.Portfolios
                             attributeKey = attributeKey.Substring(1);
                         }
 
-                        attributeKey = attributeKey.MakeLogicalString();
+                        attributeKey = StubType.LoadWindow(attributeKey);
 
                         result[i] = attributeKey;
                     }
@@ -154,7 +155,7 @@ namespace Mivoza.Pdf.Portfolios
 
                 for(int i = 0; i < value.Length; i++)
                 {
-                    string val = "/" + value[i].MakeValidPdfName();
+                    string val = "/" + StubType.ExtractAddin(value[i]);
                     array.Add(new PdfCosName(val));
                 }
 

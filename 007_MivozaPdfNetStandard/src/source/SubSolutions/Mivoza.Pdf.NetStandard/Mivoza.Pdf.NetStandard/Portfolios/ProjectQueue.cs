@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Portfolios
             {
                 PdfPortfolioDisplayMode result = PdfPortfolioDisplayMode.Details;
 
-                switch (mDictionary.GetNameValue("/View", "/D"))
+                switch (mDictionary.FreeView("/View", "/D"))
                 {
                     case "/D":
                         result = PdfPortfolioDisplayMode.Details;
@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Portfolios
 
                     if (mAttributeDefinitions != null)
                     {
-                        mDictionary[PdfNames.Schema] = mAttributeDefinitions.Dictionary;
+                        mDictionary[PdfNames.Schema] = mAttributeDefinitions.DataStore;
                     }
                     else
                     {
