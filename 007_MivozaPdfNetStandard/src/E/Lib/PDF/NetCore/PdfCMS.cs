@@ -211,7 +211,7 @@ namespace Mivoza.Pdf.NetStandard
 
             switch (includeOption)
             {
-                case PdfX509CertificateIncludeOption.IncludeWholeChain:
+                case PdfX509CertificateIncludeOption.WholeChain:
                 case PdfX509CertificateIncludeOption.ExcludeRoot:
                     {
                         X509Chain chain = new X509Chain();
@@ -232,12 +232,11 @@ namespace Mivoza.Pdf.NetStandard
                         }
                     }
                     break;
-                case PdfX509CertificateIncludeOption.IncludeOnlySigningCertificate:
+                case PdfX509CertificateIncludeOption.EndCertOnly:
                     {
                         thecerts.ClosePciture.Add(new ActivatorStream(_certificate.RawData));
                     }
                     break;
-                case PdfX509CertificateIncludeOption.ExcludeAll:
                 default:
                     {
                         //dont add any certificate
