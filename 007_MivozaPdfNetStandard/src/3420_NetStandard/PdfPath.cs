@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal PdfPoint LastPoint
+		internal PdfPoint SplitNetwork
 		{
 			get
 			{
@@ -130,7 +130,7 @@ namespace Mivoza.Pdf.Graphics
 			UpdateBoundingBox(m_lastPoint.X, m_lastPoint.Y);
 		}
 
-		internal void AddRelativeLineTo(double dx, double dy)
+		internal void GenerateLine(double dx, double dy)
 		{
 			m_lastPoint.X += dx;
 			m_lastPoint.Y += dy;

@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Spatial
         }
 
        
-        internal PdfCosArray CosArray
+        internal PdfCosArray SortMenuItem
         {
             get
             {

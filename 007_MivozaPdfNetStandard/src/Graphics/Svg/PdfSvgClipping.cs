@@ -849,7 +849,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 
             PdfPen pen = null;
             PdfBrush brush = null;
-            Mivoza.Pdf.NetStandard.ActivatorToken.JoinQueue(node, _names.GetName("stroke"), _names.GetName("fill"), path.BuildIcon, out pen, out brush);
+            Mivoza.Pdf.NetStandard.ActivatorToken.JoinQueue(node, _names.GetName("stroke"), _names.GetName("fill"), path.BoundingBox, out pen, out brush);
             g.DrawPath(pen, brush, path);
         }
 
@@ -883,7 +883,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 
             PdfPen pen = null;
             PdfBrush brush = null;
-            Mivoza.Pdf.NetStandard.ActivatorToken.JoinQueue(node, _names.GetName("stroke"), _names.GetName("fill"), svgPath.BuildIcon, out pen, out brush);
+            Mivoza.Pdf.NetStandard.ActivatorToken.JoinQueue(node, _names.GetName("stroke"), _names.GetName("fill"), svgPath.BoundingBox, out pen, out brush);
             g.DrawPath(pen, brush, svgPath);
         }
 
@@ -1054,7 +1054,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                         // relative moveto, the following pairs are relative lines
                         for (int i = 0; i < argCount - 1; i += argCount)
                         {
-                            path.DeleteDrive(args[i], args[i + 1]);
+                            path.StartRelativeSubpath(args[i], args[i + 1]);
                         }
                         for (int i = 2; i < argCount - 1; i += 2)
                         {
@@ -1126,7 +1126,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                     {
                         for (int i = 0; i < argCount - 5; i += 6)
                         {
-                            path.ReplaceRegistry(args[i], args[i + 1], args[i + 2], args[i + 3], args[i + 4], args[i + 5]);
+                            path.AddRelativeBezierTo(args[i], args[i + 1], args[i + 2], args[i + 3], args[i + 4], args[i + 5]);
                         }
                         break;
                     }
@@ -1134,7 +1134,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                     {
                         for (int i = 0; i < argCount - 3; i += 4)
                         {
-                            path.NavigateImage(args[i], args[i + 1], args[i + 2], args[i + 3]);
+                            path.AddSmoothBezierTo(args[i], args[i + 1], args[i + 2], args[i + 3]);
                         }
                         break;
                     }
@@ -1142,7 +1142,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                     {
                         for (int i = 0; i < argCount - 3; i += 4)
                         {
-                            path.UpdateDirectory(args[i], args[i + 1], args[i + 2], args[i + 3]);
+                            path.AddRelativeSmoothBezierTo(args[i], args[i + 1], args[i + 2], args[i + 3]);
                         }
                         break;
                     }
@@ -1150,7 +1150,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                     {
                         for (int i = 0; i < argCount - 3; i += 4)
                         {
-                            path.SortServer(args[i], args[i + 1], args[i + 2], args[i + 3]);
+                            path.AddQuadraticBezierTo(args[i], args[i + 1], args[i + 2], args[i + 3]);
                         }
                         break;
                     }
@@ -1158,7 +1158,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                     {
                         for (int i = 0; i < argCount - 3; i += 4)
                         {
-                            path.RebuildGroup(args[i], args[i + 1], args[i + 2], args[i + 3]);
+                            path.AddRelativeQuadraticBezierTo(args[i], args[i + 1], args[i + 2], args[i + 3]);
                         }
                         break;
                     }
@@ -1166,7 +1166,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                     {
                         for (int i = 0; i < argCount - 1; i += 2)
                         {
-                            path.EnablePartition(args[i], args[i + 1]);
+                            path.AddSmoothQuadraticBezierTo(args[i], args[i + 1]);
                         }
                         break;
                     }
@@ -1174,7 +1174,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                     {
                         for (int i = 0; i < argCount - 1; i += 2)
                         {
-                            path.LoadEmulator(args[i], args[i + 1]);
+                            path.AddRelativeSmoothQuadraticBezierTo(args[i], args[i + 1]);
                         }
                         break;
                     }
@@ -1489,7 +1489,7 @@ namespace Mivoza.Pdf.Graphics.Svg
             {
                 clipRuleStr = Mivoza.Pdf.NetStandard.ActivatorToken.SortServer(node, _names.GetName("clip-rule"));
             }
-            PdfFillMode fillMode = clipRuleStr == "evenodd" ? PdfFillMode.EvenOdd : PdfFillMode.Winding;
+            PdfFillMode fillMode = clipRuleStr == "evenodd" ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding;
             g.SetClip(path, fillMode);
         }
     }
