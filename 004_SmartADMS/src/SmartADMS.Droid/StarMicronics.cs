@@ -44,37 +44,36 @@ namespace com.alvitra.SmartADMS.Droid
             });
         }
 
-        /// <summary>Prints the ticket on the printer with this port name (or Bluetooth address).</summary>
+        /// <summary>Prints the ticket on the printer with this port name (or Bluetooth address); a failure is said in an
+        /// alert. The printing is done when the call returns (the app does not await it).</summary>
         public Task Print(ADMSTicket ticket, string address)
         {
-            return Task.Run(async () =>
+            try
             {
+                byte[] data = App.GetESCBytes(ticket, PrinterType.PrinterTypes.Star_Micronics);
+                StarIOPort port = null;
                 try
                 {
-                    byte[] data = App.GetESCBytes(ticket, PrinterType.PrinterTypes.Star_Micronics);
-                    StarIOPort port = null;
-                    try
-                    {
-                        port = StarIOPort.GetPort(PortName(address), "", 10000);
-                        StarPrinterStatus status = port.BeginCheckedBlock();
-                        if (status.Offline)
-                            throw new InvalidOperationException("The printer is not ready: " + Reason(status));
-                        port.WritePort(data, 0, data.Length);
-                        status = port.EndCheckedBlock();
-                        if (status.Offline)
-                            throw new InvalidOperationException("The ticket was not printed: " + Reason(status));
-                    }
-                    finally
-                    {
-                        if (port != null)
-                            StarIOPort.ReleasePort(port);
-                    }
+                    port = StarIOPort.GetPort(PortName(address), "", 10000);
+                    StarPrinterStatus status = port.BeginCheckedBlock();
+                    if (status.Offline)
+                        throw new InvalidOperationException("The printer is not ready: " + Reason(status));
+                    port.WritePort(data, 0, data.Length);
+                    status = port.EndCheckedBlock();
+                    if (status.Offline)
+                        throw new InvalidOperationException("The ticket was not printed: " + Reason(status));
                 }
-                catch (Exception e)
+                finally
                 {
-                    await UserDialogs.Instance.AlertAsync(e.Message, "Star Micronics", "OK");
+                    if (port != null)
+                        StarIOPort.ReleasePort(port);
                 }
-            });
+                return Task.CompletedTask;
+            }
+            catch (Exception e)
+            {
+                return UserDialogs.Instance.AlertAsync(e.Message, "Star Micronics", "OK");
+            }
         }
 
         /// <summary>A bare Bluetooth address (as the paired-devices list gives it) becomes "BT:address".</summary>
