@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Graphics
     /// Constructor.
     /// </summary>
     /// <param name="data">Data.</param>
-    public PdfCode128Barcode(string data)
+    public PdfCode128Barcode(string data) : this()
     {
       Data = data;
     }
@@ -446,7 +446,7 @@ namespace Mivoza.Pdf.Graphics
     /// <returns>Free symbol.</returns>
     private char GetFreeSymbol(char symbol)
     {
-      while (previousGenerator[symbol] != null)
+      while (previousGenerator.ContainsKey(symbol))
         symbol = (char)(symbol + 256);
 
       return symbol;
