@@ -1,6 +1,10 @@
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
+using Xunit;
+
+// The app and the stand-ins keep process-wide state (the data folder, the app, the console): one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace SmartADMS.Tests
 {
