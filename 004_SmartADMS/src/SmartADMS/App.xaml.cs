@@ -250,7 +250,8 @@ namespace com.alvitra.SmartADMS
 
             if (CrossConnectivity.Current.IsConnected)
             {
-                result = await CrossConnectivity.Current.IsRemoteReachable("http://api-server.example", 80, 5000);
+                result = Uri.TryCreate(Settings.RestURL, UriKind.Absolute, out Uri restUri)
+                         && await CrossConnectivity.Current.IsRemoteReachable(restUri.Host, restUri.Port, 5000);
             }
 
             if (result)

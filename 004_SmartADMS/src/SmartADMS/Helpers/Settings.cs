@@ -69,6 +69,7 @@ namespace com.alvitra.SmartADMS.Helpers
         private const string PrinterAddressKey = "PrinterAddress";
         private const string PrinterNameKey = "PrinterName";
         private const string PrinterTypeOfConnectionKey = "PrinterTypeOfConnection";
+        private const string RestURLKey = "RestURL";
 
         #region Settings Variable Defaults
         private static readonly string TenantIDDefault = "";
@@ -124,6 +125,7 @@ namespace com.alvitra.SmartADMS.Helpers
         private static readonly string PrinterAddressDefault = "";
         private static readonly string PrinterNameDefault = "";
         private static readonly int PrinterTypeOfConnectionDefault = 0;
+        private static readonly string RestURLDefault = "http://fieldrest.example";
         #endregion
 
         #region Private Properties
@@ -760,6 +762,20 @@ namespace com.alvitra.SmartADMS.Helpers
             {
                 // set the value, which also persists it
                 AppSettings.AddOrUpdateValue<int>(PrinterTypeOfConnectionKey, value);
+            }
+        }
+
+        // The portal (REST service) every PortalManager call goes to.
+        public static string RestURL
+        {
+            get
+            {
+                return AppSettings.GetValueOrDefault<string>(RestURLKey, RestURLDefault);
+            }
+            set
+            {
+                // set the value, which also persists it
+                AppSettings.AddOrUpdateValue<string>(RestURLKey, value);
             }
         }
 

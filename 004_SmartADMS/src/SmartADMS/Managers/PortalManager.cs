@@ -38,7 +38,7 @@ namespace com.alvitra.SmartADMS.Managers
                                          tenantPIN,
                                          "@",
                                          operatorPIN);
-                var parameters = new AlviTra.FieldtimePostParameters();
+                var parameters = new AlviTra.FieldtimePostParameters { RestURL = Helpers.Settings.RestURL };
                 parameters.Credentials = cred;
                 parameters.fieldTime = info;
 
@@ -69,7 +69,7 @@ namespace com.alvitra.SmartADMS.Managers
                                          tenantPIN,
                                          "@",
                                          operatorPIN);
-                var parameters = new AlviTra.FieldtimePersonnelGetParameters();
+                var parameters = new AlviTra.FieldtimePersonnelGetParameters { RestURL = Helpers.Settings.RestURL };
                 parameters.Credentials = cred;
 
                 alvitraResponse = await AlviTra.smarttrackmobilerest.FieldtimePersonnelGetAsync(parameters);
@@ -105,7 +105,7 @@ namespace com.alvitra.SmartADMS.Managers
                                          tenantPIN,
                                          "@",
                                          operatorPIN);
-                var parameters = new AlviTra.FieldtimePersonnelPersonnelKeyImageGetParameters();
+                var parameters = new AlviTra.FieldtimePersonnelPersonnelKeyImageGetParameters { RestURL = Helpers.Settings.RestURL };
                 parameters.Credentials = cred;
                 parameters.personnelKey = PersonnelKey;
 
@@ -156,7 +156,7 @@ namespace com.alvitra.SmartADMS.Managers
                                          tenantPIN,
                                          "@",
                                          operatorPIN);
-                var parameters = new AlviTra.FieldtimeEquipmentGetParameters();
+                var parameters = new AlviTra.FieldtimeEquipmentGetParameters { RestURL = Helpers.Settings.RestURL };
                 parameters.Credentials = cred;
 
                 alvitraResponse = await AlviTra.smarttrackmobilerest.FieldtimeEquipmentGetAsync(parameters);
@@ -192,7 +192,7 @@ namespace com.alvitra.SmartADMS.Managers
                                          tenantPIN,
                                          "@",
                                          operatorPIN);
-                var parameters = new AlviTra.FieldtimeEquipmentEquipmentKeyImageGetParameters();
+                var parameters = new AlviTra.FieldtimeEquipmentEquipmentKeyImageGetParameters { RestURL = Helpers.Settings.RestURL };
                 parameters.Credentials = cred;
                 parameters.equipmentKey = EquipmentKey;
 
@@ -243,7 +243,7 @@ namespace com.alvitra.SmartADMS.Managers
                 info.OSVersion = device.OSVersion.Length > 15 ? device.OSVersion.Substring(0, 15) : device.OSVersion;
                 info.Configuration = device.Configuration;
 
-                var parameters = new AlviTra.DevicesAdmsPutParameters();
+                var parameters = new AlviTra.DevicesAdmsPutParameters { RestURL = Helpers.Settings.RestURL };
                 parameters.Credentials = String.Concat(customerID,
                                                        "@",
                                                        deviceID,
@@ -280,7 +280,7 @@ namespace com.alvitra.SmartADMS.Managers
                                             tenantPIN,
                                             "@",
                                             operatorPIN);
-                var parameters = new AlviTra.DevicesAdmsGetParameters();
+                var parameters = new AlviTra.DevicesAdmsGetParameters { RestURL = Helpers.Settings.RestURL };
                 parameters.Credentials = cred;
 
                 alvitraResponse = await AlviTra.smarttrackmobilerest.DevicesAdmsGetAsync(parameters);
@@ -362,7 +362,7 @@ namespace com.alvitra.SmartADMS.Managers
                                          tenantPIN,
                                          "@",
                                          operatorPIN);
-                var parameters = new AlviTra.AdmsticketsPostParameters();
+                var parameters = new AlviTra.AdmsticketsPostParameters { RestURL = Helpers.Settings.RestURL };
                 parameters.Credentials = cred;
                 parameters.ticket = info;
 
@@ -402,7 +402,7 @@ namespace com.alvitra.SmartADMS.Managers
                                             "@",
                                             operatorPIN);
 
-                var parameters = new AlviTra.WorkordersWorkOrderBaseKeyStatusPutParameters();
+                var parameters = new AlviTra.WorkordersWorkOrderBaseKeyStatusPutParameters { RestURL = Helpers.Settings.RestURL };
                 parameters.Credentials = cred;
                 parameters.workOrderBaseKey = workOrderBaseKey;
                 parameters.workOrderStatus = new AlviTra.WorkOrderStatus{
@@ -437,7 +437,7 @@ namespace com.alvitra.SmartADMS.Managers
                                          tenantPIN,
                                          "@",
                                          operatorPIN);
-                var parameters = new AlviTra.WorkordersHaulingGetParameters();
+                var parameters = new AlviTra.WorkordersHaulingGetParameters { RestURL = Helpers.Settings.RestURL };
                 parameters.Credentials = cred;
 
 				alvitraResponse = await AlviTra.smarttrackmobilerest.WorkordersHaulingGetAsync(parameters);
@@ -476,7 +476,7 @@ namespace com.alvitra.SmartADMS.Managers
                                          tenantPIN,
                                          "@",
                                          operatorPIN);
-                var parameters = new AlviTra.AdmsticketsFieldIDImagesPostParameters();
+                var parameters = new AlviTra.AdmsticketsFieldIDImagesPostParameters { RestURL = Helpers.Settings.RestURL };
                 parameters.Credentials = cred;
                 parameters.fieldID = fieldid;
                 parameters.images = (image != null && image.Length >= 0) ? new AlviTra.Image[]{new AlviTra.Image{ImageData = Convert.ToBase64String(image)}} : new AlviTra.Image[0]{};
@@ -517,7 +517,7 @@ namespace com.alvitra.SmartADMS.Managers
                                          tenantPIN,
                                          "@",
                                          operatorPIN);
-				var parameters = new AlviTra.AdmsticketsFieldIDImagesPostParameters();
+				var parameters = new AlviTra.AdmsticketsFieldIDImagesPostParameters { RestURL = Helpers.Settings.RestURL };
 				parameters.Credentials = cred;
 				parameters.fieldID = fieldid;
                 parameters.images = list.ToArray();
@@ -554,7 +554,7 @@ namespace com.alvitra.SmartADMS.Managers
                                          tenantPIN,
                                          "@",
                                          operatorPIN);
-				var parameters = new AlviTra.WorkordersWorkOrderBaseKeyImagePostParameters();
+				var parameters = new AlviTra.WorkordersWorkOrderBaseKeyImagePostParameters { RestURL = Helpers.Settings.RestURL };
 				parameters.Credentials = cred;
                 parameters.images = (image != null && image.Length >= 0) ? new AlviTra.Image[]{new AlviTra.Image{ImageData = Convert.ToBase64String(image)}} : new AlviTra.Image[0]{};
 				parameters.workOrderBaseKey = workOrderBaseKey;
@@ -597,7 +597,7 @@ namespace com.alvitra.SmartADMS.Managers
                                          tenantPIN,
                                          "@",
                                          operatorPIN);
-				var parameters = new AlviTra.WorkordersWorkOrderBaseKeyImagePostParameters();
+				var parameters = new AlviTra.WorkordersWorkOrderBaseKeyImagePostParameters { RestURL = Helpers.Settings.RestURL };
 				parameters.Credentials = cred;
                 parameters.images = list.ToArray();
 				parameters.workOrderBaseKey = workOrderBaseKey;
@@ -632,7 +632,7 @@ namespace com.alvitra.SmartADMS.Managers
                                          tenantPIN,
                                          "@",
                                          operatorPIN);
-                var parameters = new AlviTra.TrucksGetParameters();
+                var parameters = new AlviTra.TrucksGetParameters { RestURL = Helpers.Settings.RestURL };
                 parameters.Credentials = cred;
 
                 alvitraResponse = await AlviTra.smarttrackmobilerest.TrucksGetAsync(parameters);
@@ -667,7 +667,7 @@ namespace com.alvitra.SmartADMS.Managers
                                          tenantPIN,
                                          "@",
                                          operatorPIN);
-                var parameters = new AlviTra.ContractorsGetParameters();
+                var parameters = new AlviTra.ContractorsGetParameters { RestURL = Helpers.Settings.RestURL };
                 parameters.Credentials = cred;
 
                 alvitraResponse = await AlviTra.smarttrackmobilerest.ContractorsGetAsync(parameters);
@@ -703,7 +703,7 @@ namespace com.alvitra.SmartADMS.Managers
                                          tenantPIN,
                                          "@",
                                          operatorPIN);
-                var parameters = new AlviTra.TrucksTruckKeyImageGetParameters();
+                var parameters = new AlviTra.TrucksTruckKeyImageGetParameters { RestURL = Helpers.Settings.RestURL };
                 parameters.Credentials = cred;
                 parameters.truckKey = truckkey;
 
@@ -756,7 +756,7 @@ namespace com.alvitra.SmartADMS.Managers
                                          tenantPIN,
                                          "@",
                                          operatorPIN);
-                var parameters = new AlviTra.DevicesAdmsTrackingPostParameters();
+                var parameters = new AlviTra.DevicesAdmsTrackingPostParameters { RestURL = Helpers.Settings.RestURL };
                 parameters.Credentials = cred;
                 parameters.tracking = info;
 
@@ -797,7 +797,7 @@ namespace com.alvitra.SmartADMS.Managers
                                          tenantPIN,
                                          "@",
                                          operatorPIN);
-				var parameters = new AlviTra.DevicesTreeTrackingPostParameters();
+				var parameters = new AlviTra.DevicesTreeTrackingPostParameters { RestURL = Helpers.Settings.RestURL };
 				parameters.Credentials = cred;
                 parameters.tracking = info;
 
