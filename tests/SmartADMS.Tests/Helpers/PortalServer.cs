@@ -6,14 +6,24 @@ using System.Net.Http;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
+using Xunit;
 
 namespace SmartADMS.Tests
 {
-    // Class fixture (IClassFixture<PortalServer>): one portal stand-in (stubs/Portal, built beside the tests by the
-    // test project's ProjectReference) per test class, as a child process on a free 127.0.0.1 port, seeded from the
-    // portal-data.json copied beside it. BaseUrl is its address; Dispose stops it. Its console is kept in Output.
+    // Collection fixture: test classes marked [Collection(PortalServer.Collection)] share one portal stand-in
+    // (stubs/Portal, built beside the tests by the test project's ProjectReference) and run one after another, as
+    // Settings.RestURL, which points the app at it, is one per process. The portal runs as a child process on a free
+    // 127.0.0.1 port, seeded from the portal-data.json copied beside it (what the tests upload stays until the
+    // collection is done). BaseUrl is its address; Dispose stops it. Its console is kept in Output.
+    [CollectionDefinition(PortalServer.Collection)]
+    public sealed class PortalCollection : ICollectionFixture<PortalServer>
+    {
+    }
+
     public sealed class PortalServer : IDisposable
     {
+        public const string Collection = "Portal";
+
         readonly Process process;
         readonly System.Text.StringBuilder output = new System.Text.StringBuilder();
 
