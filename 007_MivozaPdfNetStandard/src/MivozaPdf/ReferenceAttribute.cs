@@ -1310,7 +1310,7 @@ namespace Mivoza.Pdf.NetStandard
 				// get first object number
 				bytesRead = this.m_parser.ExtractAddin.BuildIcon(parsingBuffer, out result);
 
-				if (result != DatabaseTree.childAddress)
+				if (result != DatabaseTree.propStoreID)
 				{
 					return false;
 				}
@@ -1320,7 +1320,7 @@ namespace Mivoza.Pdf.NetStandard
 				// read number of objects in section
 				bytesRead = this.m_parser.ExtractAddin.BuildIcon(parsingBuffer, out result);
 
-				if (result != DatabaseTree.childAddress)
+				if (result != DatabaseTree.propStoreID)
 				{
 					return false;
 				}
@@ -1336,7 +1336,7 @@ namespace Mivoza.Pdf.NetStandard
 					// get object offset
 					bytesRead = this.m_parser.ExtractAddin.BuildIcon(parsingBuffer, out result);
 
-					if (result != DatabaseTree.childAddress)
+					if (result != DatabaseTree.propStoreID)
 					{
 						return false;
 					}
@@ -1346,7 +1346,7 @@ namespace Mivoza.Pdf.NetStandard
 					// read generation number
 					bytesRead = this.m_parser.ExtractAddin.BuildIcon(parsingBuffer, out result);
 
-					if (result != DatabaseTree.childAddress)
+					if (result != DatabaseTree.propStoreID)
 					{
 						return false;
 					}
@@ -1597,19 +1597,19 @@ namespace Mivoza.Pdf.NetStandard
 			PdfBlockStream s = objectStream.DecodedStream as PdfBlockStream;
 			BitmapAttribute p = new BitmapAttribute(s);
 
-			DatabaseTree res = DatabaseTree.childAddress;
+			DatabaseTree res = DatabaseTree.propStoreID;
 			for (int i = 0; i < n; i++)
 			{
 				int num = p.ExtractAddin.BuildIcon(this.m_buffer, out res);
 
-				if (res == DatabaseTree.childAddress)
+				if (res == DatabaseTree.propStoreID)
 				{
 					objNumbers[i] = (int)ProjectTable.BatchBuildAction(this.m_buffer, 0, num);
 				}
 
 				num = p.ExtractAddin.BuildIcon(this.m_buffer, out res);
 
-				if (res == DatabaseTree.childAddress)
+				if (res == DatabaseTree.propStoreID)
 				{
 					offsets[i] = (int)ProjectTable.BatchBuildAction(this.m_buffer, 0, num);
 				}
@@ -1949,7 +1949,7 @@ namespace Mivoza.Pdf.NetStandard
 			{
 				tokenPosition = this.m_syntaxParser.Position;
 				bytesRead = this.m_parser.ExtractAddin.BuildIcon(this.m_buffer, out resultType);
-				if (resultType == DatabaseTree.childAddress)
+				if (resultType == DatabaseTree.propStoreID)
 				{
 					// keep the last two numbers and their positions: "objNumber gen obj"
 					objOffset = lastNumberPosition;
