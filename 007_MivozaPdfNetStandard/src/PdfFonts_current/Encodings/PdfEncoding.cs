@@ -129,7 +129,8 @@ namespace Mivoza.Pdf.Core.Encodings
         }
 
         /// <summary>
-        /// Decodes count bytes starting at offset, one code per byte. Unused codes are skipped.
+        /// Decodes count bytes starting at offset, one code per byte. A code the encoding does not use stands for the
+        /// character of the same value, so that any bytes survive a decode and encode.
         /// </summary>
         internal virtual string JoinQueue(byte[] bytes, int offset, int count)
         {
@@ -140,6 +141,10 @@ namespace Mivoza.Pdf.Core.Encodings
                 if (text != null)
                 {
                     sb.Append(text);
+                }
+                else
+                {
+                    sb.Append((char)bytes[i]);
                 }
             }
 
@@ -204,12 +209,12 @@ namespace Mivoza.Pdf.Core.Encodings
                     }
                 }
 
-                // control characters pass through unchanged
-                for (int c = 0; c < 0x20; c++)
+                // codes the encoding does not use stand for the character of the same value
+                for (int code = 0; code < 256; code++)
                 {
-                    if (!map.ContainsKey((char)c))
+                    if (this.singleByte[code] == null && !map.ContainsKey((char)code))
                     {
-                        map[(char)c] = c;
+                        map[(char)code] = code;
                     }
                 }
 
