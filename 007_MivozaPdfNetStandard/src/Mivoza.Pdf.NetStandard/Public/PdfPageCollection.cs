@@ -43,7 +43,29 @@ namespace Mivoza.Pdf
 				page.Document = document;
 				page.ContentStreamContainer.ChangeDrive = false;
 				base.InsertItem(i, page);
+				ReplaceLoadedPage(_pages, page.CosDictionary as PdfCosDictionaryContainer);
 			}
+		}
+
+		// A loaded page is a clone of its page-tree node: it takes the node's place, so what is done to it is saved.
+		private static bool ReplaceLoadedPage(PdfCosDictionary node, PdfCosDictionaryContainer page)
+		{
+			var kids = node[PdfNames.Kids] as PdfCosArray;
+			for (int i = 0; page != null && kids != null && i < kids.Length; i++)
+			{
+				var kid = kids[i] as PdfCosDictionaryContainer;
+				if (kid != null && kid[PdfNames.Kids] == null && kid.OriginalObjectNumber == page.OriginalObjectNumber)
+				{
+					kids[i] = page;
+					page[PdfNames.Parent] = node;
+					return true;
+				}
+				if (kid != null && kid[PdfNames.Kids] != null && ReplaceLoadedPage(kid, page))
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 
 		/// <summary>

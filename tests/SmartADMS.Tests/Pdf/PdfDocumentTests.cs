@@ -1,0 +1,85 @@
+using System;
+using System.IO;
+using System.Text;
+using Mivoza.Pdf;
+using Mivoza.Pdf.Content;
+using Mivoza.Pdf.Graphics;
+using Xunit;
+
+namespace SmartADMS.Tests.Pdf
+{
+    // Job 25: create, open and save a document.
+    public class PdfDocumentTests
+    {
+        internal static PdfFixedDocument Reload(PdfFixedDocument document, bool compressObjects = false)
+        {
+            var stream = new MemoryStream();
+            document.Save(stream, compressObjects);
+            stream.Position = 0;
+            return new PdfFixedDocument(stream);
+        }
+
+        [Fact]
+        public void SavedDocumentOpensWithItsPagesInformationAndText()
+        {
+            var document = new PdfFixedDocument();
+            document.DocumentInformation = new PdfDocumentInformation { Title = "Load ticket", Author = "SmartADMS" };
+            var first = document.Pages.Add();
+            first.Width = 144;
+            first.Height = 252;
+            first.Graphics.DrawString("Ticket 4711", new PdfStandardFont(PdfStandardFontFace.Helvetica, 8), new PdfBrush(PdfRgbColor.Black), 5, 45);
+            var second = document.Pages.Add();
+            second.Rotation = 90;
+
+            foreach (bool compress in new[] { false, true })
+            {
+                var read = Reload(document, compress);
+                Assert.Equal(2, read.Pages.Count);
+                Assert.Equal(144, read.Pages[0].Width);
+                Assert.Equal(252, read.Pages[0].Height);
+                Assert.Equal(90, read.Pages[1].Rotation);
+                Assert.Equal("Load ticket", read.DocumentInformation.Title);
+                Assert.Equal("SmartADMS", read.DocumentInformation.Author);
+                Assert.Contains("Ticket 4711", new PdfContentExtractor(read.Pages[0]).ExtractText());
+            }
+        }
+
+        [Fact]
+        public void SavedBytesAreAPdfFileWithHeaderAndTrailer()
+        {
+            var document = new PdfFixedDocument();
+            document.Pages.Add();
+            var stream = new MemoryStream();
+            document.Save(stream);
+            string text = Encoding.ASCII.GetString(stream.ToArray());
+            Assert.StartsWith("%PDF-1.", text);
+            Assert.EndsWith("%%EOF", text.TrimEnd());
+            Assert.Contains("startxref", text);
+        }
+
+        [Fact]
+        public void OpenedDocumentEditedAndSavedAgainKeepsOldAndNewContent()
+        {
+            var document = new PdfFixedDocument();
+            document.Pages.Add().Graphics.DrawString("First save", new PdfStandardFont(PdfStandardFontFace.Courier, 10), new PdfBrush(PdfRgbColor.Black), 50, 50);
+
+            var read = Reload(document);
+            read.Pages[0].Rotation = 180;
+            read.Pages[0].Graphics.DrawString("Edited", new PdfStandardFont(PdfStandardFontFace.Courier, 10), new PdfBrush(PdfRgbColor.Black), 50, 80);
+            read.Pages.Add().Graphics.DrawString("Second save", new PdfStandardFont(PdfStandardFontFace.Courier, 10), new PdfBrush(PdfRgbColor.Black), 50, 50);
+            var again = Reload(read);
+
+            Assert.Equal(2, again.Pages.Count);
+            Assert.Equal(180, again.Pages[0].Rotation);
+            Assert.Contains("First save", new PdfContentExtractor(again.Pages[0]).ExtractText());
+            Assert.Contains("Edited", new PdfContentExtractor(again.Pages[0]).ExtractText());
+            Assert.Contains("Second save", new PdfContentExtractor(again.Pages[1]).ExtractText());
+        }
+
+        [Fact]
+        public void OpeningBytesThatAreNoPdfFails()
+        {
+            Assert.ThrowsAny<Exception>(() => new PdfFixedDocument(new MemoryStream(Encoding.ASCII.GetBytes("not a pdf file at all"))));
+        }
+    }
+}
