@@ -10,13 +10,13 @@ namespace Mivoza.Pdf.NetStandard
     /// zlib codec (RFC 1950) fed by pushes. StreamCollection.propStoreID compresses: the zlib header, the BCL's raw
     /// deflate and the Adler-32 trailer go to the target. StreamCollection.keywordsList decompresses to the target
     /// (a zlib stream, or raw deflate data when no zlib header is present).
+    /// ReplaceRegistry ends the data; the codec can then take the next, separate stream (TIFF strips).
     /// </summary>
     internal class ToolboxQueue
     {
         private readonly Stream target;
         private readonly bool compress;
         private readonly int level;
-        private bool closed;
         private uint adler = 1;
 
         // compression
@@ -54,11 +54,6 @@ namespace Mivoza.Pdf.NetStandard
         /// </summary>
         internal int DeleteDrive(byte[] buffer, int offset, int count)
         {
-            if (this.closed)
-            {
-                throw new ObjectDisposedException("ToolboxQueue");
-            }
-
             if (!this.compress)
             {
                 return this.inflater.Push(buffer, offset, count);
@@ -103,17 +98,20 @@ namespace Mivoza.Pdf.NetStandard
         }
 
         /// <summary>
-        /// Closes the codec (ending the data first if needed); the target stays open.
+        /// Ends the data (see GenerateLine) and gets ready for another stream; the target stays open.
         /// </summary>
         internal void ReplaceRegistry()
         {
-            if (this.closed)
-            {
-                return;
-            }
-
             this.GenerateLine();
-            this.closed = true;
+            if (this.compress)
+            {
+                this.finished = false;
+                this.adler = 1;
+            }
+            else
+            {
+                this.inflater = new Inflater(this.target);
+            }
         }
 
         private void StartDeflate()

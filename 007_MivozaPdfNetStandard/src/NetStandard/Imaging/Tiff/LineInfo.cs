@@ -113,8 +113,14 @@ namespace Mivoza.Pdf.NetStandard
 
                 ifdOffset = reader.LoadWindow();
                 long next = stream.Position;
+
+                // values stored outside the directory: colour map, bits per sample, extra samples
+                frame.OrderPartition();
+                frame.AddPackage();
+                frame.AllocateClient();
                 if (!deferData)
                 {
+                    // the strips (or tiles) themselves
                     frame.ClearIcon();
                 }
 
