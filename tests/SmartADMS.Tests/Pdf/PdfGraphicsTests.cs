@@ -1,0 +1,128 @@
+using System;
+using System.IO;
+using System.Linq;
+using Mivoza.Pdf;
+using Mivoza.Pdf.Content;
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Graphics.FormattedContent;
+using Xunit;
+
+namespace SmartADMS.Tests.Pdf
+{
+    // Job 26: drawing shapes, text, images and formatted text.
+    public class PdfGraphicsTests
+    {
+        // 4 x 2 RGB PNG: two red columns, then two blue ones.
+        internal const string RedBluePng = "iVBORw0KGgoAAAANSUhEUgAAAAQAAAACCAIAAADwyuo0AAAAE0lEQVR4nGP4z8AARGDiPwMyBwBnsgf5Q2OaZwAAAABJRU5ErkJggg==";
+
+        private static PdfPage ReloadPage(PdfFixedDocument document)
+        {
+            return PdfDocumentTests.Reload(document).Pages[0];
+        }
+
+        [Fact]
+        public void ShapesComeBackAsPathsWithTheirPenAndBrush()
+        {
+            var document = new PdfFixedDocument();
+            var graphics = document.Pages.Add().Graphics;
+            graphics.DrawLine(new PdfPen(PdfRgbColor.Black, 2), 0, 17, 144, 17);
+            graphics.DrawRectangle(new PdfPen(PdfRgbColor.Red, 1), new PdfBrush(PdfRgbColor.Blue), 10, 40, 100, 50);
+            var path = new PdfPath();
+            path.StartSubpath(200, 200);
+            path.AddLineTo(300, 200);
+            path.AddLineTo(250, 300);
+            path.CloseSubpath();
+            graphics.DrawPath(new PdfBrush(PdfRgbColor.Green), path);
+            graphics.DrawEllipse(new PdfPen(PdfRgbColor.Black, 1), 300, 300, 80, 40);
+
+            var paths = new PdfContentExtractor(ReloadPage(document)).ExtractVisualObjects(false)
+                .OfType<PdfPathVisualObject>().Where(p => !p.IsClippingPath).ToList();
+            Assert.Equal(4, paths.Count);
+
+            var line = paths[0];
+            Assert.Equal(2, line.Pen.Width);
+            Assert.Null(line.Brush);
+            Assert.Equal(PdfPathItemType.LineTo, line.PathItems[1].Type);
+
+            var rectangle = paths[1];
+            Assert.NotNull(rectangle.Pen);
+            AssertRgb(rectangle.Brush.Color, 0, 0, 255);
+            AssertRgb(rectangle.Pen.Color, 255, 0, 0);
+
+            var triangle = paths[2];
+            Assert.Null(triangle.Pen);
+            Assert.Equal(3, triangle.PathItems.Count(i => i.Type == PdfPathItemType.MoveTo || i.Type == PdfPathItemType.LineTo));
+
+            Assert.Contains(paths[3].PathItems, i => i.Type == PdfPathItemType.CCurveTo);
+        }
+
+        [Fact]
+        public void TextIsExtractedWhereItWasPlacedWithItsFontAndAlignment()
+        {
+            var document = new PdfFixedDocument();
+            var page = document.Pages.Add();
+            page.Width = 144;
+            var font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 12);
+            page.Graphics.DrawString("AMMS LOAD", new PdfStringAppearanceOptions { Brush = new PdfBrush(PdfRgbColor.Black), Font = font },
+                new PdfStringLayoutOptions { HorizontalAlign = PdfStringHorizontalAlign.Center, VerticalAlign = PdfStringVerticalAlign.Top, X = 72, Y = 30 });
+
+            var fragment = new PdfContentExtractor(ReloadPage(document)).ExtractTextFragments().Single();
+            Assert.Equal("AMMS LOAD", fragment.Text);
+            Assert.Equal(12, fragment.FontSize);
+            Assert.Equal("Helvetica", fragment.PostScriptFontName);
+            // centred on x = 72: the text is as wide left of the centre as right of it
+            double left = fragment.FragmentCorners.Min(p => p.X), right = fragment.FragmentCorners.Max(p => p.X);
+            Assert.Equal(72, (left + right) / 2, 0);
+            Assert.Equal(Mivoza.Pdf.Graphics.Text.PdfTextEngine.MeasureString("AMMS LOAD", font).Width, right - left, 1);
+        }
+
+        [Fact]
+        public void ImageIsEmbeddedAndExtractedWithItsPixelsAndPlace()
+        {
+            var document = new PdfFixedDocument();
+            var image = new PdfPngImage(new MemoryStream(Convert.FromBase64String(RedBluePng)));
+            document.Pages.Add().Graphics.DrawImage(image, 100, 100, 40, 20);
+
+            var images = new PdfContentExtractor(ReloadPage(document)).ExtractImages(true);
+            var visual = Assert.Single(images);
+            Assert.Equal(4, visual.Width);
+            Assert.Equal(2, visual.Height);
+            Assert.Equal(40, visual.DisplayWidth, 3);
+            Assert.Equal(20, visual.DisplayHeight, 3);
+            Assert.Equal(8, visual.BitsPerComponent);
+        }
+
+        [Fact]
+        public void FormattedContentWrapsItsParagraphsInTheGivenWidth()
+        {
+            var content = new PdfFormattedContent();
+            var font = new PdfStandardFont(PdfStandardFontFace.TimesRoman, 10);
+            var paragraph = new PdfFormattedParagraph();
+            paragraph.Blocks.Add(new PdfFormattedTextBlock("Debris removed from the right of way ", font));
+            paragraph.Blocks.Add(new PdfFormattedTextBlock("and hauled to the disposal site.", new PdfStandardFont(PdfStandardFontFace.TimesRomanBold, 10)));
+            content.Paragraphs.Add(paragraph);
+            content.Paragraphs.Add(new PdfFormattedParagraph("Second paragraph", font));
+
+            var document = new PdfFixedDocument();
+            document.Pages.Add().Graphics.DrawFormattedContent(content, 50, 50, 120, 200);
+
+            var extractor = new PdfContentExtractor(ReloadPage(document));
+            string text = extractor.ExtractText();
+            foreach (string word in new[] { "Debris", "disposal", "site.", "Second paragraph" })
+            {
+                Assert.Contains(word, text);
+            }
+            var fragments = extractor.ExtractTextFragments();
+            Assert.Contains(fragments, f => f.PostScriptFontName == "Times-Bold");
+            // 120 points wide: the first paragraph takes more than one line, and no text passes the right edge
+            Assert.True(fragments.Select(f => Math.Round(f.FragmentCorners.Min(p => p.Y))).Distinct().Count() >= 3);
+            Assert.All(fragments, f => Assert.True(f.FragmentCorners.Max(p => p.X) <= 170.5));
+        }
+
+        internal static void AssertRgb(PdfColor color, byte r, byte g, byte b)
+        {
+            var rgb = Assert.IsType<PdfRgbColor>(color);
+            Assert.Equal(new[] { r, g, b }, new[] { rgb.R, rgb.G, rgb.B });
+        }
+    }
+}
