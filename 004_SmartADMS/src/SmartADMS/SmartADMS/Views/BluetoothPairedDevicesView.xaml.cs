@@ -511,7 +511,7 @@ namespace com.alvitra.SmartADMS.Views
                     newPrinterListItem.Name = networkPrinter.Address;
                     newPrinterListItem.Address = discoveredPrinter.Address;
 
-                    newPrinterListItem.TypeOfConnection = Printer.ConnectionType.Bluetooth;
+                    newPrinterListItem.TypeOfConnection = Printer.ConnectionType.Network;
                 }
 
                 //USB Discovery
@@ -521,7 +521,7 @@ namespace com.alvitra.SmartADMS.Views
                     newPrinterListItem.Name = usbPrinter.Address;
                     newPrinterListItem.Address = discoveredPrinter.Address;
 
-                    newPrinterListItem.TypeOfConnection = Printer.ConnectionType.Bluetooth;
+                    newPrinterListItem.TypeOfConnection = Printer.ConnectionType.USB;
                 }
 
                 //check for duplicate then add
