@@ -14,6 +14,7 @@ namespace com.alvitra.SmartADMS.Droid
 
         static readonly object gate = new object();
         static SQLiteConnection connection;
+        static string connectionPath;
 
         public static string DatabasePath => Path.Combine(AppFolders.Data, FileName);
 
@@ -23,11 +24,13 @@ namespace com.alvitra.SmartADMS.Droid
         {
             lock (gate)
             {
-                if (connection == null)
+                if (connection == null || connectionPath != DatabasePath)   // the data folder can change (a new test session)
                 {
+                    connection?.Close();
                     var conn = new SQLiteConnection(DatabasePath);
                     conn.ExecuteScalar<string>("PRAGMA journal_mode=WAL");
                     connection = conn;
+                    connectionPath = DatabasePath;
                 }
                 return connection;
             }
