@@ -735,6 +735,7 @@ namespace Mivoza.Pdf.Content
             }
             else
             {
+                string pageText = buffer;
                 if ((searchOptions & PdfTextSearchOptions.CaseSensitiveSearch) == 0)
                 {
                     buffer = buffer.ToLower();
@@ -762,7 +763,7 @@ namespace Mivoza.Pdf.Content
 
                     if (c)
                     {
-                        textList.Add(text);
+                        textList.Add(pageText.Substring(k, text.Length));
                         indexesList.Add(k);
                     }
 

@@ -1,0 +1,68 @@
+using System.IO;
+using Mivoza.Pdf;
+using Mivoza.Pdf.Content;
+using Mivoza.Pdf.FlowDocument;
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Graphics.FormattedContent;
+using Xunit;
+
+namespace SmartADMS.Tests.Pdf
+{
+    // Job 34: flow documents and tables.
+    public class PdfFlowDocumentTests
+    {
+        private static PdfFixedDocument Reload(PdfDocument document)
+        {
+            var stream = new MemoryStream();
+            document.Save(stream);
+            stream.Position = 0;
+            return new PdfFixedDocument(stream);
+        }
+
+        private static string TextOf(PdfPage page)
+        {
+            return new PdfContentExtractor(page).ExtractText();
+        }
+
+        [Fact]
+        public void TextAndTableFlowOntoPagesWithTheHeaderRepeated()
+        {
+            var flow = new PdfFlowDocument();
+            flow.AddContent(new PdfFlowTextContent(new PdfFormattedContent("Daily loads")));
+            var table = new PdfFlowTableContent(3);
+            table.HeaderRows.AddRowWithCells("Ticket", "Truck", "Yards");
+            for (int i = 1; i <= 80; i++)
+            {
+                table.Rows.AddRowWithCells("T-" + i.ToString("000"), "TRK" + i, (i * 5).ToString());
+            }
+            flow.AddContent(table);
+
+            var document = Reload(flow);
+            Assert.True(document.Pages.Count >= 2);
+            var first = TextOf(document.Pages[0]);
+            Assert.Contains("Daily loads", first);
+            Assert.Contains("Ticket", first);
+            Assert.Contains("T-001", first);
+            var last = TextOf(document.Pages[document.Pages.Count - 1]);
+            Assert.Contains("Ticket", last);
+            Assert.Contains("T-080", last);
+            Assert.Contains("400", last);
+            Assert.DoesNotContain("T-001", last);
+        }
+
+        [Fact]
+        public void StartNewPageBreaksTheFlow()
+        {
+            var flow = new PdfFlowDocument();
+            flow.AddContent(new PdfFlowTextContent(new PdfFormattedContent("First part")));
+            flow.StartNewPage();
+            flow.AddContent(new PdfFlowTextContent(new PdfFormattedContent("Second part")));
+
+            var document = Reload(flow);
+            Assert.Equal(2, document.Pages.Count);
+            Assert.Contains("First part", TextOf(document.Pages[0]));
+            Assert.DoesNotContain("Second part", TextOf(document.Pages[0]));
+            Assert.Contains("Second part", TextOf(document.Pages[1]));
+        }
+    }
+}

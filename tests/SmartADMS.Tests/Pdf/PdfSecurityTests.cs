@@ -1,0 +1,82 @@
+using System.IO;
+using System.Text;
+using Mivoza.Pdf;
+using Mivoza.Pdf.Content;
+using Mivoza.Pdf.Core.Exceptions;
+using Mivoza.Pdf.Core.Security;
+using Mivoza.Pdf.Graphics;
+using Xunit;
+
+namespace SmartADMS.Tests.Pdf
+{
+    // Job 37: security (password encryption, RC4 and AES, permissions).
+    public class PdfSecurityTests
+    {
+        private const string Text = "Load ticket 4711";
+
+        private static byte[] SaveEncrypted(PdfStandardSecurityHandler handler)
+        {
+            var document = new PdfFixedDocument();
+            document.Pages.Add().Graphics.DrawString(Text, new PdfStandardFont(PdfStandardFontFace.Helvetica, 12), new PdfBrush(PdfRgbColor.Black), 50, 100);
+            var stream = new MemoryStream();
+            document.Save(stream, handler);
+            return stream.ToArray();
+        }
+
+        private static PdfFixedDocument Open(byte[] bytes, string password)
+        {
+            return new PdfFixedDocument(new MemoryStream(bytes), password);
+        }
+
+        public static TheoryData<PdfStandardSecurityHandler> Handlers()
+        {
+            return new TheoryData<PdfStandardSecurityHandler>
+            {
+                new PdfRc4SecurityHandler { KeySize = 40, UserPassword = "user", OwnerPassword = "owner" },
+                new PdfRc4SecurityHandler { KeySize = 128, UserPassword = "user", OwnerPassword = "owner" },
+                new PdfAesSecurityHandler { KeySize = 128, UserPassword = "user", OwnerPassword = "owner" },
+                new PdfAesSecurityHandler { KeySize = 256, UserPassword = "user", OwnerPassword = "owner" },
+            };
+        }
+
+        [Theory]
+        [MemberData(nameof(Handlers))]
+        public void EncryptedDocumentOpensWithEitherPasswordAndHidesItsContent(PdfStandardSecurityHandler handler)
+        {
+            var bytes = SaveEncrypted(handler);
+            Assert.Contains("/Encrypt", Encoding.ASCII.GetString(bytes));
+            Assert.DoesNotContain(Text, Encoding.ASCII.GetString(bytes));
+
+            foreach (var password in new[] { "user", "owner" })
+            {
+                var text = new PdfContentExtractor(Open(bytes, password).Pages[0]).ExtractText();
+                Assert.Contains(Text, text);
+            }
+        }
+
+        [Theory]
+        [MemberData(nameof(Handlers))]
+        public void WrongPasswordIsRefused(PdfStandardSecurityHandler handler)
+        {
+            var bytes = SaveEncrypted(handler);
+            Assert.Throws<PdfInvalidPasswordException>(() => Open(bytes, "guess"));
+            Assert.Throws<PdfInvalidPasswordException>(() => Open(bytes, null));
+        }
+
+        [Fact]
+        public void EmptyUserPasswordOpensWithoutOneAndKeepsThePermissions()
+        {
+            var bytes = SaveEncrypted(new PdfAesSecurityHandler
+            {
+                KeySize = 256, OwnerPassword = "owner", EnablePrint = false, EnableContentExtraction = false,
+            });
+
+            var document = Open(bytes, null);
+            Assert.Contains(Text, new PdfContentExtractor(document.Pages[0]).ExtractText());
+            var read = Assert.IsAssignableFrom<PdfStandardSecurityHandler>(document.SecurityHandler);
+            Assert.False(read.EnablePrint);
+            Assert.False(read.EnableContentExtraction);
+            Assert.True(read.EnableFormsFill);
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Mivoza.Pdf;
+using Mivoza.Pdf.Content;
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Graphics.Svg;
+using Xunit;
+
+namespace SmartADMS.Tests.Pdf
+{
+    // Job 42: SVG drawings placed on a page.
+    public class PdfSvgTests
+    {
+        private static Stream Svg(string body)
+        {
+            return new MemoryStream(Encoding.UTF8.GetBytes(body));
+        }
+
+        [Fact]
+        public void SvgShapesAndTextAreDrawnOnThePage()
+        {
+            var svg = new PdfSvgDrawing(Svg(
+                "<svg xmlns=\"http://www.w3.org/2000/svg\" width=\"200\" height=\"100\" viewBox=\"0 0 200 100\">" +
+                "<rect x=\"10\" y=\"10\" width=\"80\" height=\"40\" fill=\"#ff0000\"/>" +
+                "<text x=\"10\" y=\"80\" font-size=\"12\" fill=\"blue\">Site map</text></svg>"));
+            var document = new PdfFixedDocument();
+            document.Pages.Add().Graphics.DrawFormXObject(svg, 100, 100, 200, 100);
+            var stream = new MemoryStream();
+            document.Save(stream);
+            stream.Position = 0;
+            var page = new PdfFixedDocument(stream).Pages[0];
+
+            var extractor = new PdfContentExtractor(page);
+            Assert.Contains("Site map", extractor.ExtractText());
+            var red = extractor.ExtractVisualObjects(false).OfType<PdfPathVisualObject>()
+                .Select(p => p.Brush?.Color).OfType<PdfRgbColor>().Single(c => c.R == 255 && c.G == 0 && c.B == 0);
+            Assert.NotNull(red);
+        }
+
+        [Fact]
+        public void NonSvgRootIsRefused()
+        {
+            Assert.Throws<ArgumentException>(() => new PdfSvgDrawing(Svg("<html><body/></html>")));
+        }
+    }
+}
