@@ -414,7 +414,7 @@ namespace Mivoza.Pdf.Content
         {
           case PdfColorSpaceType.Gray:
           case PdfColorSpaceType.CalGray:
-            tiffEncoder.PhotometricInterpretation = 0;
+            tiffEncoder.PhotometricInterpretation = 1; // gray samples: 0 is black
             break;
           case PdfColorSpaceType.Rgb:          
           case PdfColorSpaceType.CalRgb:
