@@ -853,7 +853,8 @@ namespace Mivoza.Pdf.NetStandard
         }
 
         /// <summary>
-        /// Indexes the fonts of the usual font folders by normalized file name and by PostScript/family name.
+        /// Indexes the fonts of the usual font folders by their normalized names (family, full and PostScript names
+        /// from the name table, and the file name).
         /// </summary>
         private static void ScanSystemFonts()
         {
@@ -869,6 +870,8 @@ namespace Mivoza.Pdf.NetStandard
                 Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Library/Fonts"),
             };
 
+            // full and PostScript names first; a family name only names a font no other font is named after
+            List<KeyValuePair<string, string>> families = new List<KeyValuePair<string, string>>();
             foreach (string folder in folders)
             {
                 if (string.IsNullOrEmpty(folder) || !Directory.Exists(folder))
@@ -894,13 +897,109 @@ namespace Mivoza.Pdf.NetStandard
                         continue;
                     }
 
-                    string key = NormalizeName(Path.GetFileNameWithoutExtension(file));
-                    if (!systemFonts.ContainsKey(key))
+                    List<string> familyNames = new List<string>();
+                    List<string> names = ReadFontNames(file, familyNames);
+                    names.Add(Path.GetFileNameWithoutExtension(file));
+                    foreach (string name in names)
                     {
-                        systemFonts[key] = file;
+                        string key = NormalizeName(name);
+                        if (key.Length > 0)
+                        {
+                            systemFonts[key] = file;
+                        }
+                    }
+
+                    foreach (string name in familyNames)
+                    {
+                        families.Add(new KeyValuePair<string, string>(NormalizeName(name), file));
                     }
                 }
             }
+
+            foreach (KeyValuePair<string, string> family in families)
+            {
+                if (family.Key.Length > 0 && !systemFonts.ContainsKey(family.Key))
+                {
+                    systemFonts[family.Key] = family.Value;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Reads the full and PostScript names (name ids 4 and 6) of a font file, and its family names (id 1) into
+        /// familyNames; empty lists when the file cannot be read.
+        /// </summary>
+        private static List<string> ReadFontNames(string file, List<string> familyNames)
+        {
+            List<string> names = new List<string>();
+            try
+            {
+                using (FileStream stream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read))
+                {
+                    byte[] header = new byte[12];
+                    if (stream.Read(header, 0, 12) != 12)
+                    {
+                        return names;
+                    }
+
+                    int tableCount = U16(header, 4);
+                    byte[] directory = new byte[tableCount * 16];
+                    if (stream.Read(directory, 0, directory.Length) != directory.Length)
+                    {
+                        return names;
+                    }
+
+                    for (int i = 0; i < tableCount; i++)
+                    {
+                        if (directory[i * 16] != 'n' || directory[i * 16 + 1] != 'a' || directory[i * 16 + 2] != 'm' || directory[i * 16 + 3] != 'e')
+                        {
+                            continue;
+                        }
+
+                        uint offset = U32(directory, i * 16 + 8);
+                        uint length = U32(directory, i * 16 + 12);
+                        if (length > 1 << 20)
+                        {
+                            break;
+                        }
+
+                        byte[] table = new byte[length];
+                        stream.Seek(offset, SeekOrigin.Begin);
+                        if (stream.Read(table, 0, table.Length) != table.Length || table.Length < 6)
+                        {
+                            break;
+                        }
+
+                        int count = U16(table, 2);
+                        int storage = U16(table, 4);
+                        for (int r = 0; r < count && 6 + r * 12 + 12 <= table.Length; r++)
+                        {
+                            int p = 6 + r * 12;
+                            int platform = U16(table, p);
+                            int nameId = U16(table, p + 6);
+                            int nameLength = U16(table, p + 8);
+                            int nameOffset = storage + U16(table, p + 10);
+                            if ((nameId == 1 || nameId == 4 || nameId == 6) && nameOffset + nameLength <= table.Length)
+                            {
+                                string value = platform == 3 || platform == 0
+                                    ? Encoding.BigEndianUnicode.GetString(table, nameOffset, nameLength)
+                                    : Encoding.ASCII.GetString(table, nameOffset, nameLength);
+                                (nameId == 1 ? familyNames : names).Add(value);
+                            }
+                        }
+
+                        break;
+                    }
+                }
+            }
+            catch (IOException)
+            {
+            }
+            catch (UnauthorizedAccessException)
+            {
+            }
+
+            return names;
         }
 
         private static int U16(byte[] data, int offset)
