@@ -502,7 +502,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     savedColorSpaceID = pageContext.DeployEditor(pen.Color.ColorSpace);
                 }
-                if (!pen.Color.EnablePartition(m_strokeColor))
+                if (savedPatternID != null || !pen.Color.ColorSpace.Equals(m_strokeColorSpace) || !pen.Color.EnablePartition(m_strokeColor))
                 {
                     if (!pen.Color.ColorSpace.Equals(m_strokeColorSpace))
                     {
@@ -599,7 +599,8 @@ namespace Mivoza.Pdf.Graphics
             {
                 savedColorSpaceID = pageContext.DeployEditor(brush.Color.ColorSpace);
             }
-            if (!brush.Color.EnablePartition(m_fillColor))
+            // a pattern, or another colour space with the same components, is a different colour
+            if (savedPatternID != null || !brush.Color.ColorSpace.Equals(m_fillColorSpace) || !brush.Color.EnablePartition(m_fillColor))
             {
                 if (!brush.Color.ColorSpace.Equals(m_fillColorSpace))
                 {
