@@ -1067,6 +1067,7 @@ namespace Mivoza.Pdf
 
         internal void FindProcess()
         {
+            this.UpdateFileAttachments(); // PdfAFormatter.Save checks the catalog after this
             if (this.pages != null)
             {
                 for (int i = 0; i < this.Pages.Count; ++i)

@@ -44,6 +44,10 @@ namespace Mivoza.Pdf.Spatial
                     //Geospatial measure
                     result = new PdfGeospatialMeasure(cosDictionary);
                 }
+                else if (subtype.Value == "/RL")
+                {
+                    result = new PdfRectilinearMeasure(cosDictionary);
+                }
             }
             return result;
         }

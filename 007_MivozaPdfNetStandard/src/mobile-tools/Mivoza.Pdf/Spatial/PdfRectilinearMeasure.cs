@@ -15,6 +15,18 @@ namespace Mivoza.Pdf.Spatial
 		internal PdfRectilinearMeasure(PdfCosDictionary cosMeasure)
 		{
 			this.cosMeasure = cosMeasure;
+			xAxis = ReadFormats(PdfNames.X);
+			yAxis = ReadFormats(PdfNames.Y);
+			distance = ReadFormats(PdfNames.D);
+			area = ReadFormats(PdfNames.A);
+			angle = ReadFormats(PdfNames.T);
+			slope = ReadFormats(PdfNames.S);
+		}
+
+		private PdfNumberFormatCollection ReadFormats(PdfCosName key)
+		{
+			PdfCosArray formats = cosMeasure[key] as PdfCosArray;
+			return formats == null ? null : new PdfNumberFormatCollection(formats);
 		}
 
 		public string ScaleRatio

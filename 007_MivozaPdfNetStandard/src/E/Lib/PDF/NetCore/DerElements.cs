@@ -368,6 +368,10 @@ namespace Mivoza.Pdf.NetStandard
                     position += 2;
                     return elements;
                 }
+                if (!untilEndOfContents && data[position] == 0)
+                {
+                    break; // zero padding after the data, as in a signature's /Contents
+                }
 
                 int start = position;
                 int tag = data[position++];

@@ -1,0 +1,66 @@
+using System.IO;
+using System.Linq;
+using Mivoza.Pdf;
+using Mivoza.Pdf.Content;
+using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Transforms;
+using Xunit;
+
+namespace SmartADMS.Tests.Pdf
+{
+    // Job 36: page transforms (content converted to gray, RGB, CMYK).
+    public class PdfTransformTests
+    {
+        private static PdfPage TransformedAndReloaded(PdfColor fill, PdfPageTransform transform)
+        {
+            var document = new PdfFixedDocument();
+            var page = document.Pages.Add();
+            page.Graphics.DrawRectangle(new PdfBrush(fill), 100, 100, 200, 50);
+            page.Graphics.DrawString("Ticket", new PdfStandardFont(PdfStandardFontFace.Helvetica, 12), new PdfBrush(fill), 100, 300);
+            new PdfPageTransformer(page).ApplyTransform(transform);
+
+            var stream = new MemoryStream();
+            document.Save(stream);
+            stream.Position = 0;
+            return new PdfFixedDocument(stream).Pages[0];
+        }
+
+        private static PdfColor FillOfRectangle(PdfPage page)
+        {
+            var objects = new PdfContentExtractor(page).ExtractVisualObjects(false);
+            return objects.OfType<PdfPathVisualObject>().Single(p => p.Brush != null && !p.IsClippingPath).Brush.Color;
+        }
+
+        [Fact]
+        public void RedBecomesItsLuminanceInGray()
+        {
+            var page = TransformedAndReloaded(new PdfRgbColor(255, 0, 0), new PdfConvertToGrayTransform());
+            var gray = Assert.IsType<PdfGrayColor>(FillOfRectangle(page));
+            Assert.InRange(gray.G, 0.2, 0.31); // the luminance weight of red (Rec. 709 or 601)
+            Assert.Contains("Ticket", new PdfContentExtractor(page).ExtractText());
+        }
+
+        [Fact]
+        public void RedBecomesMagentaAndYellowInCmyk()
+        {
+            var page = TransformedAndReloaded(new PdfRgbColor(255, 0, 0), new PdfConvertToCmykTransform());
+            var cmyk = Assert.IsType<PdfCmykColor>(FillOfRectangle(page));
+            Assert.Equal(0, cmyk.C, 2);
+            Assert.Equal(1, cmyk.M, 2);
+            Assert.Equal(1, cmyk.Y, 2);
+            Assert.Equal(0, cmyk.K, 2);
+        }
+
+        [Fact]
+        public void CmykAndGrayBecomeRgb()
+        {
+            var cyan = Assert.IsType<PdfRgbColor>(FillOfRectangle(TransformedAndReloaded(new PdfCmykColor(1, 0, 0, 0), new PdfConvertToRgbTransform())));
+            Assert.True(cyan.R < 30 && cyan.G > 120 && cyan.B > 200, $"cyan as {cyan.R} {cyan.G} {cyan.B}");
+
+            var gray = Assert.IsType<PdfRgbColor>(FillOfRectangle(TransformedAndReloaded(new PdfGrayColor(0.5), new PdfConvertToRgbTransform())));
+            Assert.Equal(gray.R, gray.G);
+            Assert.Equal(gray.G, gray.B);
+            Assert.InRange(gray.R, 126, 129);
+        }
+    }
+}
