@@ -41,11 +41,12 @@ namespace Xamarin.Forms.Platform.Android
         /// <summary>The back key: what `back` does on the console.</summary>
         public override void OnBackPressed() => ConsoleScreen.Execute("back");
 
-        /// <summary>Leaving: the app goes to sleep, then the activity closes (OnPause, OnStop, OnDestroy).</summary>
+        /// <summary>Leaving: the page shown disappears (on pause, as Android's SendDisappearingEventOnPause does by
+        /// default), the app goes to sleep, then the activity closes (OnPause, OnStop, OnDestroy).</summary>
         public override void Finish()
         {
             if (IsFinishing) return;
-            if (application != null) MainThread(application.SendSleep);
+            if (application != null) MainThread(() => { application.MainPage?.SendDisappearing(); application.SendSleep(); });
             base.Finish();
         }
     }
