@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using Mivoza.Pdf;
+using Mivoza.Pdf.Annotations;
 using Mivoza.Pdf.Graphics;
 using Mivoza.Pdf.Standards;
 using Xunit;
@@ -66,6 +67,22 @@ namespace SmartADMS.Tests.Pdf
             var error = Assert.Throws<PdfAAggregateException>(() => PdfAFormatter.Save(WithAttachment(), new MemoryStream(), PdfAFormat.PdfA1b));
             Assert.Equal(PdfAError.DocumentAttachmentsAreNotAllowed, error.InnerExceptions.Single().ErrorCode);
             PdfAFormatter.Save(WithAttachment(), new MemoryStream(), PdfAFormat.PdfA3b);
+        }
+
+        [Fact]
+        public void AnnotationsMustBePrintableAndShown()
+        {
+            PdfFixedDocument WithLink(bool print, bool hidden)
+            {
+                var document = Ticket(new PdfGrayColor(0));
+                var link = new PdfLinkAnnotation { VisualRectangle = new PdfVisualRectangle(50, 100, 200, 40), Print = print, Hidden = hidden };
+                document.Pages[0].Annotations.Add(link);
+                return document;
+            }
+
+            var error = Assert.Throws<PdfAAggregateException>(() => PdfAFormatter.Save(WithLink(false, true), new MemoryStream(), PdfAFormat.PdfA2b));
+            Assert.Equal(new[] { PdfAError.AnnotationIsHidden, PdfAError.AnnotationIsNotPrintable }, error.InnerExceptions.Select(e => e.ErrorCode).OrderBy(e => e));
+            PdfAFormatter.Save(WithLink(true, false), new MemoryStream(), PdfAFormat.PdfA2b);
         }
     }
 }

@@ -78,5 +78,18 @@ namespace SmartADMS.Tests.Pdf
             PdfBatesNumber.RemoveBatesNumber(read.Pages[1]);
             Assert.Equal("", PdfBatesNumber.ReadBatesNumber(Reload(read).Pages[1]));
         }
+
+        [Fact]
+        public void SearchOptionsChooseCaseWholeWordsAndPatterns()
+        {
+            var extractor = new PdfContentExtractor(Reload(TwoLines()).Pages[0]);
+
+            Assert.Empty(extractor.SearchText("acme", PdfTextSearchOptions.CaseSensitiveSearch));
+            Assert.Single(extractor.SearchText("Acme", PdfTextSearchOptions.CaseSensitiveSearch));
+            Assert.Equal("Trucking", Assert.Single(extractor.SearchText("trucking")).Text);
+            Assert.Single(extractor.SearchText("Truck"));
+            Assert.Empty(extractor.SearchText("Truck", PdfTextSearchOptions.WholeWordSearch));
+            Assert.Equal("4711", Assert.Single(extractor.SearchText(@"\d{4}", PdfTextSearchOptions.RegExSearch)).Text);
+        }
     }
 }

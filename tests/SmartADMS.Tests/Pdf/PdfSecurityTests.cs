@@ -78,5 +78,28 @@ namespace SmartADMS.Tests.Pdf
             Assert.False(read.EnableContentExtraction);
             Assert.True(read.EnableFormsFill);
         }
+
+        [Fact]
+        public void Aes256PasswordsAreUnicodeAndExact()
+        {
+            var bytes = SaveEncrypted(new PdfAesSecurityHandler { KeySize = 256, UserPassword = "Grüße€", OwnerPassword = "Ämter" });
+
+            Assert.Contains(Text, new PdfContentExtractor(Open(bytes, "Grüße€").Pages[0]).ExtractText());
+            Assert.Contains(Text, new PdfContentExtractor(Open(bytes, "Ämter").Pages[0]).ExtractText());
+            Assert.Throws<PdfInvalidPasswordException>(() => Open(bytes, "Grusse€"));
+            Assert.Throws<PdfInvalidPasswordException>(() => Open(bytes, "grüße€"));
+        }
+
+        [Fact]
+        public void Rc4FortyBitKeepsPermissionsAndAesRefusesOddKeySizes()
+        {
+            var bytes = SaveEncrypted(new PdfRc4SecurityHandler { KeySize = 40, UserPassword = "user", OwnerPassword = "owner", EnablePrint = false, EnableDocumentChange = false });
+            var read = Assert.IsAssignableFrom<PdfStandardSecurityHandler>(Open(bytes, "user").SecurityHandler);
+            Assert.False(read.EnablePrint);
+            Assert.False(read.EnableDocumentChange);
+            Assert.True(read.EnableContentExtraction);
+
+            Assert.Throws<System.ArgumentException>(() => new PdfAesSecurityHandler { KeySize = 192 });
+        }
     }
 }

@@ -23,7 +23,7 @@ namespace SmartADMS.Tests.Pdf
             return request.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddDays(1));
         }
 
-        private static byte[] SignedTicket(X509Certificate2 certificate, PdfDigitalSignatureAllowedChanges? certify = null)
+        private static byte[] SignedTicket(X509Certificate2 certificate, PdfDigitalSignatureAllowedChanges? certify = null, PdfDigitalSignatureDigestAlgorithm digest = PdfDigitalSignatureDigestAlgorithm.Sha256)
         {
             var document = new PdfFixedDocument();
             var page = document.Pages.Add();
@@ -36,6 +36,7 @@ namespace SmartADMS.Tests.Pdf
             {
                 Certificate = certificate,
                 IncludeOption = PdfX509CertificateIncludeOption.EndCertOnly,
+                SignatureDigestAlgorithm = digest,
                 Reason = "Ticket delivered",
                 Location = "Dump site 3",
             };
@@ -62,8 +63,8 @@ namespace SmartADMS.Tests.Pdf
             return (signed, cms);
         }
 
-        // Checks a CMS SignedData (RFC 5652) made with SHA-256 and RSA against the signed bytes.
-        private static bool Verifies(byte[] cms, byte[] signed, RSA publicKey)
+        // Checks a CMS SignedData (RFC 5652) made with RSA and the given digest against the signed bytes.
+        private static bool Verifies(byte[] cms, byte[] signed, RSA publicKey, string digestName = "SHA256")
         {
             var contentInfo = new AsnReader(cms, AsnEncodingRules.BER).ReadSequence();
             Assert.Equal("1.2.840.113549.1.7.2", contentInfo.ReadObjectIdentifier());
@@ -93,7 +94,9 @@ namespace SmartADMS.Tests.Pdf
                         digest = attribute.ReadSetOf().ReadOctetString();
                     }
                 }
-                if (digest == null || !digest.SequenceEqual(SHA256.HashData(signed)))
+                using var hash = IncrementalHash.CreateHash(new HashAlgorithmName(digestName));
+                hash.AppendData(signed);
+                if (digest == null || !digest.SequenceEqual(hash.GetHashAndReset()))
                 {
                     return false;
                 }
@@ -102,7 +105,7 @@ namespace SmartADMS.Tests.Pdf
             }
             signerInfo.ReadSequence();
             byte[] signature = signerInfo.ReadOctetString();
-            return publicKey.VerifyData(toVerify, signature, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+            return publicKey.VerifyData(toVerify, signature, new HashAlgorithmName(digestName), RSASignaturePadding.Pkcs1);
         }
 
         [Fact]
@@ -147,6 +150,20 @@ namespace SmartADMS.Tests.Pdf
             Assert.Matches(@"/P\s+2\b", text);
             var (signed, cms) = Split(bytes);
             Assert.True(Verifies(cms, signed, key));
+        }
+
+        [Theory]
+        [InlineData(PdfDigitalSignatureDigestAlgorithm.Sha1, "SHA1")]
+        [InlineData(PdfDigitalSignatureDigestAlgorithm.Sha384, "SHA384")]
+        [InlineData(PdfDigitalSignatureDigestAlgorithm.Sha512, "SHA512")]
+        public void SignatureUsesTheChosenDigest(PdfDigitalSignatureDigestAlgorithm digest, string digestName)
+        {
+            using var key = RSA.Create(2048);
+            using var certificate = SelfSigned(key);
+            var (signed, cms) = Split(SignedTicket(certificate, null, digest));
+
+            Assert.True(Verifies(cms, signed, key, digestName));
+            Assert.False(Verifies(cms, signed, key, "SHA256"));
         }
     }
 }
