@@ -1,4 +1,9 @@
+using System;
+using System.Buffers.Binary;
 using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Content;
 using Mivoza.Pdf.Graphics;
@@ -90,6 +95,63 @@ namespace SmartADMS.Tests.Pdf
             Assert.Single(extractor.SearchText("Truck"));
             Assert.Empty(extractor.SearchText("Truck", PdfTextSearchOptions.WholeWordSearch));
             Assert.Equal("4711", Assert.Single(extractor.SearchText(@"\d{4}", PdfTextSearchOptions.RegExSearch)).Text);
+        }
+
+        // A 4 x 2 RGB PNG (no filter), built here so the test needs no image file.
+        private static readonly byte[] Pixels = { 255, 0, 0, 0, 255, 0, 0, 0, 255, 255, 255, 255, 0, 0, 0, 128, 128, 128, 255, 255, 0, 0, 255, 255 };
+
+        private static byte[] Png()
+        {
+            static uint Crc(byte[] data)
+            {
+                uint crc = 0xFFFFFFFF;
+                foreach (byte b in data)
+                {
+                    crc ^= b;
+                    for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
+                }
+                return ~crc;
+            }
+            static void Chunk(Stream png, string type, byte[] data)
+            {
+                var typed = Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
+                png.Write(BitConverter.GetBytes(BinaryPrimitives.ReverseEndianness(data.Length)));
+                png.Write(typed);
+                png.Write(BitConverter.GetBytes(BinaryPrimitives.ReverseEndianness(Crc(typed))));
+            }
+            var rows = new MemoryStream();
+            using (var z = new ZLibStream(rows, CompressionLevel.Optimal, true))
+            {
+                for (int y = 0; y < 2; y++) { z.WriteByte(0); z.Write(Pixels, y * 12, 12); }
+            }
+            var png = new MemoryStream();
+            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+            Chunk(png, "IHDR", new byte[] { 0, 0, 0, 4, 0, 0, 0, 2, 8, 2, 0, 0, 0 });
+            Chunk(png, "IDAT", rows.ToArray());
+            Chunk(png, "IEND", new byte[0]);
+            return png.ToArray();
+        }
+
+        [Fact]
+        public void ExtractedImageHasItsSizePlacementAndPixels()
+        {
+            var document = new PdfFixedDocument();
+            document.Pages.Add().Graphics.DrawImage(new PdfPngImage(new MemoryStream(Png())), 100, 200, 80, 40);
+
+            var image = Assert.Single(new PdfContentExtractor(Reload(document).Pages[0]).ExtractImages(true));
+            Assert.Equal(4, image.Width);
+            Assert.Equal(2, image.Height);
+            Assert.Equal(80, image.DisplayWidth, 3);
+            Assert.Equal(40, image.DisplayHeight, 3);
+            Assert.Equal(100, image.ImageCorners.Min(c => c.X), 3);
+            Assert.Equal(200, image.ImageCorners.Min(c => c.Y), 3);
+
+            var raw = new MemoryStream();
+            image.Save(raw, PdfVisualImageSaveFormat.Raw);
+            Assert.Equal(Pixels, raw.ToArray());
+            var png = new MemoryStream();
+            image.Save(png, PdfVisualImageSaveFormat.Png);
+            Assert.Equal(new byte[] { 137, 80, 78, 71, 0, 0, 0, 4, 0, 0, 0, 2 }, png.ToArray().Take(4).Concat(png.ToArray().Skip(16).Take(8)));
         }
     }
 }
