@@ -75,6 +75,12 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
+                // a loaded reply finds the annotation it answers on its page (the same dictionary, or the same unique name)
+                if (inReplyTo == null && Page != null && ViewProcess[Core.PdfNames.IRT] is PdfCosDictionary irt)
+                {
+                    string name = irt.FreeView("/NM", "");
+                    inReplyTo = System.Linq.Enumerable.FirstOrDefault(Page.Annotations, a => a.ViewProcess == irt || (name != "" && a != this && a.ID == name));
+                }
                 return inReplyTo;
             }
             set
