@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Portfolios;
+using Mivoza.Pdf.Core.Cos;
 using Xunit;
 
 namespace SmartADMS.Tests.Pdf
@@ -54,6 +55,38 @@ namespace SmartADMS.Tests.Pdf
             Assert.Equal("Photos", readPhoto.Folder.Name);
             Assert.Equal("ticket.pdf", read.StartupDocument.FileName);
             Assert.Null(read.Items.Single(i => i.FileName == "ticket.pdf").Folder);
+        }
+
+        [Fact]
+        public void AttributeDefinitionsItemValuesAndSortOrderComeBack()
+        {
+            var portfolio = new PdfPortfolio();
+            portfolio.AttributeDefinitions = new PdfPortfolioAttributeDefinitions();
+            portfolio.AttributeDefinitions["truck"] = new PdfPortfolioAttributeDefinition { Name = "Truck", Type = PdfPortfolioAttributeDefinitionType.String, Order = 1, Visible = true };
+            portfolio.AttributeDefinitions["yards"] = new PdfPortfolioAttributeDefinition { Name = "Yards", Type = PdfPortfolioAttributeDefinitionType.Number, Order = 2, Visible = true };
+            portfolio.SortInformation = new PdfPortfolioSortInformation { SortFields = new[] { "yards" }, Ascending = new[] { false } };
+            var item = new PdfPortfolioItem { FileName = "ticket.pdf", Payload = new byte[] { 1 }, Attributes = new PdfPortfolioItemAttributes() };
+            item.Attributes["truck"] = new PdfCosString("TRK7");
+            item.Attributes["yards"] = new PdfCosNumber(12);
+            portfolio.Items.Add(item);
+            var stream = new MemoryStream();
+            portfolio.Save(stream);
+            stream.Position = 0;
+
+            var read = new PdfPortfolio(stream);
+            var yards = read.AttributeDefinitions["yards"];
+            Assert.Equal("Yards", yards.Name);
+            Assert.Equal(PdfPortfolioAttributeDefinitionType.Number, yards.Type);
+            Assert.Equal(2, yards.Order);
+            Assert.Equal(PdfPortfolioAttributeDefinitionType.String, read.AttributeDefinitions["truck"].Type);
+            Assert.Null(read.AttributeDefinitions["driver"]);
+            var attributes = read.Items.Single().Attributes;
+            Assert.Equal("TRK7", Assert.IsType<PdfCosString>(attributes["truck"]).Value);
+            Assert.Equal(12, Assert.IsType<PdfCosNumber>(attributes["yards"]).Value);
+            Assert.Equal(new[] { "yards" }, read.SortInformation.SortFields);
+            Assert.Equal(new[] { false }, read.SortInformation.Ascending);
+
+            Assert.Throws<ArgumentException>(() => item.Attributes["Type"] = new PdfCosString("x"));
         }
     }
 }

@@ -44,5 +44,29 @@ namespace SmartADMS.Tests.Pdf
         {
             Assert.Throws<ArgumentException>(() => new PdfSvgDrawing(Svg("<html><body/></html>")));
         }
+
+        [Fact]
+        public void StrokesCirclesAndPathsKeepTheirColours()
+        {
+            var svg = new PdfSvgDrawing(Svg(
+                "<svg xmlns=\"http://www.w3.org/2000/svg\" width=\"100\" height=\"100\">" +
+                "<circle cx=\"50\" cy=\"50\" r=\"20\" fill=\"none\" stroke=\"rgb(0,0,255)\" stroke-width=\"3\"/>" +
+                "<path d=\"M 10 10 L 90 10 L 50 40 Z\" fill=\"lime\"/></svg>"));
+            var document = new PdfFixedDocument();
+            document.Pages.Add().Graphics.DrawFormXObject(svg, 0, 0, 100, 100);
+            var stream = new MemoryStream();
+            document.Save(stream);
+            stream.Position = 0;
+
+            var paths = new PdfContentExtractor(new PdfFixedDocument(stream).Pages[0]).ExtractVisualObjects(false).OfType<PdfPathVisualObject>().Where(p => !p.IsClippingPath).ToList();
+            var circle = Assert.Single(paths, p => p.Pen != null);
+            var blue = Assert.IsType<PdfRgbColor>(circle.Pen.Color);
+            Assert.Equal(new byte[] { 0, 0, 255 }, new[] { blue.R, blue.G, blue.B });
+            Assert.Equal(3, circle.Pen.Width, 3);
+            Assert.Null(circle.Brush);
+            var triangle = Assert.Single(paths, p => p.Brush != null);
+            var lime = Assert.IsType<PdfRgbColor>(triangle.Brush.Color);
+            Assert.Equal(new byte[] { 0, 255, 0 }, new[] { lime.R, lime.G, lime.B });
+        }
     }
 }

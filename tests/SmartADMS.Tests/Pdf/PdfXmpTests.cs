@@ -49,5 +49,17 @@ namespace SmartADMS.Tests.Pdf
             document.Pages.Add();
             Assert.Null(Reload(document).XmpMetadata);
         }
+
+        [Fact]
+        public void MetadataOfALoadedDocumentCanBeReplaced()
+        {
+            var document = new PdfFixedDocument();
+            document.Pages.Add();
+            document.XmpMetadata = new PdfXmpMetadata { Metadata = "<x:xmpmeta xmlns:x=\"adobe:ns:meta/\">first</x:xmpmeta>" };
+            var loaded = Reload(document);
+
+            loaded.XmpMetadata.Metadata = "<x:xmpmeta xmlns:x=\"adobe:ns:meta/\">second</x:xmpmeta>";
+            Assert.Contains(">second<", Reload(loaded).XmpMetadata.Metadata);
+        }
     }
 }
