@@ -434,7 +434,7 @@ namespace Mivoza.Pdf.NetStandard
                 int streamLength = (pdfCosObject as PdfCosDictionary).RemoveProject("/Length", -1);
                 if (streamLength >= 0)
                 {
-                    streamData = this.ClosePciture(streamLength, (int)objectNumber, generation, this.securityHandler, buffer);
+                    streamData = this.ClosePciture(streamLength, (int)objectNumber, generation, Mivoza.Pdf.Core.Security.PdfStandardSecurityHandler.ForStream(this.securityHandler, pdfCosObject as PdfCosDictionary), buffer);
                 }
             }
             else

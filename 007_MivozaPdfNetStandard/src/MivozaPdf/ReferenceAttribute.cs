@@ -504,7 +504,7 @@ namespace Mivoza.Pdf.NetStandard
                                                 }
 
                                                 long posAfterParse = this.m_syntaxParser.Seek(stream.Disconnect, SeekOrigin.Begin);
-                                                stream.InternalStream = this.m_parser.ClosePciture((int)length.Value, (int)stream.ViewTextFile, (int)stream.ProcessImage, this.m_securityHandler, this.m_buffer);
+                                                stream.InternalStream = this.m_parser.ClosePciture((int)length.Value, (int)stream.ViewTextFile, (int)stream.ProcessImage, PdfStandardSecurityHandler.ForStream(this.m_securityHandler, stream), this.m_buffer);
                                             }
                                         }
                                     }
@@ -1540,7 +1540,7 @@ namespace Mivoza.Pdf.NetStandard
                                                     if (this.PrintDeployment(lengthRef, encProvider) is PdfCosNumber length)
                                                     {
                                                         long endOfFileGoToXRef = this.m_syntaxParser.Seek(stream.Disconnect, SeekOrigin.Begin);
-                                                        stream.InternalStream = this.m_parser.ClosePciture((int)length.Value, (int)stream.ViewTextFile, (int)stream.ProcessImage, encProvider, this.m_buffer);
+                                                        stream.InternalStream = this.m_parser.ClosePciture((int)length.Value, (int)stream.ViewTextFile, (int)stream.ProcessImage, PdfStandardSecurityHandler.ForStream(encProvider, stream), this.m_buffer);
                                                     }
                                                 }
                                             }

@@ -153,5 +153,21 @@ namespace SmartADMS.Tests.Pdf
             image.Save(png, PdfVisualImageSaveFormat.Png);
             Assert.Equal(new byte[] { 137, 80, 78, 71, 0, 0, 0, 4, 0, 0, 0, 2 }, png.ToArray().Take(4).Concat(png.ToArray().Skip(16).Take(8)));
         }
+
+        [Fact]
+        public void RedactingOneWordKeepsItsNeighbours()
+        {
+            var document = TwoLines();
+            var acme = new PdfContentExtractor(Reload(TwoLines()).Pages[0]).SearchText("Acme")[0].VisualBounds;
+            var redactor = new PdfContentRedactor(document.Pages[0]);
+            redactor.BeginRedaction();
+            redactor.RedactArea(new PdfVisualRectangle(acme.Left, acme.Top, acme.Width, acme.Height));
+            redactor.ApplyRedaction();
+
+            var text = new PdfContentExtractor(Reload(document).Pages[0]).ExtractText();
+            Assert.Contains("Hauler", text);
+            Assert.Contains("Trucking", text);
+            Assert.DoesNotContain("Acme", text);
+        }
     }
 }

@@ -4,6 +4,7 @@ using Mivoza.Pdf.Content;
 using Mivoza.Pdf.FlowDocument;
 using Mivoza.Pdf.Graphics;
 using Mivoza.Pdf.Graphics.FormattedContent;
+using System.Linq;
 using Xunit;
 
 namespace SmartADMS.Tests.Pdf
@@ -63,6 +64,34 @@ namespace SmartADMS.Tests.Pdf
             Assert.Contains("First part", TextOf(document.Pages[0]));
             Assert.DoesNotContain("Second part", TextOf(document.Pages[0]));
             Assert.Contains("Second part", TextOf(document.Pages[1]));
+        }
+
+        [Fact]
+        public void HeadingsAreNumberedAndMakeTheContentsPageAndOutline()
+        {
+            var flow = new PdfFlowDocument();
+            foreach (var (title, level) in new[] { ("Loads", 1), ("Morning", 2), ("Disposals", 1) })
+            {
+                if (title != "Loads")
+                {
+                    flow.StartNewPage();
+                }
+                flow.AddContent(new PdfFlowHeadingContent(new PdfFormattedContent(title)) { Level = level, AutoNumber = true });
+                flow.AddContent(new PdfFlowTextContent(new PdfFormattedContent(title + " text")));
+            }
+            flow.GenerateTableOfContents(new PdfFlowDocumentTOCSettings { GenerateContentsPage = true, ContentsPagePosition = 0 });
+
+            var document = Reload(flow);
+            Assert.Equal(4, document.Pages.Count);
+            var contents = TextOf(document.Pages[0]);
+            foreach (var heading in new[] { "Loads", "Morning", "Disposals" })
+            {
+                Assert.Contains(heading, contents);
+            }
+            Assert.Contains("1.1", TextOf(document.Pages[2]));
+            Assert.Contains("2. Disposals", TextOf(document.Pages[3]));
+            Assert.Equal(new[] { "Loads", "Disposals" }, document.Outline.Select(o => o.Title.Split(' ').Last()));
+            Assert.Equal("Morning", document.Outline[0].Items[0].Title.Split(' ').Last());
         }
     }
 }

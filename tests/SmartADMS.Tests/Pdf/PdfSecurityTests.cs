@@ -101,5 +101,20 @@ namespace SmartADMS.Tests.Pdf
 
             Assert.Throws<System.ArgumentException>(() => new PdfAesSecurityHandler { KeySize = 192 });
         }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void MetadataIsEncryptedOnlyWhenAsked(bool encryptMetadata)
+        {
+            var document = new PdfFixedDocument();
+            document.Pages.Add();
+            document.XmpMetadata = new PdfXmpMetadata { Metadata = "<x:xmpmeta xmlns:x=\"adobe:ns:meta/\">ticket-4711</x:xmpmeta>" };
+            var stream = new MemoryStream();
+            document.Save(stream, new PdfAesSecurityHandler { KeySize = 128, UserPassword = "user", EncryptMetadata = encryptMetadata });
+
+            Assert.Equal(!encryptMetadata, Encoding.ASCII.GetString(stream.ToArray()).Contains("ticket-4711"));
+            Assert.Contains("ticket-4711", Open(stream.ToArray(), "user").XmpMetadata.Metadata);
+        }
     }
 }

@@ -62,5 +62,22 @@ namespace SmartADMS.Tests.Pdf
             Assert.Equal(gray.G, gray.B);
             Assert.InRange(gray.R, 126, 129);
         }
+
+        [Fact]
+        public void PensAndCmykFillsAreConvertedToGrayToo()
+        {
+            var document = new PdfFixedDocument();
+            var page = document.Pages.Add();
+            page.Graphics.DrawRectangle(new PdfPen(new PdfRgbColor(0, 0, 255), 2), new PdfBrush(new PdfCmykColor(0, 0, 0, 1)), 100, 100, 200, 50);
+            new PdfPageTransformer(page).ApplyTransform(new PdfConvertToGrayTransform());
+            var stream = new MemoryStream();
+            document.Save(stream);
+            stream.Position = 0;
+
+            var rectangle = new PdfContentExtractor(new PdfFixedDocument(stream).Pages[0]).ExtractVisualObjects(false)
+                .OfType<PdfPathVisualObject>().Single(p => p.Brush != null && !p.IsClippingPath);
+            Assert.InRange(Assert.IsType<PdfGrayColor>(rectangle.Pen.Color).G, 0.05, 0.15);
+            Assert.InRange(Assert.IsType<PdfGrayColor>(rectangle.Brush.Color).G, 0, 0.15); // K 100 % as the library's CMYK profile shows it
+        }
     }
 }

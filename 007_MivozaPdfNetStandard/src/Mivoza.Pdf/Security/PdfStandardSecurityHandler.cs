@@ -77,6 +77,16 @@ namespace Mivoza.Pdf.Core.Security
 				}
 			}
 		}
+
+		/// <summary>
+		/// Gets the handler for a stream's data: none for the XMP metadata stream when metadata is not encrypted.
+		/// </summary>
+		internal static PdfSecurityHandler ForStream(PdfSecurityHandler handler, PdfCosDictionary stream)
+		{
+			PdfStandardSecurityHandler standard = handler as PdfStandardSecurityHandler;
+			bool plain = standard != null && !standard.EncryptMetadata && stream != null && stream.FreeView("/Type", "") == "/Metadata";
+			return plain ? new Mivoza.Pdf.NetStandard.WindowSerializer() : handler;
+		}
 		/// <summary>
 		/// Gets or sets user password.
 		/// </summary>

@@ -180,7 +180,7 @@ namespace Mivoza.Pdf.Core.Cos
                     if (stream != null)
                     {
                         stream.Position = 0;
-                        stream = saveContext.BuildIcon.PrintActivity(stream, (int)this.SortControl, 0) as PdfStream;
+                        stream = Mivoza.Pdf.Core.Security.PdfStandardSecurityHandler.ForStream(saveContext.BuildIcon, this).PrintActivity(stream, (int)this.SortControl, 0) as PdfStream;
                         this["/Length"] = new PdfCosNumber(stream.Length);
                     }
 
