@@ -3,6 +3,7 @@ using System.Linq;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Annotations;
 using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.Graphics.OptionalContent;
 using Mivoza.Pdf.Standards;
 using Xunit;
 
@@ -83,6 +84,21 @@ namespace SmartADMS.Tests.Pdf
             var error = Assert.Throws<PdfAAggregateException>(() => PdfAFormatter.Save(WithLink(false, true), new MemoryStream(), PdfAFormat.PdfA2b));
             Assert.Equal(new[] { PdfAError.AnnotationIsHidden, PdfAError.AnnotationIsNotPrintable }, error.InnerExceptions.Select(e => e.ErrorCode).OrderBy(e => e));
             PdfAFormatter.Save(WithLink(true, false), new MemoryStream(), PdfAFormat.PdfA2b);
+        }
+
+        [Fact]
+        public void OptionalContentIsRefusedInPartOneOnly()
+        {
+            PdfFixedDocument WithLayer()
+            {
+                var document = Ticket(new PdfGrayColor(0));
+                document.OptionalContentProperties = new PdfOptionalContentProperties();
+                return document;
+            }
+
+            var error = Assert.Throws<PdfAAggregateException>(() => PdfAFormatter.Save(WithLayer(), new MemoryStream(), PdfAFormat.PdfA1b));
+            Assert.Equal(PdfAError.OptionalContentIsNotAllowed, error.InnerExceptions.Single().ErrorCode);
+            PdfAFormatter.Save(WithLayer(), new MemoryStream(), PdfAFormat.PdfA2b);
         }
     }
 }

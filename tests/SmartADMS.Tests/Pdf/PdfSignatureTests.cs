@@ -28,10 +28,10 @@ namespace SmartADMS.Tests.Pdf
             var document = new PdfFixedDocument();
             var page = document.Pages.Add();
             page.Graphics.DrawString("Load ticket 4711", new PdfStandardFont(PdfStandardFontFace.Helvetica, 12), new PdfBrush(PdfRgbColor.Black), 50, 100);
+            // the field comes with its one widget, placed once the field is on its page
             var field = new PdfSignatureField("signature");
-            field.Widgets.Add(new PdfSignatureWidget());
-            field.Widgets[0].VisualRectangle = new PdfVisualRectangle(50, 150, 200, 50);
             page.Fields.Add(field);
+            field.Widgets.Single().VisualRectangle = new PdfVisualRectangle(50, 150, 200, 50);
             field.Signature = new PdfCmsDigitalSignature
             {
                 Certificate = certificate,
