@@ -301,6 +301,19 @@ namespace SmartADMS.Tests.Pdf
             Assert.Equal(expected, Samples(visual));
         }
 
+        [Theory]
+        [InlineData(0, "ABNaKBQAYooMAE1ooFABiiicAE1ooowAYoon")]
+        [InlineData(1, "ABmtFAoAIGCBGiADNaKBQAQMECNAUAGa0UUYAIGCBAgQUA==")]
+        public void Group3FaxDataIsDecoded(int k, string data)
+        {
+            // 20 x 6 stripes and a block (written by libtiff); 0 is black
+            var document = DocumentWithImage("/Width 20 /Height 6 /BitsPerComponent 1 /ColorSpace /DeviceGray /Filter /CCITTFaxDecode /DecodeParms << /K " + k + " /Columns 20 /Rows 6 >>", Convert.FromBase64String(data));
+
+            var visual = Assert.Single(new PdfContentExtractor(document.Pages[0]).ExtractImages(true));
+
+            Assert.Equal(Convert.FromBase64String("HHAA444AHHAA444wHHHA444w"), Samples(visual));
+        }
+
         [Fact]
         public void Jbig2SymbolsAndTextRegionDecodeToThePage()
         {
