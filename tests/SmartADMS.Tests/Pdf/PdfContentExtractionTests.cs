@@ -169,5 +169,53 @@ namespace SmartADMS.Tests.Pdf
             Assert.Contains("Trucking", text);
             Assert.DoesNotContain("Acme", text);
         }
+
+        [Theory]
+        [InlineData(PdfContentRedactType.Text, false, true)]
+        [InlineData(PdfContentRedactType.Image, true, false)]
+        [InlineData(PdfContentRedactType.Text | PdfContentRedactType.Image, false, false)]
+        public void RedactionTakesOnlyTheChosenKindAndPaintsTheArea(PdfContentRedactType kind, bool textLeft, bool pixelsLeft)
+        {
+            var document = new PdfFixedDocument();
+            var page = document.Pages.Add();
+            page.Graphics.DrawImage(new PdfPngImage(new MemoryStream(Png())), 100, 100, 80, 40);
+            page.Graphics.DrawString("Driver Jones", new PdfStandardFont(PdfStandardFontFace.Helvetica, 12), new PdfBrush(PdfRgbColor.Black), 100, 160);
+            var redactor = new PdfContentRedactor(page);
+            redactor.BeginRedaction();
+            redactor.RedactArea(new PdfVisualRectangle(90, 90, 200, 100), new PdfRgbColor(255, 0, 0), kind);
+            redactor.ApplyRedaction();
+
+            var extractor = new PdfContentExtractor(Reload(document).Pages[0]);
+            Assert.Equal(textLeft, extractor.ExtractText().Contains("Jones"));
+            Assert.Equal(pixelsLeft, RawPixels(Assert.Single(extractor.ExtractImages(true))).SequenceEqual(Pixels));
+            var fill = extractor.ExtractVisualObjects(false).OfType<PdfPathVisualObject>().Select(p => p.Brush?.Color).OfType<PdfRgbColor>();
+            Assert.Contains(fill, c => c.R == 255 && c.G == 0 && c.B == 0);
+        }
+
+        private static byte[] RawPixels(PdfVisualImage image)
+        {
+            var raw = new MemoryStream();
+            image.Save(raw, PdfVisualImageSaveFormat.Raw);
+            return raw.ToArray();
+        }
+
+        [Fact]
+        public void RedactingPartOfAnImageBlanksOnlyThosePixels()
+        {
+            var document = new PdfFixedDocument();
+            var page = document.Pages.Add();
+            page.Graphics.DrawImage(new PdfPngImage(new MemoryStream(Png())), 100, 100, 80, 40);
+            var redactor = new PdfContentRedactor(page);
+            redactor.BeginRedaction();
+            redactor.RedactArea(new PdfVisualRectangle(90, 90, 40, 60), null, PdfContentRedactType.Image);
+            redactor.ApplyRedaction();
+
+            var pixels = RawPixels(Assert.Single(new PdfContentExtractor(Reload(document).Pages[0]).ExtractImages(true)));
+            for (int y = 0; y < 2; y++)
+            {
+                Assert.NotEqual(Pixels.Skip(y * 12).Take(6), pixels.Skip(y * 12).Take(6));
+                Assert.Equal(Pixels.Skip(y * 12 + 6).Take(6), pixels.Skip(y * 12 + 6).Take(6));
+            }
+        }
     }
 }

@@ -255,6 +255,8 @@ namespace Mivoza.Pdf.Redaction
                             else
                             {
                                 cosStream.InternalStream = contentGenerator.FreeView;
+                                contentGenerator.FreeView.Position = contentGenerator.FreeView.Length; // the page graphics go on writing at its end
+                                contentGenerator.FreeView.WriteByte((byte)'\n');
                             }
                         }
                     }
