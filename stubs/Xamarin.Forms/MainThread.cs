@@ -32,6 +32,10 @@ namespace Xamarin.Forms
         public static bool IsMainThread => Thread.CurrentThread == thread;
         public static int RunningHandlers => Volatile.Read(ref running);
 
+        /// <summary>A new app's start: handlers of an app left while they waited (e.g. on a dialog it never got an answer to)
+        /// will not finish, and must not keep the new app from settling.</summary>
+        internal static void ForgetRunningHandlers() => Interlocked.Exchange(ref running, 0);
+
         static void EnsureStarted()
         {
             lock (gate)

@@ -57,6 +57,7 @@ namespace Xamarin.Forms
             HookErrors();
             Finished = false;
             lock (gate) { dialogs.Clear(); notes.Clear(); }
+            MainThread.ForgetRunningHandlers();
             scanner = null;
             Application.Current = app;
             MainThread.Invoke(app.SendStart);
@@ -190,7 +191,16 @@ namespace Xamarin.Forms
             var items = Screen();
             var item = Find(items, key, i => true, out var error);
             if (item == null) return error;
-            if (item.Row >= 0) return TapRow(item);
+            if (item.Row >= 0)
+            {
+                // a finger on a row's own tappable element (e.g. a "PDF" label) hits its tap gesture, not the row
+                var inner = new List<Item>();
+                if (item.Target is ViewCell vc && vc.View != null) Walk(vc.View, 0, inner, FieldNames(CurrentPage));
+                var hit = inner.FirstOrDefault(i => i.Target is View v && IsTappable(v) && Same(TextOf(i), key))?.Target as View;
+                if (hit == null) return TapRow(item);
+                foreach (var g in hit.GestureRecognizers.OfType<TapGestureRecognizer>().ToList()) g.SendTapped(hit);
+                return null;
+            }
             switch (item.Target)
             {
                 case ToolbarItem t:

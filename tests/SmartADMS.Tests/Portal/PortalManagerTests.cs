@@ -85,7 +85,7 @@ namespace SmartADMS.Tests.Portal
             TruckImageResponse image = await PortalManager.GetTruckImage(TenantID, TenantPIN, OperatorID, OperatorPIN, 41);
 
             Assert.True(trucks.Response.Success, trucks.Response.Message);
-            Assert.Equal(new[] { "PH-101", "PH-102", "ECG-7" }, trucks.Trucks.Select(t => t.TruckID));
+            Assert.Equal(new[] { "PH-101", "PH-102", "ECG-7", "1207" }, trucks.Trucks.Select(t => t.TruckID));
             Truck truck = trucks.Trucks[0];
             Assert.Equal(41, truck.TruckKey);
             Assert.Equal("Panhandle Hauling LLC", truck.ContractorName);
