@@ -72,6 +72,11 @@ namespace Mivoza.Pdf.NetStandard
                 }
 
                 int length = this.ReadU16() - 2;
+                if (length < 0 || this.position + length > this.data.Length)
+                {
+                    throw new PdfInvalidDataException("Invalid JPEG image, bad segment length.");
+                }
+
                 int end = this.position + length;
                 switch (marker)
                 {
