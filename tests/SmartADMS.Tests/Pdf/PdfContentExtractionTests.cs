@@ -217,5 +217,20 @@ namespace SmartADMS.Tests.Pdf
                 Assert.Equal(Pixels.Skip(y * 12 + 6).Take(6), pixels.Skip(y * 12 + 6).Take(6));
             }
         }
+
+        [Fact]
+        public void DrawingAfterBatesRemovalKeepsThePageContent()
+        {
+            var document = TwoLines();
+            PdfBatesNumber.WriteBatesNumber(document, new PdfBatesNumberProvider { Prefix = "ADMS-" }, new PdfBatesNumberAppearance { Location = new PdfPoint(300, 750) });
+            PdfBatesNumber.RemoveBatesNumber(document.Pages[0]);
+            document.Pages[0].Graphics.DrawString("Delivered", new PdfStandardFont(PdfStandardFontFace.Helvetica, 12), new PdfBrush(PdfRgbColor.Black), 50, 300);
+
+            var text = new PdfContentExtractor(Reload(document).Pages[0]).ExtractText();
+            Assert.Contains("Load ticket 4711", text);
+            Assert.Contains("Hauler Acme Trucking", text);
+            Assert.Contains("Delivered", text);
+            Assert.DoesNotContain("ADMS-", text);
+        }
     }
 }

@@ -190,6 +190,8 @@ namespace Mivoza.Pdf.Content
 								else
 								{
 									contentStream.InternalStream = parser.OutputStream;
+									parser.OutputStream.Position = parser.OutputStream.Length; // the page graphics go on writing at its end
+									parser.OutputStream.WriteByte((byte)'\n');
 								}						
 							}
 						}
