@@ -93,5 +93,46 @@ namespace SmartADMS.Tests.Pdf
             Assert.Equal(new[] { "Loads", "Disposals" }, document.Outline.Select(o => o.Title.Split(' ').Last()));
             Assert.Equal("Morning", document.Outline[0].Items[0].Title.Split(' ').Last());
         }
+
+        [Fact]
+        public void HeadersAndFootersFollowFirstEvenAndOtherPages()
+        {
+            PdfFlowDocumentHeader Header(string text)
+            {
+                var header = new PdfFlowDocumentHeader { TopMargin = 20 };
+                header.Content.Add(new PdfFlowTextContent(new PdfFormattedContent(text)));
+                return header;
+            }
+            var flow = new PdfFlowDocument();
+            flow.HeadersFooters.MainHeader = Header("Main header");
+            flow.HeadersFooters.FirstPageHeader = Header("First header");
+            flow.HeadersFooters.EvenPagesHeader = Header("Even header");
+            var footer = new PdfFlowDocumentFooter { BottomMargin = 20 };
+            footer.Content.Add(new PdfFlowTextContent(new PdfFormattedContent("Ticket footer")));
+            flow.HeadersFooters.MainFooter = footer;
+            for (int i = 1; i <= 3; i++)
+            {
+                if (i > 1)
+                {
+                    flow.StartNewPage();
+                }
+                flow.AddContent(new PdfFlowTextContent(new PdfFormattedContent("Body " + i)));
+            }
+
+            var document = Reload(flow);
+            Assert.Equal(3, document.Pages.Count);
+            var expected = new[] { "First header", "Even header", "Main header" };
+            for (int i = 0; i < 3; i++)
+            {
+                var text = TextOf(document.Pages[i]);
+                Assert.Contains(expected[i], text);
+                Assert.Single(expected, h => text.Contains(h));
+                Assert.Contains("Body " + (i + 1), text);
+                Assert.Contains("Ticket footer", text);
+            }
+            var words = new PdfContentExtractor(document.Pages[2]).ExtractWords();
+            double Top(string word) => words.First(w => w.Text == word).TextFragments[0].FragmentCorners.Min(c => c.Y);
+            Assert.True(Top("header") < Top("Body") && Top("Body") < Top("footer"));
+        }
     }
 }
