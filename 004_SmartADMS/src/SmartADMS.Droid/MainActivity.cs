@@ -15,6 +15,7 @@ namespace com.alvitra.SmartADMS.Droid
             Forms.Init(this, savedInstanceState);
             Xamarin.FormsMaps.Init(this, savedInstanceState);
             CustomMapRenderer.Init();
+            SegmentControlRenderer.Init();
 
             LoadApplication(new App());
         }

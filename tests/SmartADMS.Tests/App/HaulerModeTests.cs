@@ -53,7 +53,8 @@ namespace SmartADMS.Tests.App
                 Assert.StartsWith("== Haul Ticket ==", ticket);
                 Assert.Contains("Barcode: QR_CODE", ticket);
                 Assert.Contains(fields[3], ticket);
-                app.Do("tap Delivered");
+                Assert.Contains("SegmentControl: Delivered | [Pending]", ticket);
+                Assert.Contains("SegmentControl: [Delivered] | Pending", app.Do("tap Delivered"));
                 Assert.True(HaulerTicketManager.GetHaulerTicket(kept.ID).Delivered);
                 Assert.Contains("[0] DELIVERED | DATE: ", app.Do("back"));
             }
