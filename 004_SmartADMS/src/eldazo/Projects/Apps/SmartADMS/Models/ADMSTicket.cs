@@ -79,7 +79,7 @@ namespace com.alvitra.SmartADMS
 
         public string getFieldID(string OperatorID)
         {
-            return OperatorID.Trim() + "-" + string.Format("{0:yyMMddhhmmss}", DateTime.Now.ToUniversalTime());
+            return OperatorID.Trim() + "-" + string.Format("{0:yyMMddHHmmss}", DateTime.Now.ToUniversalTime());
         }
 
         public string ToTicketString()
