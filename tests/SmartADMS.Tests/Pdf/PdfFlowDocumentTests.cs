@@ -134,5 +134,26 @@ namespace SmartADMS.Tests.Pdf
             double Top(string word) => words.First(w => w.Text == word).TextFragments[0].FragmentCorners.Min(c => c.Y);
             Assert.True(Top("header") < Top("Body") && Top("Body") < Top("footer"));
         }
+
+        [Fact]
+        public void SpannedCellTakesTheWidthOfItsColumnsAndMultilineCellsWrap()
+        {
+            var flow = new PdfFlowDocument();
+            var table = new PdfFlowTableContent(new[] { new PdfFlowTableColumn(100), new PdfFlowTableColumn(100), new PdfFlowTableColumn(200) });
+            var total = new PdfFlowTableStringCell("Total yards hauled today") { ColSpan = 2 };
+            table.Rows.AddRowWithCells(total, "400");
+            table.Rows.AddRowWithCells(new PdfFlowTableStringCell("Vegetative debris from the storm", true), "VEG", "12");
+            flow.AddContent(table);
+
+            var page = Reload(flow).Pages[0];
+            var words = new PdfContentExtractor(page).ExtractWords();
+            PdfPoint[] Corners(string word) => words.First(w => w.Text == word).TextFragments[0].FragmentCorners;
+            double left = Corners("Total").Min(c => c.X);
+            Assert.Equal(Corners("Total").Min(c => c.Y), Corners("today").Min(c => c.Y), 1);
+            Assert.InRange(Corners("400").Min(c => c.X) - left, 200, 400);
+            Assert.InRange(Corners("VEG").Min(c => c.X) - left, 100, 200);
+            Assert.True(Corners("storm").Min(c => c.Y) > Corners("Vegetative").Min(c => c.Y) + 5);
+            Assert.True(Corners("storm").Max(c => c.X) - left <= 100);
+        }
     }
 }
