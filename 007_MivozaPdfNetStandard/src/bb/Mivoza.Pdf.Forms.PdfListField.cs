@@ -299,6 +299,8 @@ namespace Mivoza.Pdf.Forms
             if (selectedValue != null)
             {
                 val = selectedValue.Value;
+                // one value, counted against the /I indexes that may come with it
+                listValues.Add(val);
             }
 
             PdfCosArray valueArray = this.NavigateImage[PdfNames.V] as PdfCosArray;

@@ -276,7 +276,7 @@ namespace Mivoza.Pdf.Forms
 
                         if (annots != null)
                         {
-                            if (annots.IndexOf(field.Widgets[j].ViewProcess) != -1)
+                            if (annots.IndexOf(field.Widgets[j].ViewProcess) != -1 || this.ReplaceLoadedWidget(annots, field.Widgets[j]))
                             {
                                 pageIndex = k;
                                 break;
@@ -295,6 +295,21 @@ namespace Mivoza.Pdf.Forms
             mergeStreams = this.acroForm[PdfNames.Fields] as PdfCosArray;
             Dictionary<PdfCosDictionary, bool> writtenIndirectObjects = new Dictionary<PdfCosDictionary, bool>();
             ReplaceRegistry(mergeStreams, false, writtenIndirectObjects);
+        }
+
+        // A loaded page holds a copy of the widget read from the same object: the field's widget takes its place.
+        private bool ReplaceLoadedWidget(PdfCosArray annots, PdfFieldWidget widget)
+        {
+            long number = (widget.ViewProcess as PdfCosDictionaryContainer)?.OriginalObjectNumber ?? 0;
+            for (int i = 0; number > 0 && i < annots.Length; i++)
+            {
+                if ((annots[i] as PdfCosDictionaryContainer)?.OriginalObjectNumber == number)
+                {
+                    annots[i] = widget.ViewProcess;
+                    return true;
+                }
+            }
+            return false;
         }
 
         internal void GenerateLine()

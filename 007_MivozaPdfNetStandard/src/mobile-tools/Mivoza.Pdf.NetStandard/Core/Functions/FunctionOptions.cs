@@ -23,6 +23,11 @@ namespace Mivoza.Pdf.NetStandard
 		internal static PdfCosDictionary SortMenuItem(PdfCosDictionary sourceDictionary)
 		{
 			var cloneTarget = sourceDictionary is PdfCosDictionaryContainer ? new PdfCosDictionaryContainer() : new PdfCosDictionary();
+			if (sourceDictionary is PdfCosDictionaryContainer source)
+			{
+				// the clone still stands for the object it was read from
+				((PdfCosDictionaryContainer)cloneTarget).OriginalObjectNumber = source.OriginalObjectNumber;
+			}
 
 			foreach (KeyValuePair<PdfCosName, PdfCosObject> tempVariable in sourceDictionary.UncheckFunction)
             {
