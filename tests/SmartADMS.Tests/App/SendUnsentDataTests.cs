@@ -72,6 +72,31 @@ namespace SmartADMS.Tests.App
             }
         }
 
+        [Fact]
+        public void RefusedTicket_IsSaidAndNothingIsCleanedUp()
+        {
+            using (var app = SyncedStart.Start(portal))
+            {
+                DateTime now = DateTime.UtcNow;
+                var refused = Ticket("LOADER01-BAD", now, synced: false);
+                refused.MaterialKey = 99;
+                ADMSTicketManager.SaveADMSTicket(refused);
+                ADMSTicketManager.SaveADMSTicket(Ticket("LOADER01-OLD2", now.AddDays(-10), synced: true));
+                app.Do("tap Settings");
+                Assert.Contains("[lblSendTicketsNumber] Label: (1)", app.Do("back"));
+
+                string screen = app.Do("tap tableCellSync");
+                Assert.Contains("[lblTitle] Label: Error", screen);
+                Assert.Contains("LOADER01-BAD", screen);
+                Assert.Contains("Unknown material 99", screen);
+
+                Assert.False(ADMSTicketManager.GetADMSTicketByFieldEventID("LOADER01-BAD").Single().Synced);
+                Assert.Single(ADMSTicketManager.GetADMSTicketByFieldEventID("LOADER01-OLD2"));   // no clean-up after an error
+                app.Do("tap Close");
+                Assert.Contains("[lblSendTicketsNumber] Label: (1)", app.Screen);
+            }
+        }
+
         static ADMSTicket Ticket(string fieldID, DateTime loaded, bool synced) => new ADMSTicket
         {
             FieldID = fieldID, ProjectKey = 11, ProjectName = "Hurricane Delia Debris Removal", ProjectCustomer = "Bay County",

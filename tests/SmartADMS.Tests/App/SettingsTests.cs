@@ -4,8 +4,13 @@ using Xunit;
 namespace SmartADMS.Tests.App
 {
     // Job 2: credentials and options entered on the Settings page are stored (Plugin.Settings: <data>/settings.json).
+    [Collection(PortalServer.Collection)]
     public class SettingsTests
     {
+        readonly PortalServer portal;
+
+        public SettingsTests(PortalServer portal) { this.portal = portal; }
+
         [Fact]
         public void CredentialsAndOptions_AreStored()
         {
@@ -43,6 +48,27 @@ namespace SmartADMS.Tests.App
             {
                 app.Do("type entryTenantID gulfcoast");
                 Assert.Equal(11, (int)SyncedStart.StoredSettings(app)["ProjectKey"]);
+            }
+        }
+
+        [Fact]
+        public void LockedSettings_AskTheOperatorPin()
+        {
+            using (var app = SyncedStart.Start(portal))
+            {
+                app.Do("tap Settings");
+                app.Do("toggle Lock settings");
+                Assert.True((bool)SyncedStart.StoredSettings(app)["LockSettings"]);
+                app.Do("back");
+
+                string screen = app.Do("tap Settings");
+                Assert.Contains("Enter PIN", screen);
+                screen = app.Do("answer 1234");
+                Assert.Contains("PIN is invalid", screen);
+                Assert.StartsWith("== Smart AMMS ==", app.Do("answer Close"));
+
+                app.Do("tap Settings");
+                Assert.StartsWith("== Settings ==", app.Do("answer " + SyncedStart.OperatorPIN));
             }
         }
     }
