@@ -48,6 +48,18 @@ namespace Mivoza.Pdf.NetStandard
         /// </summary>
         internal void Read(Stream stream)
         {
+            try
+            {
+                this.ReadFile(stream);
+            }
+            catch (Exception e) when (e is IndexOutOfRangeException || e is ArgumentException || e is OverflowException)
+            {
+                throw new PdfInvalidDataException("Invalid JPEG image data.", e);
+            }
+        }
+
+        private void ReadFile(Stream stream)
+        {
             MemoryStream copy = new MemoryStream();
             stream.CopyTo(copy);
             this.data = copy.ToArray();
@@ -215,9 +227,9 @@ namespace Mivoza.Pdf.NetStandard
                 this.components[i] = component;
             }
 
-            if (this.Width <= 0 || this.Height <= 0)
+            if (this.Width <= 0 || this.Height <= 0 || (long)this.Width * this.Height > (1L << 28) || count == 0 || count > 4)
             {
-                throw new PdfInvalidDataException("Invalid JPEG image, width or height is zero.");
+                throw new PdfInvalidDataException("Invalid JPEG image, bad size or component count.");
             }
 
             this.mcusPerLine = (this.Width + 8 * this.maxH - 1) / (8 * this.maxH);
@@ -299,8 +311,8 @@ namespace Mivoza.Pdf.NetStandard
                     throw new PdfInvalidDataException("Invalid JPEG image, scan refers to an unknown component.");
                 }
 
-                component.DcTable = this.dcTables[tables >> 4];
-                component.AcTable = this.acTables[tables & 15];
+                component.DcTable = this.dcTables[(tables >> 4) & 3];
+                component.AcTable = this.acTables[tables & 3];
                 scanComponents[i] = component;
             }
 

@@ -39,6 +39,11 @@ namespace Mivoza.Pdf.NetStandard
             {
                 byte[] header = ReadExactly(stream, 8);
                 int length = (header[0] << 24) | (header[1] << 16) | (header[2] << 8) | header[3];
+                if (length < 0 || (stream.CanSeek && length > stream.Length - stream.Position))
+                {
+                    throw new PdfInvalidDataException("Invalid PNG image, bad chunk length.");
+                }
+
                 string type = new string(new char[] { (char)header[4], (char)header[5], (char)header[6], (char)header[7] });
                 byte[] data = ReadExactly(stream, length);
                 ReadExactly(stream, 4); // CRC
@@ -69,9 +74,10 @@ namespace Mivoza.Pdf.NetStandard
                 }
             }
 
-            if (this.width <= 0 || this.height <= 0)
+            if (this.width <= 0 || this.height <= 0 || (long)this.width * this.height > (1L << 28) ||
+                (this.bitDepth != 1 && this.bitDepth != 2 && this.bitDepth != 4 && this.bitDepth != 8 && this.bitDepth != 16))
             {
-                throw new PdfInvalidDataException("Invalid PNG image, width or height is zero.");
+                throw new PdfInvalidDataException("Invalid PNG image, bad size or bit depth.");
             }
 
             MemoryStream raw = new MemoryStream();
@@ -81,7 +87,21 @@ namespace Mivoza.Pdf.NetStandard
             inflater.GenerateLine();
             inflater.ReplaceRegistry();
 
-            this.Decode(raw.ToArray());
+            byte[] decoded = raw.ToArray();
+            long rowBytes = ((long)this.width * this.Channels * this.bitDepth + 7) / 8;
+            if (decoded.Length < (this.interlaced ? this.height / 2 : (rowBytes + 1) * this.height))
+            {
+                throw new PdfInvalidDataException("Invalid PNG image, image data is too short.");
+            }
+
+            try
+            {
+                this.Decode(decoded);
+            }
+            catch (Exception e) when (e is IndexOutOfRangeException || e is ArgumentException || e is OverflowException)
+            {
+                throw new PdfInvalidDataException("Invalid PNG image data.", e);
+            }
         }
 
         /// <summary>
