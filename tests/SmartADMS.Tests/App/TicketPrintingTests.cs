@@ -95,6 +95,23 @@ namespace SmartADMS.Tests.App
             }
         }
 
+        [Fact]
+        public void StarPrinterWithItsCoverOpen_SaysSoAndPrintsNothing()
+        {
+            using (new TicketSteps.Gps())
+            using (var app = TicketSteps.Start(portal))
+            {
+                ChoosePrinter(app, "Star Micronics", "TSP654 (STR_T-001)", realTimeUpload: false);
+                Assert.StartsWith("== AMMS Ticket Entry ==", app.Do("tap AMMS Ticket"));
+                TicketSteps.FillTicket(app, "1207", "Emerald Coast Grading", "Stumps", "5");
+                string screen = app.Do("tap Save");
+
+                Assert.Contains("The printer is not ready: the cover is open", screen);
+                Assert.Single(ADMSTicketManager.GetADMSTickets());
+                Assert.False(Directory.Exists(Path.Combine(app.DataFolder, "printers")) && Directory.EnumerateFiles(Path.Combine(app.DataFolder, "printers")).Any());
+            }
+        }
+
         /// <summary>Settings page: print tickets on, the printer type, the printer from the paired-devices page (found in
         /// the background, so the page is looked at until it lists it), Save; back on the main page.</summary>
         static void ChoosePrinter(AppSession app, string printerType, string printer, bool realTimeUpload)
