@@ -64,5 +64,33 @@ namespace SmartADMS.Tests.Pdf
             Assert.Equal(-90.0, read.GeographicPoints[2].Y, 6);
             Assert.Equal(1, read.Bounds[2].X);
         }
+
+        [Fact]
+        public void PreferredUnitsAndProjectedSystemComeBackAndUnitKindsAreChecked()
+        {
+            const string wkt = "PROJCS[\"NAD83 / Louisiana South\",GEOGCS[\"NAD83\"],UNIT[\"metre\",1]]";
+            var document = new PdfFixedDocument();
+            var measure = new PdfGeospatialMeasure
+            {
+                CoordinateSystem = new PdfProjectedCoordinateSystem { WellKnownText = wkt },
+                DisplayCoordinateSystem = new PdfGeographicCoordinateSystem { EPSG = 4269 },
+                Bounds = new[] { new PdfPoint(0, 0), new PdfPoint(0, 1), new PdfPoint(1, 1), new PdfPoint(1, 0) },
+                GeographicPoints = new[] { new PdfPoint(29.9, -90.1), new PdfPoint(30.0, -90.1), new PdfPoint(30.0, -90.0), new PdfPoint(29.9, -90.0) },
+                PreferredDistanceDisplayUnit = PdfPreferredDisplayUnit.USFoot,
+                PreferredAreaDisplayUnit = PdfPreferredDisplayUnit.Acre,
+                PreferredAngularDisplayUnit = PdfPreferredDisplayUnit.Grad,
+            };
+            document.Pages.Add().Viewports = new PdfViewportCollection { new PdfViewport { Bounds = new PdfStandardRectangle(0, 0, 612, 792), Measure = measure } };
+
+            var read = Assert.IsType<PdfGeospatialMeasure>(Reload(document).Viewports[0].Measure);
+            Assert.Equal(wkt, Assert.IsType<PdfProjectedCoordinateSystem>(read.CoordinateSystem).WellKnownText);
+            Assert.Equal(4269, Assert.IsType<PdfGeographicCoordinateSystem>(read.DisplayCoordinateSystem).EPSG);
+            Assert.Equal(PdfPreferredDisplayUnit.USFoot, read.PreferredDistanceDisplayUnit);
+            Assert.Equal(PdfPreferredDisplayUnit.Acre, read.PreferredAreaDisplayUnit);
+            Assert.Equal(PdfPreferredDisplayUnit.Grad, read.PreferredAngularDisplayUnit);
+
+            Assert.Throws<System.ArgumentOutOfRangeException>(() => measure.PreferredDistanceDisplayUnit = PdfPreferredDisplayUnit.Acre);
+            Assert.Throws<System.ArgumentOutOfRangeException>(() => measure.PreferredAreaDisplayUnit = PdfPreferredDisplayUnit.Mile);
+        }
     }
 }
