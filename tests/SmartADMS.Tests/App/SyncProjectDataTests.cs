@@ -48,6 +48,25 @@ namespace SmartADMS.Tests.App
         static IEnumerable<int> Keys(JObject seed, string list, string key) => seed[list].Select(item => (int)item[key]).OrderBy(k => k);
 
         [Fact]
+        public void WithTruckImages_TheImagesAreDownloaded()
+        {
+            var settings = SyncedStart.Credentials(portal);
+            settings["DownloadTruckImages"] = true;
+            using (var app = new AppSession(settings))
+            {
+                Assert.Contains("Project data synced successfully.", app.Do("tap Sync project data"));
+                var trucks = TruckManager.GetTrucks();
+                var withImage = trucks.Single(t => t.TruckID == "PH-101");
+                Assert.True(withImage.ImageFound);
+                Assert.Equal(8, withImage.ImageWidth);                  // the portal's 8x8 picture
+                Assert.NotEmpty(withImage.ImageThumbnailData);
+                var without = trucks.Single(t => t.TruckID == "PH-102");   // none at the portal: the app's placeholder
+                Assert.False(without.ImageFound);
+                Assert.NotEmpty(without.ImageData);
+            }
+        }
+
+        [Fact]
         public void EmptyOperatorPin_IsRefusedBeforeAnyRequest()
         {
             var settings = SyncedStart.Credentials(portal);
