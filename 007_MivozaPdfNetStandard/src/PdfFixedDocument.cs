@@ -1827,7 +1827,7 @@ namespace Mivoza.Pdf
                     {
                         for (int i = 0; i < this.Pages.Count; ++i)
                         {
-                            if (page == this.Pages[i].ContentStreamContainer)
+                            if (PdfPageCollection.IsPage(this.Pages[i], page))
                             {
                                 pageDest.Page = this.Pages[i];
                                 break;
@@ -1848,7 +1848,7 @@ namespace Mivoza.Pdf
                             {
                                 for (int i = 0; i < this.Pages.Count; ++i)
                                 {
-                                    if (page == this.Pages[i].ContentStreamContainer)
+                                    if (PdfPageCollection.IsPage(this.Pages[i], page))
                                     {
                                         pageDest.Page = this.Pages[i];
                                         break;

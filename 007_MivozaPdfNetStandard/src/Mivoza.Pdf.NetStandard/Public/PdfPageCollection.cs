@@ -289,12 +289,20 @@ namespace Mivoza.Pdf
 		{
 			for (int i = 0; i < Count; i++)
 			{
-				if (this[i].ContentStreamContainer == dictionary)
+				if (IsPage(this[i], dictionary))
 				{
 					return i;
 				}
 			}
 			return -1;
+		}
+
+		// A loaded page is a copy of the dictionary that destinations point to: the object it was read from tells.
+		internal static bool IsPage(PdfPage page, PdfCosDictionary dictionary)
+		{
+			var copy = page.ContentStreamContainer as PdfCosDictionaryContainer;
+			var other = dictionary as PdfCosDictionaryContainer;
+			return page.ContentStreamContainer == dictionary || (copy != null && other != null && copy.OriginalObjectNumber > 0 && copy.OriginalObjectNumber == other.OriginalObjectNumber);
 		}
 
 		/// <summary>

@@ -1,0 +1,95 @@
+using System.Linq;
+using Mivoza.Pdf;
+using Mivoza.Pdf.Actions;
+using Mivoza.Pdf.Annotations;
+using Mivoza.Pdf.Destinations;
+using Mivoza.Pdf.Graphics;
+using Xunit;
+
+namespace SmartADMS.Tests.Pdf
+{
+    // Job 32: actions, destinations and outlines.
+    public class PdfActionTests
+    {
+        private static PdfFixedDocument ThreePages()
+        {
+            var document = new PdfFixedDocument();
+            for (int i = 0; i < 3; i++)
+            {
+                document.Pages.Add();
+            }
+            return document;
+        }
+
+        [Fact]
+        public void OutlineKeepsItsTreeStylesAndTargetPages()
+        {
+            var document = ThreePages();
+            var tickets = new PdfOutlineItem { Title = "Tickets", Color = new PdfRgbColor(0, 0, 255), VisualStyle = PdfOutlineItemVisualStyle.Bold };
+            tickets.Destination = new PdfPageDirectDestination { Page = document.Pages[0], ZoomMode = PdfDestinationZoomMode.Fit };
+            document.Outline.Add(tickets);
+            var second = new PdfOutlineItem { Title = "Ticket 4712" };
+            second.Action = new PdfGoToAction { Destination = new PdfPageDirectDestination { Page = document.Pages[2], ZoomMode = PdfDestinationZoomMode.XYZ, Top = 100, Zoom = 150 } };
+            tickets.Items.Add(second);
+            tickets.Expanded = true;
+            document.Outline.Add(new PdfOutlineItem { Title = "Portal", Action = new PdfUriAction("https://portal.example/") });
+
+            var read = PdfDocumentTests.Reload(document);
+            Assert.Equal(new[] { "Tickets", "Portal" }, read.Outline.Select(o => o.Title));
+            var readTickets = read.Outline[0];
+            Assert.Equal(PdfOutlineItemVisualStyle.Bold, readTickets.VisualStyle);
+            Assert.Equal(255, readTickets.Color.B);
+            Assert.True(readTickets.Expanded);
+            var fit = Assert.IsType<PdfPageDirectDestination>(readTickets.Destination);
+            Assert.Same(read.Pages[0], fit.Page);
+            Assert.Equal(PdfDestinationZoomMode.Fit, fit.ZoomMode);
+
+            var child = Assert.Single(readTickets.Items);
+            Assert.Equal("Ticket 4712", child.Title);
+            Assert.Same(readTickets, child.Parent);
+            var xyz = Assert.IsType<PdfPageDirectDestination>(Assert.IsType<PdfGoToAction>(child.Action).Destination);
+            Assert.Same(read.Pages[2], xyz.Page);
+            Assert.Equal(100, xyz.Top, 3);
+            Assert.Equal(150, xyz.Zoom, 3);
+
+            Assert.Equal("https://portal.example/", Assert.IsType<PdfUriAction>(read.Outline[1].Action).URI);
+        }
+
+        [Fact]
+        public void NamedDestinationsAndLinksResolveToTheirPages()
+        {
+            var document = ThreePages();
+            document.NamedDestinations.Add(new PdfNamedDestination { Name = "photos", Destination = new PdfPageDirectDestination { Page = document.Pages[1] } });
+            var link = new PdfLinkAnnotation { Action = new PdfGoToAction { Destination = new PdfPageDirectDestination { Page = document.Pages[2] } } };
+            document.Pages[0].Annotations.Add(link);
+            link.VisualRectangle = new PdfVisualRectangle(10, 10, 50, 20);
+
+            var read = PdfDocumentTests.Reload(document);
+            var named = read.NamedDestinations["photos"];
+            Assert.NotNull(named);
+            Assert.Same(read.Pages[1], Assert.IsType<PdfPageDirectDestination>(named.Destination).Page);
+            Assert.Null(read.NamedDestinations["nowhere"]);
+
+            var readLink = Assert.IsType<PdfLinkAnnotation>(read.Pages[0].Annotations.Single());
+            Assert.Same(read.Pages[2], ((PdfPageDirectDestination)((PdfGoToAction)readLink.Action).Destination).Page);
+        }
+
+        [Fact]
+        public void DocumentActionsAndChainedActionsAreKept()
+        {
+            var document = ThreePages();
+            var open = new PdfJavaScriptAction { Script = "app.alert('Ticket 4711');" };
+            // the actions that follow it
+            open.Actions = new PdfActionCollection { new PdfNamedAction { NamedAction = PdfActionName.LastPage } };
+            document.OpenAction = open;
+            document.BeforePrintAction = new PdfJavaScriptAction { Script = "this.print" };
+
+            var read = PdfDocumentTests.Reload(document);
+            var readOpen = Assert.IsType<PdfJavaScriptAction>(read.OpenAction);
+            Assert.Equal("app.alert('Ticket 4711');", readOpen.Script);
+            Assert.Equal(PdfActionName.LastPage, Assert.IsType<PdfNamedAction>(Assert.Single(readOpen.Actions)).NamedAction);
+            Assert.Equal("this.print", read.BeforePrintAction.Script);
+            Assert.Null(read.AfterPrintAction);
+        }
+    }
+}
