@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -80,6 +81,22 @@ namespace SmartADMS.Tests.App
                 Assert.DoesNotContain("/v1/", portal.Output.Substring(before));
                 Assert.Empty(ProjectInfoManager.GetProjectInfos());
                 Assert.StartsWith("== Settings ==", app.Do("tap Close"));
+            }
+        }
+
+        [Fact]
+        public void Offline_SaysSoAndAsksNothing()
+        {
+            using (var app = new AppSession(SyncedStart.Credentials(portal)))
+            {
+                int before = portal.Output.Length;
+                string screen;
+                Environment.SetEnvironmentVariable("SMARTADMS_OFFLINE", "1");
+                try { screen = app.Do("tap Sync project data"); }
+                finally { Environment.SetEnvironmentVariable("SMARTADMS_OFFLINE", null); }
+                Assert.Contains("Unable to connect to the internet.", screen);
+                Assert.DoesNotContain("/v1/", portal.Output.Substring(before));
+                Assert.Empty(ProjectInfoManager.GetProjectInfos());
             }
         }
 
