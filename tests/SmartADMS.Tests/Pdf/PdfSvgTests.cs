@@ -1,7 +1,9 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Content;
 using Mivoza.Pdf.Graphics;
@@ -67,6 +69,35 @@ namespace SmartADMS.Tests.Pdf
             var triangle = Assert.Single(paths, p => p.Brush != null);
             var lime = Assert.IsType<PdfRgbColor>(triangle.Brush.Color);
             Assert.Equal(new byte[] { 0, 255, 0 }, new[] { lime.R, lime.G, lime.B });
+        }
+
+        // The shading axes of the gradients, from the saved bytes (the reader has no shading model).
+        private static double[][] ShadingCoords(string gradient, string shape)
+        {
+            var svg = new PdfSvgDrawing(Svg(
+                "<svg xmlns=\"http://www.w3.org/2000/svg\" width=\"200\" height=\"200\"><defs>" + gradient +
+                "</defs>" + shape + "</svg>"));
+            var document = new PdfFixedDocument();
+            document.Pages.Add().Graphics.DrawFormXObject(svg, 0, 0, 200, 200);
+            var stream = new MemoryStream();
+            document.Save(stream);
+            return Regex.Matches(Encoding.ASCII.GetString(stream.ToArray()), @"/Coords\s*\[([^\]]*)\]")
+                .Select(m => m.Groups[1].Value.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray())
+                .ToArray();
+        }
+
+        [Fact]
+        public void GradientsFollowTheSvgDefaultsAndPercentages()
+        {
+            const string stops = "<stop offset=\"0\" stop-color=\"yellow\"/><stop offset=\"100%\" stop-color=\"red\"/>";
+            const string box = "<rect x=\"20\" y=\"40\" width=\"100\" height=\"50\" fill=\"url(#g)\"/>";
+
+            // a linear gradient runs left to right across the bounding box by default
+            Assert.Equal(new double[] { 20, 40, 120, 40 }, Assert.Single(ShadingCoords("<linearGradient id=\"g\">" + stops + "</linearGradient>", box)));
+            // percentages are fractions of the bounding box
+            Assert.Equal(new double[] { 20, 40, 20, 90 }, Assert.Single(ShadingCoords("<linearGradient id=\"g\" x1=\"0%\" y1=\"0%\" x2=\"0%\" y2=\"100%\">" + stops + "</linearGradient>", box)));
+            // a radial gradient is centred in the box, its focus at the centre, radius half the width
+            Assert.Equal(new double[] { 70, 65, 0, 70, 65, 50 }, Assert.Single(ShadingCoords("<radialGradient id=\"g\">" + stops + "</radialGradient>", box)));
         }
     }
 }

@@ -192,10 +192,10 @@ namespace Mivoza.Pdf.NetStandard {
         }
 
         private static PdfColor LoadWindow(XmlNode propStoreID, PdfVisualRectangle keywordsList) {
-            double num = DeleteDrive(propStoreID, new XmlName("x1"), 0.0);
-            double num2 = DeleteDrive(propStoreID, new XmlName("y1"), 0.0);
-            double num3 = DeleteDrive(propStoreID, new XmlName("x2"), 1.0);
-            double num4 = DeleteDrive(propStoreID, new XmlName("y2"), 1.0);
+            double num = GradientValue(propStoreID, "x1", 0.0);
+            double num2 = GradientValue(propStoreID, "y1", 0.0);
+            double num3 = GradientValue(propStoreID, "x2", 1.0);
+            double num4 = GradientValue(propStoreID, "y2", 0.0);
             string value = "objectBoundingBox";
             if (!propStoreID.Attributes.TryGetValue(new XmlName("gradientUnits"), out value)) {
                 value = "objectBoundingBox";
@@ -219,12 +219,19 @@ namespace Mivoza.Pdf.NetStandard {
             })));
         }
 
+        // A gradient coordinate; a percentage is a fraction (of the bounding box).
+        private static double GradientValue(XmlNode node, string name, double defaultValue) {
+            bool percent;
+            double value = DeleteDrive(node, new XmlName(name), defaultValue, out percent);
+            return percent ? value / 100.0 : value;
+        }
+
         private static PdfColor ReduceGroup(XmlNode propStoreID, PdfVisualRectangle keywordsList) {
-            double num = DeleteDrive(propStoreID, new XmlName("cx"), 0.0);
-            double num2 = DeleteDrive(propStoreID, new XmlName("cy"), 0.0);
-            double num3 = DeleteDrive(propStoreID, new XmlName("r"), 0.5);
-            double num4 = DeleteDrive(propStoreID, new XmlName("fx"), 1.0);
-            double num5 = DeleteDrive(propStoreID, new XmlName("fy"), 1.0);
+            double num = GradientValue(propStoreID, "cx", 0.5);
+            double num2 = GradientValue(propStoreID, "cy", 0.5);
+            double num3 = GradientValue(propStoreID, "r", 0.5);
+            double num4 = GradientValue(propStoreID, "fx", num); // the focus defaults to the centre
+            double num5 = GradientValue(propStoreID, "fy", num2);
             string value = "objectBoundingBox";
             if (!propStoreID.Attributes.TryGetValue(new XmlName("gradientUnits"), out value)) {
                 value = "objectBoundingBox";
