@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Graphics
 				pdfCosDictionary2 = new PdfCosDictionary();
 				pdfCosDictionary[PdfNames.Properties] = pdfCosDictionary2;
 			}
-			pdfCosDictionary2[ocg.Name] = ocg.CosObject;
+			pdfCosDictionary2[ocg.MarkedContent] = ocg.CosObject;
 			pdfPage.Document.OptionalContentProperties.OrderQueue.Add(ocg);
 			bool flag4 = pdfPage.OptionalContentGroups.IndexOf(ocg) == -1;
 			if (flag4)
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Graphics
 				pdfPage.OptionalContentGroups.Add(ocg);
 				pdfPage.OptionalContentGroups.SortMenuItem = false;
 			}
-			ActionSet.AttachMenuItem(this.ReduceGroup.InternalStream, ocg.Name);
+			ActionSet.AttachMenuItem(this.ReduceGroup.InternalStream, ocg.MarkedContent);
 		}
 
 		public void EndOptionalContentGroup()
