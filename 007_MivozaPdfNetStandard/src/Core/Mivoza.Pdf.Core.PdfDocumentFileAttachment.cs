@@ -37,9 +37,6 @@ namespace Mivoza.Pdf
 		{
 			this.embeddedName = new PdfCosString();
 			this.fileSpecification = new NetStandard.ComponentContext(fileSpecDictionary);
-			DateTime now = DateTime.Now;
-			this.CreationDate = now;
-			this.ModifyDate = now;
 		}
 
 		/// <summary>

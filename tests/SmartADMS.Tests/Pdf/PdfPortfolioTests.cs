@@ -88,5 +88,28 @@ namespace SmartADMS.Tests.Pdf
 
             Assert.Throws<ArgumentException>(() => item.Attributes["Type"] = new PdfCosString("x"));
         }
+
+        [Fact]
+        public void DatesMimeTypeAndRelationshipComeBack()
+        {
+            var created = new DateTime(2026, 3, 14, 9, 26, 53, DateTimeKind.Local);
+            var modified = new DateTime(2026, 11, 2, 23, 5, 0, DateTimeKind.Local);
+            var document = new PdfFixedDocument();
+            document.Pages.Add();
+            document.FileAttachments.Add(new PdfDocumentFileAttachment(Photo)
+            {
+                FileName = "truck.jpg", MimeType = "image/jpeg", CreationDate = created, ModifyDate = modified,
+                RelationshipToOwner = PdfFileAttachmentRelationship.Source,
+            });
+            var stream = new MemoryStream();
+            document.Save(stream);
+            stream.Position = 0;
+
+            var read = new PdfFixedDocument(stream).FileAttachments.Single();
+            Assert.Equal("image/jpeg", read.MimeType);
+            Assert.Equal(created, read.CreationDate.ToLocalTime());
+            Assert.Equal(modified, read.ModifyDate.ToLocalTime());
+            Assert.Equal(PdfFileAttachmentRelationship.Source, read.RelationshipToOwner);
+        }
     }
 }
