@@ -39,7 +39,10 @@ namespace SmartADMS.Tests.Pdf
             var folder = new PdfPortfolioFolder("Photos");
             portfolio.Folders.Add(folder);
             var ticket = new PdfPortfolioItem { FileName = "ticket.pdf", Payload = new byte[] { 37, 80, 68, 70 } };
+            var taken = new DateTime(2026, 5, 1, 7, 30, 0, DateTimeKind.Local);
             var photo = new PdfPortfolioItem { FileName = "truck.jpg", Payload = Photo, Folder = folder };
+            photo.CreationDate = taken;
+            photo.ModifyDate = taken.AddHours(2);
             portfolio.Items.Add(ticket);
             portfolio.Items.Add(photo);
             portfolio.StartupDocument = ticket;
@@ -53,6 +56,8 @@ namespace SmartADMS.Tests.Pdf
             var readPhoto = read.Items.Single(i => i.FileName == "truck.jpg");
             Assert.Equal(Photo, readPhoto.Payload);
             Assert.Equal("Photos", readPhoto.Folder.Name);
+            Assert.Equal(taken, readPhoto.CreationDate.ToLocalTime());
+            Assert.Equal(taken.AddHours(2), readPhoto.ModifyDate.ToLocalTime());
             Assert.Equal("ticket.pdf", read.StartupDocument.FileName);
             Assert.Null(read.Items.Single(i => i.FileName == "ticket.pdf").Folder);
         }

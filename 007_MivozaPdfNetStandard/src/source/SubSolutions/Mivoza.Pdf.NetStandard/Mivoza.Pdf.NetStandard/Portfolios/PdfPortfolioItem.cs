@@ -50,9 +50,6 @@ namespace Mivoza.Pdf.Portfolios
             {
                 pdfPortfolioItemAttributes = new PdfPortfolioItemAttributes(ciDictionay);
             }
-            DateTime time = DateTime.Now;
-            CreationDate = time;
-            ModifyDate = time;
         }
 
         internal PdfPortfolioItem(byte[] data)
