@@ -91,5 +91,18 @@ namespace SmartADMS.Tests.Pdf
             Assert.Equal("this.print", read.BeforePrintAction.Script);
             Assert.Null(read.AfterPrintAction);
         }
+
+        [Fact]
+        public void RemovingAPageClearsTheOutlineDestinationsToIt()
+        {
+            var document = ThreePages();
+            document.Outline.Add(new PdfOutlineItem { Title = "Photos", Destination = new PdfPageDirectDestination { Page = document.Pages[1] } });
+            document.Outline.Add(new PdfOutlineItem { Title = "Summary", Action = new PdfGoToAction { Destination = new PdfPageDirectDestination { Page = document.Pages[2] } } });
+
+            var read = PdfDocumentTests.Reload(document);
+            read.Pages.RemoveAt(1);
+            Assert.Null(((PdfPageDirectDestination)read.Outline[0].Destination).Page);
+            Assert.Same(read.Pages[1], ((PdfPageDirectDestination)((PdfGoToAction)read.Outline[1].Action).Destination).Page);
+        }
     }
 }

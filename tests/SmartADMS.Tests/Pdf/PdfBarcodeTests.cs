@@ -90,5 +90,14 @@ namespace SmartADMS.Tests.Pdf
             Assert.True(longer > small);
             Assert.True(high > low);
         }
+
+        [Fact]
+        public void DataTheSymbologyCannotHoldIsRefused()
+        {
+            Assert.Throws<ArgumentOutOfRangeException>(() => new PdfEan13Barcode("40063813339X"));
+            Assert.Throws<ArgumentOutOfRangeException>(() => new PdfEan13Barcode("4006"));
+            Assert.Throws<ArgumentOutOfRangeException>(() => new PdfCode39Barcode("load"));
+            Assert.Throws<PdfBarcodeException>(() => new PdfQrBarcode { Data = new string('x', 5000) }.Width);
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Content;
@@ -80,6 +81,25 @@ namespace SmartADMS.Tests.Pdf
         public void OpeningBytesThatAreNoPdfFails()
         {
             Assert.ThrowsAny<Exception>(() => new PdfFixedDocument(new MemoryStream(Encoding.ASCII.GetBytes("not a pdf file at all"))));
+        }
+
+        [Fact]
+        public void PagesRemovedAndInsertedFirstInAnOpenedDocumentAreSavedInOrder()
+        {
+            var font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10);
+            var document = new PdfFixedDocument();
+            foreach (string text in new[] { "one", "two", "three" })
+            {
+                document.Pages.Add().Graphics.DrawString(text, font, new PdfBrush(PdfRgbColor.Black), 10, 10);
+            }
+
+            var read = Reload(document);
+            read.Pages.RemoveAt(1);
+            read.Pages.Insert(0, new PdfPage());
+            read.Pages[0].Graphics.DrawString("zero", font, new PdfBrush(PdfRgbColor.Black), 10, 10);
+
+            var again = Reload(read);
+            Assert.Equal(new[] { "zero", "one", "three" }, again.Pages.Select(p => new PdfContentExtractor(p).ExtractText().Trim()));
         }
     }
 }

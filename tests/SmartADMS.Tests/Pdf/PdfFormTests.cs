@@ -95,5 +95,19 @@ namespace SmartADMS.Tests.Pdf
             target.Form.ImportData(data, PdfFormDataFormat.XFDF);
             Assert.Equal("T-2001", ((PdfTextBoxField)PdfDocumentTests.Reload(target).Form.Fields["truck"]).Text);
         }
+
+        [Fact]
+        public void ARemovedFieldTakesItsWidgetOffThePage()
+        {
+            var document = TicketForm();
+            document.Pages[0].Fields.Remove(document.Form.Fields["tarped"]);
+
+            var read = PdfDocumentTests.Reload(document);
+            Assert.Null(read.Form.Fields["tarped"]);
+            Assert.Equal(3, read.Form.Fields.Count);
+            // truck, material and the two site buttons
+            Assert.Equal(4, read.Pages[0].Annotations.Count);
+            Assert.All(read.Pages[0].Annotations, a => Assert.IsAssignableFrom<PdfFieldWidget>(a));
+        }
     }
 }

@@ -124,5 +124,30 @@ namespace SmartADMS.Tests.Pdf
             var rgb = Assert.IsType<PdfRgbColor>(color);
             Assert.Equal(new[] { r, g, b }, new[] { rgb.R, rgb.G, rgb.B });
         }
+
+        [Fact]
+        public void RestoredGraphicsStateSetsTheColourAgainAndDropsTheTransform()
+        {
+            var document = new PdfFixedDocument();
+            var graphics = document.Pages.Add().Graphics;
+            graphics.SaveGraphicsState();
+            graphics.TranslateTransform(100, 200);
+            graphics.DrawRectangle(new PdfPen(PdfRgbColor.Blue, 3), new PdfBrush(PdfRgbColor.Red), 10, 10, 10, 10);
+            graphics.RestoreGraphicsState();
+            // the same pen and brush after the restore: their colours must be set again
+            graphics.DrawRectangle(new PdfPen(PdfRgbColor.Blue, 3), new PdfBrush(PdfRgbColor.Red), 10, 10, 10, 10);
+
+            var paths = new PdfContentExtractor(ReloadPage(document)).ExtractVisualObjects(false)
+                .OfType<PdfPathVisualObject>().Where(p => !p.IsClippingPath).ToList();
+            Assert.Equal(2, paths.Count);
+            Assert.Equal(110, paths[0].PathItems[0].Points[0].X, 3);
+            Assert.Equal(10, paths[1].PathItems[0].Points[0].X, 3);
+            foreach (var path in paths)
+            {
+                AssertRgb(path.Brush.Color, 255, 0, 0);
+                AssertRgb(path.Pen.Color, 0, 0, 255);
+                Assert.Equal(3, path.Pen.Width);
+            }
+        }
     }
 }
