@@ -1,3 +1,5 @@
+using System;
+using System.Globalization;
 using System.IO;
 using Mivoza.Pdf;
 using Xunit;
@@ -60,6 +62,23 @@ namespace SmartADMS.Tests.Pdf
 
             loaded.XmpMetadata.Metadata = "<x:xmpmeta xmlns:x=\"adobe:ns:meta/\">second</x:xmpmeta>";
             Assert.Contains(">second<", Reload(loaded).XmpMetadata.Metadata);
+        }
+
+        [Fact]
+        public void DatesAndKeywordsAreMirroredWithTheirOffset()
+        {
+            var created = new DateTime(2026, 3, 14, 9, 26, 53, DateTimeKind.Local);
+            var document = new PdfFixedDocument();
+            document.Pages.Add();
+            document.DocumentInformation = new PdfDocumentInformation { Keywords = "ticket; hauler", CreationDate = created, ModifyDate = created.AddMinutes(5) };
+            document.XmpMetadata = new PdfXmpMetadata();
+
+            var read = Reload(document);
+            var xmp = read.XmpMetadata.Metadata;
+            Assert.Contains("<xmp:CreateDate>" + new DateTimeOffset(created).ToString("yyyy-MM-ddTHH:mm:sszzz", CultureInfo.InvariantCulture) + "</xmp:CreateDate>", xmp);
+            Assert.Contains("<pdf:Keywords>ticket; hauler</pdf:Keywords>", xmp);
+            Assert.Equal(created, read.DocumentInformation.CreationDate.ToLocalTime());
+            Assert.Equal(created.AddMinutes(5), read.DocumentInformation.ModifyDate.ToLocalTime());
         }
     }
 }
