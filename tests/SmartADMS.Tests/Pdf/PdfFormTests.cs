@@ -109,5 +109,52 @@ namespace SmartADMS.Tests.Pdf
             Assert.Equal(4, read.Pages[0].Annotations.Count);
             Assert.All(read.Pages[0].Annotations, a => Assert.IsAssignableFrom<PdfFieldWidget>(a));
         }
+
+        [Fact]
+        public void ListBoxCheckBoxAndPushButtonKeepTheirOwnSettings()
+        {
+            var document = new PdfFixedDocument();
+            var page = document.Pages.Add();
+            var materials = AddField(page, new PdfListBoxField("materials") { MultiSelect = true }, 50);
+            foreach (string name in new[] { "Vegetative", "C&D", "White goods" })
+            {
+                materials.Items.Add(new PdfListItem(name, name.Substring(0, 2)));
+            }
+            materials.SelectedIndexes = new[] { 2, 0 };
+            var tarped = AddField(page, new PdfCheckBoxField("tarped"), 80);
+            ((PdfCheckWidget)tarped.Widgets[0]).ExportValue = "Tarped";
+            tarped.Checked = true;
+            var send = AddField(page, new PdfPushButtonField("send"), 110);
+            ((PdfPushButtonWidget)send.Widgets[0]).Caption = "Send";
+            send.Widgets[0].MouseUp = new Mivoza.Pdf.Actions.PdfUriAction("https://portal.example/send");
+
+            var read = PdfDocumentTests.Reload(document).Form.Fields;
+            var readMaterials = Assert.IsType<PdfListBoxField>(read["materials"]);
+            Assert.True(readMaterials.MultiSelect);
+            Assert.Equal(new[] { 0, 2 }, readMaterials.SelectedIndexes);
+            Assert.Equal("Tarped", read["tarped"].Value);
+            var readSend = Assert.IsType<PdfPushButtonWidget>(read["send"].Widgets[0]);
+            Assert.Equal("Send", readSend.Caption);
+            Assert.Equal("https://portal.example/send", Assert.IsType<Mivoza.Pdf.Actions.PdfUriAction>(readSend.MouseUp).URI);
+        }
+
+        [Fact]
+        public void FormDataRoundTripsThroughFdfAndExportsAsXml()
+        {
+            var document = TicketForm();
+            var data = new MemoryStream();
+            document.Form.ExportData(data, PdfFormDataFormat.FDF, "ticket.pdf");
+            Assert.StartsWith("%FDF-1.2", Encoding.ASCII.GetString(data.ToArray()));
+
+            var truck = (PdfTextBoxField)document.Form.Fields["truck"];
+            truck.Text = "changed";
+            data.Position = 0;
+            document.Form.ImportData(data, PdfFormDataFormat.FDF);
+            Assert.Equal("T-1042", truck.Text);
+
+            var xml = new MemoryStream();
+            document.Form.ExportData(xml, PdfFormDataFormat.XML, "ticket.pdf");
+            Assert.Contains("<truck>T-1042</truck>", Encoding.UTF8.GetString(xml.ToArray()));
+        }
     }
 }

@@ -12,6 +12,9 @@ namespace SmartADMS.Tests.Pdf
     // Job 26: drawing shapes, text, images and formatted text.
     public class PdfGraphicsTests
     {
+        // 6 x 11 JPEG (a page of the example at 3 dpi).
+        internal const string SmallJpeg = "/9j/4AAQSkZJRgABAQEAAwADAAD/2wBDAAgGBgcGBQgHBwcJCQgKDBQNDAsLDBkSEw8UHRofHh0aHBwgJC4nICIsIxwcKDcpLDAxNDQ0Hyc5PTgyPC4zNDL/2wBDAQkJCQwLDBgNDRgyIRwhMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjL/wAARCAALAAYDASIAAhEBAxEB/8QAHwAAAQUBAQEBAQEAAAAAAAAAAAECAwQFBgcICQoL/8QAtRAAAgEDAwIEAwUFBAQAAAF9AQIDAAQRBRIhMUEGE1FhByJxFDKBkaEII0KxwRVS0fAkM2JyggkKFhcYGRolJicoKSo0NTY3ODk6Q0RFRkdISUpTVFVWV1hZWmNkZWZnaGlqc3R1dnd4eXqDhIWGh4iJipKTlJWWl5iZmqKjpKWmp6ipqrKztLW2t7i5usLDxMXGx8jJytLT1NXW19jZ2uHi4+Tl5ufo6erx8vP09fb3+Pn6/8QAHwEAAwEBAQEBAQEBAQAAAAAAAAECAwQFBgcICQoL/8QAtREAAgECBAQDBAcFBAQAAQJ3AAECAxEEBSExBhJBUQdhcRMiMoEIFEKRobHBCSMzUvAVYnLRChYkNOEl8RcYGRomJygpKjU2Nzg5OkNERUZHSElKU1RVVldYWVpjZGVmZ2hpanN0dXZ3eHl6goOEhYaHiImKkpOUlZaXmJmaoqOkpaanqKmqsrO0tba3uLm6wsPExcbHyMnK0tPU1dbX2Nna4uPk5ebn6Onq8vP09fb3+Pn6/9oADAMBAAIRAxEAPwDeX4KamvTxLon4+EbI0Uvh7/k6HxZ/2Co//QbWigD/2Q==";
+
         // 4 x 2 RGB PNG: two red columns, then two blue ones.
         internal const string RedBluePng = "iVBORw0KGgoAAAANSUhEUgAAAAQAAAACCAIAAADwyuo0AAAAE0lEQVR4nGP4z8AARGDiPwMyBwBnsgf5Q2OaZwAAAABJRU5ErkJggg==";
 
@@ -148,6 +151,37 @@ namespace SmartADMS.Tests.Pdf
                 AssertRgb(path.Pen.Color, 0, 0, 255);
                 Assert.Equal(3, path.Pen.Width);
             }
+        }
+
+        [Fact]
+        public void JpegIsEmbeddedAsItIs()
+        {
+            var document = new PdfFixedDocument();
+            document.Pages.Add().Graphics.DrawImage(new PdfJpegImage(new MemoryStream(Convert.FromBase64String(SmallJpeg))), 10, 10, 30, 55);
+
+            var image = Assert.Single(new PdfContentExtractor(ReloadPage(document)).ExtractImages(true));
+            Assert.Equal(PdfVisualImageFormat.Jpeg, image.ImageFormat);
+            Assert.Equal(6, image.Width);
+            Assert.Equal(11, image.Height);
+            Assert.Equal(55, image.DisplayHeight, 3);
+        }
+
+        [Fact]
+        public void LaidOutStringsAlignRightAndWrapInTheirWidth()
+        {
+            var document = new PdfFixedDocument();
+            var graphics = document.Pages.Add().Graphics;
+            var appearance = new PdfStringAppearanceOptions { Font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10), Brush = new PdfBrush(PdfRgbColor.Black) };
+            graphics.DrawString("Right aligned", appearance, new PdfStringLayoutOptions { X = 200, Y = 50, HorizontalAlign = PdfStringHorizontalAlign.Right });
+            graphics.DrawString("wrapped words in a narrow box of text", appearance, new PdfStringLayoutOptions { X = 50, Y = 100, Width = 60 });
+
+            var fragments = new PdfContentExtractor(ReloadPage(document)).ExtractTextFragments();
+            Assert.Equal(200, fragments[0].FragmentCorners.Max(p => p.X), 1);
+            var lines = fragments.Skip(1).ToList();
+            Assert.Equal("wrapped words in a narrow box of text", string.Join(" ", lines.Select(f => f.Text)));
+            Assert.True(lines.Count > 1);
+            Assert.All(lines, f => Assert.InRange(f.FragmentCorners.Max(p => p.X), 50, 110));
+            Assert.Equal(lines.Count, lines.Select(f => Math.Round(f.FragmentCorners.Min(p => p.Y))).Distinct().Count());
         }
     }
 }
