@@ -822,11 +822,7 @@ namespace Mivoza.Pdf.NetStandard
 
         private static string MakeSubsetTag(string name)
         {
-            uint hash = 2166136261;
-            foreach (char c in name)
-            {
-                hash = (hash ^ c) * 16777619;
-            }
+            uint hash = TemplateLoader.FindDrive(name);
 
             char[] tag = new char[6];
             for (int i = 0; i < 6; i++)

@@ -212,7 +212,7 @@ namespace Mivoza.Pdf.Core.Security
 
 		/// <summary>
 		/// Decrypts data produced by Encrypt: the first 16 bytes are the initialization vector.
-		/// Data shorter than one block decrypts to nothing; a broken padding is left in place.
+		/// Data shorter than one block decrypts to nothing; the padding goes as Pkcs7Padding counts it.
 		/// </summary>
 		internal override byte[] Decrypt(byte[] bytes, int number, int generation)
 		{
@@ -236,26 +236,11 @@ namespace Mivoza.Pdf.Core.Security
 					plain = decryptor.TransformFinalBlock(bytes, 16, length);
 				}
 			}
-			int pad = plain.Length > 0 ? plain[plain.Length - 1] : 0;
-			if (pad >= 1 && pad <= 16 && pad <= plain.Length)
-			{
-				bool valid = true;
-				for (int i = plain.Length - pad; i < plain.Length; i++)
-				{
-					if (plain[i] != pad)
-					{
-						valid = false;
-						break;
-					}
-				}
-				if (valid)
-				{
-					byte[] unpadded = new byte[plain.Length - pad];
-					Buffer.BlockCopy(plain, 0, unpadded, 0, unpadded.Length);
-					return unpadded;
-				}
-			}
-			return plain;
+			byte[] lastBlock = new byte[16];
+			Buffer.BlockCopy(plain, plain.Length - 16, lastBlock, 0, 16);
+			byte[] unpadded = new byte[plain.Length - new Pkcs7Padding().GetPadCount(lastBlock)];
+			Buffer.BlockCopy(plain, 0, unpadded, 0, unpadded.Length);
+			return unpadded;
 		}
 
 		/// <summary>
