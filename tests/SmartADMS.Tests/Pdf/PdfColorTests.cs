@@ -134,5 +134,33 @@ namespace SmartADMS.Tests.Pdf
             Assert.Throws<System.ArgumentException>(() => new PdfPatternBrush(patternColor) { Color = PdfRgbColor.Red });
             Assert.Throws<System.ArgumentException>(() => new PdfPatternBrush(patternColor) { UncoloredPatternPaintColor = patternColor });
         }
+
+        [Fact]
+        public void SeparationLabAndIndexedColoursComeBackInTheirSpacesWithTheSameRgb()
+        {
+            var indexedSpace = new PdfIndexedColorSpace { BaseColorSpace = new PdfRgbColorSpace(), ColorCount = 2, ColorTable = new byte[] { 255, 0, 0, 0, 0, 255 } };
+            var colors = new PdfColor[]
+            {
+                PdfPantoneColor.ProcessCyan,
+                new PdfLabColor(new PdfLabColorSpace()) { L = 50, A = 20, B = -30 },
+                new PdfIndexedColor(indexedSpace) { ColorIndex = 1 },
+            };
+            var paths = DrawAndRead(g =>
+            {
+                for (int i = 0; i < colors.Length; i++)
+                {
+                    g.DrawRectangle(new PdfBrush(colors[i]), 10 + 40 * i, 10, 30, 30);
+                }
+            }).OfType<PdfPathVisualObject>().Where(p => !p.IsClippingPath).ToList();
+
+            Assert.Equal(new[] { typeof(PdfSeparationColor), typeof(PdfLabColor), typeof(PdfIndexedColor) }, paths.Select(p => p.Brush.Color.GetType()));
+            for (int i = 0; i < colors.Length; i++)
+            {
+                var expected = colors[i].ToRgbColor();
+                PdfGraphicsTests.AssertRgb(paths[i].Brush.Color.ToRgbColor(), expected.R, expected.G, expected.B);
+            }
+            // the indexed colour is its table's second entry
+            PdfGraphicsTests.AssertRgb(colors[2].ToRgbColor(), 0, 0, 255);
+        }
     }
 }

@@ -324,6 +324,8 @@ namespace Mivoza.Pdf.Graphics
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void ConvertToRgb(double[] color, int colorOffset, byte[] rgb, int rgbOffset)
         {
+            // a colour space made in code has not built its RGB table yet
+            this.Init();
             int table_index = (int)color[colorOffset];
 
             if (table_index >= 0 && table_index < (this.rgbColorTable.Length / 3))
