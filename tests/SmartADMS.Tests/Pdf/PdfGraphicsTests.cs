@@ -183,5 +183,26 @@ namespace SmartADMS.Tests.Pdf
             Assert.All(lines, f => Assert.InRange(f.FragmentCorners.Max(p => p.X), 50, 110));
             Assert.Equal(lines.Count, lines.Select(f => Math.Round(f.FragmentCorners.Min(p => p.Y))).Distinct().Count());
         }
+
+        [Theory]
+        // 2x1 gray 0/255; 2x1 RGBA red opaque + blue transparent; 2x1 palette (green, yellow); 1x1 16-bit RGB red; 8x1 1-bit gray
+        [InlineData("iVBORw0KGgoAAAANSUhEUgAAAAIAAAABCAAAAADRSSBWAAAAC0lEQVR4nGNg+A8AAQIBAEK+vGgAAAAASUVORK5CYII=", 8, typeof(PdfGrayColorSpace), false, "00-FF")]
+        [InlineData("iVBORw0KGgoAAAANSUhEUgAAAAIAAAABCAYAAAD0In+KAAAADUlEQVR4nGP4z8AARgAO+gL+9R5MqQAAAABJRU5ErkJggg==", 8, typeof(PdfRgbColorSpace), true, "FF-00-00-00-00-FF")]
+        [InlineData("iVBORw0KGgoAAAANSUhEUgAAAAIAAAABCAMAAADD/I+4AAAABlBMVEUA/wD//wBCv7fcAAAAC0lEQVR4nGNgYAQAAAQAAr96P0oAAAAASUVORK5CYII=", 8, typeof(PdfIndexedColorSpace), false, "00-01")]
+        [InlineData("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABEAIAAADA54+dAAAADUlEQVR4nGP4/58BCAAK/AH/E8mFCQAAAABJRU5ErkJggg==", 16, typeof(PdfRgbColorSpace), false, "FF-FF-00-00-00-00")]
+        [InlineData("iVBORw0KGgoAAAANSUhEUgAAAAgAAAABAQAAAADLe9LuAAAACklEQVR4nGNYBQAArACrZgvkawAAAABJRU5ErkJggg==", 1, typeof(PdfGrayColorSpace), false, "AA")]
+        public void PngOfEachKindKeepsItsSamplesColourSpaceAndAlpha(string png, int bitsPerComponent, Type colorSpace, bool masked, string samples)
+        {
+            var document = new PdfFixedDocument();
+            document.Pages.Add().Graphics.DrawImage(new PdfPngImage(new MemoryStream(Convert.FromBase64String(png))), 10, 10, 40, 20);
+
+            var image = Assert.Single(new PdfContentExtractor(ReloadPage(document)).ExtractImages(true));
+            Assert.Equal(bitsPerComponent, image.BitsPerComponent);
+            Assert.IsType(colorSpace, image.ColorSpace);
+            Assert.Equal(masked, image.Mask != null);
+            var raw = new MemoryStream();
+            image.Save(raw, PdfVisualImageSaveFormat.Raw);
+            Assert.Equal(samples, BitConverter.ToString(raw.ToArray()));
+        }
     }
 }
