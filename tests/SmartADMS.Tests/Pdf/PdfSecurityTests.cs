@@ -116,5 +116,20 @@ namespace SmartADMS.Tests.Pdf
             Assert.Equal(!encryptMetadata, Encoding.ASCII.GetString(stream.ToArray()).Contains("ticket-4711"));
             Assert.Contains("ticket-4711", Open(stream.ToArray(), "user").XmpMetadata.Metadata);
         }
+
+        [Fact]
+        public void EncryptedDocumentChangedIsSavedWithItsOwnHandler()
+        {
+            // the loaded handler knows only the password the document was opened with
+            var document = Open(SaveEncrypted(new PdfAesSecurityHandler { KeySize = 256, UserPassword = "user", OwnerPassword = "owner" }), "user");
+            document.Pages[0].Graphics.DrawString("Delivered", new PdfStandardFont(PdfStandardFontFace.Helvetica, 12), new PdfBrush(PdfRgbColor.Black), 50, 200);
+            var stream = new MemoryStream();
+            document.Save(stream, document.SecurityHandler);
+
+            Assert.Throws<PdfInvalidPasswordException>(() => Open(stream.ToArray(), null));
+            var text = new PdfContentExtractor(Open(stream.ToArray(), "user").Pages[0]).ExtractText();
+            Assert.Contains(Text, text);
+            Assert.Contains("Delivered", text);
+        }
     }
 }

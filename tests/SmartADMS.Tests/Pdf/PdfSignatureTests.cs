@@ -165,5 +165,31 @@ namespace SmartADMS.Tests.Pdf
             Assert.True(Verifies(cms, signed, key, digestName));
             Assert.False(Verifies(cms, signed, key, "SHA256"));
         }
+
+        [Fact]
+        public void LoadedDocumentCanBeSigned()
+        {
+            using var key = RSA.Create(2048);
+            using var certificate = SelfSigned(key);
+            var original = new MemoryStream();
+            var first = new PdfFixedDocument();
+            first.Pages.Add().Graphics.DrawString("Load ticket 4711", new PdfStandardFont(PdfStandardFontFace.Helvetica, 12), new PdfBrush(PdfRgbColor.Black), 50, 100);
+            first.Save(original);
+
+            var document = new PdfFixedDocument(new MemoryStream(original.ToArray()));
+            var field = new PdfSignatureField("signature");
+            document.Pages[0].Fields.Add(field);
+            field.Widgets.Single().VisualRectangle = new PdfVisualRectangle(50, 150, 200, 50);
+            field.Signature = new PdfCmsDigitalSignature { Certificate = certificate, IncludeOption = PdfX509CertificateIncludeOption.EndCertOnly };
+            var signedStream = new MemoryStream();
+            document.Save(signedStream);
+            var signedFile = signedStream.ToArray();
+
+            var (signed, cms) = Split(signedFile);
+            Assert.True(Verifies(cms, signed, key));
+            var reread = new PdfFixedDocument(new MemoryStream(signedFile));
+            Assert.Contains("Load ticket 4711", new Mivoza.Pdf.Content.PdfContentExtractor(reread.Pages[0]).ExtractText());
+            Assert.Equal(certificate.Thumbprint, Assert.IsType<PdfSignatureField>(reread.Form.Fields["signature"]).Signature.Certificate.Thumbprint);
+        }
     }
 }
