@@ -97,10 +97,10 @@ namespace SmartADMS.Tests.Pdf
             Assert.Equal("4711", Assert.Single(extractor.SearchText(@"\d{4}", PdfTextSearchOptions.RegExSearch)).Text);
         }
 
-        // A 4 x 2 RGB PNG (no filter), built here so the test needs no image file.
-        private static readonly byte[] Pixels = { 255, 0, 0, 0, 255, 0, 0, 0, 255, 255, 255, 255, 0, 0, 0, 128, 128, 128, 255, 255, 0, 0, 255, 255 };
+        // A small RGB PNG (no filter; 4 x 2 by default), built here so the tests need no image file.
+        internal static readonly byte[] Pixels = { 255, 0, 0, 0, 255, 0, 0, 0, 255, 255, 255, 255, 0, 0, 0, 128, 128, 128, 255, 255, 0, 0, 255, 255 };
 
-        private static byte[] Png()
+        internal static byte[] Png(int width = 4, int height = 2, byte[] pixels = null)
         {
             static uint Crc(byte[] data)
             {
@@ -122,11 +122,12 @@ namespace SmartADMS.Tests.Pdf
             var rows = new MemoryStream();
             using (var z = new ZLibStream(rows, CompressionLevel.Optimal, true))
             {
-                for (int y = 0; y < 2; y++) { z.WriteByte(0); z.Write(Pixels, y * 12, 12); }
+                pixels = pixels ?? Pixels;
+                for (int y = 0; y < height; y++) { z.WriteByte(0); z.Write(pixels, y * width * 3, width * 3); }
             }
             var png = new MemoryStream();
             png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-            Chunk(png, "IHDR", new byte[] { 0, 0, 0, 4, 0, 0, 0, 2, 8, 2, 0, 0, 0 });
+            Chunk(png, "IHDR", new byte[] { 0, 0, 0, (byte)width, 0, 0, 0, (byte)height, 8, 2, 0, 0, 0 });
             Chunk(png, "IDAT", rows.ToArray());
             Chunk(png, "IEND", new byte[0]);
             return png.ToArray();
@@ -192,7 +193,7 @@ namespace SmartADMS.Tests.Pdf
             Assert.Contains(fill, c => c.R == 255 && c.G == 0 && c.B == 0);
         }
 
-        private static byte[] RawPixels(PdfVisualImage image)
+        internal static byte[] RawPixels(PdfVisualImage image)
         {
             var raw = new MemoryStream();
             image.Save(raw, PdfVisualImageSaveFormat.Raw);

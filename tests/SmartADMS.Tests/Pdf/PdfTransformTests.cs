@@ -79,5 +79,51 @@ namespace SmartADMS.Tests.Pdf
             Assert.InRange(Assert.IsType<PdfGrayColor>(rectangle.Pen.Color).G, 0.05, 0.15);
             Assert.InRange(Assert.IsType<PdfGrayColor>(rectangle.Brush.Color).G, 0, 0.15); // K 100 % as the library's CMYK profile shows it
         }
+
+        private static PdfPage ImagePageTransformed(PdfPageTransform transform)
+        {
+            var document = new PdfFixedDocument();
+            var page = document.Pages.Add();
+            page.Graphics.DrawImage(new PdfPngImage(new MemoryStream(PdfContentExtractionTests.Png())), 100, 100, 80, 40);
+            new PdfPageTransformer(page).ApplyTransform(transform);
+            var stream = new MemoryStream();
+            document.Save(stream);
+            stream.Position = 0;
+            return new PdfFixedDocument(stream).Pages[0];
+        }
+
+        [Fact]
+        public void ImagesAreReplacedOrRemoved()
+        {
+            var replace = new PdfReplaceImageTransform { DecodeOldImage = true };
+            int oldWidth = 0;
+            replace.ReplaceImage += (sender, e) =>
+            {
+                oldWidth = e.OldImage.Width;
+                e.NewImage = new PdfPngImage(new MemoryStream(PdfContentExtractionTests.Png(2, 1, new byte[] { 1, 2, 3, 4, 5, 6 })));
+            };
+            var image = Assert.Single(new PdfContentExtractor(ImagePageTransformed(replace)).ExtractImages(true));
+            Assert.Equal(4, oldWidth);
+            Assert.Equal((2, 1), (image.Width, image.Height));
+            Assert.Equal(80, image.DisplayWidth, 3);
+            Assert.Equal(new byte[] { 1, 2, 3, 4, 5, 6 }, PdfContentExtractionTests.RawPixels(image));
+
+            var remove = new PdfReplaceImageTransform();
+            remove.ReplaceImage += (sender, e) => e.NewImage = null;
+            Assert.Empty(new PdfContentExtractor(ImagePageTransformed(remove)).ExtractImages(false));
+        }
+
+        [Fact]
+        public void ImagesBecomeGrayByLuminance()
+        {
+            var image = Assert.Single(new PdfContentExtractor(ImagePageTransformed(new PdfConvertImagesToGrayTransform())).ExtractImages(true));
+            Assert.Equal(PdfColorSpaceType.Gray, image.ColorSpace.Type);
+            var gray = PdfContentExtractionTests.RawPixels(image);
+            Assert.Equal(8, gray.Length);
+            Assert.Equal(255, gray[3]); // white
+            Assert.Equal(0, gray[4]); // black
+            Assert.InRange(gray[5], 126, 130); // mid gray
+            Assert.True(gray[1] > gray[0] && gray[0] > gray[2]); // green is lighter than red, red than blue
+        }
     }
 }
