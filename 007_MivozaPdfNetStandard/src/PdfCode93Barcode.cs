@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Graphics
             previousGenerator['1'] = new FileCollection('1', 1, new byte[] { 1, 1, 1, 2, 1, 3 });
             previousGenerator['2'] = new FileCollection('2', 2, new byte[] { 1, 1, 1, 3, 1, 2 });
             previousGenerator['3'] = new FileCollection('3', 3, new byte[] { 1, 1, 1, 4, 1, 1 });
-            previousGenerator['4'] = new FileCollection('4', 4, new byte[] { 1, 2, 1, 1, 1, 2 });
+            previousGenerator['4'] = new FileCollection('4', 4, new byte[] { 1, 2, 1, 1, 1, 3 });
             previousGenerator['5'] = new FileCollection('5', 5, new byte[] { 1, 2, 1, 2, 1, 2 });
             previousGenerator['6'] = new FileCollection('6', 6, new byte[] { 1, 2, 1, 3, 1, 1 });
             previousGenerator['7'] = new FileCollection('7', 7, new byte[] { 1, 1, 1, 1, 1, 4 });
@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Graphics
 
             previousGenerator['*'] = new FileCollection('*', 0, new byte[] { 1, 1, 1, 1, 4, 1 });
             previousGenerator['ÿ'] = new FileCollection('ÿ', 0, new byte[] { 1, 1, 1, 1, 4, 1, 1 });
-            previousGenerator['û'] = new FileCollection('û', 43, new byte[] { 1, 2, 1, 2, 2, 0 });
+            previousGenerator['û'] = new FileCollection('û', 43, new byte[] { 1, 2, 1, 2, 2, 1 });
             previousGenerator['ü'] = new FileCollection('ü', 44, new byte[] { 3, 1, 2, 1, 1, 1 });
             previousGenerator['ý'] = new FileCollection('ý', 45, new byte[] { 3, 1, 1, 1, 2, 1 });
             previousGenerator['þ'] = new FileCollection('þ', 46, new byte[] { 1, 2, 2, 2, 1, 1 });

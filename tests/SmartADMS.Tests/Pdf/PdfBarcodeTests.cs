@@ -99,5 +99,23 @@ namespace SmartADMS.Tests.Pdf
             Assert.Throws<ArgumentOutOfRangeException>(() => new PdfCode39Barcode("load"));
             Assert.Throws<PdfBarcodeException>(() => new PdfQrBarcode { Data = new string('x', 5000) }.Width);
         }
+
+        public static TheoryData<PdfBarcode, ZXing.OneD.OneDReader, string> MoreSymbologies => new TheoryData<PdfBarcode, ZXing.OneD.OneDReader, string>
+        {
+            { new PdfEan8Barcode("9638507"), new ZXing.OneD.EAN8Reader(), "96385074" },
+            { new PdfUpcaBarcode("03600029145"), new ZXing.OneD.UPCAReader(), "036000291452" },
+            { new PdfCode93Barcode("TICKET-42"), new ZXing.OneD.Code93Reader(), "TICKET-42" },
+            { new PdfCodabarBarcode("40156-$:/.+"), new ZXing.OneD.CodaBarReader(), "40156-$:/.+" },
+            { new PdfCode25InterleavedBarcode("1234567890"), new ZXing.OneD.ITFReader(), "1234567890" },
+        };
+
+        [Theory]
+        [MemberData(nameof(MoreSymbologies))]
+        public void OtherSymbologiesDecodeWithTheirCheckDigits(PdfBarcode barcode, ZXing.OneD.OneDReader reader, string expected)
+        {
+            barcode.XDimension = 1;
+            var bars = DarkModules(barcode, out _);
+            Assert.Equal(expected, reader.decodeRow(0, Row(bars, 10), null).Text);
+        }
     }
 }
