@@ -155,5 +155,27 @@ namespace SmartADMS.Tests.Pdf
             Assert.True(Corners("storm").Min(c => c.Y) > Corners("Vegetative").Min(c => c.Y) + 5);
             Assert.True(Corners("storm").Max(c => c.X) - left <= 100);
         }
+
+        [Fact]
+        public void ImagesFlowCentredAndInTableCells()
+        {
+            var flow = new PdfFlowDocument();
+            flow.AddContent(new PdfFlowImageContent(new PdfPngImage(new MemoryStream(PdfContentExtractionTests.Png())), 120, 60) { HorizontalAlign = PdfGraphicAlign.Center });
+            var table = new PdfFlowTableContent(2);
+            table.Rows.AddRowWithCells("Truck photo", new PdfPngImage(new MemoryStream(PdfContentExtractionTests.Png(2, 1, new byte[] { 9, 9, 9, 7, 7, 7 }))));
+            flow.AddContent(table);
+
+            var page = Reload(flow).Pages[0];
+            var images = new PdfContentExtractor(page).ExtractImages(true).OrderBy(i => i.ImageCorners.Min(c => c.Y)).ToList();
+            Assert.Equal(2, images.Count);
+            var centred = images[0];
+            Assert.Equal(120, centred.DisplayWidth, 1);
+            Assert.Equal(60, centred.DisplayHeight, 1);
+            double left = centred.ImageCorners.Min(c => c.X), right = page.Width - centred.ImageCorners.Max(c => c.X);
+            Assert.Equal(left, right, 1);
+            Assert.Equal(new byte[] { 9, 9, 9, 7, 7, 7 }, PdfContentExtractionTests.RawPixels(images[1]));
+            Assert.True(images[1].ImageCorners.Min(c => c.Y) >= centred.ImageCorners.Max(c => c.Y) - 0.5);
+            Assert.Contains("Truck photo", TextOf(page));
+        }
     }
 }
