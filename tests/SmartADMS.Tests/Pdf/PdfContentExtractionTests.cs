@@ -233,5 +233,30 @@ namespace SmartADMS.Tests.Pdf
             Assert.Contains("Delivered", text);
             Assert.DoesNotContain("ADMS-", text);
         }
+
+        [Fact]
+        public void FragmentsCarryFontSizeColourPlacementAndGlyphs()
+        {
+            var document = new PdfFixedDocument();
+            var page = document.Pages.Add();
+            page.Graphics.DrawString("Haul", new PdfStandardFont(PdfStandardFontFace.HelveticaBold, 20), new PdfBrush(new PdfRgbColor(0, 128, 0)), 72, 144);
+            page.Graphics.DrawString("small", new PdfStandardFont(PdfStandardFontFace.TimesRoman, 8), new PdfBrush(PdfRgbColor.Black), 72, 300);
+
+            var fragments = new PdfContentExtractor(Reload(document).Pages[0]).ExtractTextFragments();
+            Assert.Equal(2, fragments.Count);
+            var haul = fragments[0];
+            Assert.Equal("Haul", haul.Text);
+            Assert.Equal("Helvetica-Bold", haul.PostScriptFontName);
+            Assert.Equal(20, haul.FontSize, 3);
+            var green = Assert.IsType<PdfRgbColor>(haul.Brush.Color);
+            Assert.Equal(new byte[] { 0, 128, 0 }, new[] { green.R, green.G, green.B });
+            Assert.Equal(72, haul.FragmentCorners.Min(c => c.X), 1);
+            Assert.InRange(haul.FragmentCorners.Min(c => c.Y), 140, 150);
+            Assert.Equal(4, haul.Glyphs.Count);
+            // Helvetica-Bold widths: H 722, a 556, u 611, l 278 per 1000 em
+            Assert.Equal((722 + 556 + 611 + 278) * 20 / 1000.0, haul.FragmentCorners.Max(c => c.X) - haul.FragmentCorners.Min(c => c.X), 1);
+            Assert.Equal("Times-Roman", fragments[1].PostScriptFontName);
+            Assert.Equal(8, fragments[1].FontSize, 3);
+        }
     }
 }
