@@ -177,5 +177,35 @@ namespace SmartADMS.Tests.Pdf
             Assert.True(images[1].ImageCorners.Min(c => c.Y) >= centred.ImageCorners.Max(c => c.Y) - 0.5);
             Assert.Contains("Truck photo", TextOf(page));
         }
+
+        [Fact]
+        public void PageCreatedChangesOnlyThatPagesSize()
+        {
+            var defaults = new PdfFlowDocumentDefaults();
+            defaults.PageDefaults.Width = 288;
+            defaults.PageDefaults.Height = 432;
+            var flow = new PdfFlowDocument(defaults);
+            int created = 0;
+            flow.PageCreated += (sender, e) =>
+            {
+                if (++created == 2)
+                {
+                    e.PageDefaults.Width = 432;
+                    e.PageDefaults.Height = 288;
+                }
+            };
+            for (int i = 1; i <= 3; i++)
+            {
+                if (i > 1)
+                {
+                    flow.StartNewPage();
+                }
+                flow.AddContent(new PdfFlowTextContent(new PdfFormattedContent("Ticket " + i)));
+            }
+
+            var pages = Reload(flow).Pages;
+            Assert.Equal(new[] { (288.0, 432.0), (432.0, 288.0), (288.0, 432.0) }, Enumerable.Range(0, 3).Select(i => (pages[i].Width, pages[i].Height)));
+            Assert.Contains("Ticket 2", TextOf(pages[1]));
+        }
     }
 }
