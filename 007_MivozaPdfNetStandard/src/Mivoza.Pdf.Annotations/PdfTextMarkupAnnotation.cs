@@ -26,6 +26,7 @@ namespace Mivoza.Pdf.Annotations
 
 		internal PdfTextMarkupAnnotation(PdfCosDictionary annotationDictionary) : base(annotationDictionary)
 		{
+			annotationType = PdfAnnotationType.TextMarkup;
 		}
 
 		/// <summary>

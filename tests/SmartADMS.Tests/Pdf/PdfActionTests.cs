@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Actions;
@@ -103,6 +104,43 @@ namespace SmartADMS.Tests.Pdf
             read.Pages.RemoveAt(1);
             Assert.Null(((PdfPageDirectDestination)read.Outline[0].Destination).Page);
             Assert.Same(read.Pages[1], ((PdfPageDirectDestination)((PdfGoToAction)read.Outline[1].Action).Destination).Page);
+        }
+
+        [Fact]
+        public void RemoteLaunchFormAndHideActionsKeepTheirTargets()
+        {
+            var document = ThreePages();
+            var actions = new PdfAction[]
+            {
+                new PdfRemoteGoToAction { FileName = "ticket-4712.pdf", Destination = new PdfPageNumberDestination { PageNumber = 3 }, NewWindow = true },
+                new PdfLaunchAction { FileName = "viewer.exe", Parameters = "ticket.pdf" },
+                new PdfSubmitFormAction { Url = "https://portal.example/submit", DataFormat = PdfSubmitDataFormat.HTML, Fields = new List<string> { "truck", "material" } },
+                new PdfResetFormAction { Fields = new List<string> { "truck" } },
+                new PdfHideAction { FieldName = "truck", Hide = true },
+            };
+            for (int i = 0; i < actions.Length; i++)
+            {
+                var link = new PdfLinkAnnotation { Action = actions[i] };
+                document.Pages[0].Annotations.Add(link);
+                link.VisualRectangle = new PdfVisualRectangle(10, 10 + 30 * i, 50, 20);
+            }
+
+            var read = PdfDocumentTests.Reload(document).Pages[0].Annotations.Cast<PdfLinkAnnotation>().Select(l => l.Action).ToList();
+            var remote = Assert.IsType<PdfRemoteGoToAction>(read[0]);
+            Assert.Equal("ticket-4712.pdf", remote.FileName);
+            Assert.Equal(3, remote.Destination.PageNumber);
+            Assert.True(remote.NewWindow);
+            var launch = Assert.IsType<PdfLaunchAction>(read[1]);
+            Assert.Equal("viewer.exe", launch.FileName);
+            Assert.Equal("ticket.pdf", launch.Parameters);
+            var submit = Assert.IsType<PdfSubmitFormAction>(read[2]);
+            Assert.Equal("https://portal.example/submit", submit.Url);
+            Assert.Equal(PdfSubmitDataFormat.HTML, submit.DataFormat);
+            Assert.Equal(new[] { "truck", "material" }, submit.Fields);
+            Assert.Equal(new[] { "truck" }, Assert.IsType<PdfResetFormAction>(read[3]).Fields);
+            var hide = Assert.IsType<PdfHideAction>(read[4]);
+            Assert.Equal("truck", hide.FieldName);
+            Assert.True(hide.Hide);
         }
     }
 }

@@ -117,5 +117,34 @@ namespace SmartADMS.Tests.Pdf
             Assert.Empty(flattened.Annotations);
             Assert.Contains("Dumped at site 3", new Mivoza.Pdf.Content.PdfContentExtractor(flattened).ExtractText());
         }
+
+        [Fact]
+        public void StampTextMarkupAndCircleComeBackWithTheirKindAndLook()
+        {
+            var document = new PdfFixedDocument();
+            var page = document.Pages.Add();
+            var stamp = new PdfRubberStampAnnotation { StampName = "Approved", Opacity = 0.5 };
+            page.Annotations.Add(stamp);
+            stamp.VisualRectangle = new PdfVisualRectangle(10, 10, 100, 30);
+            var strike = new PdfTextMarkupAnnotation { TextMarkupType = PdfTextMarkupAnnotationType.StrikeOut, TextMarkupColor = PdfRgbColor.Red };
+            page.Annotations.Add(strike);
+            strike.VisualRectangle = new PdfVisualRectangle(10, 60, 100, 12);
+            var circle = new PdfCircleAnnotation { BorderColor = PdfRgbColor.Green, BorderWidth = 4 };
+            page.Annotations.Add(circle);
+            circle.VisualRectangle = new PdfVisualRectangle(10, 100, 40, 40);
+
+            var read = ReloadPage(document).Annotations;
+            Assert.Equal(new[] { PdfAnnotationType.RubberStamp, PdfAnnotationType.TextMarkup, PdfAnnotationType.Circle }, read.Select(a => a.Type));
+            var readStamp = Assert.IsType<PdfRubberStampAnnotation>(read[0]);
+            Assert.Equal("Approved", readStamp.StampName);
+            Assert.Equal(0.5, readStamp.Opacity);
+            var readStrike = Assert.IsType<PdfTextMarkupAnnotation>(read[1]);
+            Assert.Equal(PdfTextMarkupAnnotationType.StrikeOut, readStrike.TextMarkupType);
+            PdfGraphicsTests.AssertRgb(readStrike.TextMarkupColor, 255, 0, 0);
+            Assert.Equal(60, readStrike.VisualRectangle.Top, 3);
+            var readCircle = Assert.IsType<PdfCircleAnnotation>(read[2]);
+            Assert.Equal(4, readCircle.BorderWidth);
+            PdfGraphicsTests.AssertRgb(readCircle.BorderColor, 0, 128, 0);
+        }
     }
 }

@@ -193,6 +193,11 @@ namespace Mivoza.Pdf.Actions
 				this.fields = value;
 
 				PdfCosArray array = this.CosAction[PdfNames.Fields] as PdfCosArray;
+				if (array == null)
+				{
+					array = new PdfCosArray();
+					this.CosAction[PdfNames.Fields] = array;
+				}
 
 				if (array != null)
 				{
