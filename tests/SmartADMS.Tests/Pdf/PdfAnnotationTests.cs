@@ -119,7 +119,7 @@ namespace SmartADMS.Tests.Pdf
         }
 
         [Fact]
-        public void StampTextMarkupAndCircleComeBackWithTheirKindAndLook()
+        public void StampTextMarkupCircleAndScreenComeBackWithTheirKindAndLook()
         {
             var document = new PdfFixedDocument();
             var page = document.Pages.Add();
@@ -132,9 +132,12 @@ namespace SmartADMS.Tests.Pdf
             var circle = new PdfCircleAnnotation { BorderColor = PdfRgbColor.Green, BorderWidth = 4 };
             page.Annotations.Add(circle);
             circle.VisualRectangle = new PdfVisualRectangle(10, 100, 40, 40);
+            var screen = new PdfScreenAnnotation();
+            page.Annotations.Add(screen);
+            screen.VisualRectangle = new PdfVisualRectangle(100, 100, 160, 90);
 
             var read = ReloadPage(document).Annotations;
-            Assert.Equal(new[] { PdfAnnotationType.RubberStamp, PdfAnnotationType.TextMarkup, PdfAnnotationType.Circle }, read.Select(a => a.Type));
+            Assert.Equal(new[] { PdfAnnotationType.RubberStamp, PdfAnnotationType.TextMarkup, PdfAnnotationType.Circle, PdfAnnotationType.Screen }, read.Select(a => a.Type));
             var readStamp = Assert.IsType<PdfRubberStampAnnotation>(read[0]);
             Assert.Equal("Approved", readStamp.StampName);
             Assert.Equal(0.5, readStamp.Opacity);

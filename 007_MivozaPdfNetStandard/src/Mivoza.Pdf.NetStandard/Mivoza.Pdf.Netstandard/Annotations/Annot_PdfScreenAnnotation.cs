@@ -44,6 +44,7 @@ namespace Mivoza.Pdf.Annotations
         /// <param name="cosDictionary">Property store for screen annotation.</param>
         internal PdfScreenAnnotation(PdfCosDictionary cosDictionary) : base(cosDictionary)
         {
+            annotationType = PdfAnnotationType.Screen;
             PdfCosDictionary aNode = cosDictionary[PdfNames.A] as PdfCosDictionary;
             if (aNode != null)
             {
