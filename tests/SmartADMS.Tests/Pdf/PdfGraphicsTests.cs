@@ -204,5 +204,36 @@ namespace SmartADMS.Tests.Pdf
             image.Save(raw, PdfVisualImageSaveFormat.Raw);
             Assert.Equal(samples, BitConverter.ToString(raw.ToArray()));
         }
+
+        [Fact]
+        public void FormXObjectIsReusedAtEachPlaceAndScaleAndAClipBoundsWhatFollows()
+        {
+            var document = new PdfFixedDocument();
+            var graphics = document.Pages.Add().Graphics;
+            var stamp = new PdfFormXObject(100, 50);
+            stamp.Graphics.DrawString("Stamp", new PdfStandardFont(PdfStandardFontFace.Helvetica, 10), new PdfBrush(PdfRgbColor.Black), 5, 5);
+            graphics.DrawFormXObject(stamp, 200, 300, 100, 50);
+            graphics.DrawFormXObject(stamp, 200, 400, 200, 100);
+            var clip = new PdfPath();
+            clip.AddRectangle(10, 10, 50, 50);
+            graphics.SaveGraphicsState();
+            graphics.SetClip(clip);
+            graphics.DrawRectangle(new PdfBrush(PdfRgbColor.Blue), 0, 0, 100, 100);
+            graphics.RestoreGraphicsState();
+
+            var extractor = new PdfContentExtractor(ReloadPage(document));
+            var fragments = extractor.ExtractTextFragments();
+            Assert.Equal(new[] { "Stamp", "Stamp" }, fragments.Select(f => f.Text));
+            Assert.Equal(205, fragments[0].FragmentCorners.Min(p => p.X), 3);
+            Assert.Equal(10, fragments[0].TransformedFontSize, 3);
+            Assert.Equal(210, fragments[1].FragmentCorners.Min(p => p.X), 3);
+            Assert.Equal(20, fragments[1].TransformedFontSize, 3);
+
+            var objects = extractor.ExtractVisualObjects(false, true);
+            Assert.Equal(2, objects.OfType<PdfFormXObjectVisualObject>().Count());
+            var filled = objects.OfType<PdfPathVisualObject>().Single(p => !p.IsClippingPath && p.Brush != null);
+            var bound = filled.GraphicsState.ClippingPath.PathItems.Where(i => i.Points != null).SelectMany(i => i.Points).ToList();
+            Assert.Equal(60, bound.Max(p => p.X), 3);
+        }
     }
 }
