@@ -99,5 +99,40 @@ namespace SmartADMS.Tests.Pdf
             // a radial gradient is centred in the box, its focus at the centre, radius half the width
             Assert.Equal(new double[] { 70, 65, 0, 70, 65, 50 }, Assert.Single(ShadingCoords("<radialGradient id=\"g\">" + stops + "</radialGradient>", box)));
         }
+
+        private static PdfPoint[] PointsOf(PdfPathVisualObject path)
+        {
+            return path.PathItems.Where(item => item.Points != null).SelectMany(item => item.Points).ToArray();
+        }
+
+        [Fact]
+        public void UseIsPlacedAtItsOffsetAndRotationTurnsAboutItsCentre()
+        {
+            var svg = new PdfSvgDrawing(Svg(
+                "<svg xmlns=\"http://www.w3.org/2000/svg\" xmlns:xlink=\"http://www.w3.org/1999/xlink\" width=\"300\" height=\"200\">" +
+                "<defs><rect id=\"box\" width=\"20\" height=\"20\" fill=\"purple\"/></defs>" +
+                "<use xlink:href=\"#box\" x=\"150\" y=\"60\"/><use href=\"#box\" x=\"190\" y=\"60\"/>" +
+                "<rect x=\"100\" y=\"100\" width=\"40\" height=\"40\" fill=\"blue\" transform=\"rotate(45 120 120)\"/></svg>"));
+            var document = new PdfFixedDocument();
+            document.Pages.Add().Graphics.DrawFormXObject(svg, 0, 0, 300, 200);
+            var stream = new MemoryStream();
+            document.Save(stream);
+            stream.Position = 0;
+
+            var paths = new PdfContentExtractor(new PdfFixedDocument(stream).Pages[0]).ExtractVisualObjects(false)
+                .OfType<PdfPathVisualObject>().Where(p => p.Brush != null && !p.IsClippingPath).ToList();
+            var boxes = paths.Where(p => p.Brush.Color is PdfRgbColor c && c.R == 128 && c.B == 128).Select(PointsOf).OrderBy(b => b.Min(q => q.X)).ToList();
+            Assert.Equal(2, boxes.Count);
+            Assert.Equal(150, boxes[0].Min(q => q.X), 3);
+            Assert.Equal(190, boxes[1].Min(q => q.X), 3);
+            Assert.All(boxes, b => Assert.Equal(60, b.Min(q => q.Y), 3));
+
+            var diamond = PointsOf(paths.Single(p => p.Brush.Color is PdfRgbColor c && c.B == 255 && c.R == 0));
+            double half = 20 * Math.Sqrt(2);
+            Assert.Equal(120 - half, diamond.Min(q => q.X), 3);
+            Assert.Equal(120 + half, diamond.Max(q => q.X), 3);
+            Assert.Equal(120 - half, diamond.Min(q => q.Y), 3);
+            Assert.Equal(120 + half, diamond.Max(q => q.Y), 3);
+        }
     }
 }

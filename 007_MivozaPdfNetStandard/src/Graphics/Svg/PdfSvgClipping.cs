@@ -175,7 +175,22 @@ namespace Mivoza.Pdf.Graphics.Svg
             }
             if (node.Name.Value == "use")
             {
-                node = Mivoza.Pdf.NetStandard.ActivatorToken.UncheckDeployment(node, _names.GetName("xlink:href"));
+                // the referenced element, moved by the use element's transform and x, y
+                XmlNode used = Mivoza.Pdf.NetStandard.ActivatorToken.UncheckDeployment(node, _names.GetName("xlink:href"))
+                    ?? Mivoza.Pdf.NetStandard.ActivatorToken.UncheckDeployment(node, _names.GetName("href"));
+                if (used != null)
+                {
+                    g.SaveGraphicsState();
+                    PdfMatrix useTransform = Mivoza.Pdf.NetStandard.ActivatorToken.UpdateDirectory(node, _names.GetName("transform"));
+                    if (useTransform != null)
+                    {
+                        g.MultiplyTransform(useTransform.M11, useTransform.M12, useTransform.M21, useTransform.M22, useTransform.TX, useTransform.TY);
+                    }
+                    g.TranslateTransform(Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("x"), 0), Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("y"), 0));
+                    RenderOneNode(g, used);
+                    g.RestoreGraphicsState();
+                }
+                return;
             }
 
             if (node != null)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using Mivoza.Pdf.Core.Xml;
 using Mivoza.Pdf.Graphics;
 
@@ -871,9 +872,17 @@ namespace Mivoza.Pdf.NetStandard {
 
                         result.Translate(result2, result3);
                     } else if (text == "rotate") {
-                        double result4 = 0.0;
-                        bool flag2 = double.TryParse(array[i + 1].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out result4);
-                        result.Rotate(result4);
+                        // rotate(a) or rotate(a cx cy), the latter about the point (cx, cy)
+                        double[] rotation = array[i + 1].Split(new char[2] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries)
+                            .Select(v => double.Parse(v, NumberStyles.Float, CultureInfo.InvariantCulture)).ToArray();
+                        bool aboutPoint = rotation.Length == 3;
+                        if (aboutPoint) {
+                            result.Translate(rotation[1], rotation[2]);
+                        }
+                        result.Rotate(rotation.Length > 0 ? rotation[0] : 0.0);
+                        if (aboutPoint) {
+                            result.Translate(-rotation[1], -rotation[2]);
+                        }
                     } else if (text == "scale") {
                         string[] array3 = array[i + 1].Trim().Split(new char[2] {
                                 ' ',
