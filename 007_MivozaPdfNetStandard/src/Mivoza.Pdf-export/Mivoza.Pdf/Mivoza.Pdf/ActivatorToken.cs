@@ -874,7 +874,7 @@ namespace Mivoza.Pdf.NetStandard {
                     } else if (text == "rotate") {
                         // rotate(a) or rotate(a cx cy), the latter about the point (cx, cy)
                         double[] rotation = array[i + 1].Split(new char[2] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries)
-                            .Select(v => double.Parse(v, NumberStyles.Float, CultureInfo.InvariantCulture)).ToArray();
+                            .Select(v => { double d; double.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out d); return d; }).ToArray();
                         bool aboutPoint = rotation.Length == 3;
                         if (aboutPoint) {
                             result.Translate(rotation[1], rotation[2]);
