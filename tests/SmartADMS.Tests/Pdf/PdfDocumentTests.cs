@@ -101,5 +101,35 @@ namespace SmartADMS.Tests.Pdf
             var again = Reload(read);
             Assert.Equal(new[] { "zero", "one", "three" }, again.Pages.Select(p => new PdfContentExtractor(p).ExtractText().Trim()));
         }
+
+        [Fact]
+        public void VersionViewerSettingsAndPageLabelsAreKept()
+        {
+            var document = new PdfFixedDocument();
+            for (int i = 0; i < 6; i++)
+            {
+                document.Pages.Add();
+            }
+            document.PdfVersion = PdfVersion.Version17;
+            document.DisplayMode = PdfDisplayMode.UseOutlines;
+            document.PageLayout = PdfPageLayout.TwoColumnLeft;
+            document.ViewerPreferences = new PdfViewerPreferences { HideToolbar = true, DisplayDocumentTitle = true };
+            document.PageLabelingRanges.Add(new PdfPageLabelingRange { DocumentPageNumber = 0, PageLabelNumberStyle = PdfPageLabelNumberStyle.LowercaseRoman });
+            document.PageLabelingRanges.Add(new PdfPageLabelingRange { DocumentPageNumber = 2, Prefix = "T-", LabelPageNumber = 1, PageLabelNumberStyle = PdfPageLabelNumberStyle.Arabic });
+
+            var stream = new MemoryStream();
+            document.Save(stream);
+            Assert.StartsWith("%PDF-1.7", Encoding.ASCII.GetString(stream.ToArray(), 0, 8));
+            stream.Position = 0;
+            var read = new PdfFixedDocument(stream);
+            Assert.Equal(PdfVersion.Version17, read.PdfVersion);
+            Assert.Equal(PdfDisplayMode.UseOutlines, read.DisplayMode);
+            Assert.Equal(PdfPageLayout.TwoColumnLeft, read.PageLayout);
+            Assert.True(read.ViewerPreferences.HideToolbar);
+            Assert.True(read.ViewerPreferences.DisplayDocumentTitle);
+            Assert.False(read.ViewerPreferences.HideMenubar);
+            Assert.Equal(new[] { "0::1:LowercaseRoman", "2:T-:1:Arabic" },
+                read.PageLabelingRanges.Select(l => l.DocumentPageNumber + ":" + l.Prefix + ":" + l.LabelPageNumber + ":" + l.PageLabelNumberStyle));
+        }
     }
 }
