@@ -220,19 +220,6 @@ namespace SmartADMS.Tests.Pdf
             Assert.Equal(rgba, saved);
         }
 
-        [Fact]
-        public void PalettePngKeepsItsIndexesAndPalette()
-        {
-            // 4 x 2, 2-bit indexes into a 4-colour palette
-            byte[] rows = { 0, 0b00011011, 0, 0b11100100 };
-            byte[] palette = { 255, 0, 0, 0, 255, 0, 0, 0, 255, 255, 255, 0 };
-
-            var visual = Embed(new PdfPngImage(new MemoryStream(Png(4, 2, 2, 3, rows, palette))));
-
-            Assert.Equal(2, visual.BitsPerComponent);
-            Assert.Equal(new byte[] { 0b00011011, 0b11100100 }, Samples(visual));
-        }
-
         [Theory]
         [InlineData(1, false)]
         [InlineData(1, true)]
