@@ -88,8 +88,15 @@ namespace Mivoza.Pdf.NetStandard
             }
 
             this.StartDeflate();
+            long written = this.target.CanSeek ? this.target.Length : -1;
             this.deflater.Dispose();
             this.deflater = null;
+            if (written >= 0 && this.target.Length == written)
+            {
+                // no input: DeflateStream wrote no block at all, so write the empty final block (fixed codes, end of block)
+                this.target.WriteByte(0x03);
+                this.target.WriteByte(0x00);
+            }
             this.target.WriteByte((byte)(this.adler >> 24));
             this.target.WriteByte((byte)(this.adler >> 16));
             this.target.WriteByte((byte)(this.adler >> 8));

@@ -1,10 +1,13 @@
 using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Content;
 using Mivoza.Pdf.FlowDocument;
 using Mivoza.Pdf.Graphics;
 using Mivoza.Pdf.Graphics.FormattedContent;
-using System.Linq;
 using Xunit;
 
 namespace SmartADMS.Tests.Pdf
@@ -206,6 +209,39 @@ namespace SmartADMS.Tests.Pdf
             var pages = Reload(flow).Pages;
             Assert.Equal(new[] { (288.0, 432.0), (432.0, 288.0), (288.0, 432.0) }, Enumerable.Range(0, 3).Select(i => (pages[i].Width, pages[i].Height)));
             Assert.Contains("Ticket 2", TextOf(pages[1]));
+        }
+
+        [Fact]
+        public void EveryCompressedStreamIsCompleteZlibData()
+        {
+            var flow = new PdfFlowDocument();
+            flow.AddContent(new PdfFlowHeadingContent(new PdfFormattedContent("Loads")) { Level = 1, AutoNumber = true });
+            flow.GenerateTableOfContents(new PdfFlowDocumentTOCSettings { GenerateContentsPage = true, ContentsPagePosition = 0 });
+            var stream = new MemoryStream();
+            flow.Save(stream);
+            var file = stream.ToArray();
+            var text = Encoding.Latin1.GetString(file);
+
+            int checkedStreams = 0;
+            for (int start = text.IndexOf("stream\n"); start >= 0; start = text.IndexOf("stream\n", start + 1))
+            {
+                if (start > 2 && text.Substring(start - 3, 3) == "end")
+                {
+                    continue;
+                }
+                string header = text.Substring(text.LastIndexOf(" obj", start), start - text.LastIndexOf(" obj", start));
+                if (!header.Contains("/FlateDecode"))
+                {
+                    continue;
+                }
+                int length = int.Parse(Regex.Matches(header, @"/Length (\d+)").Last().Groups[1].Value);
+                // zlib header, at least one deflate block (the shortest, an empty final block, is 2 bytes), Adler-32
+                Assert.True(length >= 8, "a Flate stream of " + length + " bytes has no deflate block");
+                using var inflater = new ZLibStream(new MemoryStream(file, start + 7, length), CompressionMode.Decompress);
+                inflater.CopyTo(Stream.Null);
+                checkedStreams++;
+            }
+            Assert.True(checkedStreams > 0);
         }
     }
 }
