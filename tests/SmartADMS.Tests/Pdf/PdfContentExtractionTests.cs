@@ -5,6 +5,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using Mivoza.Pdf;
+using Mivoza.Pdf.Annotations;
 using Mivoza.Pdf.Content;
 using Mivoza.Pdf.Graphics;
 using Mivoza.Pdf.Redaction;
@@ -257,6 +258,25 @@ namespace SmartADMS.Tests.Pdf
             Assert.Equal((722 + 556 + 611 + 278) * 20 / 1000.0, haul.FragmentCorners.Max(c => c.X) - haul.FragmentCorners.Min(c => c.X), 1);
             Assert.Equal("Times-Roman", fragments[1].PostScriptFontName);
             Assert.Equal(8, fragments[1].FontSize, 3);
+        }
+
+        [Fact]
+        public void RedactionAnnotationsMarkWhatIsTakenAndPaintTheirOverlay()
+        {
+            var document = TwoLines();
+            var page = document.Pages[0];
+            var mark = new PdfRedactionAnnotation { OverlayInteriorColor = new PdfRgbColor(0, 0, 255) };
+            page.Annotations.Add(mark);
+            mark.VisualRectangle = new PdfVisualRectangle(40, 190, 300, 20);
+            new PdfContentRedactor(page).RedactAnnotations();
+
+            var read = Reload(document).Pages[0];
+            var extractor = new PdfContentExtractor(read);
+            var text = extractor.ExtractText();
+            Assert.Contains("Load ticket 4711", text);
+            Assert.DoesNotContain("Acme", text);
+            var fills = extractor.ExtractVisualObjects(false).OfType<PdfPathVisualObject>().Select(p => p.Brush?.Color).OfType<PdfRgbColor>();
+            Assert.Contains(fills, c => c.R == 0 && c.G == 0 && c.B == 255);
         }
     }
 }
