@@ -250,6 +250,13 @@ namespace Mivoza.Pdf
 				patterns[resourceName] = pattern.EditStore;
 			}
 
+			PdfPage page = this as PdfPage;
+			if (page != null && pattern is PdfShadingPattern)
+			{
+				PdfStandardRectangle box = page.CropBox ?? page.MediaBox;
+				(pattern as PdfShadingPattern).PlaceOnPage(PdfContentStreamExtensions.PageMatrix(box.LLX, box.LLY, box.URX, box.URY, page.Rotation));
+			}
+
 			return resourceName;
 		}
 

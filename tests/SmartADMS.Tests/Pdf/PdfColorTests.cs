@@ -127,6 +127,21 @@ namespace SmartADMS.Tests.Pdf
         }
 
         [Fact]
+        public void ShadingPatternsAreMappedToTopDownPageCoordinatesLikeOtherDrawing()
+        {
+            var shadingPattern = new PdfShadingPattern(new PdfAxialShading
+            {
+                StartColor = PdfRgbColor.Red, EndColor = PdfRgbColor.Blue,
+                StartPoint = new PdfPoint(0, 10), EndPoint = new PdfPoint(0, 110),
+            });
+
+            string saved = SavedText(g => g.DrawRectangle(new PdfPatternBrush(new PdfPatternColor(new PdfPatternColorSpace(shadingPattern))), 10, 10, 100, 100));
+
+            // the same flip (y down from the top of the 792 pt page) the page content starts with
+            Assert.Matches(@"/Matrix \[1\s+0\s+0\s+-1\s+0\s+792\s*\]", saved);
+        }
+
+        [Fact]
         public void PatternColoursNeedAPatternBrushAndAPatternBrushNeedsOne()
         {
             var patternColor = new PdfPatternColor(new PdfPatternColorSpace(new PdfColoredTilingPattern(5, 5)));

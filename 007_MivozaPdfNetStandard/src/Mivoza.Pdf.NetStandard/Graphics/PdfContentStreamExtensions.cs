@@ -18,26 +18,22 @@ namespace Mivoza.Pdf.Graphics
         {
             PluginSite.ReduceGroup(stream, llx, lly, urx - llx, ury - lly);
             PluginSite.BatchBuildAction(stream, "re W n\n");
+            PluginSite.ReduceGroup(stream, PageMatrix(llx, lly, urx, ury, rotation));
+            PluginSite.BatchBuildAction(stream, "cm\n");
+        }
 
-            double[] matrix;
+        /// <summary>
+        /// The matrix from PdfGraphics' page coordinates to the page's default space (what BuildClip sets; shading patterns need it too).
+        /// </summary>
+        internal static double[] PageMatrix(double llx, double lly, double urx, double ury, int rotation)
+        {
             switch (((rotation % 360) + 360) % 360)
             {
-                case 90:
-                    matrix = new double[] { 0, 1, 1, 0, llx, lly };
-                    break;
-                case 180:
-                    matrix = new double[] { -1, 0, 0, 1, urx, lly };
-                    break;
-                case 270:
-                    matrix = new double[] { 0, -1, -1, 0, urx, ury };
-                    break;
-                default:
-                    matrix = new double[] { 1, 0, 0, -1, llx, ury };
-                    break;
+                case 90: return new double[] { 0, 1, 1, 0, llx, lly };
+                case 180: return new double[] { -1, 0, 0, 1, urx, lly };
+                case 270: return new double[] { 0, -1, -1, 0, urx, ury };
+                default: return new double[] { 1, 0, 0, -1, llx, ury };
             }
-
-            PluginSite.ReduceGroup(stream, matrix);
-            PluginSite.BatchBuildAction(stream, "cm\n");
         }
 
         /// <summary>

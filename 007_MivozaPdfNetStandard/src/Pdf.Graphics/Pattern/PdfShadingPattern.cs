@@ -8,6 +8,7 @@ namespace Mivoza.Pdf.Graphics {
     public class PdfShadingPattern : PdfPattern {
         private PdfCosDictionaryContainer patternContainer;
         private PdfShading shading;
+        private PdfMatrix matrix;
         /// <summary>
         /// Creates new instance of the PdfShadingPattern class.
         /// </summary>
@@ -51,20 +52,25 @@ namespace Mivoza.Pdf.Graphics {
         /// </summary>
         public PdfMatrix Matrix {
             get {
-                PdfMatrix result = null;
-                PdfCosArray array = patternContainer[PdfNames.Matrix] as PdfCosArray;
-                if (array != null) {
-                    result = new PdfMatrix(array.RebuildToolbar());
-                }
-                return result;
+                return matrix;
             }
             set {
+                matrix = value;
                 PdfCosArray array = null;
                 if (value != null) {
                     array = new PdfCosArray(new double[] { value.M11, value.M12, value.M21, value.M22, value.TX, value.TY });
                 }
                 patternContainer[PdfNames.Matrix] = array;
             }
+        }
+        /// <summary>
+        /// Writes the matrix followed by the page's mapping: the pattern space is the page's default (bottom-up) space,
+        /// not the top-down coordinates the page's content draws in.
+        /// </summary>
+        internal void PlaceOnPage(double[] pageMatrix) {
+            PdfMatrix placed = matrix != null ? new PdfMatrix(matrix) : new PdfMatrix();
+            placed.Multiply(new PdfMatrix(pageMatrix), true);
+            patternContainer[PdfNames.Matrix] = new PdfCosArray(new double[] { placed.M11, placed.M12, placed.M21, placed.M22, placed.TX, placed.TY });
         }
     }
 }
