@@ -1859,7 +1859,7 @@ namespace Mivoza.Pdf.NetStandard
 						}
 					}
 
-					dictObj.ChangeDrive = false;
+					dictObj.ChangeDrive = ignoreKidsParentEntries && dictObj.Type == PdfCosObjectType.Cos; // a renumbered clone must be written
 				}
 				else if (currentType == PdfCosObjectType.Array)
 				{

@@ -78,6 +78,28 @@ namespace SmartADMS.Tests.Pdf
         }
 
         [Fact]
+        public void IncrementalUpdateAppendsTheNewTextAndKeepsTheOld()
+        {
+            var document = new PdfFixedDocument();
+            document.Pages.Add().Graphics.DrawString("Old text", new PdfStandardFont(PdfStandardFontFace.Helvetica, 12), new PdfBrush(PdfRgbColor.Black), 50, 50);
+            var stream = new MemoryStream();
+            document.Save(stream);
+            long firstLength = stream.Length;
+
+            // opened with features, the document is saved as an update appended to the same stream
+            stream.Position = 0;
+            var update = new PdfFixedDocument(stream, new PdfDocumentFeatures { EnablePageGraphics = true });
+            update.Pages[0].Graphics.DrawString("New text", new PdfStandardFont(PdfStandardFontFace.Helvetica, 12), new PdfBrush(PdfRgbColor.Black), 50, 100);
+            update.Save(stream);
+
+            Assert.True(stream.Length > firstLength);
+            stream.Position = 0;
+            string text = new PdfContentExtractor(new PdfFixedDocument(stream).Pages[0]).ExtractText();
+            Assert.Contains("Old text", text);
+            Assert.Contains("New text", text);
+        }
+
+        [Fact]
         public void OpeningBytesThatAreNoPdfFails()
         {
             Assert.ThrowsAny<Exception>(() => new PdfFixedDocument(new MemoryStream(Encoding.ASCII.GetBytes("not a pdf file at all"))));
