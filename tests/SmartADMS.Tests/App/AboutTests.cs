@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using com.alvitra.SmartADMS.Helpers;
@@ -18,18 +17,10 @@ namespace SmartADMS.Tests.App
 
         public AboutTests(PortalServer portal) => this.portal = portal;
 
-        Dictionary<string, object> Credentials() => new Dictionary<string, object>
-        {
-            ["RestURL"] = portal.BaseUrl,
-            ["TenantID"] = "GULFCOAST", ["TenantPIN"] = "4711", ["OperatorID"] = "LOADER01", ["OperatorPIN"] = "2468",
-        };
-
-        static JObject StoredSettings(AppSession app) => JObject.Parse(File.ReadAllText(Path.Combine(app.DataFolder, "settings.json")));
-
         [Fact]
         public void About_DeviceInfo_BackupMailed_Restored_DebugModeToggled()
         {
-            using (var app = new AppSession(Credentials()))
+            using (var app = new AppSession(SyncedStart.Credentials(portal)))
             {
                 try
                 {
@@ -58,7 +49,7 @@ namespace SmartADMS.Tests.App
                     app.Do("tap Clear application data");
                     app.Do("answer Yes");
                     Assert.Empty(ProjectInfoManager.GetProjectInfos());
-                    Assert.Equal("", (string)StoredSettings(app)["TenantID"]);
+                    Assert.Equal("", (string)SyncedStart.StoredSettings(app)["TenantID"]);
 
                     app.Do("tap About");
                     Assert.Contains("Enter PIN", app.Do("tap lblDeviceTypeLabel"));
@@ -66,7 +57,7 @@ namespace SmartADMS.Tests.App
                     app.Do("answer Yes");
                     Assert.Equal(2, ProjectInfoManager.GetProjectInfos().Count());
                     Assert.Equal(4, MaterialInfoManager.GetMaterialInfos().Count());
-                    JObject settings = StoredSettings(app);
+                    JObject settings = SyncedStart.StoredSettings(app);
                     Assert.Equal("GULFCOAST", (string)settings["TenantID"]);
                     Assert.Equal("2468", (string)settings["OperatorPIN"]);
                     Assert.Equal(11, (int)settings["ProjectKey"]);
@@ -91,7 +82,7 @@ namespace SmartADMS.Tests.App
         [Fact]
         public void DebugMode_WrongPin_IsRefused()
         {
-            using (var app = new AppSession(Credentials()))
+            using (var app = new AppSession(SyncedStart.Credentials(portal)))
             {
                 app.Do("tap About");
                 app.Do("tap lblDeviceIDLabel");

@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using com.alvitra.SmartADMS.Managers;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -25,17 +23,11 @@ namespace SmartADMS.Tests.App
 
         AppSession StartSynced()
         {
-            var app = new AppSession(new Dictionary<string, object>
-            {
-                ["RestURL"] = portal.BaseUrl,
-                ["TenantID"] = "GULFCOAST", ["TenantPIN"] = "4711", ["OperatorID"] = "LOADER01", ["OperatorPIN"] = "2468",
-            });
+            var app = new AppSession(SyncedStart.Credentials(portal));
             Assert.Contains("Project data synced successfully.", app.Do("tap Sync project data"));
             app.Do("answer OK");
             return app;
         }
-
-        static JObject StoredSettings(AppSession app) => JObject.Parse(File.ReadAllText(Path.Combine(app.DataFolder, "settings.json")));
 
         [Fact]
         public void ClearApplicationData_Confirmed_EmptiesTablesAndResetsSettings()
@@ -53,7 +45,7 @@ namespace SmartADMS.Tests.App
                 Assert.Empty(DisposalInfoManager.GetDisposalInfos());
                 Assert.Empty(TruckManager.GetTrucks());
                 Assert.Empty(HaulerManager.GetHaulers());
-                JObject settings = StoredSettings(app);
+                JObject settings = SyncedStart.StoredSettings(app);
                 Assert.Equal("", (string)settings["TenantID"]);
                 Assert.Equal("", (string)settings["OperatorPIN"]);
                 Assert.Equal("L", (string)settings["DeviceType"]);
@@ -80,7 +72,7 @@ namespace SmartADMS.Tests.App
                 Assert.Contains("[lblMessage] Label: Cannot change until all tickets are synced.", refused);
                 Assert.StartsWith("== Settings ==", app.Do("tap Close"));
 
-                Assert.Equal("GULFCOAST", (string)StoredSettings(app)["TenantID"]);
+                Assert.Equal("GULFCOAST", (string)SyncedStart.StoredSettings(app)["TenantID"]);
                 Assert.Single(ADMSTicketManager.GetADMSTickets());
                 Assert.NotEmpty(ProjectInfoManager.GetProjectInfos());
             }

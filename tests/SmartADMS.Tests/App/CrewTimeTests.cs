@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
@@ -35,11 +34,7 @@ namespace SmartADMS.Tests.App
         // First start, credentials given (and options switched on the Settings page), project data synced: the main page.
         AppSession StartSynced(params string[] switches)
         {
-            var app = new AppSession(new Dictionary<string, object>
-            {
-                ["TenantID"] = "GULFCOAST", ["TenantPIN"] = "4711", ["OperatorID"] = "LOADER01", ["OperatorPIN"] = "2468",
-                ["RestURL"] = portal.BaseUrl,
-            });
+            var app = new AppSession(SyncedStart.Credentials(portal));
             foreach (string name in switches)
                 app.Do("toggle " + name);
             Assert.Contains("Project data synced successfully.", app.Do("tap Sync project data"));

@@ -1,13 +1,10 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using com.alvitra.SmartADMS;
 using com.alvitra.SmartADMS.Managers;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Content;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace SmartADMS.Tests.App
@@ -25,11 +22,11 @@ namespace SmartADMS.Tests.App
         public void NewTicket_SavedWithPdfAndPhoto_UploadedWithItsNumber()
         {
             using (new TicketSteps.Gps())
-            using (var app = TicketSteps.Start(portal))
+            using (var app = SyncedStart.Start(portal))
             {
                 app.Do("tap Settings");
                 app.Do("toggle Real-time ticket upload");
-                Assert.True((bool)TicketSteps.StoredSettings(app)["RealTimeTicketUpload"]);
+                Assert.True((bool)SyncedStart.StoredSettings(app)["RealTimeTicketUpload"]);
                 app.Do("back");
 
                 TicketSteps.DropPhoto(app);
@@ -51,8 +48,8 @@ namespace SmartADMS.Tests.App
                 foreach (string expected in new[] { "AMMS LOAD TICKET", ticket.FieldID, "1207", "Vegetative", "Hurricane Delia Debris", "30.24550", "-85.64830" })
                     Assert.Contains(expected, text);
 
-                TicketSteps.WaitForLog(portal, $"Ticket {ticket.TicketNumber} ({ticket.FieldID}, truck 1207, quantity 35");
-                TicketSteps.WaitForLog(portal, $"Ticket {ticket.FieldID}: 1 image(s)");
+                SyncedStart.WaitForLog(portal, 0, $"Ticket {ticket.TicketNumber} ({ticket.FieldID}, truck 1207, quantity 35");
+                SyncedStart.WaitForLog(portal, 0, $"Ticket {ticket.FieldID}: 1 image(s)");
             }
         }
 
@@ -60,7 +57,7 @@ namespace SmartADMS.Tests.App
         public void SaveWithoutTruck_SaysTruckIdMustBeSelected()
         {
             using (new TicketSteps.Gps())
-            using (var app = TicketSteps.Start(portal))
+            using (var app = SyncedStart.Start(portal))
             {
                 Assert.StartsWith("== AMMS Ticket Entry ==", app.Do("tap AMMS Ticket"));
                 TicketSteps.FillTicket(app, truck: null, hauler: "Emerald Coast Grading", material: "Stumps", quantity: "10");
@@ -76,7 +73,7 @@ namespace SmartADMS.Tests.App
         public void UnknownTruck_IsLookedUpAtThePortalAndRefused()
         {
             using (new TicketSteps.Gps())
-            using (var app = TicketSteps.Start(portal))
+            using (var app = SyncedStart.Start(portal))
             {
                 Assert.StartsWith("== AMMS Ticket Entry ==", app.Do("tap AMMS Ticket"));
                 TicketSteps.FillTicket(app, truck: "999", hauler: null, material: "Stumps", quantity: "10");
@@ -90,7 +87,7 @@ namespace SmartADMS.Tests.App
         [Fact]
         public void WithoutGpsFix_TicketIsRefused()
         {
-            using (var app = TicketSteps.Start(portal))
+            using (var app = SyncedStart.Start(portal))
             {
                 string previous = Environment.GetEnvironmentVariable("SMARTADMS_GPS");
                 Environment.SetEnvironmentVariable("SMARTADMS_GPS", null);
@@ -120,42 +117,6 @@ namespace SmartADMS.Tests.App
             public Gps(string fix = "30.2455,-85.6483") { Environment.SetEnvironmentVariable("SMARTADMS_GPS", fix); }
 
             public void Dispose() => Environment.SetEnvironmentVariable("SMARTADMS_GPS", previous);
-        }
-
-        /// <summary>Starts with the seed credentials of portal-data.json (first screen: Settings), syncs the project data
-        /// and goes back to the main page.</summary>
-        public static AppSession Start(PortalServer portal)
-        {
-            var app = new AppSession(new Dictionary<string, object>
-            {
-                ["RestURL"] = portal.BaseUrl, ["TenantID"] = "GULFCOAST", ["TenantPIN"] = "4711", ["OperatorID"] = "LOADER01", ["OperatorPIN"] = "2468",
-            });
-            try
-            {
-                Assert.Contains("Project data synced successfully.", app.Do("tap Sync project data"));
-                app.Do("answer OK");
-                Assert.StartsWith("== Smart AMMS ==", app.Do("back"));
-                return app;
-            }
-            catch
-            {
-                app.Dispose();
-                throw;
-            }
-        }
-
-        public static JObject StoredSettings(AppSession app) => JObject.Parse(File.ReadAllText(Path.Combine(app.DataFolder, "settings.json")));
-
-        /// <summary>The portal logs a request once it has answered it.</summary>
-        public static void WaitForLog(PortalServer portal, string text)
-        {
-            var deadline = DateTime.UtcNow.AddSeconds(10);
-            while (!portal.Output.Contains(text))
-            {
-                if (DateTime.UtcNow > deadline)
-                    Assert.Fail($"The portal did not log \"{text}\":\n{portal.Output}");
-                Thread.Sleep(50);
-            }
         }
 
         public static void DropPhoto(AppSession app)

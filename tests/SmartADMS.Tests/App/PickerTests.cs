@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using com.alvitra.SmartADMS;
 using com.alvitra.SmartADMS.Helpers;
@@ -25,24 +24,10 @@ namespace SmartADMS.Tests.App
 
         public void Dispose() => Environment.SetEnvironmentVariable("SMARTADMS_GPS", previousGps);
 
-        // First start with the credentials, project data synced, back on the main page.
-        AppSession StartSynced()
-        {
-            var app = new AppSession(new Dictionary<string, object>
-            {
-                ["RestURL"] = portal.BaseUrl,
-                ["TenantID"] = "GULFCOAST", ["TenantPIN"] = "4711", ["OperatorID"] = "LOADER01", ["OperatorPIN"] = "2468",
-            });
-            Assert.Contains("Project data synced successfully.", app.Do("tap Sync project data"));
-            app.Do("answer OK");
-            Assert.StartsWith("== Smart AMMS ==", app.Do("back"));
-            return app;
-        }
-
         [Fact]
         public void UnloadTicket_TruckHaulerMaterialAndDisposalPicked_AreSavedOnIt()
         {
-            using (var app = StartSynced())
+            using (var app = SyncedStart.Start(portal))
             {
                 // the portal activates load devices only; a disposal-site ("D") device has it in its settings
                 Settings.DeviceType = "D";
@@ -77,7 +62,7 @@ namespace SmartADMS.Tests.App
         [Fact]
         public void WorkOrderComment_WrittenOnMyCommentView_IsSavedOnTheWorkOrder()
         {
-            using (var app = StartSynced())
+            using (var app = SyncedStart.Start(portal))
             {
                 app.Do("tap Project");
                 app.Do("item listMainList 1"); // the work-order project

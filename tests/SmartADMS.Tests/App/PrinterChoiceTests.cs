@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -13,8 +12,6 @@ namespace SmartADMS.Tests.App
         {
             ["TenantID"] = "GULFCOAST", ["TenantPIN"] = "4711", ["OperatorID"] = "LOADER01", ["OperatorPIN"] = "2468",
         };
-
-        static JObject StoredSettings(AppSession app) => JObject.Parse(File.ReadAllText(Path.Combine(app.DataFolder, "settings.json")));
 
         [Fact]
         public void PrinterType_Discovery_ChoiceSaved()
@@ -30,17 +27,17 @@ namespace SmartADMS.Tests.App
                 Assert.Contains("Name: | zt230.local | Address: | zt230.local | Connection: | NET", zebras);
                 app.Do("tap zt230.local");
                 Assert.Contains("Button: Printer: zt230.local", app.Do("tap Save"));
-                JObject settings = StoredSettings(app);
+                JObject settings = SyncedStart.StoredSettings(app);
                 Assert.Equal("zt230.local", (string)settings["PrinterAddress"]);
                 Assert.Equal(2, (int)settings["PrinterTypeOfConnection"]); // Network: printed to over TCP port 9100
 
                 app.Do("pick cbxPrinterType Rongta");
-                Assert.Equal(2, (int)StoredSettings(app)["PrinterType"]);
+                Assert.Equal(2, (int)SyncedStart.StoredSettings(app)["PrinterType"]);
                 string paired = app.Do("tap Printer:");
                 Assert.Contains("Name: | RPP300 | Address: | 66:12:8A:3C:01:F2 | Connection: | BLT", paired);
                 app.Do("tap RPP300");
                 Assert.Contains("Button: Printer: RPP300", app.Do("tap Save"));
-                settings = StoredSettings(app);
+                settings = SyncedStart.StoredSettings(app);
                 Assert.Equal("66:12:8A:3C:01:F2", (string)settings["PrinterAddress"]);
                 Assert.Equal("RPP300", (string)settings["PrinterName"]);
                 Assert.Equal(0, (int)settings["PrinterTypeOfConnection"]);
@@ -57,7 +54,7 @@ namespace SmartADMS.Tests.App
                 string refused = app.Do("tap Save");
                 Assert.Contains("No device selected.", refused);
                 Assert.StartsWith("== Paired devices ==", app.Do("answer OK"));
-                Assert.Null(StoredSettings(app)["PrinterAddress"]);
+                Assert.Null(SyncedStart.StoredSettings(app)["PrinterAddress"]);
             }
         }
     }

@@ -22,7 +22,7 @@ namespace SmartADMS.Tests.App
         public void TicketList_QrAndScannedMark_Pdf_Edit_View_Delete()
         {
             using (new TicketSteps.Gps())
-            using (var app = TicketSteps.Start(portal))
+            using (var app = SyncedStart.Start(portal))
             {
                 // one ticket sent at once, one written off line
                 app.Do("tap Settings");

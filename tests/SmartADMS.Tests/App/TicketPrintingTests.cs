@@ -22,7 +22,7 @@ namespace SmartADMS.Tests.App
         public void Zebra_PrintsCpclAfterSave_OnReprint_AndFromTheList()
         {
             using (new TicketSteps.Gps())
-            using (var app = TicketSteps.Start(portal))
+            using (var app = SyncedStart.Start(portal))
             {
                 ChoosePrinter(app, "Zebra", "ZQ520 (AC3FA41D527E)", realTimeUpload: true);
                 ADMSTicket ticket = SaveTicket(app, "1207", "35");
@@ -58,7 +58,7 @@ namespace SmartADMS.Tests.App
         public void StarAndRongta_PrintEscCommandsAfterSaveAndOnReprint(string printerType, string printer, byte[] start, byte[] qrCommand)
         {
             using (new TicketSteps.Gps())
-            using (var app = TicketSteps.Start(portal))
+            using (var app = SyncedStart.Start(portal))
             {
                 ChoosePrinter(app, printerType, printer, realTimeUpload: false);
                 ADMSTicket ticket = SaveTicket(app, "1207", "20");
@@ -80,7 +80,7 @@ namespace SmartADMS.Tests.App
         public void PrintingOn_WithoutAPrinterChosen_SaysTheTicketWasNotPrinted()
         {
             using (new TicketSteps.Gps())
-            using (var app = TicketSteps.Start(portal))
+            using (var app = SyncedStart.Start(portal))
             {
                 app.Do("tap Settings");
                 app.Do("toggle Print ticket");
@@ -99,7 +99,7 @@ namespace SmartADMS.Tests.App
         public void StarPrinterWithItsCoverOpen_SaysSoAndPrintsNothing()
         {
             using (new TicketSteps.Gps())
-            using (var app = TicketSteps.Start(portal))
+            using (var app = SyncedStart.Start(portal))
             {
                 ChoosePrinter(app, "Star Micronics", "TSP654 (STR_T-001)", realTimeUpload: false);
                 Assert.StartsWith("== AMMS Ticket Entry ==", app.Do("tap AMMS Ticket"));

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using com.alvitra.SmartADMS;
@@ -29,11 +28,7 @@ namespace SmartADMS.Tests.App
         // First start, credentials given, project data synced, the work-order project chosen: the main page.
         AppSession StartOnWorkOrderProject()
         {
-            var app = new AppSession(new Dictionary<string, object>
-            {
-                ["TenantID"] = "GULFCOAST", ["TenantPIN"] = "4711", ["OperatorID"] = "LOADER01", ["OperatorPIN"] = "2468",
-                ["RestURL"] = portal.BaseUrl,
-            });
+            var app = new AppSession(SyncedStart.Credentials(portal));
             Assert.Contains("Project data synced successfully.", app.Do("tap Sync project data"));
             app.Do("answer OK");
             app.Do("back");
