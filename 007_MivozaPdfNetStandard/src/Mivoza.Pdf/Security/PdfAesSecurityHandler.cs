@@ -271,15 +271,7 @@ namespace Mivoza.Pdf.Core.Security
 				dic["/R"] = new PdfCosNumber(4);
 			}
 
-			PdfCosDictionary filter = new PdfCosDictionary();
-			filter["/CFM"] = new PdfCosName(KeySize == 256 ? "/AESV3" : "/AESV2");
-			filter["/AuthEvent"] = new PdfCosName("/DocOpen");
-			filter["/Length"] = new PdfCosNumber(KeySize / 8);
-			PdfCosDictionary filters = new PdfCosDictionary();
-			filters["/StdCF"] = filter;
-			dic["/CF"] = filters;
-			dic["/StmF"] = new PdfCosName("/StdCF");
-			dic["/StrF"] = new PdfCosName("/StdCF");
+			AddStandardCryptFilter(dic, KeySize == 256 ? "/AESV3" : "/AESV2");
 			if (!EncryptMetadata)
 			{
 				dic["/EncryptMetadata"] = new PdfCosBoolean(false);

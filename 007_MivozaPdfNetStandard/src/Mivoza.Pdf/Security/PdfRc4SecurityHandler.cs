@@ -51,15 +51,7 @@ namespace Mivoza.Pdf.Core.Security
 			{
 				dic["/V"] = new PdfCosNumber(4);
 				dic["/R"] = new PdfCosNumber(4);
-				PdfCosDictionary filter = new PdfCosDictionary();
-				filter["/CFM"] = new PdfCosName("/V2");
-				filter["/AuthEvent"] = new PdfCosName("/DocOpen");
-				filter["/Length"] = new PdfCosNumber(KeySize / 8);
-				PdfCosDictionary filters = new PdfCosDictionary();
-				filters["/StdCF"] = filter;
-				dic["/CF"] = filters;
-				dic["/StmF"] = new PdfCosName("/StdCF");
-				dic["/StrF"] = new PdfCosName("/StdCF");
+				AddStandardCryptFilter(dic, "/V2");
 				dic["/EncryptMetadata"] = new PdfCosBoolean(false);
 			}
 			else if (KeySize == 40)

@@ -833,6 +833,22 @@ namespace Mivoza.Pdf.Core.Security
 		}
 
 		/// <summary>
+		/// Adds the standard crypt filter (StdCF, used at document open) with the given method for streams and strings.
+		/// </summary>
+		internal void AddStandardCryptFilter(PdfCosDictionaryContainer dic, string method)
+		{
+			PdfCosDictionary filter = new PdfCosDictionary();
+			filter["/CFM"] = new PdfCosName(method);
+			filter["/AuthEvent"] = new PdfCosName("/DocOpen");
+			filter["/Length"] = new PdfCosNumber(KeySize / 8);
+			PdfCosDictionary filters = new PdfCosDictionary();
+			filters["/StdCF"] = filter;
+			dic["/CF"] = filters;
+			dic["/StmF"] = new PdfCosName("/StdCF");
+			dic["/StrF"] = new PdfCosName("/StdCF");
+		}
+
+		/// <summary>
 		/// Creates security handler based on the encryption dictionary.
 		/// </summary>
 		/// <param name="encryptionDictionary">Encryption dictionary.</param>
