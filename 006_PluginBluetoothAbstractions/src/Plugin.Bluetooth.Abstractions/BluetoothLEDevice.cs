@@ -493,8 +493,8 @@ byte[] byteMIC = BluetoothHelpers.StringToByteArray(MIC);
 byte[] byteNID = BluetoothHelpers.StringToByteArray(NID);
 byte[] byteBID = BluetoothHelpers.StringToByteArray(BID);
 byte[] byteEID = BluetoothHelpers.StringToByteArray(EID);
-// iBeacon GUID
-byte[] byteGUIDBytes = Guid.Parse(GUID).ToByteArray();
+// iBeacon GUID, big-endian as on the air
+byte[] byteGUIDBytes = BeaconType == TypeOfBeacon.iBeacon || BeaconType == TypeOfBeacon.AltBeacon ? BluetoothHelpers.StringToByteArray(Guid.Parse(GUID).ToString("N")) : null;
 
 //TEMP and TEMP_D
 var ints = (int)Math.Truncate(TEMP);
@@ -601,12 +601,13 @@ case TypeOfBeacon.iBeacon:
 id = new byte[] { 0x02, 0x15, };
 
 // Packet
-data = new byte[23];
+data = new byte[25];
 Array.Copy(majorBytes, 0, data, 0, 2);//company
-Array.Copy(byteGUIDBytes, 0, data, 2, 16); //iBeacon GUID
-Array.Copy(majorBytes2, 0, data, 18, 2); //major
-Array.Copy(minorBytes, 0, data, 20, 2); // minor
-Array.Copy(powerOut, 0, data, 22, 1); // reference rssi
+Array.Copy(id, 0, data, 2, 2);
+Array.Copy(byteGUIDBytes, 0, data, 4, 16); //iBeacon GUID
+Array.Copy(majorBytes2, 0, data, 20, 2); //major
+Array.Copy(minorBytes, 0, data, 22, 2); // minor
+Array.Copy(powerOut, 0, data, 24, 1); // reference rssi
 
 break;
 }

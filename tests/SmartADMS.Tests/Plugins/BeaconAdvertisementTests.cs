@@ -21,14 +21,14 @@ namespace SmartADMS.Tests.Plugins
         }
 
         [Fact]
-        public void IBeaconFrame_HasCompanyUuidMajorMinorPower()
+        public void IBeaconFrame_HasCompanyTypeUuidMajorMinorPower()
         {
             var data = Beacon(BluetoothLEDevice.TypeOfBeacon.iBeacon).GetAdvertisementBytes();
-            Assert.Equal(23, data.Length);
-            Assert.Equal(new byte[] { 0x00, 0x4C }, data[0..2]);
-            Assert.Equal(Guid.Parse(Uuid).ToByteArray(), data[2..18]);
-            Assert.Equal(new byte[] { 0x01, 0x02, 0x03, 0x04 }, data[18..22]);
-            Assert.Equal(unchecked((byte)-59), data[22]);
+            Assert.Equal(25, data.Length);
+            Assert.Equal(new byte[] { 0x00, 0x4C, 0x02, 0x15 }, data[0..4]);
+            Assert.Equal(Convert.FromHexString(Uuid.Replace("-", "")), data[4..20]);
+            Assert.Equal(new byte[] { 0x01, 0x02, 0x03, 0x04 }, data[20..24]);
+            Assert.Equal(unchecked((byte)-59), data[24]);
         }
 
         [Fact]
@@ -37,6 +37,7 @@ namespace SmartADMS.Tests.Plugins
             var data = Beacon(BluetoothLEDevice.TypeOfBeacon.AltBeacon).GetAdvertisementBytes();
             Assert.Equal(24, data.Length);
             Assert.Equal(new byte[] { 0xBE, 0xAC }, data[0..2]);
+            Assert.Equal(Convert.FromHexString(Uuid.Replace("-", "")), data[2..18]);
             Assert.Equal(new byte[] { 0x01, 0x02, 0x03, 0x04 }, data[18..22]);
             Assert.Equal(unchecked((byte)-59), data[22]);
             Assert.Equal(7, data[23]);
@@ -87,14 +88,14 @@ namespace SmartADMS.Tests.Plugins
         public void ParseAdvertisement_ReadsBackWhatGetAdvertisementBytesWrote(BluetoothLEDevice.TypeOfBeacon type)
         {
             var frame = Beacon(type).GetAdvertisementBytes();
-            // beacons travel as manufacturer data behind the company id (as StartTransmitting sends them); Eddystone as service data
-            var record = frame[0] == 0xAA ? Record(0x16, frame) : Record(0xFF, new byte[] { 0x4C, 0x00 }.Concat(frame).ToArray());
+            // beacons travel as manufacturer data behind the company id (as StartTransmitting sends them, iBeacon without its
+            // own company bytes); Eddystone as service data
+            var onAir = type == BluetoothLEDevice.TypeOfBeacon.iBeacon ? frame[2..] : frame;
+            var record = frame[0] == 0xAA ? Record(0x16, frame) : Record(0xFF, new byte[] { 0x4C, 0x00 }.Concat(onAir).ToArray());
 
             var device = BluetoothHelpers.ParseAdvertisement("b", "AA:BB:CC:DD:EE:FF", "False", true, -70, record);
 
             Assert.Equal(type, device.BeaconType);
-            if (device.GUID == "Unk")
-                device.GUID = Guid.Empty.ToString(); // GetAdvertisementBytes parses GUID whatever the frame
             Assert.Equal(frame, device.GetAdvertisementBytes());
             Assert.Equal(("b", "AA:BB:CC:DD:EE:FF", -70, record), (device.Name, device.Address, device.Rssi, device.RAW));
         }

@@ -127,8 +127,8 @@ namespace SmartADMS.Tests.Plugins
             var bluetooth = new BluetoothImplementation();
             var beacon = new BluetoothLEDevice
             {
-                BeaconType = BluetoothLEDevice.TypeOfBeacon.iBeacon, GUID = "e2c56db5-dffb-48d2-b060-d0f5a71096e0",
-                MfgID = 0x004C, Major = 7, Minor = 9, TXPower = -59
+                BeaconType = BluetoothLEDevice.TypeOfBeacon.iBeacon, GUID = "5a4bcfce-174e-4bac-a814-092e77f6b7e5",
+                MfgID = 0x004C, Major = 0x1234, Minor = 0x5678, TXPower = -59
             };
             var advertiser = BluetoothAdapter.DefaultAdapter.BluetoothLeAdvertiser;
 
@@ -138,7 +138,8 @@ namespace SmartADMS.Tests.Plugins
             var (settings, data) = Assert.Single(advertiser.Transmitting);
             Assert.Equal((AdvertiseMode.LowLatency, true, 0, AdvertiseTx.High), (settings.Mode, settings.IsConnectable, settings.Timeout, settings.TxPowerLevel));
             Assert.True(data.IncludeDeviceName && data.IncludeTxPowerLevel);
-            Assert.Equal(beacon.GetAdvertisementBytes(), data.ManufacturerSpecificData[0x4C]);
+            var sent = Assert.Single(data.ManufacturerSpecificData);
+            Assert.Equal((0x004C, "0215" + "5A4BCFCE174E4BACA814092E77F6B7E5" + "12345678C5"), (sent.Key, Convert.ToHexString(sent.Value)));
 
             // a second beacon is refused while the first is on the air
             await bluetooth.StartTransmitting(beacon);
@@ -147,6 +148,33 @@ namespace SmartADMS.Tests.Plugins
             await bluetooth.StopTransmitting();
             Assert.False(bluetooth.IsAdvertising);
             Assert.Empty(advertiser.Transmitting);
+        }
+
+        [Theory]
+        [InlineData(BluetoothLEDevice.TypeOfBeacon.iBeacon, 0x004C)]
+        [InlineData(BluetoothLEDevice.TypeOfBeacon.AltBeacon, 0x0118)]
+        [InlineData(BluetoothLEDevice.TypeOfBeacon.EddyStoneURL, 0x00FE)]
+        public async Task StartTransmitting_SendsWhatAScannerReadsBack(BluetoothLEDevice.TypeOfBeacon type, int company)
+        {
+            var bluetooth = new BluetoothImplementation();
+            var beacon = new BluetoothLEDevice { BeaconType = type, MfgID = company, TXPower = -59 };
+            if (type == BluetoothLEDevice.TypeOfBeacon.EddyStoneURL)
+                (beacon.URLScheme, beacon.URL) = (3, "example.com");
+            else
+                (beacon.GUID, beacon.Major, beacon.Minor) = ("2f234454-cf6d-4a0f-adf2-f4911ba9ffa6", 0x1234, 0x5678);
+
+            await bluetooth.StartTransmitting(beacon);
+            var transmitting = BluetoothAdapter.DefaultAdapter.BluetoothLeAdvertiser.Transmitting;
+            await bluetooth.StopTransmitting();
+
+            var (id, data) = Assert.Single(Assert.Single(transmitting).Value.ManufacturerSpecificData);
+            Assert.Equal(company, id);
+            if (type != BluetoothLEDevice.TypeOfBeacon.EddyStoneURL)
+                Assert.Equal(Convert.FromHexString(beacon.GUID.Replace("-", "")), data[2..18]);
+            // a scanner receives one manufacturer-data structure: length, 0xFF, the company id little-endian, the data
+            var record = new byte[] { (byte)(data.Length + 3), 0xFF, (byte)id, (byte)(id >> 8) }.Concat(data).ToArray();
+            var read = BluetoothHelpers.ParseAdvertisement("b", "AA:BB:CC:DD:EE:FF", "False", true, -70, record);
+            Assert.Equal((type, beacon.GUID, beacon.Major, beacon.Minor, -59, beacon.URL), (read.BeaconType, read.GUID, read.Major, read.Minor, read.TXPower, read.URL));
         }
 
         sealed class SerialLog

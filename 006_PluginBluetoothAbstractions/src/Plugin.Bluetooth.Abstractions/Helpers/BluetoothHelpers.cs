@@ -57,8 +57,8 @@ namespace Plugin.Bluetooth.Abstractions
         }
         /// <summary>
         /// Reads a scan record (AD structures: length, type, data) into a device. The beacon frame is looked for in the
-        /// manufacturer data (0xFF: company id, then the frame GetAdvertisementBytes writes, or Apple's 0x02 0x15 iBeacon
-        /// layout) and in the service data (0x16: the Eddystone frame). Other records stay in RAW with type Unknown.
+        /// manufacturer data (0xFF: company id, then the iBeacon 0x02 0x15, AltBeacon 0xBE 0xAC or Eddystone frame, UUIDs
+        /// big-endian) and in the service data (0x16: the Eddystone frame). Other records stay in RAW with type Unknown.
         /// </summary>
         public static BluetoothLEDevice ParseAdvertisement(string name, string address, string paired, bool connectable, int rssi, byte[] adv)
         {
@@ -81,19 +81,11 @@ namespace Plugin.Bluetooth.Abstractions
             return device;
         }
 
-        /// <summary>The frame in manufacturer data; Apple's iBeacon layout becomes the layout GetAdvertisementBytes writes.</summary>
+        /// <summary>The frame in manufacturer data, behind the company id.</summary>
         static byte[] ManufacturerFrame(byte[] data)
         {
             var frame = new byte[data.Length - 2];
             Array.Copy(data, 2, frame, 0, frame.Length);
-            if (frame.Length != 23 || frame[0] != 0x02 || frame[1] != 0x15)
-                return frame;
-            // company id big-endian, then the UUID (sent big-endian) in Guid byte order, major, minor, power
-            frame[0] = data[1];
-            frame[1] = data[0];
-            var uuid = new byte[16];
-            Array.Copy(data, 4, uuid, 0, 16);
-            Array.Copy(new Guid(Hex(uuid, 0, 16)).ToByteArray(), 0, frame, 2, 16);
             return frame;
         }
 
@@ -143,22 +135,17 @@ namespace Plugin.Bluetooth.Abstractions
                 }
                 return false;
             }
-            var uuid = new byte[16];
             if (f.Length == 24 && f[0] == 0xBE && f[1] == 0xAC)
             {
                 device.BeaconType = BluetoothLEDevice.TypeOfBeacon.AltBeacon;
-                device.MfgID = company;
                 device.MfgRsvd = f[23];
             }
-            else if (f.Length == 23)
-            {
+            else if (f.Length == 23 && f[0] == 0x02 && f[1] == 0x15)
                 device.BeaconType = BluetoothLEDevice.TypeOfBeacon.iBeacon;
-                device.MfgID = f[0] << 8 | f[1];
-            }
             else
                 return false;
-            Array.Copy(f, 2, uuid, 0, 16);
-            device.GUID = new Guid(uuid).ToString();
+            device.MfgID = company;
+            device.GUID = new Guid(Hex(f, 2, 16)).ToString();
             device.Major = f[18] << 8 | f[19];
             device.Minor = f[20] << 8 | f[21];
             device.TXPower = (sbyte)f[22];

@@ -330,6 +330,10 @@ namespace Plugin.Bluetooth
             addata.SetIncludeDeviceName(true);
 
             int manufacturerid = (int)((advertisementbytes[0] | advertisementbytes[1]));
+            if (beacon.BeaconType == BleDevice.TypeOfBeacon.iBeacon || beacon.BeaconType == BleDevice.TypeOfBeacon.AltBeacon)
+                manufacturerid = beacon.MfgID;
+            if (beacon.BeaconType == BleDevice.TypeOfBeacon.iBeacon)
+                advertisementbytes = advertisementbytes.Skip(2).ToArray(); // the company bytes go out as manufacturerid
 
             addata.AddManufacturerData(manufacturerid, advertisementbytes);
             addata.SetIncludeTxPowerLevel(true);
