@@ -1818,45 +1818,14 @@ namespace Mivoza.Pdf
                     parentCollection.BatchBuildAction.LoadWindow.ChangeDrive = false;
                 }
 
-                // search for page in pages list and assign it to page direct destination
                 PdfPageDirectDestination pageDest = item.Destination as PdfPageDirectDestination;
                 if (pageDest != null)
                 {
-                    PdfCosDictionary page = pageDest.LoadWindow[0] as PdfCosDictionary;
-                    if (page != null)
-                    {
-                        for (int i = 0; i < this.Pages.Count; ++i)
-                        {
-                            if (PdfPageCollection.IsPage(this.Pages[i], page))
-                            {
-                                pageDest.Page = this.Pages[i];
-                                break;
-                            }
-                        }
-                    }
+                    this.FindDestinationPage(pageDest);
                 }
                 else
                 {
-                    PdfGoToAction goToAction = item.Action as PdfGoToAction;
-                    if (goToAction != null)
-                    {
-                        pageDest = goToAction.Destination as PdfPageDirectDestination;
-                        if (pageDest != null)
-                        {
-                            PdfCosDictionary page = pageDest.LoadWindow[0] as PdfCosDictionary;
-                            if (page != null)
-                            {
-                                for (int i = 0; i < this.Pages.Count; ++i)
-                                {
-                                    if (PdfPageCollection.IsPage(this.Pages[i], page))
-                                    {
-                                        pageDest.Page = this.Pages[i];
-                                        break;
-                                    }
-                                }
-                            }
-                        }
-                    }
+                    this.FindDestinationPage(item.Action as PdfGoToAction);
                 }
 
                 this.ReadOutlines(this_item[PdfNames.First] as PdfCosDictionary, item.Items);
@@ -1866,6 +1835,34 @@ namespace Mivoza.Pdf
             }
 
             parentCollection.LoadWindow = false;
+        }
+
+        private void FindDestinationPage(PdfGoToAction goToAction)
+        {
+            if (goToAction != null)
+            {
+                this.FindDestinationPage(goToAction.Destination as PdfPageDirectDestination);
+            }
+        }
+
+        // search for page in pages list and assign it to page direct destination
+        private void FindDestinationPage(PdfPageDirectDestination pageDest)
+        {
+            if (pageDest != null)
+            {
+                PdfCosDictionary page = pageDest.LoadWindow[0] as PdfCosDictionary;
+                if (page != null)
+                {
+                    for (int i = 0; i < this.Pages.Count; ++i)
+                    {
+                        if (PdfPageCollection.IsPage(this.Pages[i], page))
+                        {
+                            pageDest.Page = this.Pages[i];
+                            break;
+                        }
+                    }
+                }
+            }
         }
 
         /// <summary>
@@ -1888,6 +1885,7 @@ namespace Mivoza.Pdf
             if (oAction != null)
             {
                 this.openAction = PdfAction.CreateAction(oAction);
+                this.FindDestinationPage(this.openAction as PdfGoToAction);
             }
 
             PdfCosDictionary aaNode = this.SortFunction.ClosePciture[PdfNames.AA] as PdfCosDictionary;

@@ -94,6 +94,19 @@ namespace SmartADMS.Tests.Pdf
         }
 
         [Fact]
+        public void OpenActionOfALoadedDocumentPointsAtItsPage()
+        {
+            var document = ThreePages();
+            document.OpenAction = new PdfGoToAction { Destination = new PdfPageDirectDestination { Page = document.Pages[1], ZoomMode = PdfDestinationZoomMode.Fit } };
+
+            var read = PdfDocumentTests.Reload(document);
+            Assert.Same(read.Pages[1], ((PdfPageDirectDestination)((PdfGoToAction)read.OpenAction).Destination).Page);
+            // saved again, it points at the page in the page tree, not at a copy of it
+            var again = PdfDocumentTests.Reload(read);
+            Assert.Same(again.Pages[1], ((PdfPageDirectDestination)((PdfGoToAction)again.OpenAction).Destination).Page);
+        }
+
+        [Fact]
         public void RemovingAPageClearsTheOutlineDestinationsToIt()
         {
             var document = ThreePages();
