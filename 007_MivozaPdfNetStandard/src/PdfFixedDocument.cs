@@ -1251,10 +1251,12 @@ namespace Mivoza.Pdf
                     if (this.optionalContentProperties.OrderQueue[i].DefaultState == PdfOptionalContentGroupDefaultState.On)
                     {
                         this.optionalContentProperties.JoinQueue.Add(this.optionalContentProperties.OrderQueue[i]);
+                        this.optionalContentProperties.SplitNetwork.Remove(this.optionalContentProperties.OrderQueue[i]);
                     }
                     else
                     {
                         this.optionalContentProperties.SplitNetwork.Add(this.optionalContentProperties.OrderQueue[i]);
+                        this.optionalContentProperties.JoinQueue.Remove(this.optionalContentProperties.OrderQueue[i]);
                     }
 
                     if (this.optionalContentProperties.OrderQueue[i].Locked == true)

@@ -54,6 +54,18 @@ namespace SmartADMS.Tests.Pdf
         }
 
         [Fact]
+        public void GroupsSwitchedInAnOpenedDocumentKeepTheirNewStates()
+        {
+            var read = PdfDocumentTests.Reload(Layered());
+            read.Pages[0].OptionalContentGroups[0].DefaultState = PdfOptionalContentGroupDefaultState.Off;
+            read.Pages[0].OptionalContentGroups[1].DefaultState = PdfOptionalContentGroupDefaultState.On;
+
+            var groups = PdfDocumentTests.Reload(read).Pages[0].OptionalContentGroups;
+            Assert.Equal(PdfOptionalContentGroupDefaultState.Off, groups[0].DefaultState);
+            Assert.Equal(PdfOptionalContentGroupDefaultState.On, groups[1].DefaultState);
+        }
+
+        [Fact]
         public void AGroupsContentIsExtractedApartFromTheRest()
         {
             var page = PdfDocumentTests.Reload(Layered()).Pages[0];

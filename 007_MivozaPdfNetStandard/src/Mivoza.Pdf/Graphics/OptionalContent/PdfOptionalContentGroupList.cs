@@ -74,8 +74,8 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 
 		protected override void RemoveItem(int index)
 		{
+			_ocgArray.Remove(this[index].CosObject);
 			base.RemoveItem(index);
-			_ocgArray.RemoveAt(index);
 		}
 
 		protected override void ClearItems()
