@@ -73,6 +73,18 @@ namespace SmartADMS.Tests.Pdf
         }
 
         [Fact]
+        public void FileAttachmentAnnotationCarriesItsFile()
+        {
+            var ticket = Enumerable.Range(0, 2000).Select(i => (byte)(i * 13)).ToArray();
+            var document = new PdfFixedDocument();
+            document.Pages.Add().Annotations.Add(new PdfFileAttachmentAnnotation { FileName = "ticket-4711.json", Payload = ticket });
+
+            var read = Assert.IsType<PdfFileAttachmentAnnotation>(ReloadPage(document).Annotations.Single());
+            Assert.Equal("ticket-4711.json", read.FileName);
+            Assert.Equal(ticket, read.Payload);
+        }
+
+        [Fact]
         public void FlagsAndRepliesAreKeptAndARemovedAnnotationIsGone()
         {
             var document = new PdfFixedDocument();

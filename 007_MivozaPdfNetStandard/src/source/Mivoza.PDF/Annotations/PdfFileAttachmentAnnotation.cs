@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Annotations
     {
         private const double IconSize = 20;
 
-        private ComponentContext fileSpecification;
+        private PdfDocumentFileAttachment file;
 
         /// <summary>
         /// Initializes a new instance of the PdfFileAttachmentAnnotation class with the PushPin icon and an empty file.
@@ -30,11 +30,8 @@ namespace Mivoza.Pdf.Annotations
             this.NoRotate = true;
             this.Print = true;
 
-            EmbeddedFilesDictionary embeddedFiles = new EmbeddedFilesDictionary();
-            embeddedFiles.File = new EmbeddedFileStream();
-            this.fileSpecification = new ComponentContext();
-            this.fileSpecification.LoadWindow = embeddedFiles;
-            this.ViewProcess[PdfNames.FS] = this.fileSpecification.EditStore;
+            this.file = new PdfDocumentFileAttachment();
+            this.ViewProcess[PdfNames.FS] = this.file.FileSpecification.EditStore;
         }
 
         internal PdfFileAttachmentAnnotation(PdfCosDictionary annotationDictionary)
@@ -44,8 +41,26 @@ namespace Mivoza.Pdf.Annotations
             PdfCosDictionary fileSpecDictionary = this.ViewProcess[PdfNames.FS] as PdfCosDictionary;
             if (fileSpecDictionary != null)
             {
-                this.fileSpecification = new ComponentContext(fileSpecDictionary);
+                this.file = new PdfDocumentFileAttachment(fileSpecDictionary);
             }
+        }
+
+        /// <summary>
+        /// Gets or sets the name of the attached file.
+        /// </summary>
+        public string FileName
+        {
+            get { return this.file.FileName; }
+            set { this.file.FileName = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the content of the attached file.
+        /// </summary>
+        public byte[] Payload
+        {
+            get { return this.file.Payload; }
+            set { this.file.Payload = value; }
         }
 
         /// <summary>
