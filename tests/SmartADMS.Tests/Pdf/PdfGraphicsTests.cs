@@ -122,6 +122,20 @@ namespace SmartADMS.Tests.Pdf
             Assert.All(fragments, f => Assert.True(f.FragmentCorners.Max(p => p.X) <= 170.5));
         }
 
+        [Fact]
+        public void FormattedContentStartsInsideItsBox()
+        {
+            var content = new PdfFormattedContent();
+            content.Paragraphs.Add(new PdfFormattedParagraph("Disposal summary", new PdfStandardFont(PdfStandardFontFace.Helvetica, 12)));
+
+            var document = new PdfFixedDocument();
+            document.Pages.Add().Graphics.DrawFormattedContent(content, 100, 100, 250, 300);
+
+            // the first baseline sits the line's ascent below the top of the box, so the glyphs start at y = 100, not above it
+            var fragment = new PdfContentExtractor(ReloadPage(document)).ExtractTextFragments().Single();
+            Assert.InRange(fragment.FragmentCorners.Min(p => p.Y), 100, 112);
+        }
+
         internal static void AssertRgb(PdfColor color, byte r, byte g, byte b)
         {
             var rgb = Assert.IsType<PdfRgbColor>(color);

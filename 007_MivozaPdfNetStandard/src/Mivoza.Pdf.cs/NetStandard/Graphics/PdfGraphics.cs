@@ -1103,7 +1103,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 return;
             }
-            double startPosY = fj[0].Decent;
+            double startPosY = fj[0].Height - fj[0].Decent;
 
             PdfCosDictionary resourceDictionary = this.graphicsContainer.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 
