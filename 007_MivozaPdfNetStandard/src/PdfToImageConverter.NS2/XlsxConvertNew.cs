@@ -1143,6 +1143,7 @@ namespace Mivoza.Pdf.Core {
                 }
                 else
                 {
+                    writerStream.ClosePciture[writerStream.ClosePciture.Length - 1] = startXref;
                     trailerDictionaryNew = GetXrefStreamPart(writerStream);
                 }
 
@@ -1481,7 +1482,7 @@ namespace Mivoza.Pdf.Core {
         /// <returns>The XREF stream used as trailer.</returns>
         private PdfCosStream GetXrefStreamPart(ControlResolver writerStream)
         {
-            long oriValue = writerStream.ClosePciture[writerStream.ClosePciture.Length - 2];
+            long oriValue = writerStream.ClosePciture[writerStream.ClosePciture.Length - 1];
 
             // calculate number of bytes to encode second field with maximum value.
             int numBytes = 0;

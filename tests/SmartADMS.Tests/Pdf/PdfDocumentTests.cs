@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Content;
+using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Graphics;
 using Xunit;
 
@@ -97,6 +98,27 @@ namespace SmartADMS.Tests.Pdf
             string text = new PdfContentExtractor(new PdfFixedDocument(stream).Pages[0]).ExtractText();
             Assert.Contains("Old text", text);
             Assert.Contains("New text", text);
+        }
+
+        [Fact]
+        public void IncrementalUpdateOfAFileWithAnXrefStreamListsTheNewXrefStream()
+        {
+            var document = new PdfFixedDocument();
+            document.Pages.Add().Graphics.DrawString("Old text", new PdfStandardFont(PdfStandardFontFace.Helvetica, 12), new PdfBrush(PdfRgbColor.Black), 50, 50);
+            var stream = new MemoryStream();
+            document.Save(stream, true);
+
+            stream.Position = 0;
+            var update = new PdfFixedDocument(stream, new PdfDocumentFeatures { EnablePageGraphics = true });
+            update.Pages[0].Graphics.DrawString("New text", new PdfStandardFont(PdfStandardFontFace.Helvetica, 12), new PdfBrush(PdfRgbColor.Black), 50, 100);
+            update.Save(stream);
+
+            // the appended xref stream is the last object: /Size counts it and its /Index gives its offset
+            stream.Position = 0;
+            var read = new PdfFixedDocument(stream);
+            var xref = Assert.IsType<PdfCosStream>(read.GetCosObjectByNumber((uint)read.GetCosObjectCount() - 1));
+            Assert.Equal("/XRef", xref["/Type"].ToString());
+            Assert.Contains("New text", new PdfContentExtractor(read.Pages[0]).ExtractText());
         }
 
         [Fact]
