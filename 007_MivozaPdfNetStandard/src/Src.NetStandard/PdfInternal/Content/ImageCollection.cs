@@ -186,8 +186,8 @@ namespace Mivoza.Pdf.NetStandard
             }
             else if (op == PdfContentStreamOperatorType.ShowText4)
             {
-                currentState.WordSpacing = doubleOperands[0];
-                currentState.CharacterSpacing = doubleOperands[1];
+                currentState.WordSpacing = doubleOperands[1];
+                currentState.CharacterSpacing = doubleOperands[2];
                 HandleMoveStartNextTextLine(currentState);
                 PdfCosString pdfString = objectOperands[0] as PdfCosString;
                 PrintDeployment(currentState, context as ViewOptions, pdfString, op);
