@@ -172,6 +172,30 @@ namespace SmartADMS.Tests.Pdf
             Assert.DoesNotContain("Acme", text);
         }
 
+        [Fact]
+        public void RedactingTextShownWithQuoteOperatorsKeepsTheNextLinesInPlace()
+        {
+            var document = new PdfFixedDocument();
+            var font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 12);
+            var content = new PdfContentStream(document.Pages.Add().Graphics);
+            content.SetTextFontAndSize(font, 12);
+            content.WriteBytes(Encoding.ASCII.GetBytes("BT 20 TL 1 0 0 -1 50 100 Tm (Load ticket 4711) Tj (Hauler Acme Trucking) ' 0 1 (Driver Acme Smith) \" (Site 9 landfill) ' ET\n"));
+            var redactor = new PdfContentRedactor(document.Pages[0]);
+            redactor.BeginRedaction();
+            foreach (var acme in new PdfContentExtractor(Reload(document).Pages[0]).SearchText("Acme"))
+            {
+                redactor.RedactArea(new PdfVisualRectangle(acme.VisualBounds.Left, acme.VisualBounds.Top, acme.VisualBounds.Width, acme.VisualBounds.Height));
+            }
+            redactor.ApplyRedaction();
+
+            var extractor = new PdfContentExtractor(Reload(document).Pages[0]);
+            Assert.DoesNotContain("Acme", extractor.ExtractText());
+            // the redacted lines still move to the next line and " still sets 0 Tw 1 Tc: the last line stays on the fourth baseline, a point wider per glyph
+            var last = extractor.ExtractTextFragments().Single(f => f.Text.Contains("landfill"));
+            Assert.Equal(160, last.FragmentCorners.Max(p => p.Y), 2);
+            Assert.Equal(Mivoza.Pdf.Graphics.Text.PdfTextEngine.MeasureString("Site 9 landfill", font).Width + 15, last.FragmentCorners.Max(p => p.X) - 50, 2);
+        }
+
         [Theory]
         [InlineData(PdfContentRedactType.Text, false, true)]
         [InlineData(PdfContentRedactType.Image, true, false)]

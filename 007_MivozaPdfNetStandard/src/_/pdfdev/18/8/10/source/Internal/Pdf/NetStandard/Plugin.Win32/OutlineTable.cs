@@ -102,6 +102,19 @@ namespace Mivoza.Pdf.NetStandard
 
             if (cosArray != null)
             {
+                if (op != PdfContentStreamOperatorType.ShowText)
+                {
+                    PluginSite.BatchBuildAction(this.outputStream, "\n");
+
+                    if (op == PdfContentStreamOperatorType.ShowText4)
+                    {
+                        ActionSet.ReplaceBuilder(this.outputStream, graphicsState.WordSpacing);
+                        ActionSet.ClearImage(this.outputStream, graphicsState.CharacterSpacing);
+                    }
+
+                    PluginSite.BatchBuildAction(this.outputStream, "T*\n");
+                }
+
                 ControlResolver enumerator = new ControlResolver(0, this.outputStream, new WindowSerializer(), false);
                 cosArray.Save(enumerator, 0);
                 PluginSite.BatchBuildAction(this.outputStream, "TJ\n");
