@@ -1225,6 +1225,12 @@ namespace Mivoza.Pdf.Core {
                 nextObjectNumber = p.Key.AssignObjectNumber(writerStream, nextObjectNumber);
             }
 
+            // This ensures XREF preserves cross-reference to XRef stream itself.
+            if (m_prevXrefOffset < 0)
+            {
+                writerStream.DeleteDrive = nextObjectNumber++;
+            }
+
             writerStream.ReplaceRegistry(nextObjectNumber - 1);
 
             if (m_info != null)
