@@ -129,7 +129,7 @@ namespace Xamarin.Forms
                 case "item": return ItemCommand(rest);
                 case "back": return Back();
                 case "scan": return Scan(rest);
-                case "help": return "commands: show | tap <name or text> | type <name> <text> | toggle <name> | pick <name> <index or text> | item <list name> <index> | back | answer <text> | scan <text> | quit";
+                case "help": return "commands: show | tap <name or text> | type <name> <text> | toggle <name> | pick <name> <index or text> | item <list name> <index> [text] | back | answer <text> | scan <text> | quit";
                 default: return "unknown command: " + verb + " (help lists them)";
             }
         }
@@ -191,16 +191,7 @@ namespace Xamarin.Forms
             var items = Screen();
             var item = Find(items, key, i => true, out var error);
             if (item == null) return error;
-            if (item.Row >= 0)
-            {
-                // a finger on a row's own tappable element (e.g. a "PDF" label) hits its tap gesture, not the row
-                var inner = new List<Item>();
-                if (item.Target is ViewCell vc && vc.View != null) Walk(vc.View, 0, inner, FieldNames(CurrentPage));
-                var hit = inner.FirstOrDefault(i => i.Target is View v && IsTappable(v) && Same(TextOf(i), key))?.Target as View;
-                if (hit == null) return TapRow(item);
-                foreach (var g in hit.GestureRecognizers.OfType<TapGestureRecognizer>().ToList()) g.SendTapped(hit);
-                return null;
-            }
+            if (item.Row >= 0) return TapInRow(item.Target, key) ? null : TapRow(item);
             switch (item.Target)
             {
                 case ToolbarItem t:
@@ -229,6 +220,18 @@ namespace Xamarin.Forms
                 if (e is Button b2) { b2.SendClicked(); return null; }
             }
             return $"{item.Kind} \"{key}\" does not take taps";
+        }
+
+        /// <summary>A finger on a row's own tappable element (e.g. a "PDF" label) hits its tap gesture, not the row;
+        /// false when the row shows no such element with this text (as printed, " (tap)" and all, or without it).</summary>
+        static bool TapInRow(object cell, string text)
+        {
+            var inner = new List<Item>();
+            if (cell is ViewCell vc && vc.View != null) Walk(vc.View, 0, inner, FieldNames(CurrentPage));
+            var hit = inner.FirstOrDefault(i => i.Target is View v && IsTappable(v) && (Same(TextOf(i), text) || Same(i.Text, text)))?.Target as View;
+            if (hit == null) return false;
+            foreach (var g in hit.GestureRecognizers.OfType<TapGestureRecognizer>().ToList()) g.SendTapped(hit);
+            return true;
         }
 
         static string TapRow(Item row)
@@ -316,11 +319,13 @@ namespace Xamarin.Forms
             }
             var list = items.FirstOrDefault(i => i.Row < 0 && (i.Target is ListView || i.Target is IConsoleListable) && (Same(i.Name, name) || name.Length == 0));
             if (list == null) return $"no list named \"{name}\"";
-            if (!int.TryParse(indexText, out int index)) return "item <list name> <index>";
+            var (rowText, text) = Split(indexText);   // `item <list> <index> <text>`: that row's element showing the text
+            if (!int.TryParse(rowText, out int index)) return "item <list name> <index> [text]";
             if (list.Target is ListView lv)
             {
                 if (index < 0 || index >= lv.Cells.Count) return $"{name} has {lv.Cells.Count} row(s)";
-                lv.SendItemTapped(index);
+                if (text.Length == 0) lv.SendItemTapped(index);
+                else if (!TapInRow(lv.Cells[index], text)) return $"row {index} of {name} shows nothing tappable named \"{text}\"";
             }
             else
             {

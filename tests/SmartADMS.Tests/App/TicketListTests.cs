@@ -82,6 +82,32 @@ namespace SmartADMS.Tests.App
             }
         }
 
+        [Fact]
+        public void TwoTickets_ARowsPdfOpens_AndItsXDeletesThatTicketOnly()
+        {
+            using (new TicketSteps.Gps())
+            using (var app = SyncedStart.Start(portal))
+            {
+                ADMSTicket older = Save(app, "20"), newer = Save(app, "30");
+                string list = app.Do("tap Ticket list");
+                Assert.Contains("ListView: 2 row(s)", list);
+                Assert.Matches(@"\[0\] VIEW QR CODE \(tap\) \|.* X \(tap\) \|.*FIELD ID: \| " + newer.FieldID + " ", list);   // newest first
+                Assert.Matches(@"\[1\] VIEW QR CODE \(tap\) \|.* X \(tap\) \|.*FIELD ID: \| " + older.FieldID + " ", list);
+
+                // `item <list> <row> <text>`: the element of that row showing the text
+                app.Do("item listMainList 0 PDF");
+                string document = Directory.GetFiles(Path.Combine(app.DataFolder, "documents"), "*.pdf").Single();
+                Assert.Equal(newer.PdfData, File.ReadAllBytes(document));
+
+                Assert.Contains("Are you sure you want to delete this ticket?", app.Do("item listMainList 1 X"));
+                list = app.Do("answer Yes");
+                Assert.Contains("ListView: 1 row(s)", list);
+                Assert.Matches(@"\[0\] .*FIELD ID: \| " + newer.FieldID + " ", list);
+                Assert.Empty(ADMSTicketManager.GetADMSTicketByFieldEventID(older.FieldID));
+                Assert.Equal(newer.FieldID, ADMSTicketManager.GetADMSTickets().Single().FieldID);
+            }
+        }
+
         static ADMSTicket Stored(ADMSTicket ticket) => ADMSTicketManager.GetADMSTicketByFieldEventID(ticket.FieldID).Single();
 
         static ADMSTicket Save(AppSession app, string quantity)
