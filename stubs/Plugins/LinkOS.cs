@@ -1,8 +1,9 @@
 // Stand-in for LinkOS.Plugin and LinkOS.Plugin.Abstractions (Zebra Link-OS SDK for Xamarin): connections
 // "BT:<address>" and "TCP:<address>[:port]" append what they are sent to <data>/printers/<address>.bin and answer
-// the SGD commands getvar/setvar of "device.languages" as a printer does; a printer's status is ready. Discovery
-// reports the printers of the "zebraPrinters" section of devices.json
-// ({ "name", "address", "connection": "bluetooth" | "network" | "usb", "languages" }).
+// the SGD commands getvar/setvar of "device.languages" as a printer does. A printer is ready unless a flag of its
+// "status" is set (e.g. "paperOut", "headOpen", "paused"): its status then names them ("head open"), and it prints
+// nothing of what it is sent. Discovery reports the printers of the "zebraPrinters" section of devices.json
+// ({ "name", "address", "connection": "bluetooth" | "network" | "usb", "languages", "status": { flag: true } }).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -247,6 +248,19 @@ namespace LinkOS.Plugin
 
         public static void SetLanguages(string address, string value) => languages[address] = value;
 
+        /// <summary>What keeps the printer from printing: the set flags of its "status" in devices.json, as words.</summary>
+        public static List<string> Faults(string address)
+        {
+            var faults = new List<string>();
+            foreach (JsonElement printer in Listed())
+                if (string.Equals(Text(printer, "address"), address, StringComparison.OrdinalIgnoreCase)
+                    && printer.TryGetProperty("status", out JsonElement status) && status.ValueKind == JsonValueKind.Object)
+                    foreach (JsonProperty flag in status.EnumerateObject())
+                        if (flag.Value.ValueKind == JsonValueKind.True)
+                            faults.Add(Regex.Replace(flag.Name, "[A-Z]", m => " " + m.Value.ToLowerInvariant()));
+            return faults;
+        }
+
         private static IEnumerable<JsonElement> Listed()
         {
             JsonElement list = Plugins.DataFolder.Devices("zebraPrinters");
@@ -276,6 +290,8 @@ namespace LinkOS.Plugin
 
         public bool IsConnected { get; private set; }
 
+        public bool Ready => ZebraPrinters.Faults(Address).Count == 0;
+
         private string FilePath => Path.Combine(Plugins.DataFolder.Sub("printers"), Plugins.DataFolder.FileName(Address) + ".bin");
 
         public void Open()
@@ -296,7 +312,7 @@ namespace LinkOS.Plugin
         public void Write(byte[] data)
         {
             Receive(data);
-            Xamarin.Forms.ConsoleScreen.Notify("Zebra printer " + Address + ": " + data.Length + " bytes written to " + FilePath);
+            Xamarin.Forms.ConsoleScreen.Notify("Zebra printer " + Address + (Ready ? ": " + data.Length + " bytes written to " + FilePath : ": not ready, nothing printed"));
         }
 
         public byte[] SendAndWaitForResponse(byte[] dataToSend, int initialResponseTimeout, int responseCompletionTimeout, string terminator)
@@ -313,8 +329,9 @@ namespace LinkOS.Plugin
             {
                 if (!IsConnected)
                     throw new ConnectionException("The connection is not open");
-                using (var file = new FileStream(FilePath, FileMode.Append, FileAccess.Write))
-                    file.Write(data, 0, data.Length);
+                if (Ready)   // a printer that is not ready prints nothing (and still answers SGD commands)
+                    using (var file = new FileStream(FilePath, FileMode.Append, FileAccess.Write))
+                        file.Write(data, 0, data.Length);
             }
 
             var answer = new StringBuilder();
@@ -352,14 +369,21 @@ namespace LinkOS.Plugin
             {
                 if (!connection.IsConnected)
                     throw new ConnectionException("The connection is not open");
-                return new PrinterStatus();
+                return new PrinterStatus(ZebraPrinters.Faults(connection.Address));
             }
         }
 
         private sealed class PrinterStatus : IPrinterStatus
         {
-            public bool IsReadyToPrint => true;
-            public string Status => "Ready";
+            private readonly List<string> faults;
+
+            public PrinterStatus(List<string> faults)
+            {
+                this.faults = faults;
+            }
+
+            public bool IsReadyToPrint => faults.Count == 0;
+            public string Status => faults.Count == 0 ? "Ready" : string.Join(", ", faults);
             public int NumberOfFormatsInReceiveBuffer => 0;
         }
     }

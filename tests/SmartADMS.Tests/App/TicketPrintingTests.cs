@@ -112,6 +112,23 @@ namespace SmartADMS.Tests.App
             }
         }
 
+        [Fact]
+        public void ZebraWithItsHeadOpen_SaysSoAndPrintsNothing()
+        {
+            using (new TicketSteps.Gps())
+            using (var app = SyncedStart.Start(portal))
+            {
+                ChoosePrinter(app, "Zebra", "zt230.local", realTimeUpload: false);   // devices.json: "status": { "headOpen": true }
+                Assert.StartsWith("== AMMS Ticket Entry ==", app.Do("tap AMMS Ticket"));
+                TicketSteps.FillTicket(app, "1207", "Emerald Coast Grading", "Stumps", "5");
+                string screen = app.Do("tap Save");
+
+                Assert.Contains("Unable to print. Printer is head open", screen);
+                Assert.Single(ADMSTicketManager.GetADMSTickets());
+                Assert.False(Directory.Exists(Path.Combine(app.DataFolder, "printers")) && Directory.EnumerateFiles(Path.Combine(app.DataFolder, "printers")).Any());
+            }
+        }
+
         /// <summary>Settings page: print tickets on, the printer type, the printer from the paired-devices page (found in
         /// the background, so the page is looked at until it lists it), Save; back on the main page.</summary>
         static void ChoosePrinter(AppSession app, string printerType, string printer, bool realTimeUpload)
