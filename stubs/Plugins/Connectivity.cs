@@ -1,7 +1,11 @@
 // Stand-in for Plugin.Connectivity (Xam.Plugin.Connectivity): the network is on unless SMARTADMS_OFFLINE=1;
-// IsRemoteReachable makes a real TCP connection to the host and port within the timeout.
+// IsRemoteReachable makes a real TCP connection to the host and port within the timeout. The phone's network
+// itself: while SMARTADMS_OFFLINE=1, the process's HTTP requests (the app's portal calls) fail as without a connection.
 using System;
+using System.Net;
+using System.Net.Http;
 using System.Net.Sockets;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using Plugin.Connectivity.Abstractions;
@@ -52,5 +56,25 @@ namespace Plugin.Connectivity
                 }
             }
         }
+    }
+
+    /// <summary>The default proxy of every HttpClient, set when the plugins load (before the app's first request): off
+    /// line, each request goes to port 0 of this machine, where nothing can listen, and fails at once (connection
+    /// refused); on line, the system's proxy settings apply as before.</summary>
+    internal sealed class PhoneNetwork : IWebProxy
+    {
+        private static readonly Uri Nowhere = new Uri("http://127.0.0.1:0");
+        private readonly IWebProxy system = HttpClient.DefaultProxy;
+
+#pragma warning disable CA2255   // a module initializer in a library: the plugins load before any request is made
+        [ModuleInitializer]
+        internal static void Install() => HttpClient.DefaultProxy = new PhoneNetwork();
+#pragma warning restore CA2255
+
+        public ICredentials Credentials { get => system.Credentials; set => system.Credentials = value; }
+
+        public Uri GetProxy(Uri destination) => CrossConnectivity.Current.IsConnected ? system.GetProxy(destination) : Nowhere;
+
+        public bool IsBypassed(Uri host) => CrossConnectivity.Current.IsConnected && system.IsBypassed(host);
     }
 }

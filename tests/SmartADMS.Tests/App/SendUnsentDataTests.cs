@@ -97,6 +97,40 @@ namespace SmartADMS.Tests.App
             }
         }
 
+        [Fact]
+        public void Offline_NothingIsSentAndItIsSaid_BackOnLineItIs()
+        {
+            using (var app = SyncedStart.Start(portal))
+            {
+                DeviceTrackingManager.SaveDeviceTracking(new DeviceTracking { TrackingTimestamp = DateTime.UtcNow, TrackingType = "C", Latitude = 30.2455m, Longitude = -85.6483m });
+                ADMSTicketManager.SaveADMSTicket(Ticket("LOADER01-OFF", DateTime.UtcNow, synced: false));
+                app.Do("tap Settings");
+                Assert.Contains("[lblSendTicketsNumber] Label: (2)", app.Do("back"));
+
+                // no connection: the app's requests fail, its error dialog says so, nothing reaches the portal
+                int since = portal.Output.Length;
+                Environment.SetEnvironmentVariable("SMARTADMS_OFFLINE", "1");
+                try
+                {
+                    string screen = app.Do("tap tableCellSync");
+                    Assert.Contains("[lblTitle] Label: Error", screen);
+                    Assert.Contains("LOADER01-OFF", screen);
+                }
+                finally { Environment.SetEnvironmentVariable("SMARTADMS_OFFLINE", null); }
+                Assert.DoesNotContain("/v1/", portal.Output.Substring(since));
+                Assert.False(ADMSTicketManager.GetADMSTicketByFieldEventID("LOADER01-OFF").Single().Synced);
+                Assert.False(DeviceTrackingManager.GetDeviceTrackings().Single().Synced);
+                app.Do("tap Close");
+                Assert.Contains("[lblSendTicketsNumber] Label: (2)", app.Screen);
+
+                // back on line, the same bar sends them
+                Assert.DoesNotContain("lblSendTickets", app.Do("tap tableCellSync"));
+                SyncedStart.WaitForLog(portal, since, "POST /v1/devices/adms/tracking -> 200");
+                SyncedStart.WaitForLog(portal, since, "(LOADER01-OFF, truck PH-101");
+                Assert.True(ADMSTicketManager.GetADMSTicketByFieldEventID("LOADER01-OFF").Single().Synced);
+            }
+        }
+
         static ADMSTicket Ticket(string fieldID, DateTime loaded, bool synced) => new ADMSTicket
         {
             FieldID = fieldID, ProjectKey = 11, ProjectName = "Hurricane Delia Debris Removal", ProjectCustomer = "Bay County",
