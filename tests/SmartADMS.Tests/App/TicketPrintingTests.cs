@@ -95,35 +95,20 @@ namespace SmartADMS.Tests.App
             }
         }
 
-        [Fact]
-        public void StarPrinterWithItsCoverOpen_SaysSoAndPrintsNothing()
+        [Theory]
+        [InlineData("Star Micronics", "TSP654 (STR_T-001)", "The printer is not ready: the cover is open")]
+        [InlineData("Zebra", "zt230.local", "Unable to print. Printer is head open")]   // devices.json: "status": { "headOpen": true }
+        public void PrinterNotReady_SaysSoAndPrintsNothing(string printerType, string printer, string message)
         {
             using (new TicketSteps.Gps())
             using (var app = SyncedStart.Start(portal))
             {
-                ChoosePrinter(app, "Star Micronics", "TSP654 (STR_T-001)", realTimeUpload: false);
+                ChoosePrinter(app, printerType, printer, realTimeUpload: false);
                 Assert.StartsWith("== AMMS Ticket Entry ==", app.Do("tap AMMS Ticket"));
                 TicketSteps.FillTicket(app, "1207", "Emerald Coast Grading", "Stumps", "5");
                 string screen = app.Do("tap Save");
 
-                Assert.Contains("The printer is not ready: the cover is open", screen);
-                Assert.Single(ADMSTicketManager.GetADMSTickets());
-                Assert.False(Directory.Exists(Path.Combine(app.DataFolder, "printers")) && Directory.EnumerateFiles(Path.Combine(app.DataFolder, "printers")).Any());
-            }
-        }
-
-        [Fact]
-        public void ZebraWithItsHeadOpen_SaysSoAndPrintsNothing()
-        {
-            using (new TicketSteps.Gps())
-            using (var app = SyncedStart.Start(portal))
-            {
-                ChoosePrinter(app, "Zebra", "zt230.local", realTimeUpload: false);   // devices.json: "status": { "headOpen": true }
-                Assert.StartsWith("== AMMS Ticket Entry ==", app.Do("tap AMMS Ticket"));
-                TicketSteps.FillTicket(app, "1207", "Emerald Coast Grading", "Stumps", "5");
-                string screen = app.Do("tap Save");
-
-                Assert.Contains("Unable to print. Printer is head open", screen);
+                Assert.Contains(message, screen);
                 Assert.Single(ADMSTicketManager.GetADMSTickets());
                 Assert.False(Directory.Exists(Path.Combine(app.DataFolder, "printers")) && Directory.EnumerateFiles(Path.Combine(app.DataFolder, "printers")).Any());
             }
