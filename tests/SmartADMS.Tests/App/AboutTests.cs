@@ -9,7 +9,7 @@ namespace SmartADMS.Tests.App
 {
     // Job 18 of PLAN §5: About (Settings toolbar) shows the device (devices.json beside the binaries); "Backup and
     // e-mail" mails the database and the settings to the outbox; a double tap on "Device type" with the PIN reads
-    // them back; a double tap on "Device ID" with the PIN toggles debug mode. PINs: the code's 37919 or the operator's.
+    // them back; a double tap on "Device ID" with the PIN toggles debug mode. The PIN is the operator's.
     [Collection(PortalServer.Collection)]
     public class AboutTests
     {
@@ -53,7 +53,8 @@ namespace SmartADMS.Tests.App
 
                     app.Do("tap About");
                     Assert.Contains("Enter PIN", app.Do("tap lblDeviceTypeLabel"));
-                    Assert.Contains("Are you sure you want to overwrite the application data?", app.Do("answer 37919"));
+                    // cleared, the operator PIN is blank
+                    Assert.Contains("Are you sure you want to overwrite the application data?", app.Do("answer"));
                     app.Do("answer Yes");
                     Assert.Equal(2, ProjectInfoManager.GetProjectInfos().Count());
                     Assert.Equal(4, MaterialInfoManager.GetMaterialInfos().Count());
@@ -62,13 +63,13 @@ namespace SmartADMS.Tests.App
                     Assert.Equal("2468", (string)settings["OperatorPIN"]);
                     Assert.Equal(11, (int)settings["ProjectKey"]);
 
-                    // debug mode: on with the operator PIN, off again with the code's
+                    // debug mode: on and off again with the operator PIN
                     app.Do("tap lblDeviceIDLabel");
                     Assert.Contains("Debug mode enabled", app.Do("answer 2468"));
                     app.Do("answer OK");
                     Assert.True(UnsavedSettings.DebugMode);
                     app.Do("tap lblDeviceIDLabel");
-                    Assert.Contains("Debug mode not enabled", app.Do("answer 37919"));
+                    Assert.Contains("Debug mode not enabled", app.Do("answer 2468"));
                     app.Do("answer OK");
                     Assert.False(UnsavedSettings.DebugMode);
                 }

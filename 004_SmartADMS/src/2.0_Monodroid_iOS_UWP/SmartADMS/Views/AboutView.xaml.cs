@@ -76,7 +76,7 @@ namespace com.alvitra.SmartADMS.Views
 					   {
 						   var _enteredPin = pinInput.Value;
 
-						   if (_enteredPin.Equals("37919") || _enteredPin.Equals(Helpers.Settings.OperatorPIN))
+						   if (_enteredPin.Equals(Helpers.Settings.OperatorPIN))
 						   {
 							   string message = LocalizeResources.SURETOOVERWRITEAPPDATA;
 
@@ -299,7 +299,7 @@ namespace com.alvitra.SmartADMS.Views
 			{
 				var _enteredPin = pinInput.Value;
 
-				if (_enteredPin.Equals("37919") || _enteredPin.Equals(Helpers.Settings.OperatorPIN))
+				if (_enteredPin.Equals(Helpers.Settings.OperatorPIN))
 				{
 					Helpers.UnsavedSettings.DebugMode = !Helpers.UnsavedSettings.DebugMode;
 
