@@ -37,8 +37,17 @@ namespace com.alvitra.SmartADMS.Droid
         public Task<byte[]> ImageToBinary(string imagePath) => File.ReadAllBytesAsync(imagePath);
 
         /// <summary>A picture the app ships (a drawable), by its file name.</summary>
-        public Task<byte[]> ContentImageToBinary(string imagePath) =>
-            File.ReadAllBytesAsync(Path.Combine(AppContext.BaseDirectory, Path.GetFileName(imagePath)));
+        public Task<byte[]> ContentImageToBinary(string imagePath)
+        {
+            var context = global::Android.App.Application.Context;
+            int id = context.Resources.GetIdentifier(Path.GetFileNameWithoutExtension(imagePath), "drawable", context.PackageName);
+            using (var stream = context.Resources.OpenRawResource(id))
+            using (var memory = new MemoryStream())
+            {
+                stream.CopyTo(memory);
+                return Task.FromResult(memory.ToArray());
+            }
+        }
 
         public Task<ImageSize> GetImageSize(byte[] image)
         {

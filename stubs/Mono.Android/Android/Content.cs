@@ -26,6 +26,8 @@ namespace Android.Content
 
         public virtual ContentResolver ContentResolver => contentResolver;
 
+        public virtual Android.Content.Res.Resources Resources => Android.Content.Res.Resources.System;
+
         public virtual Java.Lang.Object GetSystemService(string name)
         {
             switch (name)
@@ -160,6 +162,32 @@ namespace Android.Content.Res
 
         /// <summary>The system resources; their display metrics are the phone's screen.</summary>
         public static Resources System => system;
+
+        /// <summary>The app's packaged drawables: the pictures copied beside the program, numbered by name.</summary>
+        static string[] Drawables() => global::System.Linq.Enumerable.ToArray(global::System.Linq.Enumerable.OrderBy(
+            global::System.IO.Directory.GetFiles(global::System.AppContext.BaseDirectory, "*.png"), f => f, global::System.StringComparer.Ordinal));
+
+        /// <summary>A drawable's id by its name (no extension); 0 when the app has none of that name.</summary>
+        public virtual int GetIdentifier(string name, string defType, string defPackage)
+        {
+            int index = global::System.Array.FindIndex(Drawables(), f => global::System.IO.Path.GetFileNameWithoutExtension(f) == name);
+            return defType == "drawable" && index >= 0 ? 0x7f020000 + index : 0;
+        }
+
+        public virtual global::System.IO.Stream OpenRawResource(int id)
+        {
+            string[] drawables = Drawables();
+            if (id < 0x7f020000 || id - 0x7f020000 >= drawables.Length)
+                throw new NotFoundException("Resource ID #0x" + id.ToString("x"));
+            return global::System.IO.File.OpenRead(drawables[id - 0x7f020000]);
+        }
+
+        public class NotFoundException : Java.Lang.Exception
+        {
+            public NotFoundException(string message) : base(message)
+            {
+            }
+        }
 
         public virtual Android.Util.DisplayMetrics DisplayMetrics
         {
