@@ -22,6 +22,7 @@ namespace com.alvitra.SmartADMS.Droid
             File.WriteAllBytes(path, documentdata);
 
             var intent = new Intent(Intent.ActionView);
+            intent.AddFlags(ActivityFlags.NewTask);
             intent.SetDataAndType(Android.Net.Uri.Parse(new Uri(path).AbsoluteUri), mimetype);
             Android.App.Application.Context.StartActivity(intent);
             return Task.CompletedTask;

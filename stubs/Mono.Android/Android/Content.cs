@@ -45,11 +45,13 @@ namespace Android.Content
         public virtual Permission CheckCallingOrSelfPermission(string permission) => Permission.Granted;
 
         /// <summary>Hands the intent to the app that handles it: ACTION_VIEW of a file opens the phone's viewer for its
-        /// type, which says on the console what it opened.</summary>
+        /// type, which says on the console what it opened. Outside an activity, only as a new task.</summary>
         public virtual void StartActivity(Intent intent)
         {
             if (intent?.Action != Intent.ActionView || intent.Data == null)
                 throw new ActivityNotFoundException("No Activity found to handle Intent { act=" + intent?.Action + " }");
+            if (!(this is Activity) && (intent.Flags & ActivityFlags.NewTask) == 0)
+                throw new Android.Util.AndroidRuntimeException("Calling startActivity() from outside of an Activity context requires the FLAG_ACTIVITY_NEW_TASK flag.");
             System.Console.WriteLine("(phone) opened " + intent.Data + " (" + intent.Type + ") in its viewer");
         }
 
@@ -81,6 +83,13 @@ namespace Android.Content
         public string Action { get; set; }
         public Android.Net.Uri Data { get; private set; }
         public string Type { get; private set; }
+        public ActivityFlags Flags { get; private set; }
+
+        public Intent AddFlags(ActivityFlags flags)
+        {
+            Flags |= flags;
+            return this;
+        }
 
         public Intent SetDataAndType(Android.Net.Uri data, string type)
         {
@@ -88,6 +97,12 @@ namespace Android.Content
             Type = type;
             return this;
         }
+    }
+
+    [System.Flags]
+    public enum ActivityFlags
+    {
+        NewTask = 0x10000000
     }
 
     public class ActivityNotFoundException : Java.Lang.Exception

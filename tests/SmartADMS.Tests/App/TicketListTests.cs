@@ -50,8 +50,8 @@ namespace SmartADMS.Tests.App
                     Assert.True(Stored(waiting).Scanned);
                     Assert.Contains("QR CODE SCANNED (tap) |", app.Do("back"));
 
-                    // its PDF, handed to the phone's viewer (the console says so)
-                    app.Do("tap PDF");
+                    // its PDF, handed to the phone's viewer (the console says so; opened from outside an activity)
+                    Assert.DoesNotContain("!! ", app.Do("tap PDF"));
                     string document = Directory.GetFiles(Path.Combine(app.DataFolder, "documents"), "*.pdf").Single();
                     Assert.Equal(waiting.PdfData, File.ReadAllBytes(document));
 
