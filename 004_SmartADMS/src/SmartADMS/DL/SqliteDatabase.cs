@@ -56,7 +56,8 @@ namespace com.alvitra.SmartADMS.DL
 					database.Update (item);
 					return item.ID;
 				} else {
-					return database.Insert (item);
+					database.Insert (item);
+					return item.ID;
 				}
 			}
 		}
@@ -173,7 +174,8 @@ namespace com.alvitra.SmartADMS.DL
 					database.Update (ticket);
 					return ticket.ID;
 				} else {
-					return database.Insert (ticket);
+					database.Insert (ticket);
+					return ticket.ID;
 				}
 			}
 		}
@@ -295,8 +297,8 @@ namespace com.alvitra.SmartADMS.DL
 				if (CrewKey != null)
 					tCrewKey = " And CrewKey=" + CrewKey;
 
-				string sqlCmd = "SELECT * FROM FieldTime WHERE PersonnelID=" + PersonnelID + " And ProjectKey=" + ProjectKey + tCrewKey + " And TimeType=? ORDER BY TimeStamp DESC Limit 1";
-				return database.CreateCommand (sqlCmd, TimeType).ExecuteQuery<FieldTime> ().FirstOrDefault ();
+				string sqlCmd = "SELECT * FROM FieldTime WHERE PersonnelID=? And ProjectKey=" + ProjectKey + tCrewKey + " And TimeType=? ORDER BY TimeStamp DESC Limit 1";
+				return database.CreateCommand (sqlCmd, PersonnelID, TimeType).ExecuteQuery<FieldTime> ().FirstOrDefault ();
 			}
 		}
 
