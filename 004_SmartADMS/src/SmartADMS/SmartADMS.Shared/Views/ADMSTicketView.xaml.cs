@@ -673,9 +673,9 @@ namespace com.alvitra.SmartADMS.Views
                     {
                         location = CrossGeolocator.Current;
                         location.DesiredAccuracy = 1;
-
-                        location.PositionChanged += OnPositionChanged;
                     }
+                    location.PositionChanged -= OnPositionChanged;
+                    location.PositionChanged += OnPositionChanged;
                     if (!location.IsListening)
                     {
                         await location.StartListeningAsync(TimeSpan.FromSeconds(2), 0, false, null);
