@@ -34,19 +34,20 @@ namespace com.alvitra.SmartADMS.Views
                 {
                     if (CrossConnectivity.Current.IsConnected && UnsavedSettings.SelectedPersonnel.PersonnelKey > 0)
                     {
-                        PersonnelImageResponse personnelimage = await PortalManager.GetPersonnelImage(Settings.TenantID, Settings.TenantPIN, Settings.OperatorID, Settings.OperatorPIN, UnsavedSettings.SelectedPersonnel.PersonnelKey);
+                        Personnel personnel = UnsavedSettings.SelectedPersonnel;
+                        PersonnelImageResponse personnelimage = await PortalManager.GetPersonnelImage(Settings.TenantID, Settings.TenantPIN, Settings.OperatorID, Settings.OperatorPIN, personnel.PersonnelKey);
                         if (personnelimage.Response.Success && personnelimage.ImageData != null && personnelimage.ImageData.Length > 0)
                         {
                             DeviceInfo deviceInfo = App.GetDeviceInfo();
                             imagebytes = personnelimage.ImageData;
                             byte[] imageThumbnail = await DependencyService.Get<IMobileImageUtils>().ResizeImage(imagebytes, deviceInfo.ScreenWidth, deviceInfo.ScreenWidth / 2, 70);
-                            UnsavedSettings.SelectedPersonnel.ImageThumbnailData = imageThumbnail;
+                            personnel.ImageThumbnailData = imageThumbnail;
                             ImageSize bounds = await DependencyService.Get<IMobileImageUtils>().GetImageSize(imagebytes);
-                            UnsavedSettings.SelectedPersonnel.ImageWidth = bounds.Width;
-                            UnsavedSettings.SelectedPersonnel.ImageHeight = bounds.Height;
-                            UnsavedSettings.SelectedPersonnel.ImageData = imagebytes;
-                            PersonnelManager.SavePersonnel(UnsavedSettings.SelectedPersonnel);
-                            imageMain.Source = ImageSource.FromStream(() => { return new MemoryStream(UnsavedSettings.SelectedPersonnel.ImageData); });
+                            personnel.ImageWidth = bounds.Width;
+                            personnel.ImageHeight = bounds.Height;
+                            personnel.ImageData = imagebytes;
+                            PersonnelManager.SavePersonnel(personnel);
+                            imageMain.Source = ImageSource.FromStream(() => { return new MemoryStream(personnel.ImageData); });
                         }
                     }
                 }
@@ -65,19 +66,20 @@ namespace com.alvitra.SmartADMS.Views
                 {
                     if (CrossConnectivity.Current.IsConnected && UnsavedSettings.SelectedEquipment.EquipmentKey > 0)
                     {
-                        EquipmentImageResponse equipmentimage = await PortalManager.GetEquipmentImage(Settings.TenantID, Settings.TenantPIN, Settings.OperatorID, Settings.OperatorPIN, UnsavedSettings.SelectedEquipment.EquipmentKey);
+                        Equipment equipment = UnsavedSettings.SelectedEquipment;
+                        EquipmentImageResponse equipmentimage = await PortalManager.GetEquipmentImage(Settings.TenantID, Settings.TenantPIN, Settings.OperatorID, Settings.OperatorPIN, equipment.EquipmentKey);
                         if (equipmentimage.Response.Success && equipmentimage.ImageData != null && equipmentimage.ImageData.Length > 0)
                         {
                             DeviceInfo deviceInfo = App.GetDeviceInfo();
                             imagebytes = equipmentimage.ImageData;
                             byte[] imageThumbnail = await DependencyService.Get<IMobileImageUtils>().ResizeImage(imagebytes, deviceInfo.ScreenWidth, deviceInfo.ScreenWidth / 2, 70);
-                            UnsavedSettings.SelectedEquipment.ImageThumbnailData = imageThumbnail;
+                            equipment.ImageThumbnailData = imageThumbnail;
                             ImageSize bounds = await DependencyService.Get<IMobileImageUtils>().GetImageSize(imagebytes);
-                            UnsavedSettings.SelectedEquipment.ImageWidth = bounds.Width;
-                            UnsavedSettings.SelectedEquipment.ImageHeight = bounds.Height;
-                            UnsavedSettings.SelectedEquipment.ImageData = imagebytes;
-                            EquipmentManager.SaveEquipment(UnsavedSettings.SelectedEquipment);
-                            imageMain.Source = ImageSource.FromStream(() => { return new MemoryStream(UnsavedSettings.SelectedEquipment.ImageData); });
+                            equipment.ImageWidth = bounds.Width;
+                            equipment.ImageHeight = bounds.Height;
+                            equipment.ImageData = imagebytes;
+                            EquipmentManager.SaveEquipment(equipment);
+                            imageMain.Source = ImageSource.FromStream(() => { return new MemoryStream(equipment.ImageData); });
                         }
                     }
                 }
