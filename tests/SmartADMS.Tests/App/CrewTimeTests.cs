@@ -142,5 +142,25 @@ namespace SmartADMS.Tests.App
                 Assert.Empty(SmartApp.GetCheckedInPersonnnel());
             }
         }
+
+        [Fact]
+        public void ClockOut_WithTheEquipmentTabOpen_KeepsShowingEquipment()
+        {
+            using (var app = StartSynced("Individual crew time"))
+            {
+                Environment.SetEnvironmentVariable("SMARTADMS_GPS", Fix);
+                Settings.PreservePersonnelOnClockOut = true;
+                app.Do("tap Crew status");
+                app.Do("tap Scan");
+                app.Do("scan 1051");
+                app.Do("tap Clock in");
+                app.Do("answer Yes");
+
+                app.Do("tap Equipment");
+                app.Do("tap Clock out");
+                Assert.Contains("[listMain] ListView: 0 row(s)", app.Do("answer Yes"));
+                Assert.Contains("1051 | Maria Alvarez", app.Do("tap Personnel"));
+            }
+        }
     }
 }

@@ -53,7 +53,7 @@ namespace com.alvitra.SmartADMS.Views
             Personnel = new ObservableCollection<Personnel>(App.GetCheckedInPersonnnel());
             Equipment = new ObservableCollection<Equipment>(App.GetCheckedInEquipment());
 
-            ToggleAction(true);
+            ToggleAction(IsPersonnel);
         }
 
         #region Classes
@@ -399,7 +399,8 @@ namespace com.alvitra.SmartADMS.Views
                 var gps = await GetGPSPosition();
                 if (!gps)
                     return false;
-                await ClockInOutPersonnel(_Personnel, true, latitude, longitude, starttime);
+                if (!await ClockInOutPersonnel(_Personnel, true, latitude, longitude, starttime))
+                    return false;
 
                 Personnel.Add(_Personnel);
                 App.SaveCheckedInPersonnnel(Personnel.ToList());
@@ -431,7 +432,8 @@ namespace com.alvitra.SmartADMS.Views
                 var gps = await GetGPSPosition();
                 if (!gps)
                     return false;
-                await ClockInOutEquipment(_Equipment, true, latitude, longitude, starttime);
+                if (!await ClockInOutEquipment(_Equipment, true, latitude, longitude, starttime))
+                    return false;
 
                 Equipment.Add(_Equipment);
                 App.SaveCheckedInEquipment(Equipment.ToList());
@@ -683,7 +685,8 @@ namespace com.alvitra.SmartADMS.Views
                         var gps = await GetGPSPosition();
                         if (gps)
                         {
-                            await ClockInOutPersonnel(item, false, latitude, longitude, stoptime: DateTime.Now.ToUniversalTime());
+                            if (!await ClockInOutPersonnel(item, false, latitude, longitude, stoptime: DateTime.Now.ToUniversalTime()))
+                                return;
 
                             Personnel.Remove(item);
                             App.SaveCheckedInPersonnnel(Personnel.ToList());
@@ -715,7 +718,8 @@ namespace com.alvitra.SmartADMS.Views
                         var gps = await GetGPSPosition();
                         if (gps)
                         {
-                            await ClockInOutEquipment(item, false, latitude, longitude, stoptime: DateTime.Now.ToUniversalTime());
+                            if (!await ClockInOutEquipment(item, false, latitude, longitude, stoptime: DateTime.Now.ToUniversalTime()))
+                                return;
 
                             Equipment.Remove(item);
                             App.SaveCheckedInEquipment(Equipment.ToList());
