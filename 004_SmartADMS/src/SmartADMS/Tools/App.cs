@@ -161,13 +161,13 @@ namespace com.alvitra.SmartADMS
             // ------ Material, smallest font -------
             page.Graphics.DrawString("Mat", new Mivoza.Pdf.Graphics.PdfStringAppearanceOptions() { Brush = brush, Font = font3 },
                new Mivoza.Pdf.Graphics.PdfStringLayoutOptions() { HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Left, VerticalAlign = Mivoza.Pdf.Graphics.PdfStringVerticalAlign.Top, X = 5, Y = 105 });
-            page.Graphics.DrawString(materialInfo.MaterialName, new Mivoza.Pdf.Graphics.PdfStringAppearanceOptions() { Brush = brush, Font = font3 },
+            page.Graphics.DrawString(materialInfo?.MaterialName ?? ticket.Material, new Mivoza.Pdf.Graphics.PdfStringAppearanceOptions() { Brush = brush, Font = font3 },
                new Mivoza.Pdf.Graphics.PdfStringLayoutOptions() { HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Left, VerticalAlign = Mivoza.Pdf.Graphics.PdfStringVerticalAlign.Top, X = 36, Y = 105 });
 
             // ------ Job, smallest font -------
             page.Graphics.DrawString("Job", new Mivoza.Pdf.Graphics.PdfStringAppearanceOptions() { Brush = brush, Font = font3 },
                new Mivoza.Pdf.Graphics.PdfStringLayoutOptions() { HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Left, VerticalAlign = Mivoza.Pdf.Graphics.PdfStringVerticalAlign.Top, X = 5, Y = 115 });
-            page.Graphics.DrawString(projectInfo.ProjectName, new Mivoza.Pdf.Graphics.PdfStringAppearanceOptions() { Brush = brush, Font = font3 },
+            page.Graphics.DrawString(projectInfo?.ProjectName ?? ticket.ProjectName, new Mivoza.Pdf.Graphics.PdfStringAppearanceOptions() { Brush = brush, Font = font3 },
                new Mivoza.Pdf.Graphics.PdfStringLayoutOptions() { HorizontalAlign = Mivoza.Pdf.Graphics.PdfStringHorizontalAlign.Left, VerticalAlign = Mivoza.Pdf.Graphics.PdfStringVerticalAlign.Top, X = 36, Y = 115 });
 
             int row = 115;
