@@ -43,8 +43,6 @@ namespace com.alvitra.SmartADMS.Views
                     // worker task
                     await Task.Run(async () =>
                     {
-                        Plugin.Settings.CrossSettings.Current.AddOrUpdateValue("DEFAULT_XML_FILE_CONTENTS", String.Empty);
-                        
                            if (cancellationTokenSource.Token.IsCancellationRequested)
                            {
                                 App.blnIsSyncing = false;
@@ -272,6 +270,7 @@ namespace com.alvitra.SmartADMS.Views
                                                     {
                                                         App.LogEvent(Sessions.currentSession, EventType.ProjectDataSync, i18n.ResourceManager.GetString("settingsSyncCancel1") + App.MyProject.SITEID.ToString() + " - " + App.MyProject.XML_FILE_NUM.ToString() + " - " + App.MyProject.PROJECT_ID);
                                                         await UserDialogs.Instance.AlertAsync(i18n.ResourceManager.GetString("settingsSyncCancel1") + "\n" + i18n.ResourceManager.GetString("mainTheError") + ex.Message + "\n" + i18n.ResourceManager.GetString("mainAbortedError"), i18n.ResourceManager.GetString("mainNotice"), i18n.ResourceManager.GetString("mainClose"));
+                                                        cancellationTokenSource.Cancel();
                                                     }
                                                 }
                                                 else
@@ -467,6 +466,7 @@ namespace com.alvitra.SmartADMS.Views
                                                     {
                                                         App.LogEvent(Sessions.currentSession, EventType.ProjectDataSync, i18n.ResourceManager.GetString("settingsSyncCancel1") + App.MyProject.SITEID.ToString() + " - " + App.MyProject.XML_FILE_NUM.ToString() + " - " + App.MyProject.PROJECT_ID);
                                                         await UserDialogs.Instance.AlertAsync(i18n.ResourceManager.GetString("settingsSyncCancel1") + "\n" + i18n.ResourceManager.GetString("mainTheError") + ex.Message + "\n" + i18n.ResourceManager.GetString("mainAbortedError"), i18n.ResourceManager.GetString("mainNotice"), i18n.ResourceManager.GetString("mainClose"));
+                                                        cancellationTokenSource.Cancel();
                                                     }
                                                 }
                                                 else
@@ -606,12 +606,15 @@ namespace com.alvitra.SmartADMS.Views
                                                 App.blnSiteComplete = false;
                                             }
 
-                                            butDefaultBluetoothDevice.FontAttributes = FontAttributes.None;
-                                            butDefaultBluetoothDevice.IsEnabled = true;
-                                            butSyncProjectData.FontAttributes = FontAttributes.None;
-                                            butSyncProjectData.IsEnabled = true;
-                                            butClearAppData.FontAttributes = FontAttributes.None;
-                                            butClearAppData.IsEnabled = true;
+                                            Device.BeginInvokeOnMainThread(() =>
+                                            {
+                                                butDefaultBluetoothDevice.FontAttributes = FontAttributes.None;
+                                                butDefaultBluetoothDevice.IsEnabled = true;
+                                                butSyncProjectData.FontAttributes = FontAttributes.None;
+                                                butSyncProjectData.IsEnabled = true;
+                                                butClearAppData.FontAttributes = FontAttributes.None;
+                                                butClearAppData.IsEnabled = true;
+                                            });
 
                                             // Remove the hud
                                             progressDialog.Hide();
