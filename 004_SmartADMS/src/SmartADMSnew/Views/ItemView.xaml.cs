@@ -61,6 +61,10 @@ namespace com.alvitra.SmartADMS.Views
 
         class ItemTemplateSelector : Xamarin.Forms.DataTemplateSelector
         {
+            private readonly DataTemplate personnelTemplate = new DataTemplate(typeof(Personnel_VC));
+            private readonly DataTemplate equipmentTemplate = new DataTemplate(typeof(Equipment_VC));
+            private DataTemplate defaultTemplate;
+
             public ItemTemplateSelector()
             {
             }
@@ -72,15 +76,15 @@ namespace com.alvitra.SmartADMS.Views
 
                 if (item is Personnel)
                 {
-                    return new DataTemplate(typeof(Personnel_VC));
+                    return personnelTemplate;
                 }
                 else if (item is Equipment)
                 {
-                    return new DataTemplate(typeof(Equipment_VC));
+                    return equipmentTemplate;
                 }
                 else
                 {
-                    return new DataTemplate(() =>
+                    return defaultTemplate ?? (defaultTemplate = new DataTemplate(() =>
                     {
                         Label nameLabel = new Label();
 
@@ -88,7 +92,7 @@ namespace com.alvitra.SmartADMS.Views
                         {
                             View = nameLabel
                         };
-                    });
+                    }));
                 }
             }
         }
@@ -111,7 +115,7 @@ namespace com.alvitra.SmartADMS.Views
 
 
                 grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
-                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Absolute) });
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
               
                 var lblName = new Label
                 {
@@ -169,7 +173,7 @@ namespace com.alvitra.SmartADMS.Views
                 grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
                 grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });
                 grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
-                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Absolute) });
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 
                 
                 var lblName = new Label

@@ -59,6 +59,10 @@ namespace com.alvitra.SmartADMS.Views
         #region Classes
         class ItemTemplateSelector : Xamarin.Forms.DataTemplateSelector
         {
+            private readonly DataTemplate personnelTemplate = new DataTemplate(typeof(Personnel_VC));
+            private readonly DataTemplate equipmentTemplate = new DataTemplate(typeof(Equipment_VC));
+            private DataTemplate defaultTemplate;
+
             public ItemTemplateSelector()
             {
             }
@@ -68,16 +72,16 @@ namespace com.alvitra.SmartADMS.Views
                 if (item == null)
                     return null;
                 else if (item is Personnel)
-                    return new DataTemplate(typeof(Personnel_VC));
+                    return personnelTemplate;
                 else if (item is Equipment)
-                    return new DataTemplate(typeof(Equipment_VC));
+                    return equipmentTemplate;
                 else
-                    return new DataTemplate(() =>
+                    return defaultTemplate ?? (defaultTemplate = new DataTemplate(() =>
                     {
                         var label = new Label();
                         var cell = new ViewCell { View = label };
                         return cell;
-                    });
+                    }));
             }
         }
 
