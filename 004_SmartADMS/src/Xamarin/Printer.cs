@@ -73,6 +73,7 @@ namespace com.alvitra.SmartADMS.Managers
                     if (!postPrintCheckStatus.Success)
                     {
                         response.Message = postPrintCheckStatus.Message;
+                        response.Success = false;
                     }
                 }
                 catch (Exception ex)
