@@ -42,7 +42,6 @@ namespace com.alvitra.SmartADMS.Views
                     var result = await PortalManager.GetAllTrucks(Settings.TenantID, Settings.TenantPIN, Settings.OperatorID, Settings.OperatorPIN);
                     if (result.Response.Success)
                     {
-                        TruckManager.DeleteAllTruck();
                         if (withimages)
                         {
                             List<Truck> truckstosave = new List<Truck>();
@@ -75,12 +74,15 @@ namespace com.alvitra.SmartADMS.Views
                                     errormessage += LocalizeResources.ERROR + LocalizeResources.SPACE + LocalizeResources.TRUCKIDCOLON + truck.TruckID + LocalizeResources.SPACE + LocalizeResources.TRUCKKEYCOLON + truck.TruckKey + Environment.NewLine +
                                               LocalizeResources.RETURNCODECOLON + imgresult.Response.ReturnCode + Environment.NewLine +
                                               LocalizeResources.MESSAGE + imgresult.Response.Message + Environment.NewLine;
+                                    truckstosave.Add(truck);
                                 }
                             }
+                            TruckManager.DeleteAllTruck();
                             TruckManager.SaveTrucks(truckstosave);
                         }
                         else
                         {
+                            TruckManager.DeleteAllTruck();
                             TruckManager.SaveTrucks(result.Trucks);
                         }
                     }
