@@ -132,7 +132,7 @@ namespace SmartADMS.Tests.Plugins
             };
             var advertiser = BluetoothAdapter.DefaultAdapter.BluetoothLeAdvertiser;
 
-            await bluetooth.StartTransmitting(beacon);
+            Assert.True(await bluetooth.StartTransmitting(beacon));
 
             Assert.True(bluetooth.IsAdvertising);
             var (settings, data) = Assert.Single(advertiser.Transmitting);
@@ -142,7 +142,7 @@ namespace SmartADMS.Tests.Plugins
             Assert.Equal((0x004C, "0215" + "5A4BCFCE174E4BACA814092E77F6B7E5" + "12345678C5"), (sent.Key, Convert.ToHexString(sent.Value)));
 
             // a second beacon is refused while the first is on the air
-            await bluetooth.StartTransmitting(beacon);
+            Assert.False(await bluetooth.StartTransmitting(beacon));
             Assert.Single(advertiser.Transmitting);
 
             await bluetooth.StopTransmitting();

@@ -71,12 +71,12 @@ namespace Plugin.Bluetooth
             try
             {
                 broadcastReceiver = new CustomBroadcastReceiver();
-                CurrentActivity = (Activity)Android.App.Application.Context;
+                CurrentActivity = Android.App.Application.Context as Activity;
                 IntentFilter filter = new IntentFilter();
                 filter.AddAction(BluetoothDevice.ActionFound);
                 filter.AddAction(BluetoothAdapter.ActionDiscoveryStarted);
                 filter.AddAction(BluetoothAdapter.ActionDiscoveryFinished);
-                CurrentActivity.RegisterReceiver(broadcastReceiver, filter);
+                Android.App.Application.Context.RegisterReceiver(broadcastReceiver, filter);
                 started = true;
             }
             catch (Exception ex)
@@ -239,7 +239,7 @@ namespace Plugin.Bluetooth
                 StartScanningForBeacons(uuid);
             }
             catch (Exception e)
-            {}
+            { return ret; }
 
             ret = true;
             return ret;
@@ -329,7 +329,7 @@ namespace Plugin.Bluetooth
 
             addata.SetIncludeDeviceName(true);
 
-            int manufacturerid = (int)((advertisementbytes[0] | advertisementbytes[1]));
+            int manufacturerid = advertisementbytes.Length > 1 ? (int)((advertisementbytes[0] | advertisementbytes[1])) : (int)advertisementbytes[0];
             if (beacon.BeaconType == BleDevice.TypeOfBeacon.iBeacon || beacon.BeaconType == BleDevice.TypeOfBeacon.AltBeacon)
                 manufacturerid = beacon.MfgID;
             if (beacon.BeaconType == BleDevice.TypeOfBeacon.iBeacon)
@@ -343,6 +343,7 @@ namespace Plugin.Bluetooth
 
             myBluetoothLeAdvertiser.StartAdvertising(myAdvertiseSettings, myAdvertiseData, bleadvertisecallback);
             this._IsAdvertising = true;
+            ret = true;
 
             return ret;
 
