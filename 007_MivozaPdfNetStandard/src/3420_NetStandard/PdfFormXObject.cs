@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Graphics
 					size = m_graphics.DrawImage(image, width, height, width, height, 180);
 					break;
 				case ProjectType.filterDisposed:
-					m_graphics.DrawImage(image, 0, 0, width, height, 0, PdfFlipDirection.HorizontalFlip);
+					m_graphics.DrawImage(image, width, height, width, height, 180, PdfFlipDirection.HorizontalFlip);
 					break;
 				case ProjectType.childData:
 					size = m_graphics.DrawImage(image, width, 0, width, height, -90, PdfFlipDirection.HorizontalFlip);
