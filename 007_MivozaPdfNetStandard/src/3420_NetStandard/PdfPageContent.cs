@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Graphics
 			containerStream[PdfNames.Subtype] = PdfNames.Form;
 			containerStream[PdfNames.BBox] = cropBox;
 
-			if (contents.Length > 1)
+			if (contents.Length != 1)
 			{
 				containerStream.InternalStream = new PdfBlockStream();
 
@@ -95,6 +95,7 @@ namespace Mivoza.Pdf.Graphics
 			newBBox[3] = pageOriginalTop;
 
 			int pageRotation = page.RemoveProject("/Rotate", 0);
+			pageRotation = ((pageRotation % 360) + 360) % 360;
 
 			switch (pageRotation)
 			{
