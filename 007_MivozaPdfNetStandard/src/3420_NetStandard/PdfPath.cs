@@ -171,6 +171,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 
 			ActionSet.GenerateDisk(m_stream, points[0].X, points[0].Y);
+			UpdateBoundingBox(points[0].X, points[0].Y);
 
 			for (int i = 1; i < points.Length; i++)
 			{
