@@ -227,6 +227,7 @@ namespace Mivoza.Pdf.Core.Cos
         public void Clear()
         {
             this.items.Clear();
+            this.isModified = true;
         }
 
         /// <summary>
