@@ -102,12 +102,17 @@ namespace Mivoza.Pdf
 
 		protected override void SetItem(int index, PdfDocumentFileAttachment newItem)
 		{
+			PdfDocumentFileAttachment oldItem = this[index];
 			base.SetItem(index, newItem);
 			
 			embeddedFiles[index * 2] = newItem.EmbeddedName;
 			embeddedFiles[index * 2 + 1] = newItem.FileSpecification.EditStore;
 			if (associatedFiles != null)
 			{
+				if (IndexOf(oldItem) == -1 && associatedFiles.IndexOf(oldItem.FileSpecification.EditStore) != -1)
+				{
+					associatedFiles.Remove(oldItem.FileSpecification.EditStore);
+				}
 				if (associatedFiles.IndexOf(newItem.FileSpecification.EditStore) == -1)
 				{
 					associatedFiles.Add(newItem.FileSpecification.EditStore);
