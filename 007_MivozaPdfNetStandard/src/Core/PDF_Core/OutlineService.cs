@@ -114,9 +114,12 @@ namespace Mivoza.Pdf.NetStandard
         /// </summary>
         internal override void Save(ControlResolver saveContext, long objectNumber)
         {
-            byte[] dummy = new byte[this.propDigSignature.RegisterToolbar()]; // signature placeholder
-            string dummyStr = ProjectTable.EditStore(dummy);
-            this[PdfNames.Contents] = new PdfCosRawString(dummyStr);
+            if (this.propDigSignature != null)
+            {
+                byte[] dummy = new byte[this.propDigSignature.RegisterToolbar()]; // signature placeholder
+                string dummyStr = ProjectTable.EditStore(dummy);
+                this[PdfNames.Contents] = new PdfCosRawString(dummyStr);
+            }
 
             // save
             saveContext.ClosePciture[this.SortControl] = saveContext.SplitNetwork.Position;
