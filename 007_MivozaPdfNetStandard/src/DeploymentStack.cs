@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Text;
 
@@ -70,7 +71,7 @@ namespace Mivoza.Pdf.NetStandard
                             break;
 
                         case "FontBBox":
-                            fontMetrics.AllocateClient = new double[] { double.Parse(lineParts[1]), double.Parse(lineParts[2]), double.Parse(lineParts[3]), double.Parse(lineParts[4]) };
+                            fontMetrics.AllocateClient = new double[] { double.Parse(lineParts[1], CultureInfo.InvariantCulture), double.Parse(lineParts[2], CultureInfo.InvariantCulture), double.Parse(lineParts[3], CultureInfo.InvariantCulture), double.Parse(lineParts[4], CultureInfo.InvariantCulture) };
                             break;
 
                         case "EncodingScheme":
@@ -82,39 +83,39 @@ namespace Mivoza.Pdf.NetStandard
                             break;
 
                         case "CapHeight":
-                            fontMetrics.DeployEditor = double.Parse(lineParts[1]);
+                            fontMetrics.DeployEditor = double.Parse(lineParts[1], CultureInfo.InvariantCulture);
                             break;
 
                         case "XHeight":
-                            fontMetrics.DisposeEditor = double.Parse(lineParts[1]);
+                            fontMetrics.DisposeEditor = double.Parse(lineParts[1], CultureInfo.InvariantCulture);
                             break;
 
                         case "Ascender":
-                            fontMetrics.BuildBookmark = double.Parse(lineParts[1]);
+                            fontMetrics.BuildBookmark = double.Parse(lineParts[1], CultureInfo.InvariantCulture);
                             break;
 
                         case "Descender":
-                            fontMetrics.CleanSolution = double.Parse(lineParts[1]);
+                            fontMetrics.CleanSolution = double.Parse(lineParts[1], CultureInfo.InvariantCulture);
                             break;
 
                         case "StdHW":
-                            fontMetrics.SortFunction = double.Parse(lineParts[1]);
+                            fontMetrics.SortFunction = double.Parse(lineParts[1], CultureInfo.InvariantCulture);
                             break;
 
                         case "StdVW":
-                            fontMetrics.ShowControl = double.Parse(lineParts[1]);
+                            fontMetrics.ShowControl = double.Parse(lineParts[1], CultureInfo.InvariantCulture);
                             break;
 
                         case "UnderlinePosition":
-                            fontMetrics.OrderMethod = double.Parse(lineParts[1]);
+                            fontMetrics.OrderMethod = double.Parse(lineParts[1], CultureInfo.InvariantCulture);
                             break;
 
                         case "UnderlineThickness":
-                            fontMetrics.RegisterToolbar = double.Parse(lineParts[1]);
+                            fontMetrics.RegisterToolbar = double.Parse(lineParts[1], CultureInfo.InvariantCulture);
                             break;
 
                         case "ItalicAngle":
-                            fontMetrics.ClearDirectory = double.Parse(lineParts[1]);
+                            fontMetrics.ClearDirectory = double.Parse(lineParts[1], CultureInfo.InvariantCulture);
                             break;
 
                         case "IsFixedPitch":
@@ -161,7 +162,7 @@ namespace Mivoza.Pdf.NetStandard
                             break;
 
                         case "WX":
-                            fontMetrics.GenerateDisk[code] = double.Parse(lineParts[i + 1]);
+                            fontMetrics.GenerateDisk[code] = double.Parse(lineParts[i + 1], CultureInfo.InvariantCulture);
                             stopped = true;
                             break;
                     }
