@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Annotations
 				if (viewDictionary != null)
 				{
 					Pdf3DView view = new Pdf3DView(viewDictionary);
-					this.Add(view);
+					this.Items.Add(view);
 				}
 			}
 		}
