@@ -92,6 +92,8 @@ namespace Mivoza.Pdf.Graphics
 				// Divide the sum by  11 to calculate the modulus number
 				if (sum % 11 == 0)
 					symbols[0] = '0';
+				else if (sum % 11 == 1)
+					symbols = new char[] { '1', '0' };
 				else
 					symbols[0] = (char)('0' + (11 - sum % 11));
 
