@@ -45,16 +45,16 @@ namespace Mivoza.Pdf.Graphics
 
 			requiredLength = new int[] { 12, 14 };
 
-			previousGenerator['0'] = new PostalBarcodeSymbol('0', 0, new byte[] { 2, 2, 1, 1, 1 });
-			previousGenerator['1'] = new PostalBarcodeSymbol('1', 1, new byte[] { 1, 1, 1, 2, 2 });
-			previousGenerator['2'] = new PostalBarcodeSymbol('2', 2, new byte[] { 1, 1, 2, 1, 2 });
-			previousGenerator['3'] = new PostalBarcodeSymbol('3', 3, new byte[] { 1, 1, 2, 2, 1 });
-			previousGenerator['4'] = new PostalBarcodeSymbol('4', 4, new byte[] { 1, 2, 1, 1, 2 });
-			previousGenerator['5'] = new PostalBarcodeSymbol('5', 5, new byte[] { 1, 2, 1, 2, 1 });
-			previousGenerator['6'] = new PostalBarcodeSymbol('6', 6, new byte[] { 1, 2, 2, 1, 1 });
-			previousGenerator['7'] = new PostalBarcodeSymbol('7', 7, new byte[] { 2, 1, 1, 1, 2 });
-			previousGenerator['8'] = new PostalBarcodeSymbol('8', 8, new byte[] { 2, 1, 1, 2, 1 });
-			previousGenerator['9'] = new PostalBarcodeSymbol('9', 9, new byte[] { 2, 1, 2, 1, 1 });
+			previousGenerator['0'] = new PostalBarcodeSymbol('0', 0, new byte[] { 1, 1, 2, 2, 2 });
+			previousGenerator['1'] = new PostalBarcodeSymbol('1', 1, new byte[] { 2, 2, 2, 1, 1 });
+			previousGenerator['2'] = new PostalBarcodeSymbol('2', 2, new byte[] { 2, 2, 1, 2, 1 });
+			previousGenerator['3'] = new PostalBarcodeSymbol('3', 3, new byte[] { 2, 2, 1, 1, 2 });
+			previousGenerator['4'] = new PostalBarcodeSymbol('4', 4, new byte[] { 2, 1, 2, 2, 1 });
+			previousGenerator['5'] = new PostalBarcodeSymbol('5', 5, new byte[] { 2, 1, 2, 1, 2 });
+			previousGenerator['6'] = new PostalBarcodeSymbol('6', 6, new byte[] { 2, 1, 1, 2, 2 });
+			previousGenerator['7'] = new PostalBarcodeSymbol('7', 7, new byte[] { 1, 2, 2, 2, 1 });
+			previousGenerator['8'] = new PostalBarcodeSymbol('8', 8, new byte[] { 1, 2, 2, 1, 2 });
+			previousGenerator['9'] = new PostalBarcodeSymbol('9', 9, new byte[] { 1, 2, 1, 2, 2 });
 
 			previousGenerator['*'] = new PostalBarcodeSymbol('*', 0, new byte[] { 2 });
 		}
