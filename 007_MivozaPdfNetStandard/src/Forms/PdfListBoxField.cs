@@ -128,14 +128,14 @@ namespace Mivoza.Pdf.Forms
 
             if (fdfField.ReplaceRegistry != long.MaxValue)
             {
-                Sort = (fdfField.ReplaceRegistry & 524288) == 524288;
-                CommitOnSelectionChange = (fdfField.ReplaceRegistry & 67108864) == 67108864;
+                Sort = Sort || (fdfField.ReplaceRegistry & 524288) == 524288;
+                CommitOnSelectionChange = CommitOnSelectionChange || (fdfField.ReplaceRegistry & 67108864) == 67108864;
             }
 
             if (fdfField.NavigateImage != long.MaxValue)
             {
-                Sort = !((fdfField.NavigateImage & 524288) == 524288);
-                CommitOnSelectionChange = !((fdfField.NavigateImage & 67108864) == 67108864);
+                Sort = Sort && !((fdfField.NavigateImage & 524288) == 524288);
+                CommitOnSelectionChange = CommitOnSelectionChange && !((fdfField.NavigateImage & 67108864) == 67108864);
             }
         }
     }
