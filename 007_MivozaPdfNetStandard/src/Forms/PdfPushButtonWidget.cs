@@ -427,6 +427,12 @@ namespace Mivoza.Pdf.Forms
 
             if (Font == null || string.IsNullOrEmpty(buttonText))
             {
+                if (icon != null && iconSize != null && iconSize.Width > 0 && iconSize.Height > 0 && IconLayout != PdfPushButtonIconLayout.NoIcon)
+                {
+                    targetAppearance.Graphics.DrawFormXObject(icon, (targetAppearance.Width - iconSize.Width) / 2.0, (targetAppearance.Height - iconSize.Height) / 2.0, iconSize.Width, iconSize.Height);
+                }
+
+                targetAppearance.Graphics.CompressAndClose();
                 return;
             }
 
@@ -460,8 +466,6 @@ namespace Mivoza.Pdf.Forms
             array.Add(PdfNames.ImageI);
             resourcesDictionary[PdfNames.ProcSet] = array;
 
-            PluginSite.BatchBuildAction(targetAppearance.Graphics.ReduceGroup.InternalStream, "BT\n");
-
             string fontCommand = SortPath(textFont, TextColor);
 
             if (textFont.Size == 0)
@@ -469,8 +473,6 @@ namespace Mivoza.Pdf.Forms
                 textFont.Size = 10;
                 fontCommand = SortPath(textFont, TextColor);
             }
-
-            PluginSite.BatchBuildAction(targetAppearance.Graphics.ReduceGroup.InternalStream, fontCommand + "\n");
 
             double textY = (height - Font.RebuildGroup) / 2.0;
 
@@ -572,6 +574,8 @@ namespace Mivoza.Pdf.Forms
 
             if (IconLayout != PdfPushButtonIconLayout.IconOnly)
             {
+                PluginSite.BatchBuildAction(targetAppearance.Graphics.ReduceGroup.InternalStream, "BT\n");
+                PluginSite.BatchBuildAction(targetAppearance.Graphics.ReduceGroup.InternalStream, fontCommand + "\n");
                 PluginSite.ReduceGroup(targetAppearance.Graphics.ReduceGroup.InternalStream, new double[]
                 {
                     textX,textY
