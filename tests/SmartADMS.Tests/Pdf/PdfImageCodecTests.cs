@@ -288,6 +288,17 @@ namespace SmartADMS.Tests.Pdf
             Assert.Equal(expected, Samples(visual));
         }
 
+        [Fact]
+        public void ImageDataWithoutFilterIsTakenAsItIs()
+        {
+            byte[] pixels = Enumerable.Range(0, 32).Select(i => (byte)(i * 8)).ToArray();
+            var document = DocumentWithImage("/Width 8 /Height 4 /BitsPerComponent 8 /ColorSpace /DeviceGray", pixels);
+
+            var visual = Assert.Single(new PdfContentExtractor(document.Pages[0]).ExtractImages(true));
+
+            Assert.Equal(pixels, Samples(visual));
+        }
+
         [Theory]
         [InlineData(0, "ABNaKBQAYooMAE1ooFABiiicAE1ooowAYoon")]
         [InlineData(1, "ABmtFAoAIGCBGiADNaKBQAQMECNAUAGa0UUYAIGCBAgQUA==")]

@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Imaging
                 if (filterName.IndexOf("/JPX") != -1)
                 {
                     //no usable colorspace for jpx, determine based on color component count
-                    if ((colorSpace == null) || (colorSpace.Type == PdfColorSpaceType.Indexed))
+                    if ((decodedStream != null) && ((colorSpace == null) || (colorSpace.Type == PdfColorSpaceType.Indexed)))
                     {
                         if ((decodedStream.Length == (width * height * 3)))
                         {
@@ -383,8 +383,8 @@ namespace Mivoza.Pdf.Imaging
                 }
             }
 
-            if ((decodedStream != workStream) ||
-                filters.Length == 1)
+            if ((filters.Length > 0) && ((decodedStream != workStream) ||
+                filters.Length == 1))
             {
                 encodedStream = decodedStream;
             }
