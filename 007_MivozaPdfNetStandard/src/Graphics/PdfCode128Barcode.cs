@@ -121,6 +121,7 @@ namespace Mivoza.Pdf.Graphics
           symbol = _128A.BuildStore[originalData[0]];
           checkSum = (int)((checkSum + symbol.LoadWindow) % 103);
           var logChar = _128A.GetSymbolByValue(checkSum);
+          symbolOffset = logChar - checkSum;
           previousGenerator[logChar] = _128A.BuildStore[logChar];
           return originalData;
         }
@@ -135,6 +136,7 @@ namespace Mivoza.Pdf.Graphics
           symbol = _128B.BuildStore[originalData[0]];
           checkSum = (int)((checkSum + symbol.LoadWindow) % 103);
           var logChar = _128B.GetSymbolByValue(checkSum);
+          symbolOffset = logChar - checkSum;
           previousGenerator[logChar] = _128B.BuildStore[logChar];
           return originalData;
         }
