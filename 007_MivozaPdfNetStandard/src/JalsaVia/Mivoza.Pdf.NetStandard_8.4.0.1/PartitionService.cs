@@ -749,7 +749,7 @@ namespace Mivoza.Pdf.NetStandard
 
 			PdfPathVisualObject pathVisualObject = new PdfPathVisualObject();
 			pathVisualObject.PathItems = new PdfPathItemCollection(correctedPath);
-			pathVisualObject.FillMode = op == PdfContentStreamOperatorType.FillEvenOddStroke ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding;
+			pathVisualObject.FillMode = (op == PdfContentStreamOperatorType.FillEvenOddStroke || op == PdfContentStreamOperatorType.CloseFillEvenOddStroke) ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding;
 
 			UpdateGraphicsContext(graphicsState, pathVisualObject);
 
