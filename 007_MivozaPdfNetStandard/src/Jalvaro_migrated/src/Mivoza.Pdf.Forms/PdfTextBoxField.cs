@@ -365,20 +365,20 @@ public class PdfTextBoxField : PdfField
 
 		if (importData.ReplaceRegistry != long.MaxValue)
 		{
-			Multiline = ((importData.ReplaceRegistry & 4096) == 4096);
-			Password = ((importData.ReplaceRegistry & 8192) == 8192);
-			SpellCheck = !((importData.ReplaceRegistry & 4194304) == 4194304);
-			Scroll = !((importData.ReplaceRegistry & 8388608) == 8388608);
-			Comb = ((importData.ReplaceRegistry & 16777216) == 16777216);
+			Multiline = Multiline || ((importData.ReplaceRegistry & 4096) == 4096);
+			Password = Password || ((importData.ReplaceRegistry & 8192) == 8192);
+			SpellCheck = SpellCheck && !((importData.ReplaceRegistry & 4194304) == 4194304);
+			Scroll = Scroll && !((importData.ReplaceRegistry & 8388608) == 8388608);
+			Comb = Comb || ((importData.ReplaceRegistry & 16777216) == 16777216);
 		}
 
 		if (importData.NavigateImage != long.MaxValue)
 		{
-			Multiline = !((importData.GenerateLine & 4096) == 4096);
-			Password = !((importData.GenerateLine & 8192) == 8192);
-			SpellCheck = ((importData.GenerateLine & 4194304) == 4194304);
-			Scroll = ((importData.GenerateLine & 8388608) == 8388608);
-			Comb = !((importData.GenerateLine & 16777216) == 16777216);
+			Multiline = Multiline && !((importData.NavigateImage & 4096) == 4096);
+			Password = Password && !((importData.NavigateImage & 8192) == 8192);
+			SpellCheck = SpellCheck || ((importData.NavigateImage & 4194304) == 4194304);
+			Scroll = Scroll || ((importData.NavigateImage & 8388608) == 8388608);
+			Comb = Comb && !((importData.NavigateImage & 16777216) == 16777216);
 		}
 	}
 
