@@ -49,6 +49,20 @@ namespace SmartADMS.Tests.Pdf
         }
 
         [Fact]
+        public void Type3FontIsAccepted()
+        {
+            // a Type 3 font draws its glyphs itself and has no font descriptor
+            var font = new PdfType3Font("Ticks") { FontMatrix = new PdfMatrix(0.001, 0, 0, 0.001, 0, 0), FontBBox = new PdfStandardRectangle(0, 0, 1000, 1000), FirstChar = (byte)'A', LastChar = (byte)'A', Widths = new double[] { 500 }, Size = 12 };
+            var glyph = new PdfType3Glyph((byte)'A', new PdfSize(500, 0));
+            glyph.Graphics.DrawRectangle(new PdfBrush(new PdfGrayColor(0)), 0, 0, 400, 700);
+            font.Glyphs.Add(glyph);
+            var document = Ticket(new PdfGrayColor(0));
+            document.Pages[0].Graphics.DrawString("AA", font, new PdfBrush(new PdfGrayColor(0)), 50, 50);
+
+            PdfAFormatter.Save(document, new MemoryStream(), PdfAFormat.PdfA2b);
+        }
+
+        [Fact]
         public void DeviceRgbWithoutOutputProfileIsRefused()
         {
             var error = Assert.Throws<PdfAAggregateException>(() => PdfAFormatter.Save(Ticket(PdfRgbColor.Black), new MemoryStream(), PdfAFormat.PdfA1b));

@@ -13,10 +13,12 @@ namespace Mivoza.Pdf.Standards
         List<PdfAException> m_exceptions;
         bool m_cmykoutputprofile;
         bool m_rgboutputprofile;
+        HashSet<PdfCosStream> m_xobjectsinprogress;
 
         private PdfAFormatter()
         {
             m_exceptions = new List<PdfAException>();
+            m_xobjectsinprogress = new HashSet<PdfCosStream>();
         }
 
         public PdfAFormatter(PdfAFormat format) : this()
@@ -219,6 +221,11 @@ namespace Mivoza.Pdf.Standards
                     for (int i = 0; i < kids.Length; i++)
                     {
                         PdfCosDictionary kid = kids[i] as PdfCosDictionary;
+                        if (kid != null && kid[PdfNames.Kids] is PdfCosArray)
+                        {
+                            pageIndex = VerifyPageTreeNode(kid, pageIndex, checkConsistency, format, standardListKeyWords);
+                            continue;
+                        }
                         if (kid != null)
                         {
                             VerifyPage(kid, pageIndex, checkConsistency, format, standardListKeyWords);
@@ -227,6 +234,26 @@ namespace Mivoza.Pdf.Standards
                     }
                 }
             }
+        }
+
+        private int VerifyPageTreeNode(PdfCosDictionary node, int pageIndex, bool checkConsistency, PdfAFormat format, string standardListKeyWords)
+        {
+            PdfCosArray kids = node[PdfNames.Kids] as PdfCosArray;
+            for (int i = 0; i < kids.Length; i++)
+            {
+                PdfCosDictionary kid = kids[i] as PdfCosDictionary;
+                if (kid != null && kid[PdfNames.Kids] is PdfCosArray)
+                {
+                    pageIndex = VerifyPageTreeNode(kid, pageIndex, checkConsistency, format, standardListKeyWords);
+                    continue;
+                }
+                if (kid != null)
+                {
+                    VerifyPage(kid, pageIndex, checkConsistency, format, standardListKeyWords);
+                }
+                pageIndex++;
+            }
+            return pageIndex;
         }
 
         private void VerifyPage(PdfCosDictionary page, int pageIndex, bool checkConsistency, PdfAFormat format, string standardListKeyWords)
@@ -525,9 +552,10 @@ namespace Mivoza.Pdf.Standards
                     m_exceptions.Add(new PdfAException(PdfAError.PostScriptFormXObjectIsNotAllowed, context + " " + key + " XObject resource: PostScript form XObject is not allowed in a " + standardListKeyWords + " document."));
                 }
                 PdfCosDictionary resources = xobject[PdfNames.Resources] as PdfCosDictionary;
-                if(resources != null)
+                if(resources != null && m_xobjectsinprogress.Add(xobject))
                 {
                     VerifyResources(resources, context, checkConsistency, format, standardListKeyWords);
+                    m_xobjectsinprogress.Remove(xobject);
                 }
             }
         }
@@ -622,6 +650,10 @@ namespace Mivoza.Pdf.Standards
             }
             if (descriptor == null)
             {
+                if (font != null && font.FreeView("/Subtype", "") == "/Type3")
+                {
+                    return;
+                }
                 m_exceptions.Add(new PdfAException(PdfAError.StandardPdfFontIsNotAllowed, context + " Font Resource: Standard base 14 PDF fonts are not allowed in a " + standardListKeyWords + " document."));
                 return;
             }
@@ -817,14 +849,14 @@ namespace Mivoza.Pdf.Standards
         private void VerifyShading(PdfCosDictionary shading, string context)
         {
             string colorSpace = shading.GetKeyValueAsString(PdfNames.ColorSpace, "");
-            if (colorSpace == "/DeviceGray" || colorSpace == "/DeviceRGB")
+            if ((colorSpace == "/DeviceGray" && m_cmykoutputprofile == false) || colorSpace == "/DeviceRGB")
             {
                 if (m_rgboutputprofile == false)
                 {
                     m_exceptions.Add(new PdfAException(PdfAError.RgbOutputProfileDoesNotMatchDocumentContent, context + " Shading Resource: Shading content uses RGB colors but the document Output Profile is not set to RGB."));
                 }
             }
-            if (colorSpace == "/DeviceGray" || colorSpace == "/DeviceCMYK")
+            if ((colorSpace == "/DeviceGray" && m_rgboutputprofile == false) || colorSpace == "/DeviceCMYK")
             {
                 if (m_cmykoutputprofile == false)
                 {
