@@ -365,7 +365,7 @@ namespace Mivoza.Pdf.NetStandard {
             double[] dashPattern = null;
             if (text2.Length > 0) {
                 List<double> list = new List<double>(8);
-                string[] array = text2.Split(',');
+                string[] array = text2.Split(new char[2] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
                 double result2 = 0.0;
                 for (int i = 0; i < array.Length; i++) {
                     if (double.TryParse(array[i], NumberStyles.Float, CultureInfo.InvariantCulture, out result2)) {
