@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Annotations
 				}
 
 				base.InsertItem(index, newItem);
-				configurationsDictionary.Add(newItem.EditStore);
+				configurationsDictionary.Insert(index, newItem.EditStore);
 			}
 		}
 
