@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Annotations
 				}
 
 				base.InsertItem(index, newItem);
-				instanceArray.Add(newItem.BatchBuildAction);
+				instanceArray.Insert(index, newItem.BatchBuildAction);
 			}
 		}
 
