@@ -82,6 +82,7 @@ namespace Mivoza.Pdf.Annotations
                 if (value == null)
                 {
                     ViewProcess[PdfNames.InkList] = null;
+                    ReplaceBuilder();
                     return;
                 }
                 double left = 999999;
