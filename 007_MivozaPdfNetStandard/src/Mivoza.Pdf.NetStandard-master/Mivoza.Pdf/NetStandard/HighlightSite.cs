@@ -248,7 +248,7 @@ namespace Mivoza.Pdf.NetStandard
                     BuildFormFields(fieldsArray, "", fields);
             }
 
-            path = root.GetKeyValueAsString(PdfNames.F, "");
+            path = root != null ? root.GetKeyValueAsString(PdfNames.F, "") : "";
 
             if (this.fileName != "")            
                 stream.Dispose();
