@@ -198,7 +198,7 @@ namespace Mivoza.Pdf.PdfFunctions
             mMulti[0] = n;
             for (i = 1; i < m; i++)
             {
-                mMulti[i] = mMulti[i - 1] * size[i];
+                mMulti[i] = mMulti[i - 1] * size[i - 1];
             }
 
             for (i = 0; i < n; i++)
