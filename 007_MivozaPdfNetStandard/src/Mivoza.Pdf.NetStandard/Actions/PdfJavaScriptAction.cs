@@ -58,6 +58,11 @@ namespace Mivoza.Pdf.Actions
 			{
 				PdfCosStream stream = this.CosAction[PdfNames.JS] as PdfCosStream;
 
+				if (stream == null)
+				{
+					return string.Empty;
+				}
+
 				PdfBlockStream blockStream = stream.DecodedStream as PdfBlockStream;
 
 				byte[] bytes = blockStream.UpdateDirectory();
@@ -88,6 +93,8 @@ namespace Mivoza.Pdf.Actions
 				}
 				else
 				{
+					stream = new PdfCosStream();
+					this.CosAction[PdfNames.JS] = stream;
 					stream.InternalStream = new PdfBlockStream();
 					stream.InternalStream.Write(bytes, 0, bytes.Length);
 				}
