@@ -352,6 +352,18 @@ namespace Mivoza.Pdf.Annotations
                     throw new ArgumentNullException("FlashFile", "FlashFile cannot be null or empty.");
                 }
 
+                if (content == null)
+                {
+                    content = new PdfRichMediaContent();
+                    ViewProcess[PdfNames.RichMediaContent] = content.BatchBuildAction;
+                }
+
+                if (content.Assets == null || content.Assets.Count == 0)
+                {
+                    content.Assets = new PdfRichMediaAssetCollection();
+                    content.Assets.Add(new PdfRichMediaAsset(value, new byte[0]));
+                }
+
                 content.Assets[0].SortMenuItem.BatchBuildAction = value;
                 content.Assets[0].AssetName = value;
             }
