@@ -653,7 +653,7 @@ namespace Mivoza.Pdf.Content
       int shift = startColumn % 8;
       byte bitmapByte = pdfMemoryStream.Buffer[index];
       int lengthToBeSet = Math.Min(length, 8 - shift);
-      int mask = 255 >> shift;
+      int mask = 255 >> (8 - lengthToBeSet);
       mask <<= (8 - (shift + lengthToBeSet));
       mask = ~mask;
 
