@@ -130,7 +130,7 @@ namespace Mivoza.Pdf
 
                 PdfCosStream js = dictionary[PdfNames.JS] as PdfCosStream;
 
-                if (m.Length > 32)
+                if (m.Length > 32 || js[PdfNames.Filter] != null)
                 {
                     // use deflate compression
                     m = LineType.OrderQueue(m);
@@ -255,7 +255,8 @@ namespace Mivoza.Pdf
 
                 if (string.IsNullOrEmpty(newItem.Name))
                 {
-                    entries.Insert(index * 2, new PdfCosString(DateTime.Now.Ticks.ToString() + Count.ToString()));
+                    newItem.BatchBuildAction = new PdfCosString(DateTime.Now.Ticks.ToString() + Count.ToString());
+                    entries.Insert(index * 2, newItem.BatchBuildAction);
                 }
                 else
                 {
