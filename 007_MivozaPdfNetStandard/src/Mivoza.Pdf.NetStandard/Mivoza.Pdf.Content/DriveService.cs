@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.NetStandard
 				for (int i = 0; i < text.Length; i++)
 				{
 					var atum = new PdfTextGlyph();
-					if (text[i] < 128)
+					if (text[i] < 128 || i + 1 >= text.Length)
 					{
 						atum.CharCode = text[i];
 						atum.Text = new string(mDecodingEncoding.ReduceGroup(text[i]));
@@ -204,6 +204,10 @@ namespace Mivoza.Pdf.NetStandard
             var differences = encodingDictionary[PdfNames.Differences] as PdfCosArray;
             if (differences != null)
             {
+                if (mDecodingEncoding == null)
+                {
+                    ProcessEncodingName(PdfNames.WinAnsiEncoding, true);
+                }
                 var charCode = 0;
 
                 for (var i = 0; i < differences.Length; ++i)
