@@ -152,9 +152,10 @@ namespace Mivoza.Pdf.Graphics
         public override void ConvertToRgb(double[] color, int colorOffset, byte[] rgb, int rgbOffset)
         {
             double[] whitePoint = this.WhitePoint;
-            double num = whitePoint[0] * color[colorOffset];
-            double num2 = whitePoint[1] * color[colorOffset];
-            double num3 = whitePoint[2] * color[colorOffset];
+            double gray = Math.Pow(color[colorOffset], this.Gamma);
+            double num = whitePoint[0] * gray;
+            double num2 = whitePoint[1] * gray;
+            double num3 = whitePoint[2] * gray;
             double[] array = new double[3];
             array[0] = num * 3.241 - num2 * 1.5374 - num3 * 0.4986;
             array[1] = -num * 0.9692 + num2 * 1.876 - num3 * 0.0416;
@@ -179,9 +180,10 @@ namespace Mivoza.Pdf.Graphics
         internal override void GenerateLine(double[] colorComponents, int colorComponentsOffset, double[] result, int resultOffset)
         {
             double[] whitePoint = this.WhitePoint;
-            double num = whitePoint[0] * colorComponents[colorComponentsOffset];
-            double num2 = whitePoint[1] * colorComponents[colorComponentsOffset];
-            double num3 = whitePoint[2] * colorComponents[colorComponentsOffset];
+            double gray = Math.Pow(colorComponents[colorComponentsOffset], this.Gamma);
+            double num = whitePoint[0] * gray;
+            double num2 = whitePoint[1] * gray;
+            double num3 = whitePoint[2] * gray;
             double[] array = new double[3];
             array[0] = num * 3.241 - num2 * 1.5374 - num3 * 0.4986;
             array[1] = -num * 0.9692 + num2 * 1.876 - num3 * 0.0416;
