@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Graphics
         protected override string GetBarcodeText()
         {
             string dataForChecksum = this.GetDataForChecksum();
-            if (dataForChecksum.StartsWith("91"))
+            if (dataForChecksum.StartsWith("91") || dataForChecksum.Length == 22)
             {
                 return string.Concat(new string[]
                 {
