@@ -187,6 +187,10 @@ namespace Mivoza.Pdf.Graphics
                 {
                     colorSpace = new PdfGrayColorSpace();
                 }
+                else if (colorSpaceName.Value == "/Pattern")
+                {
+                    colorSpace = new PdfPatternColorSpace(null);
+                }
             }
             else
             {
