@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Graphics
         public override PdfColor Copy()
         {
             PdfDeviceNColor color = new PdfDeviceNColor(ColorSpace as PdfDeviceNColorSpace);
-            color.ColorComponents = new double[colorComponents.Length];
+            color.colorComponents = new double[colorComponents.Length];
             Array.Copy(colorComponents, color.ColorComponents, colorComponents.Length);
             return color;
         }
