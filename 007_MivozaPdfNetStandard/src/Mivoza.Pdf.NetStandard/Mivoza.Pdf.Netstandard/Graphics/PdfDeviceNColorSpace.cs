@@ -187,6 +187,12 @@ namespace Mivoza.Pdf.Graphics
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void ConvertToRgb(double[] color, int colorOffset, byte[] rgb, int rgbOffset)
         {
+            if (colorOffset != 0)
+            {
+                double[] components = new double[ColorComponentCount];
+                Array.Copy(color, colorOffset, components, 0, components.Length);
+                color = components;
+            }
             if (color.Length > 1)
             {
                 double[] cmyk = tintTransform.Calculate(color);
