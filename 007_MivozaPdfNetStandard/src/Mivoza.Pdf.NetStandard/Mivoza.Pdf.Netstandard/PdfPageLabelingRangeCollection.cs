@@ -57,6 +57,18 @@ namespace Mivoza.Pdf
 				pdfCosDictionary = new PdfCosDictionaryContainer();
 				_pdfDocumentCatalogDict[PdfNames.PageLabels] = pdfCosDictionary;
 			}
+			if (pdfCosDictionary != null && pdfCosDictionary[PdfNames.Kids] is PdfCosArray)
+			{
+				pdfCosDictionary = new PdfCosDictionaryContainer();
+				PdfCosArray flatNums = new PdfCosArray();
+				for (int i = 0; i < base.Count; i++)
+				{
+					flatNums.Insert(2 * i, new PdfCosNumber(base[i].DocumentPageNumber));
+					flatNums.Insert(2 * i + 1, base[i].EditStore);
+				}
+				pdfCosDictionary[PdfNames.Nums] = flatNums;
+				_pdfDocumentCatalogDict[PdfNames.PageLabels] = pdfCosDictionary;
+			}
 			if (pdfCosDictionary != null)
 			{
 				pdfCosArray = (pdfCosDictionary[PdfNames.Nums] as PdfCosArray);
@@ -75,8 +87,8 @@ namespace Mivoza.Pdf
 			{
 				throw new System.ArgumentNullException("PageLabelingRange");
 			}
-			base.InsertItem(index, newItem);
 			PdfCosArray pdfCosArray = EditStore(createNew: true);
+			base.InsertItem(index, newItem);
 			pdfCosArray.Insert(2 * index, new PdfCosNumber(newItem.DocumentPageNumber));
 			pdfCosArray.Insert(2 * index + 1, newItem.EditStore);
 		}
@@ -87,16 +99,16 @@ namespace Mivoza.Pdf
 			{
 				throw new System.ArgumentNullException("PageLabelingRange");
 			}
-			base.SetItem(index, newItem);
 			PdfCosArray pdfCosArray = EditStore(createNew: true);
+			base.SetItem(index, newItem);
 			pdfCosArray[2 * index] = new PdfCosNumber(newItem.DocumentPageNumber);
 			pdfCosArray[2 * index + 1] = newItem.EditStore;
 		}
 
 		protected override void RemoveItem(int index)
 		{
-			base.RemoveItem(index);
 			PdfCosArray pdfCosArray = EditStore(createNew: false);
+			base.RemoveItem(index);
 			if (pdfCosArray != null)
 			{
 				pdfCosArray.RemoveAt(2 * index);
