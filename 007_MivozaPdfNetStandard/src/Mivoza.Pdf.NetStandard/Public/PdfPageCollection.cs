@@ -145,11 +145,17 @@ namespace Mivoza.Pdf
 		/// <param name="newItem">The page to insert.</param>
 		protected override void SetItem(int index, PdfPage newItem)
 		{
+			var oldDictionary = this[index].ContentStreamContainer;
+			PdfCosDictionary parent = oldDictionary[PdfNames.Parent] as PdfCosDictionary;
+			if (parent == null)
+			{
+				parent = _pages;
+			}
 			base.SetItem(index, newItem);
-			var kidsArray = _pages[PdfNames.Kids] as PdfCosArray;
-			kidsArray[index] = newItem.ContentStreamContainer;
-			newItem.ContentStreamContainer[PdfNames.Parent] = _pages;
-			_pages[PdfNames.Count] = new PdfCosNumber(kidsArray.Length);
+			var kidsArray = parent[PdfNames.Kids] as PdfCosArray;
+			kidsArray[kidsArray.IndexOf(oldDictionary)] = newItem.ContentStreamContainer;
+			newItem.ContentStreamContainer[PdfNames.Parent] = parent;
+			_pages[PdfNames.Count] = new PdfCosNumber(Count);
 			newItem.Document = _document;
 		}
 
