@@ -80,11 +80,11 @@ namespace SmartADMS.Tests.Pdf
             Assert.InRange(Assert.IsType<PdfGrayColor>(rectangle.Brush.Color).G, 0, 0.15); // K 100 % as the library's CMYK profile shows it
         }
 
-        private static PdfPage ImagePageTransformed(PdfPageTransform transform)
+        private static PdfPage ImagePageTransformed(PdfPageTransform transform, byte[] png = null)
         {
             var document = new PdfFixedDocument();
             var page = document.Pages.Add();
-            page.Graphics.DrawImage(new PdfPngImage(new MemoryStream(PdfContentExtractionTests.Png())), 100, 100, 80, 40);
+            page.Graphics.DrawImage(new PdfPngImage(new MemoryStream(png ?? PdfContentExtractionTests.Png())), 100, 100, 80, 40);
             new PdfPageTransformer(page).ApplyTransform(transform);
             var stream = new MemoryStream();
             document.Save(stream);
@@ -124,6 +124,16 @@ namespace SmartADMS.Tests.Pdf
             Assert.Equal(0, gray[4]); // black
             Assert.InRange(gray[5], 126, 130); // mid gray
             Assert.True(gray[1] > gray[0] && gray[0] > gray[2]); // green is lighter than red, red than blue
+        }
+
+        [Fact]
+        public void ImagesOfABitDepthTheGrayTransformCannotReadAreKept()
+        {
+            // 1 x 1 16-bit RGB red
+            byte[] png = System.Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABEAIAAADA54+dAAAADUlEQVR4nGP4/58BCAAK/AH/E8mFCQAAAABJRU5ErkJggg==");
+            var image = Assert.Single(new PdfContentExtractor(ImagePageTransformed(new PdfConvertImagesToGrayTransform(), png)).ExtractImages(true));
+            Assert.Equal(16, image.BitsPerComponent);
+            Assert.Equal(new byte[] { 255, 255, 0, 0, 0, 0 }, PdfContentExtractionTests.RawPixels(image));
         }
     }
 }

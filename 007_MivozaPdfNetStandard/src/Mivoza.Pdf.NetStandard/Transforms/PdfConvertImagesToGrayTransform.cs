@@ -41,7 +41,10 @@ public class PdfConvertImagesToGrayTransform : PdfPageTransform
 							{
 								PdfVisualImage input2 = PdfImageDecoder.UncheckDeployment(pdfCosStream, true);
 								PdfCosStream value = ConvertImageToGray(input2);
-								pdfCosDictionary2[pdfDisplayImageXObjectOperator.ImageID] = value;
+								if (value != null)
+								{
+									pdfCosDictionary2[pdfDisplayImageXObjectOperator.ImageID] = value;
+								}
 							}
 						}
 					}
@@ -123,6 +126,10 @@ public class PdfConvertImagesToGrayTransform : PdfPageTransform
 				}
 			}
 		}
+		else
+		{
+			return null;
+		}
 		pdfBlockStream.Position = 0L;
 		return new PdfCosStream(image.Dictionary.UncheckFunction)
 		{
@@ -171,6 +178,10 @@ public class PdfConvertImagesToGrayTransform : PdfPageTransform
 				byte value = (byte)(0.21 * (double)(int)workBuffer[0] + 0.72 * (double)(int)workBuffer[1] + 0.07 * (double)(int)workBuffer[2] + 0.5);
 				pdfBlockStream.WriteByte(value);
 			}
+		}
+		else
+		{
+			return null;
 		}
 		pdfBlockStream.Position = 0L;
 		return new PdfCosStream(image.Dictionary.UncheckFunction)

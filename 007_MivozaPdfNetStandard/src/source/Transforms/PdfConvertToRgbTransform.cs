@@ -336,7 +336,10 @@ namespace Mivoza.Pdf.Transforms
 			else
 			{
 				PdfVisualImage image = PdfImageDecoder.UncheckDeployment(gray, true);
-				gray = this.CreateRgbImage(image, initColorComponents);
+				if (image.BitsPerComponent == 8)
+				{
+					gray = this.CreateRgbImage(image, initColorComponents);
+				}
 			}
 
 			return gray;
