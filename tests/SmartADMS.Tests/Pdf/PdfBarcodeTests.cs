@@ -59,6 +59,14 @@ namespace SmartADMS.Tests.Pdf
         }
 
         [Fact]
+        public void UspsPicNumberNotStartingWith91IsShownWithItsCheckDigit()
+        {
+            // 21 digits and the check digit 2, in groups of four
+            DarkModules(new PdfUspsPicBarcode("940011189922385544357") { XDimension = 1 }, out string text);
+            Assert.Contains("9400 1118 9922 3855 4435 72", text);
+        }
+
+        [Fact]
         public void QrCodeDecodesToTheTicketStringAndIsSizedByItsVersion()
         {
             // as the app's ticket: XDimension 2, Kanji/Shift-JIS character set
@@ -107,6 +115,10 @@ namespace SmartADMS.Tests.Pdf
             { new PdfCode93Barcode("TICKET-42"), new ZXing.OneD.Code93Reader(), "TICKET-42" },
             { new PdfCodabarBarcode("40156-$:/.+"), new ZXing.OneD.CodaBarReader(), "40156-$:/.+" },
             { new PdfCode25InterleavedBarcode("1234567890"), new ZXing.OneD.ITFReader(), "1234567890" },
+            // 12345678 and its check digit 8 in six base-32 symbols
+            { new PdfCode32Barcode("12345678"), new ZXing.OneD.Code39Reader(), "3PRM8N" },
+            // a single character takes a path of its own in Code 128
+            { new PdfCode128Barcode("A"), new ZXing.OneD.Code128Reader(), "A" },
         };
 
         [Theory]

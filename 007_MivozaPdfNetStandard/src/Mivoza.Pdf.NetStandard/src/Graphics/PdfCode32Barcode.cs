@@ -137,13 +137,13 @@ namespace Mivoza.Pdf.Graphics
 
          int input = System.Int32.Parse(originalData);
 
-         while (input != 0)
+         for (int i = 0; i < 6; i++)
          {
             int value = input % 32;
             input = input / 32;
             dataToEncode.Insert(0, nameList[value]);
          }
-         return "0" + dataToEncode.ToString();
+         return dataToEncode.ToString();
       }
 
       protected override string GetBarcodeText()
