@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 PdfIndexedColorSpace cs = this.ColorSpace as PdfIndexedColorSpace;
 
-                if (this.colorIndex < 0 || this.colorIndex >= cs.ColorCount)
+                if (value < 0 || value >= cs.ColorCount)
                 {
                     throw new ArgumentOutOfRangeException("ColorIndex", "ColorIndex cannot be less than 0 or greater than number of colors defined in the colorspace.");
                 }
