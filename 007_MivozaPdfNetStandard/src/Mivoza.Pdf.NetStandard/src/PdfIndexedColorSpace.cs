@@ -304,7 +304,7 @@ namespace Mivoza.Pdf.Graphics
                         data2[j] = (double)color_table2[i * numberOfComponents2 + j] / 255;
                     }
 
-                    this.baseColorSpace.GenerateLine(data2, 0, this.decodedColorTable, i * numberOfComponents2);
+                    this.baseColorSpace.GenerateLine(data2, 0, this.decodedColorTable, i * numberOfAlternateColorComponents2);
                 }
             }
         }
@@ -343,6 +343,18 @@ namespace Mivoza.Pdf.Graphics
             int index = (int)color[colorOffset];
 
             int len = this.baseColorSpace.ColorComponentCount;
+
+            PdfDeviceNColorSpace deviceN_cs = this.baseColorSpace as PdfDeviceNColorSpace;
+            PdfSeparationColorSpace separation_cs = this.baseColorSpace as PdfSeparationColorSpace;
+
+            if (deviceN_cs != null)
+            {
+                len = deviceN_cs.AlternateColorSpace.ColorComponentCount;
+            }
+            else if (separation_cs != null)
+            {
+                len = separation_cs.AlternateColorSpace.ColorComponentCount;
+            }
 
             if (index < 0 || (long)len * index + len > this.decodedColorTable.Length)
             {
