@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Graphics
                 if ((barcodeTextPosition == PdfBarcodeTextPosition.Top) ||
                     (barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded))
                 {
-                    top = previousHandler + fontHeight + 1;
+                    top = previousHandler + EnableLine * this.xDimension + fontHeight + 1;
                 }
             }
 
