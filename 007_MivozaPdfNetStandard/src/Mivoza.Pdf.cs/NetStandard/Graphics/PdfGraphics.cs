@@ -827,7 +827,7 @@ namespace Mivoza.Pdf.Graphics
 
                 double textLineWidth = smallEm == mediumEm ? smallEm / 10 : smallEm / 3;
 
-                PdfPen textLinePen = new PdfPen(brush.Color, textLineWidth * 0.75);
+                PdfPen textLinePen = new PdfPen(brush != null ? brush.Color : pen.Color, textLineWidth * 0.75);
 
                 if (font.Underline == true)
                 {
@@ -1022,7 +1022,7 @@ namespace Mivoza.Pdf.Graphics
 
                     double textLineWidth = smallEm == mediumEm ? smallEm / 10 : smallEm / 3;
 
-                    PdfPen textLinePen = new PdfPen(appearanceOptions.Brush.Color, textLineWidth);
+                    PdfPen textLinePen = new PdfPen(appearanceOptions.Brush != null ? appearanceOptions.Brush.Color : appearanceOptions.Pen.Color, textLineWidth);
 
                     for (int i = 0; i < ul.Count; i += 3)
                     {
@@ -1306,7 +1306,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (lines[k].IsParagraphEnd)
                 {
-                    locationY += lines[k].Height;
+                    locationY += lines[k].Height + lines[k].SourceParagraph.SpacingAfter;
                     continue;
                 }
 
@@ -1750,7 +1750,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (lines[k].IsParagraphEnd)
                 {
-                    locationY += lines[k].Height;
+                    locationY += lines[k].Height + lines[k].SourceParagraph.SpacingAfter;
                     continue;
                 }
 
@@ -1887,7 +1887,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (lines[k].IsParagraphEnd)
                 {
-                    locationY += lines[k].Height;
+                    locationY += lines[k].Height + lines[k].SourceParagraph.SpacingAfter;
                     continue;
                 }
 
