@@ -154,7 +154,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return SortMenuItem.ClearImage("/NP", true);
+                return SortMenuItem.ClearImage("/NP", false);
             }
             set
             {
