@@ -275,6 +275,8 @@ namespace Mivoza.Pdf.Content
             var textFragment = new PdfTextFragment();            
 			textFragment.PostScriptFontName = mPSFontName;
 			textFragment.FontSize = mFontSize;
+			textFragment.TransformedFontSize = mScaledFontSize;
+			textFragment.SplitNetwork = mTextFont;
 			textFragment.Pen = mPen;
 			textFragment.Brush = mBrush;
             var glyphList = new List<PdfTextGlyph>();
