@@ -87,10 +87,13 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 		internal PdfOptionalContentGroup GetOptionalContentGroupForCosObject(PdfCosObject cosOCG)
 		{
 			PdfOptionalContentGroup ocg = null;
-			int index = _ocgArray.IndexOf(cosOCG);
-			if (index != -1)
+			foreach (PdfOptionalContentGroup item in this)
 			{
-				ocg = this[index];
+				if (object.Equals(item.CosObject, cosOCG))
+				{
+					ocg = item;
+					break;
+				}
 			}
 			return ocg;
 		}
