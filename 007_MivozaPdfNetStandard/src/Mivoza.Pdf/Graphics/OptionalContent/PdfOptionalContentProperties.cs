@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 
 			for (int i = 0; i < _optionalContentGroupList.Count; i++)
 			{
-				bool isEnabled = (cosEnabledOCGArray.IndexOf(_optionalContentGroupList[i].CosObject) != -1 || createDefaultConfigOnGroup);
+				bool isEnabled = (cosEnabledOCGArray.IndexOf(_optionalContentGroupList[i].CosObject) != -1 || (createDefaultConfigOnGroup && cosDisabledOCGArray.IndexOf(_optionalContentGroupList[i].CosObject) == -1));
 				bool isDisabled = (cosDisabledOCGArray.IndexOf(_optionalContentGroupList[i].CosObject) != -1);
 				bool isLocked = (cosLockedOCGArray.IndexOf(_optionalContentGroupList[i].CosObject) != -1);
 
