@@ -175,6 +175,7 @@ namespace Mivoza.Pdf.Content
 								}
 								contentStreamArray.Insert(previousIndex, contentStream);
 
+								index = previousIndex;
 								previousIndex = -1;
 								pendingContent.SetLength(0);						
 							}
@@ -200,6 +201,27 @@ namespace Mivoza.Pdf.Content
 					index++;
 				}
 				while (index < contentStreamArray.Length);
+
+				if (pendingContent.Position > 0)
+				{
+					pendingContent.Position = 0;
+					parser.OutputStream = new PdfBlockStream();
+					parser.ParseContent(pendingContent, true, true);
+					parser.OutputStream.Position = 0;
+
+					PdfCosStream pendingStream = new PdfCosStream();
+					pendingStream[PdfNames.Filter] = PdfNames.FlateDecode;
+					pendingStream.InternalStream = LineType.OrderQueue(parser.OutputStream);
+
+					for (; previousCount > 0; previousCount--)
+					{
+						contentStreamArray.RemoveAt(previousIndex);
+					}
+					contentStreamArray.Insert(previousIndex, pendingStream);
+
+					previousIndex = -1;
+					pendingContent.SetLength(0);
+				}
 			}
 		}
 
