@@ -15,7 +15,10 @@ namespace Mivoza.Pdf.NetStandard
 			copyBuffer = new byte[16384];
 			markedContentDepth = 0;
 			batesNumberStart = -1;
+			activeForms = new HashSet<PdfCosStream>();
 		}
+
+		private HashSet<PdfCosStream> activeForms;
 
 		private bool removeContent;
         internal bool RemoveContent
@@ -79,14 +82,16 @@ namespace Mivoza.Pdf.NetStandard
 
                 if (xObject != null)
                 {
-                    if (xObject.FreeView("/Subtype", "") == "/Form")
+                    if (xObject.FreeView("/Subtype", "") == "/Form" && activeForms.Add(xObject))
                     {
                         BatesNumberContentParser parser = new BatesNumberContentParser();
+                        parser.activeForms = activeForms;
                         xObject[PdfNames.Parent] = context as PdfCosDictionary;
                         parser.Context = xObject;
                         parser.RemoveContent = removeContent;
                         parser.ParseContent(xObject.DecodedStream, false, true);
                         xObject[PdfNames.Parent] = null;
+                        activeForms.Remove(xObject);
 
                         for (int i = 0; i < parser.BatesNumbers.Count; i++)
                         {
