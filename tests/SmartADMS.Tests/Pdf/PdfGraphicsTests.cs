@@ -136,6 +136,19 @@ namespace SmartADMS.Tests.Pdf
             Assert.InRange(fragment.FragmentCorners.Min(p => p.Y), 100, 112);
         }
 
+        [Fact]
+        public void FormattedContentSplitByABoxGivesNullWhenNoLineFitsAndPartsKnowTheirHeights()
+        {
+            var content = new PdfFormattedContent();
+            content.Paragraphs.Add(new PdfFormattedParagraph("Debris removed from the right of way and hauled to the disposal site.", new PdfStandardFont(PdfStandardFontFace.Helvetica, 12)));
+
+            // a box lower than the first line takes nothing: callers split until null
+            Assert.Null(content.SplitByBox(120, 5));
+
+            var part = content.SplitByBox(120, 20);
+            Assert.Equal(part.Height, Assert.Single(part.ParagraphHeights), 3);
+        }
+
         internal static void AssertRgb(PdfColor color, byte r, byte g, byte b)
         {
             var rgb = Assert.IsType<PdfRgbColor>(color);

@@ -130,7 +130,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 					throw new InvalidOperationException("The ParagraphHeights property can be read after the Wrap method has been called with a specific width.");
 				}
 
-				double[] heights = new double[m_paragraphs.Count];
+				double[] heights = new double[CountParagraphsInLines()];
 
 				int currentParagraphIndex = -1;
 				for (int i = 0; i < m_unfittedBlocks.Count; ++i)
@@ -229,6 +229,11 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 			GroupSerializer fittedBlocks = new GroupSerializer();
  
 			int fittedBlockCount = CountFittedLines(height); 
+			if (fittedBlockCount == 0)
+			{
+				return null;
+			}
+
 			for (int i = 0; i < fittedBlockCount; ++i)
 			{
 				fittedBlocks.Add(m_unfittedBlocks[0]);
@@ -279,6 +284,20 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
 		{
 			m_unfittedBlocks = block;
 			m_wrapWidth = width;
+		}
+
+		private int CountParagraphsInLines()
+		{
+			int count = 0;
+			for (int i = 0; i < m_unfittedBlocks.Count; ++i)
+			{
+				if (m_unfittedBlocks[i].IsParagraphBeginning || i == 0)
+				{
+					count++;
+				}
+			}
+
+			return count;
 		}
 
 		/// <summary>
