@@ -458,6 +458,7 @@ namespace Mivoza.Pdf.Graphics
             int faceIndex = (int)this.fontFace;
             if (faceIndex < 100)
             {
+                this.extendedFont = null;
                 fontDictionary = new PdfCosDictionaryContainer();
                 fontDictionary[PdfNames.Type] = Mivoza.Pdf.Core.PdfNames.Font;
                 fontDictionary[PdfNames.Subtype] = Mivoza.Pdf.Core.PdfNames.Type1;
