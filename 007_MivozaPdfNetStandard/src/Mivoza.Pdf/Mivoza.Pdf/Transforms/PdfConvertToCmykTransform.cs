@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Transforms
                 {
                     colorSpace = dict[colorSpaceID];
                 }
-                else if (colorSpaceID.Value == "/DeviceRGB" || colorSpaceID.Value == "/DeviceCMYK" || colorSpaceID.Value == "/DeviceGray")
+                else if (colorSpaceID.Value == "/DeviceRGB" || colorSpaceID.Value == "/DeviceCMYK" || colorSpaceID.Value == "/DeviceGray" || colorSpaceID.Value == "/Pattern")
                 {
                     colorSpace = PdfColorSpace.CreateFromCosColorSpace(colorSpaceID);
                 }
@@ -306,6 +306,7 @@ namespace Mivoza.Pdf.Transforms
                         PdfCosStream image = ConvertImage(thisImage, colorSpace, false);
                         op.ImageData = (image.DecodedStream as PdfBlockStream).UpdateDirectory();
                         op.ImageDictionary[PdfNames.ColorSpace] = image[PdfNames.ColorSpace];
+                        op.ImageDictionary[PdfNames.Filter] = null;
                     }
                 }
             }
@@ -350,6 +351,17 @@ namespace Mivoza.Pdf.Transforms
         protected override void CleanUp()
         {
             PdfCosDictionary resources = Context.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
+            // a form or pattern transformed within the page leaves the page's state as it is
+            if (transformedStreams.Count > 0)
+            {
+                return;
+            }
+
+            isFirstOperator = true;
+            strokeColorSpaces.Clear();
+            strokeColorSpaces.Add(new PdfGrayColorSpace());
+            fillColorSpaces.Clear();
+            fillColorSpaces.Add(new PdfGrayColorSpace());
         }
 
         private PdfCosStream ConvertImage(PdfCosStream image, PdfColorSpace colorSpace, bool compress)
@@ -390,6 +402,10 @@ namespace Mivoza.Pdf.Transforms
             {
 
                 PdfVisualImage visualImage = PdfImageDecoder.UncheckDeployment(image, true);
+                if (visualImage.BitsPerComponent != 8)
+                {
+                    return image;
+                }
                 image = ConvertImageToCmyk(visualImage, compress);
                 image[PdfNames.SMask] = mask;
             }
