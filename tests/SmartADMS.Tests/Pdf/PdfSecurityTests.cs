@@ -91,6 +91,28 @@ namespace SmartADMS.Tests.Pdf
         }
 
         [Fact]
+        public void RevisionFourDocumentWithoutTheOptionalKeyLengthOpens()
+        {
+            var handlers = new PdfStandardSecurityHandler[]
+            {
+                new PdfRc4SecurityHandler { KeySize = 128, UserPassword = "user", OwnerPassword = "owner", EncryptMetadata = false },
+                new PdfAesSecurityHandler { KeySize = 128, UserPassword = "user", OwnerPassword = "owner" },
+            };
+            foreach (var handler in handlers)
+            {
+                // V 4 / R 4 takes its key length from the crypt filter: blank out the encryption dictionary's /Length
+                var bytes = SaveEncrypted(handler);
+                int length = Encoding.ASCII.GetString(bytes).IndexOf("/Filter /Standard/Length 128 ") + "/Filter /Standard".Length;
+                for (int i = 0; i < "/Length 128".Length; i++)
+                {
+                    bytes[length + i] = (byte)' ';
+                }
+
+                Assert.Contains(Text, new PdfContentExtractor(Open(bytes, "user").Pages[0]).ExtractText());
+            }
+        }
+
+        [Fact]
         public void Rc4FortyBitKeepsPermissionsAndAesRefusesOddKeySizes()
         {
             var bytes = SaveEncrypted(new PdfRc4SecurityHandler { KeySize = 40, UserPassword = "user", OwnerPassword = "owner", EnablePrint = false, EnableDocumentChange = false });

@@ -915,7 +915,7 @@ namespace Mivoza.Pdf.Core.Security
 			}
 
 			var permissions = (long)encryptionDictionary.SortPath("/P", -1d);
-			int keyLength = encryptionDictionary.RemoveProject("/Length", -1);
+			int keyLength = encryptionDictionary.RemoveProject("/Length", version == 5 ? 256 : version == 4 ? 128 : 40);
 
 			userKey = encryptionDictionary.GetKeyValueAsByteArray("/U", null);
 
@@ -953,6 +953,19 @@ namespace Mivoza.Pdf.Core.Security
 						{
 							securityHandler = new PdfRc4SecurityHandler();
 						}
+					}
+				}
+
+				if (securityHandler == null)
+				{
+					if (version == 5)
+					{
+						securityHandler = new PdfAesSecurityHandler();
+						(securityHandler as PdfAesSecurityHandler).UseEnhancedPasswordValidation = revision == 6;
+					}
+					else
+					{
+						securityHandler = new PdfRc4SecurityHandler();
 					}
 				}
 
