@@ -94,6 +94,20 @@ namespace SmartADMS.Tests.Pdf
         }
 
         [Fact]
+        public void ChainedActionReplacedInALoadedDocumentIsSaved()
+        {
+            var document = ThreePages();
+            document.OpenAction = new PdfJavaScriptAction { Script = "app.alert('Ticket 4711');" };
+            document.OpenAction.Actions = new PdfActionCollection { new PdfNamedAction { NamedAction = PdfActionName.LastPage } };
+
+            var read = PdfDocumentTests.Reload(document);
+            read.OpenAction.Actions[0] = new PdfNamedAction { NamedAction = PdfActionName.FirstPage };
+
+            var readAgain = PdfDocumentTests.Reload(read);
+            Assert.Equal(PdfActionName.FirstPage, Assert.IsType<PdfNamedAction>(Assert.Single(readAgain.OpenAction.Actions)).NamedAction);
+        }
+
+        [Fact]
         public void OpenActionOfALoadedDocumentPointsAtItsPage()
         {
             var document = ThreePages();

@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Actions
 				PdfCosDictionary cosAction = cosArray [i] as PdfCosDictionary;
 				if (cosAction != null) {
 					PdfAction newItem = PdfAction.CreateAction (cosAction);
-					base.InsertItem (i, newItem);
+					base.InsertItem (this.Count, newItem);
 				}
 				i++;
 			}
@@ -44,7 +44,13 @@ namespace Mivoza.Pdf.Actions
 
 		protected override void SetItem (int index, PdfAction action)
 		{
+			PdfAction oldAction = this [index];
 			base.SetItem (index, action);
+			int pos = this.cosArray.IndexOf (oldAction.CosAction);
+			if (pos != -1) {
+				this.cosArray.Remove (oldAction.CosAction);
+				this.cosArray.Insert (pos, action.CosAction);
+			}
 		}
 
 		protected override void RemoveItem (int index)
