@@ -43,6 +43,8 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     if (stream.Peek() != 0)
                         stream.WriteByte(alpha);
+                    else
+                        stream.WriteByte(0);
                     index++;
                 }
 
