@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.Forms
       }
       set
       {
-        if (this.exportValue == null || this.exportValue.Length == 0)
+        if (value == null || value.Length == 0)
           throw new ArgumentException("ExportValue cannot be null or an empty string for a check widget.");
         if (this.optionIndex == -1)
         {
