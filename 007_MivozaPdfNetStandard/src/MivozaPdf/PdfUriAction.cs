@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Services
 
         public static double ReadFixed(System.IO.Stream stream, byte[] buffer)
         {
-            return (float)ReadUInt(stream, buffer) / 65536f;
+            return ReadInt(stream, buffer) / 65536.0;
         }
 
         public static ushort ReadUShort(System.IO.Stream stream, byte[] buffer)
