@@ -23,6 +23,7 @@ namespace Mivoza.Pdf.NetStandard
 		private bool m_documentTrailerLoaded;
 
 		private List<PdfCosStream> m_trailers;
+		private HashSet<long> m_parsedXrefOffsets = new HashSet<long>();
 		private PluginManager m_catalog;
 
 		private PdfCosDictionary m_ocProperties;
@@ -1220,6 +1221,11 @@ namespace Mivoza.Pdf.NetStandard
 		/// </summary>
 		internal bool TestQueue(byte[] parsingBuffer, long trailerOffset)
 		{
+			// a section that was already parsed is not parsed again
+			if (!this.m_parsedXrefOffsets.Add(trailerOffset))
+			{
+				return true;
+			}
 			if (this.JoinTreeNode(parsingBuffer, trailerOffset))
 			{
 				// Get XRefStm property for it indirectly references XRef stream
