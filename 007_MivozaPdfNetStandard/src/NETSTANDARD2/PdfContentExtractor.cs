@@ -742,7 +742,7 @@ namespace Mivoza.Pdf.Content
                     text = text.ToLower();
                 }
 
-                int k = buffer.IndexOf(text);
+                int k = text.Length == 0 ? -1 : buffer.IndexOf(text);
                 bool c;
 
                 while (k != -1)
