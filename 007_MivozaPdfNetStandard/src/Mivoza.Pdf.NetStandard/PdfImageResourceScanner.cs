@@ -12,6 +12,7 @@ namespace Mivoza.Pdf.NetStandard
   {
     bool includeInlineImages;
     List<PdfVisualImage> _images;
+    HashSet<PdfCosStream> _activeForms = new HashSet<PdfCosStream>();
 
     internal PdfImageResourceScanner()
     {
@@ -118,7 +119,7 @@ namespace Mivoza.Pdf.NetStandard
 
             _images.Add(image);
           }
-          else if (subType == "/Form")
+          else if (subType == "/Form" && _activeForms.Add(xobject))
           {
             PdfCosArray matrix = xobject[PdfNames.Matrix] as PdfCosArray;
             if (matrix != null)
@@ -133,8 +134,10 @@ namespace Mivoza.Pdf.NetStandard
             
             contentParser.Context = xobject;
             contentParser.IncludeInlineImages = includeInlineImages;
+            contentParser._activeForms = _activeForms;
             contentParser.ParseContent(xobject.DecodedStream, false, true);
             xobject[PdfNames.Parent] = null;
+            _activeForms.Remove(xobject);
 
             for (int i = 0; i < contentParser._images.Count; i++)
             {

@@ -14,6 +14,7 @@ namespace Mivoza.Pdf.NetStandard
         private bool mUsesDeviceRgb;
         private bool mUsesDeviceCmyk;
         private bool mUsesDeviceGray;
+        private HashSet<PdfCosStream> mActiveForms = new HashSet<PdfCosStream>();
 
         internal DeviceColorSpaceScanner()
         {
@@ -43,12 +44,21 @@ namespace Mivoza.Pdf.NetStandard
                 if (xobject != null)
                 {
                     string subtype = xobject.FreeView("/Subtype", "");
-                    if (subtype == "/Form")
+                    if (subtype == "/Form" && !this.mActiveForms.Contains(xobject))
                     {
                         DeviceColorSpaceScanner loader = new DeviceColorSpaceScanner();
+                        loader.mActiveForms = this.mActiveForms;
+                        this.mActiveForms.Add(xobject);
                         xobject[PdfNames.Parent] = context as PdfCosDictionary;
                         loader.Context = xobject;
-                        loader.ParseContent(xobject.DecodedStream, false, true);
+                        try
+                        {
+                            loader.ParseContent(xobject.DecodedStream, false, true);
+                        }
+                        finally
+                        {
+                            this.mActiveForms.Remove(xobject);
+                        }
                         xobject[PdfNames.Parent] = null;
                         this.mUsesDeviceRgb = this.mUsesDeviceRgb || loader.UsesDeviceRgb;
                         this.mUsesDeviceCmyk = this.mUsesDeviceCmyk || loader.UsesDeviceCmyk;

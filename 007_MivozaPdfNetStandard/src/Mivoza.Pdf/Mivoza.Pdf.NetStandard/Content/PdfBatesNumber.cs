@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Mivoza.Pdf.Core;
 using Mivoza.Pdf.Core.Cos;
 using Mivoza.Pdf.Graphics;
@@ -123,7 +124,7 @@ namespace Mivoza.Pdf.Content
 		public static void RemoveBatesNumber(PdfPage page)
 		{
 			RemoveBatesNumberContent(page);
-			RemoveBatesNumberPieceInfo(page.CosDictionary);
+			RemoveBatesNumberPieceInfo(page.CosDictionary, new HashSet<PdfCosDictionary>());
 		}
 
 		private static void RemoveBatesNumberContent(PdfPage page)
@@ -225,8 +226,13 @@ namespace Mivoza.Pdf.Content
 			}
 		}
 
-        private static void RemoveBatesNumberPieceInfo(PdfCosDictionary dictionary)
+        private static void RemoveBatesNumberPieceInfo(PdfCosDictionary dictionary, HashSet<PdfCosDictionary> visited)
         {
+            if (!visited.Add(dictionary))
+            {
+                return;
+            }
+
             PdfCosDictionary props = dictionary[PdfNames.PieceInfo] as PdfCosDictionary;
 
             if (props != null)
@@ -257,7 +263,7 @@ namespace Mivoza.Pdf.Content
                         PdfCosDictionary obj = xObjects[key] as PdfCosDictionary;
                         if (obj != null && obj.FreeView("/Subtype", "") == "/Form")
                         {
-                            RemoveBatesNumberPieceInfo(obj);
+                            RemoveBatesNumberPieceInfo(obj, visited);
                         }
                     }
                 }
