@@ -245,7 +245,7 @@ namespace Mivoza.Pdf.Forms
             PdfCosArray mergeStreams = this.acroForm[PdfNames.Fields] as PdfCosArray;
 
             // set parent
-            for (int i = 0; i < mergeStreams.Length; i++)
+            for (int i = 0; mergeStreams != null && i < mergeStreams.Length; i++)
             {
                 PdfCosDictionary field = mergeStreams[i] as PdfCosDictionary;
                 if (field != null)
@@ -294,7 +294,10 @@ namespace Mivoza.Pdf.Forms
 
             mergeStreams = this.acroForm[PdfNames.Fields] as PdfCosArray;
             Dictionary<PdfCosDictionary, bool> writtenIndirectObjects = new Dictionary<PdfCosDictionary, bool>();
-            ReplaceRegistry(mergeStreams, false, writtenIndirectObjects);
+            if (mergeStreams != null)
+            {
+                ReplaceRegistry(mergeStreams, false, writtenIndirectObjects);
+            }
         }
 
         // A loaded page holds a copy of the widget read from the same object: the field's widget takes its place.
