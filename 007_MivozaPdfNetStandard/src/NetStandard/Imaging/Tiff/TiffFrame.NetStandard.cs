@@ -173,7 +173,7 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			if (this.windowEnabled.ContainsKey(DatabaseScope.colorHeader) && this.windowEnabled.ContainsKey(DatabaseScope.keywordsMap))
 			{
-				AssemblyToken stripOffsets = this.windowEnabled[DatabaseScope.urlHandle];
+				AssemblyToken stripOffsets = this.windowEnabled[DatabaseScope.colorHeader];
 				uint[] segmentOffsets = new uint[stripOffsets.OrderQueue];
 				if (segmentOffsets.Length == 1)
 				{
@@ -195,7 +195,7 @@ namespace Mivoza.Pdf.NetStandard
 					}
 				}
 
-				AssemblyToken stripByteCounts = this.windowEnabled[DatabaseScope.childVersion];
+				AssemblyToken stripByteCounts = this.windowEnabled[DatabaseScope.keywordsMap];
 				uint[] segmentSizes = new uint[stripByteCounts.OrderQueue];
 				if (segmentSizes.Length == 1)
 				{
@@ -831,6 +831,10 @@ namespace Mivoza.Pdf.NetStandard
 							if (this.containerCollection != null)
 							{
 								count = 0;
+								if (pixelBuffer.Length < bufferLength)
+								{
+									pixelBuffer = new byte[bufferLength];
+								}
 								for (int i = 0; i < bufferLength; i += 4)
 								{
 									pixelBuffer[count++] = bufferTemp[i];
@@ -911,7 +915,7 @@ namespace Mivoza.Pdf.NetStandard
 					MemoryStream memStream = new MemoryStream(buffer);
 					PdfMemoryStream pdfMemStream = new PdfMemoryStream(8388608);
 					ActionStack method = new ActionStack(null, true);
-					int[] previousPixel = new int[4];
+					int[] previousPixel = new int[5];
 					int pixelCount = 0, sampleIndex = 0;
 					int colorComponentCount = 1;
 					switch (this.colorLength)
@@ -931,7 +935,7 @@ namespace Mivoza.Pdf.NetStandard
 					colorMode.BuildIcon.OrderPartition((int)height, 0);
 					for (int j = 0; j < this.propStoreInitialized.Length; j++)
 					{
-						previousPixel[0] = previousPixel[1] = previousPixel[2] = previousPixel[3] = 0;
+						Array.Clear(previousPixel, 0, previousPixel.Length);
 						pixelCount = 0; sampleIndex = 0;
 						method.OrderQueue(null, true);
 						method.SplitNetwork();
@@ -961,7 +965,7 @@ namespace Mivoza.Pdf.NetStandard
 									pixelCount %= width * colorComponentCount;
 									if (pixelCount == 0)
 									{
-										previousPixel[0] = previousPixel[1] = previousPixel[2] = previousPixel[3] = 0;
+										Array.Clear(previousPixel, 0, previousPixel.Length);
 										pixelCount = 0;
 										sampleIndex = 0;
 									}
@@ -1097,6 +1101,10 @@ namespace Mivoza.Pdf.NetStandard
 							bufferLength = nativeStream.Position;
 
 							count = 0;
+							if (maskBuffer.Length < bufferLength / 4)
+							{
+								maskBuffer = new byte[bufferLength / 4];
+							}
 							for (int i = 0; i < bufferLength; i += 4)
 							{
 								if (i + 3 < bufferLength)
