@@ -1,3 +1,4 @@
+using System.Linq;
 using Mivoza.Pdf.NetStandard;
 
 namespace Mivoza.Pdf.Core.Cos
@@ -141,12 +142,15 @@ namespace Mivoza.Pdf.Core.Cos
 
             if (typedObjectToMatch == null) return false;
 
-            return (typedObjectToMatch.Value == this.Value);
+            return (typedObjectToMatch.Value == this.Value)
+                && (typedObjectToMatch.BinaryValue == null
+                    ? this.binaryValue == null
+                    : this.binaryValue != null && typedObjectToMatch.BinaryValue.SequenceEqual(this.binaryValue));
         }
 
         internal override PdfCosObject DeployEditor()
         {
-            return new PdfCosString(this.value);
+            return new PdfCosString(this.value) { binaryValue = this.binaryValue == null ? null : (byte[])this.binaryValue.Clone() };
         }
     }
 }
