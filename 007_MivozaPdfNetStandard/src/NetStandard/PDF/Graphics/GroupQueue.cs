@@ -121,6 +121,7 @@ namespace Mivoza.Pdf.NetStandard
             this.SelectPath = decoder.Width;
             this.TestQueue = decoder.Height;
             this.JoinTreeNode = decoder.ComponentCount;
+            this.HideReference = decoder.HasAdobeMarker;
 
             PdfArgbStream argbStream = output as PdfArgbStream;
             if (!argb || argbStream == null)
@@ -148,7 +149,7 @@ namespace Mivoza.Pdf.NetStandard
                 else
                 {
                     int c = samples[i * 4], m = samples[i * 4 + 1], y = samples[i * 4 + 2], k = samples[i * 4 + 3];
-                    if (this.invertCmyk)
+                    if (this.invertCmyk && this.HideReference)
                     {
                         c = 255 - c;
                         m = 255 - m;

@@ -43,6 +43,11 @@ namespace Mivoza.Pdf.NetStandard
             get { return this.components == null ? 0 : this.components.Length; }
         }
 
+        internal bool HasAdobeMarker
+        {
+            get { return this.adobeTransform >= 0; }
+        }
+
         /// <summary>
         /// Reads and entropy-decodes the whole file.
         /// </summary>
