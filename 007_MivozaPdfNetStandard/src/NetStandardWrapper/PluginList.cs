@@ -252,6 +252,7 @@ namespace Mivoza.Pdf.NetStandard
             };
 
             private readonly Stream stream;
+            private readonly List<int> pending = new List<int>();
             private int current;
             private int count;
             private bool end;
@@ -265,6 +266,11 @@ namespace Mivoza.Pdf.NetStandard
             {
                 get
                 {
+                    if (this.pending.Count > 0)
+                    {
+                        return false;
+                    }
+
                     if (this.count == 0 && !this.end)
                     {
                         int b = this.stream.ReadByte();
@@ -285,6 +291,13 @@ namespace Mivoza.Pdf.NetStandard
 
             internal int ReadBit()
             {
+                if (this.pending.Count > 0)
+                {
+                    int pendingBit = this.pending[0];
+                    this.pending.RemoveAt(0);
+                    return pendingBit;
+                }
+
                 if (this.count == 0)
                 {
                     int b = this.stream.ReadByte();
@@ -342,7 +355,14 @@ namespace Mivoza.Pdf.NetStandard
                     return false;
                 }
 
-                throw new PdfInvalidDataException("CCITT data: cannot look ahead for EOL in a stream that cannot seek.");
+                List<int> read = new List<int>(new int[zeros]);
+                if (bit == 1)
+                {
+                    read.Add(1);
+                }
+
+                this.pending.InsertRange(0, read);
+                return false;
             }
 
             /// <summary>
