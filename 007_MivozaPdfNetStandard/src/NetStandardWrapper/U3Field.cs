@@ -620,7 +620,10 @@ namespace Mivoza.Pdf.NetStandard
                         break;
                 }
 
-                output.Write(unfilteredLine, 0, scanLineLength);
+                if (filterType != -1)
+                {
+                    output.Write(unfilteredLine, 0, scanLineLength);
+                }
                 if (count < scanLineLength)
                 {
                     rowAvailable = false;
