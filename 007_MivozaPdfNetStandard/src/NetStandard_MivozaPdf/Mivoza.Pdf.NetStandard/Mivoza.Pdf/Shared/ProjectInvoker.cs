@@ -472,7 +472,7 @@ namespace Mivoza.Pdf.NetStandard
         internal int JoinQueue(byte[] propStoreID)
         {
             int a = 0;
-            int b = 0; // strings end pointer
+            int b = -1; // strings end pointer
             int c = 1; // parentheses indentation level
             int d = 0; // octal character value
             int e = 0; // value being read
@@ -596,14 +596,31 @@ namespace Mivoza.Pdf.NetStandard
                 }
             }
 
-            return b;
+            // the string is longer than the buffer: skip the rest of it
+            while (b < 0 && c > 0 && (e = this.propStoreID.ReadByte()) != -1)
+            {
+                if (e == '\\')
+                {
+                    this.propStoreID.ReadByte();
+                }
+                else if (e == '(')
+                {
+                    c++;
+                }
+                else if (e == ')')
+                {
+                    c--;
+                }
+            }
+
+            return b < 0 ? a : b;
         }
 
         internal int SplitNetwork(byte[] propStoreID)
         {
             // index to the first available byte in the buffer
             int a = 0;
-            int b = 0;
+            int b = -1;
             bool c = false;
             int d = 0;
 
@@ -667,7 +684,14 @@ namespace Mivoza.Pdf.NetStandard
                 }
             }
 
-            return b;
+            // the string is longer than the buffer: skip the rest of it
+            int last = 0;
+            while (b < 0 && last != -1 && last != '>')
+            {
+                last = this.propStoreID.ReadByte();
+            }
+
+            return b < 0 ? a : b;
         }
 
         internal int BuildIcon(byte[] propStoreID, out DatabaseTree keywordsList)
