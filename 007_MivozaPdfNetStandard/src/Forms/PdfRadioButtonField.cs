@@ -321,12 +321,12 @@ namespace Mivoza.Pdf.Forms
             }
             else if (fieldData.ReplaceRegistry != long.MaxValue)
             {
-                NoToggleToOff = (fieldData.ReplaceRegistry & NoToggleToOffFlag) == NoToggleToOffFlag;
+                NoToggleToOff = NoToggleToOff || (fieldData.ReplaceRegistry & NoToggleToOffFlag) == NoToggleToOffFlag;
             }
 
             if (fieldData.NavigateImage != long.MaxValue)
             {
-                NoToggleToOff = ((fieldData.NavigateImage & NoToggleToOffFlag) == NoToggleToOffFlag) ? false : true;
+                NoToggleToOff = ((fieldData.NavigateImage & NoToggleToOffFlag) == NoToggleToOffFlag) ? false : NoToggleToOff;
             }
         }
 

@@ -153,18 +153,18 @@ namespace Mivoza.Pdf.Forms
             }
             else if (settings.ReplaceRegistry != long.MaxValue)
             {
-                Editable = (settings.ReplaceRegistry & (1 << 18)) == (1 << 18);
-                Sort = (settings.ReplaceRegistry & (1 << 19)) == (1 << 19);
-                EnableSpellCheck = ((settings.ReplaceRegistry & (1 << 22)) != (1 << 22));
-                CommitOnSelectionChange = (settings.ReplaceRegistry & (1 << 26)) == (1 << 26);
+                Editable = Editable || (settings.ReplaceRegistry & (1 << 18)) == (1 << 18);
+                Sort = Sort || (settings.ReplaceRegistry & (1 << 19)) == (1 << 19);
+                EnableSpellCheck = EnableSpellCheck && ((settings.ReplaceRegistry & (1 << 22)) != (1 << 22));
+                CommitOnSelectionChange = CommitOnSelectionChange || (settings.ReplaceRegistry & (1 << 26)) == (1 << 26);
             }
 
             if (settings.NavigateImage != long.MaxValue)
             {
-                Editable = !((settings.NavigateImage & (1 << 18)) == (1 << 18));
-                Sort = !((settings.NavigateImage & (1 << 19)) == (1 << 19));
-                EnableSpellCheck = (settings.NavigateImage & (1 << 22)) == (1 << 22);
-                CommitOnSelectionChange = !((settings.NavigateImage & (1 << 26)) == (1 << 26));
+                Editable = Editable && !((settings.NavigateImage & (1 << 18)) == (1 << 18));
+                Sort = Sort && !((settings.NavigateImage & (1 << 19)) == (1 << 19));
+                EnableSpellCheck = EnableSpellCheck || (settings.NavigateImage & (1 << 22)) == (1 << 22);
+                CommitOnSelectionChange = CommitOnSelectionChange && !((settings.NavigateImage & (1 << 26)) == (1 << 26));
             }
         }
 

@@ -712,16 +712,16 @@ namespace Mivoza.Pdf.Forms
             }
             else if (settings.ReplaceRegistry != long.MaxValue)
             {
-                ReadOnly = (settings.ReplaceRegistry & (1 << 0)) == (1 << 0);
-                Required = (settings.ReplaceRegistry & (1 << 1)) == (1 << 1);
-                Export = !((settings.ReplaceRegistry & (1 << 2)) == (1 << 2));
+                ReadOnly = ReadOnly || (settings.ReplaceRegistry & (1 << 0)) == (1 << 0);
+                Required = Required || (settings.ReplaceRegistry & (1 << 1)) == (1 << 1);
+                Export = Export && !((settings.ReplaceRegistry & (1 << 2)) == (1 << 2));
             }
 
             if (settings.NavigateImage != long.MaxValue)
             {
-                ReadOnly = !((settings.NavigateImage & (1 << 0)) == (1 << 0));
-                Required = !((settings.NavigateImage & (1 << 1)) == (1 << 1));
-                Export = (settings.NavigateImage & (1 << 2)) == (1 << 2);
+                ReadOnly = ReadOnly && !((settings.NavigateImage & (1 << 0)) == (1 << 0));
+                Required = Required && !((settings.NavigateImage & (1 << 1)) == (1 << 1));
+                Export = Export || (settings.NavigateImage & (1 << 2)) == (1 << 2);
             }
         }
 
