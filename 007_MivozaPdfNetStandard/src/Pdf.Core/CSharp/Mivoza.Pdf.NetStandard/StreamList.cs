@@ -143,7 +143,7 @@ namespace Mivoza.Pdf.NetStandard
             else if (op == PdfContentStreamOperatorType.BeginText)
             {
                 this._textBegan = true;
-                currentGraphicsState.Tm = new PdfMatrix(currentGraphicsState.CTM);
+                currentGraphicsState.Tm = new PdfMatrix(1, 0, 0, 1, 0, 0);
             }
             else if (op == PdfContentStreamOperatorType.EndText)
             {
