@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Annotations
                     if (NA_i != null)
                     {
                         var node = new Pdf3DNode(NA_i);
-                        this.Add(node);
+                        base.InsertItem(this.Count, node);
                     }
                 }
             }
