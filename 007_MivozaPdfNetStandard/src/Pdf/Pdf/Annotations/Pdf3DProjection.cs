@@ -11,8 +11,8 @@ namespace Mivoza.Pdf.Annotations
         public Pdf3DProjection()
         {
             _map = new PdfCosDictionaryContainer();
-            _map[PdfNames.Subtype] = new PdfCosString("/P");
-            _map[PdfNames.CS] = new PdfCosString("/ANF");
+            _map[PdfNames.Subtype] = PdfNames.GetMatchingName("/P");
+            _map[PdfNames.CS] = PdfNames.GetMatchingName("/ANF");
             _map[PdfNames.FOV] = new PdfCosNumber(90);
         }
 
@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 var subType = value == Pdf3DProjectionType.Orthographic ? "/O" : "/P";
-                _map[PdfNames.Subtype] = new PdfCosString(subType);
+                _map[PdfNames.Subtype] = PdfNames.GetMatchingName(subType);
             }
         }
 
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Annotations
             set
             {
                 var subType = value == Pdf3DProjectionClippingStyle.AutomaticNearFar ? "/ANF" : "/XNF";
-                _map[PdfNames.CS] = new PdfCosString(subType);
+                _map[PdfNames.CS] = PdfNames.GetMatchingName(subType);
             }
         }
 
