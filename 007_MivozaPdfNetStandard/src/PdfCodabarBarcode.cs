@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Graphics {
             previousGenerator['.'] = new Mivoza.Pdf.NetStandard.FileCollection('.', 0, new byte[] { 2, 1, 2, 1, 2, 1, 1 });
             previousGenerator['+'] = new Mivoza.Pdf.NetStandard.FileCollection('+', 0, new byte[] { 1, 1, 2, 1, 2, 1, 2 });
             previousGenerator['A'] = new Mivoza.Pdf.NetStandard.FileCollection('A', 0, new byte[] { 1, 1, 2, 2, 1, 2, 1 });
-            previousGenerator['B'] = new Mivoza.Pdf.NetStandard.FileCollection('B', 0, new byte[] { 1, 1, 1, 2, 1, 2, 2 });
+            previousGenerator['B'] = new Mivoza.Pdf.NetStandard.FileCollection('B', 0, new byte[] { 1, 2, 1, 2, 1, 1, 2 });
         }
     }
 }
