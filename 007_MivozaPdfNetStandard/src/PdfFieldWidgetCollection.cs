@@ -101,11 +101,13 @@ namespace Mivoza.Pdf.Forms
 
 		protected override void SetItem(int index, PdfFieldWidget newItem)
 		{
-			this.Items[index].Field = null;
+			if (this.Items[index] == newItem)
+			{
+				return;
+			}
 
-			base.SetItem(index, newItem);
-
-			newItem.Field = field;
+			InsertItem(index + 1, newItem);
+			RemoveItem(index);
 		}
 
 		protected override void RemoveItem(int index)
@@ -128,6 +130,11 @@ namespace Mivoza.Pdf.Forms
 
 		protected override void ClearItems()
 		{
+			while (this.Count > 0)
+			{
+				RemoveItem(this.Count - 1);
+			}
+
 			base.ClearItems();
 		}
 	}
