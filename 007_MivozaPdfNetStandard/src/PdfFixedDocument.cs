@@ -2029,7 +2029,7 @@ namespace Mivoza.Pdf
             {
                 this.optionalContentProperties = new PdfOptionalContentProperties(oc);
 
-                for (int i = 0; i < this.pages.Count; ++i)
+                for (int i = 0; (this.pages != null) && (i < this.pages.Count); ++i)
                 {
                     PdfCosDictionary resources = (this.pages[i].CosDictionary)[PdfNames.Resources] as PdfCosDictionary;
 

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Content;
@@ -63,6 +64,17 @@ namespace SmartADMS.Tests.Pdf
             var groups = PdfDocumentTests.Reload(read).Pages[0].OptionalContentGroups;
             Assert.Equal(PdfOptionalContentGroupDefaultState.Off, groups[0].DefaultState);
             Assert.Equal(PdfOptionalContentGroupDefaultState.On, groups[1].DefaultState);
+        }
+
+        [Fact]
+        public void TheDisplayTreeIsReadWhenThePagesAreNotLoaded()
+        {
+            var stream = new MemoryStream();
+            Layered().Save(stream);
+            stream.Position = 0;
+
+            var read = new PdfFixedDocument(stream, new PdfDocumentFeatures { EnablePages = false });
+            Assert.Equal("Ticket layers", Assert.Single(read.OptionalContentProperties.DisplayTree.Nodes).Label);
         }
 
         [Fact]
