@@ -495,6 +495,13 @@ namespace Mivoza.Pdf.FlowDocument
         /// <returns>Available space width and height.</returns>
         public PdfSize GetAvailableSpace()
         {
+            if (pdfPage == null)
+            {
+                PdfFlowPageDefaults defaults = new PdfFlowPageDefaults(documentDefaults.PageDefaults);
+                return new PdfSize(defaults.Width - defaults.Margins.Left - defaults.Margins.Right,
+                    defaults.Height - defaults.Margins.Top - defaults.Margins.Bottom);
+            }
+
             return new PdfSize(AvailableWidth, AvailableHeight);
         }
 
