@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Graphics
                 int last = propStoreID.RemoveProject("/LastChar", 255);
 
                 urlHandle = new double[256];
-                for (int i = offset; i <= last; i++)
+                for (int i = offset; i <= last && i < urlHandle.Length && i - offset < direct.Length; i++)
                 {
                     urlHandle[i] = direct[i - offset];
                 }
