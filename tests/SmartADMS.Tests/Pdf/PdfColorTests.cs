@@ -4,6 +4,7 @@ using System.Text;
 using Mivoza.Pdf;
 using Mivoza.Pdf.Content;
 using Mivoza.Pdf.Graphics;
+using Mivoza.Pdf.PdfFunctions;
 using Xunit;
 
 namespace SmartADMS.Tests.Pdf
@@ -176,6 +177,18 @@ namespace SmartADMS.Tests.Pdf
             }
             // the indexed colour is its table's second entry
             PdfGraphicsTests.AssertRgb(colors[2].ToRgbColor(), 0, 0, 255);
+        }
+
+        [Fact]
+        public void SeparationColourWithAPostScriptTintTransformBecomesItsAlternateColour()
+        {
+            var space = new PdfSeparationColorSpace
+            {
+                Colorant = "Haul Red",
+                AlternateColorSpace = new PdfRgbColorSpace(),
+                TintTransform = new PdfPostScriptFunction(Encoding.ASCII.GetBytes("{ 0 0 }")) { Domain = new double[] { 0, 1 }, Range = new double[] { 0, 1, 0, 1, 0, 1 } },
+            };
+            PdfGraphicsTests.AssertRgb(new PdfSeparationColor(space) { Tint = 1 }.ToRgbColor(), 255, 0, 0);
         }
     }
 }

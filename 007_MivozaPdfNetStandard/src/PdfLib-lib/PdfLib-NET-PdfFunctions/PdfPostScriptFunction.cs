@@ -122,6 +122,7 @@ namespace Mivoza.Pdf.PdfFunctions
                 value = input[i] > domain[2 * i + 1] ? domain[2 * i + 1] : input[i] < domain[2 * i] ? domain[2 * i] : input[i];
                 stack.PushNumber(value);
             }
+            ParseProgram();
             Execute(stack, 0);
             for (i = (outputCount - 1); i >= 0; i--)
             {
@@ -348,7 +349,7 @@ namespace Mivoza.Pdf.PdfFunctions
                                 stack.PushNumber(Math.Cos((numA * Math.PI) / 180));
                                 break;
                             case "cvi":
-                                stack.PushNumber(stack.PopNumber());
+                                stack.PushNumber((int)stack.PopNumber());
                                 break;
                             case "cvr":
                                 stack.PushNumber(stack.PopNumber());
