@@ -1145,6 +1145,10 @@ namespace Mivoza.Pdf.Core {
                 {
                     writerStream.ClosePciture[writerStream.ClosePciture.Length - 1] = startXref;
                     trailerDictionaryNew = GetXrefStreamPart(writerStream);
+                    if (m_encrypt != null)
+                    {
+                        trailerDictionaryNew[PdfNames.Encrypt] = m_encrypt;
+                    }
                 }
 
                 trailerDictionaryNew[PdfNames.Root] = m_catalog;
