@@ -443,6 +443,15 @@ namespace Mivoza.Pdf.Graphics
                     {
                         hexString.Append(spacing);
                     }
+                    if (fontFile == null)
+                    {
+                        byte[] encoded = encoding.OrderQueue(text[index].ToString());
+                        for (int position = 0; position < encoded.Length; position++)
+                        {
+                            hexString.AppendFormat(CultureInfo.InvariantCulture, "{0:X02}", encoded[position]);
+                        }
+                        continue;
+                    }
                     int glyph = fontFile.NavigateControl((int)text[index]);
                     if (glyph == -1)
                     {
