@@ -160,26 +160,26 @@ namespace Mivoza.Pdf.Graphics
 		public override void ConvertToRgb(double[] color, int colorOffset, byte[] rgb, int rgbOffset)
 		{
 			byte[] rgbColors;
-			if (rgbStore.ContainsKey(color[0]))
+			if (rgbStore.ContainsKey(color[colorOffset]))
 			{
-				rgbColors = rgbStore[color[0]];
+				rgbColors = rgbStore[color[colorOffset]];
 				rgb[rgbOffset] = rgbColors[0];
 				rgb[rgbOffset + 1] = rgbColors[1];
 				rgb[rgbOffset + 2] = rgbColors[2];
 				return;
 			}
 			byte[] rgbColors2 = new byte[3];
-			double[] tempColorValues = tintTransform.Calculate(color);
+			double[] tempColorValues = tintTransform.Calculate(new double[] { color[colorOffset] });
 			alternateColorSpace.ConvertToRgb(tempColorValues, 0, rgb, rgbOffset);
 			rgbColors2[0] = rgb[rgbOffset];
 			rgbColors2[1] = rgb[rgbOffset + 1];
 			rgbColors2[2] = rgb[rgbOffset + 2];
-			rgbStore[color[0]] = rgbColors2;
+			rgbStore[color[colorOffset]] = rgbColors2;
 		}
 
 		internal override void GenerateLine(double[] colorValues, int colorOffset, double[] grayValues, int grayOffset)
 		{
-			double[] tempColorValues = tintTransform.Calculate(colorValues);
+			double[] tempColorValues = tintTransform.Calculate(new double[] { colorValues[colorOffset] });
 			alternateColorSpace.GenerateLine(tempColorValues, 0, grayValues, grayOffset);
 		}
 
