@@ -273,7 +273,7 @@ namespace Mivoza.Pdf.Spatial
         {
             get
             {
-                return cosNumberFormat.ClearImage("/O", false);
+                return cosNumberFormat.FreeView("/O", "/S") == "/P";
             }
             set
             {
