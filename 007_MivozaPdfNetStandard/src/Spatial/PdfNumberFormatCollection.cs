@@ -52,7 +52,14 @@ namespace Mivoza.Pdf.Spatial
 
         protected override void SetItem(int index, PdfNumberFormat viewport)
         {
+            var oldDictionary = this[index].CosDictionary;
             base.SetItem(index, viewport);
+            int cosIndex = cosNumberFormatCollection.IndexOf(oldDictionary);
+            if (cosIndex != -1)
+            {
+                cosNumberFormatCollection.Remove(oldDictionary);
+                cosNumberFormatCollection.Insert(cosIndex, viewport.CosDictionary);
+            }
         }
 
         protected override void RemoveItem(int index)
