@@ -250,7 +250,7 @@ namespace Mivoza.Pdf.NetStandard
 
                         if (delta != 0)
                         {
-                            currentState.Tlm.Translate((-delta) * currentState.FontSize / (1000), 0);
+                            currentState.Tlm.Translate((-delta) * currentState.FontSize / (1000) * currentState.HorizontalScaling, 0);
                         }
                     }
                 }
@@ -345,7 +345,7 @@ namespace Mivoza.Pdf.NetStandard
 			{
 				delta = widths[widths.Length - 2] + widths[widths.Length - 1];
 			}
-			gs.Tlm.Translate(delta * scale, 0);
+			gs.Tlm.Translate(delta * scale * gs.HorizontalScaling, 0);
 			if (op != null && op.BatchBuildAction != null)
 			{
 				widths = FilterGlyphsByArea(glyphs, op.BatchBuildAction, op.IncludePartialMatches, widths);
