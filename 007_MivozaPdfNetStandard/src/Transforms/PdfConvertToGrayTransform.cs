@@ -286,6 +286,7 @@ namespace Mivoza.Pdf.Transforms
 
                             pdfBeginImageDataOperator.ImageData = (grayScaleStream.DecodedStream as PdfBlockStream).UpdateDirectory();
                             pdfBeginImageDataOperator.ImageDictionary[PdfNames.ColorSpace] = grayScaleStream[PdfNames.ColorSpace];
+                            pdfBeginImageDataOperator.ImageDictionary[PdfNames.Filter] = null;
                         }
                     }
                 }
@@ -314,6 +315,14 @@ namespace Mivoza.Pdf.Transforms
                                     if (colorSpace.Type != PdfColorSpaceType.Gray)
                                     {
                                         PdfCosStream grayScaleStream = ConvertImageToGray(pdfCosStream, colorSpace, true);
+                                        if (pdfCosStream[PdfNames.SMask] != null)
+                                        {
+                                            grayScaleStream[PdfNames.SMask] = pdfCosStream[PdfNames.SMask];
+                                        }
+                                        if (pdfCosStream[PdfNames.Mask] is PdfCosStream)
+                                        {
+                                            grayScaleStream[PdfNames.Mask] = pdfCosStream[PdfNames.Mask];
+                                        }
                                         xObjectDictionary[pdfDisplayImageXObjectOperator.ImageID] = grayScaleStream;
                                     }
                                 }
@@ -359,7 +368,10 @@ namespace Mivoza.Pdf.Transforms
             else
             {
                 PdfVisualImage image = PdfImageDecoder.UncheckDeployment(cosStream, true);
-                cosStream = CreateGrayImageStream(image, isImageMask);
+                if (image.BitsPerComponent == 8)
+                {
+                    cosStream = CreateGrayImageStream(image, isImageMask);
+                }
             }
 
             return cosStream;
