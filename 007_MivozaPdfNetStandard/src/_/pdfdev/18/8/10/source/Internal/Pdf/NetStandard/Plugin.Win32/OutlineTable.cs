@@ -15,6 +15,7 @@ namespace Mivoza.Pdf.NetStandard
     {
         private byte[] copyBuffer;
         private PdfBlockStream outputStream;
+        private HashSet<PdfCosStream> activeForms = new HashSet<PdfCosStream>();
 
         internal OutlineTable()
         {
@@ -658,6 +659,11 @@ namespace Mivoza.Pdf.NetStandard
 
         private void RedactForm(PdfGraphicsState graphicsState, DialogScope dialogScope, PdfCosStream form)
         {
+            if (!this.activeForms.Add(form))
+            {
+                return;
+            }
+
             PdfCosArray matrixArray = form[PdfNames.Matrix] as PdfCosArray;
 
             if (matrixArray != null)
@@ -676,12 +682,15 @@ namespace Mivoza.Pdf.NetStandard
             contentGenerator.Context = formScope;
 
             contentGenerator.FreeView = new PdfBlockStream();
+            contentGenerator.activeForms = this.activeForms;
 
             contentGenerator.ParseContent(form.DecodedStream, true, true);
+            this.activeForms.Remove(form);
 
             contentGenerator.FreeView.Position = 0;
 
             form[PdfNames.Filter] = PdfNames.FlateDecode;
+            form[PdfNames.DecodeParms] = null;
             form.InternalStream = LineType.OrderQueue(contentGenerator.FreeView);
         }
     }
