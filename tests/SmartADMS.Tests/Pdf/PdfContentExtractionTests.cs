@@ -173,6 +173,25 @@ namespace SmartADMS.Tests.Pdf
         }
 
         [Fact]
+        public void RedactingALoadedPageAlsoTakesWhatWasDrawnAfterLoading()
+        {
+            var document = Reload(TwoLines());
+            document.Pages[0].Graphics.DrawString("Driver Acme Smith", new PdfStandardFont(PdfStandardFontFace.Helvetica, 12), new PdfBrush(PdfRgbColor.Black), 50, 300);
+            var redactor = new PdfContentRedactor(document.Pages[0]);
+            redactor.BeginRedaction();
+            foreach (var acme in new PdfContentExtractor(Reload(document).Pages[0]).SearchText("Acme"))
+            {
+                redactor.RedactArea(new PdfVisualRectangle(acme.VisualBounds.Left, acme.VisualBounds.Top, acme.VisualBounds.Width, acme.VisualBounds.Height));
+            }
+            redactor.ApplyRedaction();
+
+            var text = new PdfContentExtractor(Reload(document).Pages[0]).ExtractText();
+            Assert.Contains("Hauler", text);
+            Assert.Contains("Driver", text);
+            Assert.DoesNotContain("Acme", text);
+        }
+
+        [Fact]
         public void RedactingTextShownWithQuoteOperatorsKeepsTheNextLinesInPlace()
         {
             var document = new PdfFixedDocument();

@@ -214,7 +214,8 @@ namespace Mivoza.Pdf.Redaction
                             cosStream.DecodedStream.WriteTo(operatorBuffer);
                             ++operatorCount;
                         }
-                        else if (operatorBuffer.Position > 0)
+
+                        if (operatorBuffer.Position > 0 && (cosStream.ListConnection || arrayIndex == cosArray.Length - 1))
                         {
                             operatorBuffer.Position = 0;
 
@@ -236,11 +237,13 @@ namespace Mivoza.Pdf.Redaction
 
                             cosArray.Insert(operatorIndex, cosStream);
 
+                            arrayIndex = operatorIndex;
+
                             operatorIndex = -1;
 
                             operatorBuffer.SetLength(0);
                         }
-                        else
+                        else if (cosStream.ListConnection)
                         {
                             contentGenerator.FreeView = new PdfBlockStream();
 
