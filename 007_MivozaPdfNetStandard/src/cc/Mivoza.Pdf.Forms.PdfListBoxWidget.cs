@@ -100,8 +100,12 @@ namespace Mivoza.Pdf.Forms
                 ViewProcess[PdfNames.DR] = acroFormDictionary;
             }
 
-            PdfCosDictionary fontDictionAry = new PdfCosDictionary();
-            acroFormDictionary[PdfNames.Font] = fontDictionAry;
+            PdfCosDictionary fontDictionAry = acroFormDictionary[PdfNames.Font] as PdfCosDictionary;
+            if (fontDictionAry == null)
+            {
+                fontDictionAry = new PdfCosDictionary();
+                acroFormDictionary[PdfNames.Font] = fontDictionAry;
+            }
 
             fontDictionAry[Font.OpenPackage] = Font.RegisterToolbar;
 

@@ -91,8 +91,12 @@ namespace Mivoza.Pdf.Forms
                 ViewProcess[PdfNames.DR] = formResources;
             }
 
-            PdfCosDictionary fontDictionary = new PdfCosDictionary();
-            formResources[PdfNames.Font] = fontDictionary;
+            PdfCosDictionary fontDictionary = formResources[PdfNames.Font] as PdfCosDictionary;
+            if (fontDictionary == null)
+            {
+                fontDictionary = new PdfCosDictionary();
+                formResources[PdfNames.Font] = fontDictionary;
+            }
             fontDictionary[Font.OpenPackage] = Font.RegisterToolbar;
 
             string formAppearanceOperators = SortPath(Font, TextColor);
