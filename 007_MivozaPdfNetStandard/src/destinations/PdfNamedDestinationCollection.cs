@@ -119,6 +119,10 @@ namespace Mivoza.Pdf.Destinations
 			if (IndexOf(newItem) == -1)
 			{
 				base.InsertItem(index, newItem);
+				if (m_namedDestinationsDictionary != null && newItem.Name != null)
+				{
+					m_namedDestinationsDictionary[newItem.Name] = newItem;
+				}
 				if (string.IsNullOrEmpty(newItem.Name))
 				{
 					m_namedDestinations.Insert(index * 2, new PdfCosString(DateTime.Now.Ticks.ToString() + Count.ToString()));
@@ -133,14 +137,22 @@ namespace Mivoza.Pdf.Destinations
 
 		protected override void SetItem(int index, PdfNamedDestination newItem)
 		{
+			PdfNamedDestination oldItem = this[index];
 			base.SetItem(index, newItem);
+			ForgetName(oldItem);
+			if (m_namedDestinationsDictionary != null && newItem.Name != null)
+			{
+				m_namedDestinationsDictionary[newItem.Name] = newItem;
+			}
 			m_namedDestinations[index * 2] = newItem.OrderQueue;
 			m_namedDestinations[index * 2 + 1] = newItem.ReduceGroup;
 		}
 
 		protected override void RemoveItem(int index)
 		{
+			PdfNamedDestination oldItem = this[index];
 			base.RemoveItem(index);
+			ForgetName(oldItem);
 			m_namedDestinations.RemoveAt(index * 2 + 1);
 			m_namedDestinations.RemoveAt(index * 2);
 		}
@@ -149,6 +161,20 @@ namespace Mivoza.Pdf.Destinations
 		{
 			m_namedDestinations.Clear();
 			base.ClearItems();
+			if (m_namedDestinationsDictionary != null)
+			{
+				m_namedDestinationsDictionary.Clear();
+			}
+		}
+
+		private void ForgetName(PdfNamedDestination item)
+		{
+			PdfNamedDestination found;
+			if (m_namedDestinationsDictionary != null && item != null && item.Name != null && IndexOf(item) == -1
+				&& m_namedDestinationsDictionary.TryGetValue(item.Name, out found) && found == item)
+			{
+				m_namedDestinationsDictionary.Remove(item.Name);
+			}
 		}
 
 		internal void LoadWindow()
