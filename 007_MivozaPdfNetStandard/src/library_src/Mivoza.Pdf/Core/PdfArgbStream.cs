@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Core
 
             int n = (int)Math.Min(this.data.Length * StorageUnitSize - this.position, count);
 
-            System.Buffer.BlockCopy(this.data, (int)this.position / 4, buffer, offset, n);
+            System.Buffer.BlockCopy(this.data, (int)this.position, buffer, offset, n);
 
             this.position += n;
 
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Core
             if (this.position == this.data.Length * StorageUnitSize)
                 return -1;
 
-            return this.data[this.position++];
+            return System.Buffer.GetByte(this.data, (int)this.position++);
         }
 
         public override void Write(byte[] buffer, int offset, int count)
@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Core
                     break;
 
                 case SeekOrigin.End:
-                    this.position = this.data.Length * StorageUnitSize - offset;
+                    this.position = this.data.Length * StorageUnitSize + offset;
                     break;
             }
 
@@ -132,10 +132,10 @@ namespace Mivoza.Pdf.Core
 
         public override int Peek()
         {
-            if (this.position == this.data.Length)
+            if (this.position == this.data.Length * StorageUnitSize)
                 return -1;
 
-            return this.data[this.position];
+            return System.Buffer.GetByte(this.data, (int)this.position);
         }
 
         public override void WriteTo(Stream stream)
