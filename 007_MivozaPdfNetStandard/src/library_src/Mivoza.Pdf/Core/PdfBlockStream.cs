@@ -237,7 +237,7 @@ namespace Mivoza.Pdf.Core
                     break;
 
                 case SeekOrigin.End:
-                    this.position = this.length - offset;
+                    this.position = this.length + offset;
                     break;
             }
 
