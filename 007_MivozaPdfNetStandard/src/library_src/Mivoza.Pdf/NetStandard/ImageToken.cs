@@ -175,7 +175,7 @@ namespace Mivoza.Pdf.NetStandard
 
                 case SeekOrigin.End:
                     {
-                        this.Position = this.stream.Length - offset;
+                        this.Position = this.stream.Length + offset;
                         break;
                     }
             }
@@ -191,6 +191,8 @@ namespace Mivoza.Pdf.NetStandard
             while (c < bytes.Length && b != -1)
             {
                 b = this.ReadByte();
+                if (b == -1)
+                    break;
                 bytes[c] = (byte)b;
                 c++;
 
@@ -203,8 +205,11 @@ namespace Mivoza.Pdf.NetStandard
                     if (b == '\n')
                     {
                         b = this.ReadByte();
-                        bytes[c] = (byte)b;
-                        c++;
+                        if (c < bytes.Length)
+                        {
+                            bytes[c] = (byte)b;
+                            c++;
+                        }
                     }
                     else
                     {
