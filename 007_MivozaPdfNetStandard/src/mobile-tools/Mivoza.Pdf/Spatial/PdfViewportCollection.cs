@@ -44,7 +44,18 @@ namespace Mivoza.Pdf.Spatial
 
 		protected override void SetItem(int index, PdfViewport viewport)
 		{
+			var oldViewport = this[index];
 			base.SetItem(index, viewport);
+			var cosIndex = cosViewport.IndexOf(oldViewport.ExtractAddin);
+			if (cosIndex != -1)
+			{
+				cosViewport.Remove(oldViewport.ExtractAddin);
+				cosViewport.Insert(cosIndex, viewport.ExtractAddin);
+			}
+			else
+			{
+				cosViewport.Insert(index, viewport.ExtractAddin);
+			}
 		}
 
 		protected override void RemoveItem(int index)
