@@ -411,7 +411,7 @@ namespace Mivoza.Pdf
                 for (int i = 0; i < contents.Length; i++)
                 {
                     PdfCosStream cosStream = contents[i] as PdfCosStream;
-                    if (cosStream.FreeView("/AlraRix:Type", string.Empty) == "/FormFieldsLayer")
+                    if (cosStream != null && cosStream.FreeView("/AlraRix:Type", string.Empty) == "/FormFieldsLayer")
                     {
                         fieldsLayer = cosStream;
                         isNewLayer = false;
@@ -1021,7 +1021,10 @@ namespace Mivoza.Pdf
             this.contentStreamContainer[PdfNames.Resources] = resources; // resources are used by acrobat
             this.contentStreamContainer[PdfNames.Type] = PdfNames.Page; // type is used by acrobat
 
-            this.ProcessImage(resources);
+            if (resources != null)
+            {
+                this.ProcessImage(resources);
+            }
         }
 
         /// <summary>
