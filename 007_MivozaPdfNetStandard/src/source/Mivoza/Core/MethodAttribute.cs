@@ -32,8 +32,11 @@ namespace Mivoza.Pdf.NetStandard
                 }
             }
 
-            kids = new PdfCosArray();
-            propStoreID[PdfNames.Kids] = kids;
+            if (kids == null)
+            {
+                kids = new PdfCosArray();
+                propStoreID[PdfNames.Kids] = kids;
+            }
 
             result = new PdfCosDictionaryContainer();
 
