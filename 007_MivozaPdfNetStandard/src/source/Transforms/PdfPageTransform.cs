@@ -72,7 +72,15 @@ namespace Mivoza.Pdf.Transforms
 			if (contents == null)
 			{
 				contents = new PdfCosArray();
-				contents.Add(this.Context.ContentStreamContainer);
+				PdfCosStream singleStream = this.context.ContentStreamContainer[PdfNames.Contents] as PdfCosStream;
+				if (singleStream != null)
+				{
+					contents.Add(singleStream);
+				}
+				else
+				{
+					contents.Add(this.Context.ContentStreamContainer);
+				}
 			}
 
 			if (contents != null)
