@@ -370,7 +370,7 @@ namespace Mivoza.Pdf.Graphics {
                 }
 
                 if (!string.IsNullOrEmpty(temp)) {
-                    // workarounding issue #249
+                    // a line break ends the line here
                     if (temp[0] == '\r' || temp[0] == '\n')
                         break;
                 }

@@ -1,4 +1,4 @@
-// Stands in for the finger on an Android screen (PLAN §4): the console's commands show, tap, type, toggle, pick,
+// Stands in for the finger on an Android screen: the console's commands show, tap, type, toggle, pick,
 // item, back, answer, scan and quit, run on the Xamarin.Forms main thread. Execute(command) runs one command, waits
 // until the app has settled (or a dialog/scanner waits for the user) and returns what the console prints; tests
 // drive the app in-process through it. RunInteractive reads commands from a reader (stdin) until quit.

@@ -1,4 +1,4 @@
-// Stands in for the Android renderer's interactive parts (PLAN §4): the hooks through which controls and dialogs
+// Stands in for the Android renderer's interactive parts: the hooks through which controls and dialogs
 // of other stand-ins (Acr.UserDialogs, ZXing.Net.Mobile, C1) take part in the text console.
 //
 // How to hook in:

@@ -1,4 +1,4 @@
-// Stands in for Xamarin.Forms' Android renderer: draws the top page as text (PLAN §4) — title, toolbar items, then
+// Stands in for Xamarin.Forms' Android renderer: draws the top page as text — title, toolbar items, then
 // each visible element in tree order, indented, one line each: `[x:Name] Kind: text`. Anonymous layouts and
 // separators (BoxView) are not printed; their children are. ListView rows are printed under the list as their cells
 // show them ("[i] text | text"), with the index `item` takes.

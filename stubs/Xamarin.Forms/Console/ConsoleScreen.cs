@@ -1,4 +1,4 @@
-// Stands in for Xamarin.Forms' Android renderer: the text console of PLAN §4. After each command it prints the top
+// Stands in for Xamarin.Forms' Android renderer: the text console. After each command it prints the top
 // page (title, toolbar items, the visible elements in tree order, indented, `[x:Name] Kind: text`); the commands
 // show/tap/type/toggle/pick/item/back/answer/scan/quit do what a finger does. The hooks for other stand-ins are
 // described at the top of ConsoleHooks.cs.

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.App
 {
-    // Job 18 of PLAN §5: About (Settings toolbar) shows the device (devices.json beside the binaries); "Backup and
+    // About (Settings toolbar) shows the device (devices.json beside the binaries); "Backup and
     // e-mail" mails the database and the settings to the outbox; a double tap on "Device type" with the PIN reads
     // them back; a double tap on "Device ID" with the PIN toggles debug mode. The PIN is the operator's.
     [Collection(PortalServer.Collection)]
@@ -44,7 +44,7 @@ namespace SmartADMS.Tests.App
                     using (var mailed = new SQLite.SQLiteConnection(Path.Combine(mail, "SmartADMS.db3"), SQLite.SQLiteOpenFlags.ReadOnly))
                         Assert.Equal(2, mailed.ExecuteScalar<int>("select count(*) from ProjectInfo"));
 
-                    // the data cleared (job 17), then read back from the backup
+                    // the data cleared, then read back from the backup
                     app.Do("back");
                     app.Do("tap Clear application data");
                     app.Do("answer Yes");

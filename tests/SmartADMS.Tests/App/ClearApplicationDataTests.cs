@@ -5,7 +5,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.App
 {
-    // Job 17 of PLAN §5: "Clear application data" on the Settings page, confirmed, empties the synced tables and resets
+    // "Clear application data" on the Settings page, confirmed, empties the synced tables and resets
     // the credentials and options; it is refused while a ticket is still unsent.
     [Collection(PortalServer.Collection)]
     public class ClearApplicationDataTests : IDisposable

@@ -11,7 +11,7 @@ using SmartApp = com.alvitra.SmartADMS.App;
 
 namespace SmartADMS.Tests.App
 {
-    // Jobs 12 and 13 of PLAN §5: the whole crew clocked in and out from the main page (GPS fix, tracking rows,
+    // The whole crew clocked in and out from the main page (GPS fix, tracking rows,
     // background points while clocked in), and individual crew time for personnel and equipment on ClockInOutView.
     public class CrewTimeTests : IClassFixture<PortalServer>, IDisposable
     {

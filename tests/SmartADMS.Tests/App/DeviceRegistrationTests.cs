@@ -4,7 +4,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.App
 {
-    // Job 4: when the main page first shows with credentials set and the portal reachable, the app sends the device's
+    // When the main page first shows with credentials set and the portal reachable, the app sends the device's
     // hardware (PUT /v1/devices/adms: type, id, app and OS version from the phone, devices.json here).
     [Collection(PortalServer.Collection)]
     public class DeviceRegistrationTests

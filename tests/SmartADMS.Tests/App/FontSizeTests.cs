@@ -7,7 +7,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.App
 {
-    // Job 19 of PLAN §5: the app font size picked on the Settings page sets the sizes the pages are built with.
+    // The app font size picked on the Settings page sets the sizes the pages are built with.
     public class FontSizeTests
     {
         [Fact]

@@ -7,7 +7,7 @@ using SmartApp = com.alvitra.SmartADMS.App;
 
 namespace SmartADMS.Tests.App
 {
-    // Job 14 of PLAN §5: a hauler's phone scans the QR codes of load tickets written on a loader's phone, keeps the
+    // A hauler's phone scans the QR codes of load tickets written on a loader's phone, keeps the
     // ones whose hash matches their Field ID, and marks them delivered.
     public class HaulerModeTests
     {

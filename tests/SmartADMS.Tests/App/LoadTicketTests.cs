@@ -9,7 +9,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.App
 {
-    // Job 6: the main page's "AMMS Ticket" writes a load ticket (truck, hauler, material, quantity, GPS fix, photo),
+    // The main page's "AMMS Ticket" writes a load ticket (truck, hauler, material, quantity, GPS fix, photo),
     // saves it with its PDF (QR code inside) and, with real-time upload on, sends it and its photo to the portal.
     [Collection(PortalServer.Collection)]
     public class LoadTicketTests

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.App
 {
-    // Job 15 of PLAN §5: a ticket's truck, hauler and material picked from their lists (TruckView, ContractorView,
+    // A ticket's truck, hauler and material picked from their lists (TruckView, ContractorView,
     // MaterialView), an unload ticket's disposal site (DisposalView, on "D" devices) and a work order's comment
     // (MyCommentView), each then used by what the page saves.
     [Collection(PortalServer.Collection)]

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.App
 {
-    // Job 16 of PLAN §5: the printer type chosen on the Settings page, printers of that type discovered (devices.json
+    // The printer type chosen on the Settings page, printers of that type discovered (devices.json
     // beside the binaries: Zebra over LinkOS, Rongta among the paired Bluetooth devices), the choice saved.
     public class PrinterChoiceTests
     {

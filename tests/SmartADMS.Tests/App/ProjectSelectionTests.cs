@@ -2,7 +2,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.App
 {
-    // Job 5: the main page's Project row opens the project list; tapping one stores it and the main page follows it
+    // The main page's Project row opens the project list; tapping one stores it and the main page follows it
     // (a project that requires work orders shows the work-order list instead of the ticket row).
     [Collection(PortalServer.Collection)]
     public class ProjectSelectionTests

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.App
 {
-    // Job 9: the main page's "Unsent" bar sends what waits (GPS tracks, work-order statuses and photos, tickets and
+    // The main page's "Unsent" bar sends what waits (GPS tracks, work-order statuses and photos, tickets and
     // their photos), then downloads the hauling work orders and cleans up what is old and sent.
     // A portal of its own (not the shared collection's): the test changes work order 71 there, which other tests read.
     public class SendUnsentDataTests : IClassFixture<PortalServer>

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.App
 {
-    // Job 2: credentials and options entered on the Settings page are stored (Plugin.Settings: <data>/settings.json).
+    // Credentials and options entered on the Settings page are stored (Plugin.Settings: <data>/settings.json).
     [Collection(PortalServer.Collection)]
     public class SettingsTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.App
 {
-    // Job 3: "Sync project data" on the Settings page activates the device (GET /v1/devices/adms) and downloads the
+    // "Sync project data" on the Settings page activates the device (GET /v1/devices/adms) and downloads the
     // projects, materials, disposal sites, trucks, haulers, personnel and equipment into the database.
     [Collection(PortalServer.Collection)]
     public class SyncProjectDataTests

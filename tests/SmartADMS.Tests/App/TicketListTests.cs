@@ -9,7 +9,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.App
 {
-    // Job 8: the main page's "Ticket list" (shown while a ticket waits unsent): a ticket's QR code and its scanned
+    // The main page's "Ticket list" (shown while a ticket waits unsent): a ticket's QR code and its scanned
     // mark, its PDF opened, an unsent ticket edited and deleted, a sent one viewed.
     [Collection(PortalServer.Collection)]
     public class TicketListTests

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.App
 {
-    // Job 7: a ticket printed after it is saved, again from the main page's "Reprint last ticket" and from the ticket
+    // A ticket printed after it is saved, again from the main page's "Reprint last ticket" and from the ticket
     // list, on the printer chosen in the settings: Zebra gets CPCL, Star Micronics and Rongta their ESC commands.
     [Collection(PortalServer.Collection)]
     public class TicketPrintingTests

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.App
 {
-    // Jobs 10 and 11 of PLAN §5: the hauling work orders of a project that requires them (portal project 12),
+    // The hauling work orders of a project that requires them (portal project 12),
     // downloaded by the sync, listed, searched and put on the map; a status, comment and photo saved and sent.
     public class WorkOrderTests : IClassFixture<PortalServer>, IDisposable
     {

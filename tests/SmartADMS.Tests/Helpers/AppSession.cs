@@ -7,7 +7,7 @@ using Xamarin.Forms;
 namespace SmartADMS.Tests
 {
     // Starts the app as Android does (the launcher starts the head's MainLauncher activity) on a fresh data folder,
-    // and drives it with the console commands of PLAN §4. One session at a time: the test assembly runs its tests
+    // and drives it with the console commands. One session at a time: the test assembly runs its tests
     // one after another (TestDataFolder.cs).
     public sealed class AppSession : IDisposable
     {

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.Pdf
 {
-    // Job 39: PDF/A (checked before saving, identified in the XMP metadata).
+    // PDF/A (checked before saving, identified in the XMP metadata).
     public class PdfATests
     {
         // PDF/A allows no standard-14 (unembedded) font, so the page carries shapes only.

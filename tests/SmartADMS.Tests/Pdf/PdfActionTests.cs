@@ -9,7 +9,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.Pdf
 {
-    // Job 32: actions, destinations and outlines.
+    // Actions, destinations and outlines.
     public class PdfActionTests
     {
         private static PdfFixedDocument ThreePages()

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.Pdf
 {
-    // Job 30: annotations.
+    // Annotations.
     public class PdfAnnotationTests
     {
         private static PdfPage ReloadPage(PdfFixedDocument document)

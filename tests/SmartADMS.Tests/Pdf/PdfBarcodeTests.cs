@@ -9,7 +9,7 @@ using ZXing.Common;
 
 namespace SmartADMS.Tests.Pdf
 {
-    // Job 29: 1-D barcodes and QR codes, read back from the saved page and decoded with ZXing.
+    // 1-D barcodes and QR codes, read back from the saved page and decoded with ZXing.
     public class PdfBarcodeTests
     {
         // The dark rectangles drawn on the page, in modules from the first one's corner.

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.Pdf
 {
-    // Job 28: colours, shadings and patterns.
+    // Colours, shadings and patterns.
     public class PdfColorTests
     {
         private static PdfVisualObjectCollection DrawAndRead(System.Action<PdfGraphics> draw)

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.Pdf
 {
-    // Job 35: content extraction, search, redaction, Bates numbers.
+    // Content extraction, search, redaction, Bates numbers.
     public class PdfContentExtractionTests
     {
         private static PdfFixedDocument Reload(PdfFixedDocument document)

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.Pdf
 {
-    // Job 25: create, open and save a document.
+    // Create, open and save a document.
     public class PdfDocumentTests
     {
         internal static PdfFixedDocument Reload(PdfFixedDocument document, bool compressObjects = false)

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.Pdf
 {
-    // Job 34: flow documents and tables.
+    // Flow documents and tables.
     public class PdfFlowDocumentTests
     {
         private static PdfFixedDocument Reload(PdfDocument document)

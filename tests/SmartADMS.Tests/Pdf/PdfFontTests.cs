@@ -9,7 +9,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.Pdf
 {
-    // Job 27: fonts.
+    // Fonts.
     public class PdfFontTests
     {
         private static PdfTextFragmentCollection DrawAndRead(PdfFont font, string text)

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.Pdf
 {
-    // Job 31: form fields.
+    // Form fields.
     public class PdfFormTests
     {
         // A text box, check box or combo box field comes with its one widget; it is placed once the field is on its page.

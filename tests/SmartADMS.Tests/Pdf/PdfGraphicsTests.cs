@@ -9,7 +9,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.Pdf
 {
-    // Job 26: drawing shapes, text, images and formatted text.
+    // Drawing shapes, text, images and formatted text.
     public class PdfGraphicsTests
     {
         // 6 x 11 JPEG (a page of the example at 3 dpi).

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.Pdf
 {
-    // Jobs 26 and 35: images embedded from PNG, JPEG and TIFF files, and image data decoded when extracted
+    // Images embedded from PNG, JPEG and TIFF files, and image data decoded when extracted
     // (Flate with PNG predictors, LZW, CCITT Group 4, DCT, JBIG2).
     public class PdfImageCodecTests
     {

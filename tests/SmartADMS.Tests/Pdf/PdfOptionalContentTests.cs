@@ -9,7 +9,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.Pdf
 {
-    // Job 33: optional content (layers).
+    // Optional content (layers).
     public class PdfOptionalContentTests
     {
         private static readonly PdfStandardFont Font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10);

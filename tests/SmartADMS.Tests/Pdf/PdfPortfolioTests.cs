@@ -8,7 +8,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.Pdf
 {
-    // Job 40: portfolios and document file attachments.
+    // Portfolios and document file attachments.
     public class PdfPortfolioTests
     {
         private static readonly byte[] Photo = Enumerable.Range(0, 3000).Select(i => (byte)(i * 7)).ToArray();

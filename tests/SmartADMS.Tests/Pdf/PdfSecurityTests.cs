@@ -9,7 +9,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.Pdf
 {
-    // Job 37: security (password encryption, RC4 and AES, permissions).
+    // Security (password encryption, RC4 and AES, permissions).
     public class PdfSecurityTests
     {
         private const string Text = "Load ticket 4711";

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.Pdf
 {
-    // Job 38: digital signatures (CMS signature over the byte ranges, certification).
+    // Digital signatures (CMS signature over the byte ranges, certification).
     public class PdfSignatureTests
     {
         private static X509Certificate2 SelfSigned(RSA key)

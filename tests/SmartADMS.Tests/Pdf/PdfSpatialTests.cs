@@ -6,7 +6,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.Pdf
 {
-    // Job 41: spatial (viewports with rectilinear and geospatial measures).
+    // Spatial (viewports with rectilinear and geospatial measures).
     public class PdfSpatialTests
     {
         private static PdfPage Reload(PdfFixedDocument document)

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.Pdf
 {
-    // Job 42: SVG drawings placed on a page.
+    // SVG drawings placed on a page.
     public class PdfSvgTests
     {
         private static Stream Svg(string body)

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.Pdf
 {
-    // Job 35: text read back from fonts with the simple encodings (WinAnsi, MacRoman, PDFDoc) and Differences arrays.
+    // Text read back from fonts with the simple encodings (WinAnsi, MacRoman, PDFDoc) and Differences arrays.
     public class PdfTextEncodingTests
     {
         // A one-page PDF showing the string (a PDF string literal, escapes allowed) in Helvetica with the given /Encoding value.

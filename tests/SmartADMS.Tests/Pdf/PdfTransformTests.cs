@@ -8,7 +8,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.Pdf
 {
-    // Job 36: page transforms (content converted to gray, RGB, CMYK).
+    // Page transforms (content converted to gray, RGB, CMYK).
     public class PdfTransformTests
     {
         private static PdfPage TransformedAndReloaded(PdfColor fill, PdfPageTransform transform)

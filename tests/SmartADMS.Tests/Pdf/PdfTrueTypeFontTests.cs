@@ -13,7 +13,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.Pdf
 {
-    // Job 27: TrueType fonts embedded as Unicode (Type 0 / Identity-H) fonts, reduced to the glyphs used.
+    // TrueType fonts embedded as Unicode (Type 0 / Identity-H) fonts, reduced to the glyphs used.
     public class PdfTrueTypeFontTests
     {
         // A small TrueType font made here: glyph 1 'A' (triangle, advance 500), 2 'Ω' (square, 600),

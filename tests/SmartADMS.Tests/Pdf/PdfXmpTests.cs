@@ -6,7 +6,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.Pdf
 {
-    // Job 43: XMP metadata.
+    // XMP metadata.
     public class PdfXmpTests
     {
         private static PdfFixedDocument Reload(PdfFixedDocument document)
