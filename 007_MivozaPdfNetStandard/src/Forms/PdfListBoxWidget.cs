@@ -100,14 +100,14 @@ namespace Mivoza.Pdf.Forms
                 ViewProcess[PdfNames.DR] = acroFormDictionary;
             }
 
-            PdfCosDictionary fontDictionAry = acroFormDictionary[PdfNames.Font] as PdfCosDictionary;
-            if (fontDictionAry == null)
+            PdfCosDictionary fontDictionary = acroFormDictionary[PdfNames.Font] as PdfCosDictionary;
+            if (fontDictionary == null)
             {
-                fontDictionAry = new PdfCosDictionary();
-                acroFormDictionary[PdfNames.Font] = fontDictionAry;
+                fontDictionary = new PdfCosDictionary();
+                acroFormDictionary[PdfNames.Font] = fontDictionary;
             }
 
-            fontDictionAry[Font.OpenPackage] = Font.RegisterToolbar;
+            fontDictionary[Font.OpenPackage] = Font.RegisterToolbar;
 
             string daValue = SortPath(Font, TextColor);
             ViewProcess[PdfNames.DA] = new PdfCosString(daValue);
