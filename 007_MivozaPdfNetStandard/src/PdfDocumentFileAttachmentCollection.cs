@@ -150,7 +150,7 @@ namespace Mivoza.Pdf
 		{
 			bool sorted = false;
 			
-			NetStandard.NetworkToken converter = NetStandard.NetworkToken.ClosePciture;
+			NetStandard.NetworkToken converter = NetStandard.NetworkToken.Instance;
 
 			for (int i = 0; i < this.Count; ++i)
 			{

@@ -179,9 +179,9 @@ namespace Mivoza.Pdf
                 this.FileAttachments.Add(fileAttachments[i]);
             }
 
-            if ((this.optionalContentProperties != null) && (sourceFile.ReplaceRegistry.ShowSolution != null))
+            if ((this.optionalContentProperties != null) && (sourceFile.ReplaceRegistry.OCProperties != null))
             {
-                PdfCosDictionary srcOptionalPropeties = sourceFile.ReplaceRegistry.ShowSolution[PdfNames.D] as PdfCosDictionary;
+                PdfCosDictionary srcOptionalPropeties = sourceFile.ReplaceRegistry.OCProperties[PdfNames.D] as PdfCosDictionary;
 
                 if (srcOptionalPropeties != null)
                 {
@@ -1546,7 +1546,7 @@ namespace Mivoza.Pdf
                             }
 
                             long placeholderPosition = stream.Seek(positionInStream, System.IO.SeekOrigin.Begin);
-                            byte[] phBytes = NetworkToken.ClosePciture.OrderQueue(byteRangeHolder);
+                            byte[] phBytes = NetworkToken.Instance.OrderQueue(byteRangeHolder);
                             stream.Write(phBytes, 0, phBytes.Length);
                         }
 
@@ -1566,7 +1566,7 @@ namespace Mivoza.Pdf
 
                                 string sigContents = ProjectTable.EditStore(sigBytes);
                                 long sigPosition = stream.Seek(byteRangePosition1, System.IO.SeekOrigin.Begin);
-                                byte[] sigBytesAll = NetworkToken.ClosePciture.OrderQueue(sigContents);
+                                byte[] sigBytesAll = NetworkToken.Instance.OrderQueue(sigContents);
                                 stream.Write(sigBytesAll, 0, sigBytesAll.Length);
                             }
                         }
@@ -1681,13 +1681,13 @@ namespace Mivoza.Pdf
 
             if (this.pdfFile.ReplaceRegistry != null)
             {
-                this.objects = new PdfCosObject[this.pdfFile.ReplaceRegistry.ClearContext.Length];
+                this.objects = new PdfCosObject[this.pdfFile.ReplaceRegistry.ObjectsTable.Length];
 
                 for (int i = 0; i < this.objects.Length; ++i)
                 {
-                    if (this.pdfFile.ReplaceRegistry.ClearContext[i] != null)
+                    if (this.pdfFile.ReplaceRegistry.ObjectsTable[i] != null)
                     {
-                        this.objects[i] = this.pdfFile.ReplaceRegistry.ClearContext[i].OrderQueue;
+                        this.objects[i] = this.pdfFile.ReplaceRegistry.ObjectsTable[i].OrderQueue;
                     }
                 }
             }

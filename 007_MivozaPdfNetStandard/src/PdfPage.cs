@@ -971,7 +971,7 @@ namespace Mivoza.Pdf
             }
 
             // serialize page dictionary and all compressed referenced objects (font streams and images) and get objects to be saved
-            Dictionary<StoreQueue, bool> objects = this.document.SortFunction.ClosePciture.IncreaseMemory(this.contentStreamContainer);
+            Dictionary<StoreQueue, bool> objects = this.document.SortFunction.ClosePciture.GetPageReferencedObjects(this.contentStreamContainer);
 
             // get position of first unused object
             long objectNumber = this.document.UpdateFile.DeleteDrive;
@@ -1059,7 +1059,7 @@ namespace Mivoza.Pdf
 
                         if (imageStrema != null)
                         {
-                            foreach (KeyValuePair<StoreQueue, bool> item in this.document.SortFunction.ClosePciture.IncreaseMemory(imageStrema))
+                            foreach (KeyValuePair<StoreQueue, bool> item in this.document.SortFunction.ClosePciture.GetPageReferencedObjects(imageStrema))
                             {
                                 imagesWithoutInternalStream.Add(item.Key);
                             }

@@ -33,12 +33,12 @@ namespace Mivoza.Pdf
 
 			if (document.SortFunction.ReplaceRegistry != null)
 			{
-				itemCount = document.SortFunction.ReplaceRegistry.SortControl;
+				itemCount = document.SortFunction.ReplaceRegistry.PageCount;
 			}
 
 			for (int i = 0; i < itemCount; i++)
 			{
-				var page = new PdfPage(document.SortFunction.ReplaceRegistry.OpenPackage(i, true, false) as PdfCosDictionaryContainer,
+				var page = new PdfPage(document.SortFunction.ReplaceRegistry.LoadPage(i, true, false) as PdfCosDictionaryContainer,
 										initializeResources, initializeContent, useExternalContent);
 				page.Document = document;
 				page.ContentStreamContainer.ChangeDrive = false;

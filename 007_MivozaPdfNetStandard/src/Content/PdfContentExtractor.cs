@@ -134,9 +134,9 @@ namespace Mivoza.Pdf.Content
 
                 p.ParseContent(stream, true, true);
 
-                TransformVisualObjects(p.PrintFile);
+                TransformVisualObjects(p.VisualObjects);
 
-                r = new PdfVisualObjectCollection(p.PrintFile);
+                r = new PdfVisualObjectCollection(p.VisualObjects);
             }
 
             return r;

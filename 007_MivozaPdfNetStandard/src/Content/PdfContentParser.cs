@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Content
 				{
 					break;
 				}
-				count = uriHandle.ExtractAddin.BuildIcon(workBuffer, out token);
+				count = uriHandle.ExtractAddin.ReadToken(workBuffer, out token);
 				if (count < 0)
 				{
 					throw new PdfInvalidPageContentException("Invalid token in page content stream.");
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.Content
 						objectOperandsList.Add(item);
 						break;
 					case DatabaseTree.valuesLength:
-						string val = "/" + (NetworkToken.ClosePciture.JoinQueue(workBuffer, 0, count));
+						string val = "/" + (NetworkToken.Instance.JoinQueue(workBuffer, 0, count));
 						item = PdfNames.GetMatchingName(val);
 						objectOperandsList.Add(item);
 						break;

@@ -63,9 +63,9 @@ namespace Mivoza.Pdf.Core {
         {
             InitializeFile(stream, password);
 
-            m_catalog = m_objectStore.UpdateFile;
-            m_info = m_objectStore.FindProcess;
-            m_securityHandler = m_objectStore.SortFunction;
+            m_catalog = m_objectStore.Catalog;
+            m_info = m_objectStore.DocumentInfo;
+            m_securityHandler = m_objectStore.SecurityHandler;
             this.m_storeID = GetNewSecurityID();
         }
 
@@ -82,31 +82,31 @@ namespace Mivoza.Pdf.Core {
 
             long startPosition = stream.Position;
             ReferenceAttribute objectStore = new ReferenceAttribute(stream);
-            if (objectStore.ChangeNetwork())
+            if (objectStore.LoadXRef())
             {
-                objectStore.UpdateDirectory("", 0);
+                objectStore.CheckPassword("", 0);
             }
-            else if (objectStore.NavigateDisk(startPosition))
+            else if (objectStore.RebuildObjectsTable(startPosition))
             {
-                objectStore.UpdateDirectory("", 0);
+                objectStore.CheckPassword("", 0);
             }
             stream.Position = startPosition;
 
-            if (objectStore.SortFunction != null)
+            if (objectStore.SecurityHandler != null)
             {
-                if (objectStore.SortFunction is WindowSerializer)
+                if (objectStore.SecurityHandler is WindowSerializer)
                 {
                     pdfEncryptionAlgorithm = PdfEncryptionAlgorithm.None;
                 }
-                else if (objectStore.SortFunction is PdfRc4SecurityHandler)
+                else if (objectStore.SecurityHandler is PdfRc4SecurityHandler)
                 {
                     pdfEncryptionAlgorithm = PdfEncryptionAlgorithm.RC4;
-                    keySize = (objectStore.SortFunction as PdfRc4SecurityHandler).KeySize;
+                    keySize = (objectStore.SecurityHandler as PdfRc4SecurityHandler).KeySize;
                 }
-                else if (objectStore.SortFunction is PdfAesSecurityHandler)
+                else if (objectStore.SecurityHandler is PdfAesSecurityHandler)
                 {
                     pdfEncryptionAlgorithm = PdfEncryptionAlgorithm.AES;
-                    keySize = (objectStore.SortFunction as PdfAesSecurityHandler).KeySize;
+                    keySize = (objectStore.SecurityHandler as PdfAesSecurityHandler).KeySize;
                 }
                 else
                 {
@@ -162,15 +162,15 @@ namespace Mivoza.Pdf.Core {
             bool isPasswordMatching = false;
             long startPosition = stream.Position;
             ReferenceAttribute objectStore = new ReferenceAttribute(stream);
-            bool isHeaderFound = objectStore.ChangeNetwork();
+            bool isHeaderFound = objectStore.LoadXRef();
             if (!isHeaderFound)
             {
-                isHeaderFound = objectStore.NavigateDisk(startPosition);
+                isHeaderFound = objectStore.RebuildObjectsTable(startPosition);
             }
 
             if (isHeaderFound)
             {
-                isPasswordMatching = objectStore.UpdateDirectory(password, passwordType);
+                isPasswordMatching = objectStore.CheckPassword(password, passwordType);
             }
 
             stream.Position = startPosition;
@@ -184,7 +184,7 @@ namespace Mivoza.Pdf.Core {
         /// <returns>The count of PDF objects.</returns>
         public int GetCosObjectCount()
         {
-            return m_objectStore.ClearContext.Length;
+            return m_objectStore.ObjectsTable.Length;
         }
 
         /// <summary>
@@ -195,9 +195,9 @@ namespace Mivoza.Pdf.Core {
         public PdfCosObject GetCosObjectByNumber(uint objectNumber)
         {
             PdfCosObject cosObject = null;
-            if (objectNumber < m_objectStore.ClearContext.Length)
+            if (objectNumber < m_objectStore.ObjectsTable.Length)
             {
-                ToolboxEditor queue = m_objectStore.ClearContext[(int)objectNumber];
+                ToolboxEditor queue = m_objectStore.ObjectsTable[(int)objectNumber];
                 if (queue != null)
                 {
                     if (queue.OrderQueue != null)
@@ -207,7 +207,7 @@ namespace Mivoza.Pdf.Core {
                     else
                     {
                         ProjectAttribute bookmark = new ProjectAttribute((int)objectNumber, 0);
-                        cosObject = m_objectStore.PrintDeployment(bookmark, m_securityHandler);
+                        cosObject = m_objectStore.LoadObject(bookmark, m_securityHandler);
 
                         queue.OrderQueue = cosObject;
                     }
@@ -282,7 +282,7 @@ namespace Mivoza.Pdf.Core {
 
         public string[] ExtractPageOptionalContentGroupNames(int pageNumber)
         {
-            PdfCosDictionary pageDictionary = m_objectStore.OpenPackage(pageNumber, true, false);
+            PdfCosDictionary pageDictionary = m_objectStore.LoadPage(pageNumber, true, false);
 
             List<string> groups = new List<string>();
 
@@ -409,7 +409,7 @@ namespace Mivoza.Pdf.Core {
         /// <returns>The extracted page information.</returns>
         public PdfPageInfo ExtractPageInfo(int pageNumber)
         {
-            return new PdfPageInfo(m_objectStore.OpenPackage(pageNumber, false, false));
+            return new PdfPageInfo(m_objectStore.LoadPage(pageNumber, false, false));
         }
 
         /// <summary>
@@ -420,7 +420,7 @@ namespace Mivoza.Pdf.Core {
         /// <returns>The extracted page.</returns>
         internal PdfPage ExtractPage(int pageNumber, bool disableCacheCleanup)
         {
-            PdfPage page = new PdfPage(m_objectStore.OpenPackage(pageNumber, true, disableCacheCleanup) as PdfCosDictionaryContainer, true, true, true);
+            PdfPage page = new PdfPage(m_objectStore.LoadPage(pageNumber, true, disableCacheCleanup) as PdfCosDictionaryContainer, true, true, true);
 
             page.FindProcess();
 
@@ -428,7 +428,7 @@ namespace Mivoza.Pdf.Core {
 
             page.ClearContext();
 
-            page.UpdateFile(m_objectStore.ShowSolution);
+            page.UpdateFile(m_objectStore.OCProperties);
 
             return page;
         }
@@ -501,7 +501,7 @@ namespace Mivoza.Pdf.Core {
         /// <returns>The collection of JavaScript fragments.</returns>
         public PdfJavaScriptBlockCollection ExtractJavaScriptFragments()
         {
-            m_objectStore.AddPackage();
+            m_objectStore.LoadJavaScript();
             PdfJavaScriptBlockCollection blockCollection = new PdfJavaScriptBlockCollection(m_catalog);
             return blockCollection;
         }
@@ -517,7 +517,7 @@ namespace Mivoza.Pdf.Core {
 
         public PdfNamedDestinationCollection ExtractNamedDestinations(bool enableFastLookup)
         {
-            m_objectStore.OrderMethod();
+            m_objectStore.LoadDests();
 
             PdfNamedDestinationCollection destinations = new PdfNamedDestinationCollection(m_catalog, enableFastLookup);
 
@@ -554,7 +554,7 @@ namespace Mivoza.Pdf.Core {
         /// <returns>The collection of the file attachments.</returns>
         public PdfDocumentFileAttachmentCollection ExtractFileAttachments()
         {
-            m_objectStore.AllocateClient();
+            m_objectStore.LoadEmbeddedFiles();
             PdfDocumentFileAttachmentCollection fileAttachments = new PdfDocumentFileAttachmentCollection(m_catalog);
             return fileAttachments;
         }
@@ -567,7 +567,7 @@ namespace Mivoza.Pdf.Core {
         {
             PdfFixedDocument document = new PdfFixedDocument();
 
-            PdfCosDictionary outlines = m_objectStore.OrderPartition();
+            PdfCosDictionary outlines = m_objectStore.LoadOutlines();
 
             if (outlines != null)
             {
@@ -678,9 +678,9 @@ namespace Mivoza.Pdf.Core {
                 throw new PdfException("Cannot load PDF file.", ex);
             }
 
-            m_catalog = m_objectStore.UpdateFile;
-            m_info = m_objectStore.FindProcess;
-            m_securityHandler = m_objectStore.SortFunction;
+            m_catalog = m_objectStore.Catalog;
+            m_info = m_objectStore.DocumentInfo;
+            m_securityHandler = m_objectStore.SecurityHandler;
             this.m_storeID = GetNewSecurityID();
         }
 
@@ -740,7 +740,7 @@ namespace Mivoza.Pdf.Core {
         {
             get
             {
-                return m_objectStore.SortControl;
+                return m_objectStore.PageCount;
             }
         }
 
@@ -774,8 +774,8 @@ namespace Mivoza.Pdf.Core {
         {
             InitializeFile(stream, password);
             m_objectStore.LoadEmulator();
-            m_objectStore.PrintActivity();
-            m_objectStore.ReplaceBuilder();
+            m_objectStore.LoadAllObjects();
+            m_objectStore.ResolveAllReferences();
         }
 
         /// <summary>
@@ -788,19 +788,19 @@ namespace Mivoza.Pdf.Core {
             long startPosition = stream.Position;
             m_objectStore = new ReferenceAttribute(stream);
 
-            bool isHeaderFound = m_objectStore.ChangeNetwork();
+            bool isHeaderFound = m_objectStore.LoadXRef();
             if (!isHeaderFound)
             {
-                isHeaderFound = m_objectStore.NavigateDisk(startPosition);
+                isHeaderFound = m_objectStore.RebuildObjectsTable(startPosition);
             }
 
             if (isHeaderFound)
             {
-                m_objectStore.NavigateImage(password);
-                m_objectStore.SortServer();
-                m_objectStore.EnablePartition();
-                m_objectStore.RebuildGroup();
-                m_objectStore.HideStore();
+                m_objectStore.LoadSecurityHandler(password);
+                m_objectStore.LoadCatalog();
+                m_objectStore.LoadDocumentInfo();
+                m_objectStore.LoadOCProperties();
+                m_objectStore.LoadPages();
                 m_objectStore.RegisterTreeNode();
             }
         }
@@ -819,10 +819,10 @@ namespace Mivoza.Pdf.Core {
 
             long pos = 0;
 
-            bool isHeaderFound = m_objectStore.ChangeNetwork();
+            bool isHeaderFound = m_objectStore.LoadXRef();
             if (!isHeaderFound)
             {
-                isHeaderFound = m_objectStore.NavigateDisk(startPosition);
+                isHeaderFound = m_objectStore.RebuildObjectsTable(startPosition);
             }
 
             if (isHeaderFound)
@@ -833,82 +833,82 @@ namespace Mivoza.Pdf.Core {
                     pos = -pos;
                 }
 
-                m_objectStore.NavigateImage(password);
-                m_objectStore.SortServer();
-                m_objectStore.EnablePartition();
+                m_objectStore.LoadSecurityHandler(password);
+                m_objectStore.LoadCatalog();
+                m_objectStore.LoadDocumentInfo();
 
                 if (features.EnablePages)
                 {
-                    m_objectStore.HideStore();
+                    m_objectStore.LoadPages();
                     m_objectStore.LoadEmulator();
                 }
 
-                foreach (string catalogEntry in m_objectStore.UpdateFile.Keys)
+                foreach (string catalogEntry in m_objectStore.Catalog.Keys)
                 {
                     switch (catalogEntry)
                     {
                         case "/Pages":
                             if (features.EnablePages)
                             {
-                                m_objectStore.ClearDirectory("/Pages");
+                                m_objectStore.LoadCatalogEntry("/Pages");
                             }
                             break;
 
                         case "/Outlines":
                             if (features.EnableDocumentOutline)
                             {
-                                m_objectStore.ClearDirectory("/Outlines");
+                                m_objectStore.LoadCatalogEntry("/Outlines");
                             }
                             break;
 
                         case "/AcroForm":
                             if (features.EnableDocumentFormFields)
                             {
-                                m_objectStore.ClearDirectory("/AcroForm");
+                                m_objectStore.LoadCatalogEntry("/AcroForm");
                             }
                             break;
 
                         case "/Names":
                             if (features.EnableDocumentJavaScriptFragments)
                             {
-                                m_objectStore.ClearDirectory("/JavaScripts");
+                                m_objectStore.LoadCatalogEntry("/JavaScripts");
                             }
                             if (features.EnableDocumentFileAttachments)
                             {
-                                m_objectStore.ClearDirectory("/EmbeddedFiles");
+                                m_objectStore.LoadCatalogEntry("/EmbeddedFiles");
                             }
                             if (features.EnableDocumentNamedDestinations)
                             {
-                                m_objectStore.ClearDirectory("/Dests");
+                                m_objectStore.LoadCatalogEntry("/Dests");
                             }
                             if (features.BuildIcon)
                             {
-                                m_objectStore.ClearDirectory("/Threads");
+                                m_objectStore.LoadCatalogEntry("/Threads");
                             }
                             break;
 
                         case "/StructTreeRoot":
                             if (features.ClosePciture)
                             {
-                                m_objectStore.ClearDirectory("/StructTreeRoot");
+                                m_objectStore.LoadCatalogEntry("/StructTreeRoot");
                             }
                             break;
 
                         default:
-                            m_objectStore.ClearDirectory(catalogEntry);
+                            m_objectStore.LoadCatalogEntry(catalogEntry);
                             break;
                     }
                 }
 
                 if (features.EnablePages)
                 {
-                    for (int i = 0; i < m_objectStore.SortControl; i++)
+                    for (int i = 0; i < m_objectStore.PageCount; i++)
                     {
                         m_objectStore.RegisterToolbar(i, features.EnablePageAnnotations, features.EnablePageGraphics);
                     }
                 }
 
-                m_objectStore.UpdateFile.ChangeDrive = false;
+                m_objectStore.Catalog.ChangeDrive = false;
 
             }
 
@@ -982,7 +982,7 @@ namespace Mivoza.Pdf.Core {
                 nextObjectNumber = m_encrypt != null ? m_encrypt.BuildBookmark(writerStream, nextObjectNumber) : nextObjectNumber;
             }
 
-            Dictionary<StoreQueue, bool> dict = m_catalog.ConnectToolbox();
+            Dictionary<StoreQueue, bool> dict = m_catalog.GetReferencedObjects();
 
             // assign object numbers to catalog and its descendants
             foreach (var p in dict)
@@ -1221,7 +1221,7 @@ namespace Mivoza.Pdf.Core {
                 nextObjectNumber = m_encrypt.BuildBookmark(writerStream, nextObjectNumber);
             }
 
-            Dictionary<StoreQueue, bool> dict = m_catalog.ConnectToolbox();
+            Dictionary<StoreQueue, bool> dict = m_catalog.GetReferencedObjects();
 
             // assign object numbers to catalog and its descendants
             foreach (var p in dict)
@@ -1319,7 +1319,7 @@ namespace Mivoza.Pdf.Core {
                 nextObjectNumber = m_info.BuildBookmark(writerStream, nextObjectNumber);
             }
 
-            Dictionary<StoreQueue, bool> catalogDictionary = m_catalog.ConnectToolbox();
+            Dictionary<StoreQueue, bool> catalogDictionary = m_catalog.GetReferencedObjects();
 
             foreach (var p in catalogDictionary)
             {
@@ -1584,7 +1584,7 @@ namespace Mivoza.Pdf.Core {
                     PdfCosStream objStmContent = new PdfCosStream();
 
                     // precede objects in stream with text header containing object numbers and offsets in stream for every object
-                    byte[] headerBytes = NetworkToken.ClosePciture.OrderQueue(tempString.ToString());
+                    byte[] headerBytes = NetworkToken.Instance.OrderQueue(tempString.ToString());
                     PdfBlockStream headerStream = new PdfBlockStream();
 
                     Bookmark stmWriter = new Bookmark(headerStream);

@@ -226,7 +226,7 @@ namespace Mivoza.Pdf.Forms
         {
             bool oldReadOnly = ReadOnly;
             ReadOnly = false;
-            Value = xfaData.LoadWindow;
+            Value = xfaData.Value;
             ReadOnly = oldReadOnly;
         }
     }

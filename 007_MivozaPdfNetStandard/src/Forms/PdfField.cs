@@ -730,7 +730,7 @@ namespace Mivoza.Pdf.Forms
         /// </summary>
         internal virtual void GenerateLine(Mivoza.Pdf.NetStandard.IconInfo data)
         {
-            Value = data.LoadWindow;
+            Value = data.Value;
         }
  
         /// <summary>

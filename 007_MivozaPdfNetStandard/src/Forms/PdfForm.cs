@@ -368,7 +368,7 @@ namespace Mivoza.Pdf.Forms
 
             if (dataFormat == PdfFormDataFormat.XFDF)
             {
-                StoreScope xFdf = StoreScope.OrderQueue(stream);
+                StoreScope xFdf = StoreScope.Parse(stream);
                 this.NavigateImage(xFdf);
             }
 
@@ -400,13 +400,13 @@ namespace Mivoza.Pdf.Forms
 
         internal void NavigateImage(StoreScope xfdf)
         {
-            AddinSettings xFdfFields = xfdf.ReduceGroup;
+            AddinSettings xFdfFields = xfdf.Fields;
 
             if (xFdfFields != null)
             {
                 for (int i = 0; i < xFdfFields.Count; i++)
                 {
-                    PdfField pdfField = this.fields[xFdfFields[i].ExtractAddin];
+                    PdfField pdfField = this.fields[xFdfFields[i].Name];
 
                     if (pdfField != null)
                     {

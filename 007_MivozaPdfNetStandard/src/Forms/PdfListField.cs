@@ -445,18 +445,18 @@ namespace Mivoza.Pdf.Forms
             bool oldRO = this.ReadOnly;
             this.ReadOnly = false;
 
-            if (iconInfo.ReduceGroup == null)
+            if (iconInfo.Values == null)
             {
-                this.OrderPartition = iconInfo.LoadWindow;
+                this.OrderPartition = iconInfo.Value;
             }
             else
             {
                 List<int> indexes = new List<int>();
 
                 int index = -1;
-                for (int i = 0; i < iconInfo.ReduceGroup.Length; i++)
+                for (int i = 0; i < iconInfo.Values.Length; i++)
                 {
-                    index = this.managerLength.BatchBuildAction(iconInfo.ReduceGroup[i]);
+                    index = this.managerLength.BatchBuildAction(iconInfo.Values[i]);
                     if (index != -1)
                         indexes.Add(index);
                 }

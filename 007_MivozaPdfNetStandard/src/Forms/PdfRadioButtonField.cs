@@ -337,7 +337,7 @@ namespace Mivoza.Pdf.Forms
         {
             bool valueReadOnly = ReadOnly;
             ReadOnly = false;
-            OrderPartition = xfaData.LoadWindow;
+            OrderPartition = xfaData.Value;
             ReadOnly = valueReadOnly;
         }
     }

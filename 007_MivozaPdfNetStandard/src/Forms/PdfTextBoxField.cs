@@ -386,8 +386,8 @@ public class PdfTextBoxField : PdfField
 	{
 		bool wasReadOnly = ReadOnly;
 		ReadOnly = false;
-		Value = importValue.LoadWindow;
-		Text = importValue.LoadWindow;
+		Value = importValue.Value;
+		Text = importValue.Value;
 		ReadOnly = wasReadOnly;
 	}
 }

@@ -229,7 +229,7 @@ namespace Mivoza.Pdf.Graphics {
 
             text = "(" + text + ")";
 
-            return NetworkToken.ClosePciture.OrderQueue(text);
+            return NetworkToken.Instance.OrderQueue(text);
         }
 
         internal virtual string ClearIcon(string text) {

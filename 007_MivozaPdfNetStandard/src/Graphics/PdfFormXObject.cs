@@ -69,8 +69,8 @@ namespace Mivoza.Pdf.Graphics
 		{
 			contentStreamContainer[PdfNames.Type] = PdfNames.XObject;
 			contentStreamContainer[PdfNames.Subtype] = PdfNames.Form;
-			double width = image.ClosePciture;
-			double height = image.DeleteDrive;
+			double width = image.OrientedWidth;
+			double height = image.OrientedHeight;
 			var bbox = new PdfCosArray(new double[] { 0, 0, width, height });
 			contentStreamContainer[PdfNames.BBox] = bbox;
 			var procSet = new PdfCosArray();
@@ -85,8 +85,8 @@ namespace Mivoza.Pdf.Graphics
 			m_graphics.ReduceGroup = contentStreamContainer as PdfCosStream;
 			m_graphics.ReduceGroup.InternalStream = new PdfBlockStream();
 			ActionSet.GenerateLine(m_graphics.ReduceGroup.InternalStream, 0, 0, width, height, 0);
-			var val = image.BuildIcon;
-			image.BuildIcon = ProjectType.propStoreID;
+			var val = image.Orientation;
+			image.Orientation = ProjectType.propStoreID;
 
 			switch(val)
 			{
@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.Graphics
 					break;
 			}
 
-			image.BuildIcon = val;
+			image.Orientation = val;
 		}
 
 		#endregion

@@ -545,7 +545,7 @@ namespace Mivoza.Pdf.Graphics
 
             PdfSize size = new PdfSize(width, height);
 
-            double imageAspectRatio = (double)image.ClosePciture / (double)image.DeleteDrive;
+            double imageAspectRatio = (double)image.OrientedWidth / (double)image.OrientedHeight;
 
             if (width < 0 && height < 0)
             {
@@ -583,9 +583,9 @@ namespace Mivoza.Pdf.Graphics
                 }
             }
 
-            if (image.BuildIcon == ProjectType.propStoreID)
+            if (image.Orientation == ProjectType.propStoreID)
             {
-                string imageResourceName = this.graphicsContainer.OpenPackage(image.SplitNetwork);
+                string imageResourceName = this.graphicsContainer.OpenPackage(image.ImageStream);
 
                 int verticalFlip = (flipDirection & PdfFlipDirection.VerticalFlip) == PdfFlipDirection.VerticalFlip ? -1 : 1;
                 int horizontalFlip = (flipDirection & PdfFlipDirection.HorizontalFlip) == PdfFlipDirection.HorizontalFlip ? -1 : 1;

@@ -23,24 +23,24 @@ namespace Mivoza.Pdf.Graphics
         private void LoadImage(Stream stream)
         {
             var buffer = new byte[65536];
-            SplitNetwork.InternalStream = new PdfBlockStream();
+            ImageStream.InternalStream = new PdfBlockStream();
             int readed = stream.Read(buffer, 0, buffer.Length);
             while (readed > 0)
             {
-                SplitNetwork.InternalStream.Write(buffer, 0, readed);
+                ImageStream.InternalStream.Write(buffer, 0, readed);
                 readed = stream.Read(buffer, 0, buffer.Length);
             }
 
-            SplitNetwork[PdfNames.Filter] = PdfNames.JPXDecode;
+            ImageStream[PdfNames.Filter] = PdfNames.JPXDecode;
 
             string guid = Guid.NewGuid().ToString("N").ToUpper();
-            SplitNetwork[PdfNames.Name] = new PdfCosName("/Image_" + guid);
+            ImageStream[PdfNames.Name] = new PdfCosName("/Image_" + guid);
         }
 
         /// <inheritdoc />
         public override int Width
         {
-            get { return SplitNetwork.RemoveProject("/Width", 0); }
+            get { return ImageStream.RemoveProject("/Width", 0); }
             set
             {
                 if (value <= 0)
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException(nameof(Width), "Width cannot be less than or equal to zero.");
                 }
 
-                SplitNetwork[PdfNames.Width] = new PdfCosNumber(value);
+                ImageStream[PdfNames.Width] = new PdfCosNumber(value);
             }
         }
 
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Graphics
         /// <inheritdoc />
         public override int Height
         {
-            get { return SplitNetwork.RemoveProject("/Height", 0); }
+            get { return ImageStream.RemoveProject("/Height", 0); }
             set
             {
                 if (value <= 0)
@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException(nameof(Height), "Height cannot be less than or equal to zero.");
                 }
 
-                SplitNetwork[PdfNames.Height] = new PdfCosNumber(value);
+                ImageStream[PdfNames.Height] = new PdfCosNumber(value);
             }
         }
 

@@ -22,30 +22,30 @@ namespace Mivoza.Pdf.Graphics
         
         private void LoadImage(Stream stream)
         {
-            SplitNetwork = new PdfCosStream();
-            SplitNetwork[PdfNames.Subtype] = PdfNames.Image;
+            ImageStream = new PdfCosStream();
+            ImageStream[PdfNames.Subtype] = PdfNames.Image;
             PdfBlockStream blockStream = stream as PdfBlockStream;
             if (blockStream != null)
             {
-                SplitNetwork.InternalStream = blockStream;
+                ImageStream.InternalStream = blockStream;
             }
             else
             {
                 var buffer = new byte[65536];
-                SplitNetwork.InternalStream = new PdfBlockStream();
+                ImageStream.InternalStream = new PdfBlockStream();
                 int readed = stream.Read(buffer, 0, buffer.Length);
                 while (readed > 0)
                 {
-                    SplitNetwork.InternalStream.Write(buffer, 0, readed);
+                    ImageStream.InternalStream.Write(buffer, 0, readed);
                     readed = stream.Read(buffer, 0, buffer.Length);
                 }
 
-                SplitNetwork.InternalStream.Position = 0;
+                ImageStream.InternalStream.Position = 0;
             }
 
-            SplitNetwork[PdfNames.Filter] = PdfNames.DCTDecode;
+            ImageStream[PdfNames.Filter] = PdfNames.DCTDecode;
 
-            GroupQueue jpegInfo = new GroupQueue(SplitNetwork.InternalStream);
+            GroupQueue jpegInfo = new GroupQueue(ImageStream.InternalStream);
             jpegInfo.IncreaseMemory();
 
             PdfCosArray decode = new PdfCosArray();
@@ -64,17 +64,17 @@ namespace Mivoza.Pdf.Graphics
                 decode.Add(new PdfCosNumber(end));
             }
 
-            SplitNetwork[PdfNames.Decode] = decode;
+            ImageStream[PdfNames.Decode] = decode;
 
             DecodeImageDimensionAndComponentsType(jpegInfo);
         }
         
         private void DecodeImageDimensionAndComponentsType(GroupQueue jpegInfo)
         {
-            BuildIcon = (ProjectType)jpegInfo.RebuildToolbar;
+            Orientation = (ProjectType)jpegInfo.RebuildToolbar;
             this.Width = jpegInfo.SelectPath;
             this.Height = jpegInfo.TestQueue;
-            SplitNetwork[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
+            ImageStream[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
 
             switch (jpegInfo.JoinTreeNode)
             {
@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.Graphics
         /// <inheritdoc />
         public override int Width
         {
-            get { return SplitNetwork.RemoveProject("/Width", 0); }
+            get { return ImageStream.RemoveProject("/Width", 0); }
             set
             {
                 if (value <= 0)
@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException(nameof(Width), "Width cannot be less than or equal to zero.");
                 }
 
-                SplitNetwork[PdfNames.Width] = new PdfCosNumber(value);
+                ImageStream[PdfNames.Width] = new PdfCosNumber(value);
             }
         }
 
@@ -111,7 +111,7 @@ namespace Mivoza.Pdf.Graphics
         /// <inheritdoc />
         public override int Height
         {
-            get { return SplitNetwork.RemoveProject("/Height", 0); }
+            get { return ImageStream.RemoveProject("/Height", 0); }
             set
             {
                 if (value <= 0)
@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException(nameof(Height), "Height cannot be less than or equal to zero.");
                 }
 
-                SplitNetwork[PdfNames.Height] = new PdfCosNumber(value);
+                ImageStream[PdfNames.Height] = new PdfCosNumber(value);
             }
         }
 

@@ -23,19 +23,19 @@ namespace Mivoza.Pdf.Graphics
         {
             PartitionStream reader = new PartitionStream();
             reader.OrderQueue(stream);
-            SplitNetwork = reader.JoinQueue();
+            ImageStream = reader.JoinQueue();
             
             // add unique name to image.
             string guid = Guid.NewGuid().ToString("N").ToUpper();
-            SplitNetwork[PdfNames.Name] = new PdfCosName("/Image_" + guid);
+            ImageStream[PdfNames.Name] = new PdfCosName("/Image_" + guid);
 
-            colorSpace = PdfColorSpace.CreateFromCosColorSpace(SplitNetwork[PdfNames.ColorSpace]);
+            colorSpace = PdfColorSpace.CreateFromCosColorSpace(ImageStream[PdfNames.ColorSpace]);
         }
 
         /// <inheritdoc />
         public override int Width
         {
-            get { return SplitNetwork.RemoveProject("/Width", 0); }
+            get { return ImageStream.RemoveProject("/Width", 0); }
             set
             {
                 if (value <= 0)
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException(nameof(Width), "Width cannot be less than or equal to zero.");
                 }
 
-                SplitNetwork[PdfNames.Width] = new PdfCosNumber(value);
+                ImageStream[PdfNames.Width] = new PdfCosNumber(value);
             }
         }
 
@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Graphics
         /// <inheritdoc />
         public override int Height
         {
-            get { return SplitNetwork.RemoveProject("/Height", 0); }
+            get { return ImageStream.RemoveProject("/Height", 0); }
             set
             {
                 if (value <= 0)
@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException(nameof(Height), "Height cannot be less than or equal to zero.");
                 }
 
-                SplitNetwork[PdfNames.Height] = new PdfCosNumber(value);
+                ImageStream[PdfNames.Height] = new PdfCosNumber(value);
             }
         }
     }

@@ -22,14 +22,14 @@ namespace Mivoza.Pdf.Graphics
 
         private void LoadImage(System.IO.Stream stream)
         {
-            SplitNetwork.InternalStream = LineType.OrderQueue(stream);
-            SplitNetwork[PdfNames.Filter] = PdfNames.FlateDecode;
+            ImageStream.InternalStream = LineType.OrderQueue(stream);
+            ImageStream[PdfNames.Filter] = PdfNames.FlateDecode;
         }
 
         /// <inheritdoc />
         public override int Width
         {
-            get { return SplitNetwork.RemoveProject("/Width", 0); }
+            get { return ImageStream.RemoveProject("/Width", 0); }
             set
             {
                 if (value <= 0)
@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException(nameof(Width), "Width cannot be less than or equal to zero.");
                 }
 
-                SplitNetwork[PdfNames.Width] = new PdfCosNumber(value);
+                ImageStream[PdfNames.Width] = new PdfCosNumber(value);
             }
         }
 
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Graphics
         /// <inheritdoc />
         public override int Height
         {
-            get { return SplitNetwork.RemoveProject("/Height", 0); }
+            get { return ImageStream.RemoveProject("/Height", 0); }
             set
             {
                 if (value <= 0)
@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException(nameof(Height), "Height cannot be less than or equal to zero.");
                 }
 
-                SplitNetwork[PdfNames.Height] = new PdfCosNumber(value);
+                ImageStream[PdfNames.Height] = new PdfCosNumber(value);
             }
         }
     }

@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Graphics
 			tintTransform = new PdfPostScriptFunction();
 			tintTransform.Domain = new double[] { 0, 1 };
 			tintTransform.Range = new double[] { 0, 1, 0, 1, 0, 1, 0, 1 };
-			(tintTransform as PdfPostScriptFunction).PostScript = NetworkToken.ClosePciture.OrderQueue("{dup dup dup}");
+			(tintTransform as PdfPostScriptFunction).PostScript = NetworkToken.Instance.OrderQueue("{dup dup dup}");
 			AddPackage.Add(tintTransform.LoadWindow);
 			type = PdfColorSpaceType.Separation;
 			strokeOperator = "SCN";

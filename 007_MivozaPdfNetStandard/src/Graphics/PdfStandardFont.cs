@@ -406,7 +406,7 @@ namespace Mivoza.Pdf.Graphics
         {
             if (this.extendedFont == null)
             {
-                byte[] codes = NetworkToken.ClosePciture.OrderQueue(ch.ToString());
+                byte[] codes = NetworkToken.Instance.OrderQueue(ch.ToString());
                 return DomainCollection.urlHandle[(int)this.fontFace][(int)codes[0]];
             }
 
@@ -510,7 +510,7 @@ namespace Mivoza.Pdf.Graphics
             if (this.extendedFont == null)
             {
                 text = "(" + ClearIcon(text) + ")";
-                return NetworkToken.ClosePciture.OrderQueue(text);
+                return NetworkToken.Instance.OrderQueue(text);
             }
 
             return this.extendedFont.HideStore(text);

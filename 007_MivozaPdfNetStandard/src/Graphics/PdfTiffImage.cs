@@ -96,8 +96,8 @@ namespace Mivoza.Pdf.Graphics
                         throw new TiffDecodeException("Invalid TIFF image, width or height is zero.");
                     }
 
-                    SplitNetwork = image.OrderMethod(false);
-                    colorSpace = PdfColorSpace.CreateFromCosColorSpace(SplitNetwork[PdfNames.ColorSpace]);
+                    ImageStream = image.OrderMethod(false);
+                    colorSpace = PdfColorSpace.CreateFromCosColorSpace(ImageStream[PdfNames.ColorSpace]);
                 }
             }
         }
@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Graphics
         /// <inheritdoc />
         public override int Width
         {
-            get { return SplitNetwork.RemoveProject("/Width", 0); }
+            get { return ImageStream.RemoveProject("/Width", 0); }
             set
             {
                 if (value <= 0)
@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException(nameof(Width), "Width cannot be less than or equal to zero.");
                 }
 
-                SplitNetwork[PdfNames.Width] = new PdfCosNumber(value);
+                ImageStream[PdfNames.Width] = new PdfCosNumber(value);
             }
         }
 
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.Graphics
         /// <inheritdoc />
         public override int Height
         {
-            get { return SplitNetwork.RemoveProject("/Height", 0); }
+            get { return ImageStream.RemoveProject("/Height", 0); }
             set
             {
                 if (value <= 0)
@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException(nameof(Height), "Height cannot be less than or equal to zero.");
                 }
 
-                SplitNetwork[PdfNames.Height] = new PdfCosNumber(value);
+                ImageStream[PdfNames.Height] = new PdfCosNumber(value);
             }
         }
     }

@@ -178,7 +178,7 @@ namespace Mivoza.Pdf.Graphics
         {
             subset = true;
             enableTextCopy = true;
-            encoding = NetworkToken.ClosePciture;
+            encoding = NetworkToken.Instance;
             fontFile.CleanSolution();
             fontName = fontFile.RegisterTreeNode;
             RegisterToolbar = fontFile.BuildBookmark(firstFlag, secondFlag);
@@ -343,7 +343,7 @@ namespace Mivoza.Pdf.Graphics
             if (LoadEmulator)
             {
                 text = ClearIcon(text);
-                result = NetworkToken.ClosePciture.OrderQueue(text);
+                result = NetworkToken.Instance.OrderQueue(text);
             }
             else if (fontFile != null)
             {
@@ -395,7 +395,7 @@ namespace Mivoza.Pdf.Graphics
                     }
                 }
                 hexString.Append(">");
-                result = NetworkToken.ClosePciture.OrderQueue(hexString.ToString());
+                result = NetworkToken.Instance.OrderQueue(hexString.ToString());
             }
             return result;
         }
@@ -411,7 +411,7 @@ namespace Mivoza.Pdf.Graphics
                 }
             }
             hexString.Append(">");
-            return NetworkToken.ClosePciture.OrderQueue(hexString.ToString());
+            return NetworkToken.Instance.OrderQueue(hexString.ToString());
         }
         internal override byte[] CheckPartition(string text, double width)
         {
@@ -460,7 +460,7 @@ namespace Mivoza.Pdf.Graphics
                     hexString.AppendFormat(CultureInfo.InvariantCulture, "{0:X02}{1:X02}", (glyph >> 8) & 0xff, glyph & 0xff);
                 }
                 hexString.Append(">");
-                result = NetworkToken.ClosePciture.OrderQueue(hexString.ToString());
+                result = NetworkToken.Instance.OrderQueue(hexString.ToString());
             }
             return result;
         }

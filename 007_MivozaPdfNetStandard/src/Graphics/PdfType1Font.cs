@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Graphics
             Stream fileStream = childData ? colorLength : null;
             RegisterToolbar = AddPackage(fontMetrics, fileStream);
 
-            encoding = NetworkToken.ClosePciture;
+            encoding = NetworkToken.Instance;
 
             AllocateClient();
         }
@@ -257,7 +257,7 @@ namespace Mivoza.Pdf.Graphics
 
         internal override double SortServer(char propStoreID)
         {
-            byte[] encoded = NetworkToken.ClosePciture.OrderQueue(propStoreID.ToString());
+            byte[] encoded = NetworkToken.Instance.OrderQueue(propStoreID.ToString());
             double width = 0.0;
 
             if (urlHandle != null && encoded[0] < urlHandle.Length)

@@ -39,10 +39,10 @@ namespace Mivoza.Pdf.Graphics
             long initPosition = stream.Position;
             var sourceBlockStream = new ToolbarList(stream, disposeStream);
             sourceBlockStream.managerLength += CopyImageData;
-            SplitNetwork = sourceBlockStream;
+            ImageStream = sourceBlockStream;
 
-            SplitNetwork[PdfNames.Subtype] = PdfNames.Image;            
-            SplitNetwork[PdfNames.Filter] = PdfNames.DCTDecode;
+            ImageStream[PdfNames.Subtype] = PdfNames.Image;            
+            ImageStream[PdfNames.Filter] = PdfNames.DCTDecode;
             var jpegInfo = new GroupQueue(stream);
             jpegInfo.IncreaseMemory();
             stream.Position = initPosition;
@@ -64,17 +64,17 @@ namespace Mivoza.Pdf.Graphics
                 decode.Add(new PdfCosNumber(end));
             }
 
-            SplitNetwork[PdfNames.Decode] = decode;
+            ImageStream[PdfNames.Decode] = decode;
 
             DecodeImageDimensionAndComponentsType(jpegInfo);
         }
         
         private void DecodeImageDimensionAndComponentsType(GroupQueue jpegInfo)
         {
-            BuildIcon = (ProjectType)jpegInfo.RebuildToolbar;
+            Orientation = (ProjectType)jpegInfo.RebuildToolbar;
             this.Width = jpegInfo.SelectPath;
             this.Height = jpegInfo.TestQueue;
-            SplitNetwork[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
+            ImageStream[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
 
             switch (jpegInfo.JoinTreeNode)
             {
@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.Graphics
         /// <inheritdoc />
         public override int Width
         {
-            get { return SplitNetwork.RemoveProject("/Width", 0); }
+            get { return ImageStream.RemoveProject("/Width", 0); }
             set
             {
                 if (value <= 0)
@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException(nameof(Width), "Width cannot be less than or equal to zero.");
                 }
 
-                SplitNetwork[PdfNames.Width] = new PdfCosNumber(value);
+                ImageStream[PdfNames.Width] = new PdfCosNumber(value);
             }
         }
 
@@ -111,7 +111,7 @@ namespace Mivoza.Pdf.Graphics
         /// <inheritdoc />
         public override int Height
         {
-            get { return SplitNetwork.RemoveProject("/Height", 0); }
+            get { return ImageStream.RemoveProject("/Height", 0); }
             set
             {
                 if (value <= 0)
@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException(nameof(Height), "Height cannot be less than or equal to zero.");
                 }
 
-                SplitNetwork[PdfNames.Height] = new PdfCosNumber(value);
+                ImageStream[PdfNames.Height] = new PdfCosNumber(value);
             }
         }
 

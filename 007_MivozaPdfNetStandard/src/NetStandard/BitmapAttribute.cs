@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.NetStandard
             PdfCosArray pdfCosArray = new PdfCosArray();
             while (true)
             {
-                length = this.lexer.BuildIcon(buffer, out tokenType);
+                length = this.lexer.ReadToken(buffer, out tokenType);
                 if (length < 0)
                     return null;
                 switch (tokenType)
@@ -127,7 +127,7 @@ namespace Mivoza.Pdf.NetStandard
                         pdfCosArray.Add(nestedDictionary);
                         continue;
                     case DatabaseTree.valuesLength:
-                        pdfCosArray.Add(PdfNames.GetMatchingName("/" + NetworkToken.ClosePciture.JoinQueue(buffer, 0, length)));
+                        pdfCosArray.Add(PdfNames.GetMatchingName("/" + NetworkToken.Instance.JoinQueue(buffer, 0, length)));
                         continue;
                     case DatabaseTree.keywordsList:
                         pdfCosArray.Add(new PdfCosNumber(ProjectTable.BatchBuildAction(buffer, 0, length)));
@@ -174,7 +174,7 @@ namespace Mivoza.Pdf.NetStandard
             Dictionary<PdfCosName, PdfCosObject> dictionary = new Dictionary<PdfCosName, PdfCosObject>();
             while (true)
             {
-                length = this.lexer.BuildIcon(buffer, out tokenType);
+                length = this.lexer.ReadToken(buffer, out tokenType);
                 if (length < 0)
                     return null;
                 repeat = true;
@@ -187,8 +187,8 @@ namespace Mivoza.Pdf.NetStandard
                         return dictionary;
                     if (tokenType != DatabaseTree.valuesLength)
                         return null;
-                    key = NetworkToken.ClosePciture.JoinQueue(buffer, 0, length);
-                    length = this.lexer.BuildIcon(buffer, out tokenType);
+                    key = NetworkToken.Instance.JoinQueue(buffer, 0, length);
+                    length = this.lexer.ReadToken(buffer, out tokenType);
                     if (length < 0)
                         return null;
                     switch (tokenType)
@@ -204,7 +204,7 @@ namespace Mivoza.Pdf.NetStandard
                                 return null;
                             break;
                         case DatabaseTree.valuesLength:
-                            pdfCosObject = PdfNames.GetMatchingName("/" + NetworkToken.ClosePciture.JoinQueue(buffer, 0, length));
+                            pdfCosObject = PdfNames.GetMatchingName("/" + NetworkToken.Instance.JoinQueue(buffer, 0, length));
                             break;
                         case DatabaseTree.keywordsList:
                             pdfCosObject = new PdfCosNumber(ProjectTable.BatchBuildAction(buffer, 0, length));
@@ -233,7 +233,7 @@ namespace Mivoza.Pdf.NetStandard
                             break;
                         case DatabaseTree.propStoreID:
                             long number = (long)ProjectTable.BatchBuildAction(buffer, 0, length);
-                            length = this.lexer.BuildIcon(buffer, out tokenType);
+                            length = this.lexer.ReadToken(buffer, out tokenType);
                             if (length < 0)
                                 return null;
                             if (tokenType == DatabaseTree.sessionSet ||
@@ -248,7 +248,7 @@ namespace Mivoza.Pdf.NetStandard
                             if (tokenType == default(DatabaseTree))
                             {
                                 long referenceGeneration = (long)ProjectTable.BatchBuildAction(buffer, 0, length);
-                                length = this.lexer.BuildIcon(buffer, out tokenType);
+                                length = this.lexer.ReadToken(buffer, out tokenType);
                                 if (length < 0)
                                     return null;
                                 if (tokenType == DatabaseTree.colorLength)
@@ -276,7 +276,7 @@ namespace Mivoza.Pdf.NetStandard
         {
             DatabaseTree tokenType;
             PdfCosObject pdfCosObject = null;
-            int length = this.lexer.BuildIcon(buffer, out tokenType);
+            int length = this.lexer.ReadToken(buffer, out tokenType);
             if (length < 0)
                 return null;
             switch (tokenType)
@@ -296,7 +296,7 @@ namespace Mivoza.Pdf.NetStandard
                     pdfCosObject = dictionaryContainer;
                     break;
                 case DatabaseTree.valuesLength:
-                    pdfCosObject = PdfNames.GetMatchingName("/" + NetworkToken.ClosePciture.JoinQueue(buffer, 0, length));
+                    pdfCosObject = PdfNames.GetMatchingName("/" + NetworkToken.Instance.JoinQueue(buffer, 0, length));
                     break;
                 case DatabaseTree.propStoreID:
                 case DatabaseTree.keywordsList:
@@ -328,24 +328,24 @@ namespace Mivoza.Pdf.NetStandard
             long dataOffset = 0;
             DatabaseTree tokenType;
             Mivoza.Pdf.Core.PdfBlockStream streamData = null;
-            int length = this.lexer.BuildIcon(buffer, out tokenType);
+            int length = this.lexer.ReadToken(buffer, out tokenType);
             if (length < 0)
                 return null;
             if (tokenType != default(DatabaseTree))
                 return null;
             objectNumber = (int)ProjectTable.BatchBuildAction(buffer, 0, length);
-            length = this.lexer.BuildIcon(buffer, out tokenType);
+            length = this.lexer.ReadToken(buffer, out tokenType);
             if (length < 0)
                 return null;
             if (tokenType != default(DatabaseTree))
                 return null;
             generation = (int)ProjectTable.BatchBuildAction(buffer, 0, length);
-            length = this.lexer.BuildIcon(buffer, out tokenType);
+            length = this.lexer.ReadToken(buffer, out tokenType);
             if (length < 0)
                 return null;
             if (tokenType != DatabaseTree.propStoreInitialized)
                 return null;
-            length = this.lexer.BuildIcon(buffer, out tokenType);
+            length = this.lexer.ReadToken(buffer, out tokenType);
             if (length < 0)
                 return null;
             bool flag = false;
@@ -362,7 +362,7 @@ namespace Mivoza.Pdf.NetStandard
                         return null;
                     break;
                 case DatabaseTree.valuesLength:
-                    pdfCosObject = PdfNames.GetMatchingName("/" + NetworkToken.ClosePciture.JoinQueue(buffer, 0, length));
+                    pdfCosObject = PdfNames.GetMatchingName("/" + NetworkToken.Instance.JoinQueue(buffer, 0, length));
                     break;
                 case DatabaseTree.keywordsList:
                     pdfCosObject = new PdfCosNumber(ProjectTable.BatchBuildAction(buffer, 0, length));
@@ -384,7 +384,7 @@ namespace Mivoza.Pdf.NetStandard
                     break;
                 case DatabaseTree.propStoreID:
                     int number = (int)ProjectTable.BatchBuildAction(buffer, 0, length);
-                    length = this.lexer.BuildIcon(buffer, out tokenType);
+                    length = this.lexer.ReadToken(buffer, out tokenType);
                     if (length < 0)
                         return null;
                     if (tokenType == DatabaseTree.managerLength || tokenType == DatabaseTree.dataAvailable)
@@ -396,7 +396,7 @@ namespace Mivoza.Pdf.NetStandard
                     if (tokenType == default(DatabaseTree))
                     {
                         int referenceGeneration = (int)ProjectTable.BatchBuildAction(buffer, 0, length);
-                        length = this.lexer.BuildIcon(buffer, out tokenType);
+                        length = this.lexer.ReadToken(buffer, out tokenType);
                         if (length < 0)
                             return null;
                         if (tokenType == DatabaseTree.colorLength)
@@ -415,7 +415,7 @@ namespace Mivoza.Pdf.NetStandard
             }
             if (!flag)
             {
-                length = this.lexer.BuildIcon(buffer, out tokenType);
+                length = this.lexer.ReadToken(buffer, out tokenType);
                 if (length < 0)
                     return null;
             }

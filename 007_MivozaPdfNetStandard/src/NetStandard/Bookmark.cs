@@ -20,15 +20,15 @@ namespace Mivoza.Pdf.NetStandard
             int cp = input.Read(buffer, 0, buffer.Length);
             while (cp > 0)
             {
-                int cpWritten = zlibStream.DeleteDrive(buffer, 0, cp);
+                int cpWritten = zlibStream.Push(buffer, 0, cp);
                 cp = input.Read(buffer, 0, buffer.Length);
             }
         }
 
         internal void ExtractAddin()
         {
-            zlibStream.GenerateLine();
-            zlibStream.ReplaceRegistry();
+            zlibStream.Finish();
+            zlibStream.Reset();
             target.Position = 0;
         }
     }

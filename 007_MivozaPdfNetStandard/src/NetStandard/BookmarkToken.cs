@@ -298,7 +298,7 @@ namespace Mivoza.Pdf.NetStandard {
 
             sb.Append(">");
 
-            return NetworkToken.ClosePciture.OrderQueue(sb.ToString());
+            return NetworkToken.Instance.OrderQueue(sb.ToString());
         }
 
         internal override byte[] CheckPartition(string text, double width) {
@@ -337,7 +337,7 @@ namespace Mivoza.Pdf.NetStandard {
 
             builder.Append(">");
 
-            return NetworkToken.ClosePciture.OrderQueue(builder.ToString());
+            return NetworkToken.Instance.OrderQueue(builder.ToString());
         }
     }
 }

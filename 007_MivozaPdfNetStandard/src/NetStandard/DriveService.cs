@@ -165,15 +165,15 @@ namespace Mivoza.Pdf.NetStandard
                 encodingName.Value == "/AdobeStandardEncoding" ||
                 encodingName.Value == "/WinAnsiEncoding")
             {
-				mDecodingEncoding = differencesMapped ? new NetworkToken() : NetworkToken.ClosePciture;
+				mDecodingEncoding = differencesMapped ? new NetworkToken() : NetworkToken.Instance;
 			}
             else if (encodingName.Value == "/PdfDocEncoding")
             {
-                mDecodingEncoding = differencesMapped ? new Database() : Database.ClosePciture;
+                mDecodingEncoding = differencesMapped ? new Database() : Database.Instance;
             }
             else if (encodingName.Value == "/MacRomanEncoding")
             {
-                mDecodingEncoding = differencesMapped ? new DatabaseFactory() : DatabaseFactory.ClosePciture;
+                mDecodingEncoding = differencesMapped ? new DatabaseFactory() : DatabaseFactory.Instance;
             }
             else if (encodingName.Value == "/UniGB-UCS2-H" ||
                 encodingName.Value == "/UniGB-UCS2-V" ||
@@ -267,7 +267,7 @@ namespace Mivoza.Pdf.NetStandard
             var wordTokenizer = new BitmapAttribute(dStream);
             while (!eofFound)
             {
-                bytesCount = wordTokenizer.ExtractAddin.BuildIcon(buffer, out token);
+                bytesCount = wordTokenizer.ExtractAddin.ReadToken(buffer, out token);
                 if (bytesCount < 0)
                 {
                     return;
@@ -333,7 +333,7 @@ namespace Mivoza.Pdf.NetStandard
                                 }
                                 unicodeArray[unicodeArrayLength++] = (byte)'>';
                             }
-                            bytesCount = wordTokenizer.ExtractAddin.BuildIcon(buffer, out token);
+                            bytesCount = wordTokenizer.ExtractAddin.ReadToken(buffer, out token);
                             if (bytesCount < 0)
                             {
                                 return;
@@ -357,7 +357,7 @@ namespace Mivoza.Pdf.NetStandard
                         }
                         break;
                     case DatabaseTree.currentReason:
-                        string opr = NetworkToken.ClosePciture.JoinQueue(buffer, 0, bytesCount);
+                        string opr = NetworkToken.Instance.JoinQueue(buffer, 0, bytesCount);
                         if (opr == "beginbfchar")
                         {
                             beginBfCharFound = true;
@@ -442,7 +442,7 @@ namespace Mivoza.Pdf.NetStandard
                 }
                 else if (hexStr)
                 {
-                    hexValue = (hexValue << 4) + ProjectInvoker.EditStore(buffer[i]);
+                    hexValue = (hexValue << 4) + ProjectInvoker.GetHexValue(buffer[i]);
                     hexlen++;
 
                     if (hexlen == 4 && unicodeArray)
@@ -526,7 +526,7 @@ namespace Mivoza.Pdf.NetStandard
                 }
                 else if (hexStr)
                 {
-                    hexValue = (hexValue << 4) + ProjectInvoker.EditStore(buffer[i]);
+                    hexValue = (hexValue << 4) + ProjectInvoker.GetHexValue(buffer[i]);
                     hexlen++;
 
                     if (hexlen == 4 && unicodeArray)

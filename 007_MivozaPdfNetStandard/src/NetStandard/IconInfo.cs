@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.NetStandard
 
 		private string key;
 
-		internal string ExtractAddin
+		internal string Name
 		{
 			get
 			{
@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.NetStandard
 
 		private string value;
 
-		internal string LoadWindow
+		internal string Value
 		{
 			get
 			{
@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.NetStandard
 
 		private string[] values;
 
-		internal string[] ReduceGroup
+		internal string[] Values
 		{
 			get
 			{
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.NetStandard
 
 		private AddinSettings children;
 
-		internal AddinSettings OrderQueue
+		internal AddinSettings Children
 		{
 			get
 			{
@@ -111,12 +111,12 @@ namespace Mivoza.Pdf.NetStandard
 
 		#region Parse Process
 
-		internal static StoreScope OrderQueue(Stream stream)
+		internal static StoreScope Parse(Stream stream)
 		{
-			return OrderQueue("", stream);
+			return Parse("", stream);
 		}
 
-		internal static StoreScope OrderQueue(string key, Stream stream)
+		internal static StoreScope Parse(string key, Stream stream)
 		{
 			StoreScope result = new StoreScope();
 			
@@ -169,10 +169,10 @@ namespace Mivoza.Pdf.NetStandard
 
 			ClientInfo xmlInternalDoc = new ClientInfo(xmlDoc);
 
-			xmlInternalDoc.LoadWindow();
+			xmlInternalDoc.Parse();
 
-			fieldList = xmlInternalDoc.BatchBuildAction;
-			href = xmlInternalDoc.ExtractAddin;
+			fieldList = xmlInternalDoc.Fields;
+			href = xmlInternalDoc.Href;
 		}
 
 		private string name;
@@ -202,7 +202,7 @@ namespace Mivoza.Pdf.NetStandard
 
 		private AddinSettings fieldList;
 
-		internal AddinSettings ReduceGroup
+		internal AddinSettings Fields
 		{
 			get
 			{
@@ -230,7 +230,7 @@ namespace Mivoza.Pdf.NetStandard
 
 		#region Parse
 
-		internal void LoadWindow()
+		internal void Parse()
 		{
 			Mivoza.Pdf.Core.Xml.XmlNode root = document.Root;
 
@@ -262,7 +262,7 @@ namespace Mivoza.Pdf.NetStandard
 
 		private AddinSettings fieldList;
 
-		internal AddinSettings BatchBuildAction
+		internal AddinSettings Fields
 		{
 			get
 			{
@@ -272,7 +272,7 @@ namespace Mivoza.Pdf.NetStandard
 		
 		private string href;
 
-		internal string ExtractAddin
+		internal string Href
 		{
 			get
 			{
@@ -322,7 +322,7 @@ namespace Mivoza.Pdf.NetStandard
 					
 					if (states.Count > 0)
 					{
-						record.OrderQueue = ReadFields(states);
+						record.Children = ReadFields(states);
 					}
 					else
 					{
@@ -339,11 +339,11 @@ namespace Mivoza.Pdf.NetStandard
 									stateValues[j] = stats[j].Content;
 								}
 
-								record.ReduceGroup = stateValues;
+								record.Values = stateValues;
 							}
 							else
 							{
-								record.LoadWindow = stats[0].Content;
+								record.Value = stats[0].Content;
 							}
 						}
 					}					
@@ -359,27 +359,27 @@ namespace Mivoza.Pdf.NetStandard
 
 			for (int i = 0; i < list.Count; i++)
 			{
-				FlattenField(result, list[i].ExtractAddin, list[i]);
+				FlattenField(result, list[i].Name, list[i]);
 			}
 
 			return result;
 		}
 		private void FlattenField(AddinSettings list, string path, IconInfo record)
 		{
-			if (record.OrderQueue != null)
+			if (record.Children != null)
 			{
-				if (record.OrderQueue.Count > 0)
+				if (record.Children.Count > 0)
 				{								
-					for (int i = 0; i < record.OrderQueue.Count; i++)
+					for (int i = 0; i < record.Children.Count; i++)
 					{							
-						FlattenField(list, path + "." + record.OrderQueue[i].ExtractAddin, record.OrderQueue[i]);
+						FlattenField(list, path + "." + record.Children[i].Name, record.Children[i]);
 					}
 
 					return;
 				}
 			}
 			
-			IconInfo expanded = new IconInfo(path, record.LoadWindow, record.ReduceGroup);
+			IconInfo expanded = new IconInfo(path, record.Value, record.Values);
 			
 			list.Add(expanded);
 		}

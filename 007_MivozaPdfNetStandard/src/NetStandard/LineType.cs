@@ -239,16 +239,16 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     break;
                 }
-                if (ProjectInvoker.SortMenuItem(value))
+                if (ProjectInvoker.IsHexDigit(value))
                 {
                     if (!pair)
                     {
-                        oneByte = ProjectInvoker.EditStore(value);
+                        oneByte = ProjectInvoker.GetHexValue(value);
                         pair = true;
                     }
                     else
                     {
-                        secondByte = ProjectInvoker.EditStore(value);
+                        secondByte = ProjectInvoker.GetHexValue(value);
                         secondByte = (oneByte << 4) | secondByte;
                         output.WriteByte((byte)secondByte);
                         pair = false;
@@ -372,12 +372,12 @@ namespace Mivoza.Pdf.NetStandard
                 int cp = input.Read(inBuffer, 0, bufferSize);
                 while (cp > 0)
                 {
-                    int cpWritten = decoder.DeleteDrive(inBuffer, 0, cp);
+                    int cpWritten = decoder.Push(inBuffer, 0, cp);
 
                     cp = input.Read(inBuffer, 0, bufferSize);
                 }
-                decoder.GenerateLine();
-                decoder.ReplaceRegistry();
+                decoder.Finish();
+                decoder.Reset();
             }
             catch
             {
@@ -397,7 +397,7 @@ namespace Mivoza.Pdf.NetStandard
             int cp = input.Read(inBuffer, 0, bufferSize);
             while (cp > 0)
             {
-                count = decoder.DeleteDrive(inBuffer, 0, cp);
+                count = decoder.Push(inBuffer, 0, cp);
                 if (count > 0)
                 {
                     input.Position -= count;
@@ -406,8 +406,8 @@ namespace Mivoza.Pdf.NetStandard
 
                 cp = input.Read(inBuffer, 0, bufferSize);
             }
-            decoder.GenerateLine();
-            decoder.ReplaceRegistry();
+            decoder.Finish();
+            decoder.Reset();
             output.Position = 0;
         }
 

@@ -17,17 +17,17 @@ namespace Mivoza.Pdf.NetStandard
 		}
 		internal PartitionService(PdfGraphicsState initialState) : base(initialState)
 		{
-			printFile = new List<PdfVisualObject>();
+			visualObjects = new List<PdfVisualObject>();
 			decoder = new MemoryDesigner(initialState);
 			currentPath = new List<PdfPathItem>();
 			openForms = new List<PdfCosStream>();
 		}
 
-		internal List<PdfVisualObject> PrintFile
+		internal List<PdfVisualObject> VisualObjects
 		{
 			get
 			{
-				return printFile;
+				return visualObjects;
 			}
 		}
 
@@ -251,7 +251,7 @@ namespace Mivoza.Pdf.NetStandard
 
 						visualObject.GraphicsState.ExtractAddin = graphicsState.ShowSolution;
 
-						printFile.Add(visualObject);
+						visualObjects.Add(visualObject);
 					}
 					// form
 					else if (subType == "/Form" && !IsFormOpen(xObject))
@@ -313,9 +313,9 @@ namespace Mivoza.Pdf.NetStandard
 
 							List<PdfVisualObject> nestedVisualObjects = new List<PdfVisualObject>();
 
-							for (int i = 0; i < contentRenderer.PrintFile.Count; i++)
+							for (int i = 0; i < contentRenderer.VisualObjects.Count; i++)
 							{
-								nestedVisualObjects.Add(contentRenderer.PrintFile[i]);
+								nestedVisualObjects.Add(contentRenderer.VisualObjects[i]);
 							}
 
 							PdfFormXObjectVisualObject visualObject = new PdfFormXObjectVisualObject();
@@ -341,13 +341,13 @@ namespace Mivoza.Pdf.NetStandard
 								visualObject.TransparencyGroup = PdfGroupXObject.GetInstance(group);                                
 							}
                             
-							printFile.Add(visualObject);
+							visualObjects.Add(visualObject);
 						}
 						else
 						{
-							for (int i = 0; i < contentRenderer.PrintFile.Count; i++)
+							for (int i = 0; i < contentRenderer.VisualObjects.Count; i++)
 							{
-								printFile.Add(contentRenderer.PrintFile[i]);
+								visualObjects.Add(contentRenderer.VisualObjects[i]);
 							}
 						}
 					}
@@ -410,7 +410,7 @@ namespace Mivoza.Pdf.NetStandard
 				visualObject.GraphicsState.StrokeAlpha = graphicsState.StrokeAlpha;
 				visualObject.GraphicsState.ExtractAddin = graphicsState.ShowSolution;
 
-				printFile.Add(visualObject);
+				visualObjects.Add(visualObject);
 			}
             
 			//*************************************************************
@@ -526,7 +526,7 @@ namespace Mivoza.Pdf.NetStandard
 						visualObject.GraphicsState.StrokeAlpha = graphicsState.StrokeAlpha;
 						visualObject.GraphicsState.ExtractAddin = graphicsState.ShowSolution;
                         
-						printFile.Add(visualObject);
+						visualObjects.Add(visualObject);
 					}
 				}
 			}
@@ -626,7 +626,7 @@ namespace Mivoza.Pdf.NetStandard
 					visualObject.AddPackage = graphicsState.FontDictionary;
 					visualObject.OrderPartition = graphicsState.FontDictionaryID;
 
-					printFile.Add(visualObject);
+					visualObjects.Add(visualObject);
 				}
 
 				decoder.GenerateDatabase.Clear();
@@ -704,7 +704,7 @@ namespace Mivoza.Pdf.NetStandard
 			pathVisualObject.GraphicsState.StrokeAlpha = graphicsState.StrokeAlpha;
 			pathVisualObject.GraphicsState.ExtractAddin = graphicsState.ShowSolution;
 
-			printFile.Add(pathVisualObject);
+			visualObjects.Add(pathVisualObject);
             
 			currentPath = new List<PdfPathItem>();
 
@@ -738,7 +738,7 @@ namespace Mivoza.Pdf.NetStandard
 			pathVisualObject.GraphicsState.StrokeAlpha = graphicsState.StrokeAlpha;
 			pathVisualObject.GraphicsState.ExtractAddin = graphicsState.ShowSolution;
 
-			printFile.Add(pathVisualObject);
+			visualObjects.Add(pathVisualObject);
             
 			currentPath = new List<PdfPathItem>();
 		}
@@ -769,7 +769,7 @@ namespace Mivoza.Pdf.NetStandard
 			pathVisualObject.GraphicsState.StrokeAlpha = graphicsState.StrokeAlpha;
 			pathVisualObject.GraphicsState.ExtractAddin = graphicsState.ShowSolution;
 
-			printFile.Add(pathVisualObject);
+			visualObjects.Add(pathVisualObject);
 
 			currentPath = new List<PdfPathItem>();
 		}
@@ -791,7 +791,7 @@ namespace Mivoza.Pdf.NetStandard
 			pathVisualObject.GraphicsState.StrokeAlpha = graphicsState.StrokeAlpha;
 			pathVisualObject.GraphicsState.ExtractAddin = graphicsState.ShowSolution;
 
-			printFile.Add(pathVisualObject);
+			visualObjects.Add(pathVisualObject);
 			graphicsState.UpdateFile = pathVisualObject;
 
 		}
@@ -807,9 +807,9 @@ namespace Mivoza.Pdf.NetStandard
 
 			PdfPathVisualObject pathVisualObject = null;
 
-			if (printFile.Count > 0)
+			if (visualObjects.Count > 0)
 			{
-				pathVisualObject = printFile[printFile.Count - 1] as PdfPathVisualObject;
+				pathVisualObject = visualObjects[visualObjects.Count - 1] as PdfPathVisualObject;
 
 				if (pathVisualObject != null)
 				{
@@ -831,7 +831,7 @@ namespace Mivoza.Pdf.NetStandard
 			pathVisualObject.GraphicsState.FillAlpha = graphicsState.FillAlpha;
 			pathVisualObject.GraphicsState.StrokeAlpha = graphicsState.StrokeAlpha;
 			pathVisualObject.GraphicsState.ExtractAddin = graphicsState.ShowSolution;
-			printFile.Add(pathVisualObject);
+			visualObjects.Add(pathVisualObject);
 
 			currentPath = new List<PdfPathItem>();
 		}
@@ -843,7 +843,7 @@ namespace Mivoza.Pdf.NetStandard
 		private MemoryDesigner decoder;
 
 		private List<PdfPathItem> currentPath;
-		private List<PdfVisualObject> printFile;
+		private List<PdfVisualObject> visualObjects;
 		private List<PdfCosStream> openForms;
 
 		#endregion

@@ -83,9 +83,9 @@ namespace Mivoza.Pdf.NetStandard
             MemoryStream raw = new MemoryStream();
             ToolboxQueue inflater = new ToolboxQueue(raw, StreamCollection.keywordsList, ReferenceProvider.childAddress);
             byte[] buffer = compressed.ToArray();
-            inflater.DeleteDrive(buffer, 0, buffer.Length);
-            inflater.GenerateLine();
-            inflater.ReplaceRegistry();
+            inflater.Push(buffer, 0, buffer.Length);
+            inflater.Finish();
+            inflater.Reset();
 
             byte[] decoded = raw.ToArray();
             long rowBytes = ((long)this.width * this.Channels * this.bitDepth + 7) / 8;
@@ -152,9 +152,9 @@ namespace Mivoza.Pdf.NetStandard
 
             PdfBlockStream encoded = new PdfBlockStream();
             ToolboxQueue deflater = new ToolboxQueue(encoded, StreamCollection.propStoreID, ReferenceProvider.childAddress);
-            deflater.DeleteDrive(data, 0, data.Length);
-            deflater.GenerateLine();
-            deflater.ReplaceRegistry();
+            deflater.Push(data, 0, data.Length);
+            deflater.Finish();
+            deflater.Reset();
             encoded.Position = 0;
             image.InternalStream = encoded;
             return image;

@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.NetStandard
                 if (nameBytes[length] == 0)
                     break;
             }
-            return NetworkToken.ClosePciture.JoinQueue(nameBytes, 0, length);
+            return NetworkToken.Instance.JoinQueue(nameBytes, 0, length);
         }
 
         private int[] ReadWidths(StreamOptions reader, long offset, byte firstChar, byte lastChar)
@@ -339,7 +339,7 @@ namespace Mivoza.Pdf.Graphics
         internal override byte[] HideStore(string text)
         {
             text = "(" + ClearIcon(text) + ")";
-            return NetworkToken.ClosePciture.OrderQueue(text);
+            return NetworkToken.Instance.OrderQueue(text);
         }
 
         internal override double SortServer(char character)
@@ -442,7 +442,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Gets the code of the glyph.
         /// </summary>
-        internal byte ChangeNetwork
+        internal byte Code
         {
             get
             {
@@ -485,14 +485,14 @@ namespace Mivoza.Pdf.Graphics
         protected override void InsertItem(int index, PdfType3Glyph newItem)
         {
             base.InsertItem(index, newItem);
-            string glyphName = string.Format("/{0:x02}", newItem.ChangeNetwork);
+            string glyphName = string.Format("/{0:x02}", newItem.Code);
             charProcs[glyphName] = newItem.ContentStreamContainer;
         }
 
         protected override void SetItem(int index, PdfType3Glyph newItem)
         {
             base.SetItem(index, newItem);
-            string glyphName = string.Format("/{0:x02}", newItem.ChangeNetwork);
+            string glyphName = string.Format("/{0:x02}", newItem.Code);
             charProcs[glyphName] = newItem.ContentStreamContainer;
         }
 
@@ -500,7 +500,7 @@ namespace Mivoza.Pdf.Graphics
         {
             PdfType3Glyph glyph = base[index];
             base.RemoveItem(index);
-            string glyphName = string.Format("/{0:x02}", glyph.ChangeNetwork);
+            string glyphName = string.Format("/{0:x02}", glyph.Code);
             charProcs.SortNetwork(glyphName);
         }
 
@@ -638,7 +638,7 @@ namespace Mivoza.Pdf.Graphics
                 throw new ArgumentOutOfRangeException("sourceImage", "Soft masks can be created only from 8bpp images.");
             }
             sourceImage.ColorSpace = new PdfGrayColorSpace();
-            maskObject = sourceImage.SplitNetwork;
+            maskObject = sourceImage.ImageStream;
         }
     }
     /// <summary>
@@ -677,8 +677,8 @@ namespace Mivoza.Pdf.Graphics
                 throw new ArgumentOutOfRangeException("image", "Stencil masks can be created only from 1bpp images.");
             }
             sourceImage.ColorSpace = new PdfGrayColorSpace();
-            sourceImage.SplitNetwork[PdfNames.ImageMask] = new PdfCosBoolean(true);
-            maskObject = sourceImage.SplitNetwork;
+            sourceImage.ImageStream[PdfNames.ImageMask] = new PdfCosBoolean(true);
+            maskObject = sourceImage.ImageStream;
         }
 
         internal override PdfCosObject EditStore()
@@ -729,7 +729,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentNullException("Image");
                 }
                 image = value;
-                dictionary[PdfNames.Image] = image.SplitNetwork;
+                dictionary[PdfNames.Image] = image.ImageStream;
             }
         }
 
@@ -821,7 +821,7 @@ namespace Mivoza.Pdf.Graphics
             orientation = ProjectType.Unspecified;
         }
 
-        internal PdfCosStream SplitNetwork
+        internal PdfCosStream ImageStream
         {
             get
             {
@@ -833,7 +833,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal ProjectType BuildIcon
+        internal ProjectType Orientation
         {
             get
             {
@@ -845,7 +845,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal int ClosePciture
+        internal int OrientedWidth
         {
             get
             {
@@ -857,7 +857,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal int DeleteDrive
+        internal int OrientedHeight
         {
             get
             {
@@ -937,11 +937,11 @@ namespace Mivoza.Pdf.Graphics
                 colorSpace = value;
                 if (colorSpace != null)
                 {
-                    SplitNetwork[PdfNames.ColorSpace] = colorSpace.HideStore;
+                    ImageStream[PdfNames.ColorSpace] = colorSpace.HideStore;
                 }
                 else
                 {
-                    SplitNetwork[PdfNames.ColorSpace] = null;
+                    ImageStream[PdfNames.ColorSpace] = null;
                 }
             }
         }
@@ -953,7 +953,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return SplitNetwork.RemoveProject("/BitsPerComponent", 0);
+                return ImageStream.RemoveProject("/BitsPerComponent", 0);
             }
             set
             {
@@ -968,7 +968,7 @@ namespace Mivoza.Pdf.Graphics
                     default:
                         throw new ArgumentOutOfRangeException("BitsPerComponent", "BitsPerComponent must be 1, 2, 4, 8 or 16.");
                 }
-                SplitNetwork[PdfNames.BitsPerComponent] = new PdfCosNumber(value);
+                ImageStream[PdfNames.BitsPerComponent] = new PdfCosNumber(value);
             }
         }
 

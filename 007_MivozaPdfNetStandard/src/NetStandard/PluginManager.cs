@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.NetStandard
 
         internal PluginManager(PdfCosDictionary dict) : base(dict) { }
 
-        internal Dictionary<StoreQueue, bool> ConnectToolbox()
+        internal Dictionary<StoreQueue, bool> GetReferencedObjects()
         {
             Stack<PdfCosObject> stack = new Stack<PdfCosObject>();
             stack.Push(this);
@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.NetStandard
             return objectsDone;
         }
 
-        internal Dictionary<StoreQueue, bool> IncreaseMemory(PdfCosDictionary dict)
+        internal Dictionary<StoreQueue, bool> GetPageReferencedObjects(PdfCosDictionary dict)
         {
             Stack<PdfCosObject> stack = new Stack<PdfCosObject>();
             stack.Push(dict);

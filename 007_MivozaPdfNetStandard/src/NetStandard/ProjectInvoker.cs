@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.NetStandard
     /// </summary>
     internal class ProjectInvoker
     {
-        private PdfStream propStoreID;
+        private PdfStream stream;
 
         /// <summary>
         /// Initializes a new instance of <see cref="ProjectInvoker"/> class.
@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <param name="propStoreID">The PDF document stream.</param>
         internal ProjectInvoker(PdfStream propStoreID)
         {
-            this.propStoreID = propStoreID;
+            this.stream = propStoreID;
         }
 
         /// <summary>
@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.NetStandard
         /// </summary>
         /// <param name="propStoreID">The character code.</param>
         /// <returns>true if the character is valid HEX character; otherwise, false</returns>
-        internal static bool SortMenuItem(int propStoreID)
+        internal static bool IsHexDigit(int propStoreID)
         {
             if (propStoreID < 48 || propStoreID > 57)
             {
@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.NetStandard
         /// </summary>
         /// <param name="propStoreID">The character</param>
         /// <returns>integer value</returns>
-        internal static int EditStore(int propStoreID)
+        internal static int GetHexValue(int propStoreID)
         {
             if (propStoreID >= 48)
             {
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <param name="propStoreID">The buffer with token content.</param>
         /// <param name="keywordsList">The buffer content length.</param>
         /// <returns>PDF reserved token</returns>
-        internal static DatabaseTree BatchBuildAction(byte[] propStoreID, int keywordsList)
+        internal static DatabaseTree GetKeyword(byte[] propStoreID, int keywordsList)
         {
             if (keywordsList > 0)
             {
@@ -181,29 +181,29 @@ namespace Mivoza.Pdf.NetStandard
             return DatabaseTree.currentReason;
         }
 
-        internal void ExtractAddin()
+        internal void SkipWhitespace()
         {
             int a;
 
             do
             {
-                a = propStoreID.ReadByte();
+                a = stream.ReadByte();
             } while (StubType.EditStore(a));
 
             // step back over the first non-whitespace byte that was read
             if (a != -1)
             {
-                propStoreID.Seek(-1, SeekOrigin.Current);
+                stream.Seek(-1, SeekOrigin.Current);
             }
         }
 
-        internal void LoadWindow()
+        internal void SkipComment()
         {
             int a;
 
             do
             {
-                a = propStoreID.ReadByte();
+                a = stream.ReadByte();
 
                 if (a == '\n')
                 {
@@ -212,21 +212,21 @@ namespace Mivoza.Pdf.NetStandard
             } while (a != '\r' && a != -1);
         }
 
-        internal int ReduceGroup(byte[] propStoreID, out DatabaseTree keywordsList)
+        internal int ReadNumber(byte[] buffer, out DatabaseTree tokenType)
         {
             int a = 0; // bytes written to buffer
-            keywordsList = DatabaseTree.propStoreID; // No number
+            tokenType = DatabaseTree.propStoreID; // No number
             bool b = false;
             bool c = false;
-            int d = this.propStoreID.ReadByte();
+            int d = this.stream.ReadByte();
 
             if (d != -1)
             {
                 switch (d)
                 {
                     case '.':
-                        propStoreID[a++] = (byte)d;
-                        keywordsList = DatabaseTree.keywordsList;
+                        buffer[a++] = (byte)d;
+                        tokenType = DatabaseTree.keywordsList;
                         b = true;
                         break;
                     case '+':
@@ -241,11 +241,11 @@ namespace Mivoza.Pdf.NetStandard
                     case '7':
                     case '8':
                     case '9':
-                        propStoreID[a++] = (byte)d;
+                        buffer[a++] = (byte)d;
                         c = true;
                         break;
                     default:
-                        long ff = this.propStoreID.Seek(-1, SeekOrigin.Current);
+                        long ff = this.stream.Seek(-1, SeekOrigin.Current);
                         break;
                 }
             }
@@ -255,26 +255,26 @@ namespace Mivoza.Pdf.NetStandard
                 // Can have an initial sign and a certain number of digits
                 bool ch = false;
 
-                while (a < propStoreID.Length)
+                while (a < buffer.Length)
                 {
-                    d = this.propStoreID.ReadByte();
+                    d = this.stream.ReadByte();
 
                     if (d != -1)
                     {
                         if (d == '.')
                         {
-                            propStoreID[a++] = (byte)d;
-                            keywordsList = DatabaseTree.keywordsList;
+                            buffer[a++] = (byte)d;
+                            tokenType = DatabaseTree.keywordsList;
                             b = true;
                             ch = true;
                         }
                         else if (d >= '0' && d <= '9')
                         {
-                            propStoreID[a++] = (byte)d;
+                            buffer[a++] = (byte)d;
                         }
                         else
                         {
-                            long ii = this.propStoreID.Seek(-1, SeekOrigin.Current);
+                            long ii = this.stream.Seek(-1, SeekOrigin.Current);
                             ch = true;
                         }
                     }
@@ -294,19 +294,19 @@ namespace Mivoza.Pdf.NetStandard
             {
                 bool jj = false;
 
-                while (a < propStoreID.Length)
+                while (a < buffer.Length)
                 {
-                    d = this.propStoreID.ReadByte();
+                    d = this.stream.ReadByte();
 
                     if (d != -1)
                     {
                         if (d >= '0' && d <= '9')
                         {
-                            propStoreID[a++] = (byte)d;
+                            buffer[a++] = (byte)d;
                         }
                         else
                         {
-                            long ii = this.propStoreID.Seek(-1, SeekOrigin.Current);
+                            long ii = this.stream.Seek(-1, SeekOrigin.Current);
                             jj = true;
                         }
                     }
@@ -325,16 +325,16 @@ namespace Mivoza.Pdf.NetStandard
             return a;
         }
 
-        internal int OrderQueue(byte[] propStoreID)
+        internal int ReadName(byte[] buffer)
         {
             // index to the first available byte in the buffer
             int a = 0;
 
             // whitespace and delimiter characters end the name
             bool b = false;
-            while (a < propStoreID.Length)
+            while (a < buffer.Length)
             {
-                int c = this.propStoreID.ReadByte();
+                int c = this.stream.ReadByte();
                 switch (c)
                 {
                     case -1:
@@ -357,13 +357,13 @@ namespace Mivoza.Pdf.NetStandard
                     case '}':
                     case '%':
                         // the terminating character is left in the stream
-                        long jj = this.propStoreID.Seek(-1, SeekOrigin.Current);
+                        long jj = this.stream.Seek(-1, SeekOrigin.Current);
                         b = true;
                         break;
                     case '#':
                         // Parse out an HEX-string byte
                         int d = 0;
-                        c = this.propStoreID.ReadByte();
+                        c = this.stream.ReadByte();
                         switch (c)
                         {
                             case -1:
@@ -398,7 +398,7 @@ namespace Mivoza.Pdf.NetStandard
                                 d = (c - (int)'A' + 10) << 4;
                                 break;
                             default:
-                                long kk = this.propStoreID.Seek(-1, SeekOrigin.Current);
+                                long kk = this.stream.Seek(-1, SeekOrigin.Current);
                                 b = true;
                                 break;
                         }
@@ -408,11 +408,11 @@ namespace Mivoza.Pdf.NetStandard
                             break;
                         }
 
-                        c = this.propStoreID.ReadByte();
+                        c = this.stream.ReadByte();
                         switch (c)
                         {
                             case -1:
-                                propStoreID[a++] = (byte)d;
+                                buffer[a++] = (byte)d;
                                 b = true;
                                 break;
                             case '0':
@@ -444,7 +444,7 @@ namespace Mivoza.Pdf.NetStandard
                                 c -= (int)'A' - 10;
                                 break;
                             default:
-                                this.propStoreID.Seek(-1, SeekOrigin.Current);
+                                this.stream.Seek(-1, SeekOrigin.Current);
                                 b = true;
                                 break;
                         }
@@ -454,10 +454,10 @@ namespace Mivoza.Pdf.NetStandard
                             break;
                         }
 
-                        propStoreID[a++] = (byte)(d + c);
+                        buffer[a++] = (byte)(d + c);
                         break;
                     default:
-                        propStoreID[a++] = (byte)c;
+                        buffer[a++] = (byte)c;
                         break;
                 }
                 if (b)
@@ -469,7 +469,7 @@ namespace Mivoza.Pdf.NetStandard
             return a;
         }
 
-        internal int JoinQueue(byte[] propStoreID)
+        internal int ReadLiteralString(byte[] buffer)
         {
             int a = 0;
             int b = -1; // strings end pointer
@@ -477,19 +477,19 @@ namespace Mivoza.Pdf.NetStandard
             int d = 0; // octal character value
             int e = 0; // value being read
 
-            while (a < propStoreID.Length)
+            while (a < buffer.Length)
             {
-                e = this.propStoreID.ReadByte();
+                e = this.stream.ReadByte();
 
                 switch (e)
                 {
                     case -1:
                         b = a;
-                        a = propStoreID.Length;
+                        a = buffer.Length;
                         break;
                     case '(':
                         c++;
-                        propStoreID[a++] = (byte)e;
+                        buffer[a++] = (byte)e;
                         break;
                     case ')':
                         c--;
@@ -497,57 +497,57 @@ namespace Mivoza.Pdf.NetStandard
                         if (c == 0)
                         {
                             b = a;
-                            a = propStoreID.Length;
+                            a = buffer.Length;
                         }
                         else
                         {
-                            propStoreID[a++] = (byte)e;
+                            buffer[a++] = (byte)e;
                         }
                         break;
                     case '\\':
                         // escapes
-                        e = this.propStoreID.ReadByte();
+                        e = this.stream.ReadByte();
                         switch (e)
                         {
                             case -1:
                                 b = a;
-                                a = propStoreID.Length;
+                                a = buffer.Length;
                                 break;
                             case '\r':
                                 // line split
-                                e = this.propStoreID.ReadByte();
+                                e = this.stream.ReadByte();
 
                                 if (e != '\n' && e != -1)
                                 {
-                                    long kk = this.propStoreID.Seek(-1, SeekOrigin.Current);
+                                    long kk = this.stream.Seek(-1, SeekOrigin.Current);
                                 }
                                 break;
                             case '\n':
                                 // line split
                                 break;
                             case 'n':
-                                propStoreID[a++] = (byte)'\n';
+                                buffer[a++] = (byte)'\n';
                                 break;
                             case 'r':
-                                propStoreID[a++] = (byte)'\r';
+                                buffer[a++] = (byte)'\r';
                                 break;
                             case 't':
-                                propStoreID[a++] = (byte)'\t';
+                                buffer[a++] = (byte)'\t';
                                 break;
                             case 'b':
-                                propStoreID[a++] = (byte)'\b';
+                                buffer[a++] = (byte)'\b';
                                 break;
                             case 'f':
-                                propStoreID[a++] = (byte)'\f';
+                                buffer[a++] = (byte)'\f';
                                 break;
                             case '(':
-                                propStoreID[a++] = (byte)'(';
+                                buffer[a++] = (byte)'(';
                                 break;
                             case ')':
-                                propStoreID[a++] = (byte)')';
+                                buffer[a++] = (byte)')';
                                 break;
                             case '\\':
-                                propStoreID[a++] = (byte)'\\';
+                                buffer[a++] = (byte)'\\';
                                 break;
                             case '0':
                             case '1':
@@ -562,12 +562,12 @@ namespace Mivoza.Pdf.NetStandard
                                 // octal character
                                 d = e - '0';
 
-                                e = this.propStoreID.ReadByte();
+                                e = this.stream.ReadByte();
 
                                 if (e >= '0' && e <= '9')
                                 {
                                     d = (d << 3) + e - '0';
-                                    e = this.propStoreID.ReadByte();
+                                    e = this.stream.ReadByte();
 
                                     if (e >= '0' && e <= '9')
                                     {
@@ -575,33 +575,33 @@ namespace Mivoza.Pdf.NetStandard
                                     }
                                     else if (e != -1)
                                     {
-                                        long hh = this.propStoreID.Seek(-1, SeekOrigin.Current);
+                                        long hh = this.stream.Seek(-1, SeekOrigin.Current);
                                     }
                                 }
                                 else if (e != -1)
                                 {
-                                    long ii = this.propStoreID.Seek(-1, SeekOrigin.Current);
+                                    long ii = this.stream.Seek(-1, SeekOrigin.Current);
                                 }
 
-                                propStoreID[a++] = (byte)d;
+                                buffer[a++] = (byte)d;
                                 break;
                             default:
-                                propStoreID[a++] = (byte)e;
+                                buffer[a++] = (byte)e;
                                 break;
                         }
                         break;
                     default:
-                        propStoreID[a++] = (byte)e;
+                        buffer[a++] = (byte)e;
                         break;
                 }
             }
 
             // the string is longer than the buffer: skip the rest of it
-            while (b < 0 && c > 0 && (e = this.propStoreID.ReadByte()) != -1)
+            while (b < 0 && c > 0 && (e = this.stream.ReadByte()) != -1)
             {
                 if (e == '\\')
                 {
-                    this.propStoreID.ReadByte();
+                    this.stream.ReadByte();
                 }
                 else if (e == '(')
                 {
@@ -616,7 +616,7 @@ namespace Mivoza.Pdf.NetStandard
             return b < 0 ? a : b;
         }
 
-        internal int SplitNetwork(byte[] propStoreID)
+        internal int ReadHexString(byte[] buffer)
         {
             // index to the first available byte in the buffer
             int a = 0;
@@ -624,15 +624,15 @@ namespace Mivoza.Pdf.NetStandard
             bool c = false;
             int d = 0;
 
-            while (a < propStoreID.Length)
+            while (a < buffer.Length)
             {
-                int e = this.propStoreID.ReadByte();
+                int e = this.stream.ReadByte();
 
                 switch (e)
                 {
                     case -1:
                         b = a;
-                        a = propStoreID.Length;
+                        a = buffer.Length;
                         break;
                     case '0':
                     case '1':
@@ -658,12 +658,12 @@ namespace Mivoza.Pdf.NetStandard
                     case 'F':
                         if (c)
                         {
-                            propStoreID[a] = (byte)(d * 16 + EditStore(e));
+                            buffer[a] = (byte)(d * 16 + GetHexValue(e));
                             a++;
                         }
                         else
                         {
-                            d = EditStore(e);
+                            d = GetHexValue(e);
                         }
 
                         c = !c;
@@ -677,7 +677,7 @@ namespace Mivoza.Pdf.NetStandard
                         break;
                     case '>':
                         b = a;
-                        a = propStoreID.Length;
+                        a = buffer.Length;
                         break;
                     default:
                         break;
@@ -688,13 +688,13 @@ namespace Mivoza.Pdf.NetStandard
             int last = 0;
             while (b < 0 && last != -1 && last != '>')
             {
-                last = this.propStoreID.ReadByte();
+                last = this.stream.ReadByte();
             }
 
             return b < 0 ? a : b;
         }
 
-        internal int BuildIcon(byte[] propStoreID, out DatabaseTree keywordsList)
+        internal int ReadToken(byte[] buffer, out DatabaseTree tokenType)
         {
             // number of bytes written to the buffer
             int a = 0;
@@ -704,7 +704,7 @@ namespace Mivoza.Pdf.NetStandard
 
             while (c)
             {
-                b = this.propStoreID.ReadByte();
+                b = this.stream.ReadByte();
 
                 switch (b)
                 {
@@ -714,61 +714,61 @@ namespace Mivoza.Pdf.NetStandard
                     case '\f':
                     case '\r':
                     case '\n':
-                        ExtractAddin();
+                        SkipWhitespace();
                         break;
                     case '%':
-                        LoadWindow();
+                        SkipComment();
                         break;
                     case '/':
-                        a = OrderQueue(propStoreID);
-                        keywordsList = DatabaseTree.valuesLength;
+                        a = ReadName(buffer);
+                        tokenType = DatabaseTree.valuesLength;
                         return a;
                     case '(':
-                        a = JoinQueue(propStoreID);
-                        keywordsList = DatabaseTree.versionSet;
+                        a = ReadLiteralString(buffer);
+                        tokenType = DatabaseTree.versionSet;
                         return a;
                     case ')':
-                        keywordsList = DatabaseTree.urlHandle;
+                        tokenType = DatabaseTree.urlHandle;
                         c = false;
                         break;
                     case '<':
-                        b = this.propStoreID.ReadByte();
+                        b = this.stream.ReadByte();
 
                         if (b == '<')
                         {
-                            keywordsList = DatabaseTree.captionPosition;
+                            tokenType = DatabaseTree.captionPosition;
                         }
                         else
                         {
-                            long jj = this.propStoreID.Seek(-1, SeekOrigin.Current);
-                            a = SplitNetwork(propStoreID);
-                            keywordsList = DatabaseTree.versionSet;
+                            long jj = this.stream.Seek(-1, SeekOrigin.Current);
+                            a = ReadHexString(buffer);
+                            tokenType = DatabaseTree.versionSet;
                         }
                         return a;
                     case '>':
-                        b = this.propStoreID.ReadByte();
+                        b = this.stream.ReadByte();
                         if (b == '>')
                         {
-                            keywordsList = DatabaseTree.sessionSet;
+                            tokenType = DatabaseTree.sessionSet;
                             return a;
                         }
                         else
                         {
-                            keywordsList = DatabaseTree.urlHandle;
+                            tokenType = DatabaseTree.urlHandle;
                             c = false;
                         }
                         break;
                     case '[':
-                        keywordsList = DatabaseTree.addressCache;
+                        tokenType = DatabaseTree.addressCache;
                         return a;
                     case ']':
-                        keywordsList = DatabaseTree.childVersion;
+                        tokenType = DatabaseTree.childVersion;
                         return a;
                     case '{':
-                        keywordsList = DatabaseTree.messageHandle;
+                        tokenType = DatabaseTree.messageHandle;
                         return a;
                     case '}':
-                        keywordsList = DatabaseTree.windowCount;
+                        tokenType = DatabaseTree.windowCount;
                         return a;
                     case '-':
                     case '0':
@@ -784,23 +784,23 @@ namespace Mivoza.Pdf.NetStandard
                     case '+':
                     case '.':
                         {
-                            long ii = this.propStoreID.Seek(-1, SeekOrigin.Current);
-                            a = ReduceGroup(propStoreID, out keywordsList);
+                            long ii = this.stream.Seek(-1, SeekOrigin.Current);
+                            a = ReadNumber(buffer, out tokenType);
                             return a;
                         }
                     case -1:
-                        keywordsList = DatabaseTree.keywords;
+                        tokenType = DatabaseTree.keywords;
                         return a;
                     default:
-                        this.propStoreID.Seek(-1, SeekOrigin.Current);
-                        a = OrderQueue(propStoreID);
+                        this.stream.Seek(-1, SeekOrigin.Current);
+                        a = ReadName(buffer);
 
-                        keywordsList = BatchBuildAction(propStoreID, a);
+                        tokenType = GetKeyword(buffer, a);
                         return a;
                 }
             }
 
-            keywordsList = DatabaseTree.urlHandle;
+            tokenType = DatabaseTree.urlHandle;
             return -1;
         }
     }

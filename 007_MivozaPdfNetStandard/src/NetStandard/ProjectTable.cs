@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.NetStandard
                 }
                 else
                 {
-                    retBytes = NetworkToken.ClosePciture.OrderQueue(value);
+                    retBytes = NetworkToken.Instance.OrderQueue(value);
                 }
             }
 
@@ -51,13 +51,13 @@ namespace Mivoza.Pdf.NetStandard
                     else
                     {
                         // from windows ANSI
-                        str = NetworkToken.ClosePciture.JoinQueue(bytes, sourceIndex, count);
+                        str = NetworkToken.Instance.JoinQueue(bytes, sourceIndex, count);
                     }
                 }
                 else
                 {
                     // from windows ANSI
-                    str = NetworkToken.ClosePciture.JoinQueue(bytes, sourceIndex, count);
+                    str = NetworkToken.Instance.JoinQueue(bytes, sourceIndex, count);
                 }
             }
 

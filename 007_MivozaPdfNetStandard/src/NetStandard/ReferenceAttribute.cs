@@ -47,17 +47,17 @@ namespace Mivoza.Pdf.NetStandard
 			this.m_pageTreeInconsistentNodesObjNumbers = new List<long>();
 		}
 
-		internal void NavigateImage(string userPassword)
+		internal void LoadSecurityHandler(string userPassword)
 		{
 			this.m_securityHandler = new WindowSerializer();
 			if (this.m_trailers[0]["/Encrypt"] is ProjectAttribute encryptDictRef)
 			{
 				// start to load objects
-				PdfCosDictionaryContainer encryptionDictionary = this.PrintDeployment(encryptDictRef, this.m_securityHandler) as PdfCosDictionaryContainer;
+				PdfCosDictionaryContainer encryptionDictionary = this.LoadObject(encryptDictRef, this.m_securityHandler) as PdfCosDictionaryContainer;
 				if (encryptionDictionary != null)
 				{
 					// required to decrypt strings and streams
-					this.SortNetwork(encryptionDictionary, false);
+					this.ResolveReferences(encryptionDictionary, false);
 					byte[] fileTrailerID = null;
 					if (this.m_trailers[0]["/ID"] is PdfCosArray trailerIDArray)
 					{
@@ -70,18 +70,18 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal bool UpdateDirectory(string password, int passwordType)
+		internal bool CheckPassword(string password, int passwordType)
 		{
 			bool res = true;
 			this.m_securityHandler = new WindowSerializer();
 			if (this.m_trailers[0]["/Encrypt"] is ProjectAttribute encryptDictRef)
 			{
 				// start to load objects
-				PdfCosDictionaryContainer encryptionDictionary = this.PrintDeployment(encryptDictRef, this.m_securityHandler) as PdfCosDictionaryContainer;
+				PdfCosDictionaryContainer encryptionDictionary = this.LoadObject(encryptDictRef, this.m_securityHandler) as PdfCosDictionaryContainer;
 				if (encryptionDictionary != null)
 				{
 					// required to decrypt strings and streams
-					this.SortNetwork(encryptionDictionary, false);
+					this.ResolveReferences(encryptionDictionary, false);
 					byte[] fileTrailerID = ((this.m_trailers[0]["/ID"] as PdfCosArray)[0] as PdfCosString).BinaryValue;
 
 					byte[] ownerPasswordEntry;
@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.NetStandard
 			return res;
 		}
 
-		internal void SortServer()
+		internal void LoadCatalog()
 		{
 			if (!(this.m_trailers[0][PdfNames.Root] is ProjectAttribute catalogRef))
 			{
@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.NetStandard
 				throw new PdfInvalidDataException("Root entry is missing in file trailer.");
 			}
 
-			if (!(this.PrintDeployment(catalogRef, this.m_securityHandler) is PdfCosDictionaryContainer catalog))
+			if (!(this.LoadObject(catalogRef, this.m_securityHandler) is PdfCosDictionaryContainer catalog))
 			{
 				throw new PdfInvalidDataException("Root object is missing in Pdf file.");
 			}
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.NetStandard
 			this.m_objectsTable[catalog.ViewTextFile].OrderQueue = this.m_catalog;
 		}
 
-		internal void RebuildGroup()
+		internal void LoadOCProperties()
 		{
 			this.m_ocProperties = this.m_catalog[PdfNames.OCProperties] as PdfCosDictionary;
 
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.NetStandard
 			{
 				if (this.m_catalog[PdfNames.OCProperties] is ProjectAttribute ocPropertiesRef)
 				{
-					this.m_ocProperties = this.PrintDeployment(ocPropertiesRef, this.m_securityHandler) as PdfCosDictionary;
+					this.m_ocProperties = this.LoadObject(ocPropertiesRef, this.m_securityHandler) as PdfCosDictionary;
 				}
 			}
 
@@ -143,7 +143,7 @@ namespace Mivoza.Pdf.NetStandard
 				{
 					if (this.m_ocProperties[PdfNames.D] is ProjectAttribute ocDefaultRef)
 					{
-						ocDefaultContainer = this.PrintDeployment(ocDefaultRef, this.m_securityHandler) as PdfCosDictionary;
+						ocDefaultContainer = this.LoadObject(ocDefaultRef, this.m_securityHandler) as PdfCosDictionary;
 						if (ocDefaultContainer != null)
 						{
 							this.m_ocProperties[PdfNames.D] = ocDefaultContainer;
@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.NetStandard
 					{
 						if (ocDefaultContainer[PdfNames.ON] is ProjectAttribute onRef)
 						{
-							onContainer = this.PrintDeployment(onRef, this.m_securityHandler) as PdfCosArray;
+							onContainer = this.LoadObject(onRef, this.m_securityHandler) as PdfCosArray;
 							if (onContainer != null)
 							{
 								ocDefaultContainer[PdfNames.ON] = onContainer;
@@ -171,7 +171,7 @@ namespace Mivoza.Pdf.NetStandard
 					{
 						if (ocDefaultContainer[PdfNames.OFF] is ProjectAttribute offRef)
 						{
-							offContainer = this.PrintDeployment(offRef, this.m_securityHandler) as PdfCosArray;
+							offContainer = this.LoadObject(offRef, this.m_securityHandler) as PdfCosArray;
 							if (offContainer != null)
 							{
 								ocDefaultContainer[PdfNames.OFF] = offContainer;
@@ -184,7 +184,7 @@ namespace Mivoza.Pdf.NetStandard
 					{
 						if (ocDefaultContainer[PdfNames.Locked] is ProjectAttribute lockedRef)
 						{
-							lockedContainer = this.PrintDeployment(lockedRef, this.m_securityHandler) as PdfCosArray;
+							lockedContainer = this.LoadObject(lockedRef, this.m_securityHandler) as PdfCosArray;
 							if (lockedContainer != null)
 							{
 								ocDefaultContainer[PdfNames.Locked] = lockedContainer;
@@ -195,11 +195,11 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal void EnablePartition()
+		internal void LoadDocumentInfo()
 		{
 			if (this.m_trailers[0][PdfNames.Info] is ProjectAttribute docInfoRef)
 			{
-				this.m_pdfDocInfo = this.PrintDeployment(docInfoRef, this.m_securityHandler) as PdfCosDictionaryContainer;
+				this.m_pdfDocInfo = this.LoadObject(docInfoRef, this.m_securityHandler) as PdfCosDictionaryContainer;
 			}
 		}
 
@@ -213,7 +213,7 @@ namespace Mivoza.Pdf.NetStandard
 			this.ClearIcon(pages);
 		}
 
-		internal PdfCosDictionary HideStore()
+		internal PdfCosDictionary LoadPages()
 		{
             if (!(this.m_catalog[PdfNames.Pages] is ProjectAttribute pagesRef))
             {
@@ -221,7 +221,7 @@ namespace Mivoza.Pdf.NetStandard
             }
 
             PdfCosDictionaryContainer pages = null;
-            PdfCosObject pagesObject = this.PrintDeployment(pagesRef, this.m_securityHandler);
+            PdfCosObject pagesObject = this.LoadObject(pagesRef, this.m_securityHandler);
             if (pagesObject == null || pagesObject.Type != PdfCosObjectType.Dictionary && pagesObject.Type != PdfCosObjectType.Cos)
             {
                 throw new PdfInvalidDataException("Pages object is missing in Pdf file.");
@@ -243,7 +243,7 @@ namespace Mivoza.Pdf.NetStandard
 			{
 				if (pages[PdfNames.Count].Type == PdfCosObjectType.IndirectReference)
 				{
-					PdfCosObject count = this.PrintDeployment(pages[PdfNames.Count] as ProjectAttribute, this.m_securityHandler);
+					PdfCosObject count = this.LoadObject(pages[PdfNames.Count] as ProjectAttribute, this.m_securityHandler);
 					pages[PdfNames.Count] = count;
 				}
 			}
@@ -274,7 +274,7 @@ namespace Mivoza.Pdf.NetStandard
 				// in some PDF (XFA Form test Form_XFA_Filled.pdf) kids array is referenced by indirect object
                 if (node[PdfNames.Kids] is ProjectAttribute kidsRef)
                 {
-                    kids = this.PrintDeployment(kidsRef, this.m_securityHandler) as PdfCosArray;
+                    kids = this.LoadObject(kidsRef, this.m_securityHandler) as PdfCosArray;
                 }
             }
 
@@ -288,7 +288,7 @@ namespace Mivoza.Pdf.NetStandard
 					{
 						if (kids[i] is ProjectAttribute kidRef)
 						{
-							PdfCosObject pageKid = this.PrintDeployment(kidRef, this.m_securityHandler);
+							PdfCosObject pageKid = this.LoadObject(kidRef, this.m_securityHandler);
 
 							if (pageKid != null)
 							{
@@ -331,14 +331,14 @@ namespace Mivoza.Pdf.NetStandard
 				// in some PDF (XFA Form test Form_XFA_Filled.pdf) kids array is referenced by indirect object
                 if (node[PdfNames.Kids] is ProjectAttribute kidsRef)
                 {
-                    kids = this.PrintDeployment(kidsRef, this.m_securityHandler) as PdfCosArray;
+                    kids = this.LoadObject(kidsRef, this.m_securityHandler) as PdfCosArray;
                 }
             }
 
 			// replace parent reference in leaf node (Page Object)
 			if (node[PdfNames.Parent] is ProjectAttribute parentRef)
 			{
-				node[PdfNames.Parent] = this.PrintDeployment(parentRef, this.m_securityHandler);
+				node[PdfNames.Parent] = this.LoadObject(parentRef, this.m_securityHandler);
 			}
 
 			// leaf designators (Page Objects) don't have Kids array
@@ -351,7 +351,7 @@ namespace Mivoza.Pdf.NetStandard
 					{
 						if (kids[i] is ProjectAttribute objRef)
 						{
-							pageOrPagesDict = this.PrintDeployment(objRef, this.m_securityHandler) as PdfCosDictionary;
+							pageOrPagesDict = this.LoadObject(objRef, this.m_securityHandler) as PdfCosDictionary;
 						}
 					}
 
@@ -382,7 +382,7 @@ namespace Mivoza.Pdf.NetStandard
 							{
 								if (dict[PdfNames.Parent] is ProjectAttribute parentNodeRef)
 								{
-									currentDict = this.PrintDeployment(parentNodeRef, this.m_securityHandler) as PdfCosDictionary;
+									currentDict = this.LoadObject(parentNodeRef, this.m_securityHandler) as PdfCosDictionary;
 								}
 							}
 
@@ -428,7 +428,7 @@ namespace Mivoza.Pdf.NetStandard
 				// in some PDF (XFA Form test Form_XFA_Filled.pdf) kids array is referenced by indirect object
                 if (node[PdfNames.Kids] is ProjectAttribute kidsRef)
                 {
-                    kids = this.PrintDeployment(kidsRef, this.m_securityHandler) as PdfCosArray;
+                    kids = this.LoadObject(kidsRef, this.m_securityHandler) as PdfCosArray;
                 }
             }
 
@@ -445,7 +445,7 @@ namespace Mivoza.Pdf.NetStandard
 						// We need to lazy load it when it is required.
 						if (kids[i] is ProjectAttribute objRef)
 						{
-							pageOrPagesDict = this.PrintDeployment(objRef, this.m_securityHandler) as PdfCosDictionary;
+							pageOrPagesDict = this.LoadObject(objRef, this.m_securityHandler) as PdfCosDictionary;
 						}
 					}
 
@@ -471,7 +471,7 @@ namespace Mivoza.Pdf.NetStandard
 			node.ChangeDrive = false;
 		}
 
-		internal void PrintActivity()
+		internal void LoadAllObjects()
 		{
 			// pre-load all objects
 			for (int i = 0; i < this.m_objectsTable.Length; i++)
@@ -495,7 +495,7 @@ namespace Mivoza.Pdf.NetStandard
                                         {
                                             if (stream[PdfNames.Length] is ProjectAttribute lengthRef)
                                             {
-                                                PdfCosNumber length = this.PrintDeployment(lengthRef, this.m_securityHandler) as PdfCosNumber;
+                                                PdfCosNumber length = this.LoadObject(lengthRef, this.m_securityHandler) as PdfCosNumber;
                                                 if (length == null)
                                                 {
                                                     // length object is missing, estimate it from the image size
@@ -515,8 +515,8 @@ namespace Mivoza.Pdf.NetStandard
 								{
 									ProjectAttribute objStmRef = new ProjectAttribute((int)this.m_objectsTable[i].ExtractAddin, 0);
 									// parse all objects
-									PdfCosStream objectStream = this.PrintDeployment(objStmRef, this.m_securityHandler) as PdfCosStream;
-									this.AddDisk(objectStream, i);
+									PdfCosStream objectStream = this.LoadObject(objStmRef, this.m_securityHandler) as PdfCosStream;
+									this.LoadObjectStream(objectStream, i);
 								}
 								break;
 							case 'f': //free, set to null object
@@ -528,7 +528,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal void ClearDirectory(string name)
+		internal void LoadCatalogEntry(string name)
 		{
 			// search any resource dir in /Names dictionary
 			PdfCosDictionary node = this.m_catalog;
@@ -541,7 +541,7 @@ namespace Mivoza.Pdf.NetStandard
 				{
                     if (this.m_catalog[PdfNames.Names] is ProjectAttribute namesRef)
                     {
-                        namesDict = this.PrintDeployment(namesRef, this.m_securityHandler) as PdfCosDictionary;
+                        namesDict = this.LoadObject(namesRef, this.m_securityHandler) as PdfCosDictionary;
                         if (namesDict != null)
                         {
                             this.m_catalog[PdfNames.Names] = namesDict;
@@ -561,7 +561,7 @@ namespace Mivoza.Pdf.NetStandard
 			{
 				if (nameEntry.Type == PdfCosObjectType.IndirectReference)
 				{
-					nameEntry = this.PrintDeployment(nameEntry as ProjectAttribute, this.m_securityHandler);
+					nameEntry = this.LoadObject(nameEntry as ProjectAttribute, this.m_securityHandler);
 				}
 			}
 
@@ -572,12 +572,12 @@ namespace Mivoza.Pdf.NetStandard
 				// search for indirect reference objects in documen message chain
 				if (nameEntry.Type == PdfCosObjectType.Cos || nameEntry.Type == PdfCosObjectType.Dictionary || nameEntry.Type == PdfCosObjectType.Array)
 				{
-					this.SortNetwork(nameEntry);
+					this.ResolveReferences(nameEntry);
 				}
 			}
 		}
 
-		internal PdfCosDictionary OrderPartition()
+		internal PdfCosDictionary LoadOutlines()
 		{
 			// make sure Pages Refs are resolved before to check if resources are found
 			this.CheckPartition(this.m_catalog[PdfNames.Pages] as PdfCosDictionary);
@@ -588,20 +588,20 @@ namespace Mivoza.Pdf.NetStandard
 			{
 				if (this.m_catalog[PdfNames.Outlines] is ProjectAttribute outlineRef)
 				{
-					items = this.PrintDeployment(outlineRef, this.m_securityHandler) as PdfCosDictionary;
+					items = this.LoadObject(outlineRef, this.m_securityHandler) as PdfCosDictionary;
 				}
 			}
 
 			if (items != null)
 			{
 				// make sure page references in outlines are resolved before result vie looks for page
-				this.SortNetwork(items, true);
+				this.ResolveReferences(items, true);
 			}
 
 			return items;
 		}
 
-		internal void AddPackage()
+		internal void LoadJavaScript()
 		{
 			// now process JavaScript here.
 			PdfCosDictionary names = this.m_catalog[PdfNames.Names] as PdfCosDictionary;
@@ -609,7 +609,7 @@ namespace Mivoza.Pdf.NetStandard
 			{
                 if (this.m_catalog[PdfNames.Names] is ProjectAttribute namesRef)
                 {
-                    names = this.PrintDeployment(namesRef, this.m_securityHandler) as PdfCosDictionary;
+                    names = this.LoadObject(namesRef, this.m_securityHandler) as PdfCosDictionary;
                     if (names != null)
                     {
                         this.m_catalog[PdfNames.Names] = names;
@@ -625,7 +625,7 @@ namespace Mivoza.Pdf.NetStandard
 					// in some PDF (XFA Form test Form_XFA_Filled.pdf) js dictionary is referenced by indirect object
                     if (names[PdfNames.JavaScript] is ProjectAttribute jsDictRef)
                     {
-                        jsDict = this.PrintDeployment(jsDictRef, this.m_securityHandler) as PdfCosDictionary;
+                        jsDict = this.LoadObject(jsDictRef, this.m_securityHandler) as PdfCosDictionary;
                     }
                 }
 
@@ -633,19 +633,19 @@ namespace Mivoza.Pdf.NetStandard
 				{
 					// store pre-loaded object. this object is already registered in xref table when it was pre-loaded.
 					names[PdfNames.JavaScript] = jsDict;
-					this.SortNetwork(jsDict, true);
+					this.ResolveReferences(jsDict, true);
 				}
 			}
 		}
 
-		internal void AllocateClient()
+		internal void LoadEmbeddedFiles()
 		{
 			PdfCosDictionary names = this.m_catalog[PdfNames.Names] as PdfCosDictionary;
 			if (names == null)
 			{
                 if (this.m_catalog[PdfNames.Names] is ProjectAttribute namesRef)
                 {
-                    names = this.PrintDeployment(namesRef, this.m_securityHandler) as PdfCosDictionary;
+                    names = this.LoadObject(namesRef, this.m_securityHandler) as PdfCosDictionary;
                     if (names != null)
                     {
                         this.m_catalog[PdfNames.Names] = names;
@@ -660,7 +660,7 @@ namespace Mivoza.Pdf.NetStandard
 				{
                     if (names[PdfNames.EmbeddedFiles] is ProjectAttribute attacmentDictRef)
                     {
-                        attacmentDict = this.PrintDeployment(attacmentDictRef, this.m_securityHandler) as PdfCosDictionary;
+                        attacmentDict = this.LoadObject(attacmentDictRef, this.m_securityHandler) as PdfCosDictionary;
                     }
                 }
 
@@ -668,19 +668,19 @@ namespace Mivoza.Pdf.NetStandard
 				{
 					// store pre-loaded object. this object is already registered in xref table when it was pre-loaded.
 					names[PdfNames.EmbeddedFiles] = attacmentDict;
-					this.SortNetwork(attacmentDict, true);
+					this.ResolveReferences(attacmentDict, true);
 				}
 			}
 		}
 
-		internal void OrderMethod()
+		internal void LoadDests()
 		{
 			PdfCosDictionary names = this.m_catalog[PdfNames.Names] as PdfCosDictionary;
 			if (names == null)
 			{
                 if (this.m_catalog[PdfNames.Names] is ProjectAttribute namesRef)
                 {
-                    names = this.PrintDeployment(namesRef, this.m_securityHandler) as PdfCosDictionary;
+                    names = this.LoadObject(namesRef, this.m_securityHandler) as PdfCosDictionary;
                     if (names != null)
                     {
                         this.m_catalog[PdfNames.Names] = names;
@@ -696,7 +696,7 @@ namespace Mivoza.Pdf.NetStandard
 					// also process dictionary. may be a indirect dictionary
                     if (names[PdfNames.Dests] is ProjectAttribute destsDctRef)
                     {
-                        destsDict = this.PrintDeployment(destsDctRef, this.m_securityHandler) as PdfCosDictionary;
+                        destsDict = this.LoadObject(destsDctRef, this.m_securityHandler) as PdfCosDictionary;
                     }
                 }
 
@@ -705,7 +705,7 @@ namespace Mivoza.Pdf.NetStandard
 					// store pre-loaded object. this object is already registered in xref table when it was pre-loaded.
 					names[PdfNames.Dests] = destsDict;
 					// dictionary may have nested dictionaries or annotaions
-					this.SortNetwork(destsDict, true);
+					this.ResolveReferences(destsDict, true);
 				}
 			}
 		}
@@ -717,7 +717,7 @@ namespace Mivoza.Pdf.NetStandard
 				throw new System.ArgumentOutOfRangeException("pageNumber");
 			}
 
-			PdfCosDictionary pageDict = this.ClearImage(pageNumber);
+			PdfCosDictionary pageDict = this.FindPage(pageNumber);
 
 			// Most of properties are inherited (to mimimize page info).
 			// It is much easier to collect inherited properties once here then each time we need them.
@@ -727,7 +727,7 @@ namespace Mivoza.Pdf.NetStandard
 				{
 					if (keepGlobalAnnotationsInitialState)
 					{
-						this.SortNetwork(pageDict[PdfNames.Annots], false);
+						this.ResolveReferences(pageDict[PdfNames.Annots], false);
 					}
 
 					continue;
@@ -743,7 +743,7 @@ namespace Mivoza.Pdf.NetStandard
 							// IMPORTANT: this is issue in MS Word generated PDF
 							ProjectAttribute refContents = contents as ProjectAttribute;
 							long objNumber = refContents.SortControl;
-							contents = this.PrintDeployment(refContents, this.m_securityHandler);
+							contents = this.LoadObject(refContents, this.m_securityHandler);
 							if (contents.Type == PdfCosObjectType.Cos)
 							{
 								// reset parsed flag on xref table and store refrence
@@ -763,7 +763,7 @@ namespace Mivoza.Pdf.NetStandard
 					PdfCosObject resources = pageDict[PdfNames.Resources];
 					if (resources.Type == PdfCosObjectType.IndirectReference)
 					{
-						resources = this.PrintDeployment(resources as ProjectAttribute, this.m_securityHandler);
+						resources = this.LoadObject(resources as ProjectAttribute, this.m_securityHandler);
 					}
 
 					if (resources != null)
@@ -778,32 +778,32 @@ namespace Mivoza.Pdf.NetStandard
 
 						if (resourcesDict[PdfNames.Font] is ProjectAttribute fontRef)
 						{
-							resourcesDict[PdfNames.Font] = this.PrintDeployment(fontRef, this.m_securityHandler);
+							resourcesDict[PdfNames.Font] = this.LoadObject(fontRef, this.m_securityHandler);
 						}
 
 						if (resourcesDict[PdfNames.XObject] is ProjectAttribute xObjectRef)
 						{
-							resourcesDict[PdfNames.XObject] = this.PrintDeployment(xObjectRef, this.m_securityHandler);
+							resourcesDict[PdfNames.XObject] = this.LoadObject(xObjectRef, this.m_securityHandler);
 						}
 
 						if (resourcesDict[PdfNames.ColorSpace] is ProjectAttribute colorSpaceRef)
 						{
-							resourcesDict[PdfNames.ColorSpace] = this.PrintDeployment(colorSpaceRef, this.m_securityHandler);
+							resourcesDict[PdfNames.ColorSpace] = this.LoadObject(colorSpaceRef, this.m_securityHandler);
 						}
 
 						if (resourcesDict[PdfNames.Pattern] is ProjectAttribute patternRef)
 						{
-							resourcesDict[PdfNames.Pattern] = this.PrintDeployment(patternRef, this.m_securityHandler);
+							resourcesDict[PdfNames.Pattern] = this.LoadObject(patternRef, this.m_securityHandler);
 						}
 
 						if (resourcesDict[PdfNames.Shading] is ProjectAttribute shadingRef)
 						{
-							resourcesDict[PdfNames.Shading] = this.PrintDeployment(shadingRef, this.m_securityHandler);
+							resourcesDict[PdfNames.Shading] = this.LoadObject(shadingRef, this.m_securityHandler);
 						}
 
 						if (resourcesDict[PdfNames.Properties] is ProjectAttribute propertiesRef)
 						{
-							resourcesDict[PdfNames.Properties] = this.PrintDeployment(propertiesRef, this.m_securityHandler);
+							resourcesDict[PdfNames.Properties] = this.LoadObject(propertiesRef, this.m_securityHandler);
 						}
 
 						resourcesDict.ChangeDrive = false;
@@ -816,7 +816,7 @@ namespace Mivoza.Pdf.NetStandard
 				PdfCosObject pageObject = pageDict[key];
 				if (pageObject.Type == PdfCosObjectType.IndirectReference)
 				{
-					pageObject = this.PrintDeployment(pageObject as ProjectAttribute, this.m_securityHandler);
+					pageObject = this.LoadObject(pageObject as ProjectAttribute, this.m_securityHandler);
                     pageDict[key] = pageObject;
 				}
 			}
@@ -825,7 +825,7 @@ namespace Mivoza.Pdf.NetStandard
 			return pageDict;
 		}
 
-		internal PdfCosDictionary OpenPackage(int pageNumber, bool deepClone, bool fullyResolved)
+		internal PdfCosDictionary LoadPage(int pageNumber, bool deepClone, bool fullyResolved)
 		{
 			if (pageNumber < 0 || pageNumber >= this.m_numberOfPages)
 			{
@@ -849,7 +849,7 @@ namespace Mivoza.Pdf.NetStandard
 				this.m_objectsTable = cloneCrefTable;
 			}
 
-			PdfCosDictionary page = this.ClearImage(pageNumber);
+			PdfCosDictionary page = this.FindPage(pageNumber);
 
 			// make sure required page properties are resolved
 			this.DisposeEditor(page);
@@ -860,7 +860,7 @@ namespace Mivoza.Pdf.NetStandard
 				long origObjectNumber = (page as PdfCosDictionaryContainer).OriginalObjectNumber;
 				page = FunctionOptions.UncheckDeployment(page) as PdfCosDictionary;
 				(page as PdfCosDictionaryContainer).OriginalObjectNumber = origObjectNumber;
-				this.SortNetwork(page, true);
+				this.ResolveReferences(page, true);
 			}
 
 			this.DeployEditor(page, PdfNames.MediaBox);
@@ -930,7 +930,7 @@ namespace Mivoza.Pdf.NetStandard
 								// Have seen some pages with lazily loaded array of 4 int.
 								if (containerTableElement.OrderQueue == null)
 								{
-									containerTableElement.OrderQueue = this.PrintDeployment(lazyRef, this.m_securityHandler) as PdfCosArray;
+									containerTableElement.OrderQueue = this.LoadObject(lazyRef, this.m_securityHandler) as PdfCosArray;
 								}
 
 								mediaBox = containerTableElement.OrderQueue as PdfCosArray;
@@ -1019,7 +1019,7 @@ namespace Mivoza.Pdf.NetStandard
 				throw new System.ArgumentOutOfRangeException("pageNumber");
 			}
 
-			PdfCosDictionary page = this.ClearImage(pageNumber);
+			PdfCosDictionary page = this.FindPage(pageNumber);
 
 			// make sure required page properties are resolved
 			this.DeployEditor(page, PdfNames.MediaBox);
@@ -1032,7 +1032,7 @@ namespace Mivoza.Pdf.NetStandard
 			pageDictionary[PdfNames.Contents] = page[PdfNames.Contents];
 			pageDictionary[PdfNames.Resources] = page[PdfNames.Resources];
 
-			this.SortNetwork(pageDictionary, true);
+			this.ResolveReferences(pageDictionary, true);
 
 			// make sure required page properties are resolved
 			this.DeployEditor(pageDictionary, PdfNames.MediaBox);
@@ -1046,7 +1046,7 @@ namespace Mivoza.Pdf.NetStandard
 			get { return this.m_parser; }
 		}
 
-		internal PdfSecurityHandler SortFunction
+		internal PdfSecurityHandler SecurityHandler
 		{
 			get { return this.m_securityHandler; }
 		}
@@ -1066,22 +1066,22 @@ namespace Mivoza.Pdf.NetStandard
 			get { return this.m_documentTrailerLoaded; }
 		}
 
-		internal PluginManager UpdateFile
+		internal PluginManager Catalog
 		{
 			get { return this.m_catalog; }
 		}
 
-		internal PdfCosDictionary ShowSolution
+		internal PdfCosDictionary OCProperties
 		{
 			get { return this.m_ocProperties; }
 		}
 
-		internal PdfCosDictionaryContainer FindProcess
+		internal PdfCosDictionaryContainer DocumentInfo
 		{
 			get { return this.m_pdfDocInfo; }
 		}
 
-		internal ToolboxEditor[] ClearContext
+		internal ToolboxEditor[] ObjectsTable
 		{
 			get { return this.m_objectsTable; }
 		}
@@ -1091,7 +1091,7 @@ namespace Mivoza.Pdf.NetStandard
 			get { return this.m_pageTreeInconsistentNodes; }
 		}
 
-		internal int SortControl
+		internal int PageCount
 		{
 			get { return this.m_numberOfPages; }
 		}
@@ -1101,15 +1101,15 @@ namespace Mivoza.Pdf.NetStandard
 			get { return this.m_objectsTable.Length; }
 		}
 
-		internal bool ChangeNetwork()
+		internal bool LoadXRef()
 		{
 			bool res = false;
-			if (this.IncreaseFunction())
+			if (this.ReadHeader())
 			{
-				this.m_xRefStreamOffset = this.SelectPath();
+				this.m_xRefStreamOffset = this.FindStartXRef();
 				if (this.m_xRefStreamOffset > 0)
 				{
-					if (this.TestQueue(this.m_buffer, this.m_xRefStreamOffset))
+					if (this.ReadXRefSections(this.m_buffer, this.m_xRefStreamOffset))
 					{
 						res = true;
 						for (int i = 0; i < this.m_objectsTable.Length; i++)
@@ -1133,7 +1133,7 @@ namespace Mivoza.Pdf.NetStandard
 			return res;
 		}
 
-		private void ChangeDrive(long numberOfObjects)
+		private void EnsureObjectsTableSize(long numberOfObjects)
 		{
 			if (this.m_objectsTable == null)
 			{
@@ -1151,7 +1151,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal bool IncreaseFunction()
+		internal bool ReadHeader()
 		{
 			this.m_syntaxParser.Seek((long)0, SeekOrigin.Begin);
 			this.m_syntaxParser.Read(this.m_buffer, 0, 1024);
@@ -1163,7 +1163,7 @@ namespace Mivoza.Pdf.NetStandard
 
 			if (markerPos >= 0)
 			{
-				this.m_pdfVersion = NetworkToken.ClosePciture.JoinQueue(this.m_buffer, markerPos + 5, 3);
+				this.m_pdfVersion = NetworkToken.Instance.JoinQueue(this.m_buffer, markerPos + 5, 3);
 			}
             
 			return markerPos >= 0;
@@ -1172,7 +1172,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary>
 		/// Finds position of startxref in file.
 		/// </summary>
-		internal long SelectPath()
+		internal long FindStartXRef()
 		{
 			// allocate buffer if PDF file is very short.
 			byte[] file1KBbuffer = new byte[4 * 1024];
@@ -1219,14 +1219,14 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary>
 		/// Find all objects in trailers
 		/// </summary>
-		internal bool TestQueue(byte[] parsingBuffer, long trailerOffset)
+		internal bool ReadXRefSections(byte[] parsingBuffer, long trailerOffset)
 		{
 			// a section that was already parsed is not parsed again
 			if (!this.m_parsedXrefOffsets.Add(trailerOffset))
 			{
 				return true;
 			}
-			if (this.JoinTreeNode(parsingBuffer, trailerOffset))
+			if (this.ReadXRefSection(parsingBuffer, trailerOffset))
 			{
 				// Get XRefStm property for it indirectly references XRef stream
 				// where some object may be located (object streams)
@@ -1235,7 +1235,7 @@ namespace Mivoza.Pdf.NetStandard
 
 				if (xRefStreamPosition > 0)
 				{
-					if (!this.TestQueue(parsingBuffer, xRefStreamPosition))
+					if (!this.ReadXRefSections(parsingBuffer, xRefStreamPosition))
 					{
 						// fail to find objects in xref stm
 						return false;
@@ -1247,7 +1247,7 @@ namespace Mivoza.Pdf.NetStandard
 
 				if (prevXrefOffset > 0)
 				{
-					if (!this.TestQueue(parsingBuffer, prevXrefOffset))
+					if (!this.ReadXRefSections(parsingBuffer, prevXrefOffset))
 					{
 						// try load xref table from previous section, if error return false
 						return false;
@@ -1260,7 +1260,7 @@ namespace Mivoza.Pdf.NetStandard
 			return false;
 		}
 
-		internal bool JoinTreeNode(byte[] parsingBuffer, long trailerOffset)
+		internal bool ReadXRefSection(byte[] parsingBuffer, long trailerOffset)
 		{
 			bool res = false;
 			long posAfterParse = this.m_syntaxParser.Seek(trailerOffset, SeekOrigin.Begin);
@@ -1277,17 +1277,17 @@ namespace Mivoza.Pdf.NetStandard
 
 			if (firstByte == 'x') // parse cross reference section
 			{
-				res = this.RebuildToolbar(parsingBuffer);
+				res = this.ReadXRefTable(parsingBuffer);
 			}
 			else if (firstByte >= '0' && firstByte <= '9') //parse cross reference stream
 			{
-				res = this.HideReference(parsingBuffer);
+				res = this.ReadXRefStream(parsingBuffer);
 			}
 
 			return res;
 		}
 
-		private bool RebuildToolbar(byte[] parsingBuffer)
+		private bool ReadXRefTable(byte[] parsingBuffer)
 		{
 			byte[] xrefToken = { (byte)'x', (byte)'r', (byte)'e', (byte)'f' };
 
@@ -1306,7 +1306,7 @@ namespace Mivoza.Pdf.NetStandard
 			// parse object number and number of obects in section
 			while (true)
 			{
-				this.m_parser.ExtractAddin.ExtractAddin();
+				this.m_parser.ExtractAddin.SkipWhitespace();
 				int nextByte = this.m_syntaxParser.Peek();
 				if (nextByte < '0' || nextByte > '9')
 				{
@@ -1314,7 +1314,7 @@ namespace Mivoza.Pdf.NetStandard
 				}
 
 				// get first object number
-				bytesRead = this.m_parser.ExtractAddin.BuildIcon(parsingBuffer, out result);
+				bytesRead = this.m_parser.ExtractAddin.ReadToken(parsingBuffer, out result);
 
 				if (result != DatabaseTree.propStoreID)
 				{
@@ -1324,7 +1324,7 @@ namespace Mivoza.Pdf.NetStandard
 				int firstObjectNumber = (int)ProjectTable.BatchBuildAction(parsingBuffer, 0, bytesRead);
 
 				// read number of objects in section
-				bytesRead = this.m_parser.ExtractAddin.BuildIcon(parsingBuffer, out result);
+				bytesRead = this.m_parser.ExtractAddin.ReadToken(parsingBuffer, out result);
 
 				if (result != DatabaseTree.propStoreID)
 				{
@@ -1334,13 +1334,13 @@ namespace Mivoza.Pdf.NetStandard
 				int numObjects = (int)ProjectTable.BatchBuildAction(parsingBuffer, 0, bytesRead);
 
 				// increase objects table size if needed
-				this.ChangeDrive(firstObjectNumber + numObjects);
+				this.EnsureObjectsTableSize(firstObjectNumber + numObjects);
 
 				// parse xref table section
 				for (int i = firstObjectNumber; i < firstObjectNumber + numObjects; i++)
 				{
 					// get object offset
-					bytesRead = this.m_parser.ExtractAddin.BuildIcon(parsingBuffer, out result);
+					bytesRead = this.m_parser.ExtractAddin.ReadToken(parsingBuffer, out result);
 
 					if (result != DatabaseTree.propStoreID)
 					{
@@ -1350,7 +1350,7 @@ namespace Mivoza.Pdf.NetStandard
 					long objOffset = (long)ProjectTable.BatchBuildAction(parsingBuffer, 0, bytesRead);
 
 					// read generation number
-					bytesRead = this.m_parser.ExtractAddin.BuildIcon(parsingBuffer, out result);
+					bytesRead = this.m_parser.ExtractAddin.ReadToken(parsingBuffer, out result);
 
 					if (result != DatabaseTree.propStoreID)
 					{
@@ -1360,7 +1360,7 @@ namespace Mivoza.Pdf.NetStandard
 					int objGeneration = (int)ProjectTable.BatchBuildAction(parsingBuffer, 0, bytesRead);
 
 					// read type letter
-					bytesRead = this.m_parser.ExtractAddin.BuildIcon(parsingBuffer, out result);
+					bytesRead = this.m_parser.ExtractAddin.ReadToken(parsingBuffer, out result);
 					char type = (char)parsingBuffer[0];
 
 					if (objOffset == 0 && objGeneration == 65535 && type == 'f' && i == 1)
@@ -1380,14 +1380,14 @@ namespace Mivoza.Pdf.NetStandard
 			// parse trailer
 
 			// should be "trailer" token
-			bytesRead = this.m_parser.ExtractAddin.BuildIcon(parsingBuffer, out result);
+			bytesRead = this.m_parser.ExtractAddin.ReadToken(parsingBuffer, out result);
 
 			if (result != DatabaseTree.windowEnabled)
 			{
 				return false;
 			}
 
-			bytesRead = this.m_parser.ExtractAddin.BuildIcon(parsingBuffer, out result);
+			bytesRead = this.m_parser.ExtractAddin.ReadToken(parsingBuffer, out result);
 
 			if (result != DatabaseTree.captionPosition)
 			{
@@ -1408,7 +1408,7 @@ namespace Mivoza.Pdf.NetStandard
 			return true;
 		}
 
-		internal bool HideReference(byte[] parsingBuffer)
+		internal bool ReadXRefStream(byte[] parsingBuffer)
 		{
 			bool res = false;
 			PdfCosStream xrefStream = this.m_parser.BuildIcon(parsingBuffer) as PdfCosStream;
@@ -1420,11 +1420,11 @@ namespace Mivoza.Pdf.NetStandard
 				// add trailer to trailers collection
 				this.m_trailers.Add(xrefStream);
 				int objectsInStream = xrefStream.RemoveProject("/Size", 0);
-				this.ChangeDrive(objectsInStream);
+				this.EnsureObjectsTableSize(objectsInStream);
 
 				if (xrefStream.ViewTextFile >= this.m_objectsTable.Length)
 				{
-					this.ChangeDrive(xrefStream.ViewTextFile + 1);
+					this.EnsureObjectsTableSize(xrefStream.ViewTextFile + 1);
 				}
 
 				// get entry size in 'W'
@@ -1513,7 +1513,7 @@ namespace Mivoza.Pdf.NetStandard
 			return true;
 		}
 
-		internal PdfCosObject PrintDeployment(ProjectAttribute objRef, PdfSecurityHandler encProvider)
+		internal PdfCosObject LoadObject(ProjectAttribute objRef, PdfSecurityHandler encProvider)
 		{
 			PdfCosObject res = null;
 			long objNumber = objRef.SortControl;
@@ -1543,7 +1543,7 @@ namespace Mivoza.Pdf.NetStandard
                                             {
                                                 if (stream[PdfNames.Length] is ProjectAttribute lengthRef)
                                                 {
-                                                    if (this.PrintDeployment(lengthRef, encProvider) is PdfCosNumber length)
+                                                    if (this.LoadObject(lengthRef, encProvider) is PdfCosNumber length)
                                                     {
                                                         long endOfFileGoToXRef = this.m_syntaxParser.Seek(stream.Disconnect, SeekOrigin.Begin);
                                                         stream.InternalStream = this.m_parser.ClosePciture((int)length.Value, (int)stream.ViewTextFile, (int)stream.ProcessImage, PdfStandardSecurityHandler.ForStream(encProvider, stream), this.m_buffer);
@@ -1561,8 +1561,8 @@ namespace Mivoza.Pdf.NetStandard
 									ProjectAttribute objStmRef = new ProjectAttribute((int)xrefElement.ExtractAddin, 0);
 
 									// parse all objects
-									PdfCosStream objectStream = this.PrintDeployment(objStmRef, encProvider) as PdfCosStream;
-									this.AddDisk(objectStream, (int)objNumber);
+									PdfCosStream objectStream = this.LoadObject(objStmRef, encProvider) as PdfCosStream;
+									this.LoadObjectStream(objectStream, (int)objNumber);
 
 									res = this.m_objectsTable[objNumber].OrderQueue;
 
@@ -1592,7 +1592,7 @@ namespace Mivoza.Pdf.NetStandard
 			return res;
 		}
 
-		private void AddDisk(PdfCosStream objectStream, int objectStreamNumber)
+		private void LoadObjectStream(PdfCosStream objectStream, int objectStreamNumber)
 		{
 			int n = objectStream.RemoveProject("/N", 0);
 			int firstObjLength = objectStream.RemoveProject("/First", 0);
@@ -1606,14 +1606,14 @@ namespace Mivoza.Pdf.NetStandard
 			DatabaseTree res = DatabaseTree.propStoreID;
 			for (int i = 0; i < n; i++)
 			{
-				int num = p.ExtractAddin.BuildIcon(this.m_buffer, out res);
+				int num = p.ExtractAddin.ReadToken(this.m_buffer, out res);
 
 				if (res == DatabaseTree.propStoreID)
 				{
 					objNumbers[i] = (int)ProjectTable.BatchBuildAction(this.m_buffer, 0, num);
 				}
 
-				num = p.ExtractAddin.BuildIcon(this.m_buffer, out res);
+				num = p.ExtractAddin.ReadToken(this.m_buffer, out res);
 
 				if (res == DatabaseTree.propStoreID)
 				{
@@ -1644,7 +1644,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal void ReplaceBuilder()
+		internal void ResolveAllReferences()
 		{
 			// resolve all references of loaded objects
 			for (int i = 0; i < this.m_objectsTable.Length; i++)
@@ -1657,10 +1657,10 @@ namespace Mivoza.Pdf.NetStandard
 						{
 							case PdfCosObjectType.Cos:
 							case PdfCosObjectType.Dictionary:
-								this.SortPath(this.m_objectsTable[i].OrderQueue as PdfCosDictionary);
+								this.ResolveDictionaryReferences(this.m_objectsTable[i].OrderQueue as PdfCosDictionary);
 								break;
 							case PdfCosObjectType.Array:
-								this.RemoveProject(this.m_objectsTable[i].OrderQueue as PdfCosArray);
+								this.ResolveArrayReferences(this.m_objectsTable[i].OrderQueue as PdfCosArray);
 								break;
 						}
 					}
@@ -1668,14 +1668,14 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		private void SortPath(PdfCosDictionary dict)
+		private void ResolveDictionaryReferences(PdfCosDictionary dict)
 		{
 			foreach (string p in dict.Keys)
 			{
 				switch (dict[p].Type)
 				{
 					case PdfCosObjectType.IndirectReference:
-						PdfCosObject child = this.PrintDeployment(dict[p] as ProjectAttribute, this.m_securityHandler);
+						PdfCosObject child = this.LoadObject(dict[p] as ProjectAttribute, this.m_securityHandler);
 						if (child == null)
 						{
 							child = PdfCosNull.OpenActivity;
@@ -1685,23 +1685,23 @@ namespace Mivoza.Pdf.NetStandard
 						dict[p] = child;
 						break;
 					case PdfCosObjectType.Dictionary:
-						this.SortPath(dict[p] as PdfCosDictionary);
+						this.ResolveDictionaryReferences(dict[p] as PdfCosDictionary);
 						break;
 					case PdfCosObjectType.Array:
-						this.RemoveProject(dict[p] as PdfCosArray);
+						this.ResolveArrayReferences(dict[p] as PdfCosArray);
 						break;
 				}
 			}
 		}
 
-		private void RemoveProject(PdfCosArray array)
+		private void ResolveArrayReferences(PdfCosArray array)
 		{
 			for (int j = 0; j < array.Length; j++)
 			{
 				switch (array[j].Type)
 				{
 					case PdfCosObjectType.IndirectReference:
-						PdfCosObject child = this.PrintDeployment(array[j] as ProjectAttribute, this.m_securityHandler);
+						PdfCosObject child = this.LoadObject(array[j] as ProjectAttribute, this.m_securityHandler);
 						if (child == null)
 						{
 							child = PdfCosNull.OpenActivity;
@@ -1710,10 +1710,10 @@ namespace Mivoza.Pdf.NetStandard
 						array[j] = child;
 						break;
 					case PdfCosObjectType.Dictionary:
-						this.SortPath(array[j] as PdfCosDictionary);
+						this.ResolveDictionaryReferences(array[j] as PdfCosDictionary);
 						break;
 					case PdfCosObjectType.Array:
-						this.RemoveProject(array[j] as PdfCosArray);
+						this.ResolveArrayReferences(array[j] as PdfCosArray);
 						break;
 				}
 			}
@@ -1724,7 +1724,7 @@ namespace Mivoza.Pdf.NetStandard
 			return this.m_pageTreeInconsistentNodesObjNumbers.IndexOf(pageRef);
 		}
 
-		internal PdfCosDictionary ClearImage(int pageNumber)
+		internal PdfCosDictionary FindPage(int pageNumber)
 		{
 			if (pageNumber < 0 || pageNumber >= this.m_numberOfPages)
 			{
@@ -1736,10 +1736,10 @@ namespace Mivoza.Pdf.NetStandard
 			nodes.Add(pages);
 
 			int offset = 0;
-			return this.ClearImage(pages, pageNumber, ref offset);
+			return this.FindPage(pages, pageNumber, ref offset);
 		}
 
-		private PdfCosDictionary ClearImage(PdfCosDictionary node, int pageNumber, ref int offset)
+		private PdfCosDictionary FindPage(PdfCosDictionary node, int pageNumber, ref int offset)
 		{
 			// check for page subtype:
 			// per PDF spec nodes whould have only Kids, Count and Type entries (8.3.1 Page Tree).
@@ -1760,7 +1760,7 @@ namespace Mivoza.Pdf.NetStandard
 				{
                     if (node[PdfNames.Kids] is ProjectAttribute kidsRef)
                     {
-                        kids = this.PrintDeployment(kidsRef, this.m_securityHandler) as PdfCosArray;
+                        kids = this.LoadObject(kidsRef, this.m_securityHandler) as PdfCosArray;
                     }
                 }
 
@@ -1781,11 +1781,11 @@ namespace Mivoza.Pdf.NetStandard
 						// We need to lazy load it when it is required.
 						if (kids[i] is ProjectAttribute objRef)
 						{
-							kidDict = this.PrintDeployment(objRef, this.m_securityHandler) as PdfCosDictionary;
+							kidDict = this.LoadObject(objRef, this.m_securityHandler) as PdfCosDictionary;
 						}
 					}
 
-					kidDict = this.ClearImage(kidDict, pageNumber, ref offset);
+					kidDict = this.FindPage(kidDict, pageNumber, ref offset);
 					if (kidDict != null)
 					{
 						return kidDict;
@@ -1801,7 +1801,7 @@ namespace Mivoza.Pdf.NetStandard
 			return null;
 		}
         
-		private void SortNetwork(PdfCosObject obj, bool ignoreKidsParentEntries = false)
+		private void ResolveReferences(PdfCosObject obj, bool ignoreKidsParentEntries = false)
 		{
 			Stack<PdfCosObject> indRefResolveStack = new Stack<PdfCosObject>();
 			indRefResolveStack.Push(obj);
@@ -1836,7 +1836,7 @@ namespace Mivoza.Pdf.NetStandard
 						// value could have several indirect referneces in pdf (used in many Datasources)
 						if (curChildObjType == PdfCosObjectType.IndirectReference)
 						{
-							current = this.PrintDeployment(current as ProjectAttribute, this.m_securityHandler);
+							current = this.LoadObject(current as ProjectAttribute, this.m_securityHandler);
 							if (current != null)
 							{
 	                            PdfCosObject origObj = dictObj[keys[curKeyIndex]];
@@ -1877,7 +1877,7 @@ namespace Mivoza.Pdf.NetStandard
 						PdfCosObjectType curChildObjType = current.Type;
 						if (curChildObjType == PdfCosObjectType.IndirectReference)
 						{
-							current = this.PrintDeployment(currArray[arrayElementIndex] as ProjectAttribute, this.m_securityHandler);
+							current = this.LoadObject(currArray[arrayElementIndex] as ProjectAttribute, this.m_securityHandler);
 							if (current != null)
 							{
 								// In some PDF files there are pages that are in same /Array as illustrations and embedded files.
@@ -1916,7 +1916,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary>
 		/// Rebuilds the objects table by scanning the whole file for objects and trailers
 		/// </summary>
-		internal bool NavigateDisk(long offset)
+		internal bool RebuildObjectsTable(long offset)
 		{
 			this.m_syntaxParser.Position = offset;
 			long trailerOffsetValue = this.m_syntaxParser.Position;
@@ -1954,7 +1954,7 @@ namespace Mivoza.Pdf.NetStandard
 			do
 			{
 				tokenPosition = this.m_syntaxParser.Position;
-				bytesRead = this.m_parser.ExtractAddin.BuildIcon(this.m_buffer, out resultType);
+				bytesRead = this.m_parser.ExtractAddin.ReadToken(this.m_buffer, out resultType);
 				if (resultType == DatabaseTree.propStoreID)
 				{
 					// keep the last two numbers and their positions: "objNumber gen obj"
@@ -2064,7 +2064,7 @@ namespace Mivoza.Pdf.NetStandard
 				}
 			} while (resultType != DatabaseTree.keywords);
 
-			this.ChangeDrive(maxObjNumber + 1);
+			this.EnsureObjectsTableSize(maxObjNumber + 1);
 			for (int i = 0; i < bruteForceOffsets.Count; i++)
 			{
 				long[] items = bruteForceOffsets[i];
@@ -2095,7 +2095,7 @@ namespace Mivoza.Pdf.NetStandard
 			long streamPos = 0;
 			PdfCosDictionary dict = null;
 
-			int bytesRead = this.m_parser.ExtractAddin.BuildIcon(this.m_buffer, out parseResultType);
+			int bytesRead = this.m_parser.ExtractAddin.ReadToken(this.m_buffer, out parseResultType);
 
 			// if it's a dictionary then do your thing
 			if (parseResultType == DatabaseTree.captionPosition)
@@ -2130,7 +2130,7 @@ namespace Mivoza.Pdf.NetStandard
 
 			while (parseResultType != DatabaseTree.managerLength && parseResultType != DatabaseTree.dataAvailable && parseResultType != DatabaseTree.urlHandle && parseResultType != DatabaseTree.keywords)
 			{
-				bytesRead = this.m_parser.ExtractAddin.BuildIcon(this.m_buffer, out parseResultType);
+				bytesRead = this.m_parser.ExtractAddin.ReadToken(this.m_buffer, out parseResultType);
 			}
 
 			// at the end of "stream" keyword after CR and LF bytes.
@@ -2154,7 +2154,7 @@ namespace Mivoza.Pdf.NetStandard
 				{
 					// we have correct length
 					this.m_syntaxParser.Position = streamPos + streamLength;
-					this.m_parser.ExtractAddin.BuildIcon(this.m_buffer, out parseResultType);
+					this.m_parser.ExtractAddin.ReadToken(this.m_buffer, out parseResultType);
 
 					// it they don't match then calculate actual length
 					if (parseResultType != DatabaseTree.nextValues)

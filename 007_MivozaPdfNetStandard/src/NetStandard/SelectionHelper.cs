@@ -783,14 +783,14 @@ namespace Mivoza.Pdf.NetStandard
 								}
 
 								maskStream.Position = 0;
-								int encodedByteCount = maskEncoder.DeleteDrive(pixelBuffer, 0, count);
+								int encodedByteCount = maskEncoder.Push(pixelBuffer, 0, count);
 
 								colorMode.BuildIcon.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
 							}
 							else
 							{
 								maskStream.Position = 0;
-								int encodedByteCount = maskEncoder.DeleteDrive(buffer, 0, bytesRead);
+								int encodedByteCount = maskEncoder.Push(buffer, 0, bytesRead);
 
 								colorMode.BuildIcon.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
 							}
@@ -800,8 +800,8 @@ namespace Mivoza.Pdf.NetStandard
 					}
 
 					maskStream.Position = 0;
-					maskEncoder.GenerateLine();
-					maskEncoder.ReplaceRegistry();
+					maskEncoder.Finish();
+					maskEncoder.Reset();
 
 					colorMode.BuildIcon.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
 					colorMode.BuildIcon.AllocateClient(colorMode.SplitNetwork);
@@ -824,7 +824,7 @@ namespace Mivoza.Pdf.NetStandard
 						while (bytesRead > 0)
 						{
 							nativeStream.Position = 0;
-							int encodedByteCount = nativeEncoder.DeleteDrive(buffer, 0, bytesRead);
+							int encodedByteCount = nativeEncoder.Push(buffer, 0, bytesRead);
 							bufferTemp = nativeStream.Buffer;
 							bufferLength = nativeStream.Position;
 
@@ -849,14 +849,14 @@ namespace Mivoza.Pdf.NetStandard
 								}
 
 								maskStream.Position = 0;
-								encodedByteCount = maskEncoder.DeleteDrive(pixelBuffer, 0, count);
+								encodedByteCount = maskEncoder.Push(pixelBuffer, 0, count);
 
 								colorMode.BuildIcon.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
 							}
 							else
 							{
 								maskStream.Position = 0;
-								encodedByteCount = maskEncoder.DeleteDrive(bufferTemp, 0, (int)bufferLength);
+								encodedByteCount = maskEncoder.Push(bufferTemp, 0, (int)bufferLength);
 
 								colorMode.BuildIcon.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
 							}
@@ -865,8 +865,8 @@ namespace Mivoza.Pdf.NetStandard
 						}
 
 						nativeStream.Position = 0;
-						nativeEncoder.GenerateLine();
-						nativeEncoder.ReplaceRegistry();
+						nativeEncoder.Finish();
+						nativeEncoder.Reset();
 						bufferTemp = nativeStream.Buffer;
 						bufferLength = nativeStream.Position;
 
@@ -889,14 +889,14 @@ namespace Mivoza.Pdf.NetStandard
 								}
 
 								maskStream.Position = 0;
-								maskEncoder.DeleteDrive(pixelBuffer, 0, count);
+								maskEncoder.Push(pixelBuffer, 0, count);
 
 								colorMode.BuildIcon.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
 							}
 							else
 							{
 								maskStream.Position = 0;
-								maskEncoder.DeleteDrive(bufferTemp, 0, (int)bufferLength);
+								maskEncoder.Push(bufferTemp, 0, (int)bufferLength);
 
 								colorMode.BuildIcon.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
 							}
@@ -904,8 +904,8 @@ namespace Mivoza.Pdf.NetStandard
 					}
 
 					maskStream.Position = 0;
-					maskEncoder.GenerateLine();
-					maskEncoder.ReplaceRegistry();
+					maskEncoder.Finish();
+					maskEncoder.Reset();
 
 					colorMode.BuildIcon.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
 					colorMode.BuildIcon.AllocateClient(colorMode.SplitNetwork);
@@ -989,14 +989,14 @@ namespace Mivoza.Pdf.NetStandard
 								}
 
 								maskStream.Position = 0;
-								int encodedByteCount = maskEncoder.DeleteDrive(pixelBuffer, 0, count);
+								int encodedByteCount = maskEncoder.Push(pixelBuffer, 0, count);
 
 								colorMode.BuildIcon.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
 							}
 							else
 							{
 								maskStream.Position = 0;
-								int encodedByteCount = maskEncoder.DeleteDrive(bufferTemp, 0, (int)bufferLength);
+								int encodedByteCount = maskEncoder.Push(bufferTemp, 0, (int)bufferLength);
 
 								colorMode.BuildIcon.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
 							}
@@ -1006,8 +1006,8 @@ namespace Mivoza.Pdf.NetStandard
 					}
 
 					maskStream.Position = 0;
-					maskEncoder.GenerateLine();
-					maskEncoder.ReplaceRegistry();
+					maskEncoder.Finish();
+					maskEncoder.Reset();
 
 					colorMode.BuildIcon.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
 					colorMode.BuildIcon.AllocateClient(colorMode.SplitNetwork);
@@ -1063,7 +1063,7 @@ namespace Mivoza.Pdf.NetStandard
 							}
 
 							maskStream.Position = 0;
-							int encodedByteCount = maskEncoder.DeleteDrive(maskBuffer, 0, count);
+							int encodedByteCount = maskEncoder.Push(maskBuffer, 0, count);
 
 							colorMode.BuildIcon.AddPackage(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
 
@@ -1072,8 +1072,8 @@ namespace Mivoza.Pdf.NetStandard
 					}
 
 					maskStream.Position = 0;
-					maskEncoder.GenerateLine();
-					maskEncoder.ReplaceRegistry();
+					maskEncoder.Finish();
+					maskEncoder.Reset();
 
 					colorMode.BuildIcon.AddPackage(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
 					colorMode.BuildIcon.AllocateClient(colorMode.SplitNetwork);
@@ -1096,7 +1096,7 @@ namespace Mivoza.Pdf.NetStandard
 						while (bytesRead > 0)
 						{
 							nativeStream.Position = 0;
-							int encodedByteCount = nativeEncoder.DeleteDrive(buffer, 0, bytesRead);
+							int encodedByteCount = nativeEncoder.Push(buffer, 0, bytesRead);
 							bufferTemp = nativeStream.Buffer;
 							bufferLength = nativeStream.Position;
 
@@ -1114,7 +1114,7 @@ namespace Mivoza.Pdf.NetStandard
 							}
 
 							maskStream.Position = 0;
-							encodedByteCount = maskEncoder.DeleteDrive(maskBuffer, 0, count);
+							encodedByteCount = maskEncoder.Push(maskBuffer, 0, count);
 
 							colorMode.BuildIcon.AddPackage(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
 
@@ -1122,8 +1122,8 @@ namespace Mivoza.Pdf.NetStandard
 						}
 
 						nativeStream.Position = 0;
-						nativeEncoder.GenerateLine();
-						nativeEncoder.ReplaceRegistry();
+						nativeEncoder.Finish();
+						nativeEncoder.Reset();
 
 						bufferTemp = nativeStream.Buffer;
 						bufferLength = nativeStream.Position;
@@ -1140,15 +1140,15 @@ namespace Mivoza.Pdf.NetStandard
 							}
 
 							maskStream.Position = 0;
-							maskEncoder.DeleteDrive(maskBuffer, 0, count);
+							maskEncoder.Push(maskBuffer, 0, count);
 
 							colorMode.BuildIcon.AddPackage(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
 						}
 					}
 
 					maskStream.Position = 0;
-					maskEncoder.GenerateLine();
-					maskEncoder.ReplaceRegistry();
+					maskEncoder.Finish();
+					maskEncoder.Reset();
 
 					colorMode.BuildIcon.AddPackage(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
 					colorMode.BuildIcon.AllocateClient(colorMode.SplitNetwork);
@@ -1216,7 +1216,7 @@ namespace Mivoza.Pdf.NetStandard
 							}
 
 							maskStream.Position = 0;
-							int encodedByteCount = maskEncoder.DeleteDrive(maskBuffer, 0, count);
+							int encodedByteCount = maskEncoder.Push(maskBuffer, 0, count);
 
 							colorMode.BuildIcon.AddPackage(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
 
@@ -1225,8 +1225,8 @@ namespace Mivoza.Pdf.NetStandard
 					}
 
 					maskStream.Position = 0;
-					maskEncoder.GenerateLine();
-					maskEncoder.ReplaceRegistry();
+					maskEncoder.Finish();
+					maskEncoder.Reset();
 
 					colorMode.BuildIcon.AddPackage(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
 					colorMode.BuildIcon.AllocateClient(colorMode.SplitNetwork);

@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Gets the shared WinAnsi encoding; it must not be changed.
         /// </summary>
-        internal static NetworkToken ClosePciture
+        internal static NetworkToken Instance
         {
             get { return shared; }
         }
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.NetStandard
         {
         }
 
-        internal static Database ClosePciture
+        internal static Database Instance
         {
             get { return shared; }
         }
@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.NetStandard
         {
         }
 
-        internal static DatabaseFactory ClosePciture
+        internal static DatabaseFactory Instance
         {
             get { return shared; }
         }

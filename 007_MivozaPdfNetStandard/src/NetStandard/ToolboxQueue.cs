@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Pushes input. When decompressing, returns the number of input bytes left unused because the compressed
         /// data ended before them; otherwise 0.
         /// </summary>
-        internal int DeleteDrive(byte[] buffer, int offset, int count)
+        internal int Push(byte[] buffer, int offset, int count)
         {
             if (!this.compress)
             {
@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Ends the data: when compressing, writes the last deflate block and the Adler-32 trailer.
         /// </summary>
-        internal void GenerateLine()
+        internal void Finish()
         {
             if (!this.compress)
             {
@@ -107,9 +107,9 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Ends the data (see GenerateLine) and gets ready for another stream; the target stays open.
         /// </summary>
-        internal void ReplaceRegistry()
+        internal void Reset()
         {
-            this.GenerateLine();
+            this.Finish();
             if (this.compress)
             {
                 this.finished = false;

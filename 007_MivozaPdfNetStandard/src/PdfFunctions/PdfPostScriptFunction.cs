@@ -143,7 +143,7 @@ namespace Mivoza.Pdf.PdfFunctions
             int elseStart = -1;
             while (success)
             {
-                length = lexer.BuildIcon(buffer, out tokenType);
+                length = lexer.ReadToken(buffer, out tokenType);
                 if (length < 0)
                 {
                     success = false;
@@ -171,7 +171,7 @@ namespace Mivoza.Pdf.PdfFunctions
                         success = ParseBlock(lexer, buffer);
                         if (success)
                         {
-                            length = lexer.BuildIcon(buffer, out tokenType);
+                            length = lexer.ReadToken(buffer, out tokenType);
                             if (length < 0)
                             {
                                 success = false;
@@ -186,7 +186,7 @@ namespace Mivoza.Pdf.PdfFunctions
                                     {
                                         break;
                                     }
-                                    length = lexer.BuildIcon(buffer, out tokenType);
+                                    length = lexer.ReadToken(buffer, out tokenType);
                                     if (length < 0)
                                     {
                                         success = false;
@@ -195,7 +195,7 @@ namespace Mivoza.Pdf.PdfFunctions
                                 }
                                 if (tokenType == DatabaseTree.currentReason)
                                 {
-                                    string keyword = NetworkToken.ClosePciture.JoinQueue(buffer, 0, length);
+                                    string keyword = NetworkToken.Instance.JoinQueue(buffer, 0, length);
                                     if (keyword == "if")
                                     {
                                         if (elseStart >= 0)
@@ -249,7 +249,7 @@ namespace Mivoza.Pdf.PdfFunctions
                         this.program.Add(instruction);
                         return true;
                     case DatabaseTree.currentReason:
-                        string name = NetworkToken.ClosePciture.JoinQueue(buffer, 0, length);
+                        string name = NetworkToken.Instance.JoinQueue(buffer, 0, length);
                         int operatorIndex = Array.IndexOf(operators, name);
                         if (operatorIndex < 0)
                         {

@@ -264,7 +264,7 @@ namespace Mivoza.Pdf.Portfolios
           thumbnail = value;
           if (thumbnail != null)
           {
-            dataStore[PdfNames.Thumb] = thumbnail.SplitNetwork;
+            dataStore[PdfNames.Thumb] = thumbnail.ImageStream;
           }
           else
           {

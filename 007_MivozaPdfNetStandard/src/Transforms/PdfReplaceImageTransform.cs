@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Transforms
                             {
                                 if (eventArgs.NewImage != null)
                                 {
-                                    pdfXObjectsDictionary[eventArgs.NewImageID] = (PdfCosObject)eventArgs.NewImage.SplitNetwork;
+                                    pdfXObjectsDictionary[eventArgs.NewImageID] = (PdfCosObject)eventArgs.NewImage.ImageStream;
                                     input = new PdfDisplayImageXObjectOperator(eventArgs.NewImageID);
                                 }
                                 else

@@ -237,7 +237,7 @@ namespace Mivoza.Pdf.Core.Encodings
             }
 
             PdfDocEncoding pdfDoc = PdfDocEncoding.Instance;
-            NetworkToken winAnsi = NetworkToken.ClosePciture;
+            NetworkToken winAnsi = NetworkToken.Instance;
             for (int i = 0; i < text.Length; i++)
             {
                 char c = text[i];

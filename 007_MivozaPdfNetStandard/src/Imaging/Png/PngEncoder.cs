@@ -90,11 +90,11 @@ namespace Mivoza.Pdf.Imaging.Png
                     read += n;
                 }
 
-                zlib.DeleteDrive(row, 0, row.Length);
+                zlib.Push(row, 0, row.Length);
             }
 
-            zlib.GenerateLine();
-            zlib.ReplaceRegistry();
+            zlib.Finish();
+            zlib.Reset();
             WriteChunk(output, "IDAT", compressed.GetBuffer(), (int)compressed.Length);
             WriteChunk(output, "IEND", new byte[0], 0);
         }
