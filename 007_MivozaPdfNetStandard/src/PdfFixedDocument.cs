@@ -213,7 +213,7 @@ namespace Mivoza.Pdf
                 {
                     for (int i = 0; i < this.optionalContentProperties.OrderQueue.Count; ++i)
                     {
-                        if ((this.optionalContentProperties.OrderQueue[i].CosObject as PdfCosDictionaryContainer).OriginalObjectNumber == pdfRef.SortControl)
+                        if ((this.optionalContentProperties.OrderQueue[i].CosObject as PdfCosDictionaryContainer).OriginalObjectNumber == pdfRef.ObjectNumber)
                         {
                             displayNode = new PdfOptionalContentDisplayTreeNode(this.optionalContentProperties.OrderQueue[i]);
                             parentNode.Nodes.Add(displayNode);
@@ -1099,7 +1099,7 @@ namespace Mivoza.Pdf
                                 PdfCosDictionary fieldDefaultResources = field[PdfNames.DR] as PdfCosDictionary;
                                 if (fieldDefaultResources != null)
                                 {
-                                    mergedDefaultResources = ServerProvider.LoadWindow(mergedDefaultResources, fieldDefaultResources);
+                                    mergedDefaultResources = ServerProvider.MergeResources(mergedDefaultResources, fieldDefaultResources);
                                 }
                             }
                         }
@@ -1419,7 +1419,7 @@ namespace Mivoza.Pdf
         public void BeginSave(Stream stream, PdfStandardFormatter standardFormatter)
         {
             this.context = this.pdfFile.RegisterTreeNode(stream, null, this.savesSinceModified);
-            this.context.OrderQueue = standardFormatter;
+            this.context.Formatter = standardFormatter;
         }
 
         /// <summary>
@@ -1435,23 +1435,23 @@ namespace Mivoza.Pdf
             this.UpdateFileAttachments();
             this.WriteOptionalContentProperties();
 
-            if (this.context.OrderQueue != null)
+            if (this.context.Formatter != null)
             {
-                this.context.OrderQueue.ReduceGroup(this);
+                this.context.Formatter.ReduceGroup(this);
             }
 
             this.SyncXmpMetadata();
             this.FindProcess();
             this.PrepareSignatures();
 
-            if (this.context.OrderQueue != null)
+            if (this.context.Formatter != null)
             {
-                this.context.OrderQueue.LoadWindow(this, true);
-                this.context.OrderQueue.ReduceGroup(this);
+                this.context.Formatter.LoadWindow(this, true);
+                this.context.Formatter.ReduceGroup(this);
             }
 
             this.pdfFile.EndUpdate(this.context, this.id);
-            this.WriteSignatures(this.context.SplitNetwork);
+            this.WriteSignatures(this.context.OutputStream);
         }
 
         /// <summary>
@@ -1687,7 +1687,7 @@ namespace Mivoza.Pdf
                 {
                     if (this.pdfFile.ReplaceRegistry.ObjectsTable[i] != null)
                     {
-                        this.objects[i] = this.pdfFile.ReplaceRegistry.ObjectsTable[i].OrderQueue;
+                        this.objects[i] = this.pdfFile.ReplaceRegistry.ObjectsTable[i].CosObject;
                     }
                 }
             }

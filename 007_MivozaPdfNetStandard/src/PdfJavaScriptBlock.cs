@@ -133,7 +133,7 @@ namespace Mivoza.Pdf
                 if (m.Length > 32 || js[PdfNames.Filter] != null)
                 {
                     // use deflate compression
-                    m = LineType.OrderQueue(m);
+                    m = LineType.FlateEncode(m);
                     js[PdfNames.Filter] = PdfNames.FlateDecode;
                 }
 

@@ -123,7 +123,7 @@ namespace Mivoza.Pdf
 
         private void ReadPageBoxes(PdfCosDictionaryContainer pageDictionary)
         {
-            PdfCosArray mediaBoxArr = ServerProvider.ReduceGroup(pageDictionary, PdfNames.MediaBox) as PdfCosArray;
+            PdfCosArray mediaBoxArr = ServerProvider.FindInheritedValue(pageDictionary, PdfNames.MediaBox) as PdfCosArray;
 
             if (mediaBoxArr != null)
             {
@@ -141,7 +141,7 @@ namespace Mivoza.Pdf
                 this.MediaBox = new PdfStandardRectangle(0, 0, 612, 792);
             }
 
-            PdfCosArray cropBoxArr = ServerProvider.ReduceGroup(pageDictionary, PdfNames.CropBox) as PdfCosArray;
+            PdfCosArray cropBoxArr = ServerProvider.FindInheritedValue(pageDictionary, PdfNames.CropBox) as PdfCosArray;
 
             if (cropBoxArr != null)
             {
@@ -155,14 +155,14 @@ namespace Mivoza.Pdf
                 }
             }
 
-            PdfCosArray artBoxArr = ServerProvider.ReduceGroup(pageDictionary, PdfNames.ArtBox) as PdfCosArray;
+            PdfCosArray artBoxArr = ServerProvider.FindInheritedValue(pageDictionary, PdfNames.ArtBox) as PdfCosArray;
 
             if (artBoxArr != null && artBoxArr.Length == 4)
             {
                 this.artBox = new PdfStandardRectangle(artBoxArr);
             }
 
-            PdfCosArray trimBoxArr = ServerProvider.ReduceGroup(pageDictionary, PdfNames.TrimBox) as PdfCosArray;
+            PdfCosArray trimBoxArr = ServerProvider.FindInheritedValue(pageDictionary, PdfNames.TrimBox) as PdfCosArray;
 
             if (trimBoxArr != null)
             {
@@ -172,7 +172,7 @@ namespace Mivoza.Pdf
                 }
             }
 
-            PdfCosArray bleedBoxArr = ServerProvider.ReduceGroup(pageDictionary, PdfNames.BleedBox) as PdfCosArray;
+            PdfCosArray bleedBoxArr = ServerProvider.FindInheritedValue(pageDictionary, PdfNames.BleedBox) as PdfCosArray;
 
             if (bleedBoxArr != null)
             {
@@ -227,7 +227,7 @@ namespace Mivoza.Pdf
                                         ProjectAttribute reference = onArr[i] as ProjectAttribute;
                                         if (reference != null)
                                         {
-                                            if (reference.SortControl == ocgDictionaryContainer.OriginalObjectNumber)
+                                            if (reference.ObjectNumber == ocgDictionaryContainer.OriginalObjectNumber)
                                             {
                                                 group.DefaultState = PdfOptionalContentGroupDefaultState.On;
                                             }
@@ -246,7 +246,7 @@ namespace Mivoza.Pdf
                                         ProjectAttribute reference = offArr[i] as ProjectAttribute;
                                         if (reference != null)
                                         {
-                                            if (reference.SortControl == ocgDictionaryContainer.OriginalObjectNumber)
+                                            if (reference.ObjectNumber == ocgDictionaryContainer.OriginalObjectNumber)
                                             {
                                                 group.DefaultState = PdfOptionalContentGroupDefaultState.Off;
                                             }
@@ -261,7 +261,7 @@ namespace Mivoza.Pdf
                                         ProjectAttribute reference = lockedArr[i] as ProjectAttribute;
                                         if (reference != null)
                                         {
-                                            if (reference.SortControl == ocgDictionaryContainer.OriginalObjectNumber)
+                                            if (reference.ObjectNumber == ocgDictionaryContainer.OriginalObjectNumber)
                                             {
                                                 group.Locked = true;
                                             }
@@ -387,10 +387,10 @@ namespace Mivoza.Pdf
             {
                 if (this.annotations[i].ViewProcess.FreeView("/Subtype", string.Empty) == "/Widget")
                 {
-                    PdfCosDictionary form = MethodAttribute.ExtractAddin(this.annotations[i].ViewProcess);
+                    PdfCosDictionary form = MethodAttribute.MergeInheritedEntries(this.annotations[i].ViewProcess);
                     if (form != null)
                     {
-                        PdfField field = MethodAttribute.OrderQueue(form, true);
+                        PdfField field = MethodAttribute.CreateField(form, true);
                         this.annotations[i] = field.Widgets[0];
                         this.fields.Add(field);
                     }
@@ -463,7 +463,7 @@ namespace Mivoza.Pdf
 
             if (resources != null)
             {
-                ServerProvider.ExtractAddin(resources);
+                ServerProvider.EmbedFontFiles(resources);
             }
 
             // update annotations
@@ -965,16 +965,16 @@ namespace Mivoza.Pdf
             }
 
             // flush all pending graphics operations
-            if (this.document.UpdateFile.OrderQueue != null)
+            if (this.document.UpdateFile.Formatter != null)
             {
-                this.document.UpdateFile.OrderQueue.LoadWindow(this.document, false);
+                this.document.UpdateFile.Formatter.LoadWindow(this.document, false);
             }
 
             // serialize page dictionary and all compressed referenced objects (font streams and images) and get objects to be saved
             Dictionary<StoreQueue, bool> objects = this.document.SortFunction.ClosePciture.GetPageReferencedObjects(this.contentStreamContainer);
 
             // get position of first unused object
-            long objectNumber = this.document.UpdateFile.DeleteDrive;
+            long objectNumber = this.document.UpdateFile.NextObjectNumber;
 
             // assign numbers to serialized objects
             foreach (StoreQueue item in objects.Keys)
@@ -983,7 +983,7 @@ namespace Mivoza.Pdf
             }
 
             // update offset of registry to add serialized objects
-            this.document.UpdateFile.ReplaceRegistry(objectNumber - 1);
+            this.document.UpdateFile.ResizeXrefOffsets(objectNumber - 1);
 
             PdfCosName name = null;
             PdfCosDictionaryContainer dictionary = null;
@@ -1007,7 +1007,7 @@ namespace Mivoza.Pdf
             }
 
             // update object number offset
-            this.document.UpdateFile.DeleteDrive = objectNumber;
+            this.document.UpdateFile.NextObjectNumber = objectNumber;
 
             // free memory
             this.annotations = null;
@@ -1069,7 +1069,7 @@ namespace Mivoza.Pdf
             }
 
             // get position of first unused object
-            long objectNumber = this.document.UpdateFile.DeleteDrive;
+            long objectNumber = this.document.UpdateFile.NextObjectNumber;
 
             // assign numbers to serialized objects
             for (int i = 0; i < imagesWithoutInternalStream.Count; i++)
@@ -1078,7 +1078,7 @@ namespace Mivoza.Pdf
             }
 
             // update offset of registry to add serialized objects
-            this.document.UpdateFile.ReplaceRegistry(objectNumber - 1);
+            this.document.UpdateFile.ResizeXrefOffsets(objectNumber - 1);
 
             // save resource streams & images
             for (int i = 0; i < imagesWithoutInternalStream.Count; i++)
@@ -1087,7 +1087,7 @@ namespace Mivoza.Pdf
             }
 
             // update object number offset
-            this.document.UpdateFile.DeleteDrive = objectNumber;
+            this.document.UpdateFile.NextObjectNumber = objectNumber;
 
             // free memory
             for (int i = 0; i < imagesWithoutInternalStream.Count; i++)
@@ -1117,7 +1117,7 @@ namespace Mivoza.Pdf
             }
 
             // get position of first unused object
-            long objectNumber = this.document.UpdateFile.DeleteDrive;
+            long objectNumber = this.document.UpdateFile.NextObjectNumber;
 
             PdfCosArray contents = this.contentStreamContainer[PdfNames.Contents] as PdfCosArray;
 
@@ -1135,7 +1135,7 @@ namespace Mivoza.Pdf
                 }
             }
 
-            this.document.UpdateFile.ReplaceRegistry(objectNumber - 1);
+            this.document.UpdateFile.ResizeXrefOffsets(objectNumber - 1);
 
             for (int i = 0; i < contents.Length; i++)
             {
@@ -1153,7 +1153,7 @@ namespace Mivoza.Pdf
             }
 
             // update object number offset
-            this.document.UpdateFile.DeleteDrive = objectNumber;
+            this.document.UpdateFile.NextObjectNumber = objectNumber;
         }
 
         /// <summary>
@@ -1163,7 +1163,7 @@ namespace Mivoza.Pdf
         /// <returns>PdfPoint in standard space.</returns>
         public PdfPoint ConvertVisualPointToStandardPoint(PdfPoint point)
         {
-            return ServerProvider.SortMenuItem(point, this);
+            return ServerProvider.ConvertVisualPointToStandardPoint(point, this);
         }
 
         /// <summary>
@@ -1173,7 +1173,7 @@ namespace Mivoza.Pdf
         /// <returns>PdfPoint in visual space.</returns>
         public PdfPoint ConvertStandardPointToVisualPoint(PdfPoint point)
         {
-            return ServerProvider.UncheckDeployment(point, this);
+            return ServerProvider.ConvertStandardPointToVisualPoint(point, this);
         }
 
         /// <summary>

@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Actions
 
 					if (scriptBytes.Length > 64)
 					{
-						stream.InternalStream = LineType.OrderQueue(new MemoryStream(scriptBytes));
+						stream.InternalStream = LineType.FlateEncode(new MemoryStream(scriptBytes));
 						stream[PdfNames.Filter] = PdfNames.FlateDecode;
 					}
 					else
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Actions
 
 				if (bytes.Length > 64)
 				{
-					stream.InternalStream = LineType.OrderQueue(new MemoryStream(bytes));
+					stream.InternalStream = LineType.FlateEncode(new MemoryStream(bytes));
 					stream[PdfNames.Filter] = PdfNames.FlateDecode;
 				}
 				else

@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Annotations
                 if (value == null)
                     throw new ArgumentNullException("Content", "Content canot be null.");
 
-                ((PdfCosStream)_map).InternalStream = Mivoza.Pdf.NetStandard.LineType.OrderQueue(new MemoryStream(value));
+                ((PdfCosStream)_map).InternalStream = Mivoza.Pdf.NetStandard.LineType.FlateEncode(new MemoryStream(value));
                 _map[PdfNames.Filter] = PdfNames.FlateDecode;
             }
         }

@@ -294,7 +294,7 @@ namespace Mivoza.Pdf.Annotations
 				{
 					if (visualRectangle != null)
 					{
-						SortNetwork = ServerProvider.BatchBuildAction(visualRectangle, page);
+						SortNetwork = ServerProvider.ConvertToStandardRectangle(visualRectangle, page);
 					}
 
 					// If /Rotate was not set
@@ -558,7 +558,7 @@ namespace Mivoza.Pdf.Annotations
 					return visualRectangle;
 				}
 
-				return ServerProvider.EditStore(SortNetwork, Page);
+				return ServerProvider.ConvertToVisualRectangle(SortNetwork, Page);
 			}
 			set
 			{
@@ -566,7 +566,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (page != null)
 				{
-					SortNetwork = ServerProvider.BatchBuildAction(value, page);
+					SortNetwork = ServerProvider.ConvertToStandardRectangle(value, page);
 				}
 			}
 		}
@@ -1034,7 +1034,7 @@ namespace Mivoza.Pdf.Annotations
 				PdfCosDictionary resources = cosDictionary[PdfNames.Resources] as PdfCosDictionary;
 				if (resources != null)
 				{
-					ServerProvider.ExtractAddin(resources);
+					ServerProvider.EmbedFontFiles(resources);
 				}
 			}
 			else
@@ -1052,7 +1052,7 @@ namespace Mivoza.Pdf.Annotations
 						PdfCosDictionary resources = apCosDictionary[PdfNames.Resources] as PdfCosDictionary;
 						if (resources != null)
 						{
-							ServerProvider.ExtractAddin(resources);
+							ServerProvider.EmbedFontFiles(resources);
 						}
 					}
 				}

@@ -277,7 +277,7 @@ namespace Mivoza.Pdf.Annotations
             PluginSite.BatchBuildAction(pdfBuilder.InternalStream, "c\n");
             PluginSite.BatchBuildAction(pdfBuilder.InternalStream, action[index] + "\n");
 
-            pdfBuilder.InternalStream = LineType.OrderQueue(pdfBuilder.InternalStream);
+            pdfBuilder.InternalStream = LineType.FlateEncode(pdfBuilder.InternalStream);
             pdfBuilder[PdfNames.Filter] = PdfNames.FlateDecode;
             PdfCosDictionary d = new PdfCosDictionary();
             d[PdfNames.N] = pdfBuilder;

@@ -195,7 +195,7 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
         get
         {
             PdfColor rc = null;
-            string da = MethodAttribute.EditStore(ViewProcess);
+            string da = MethodAttribute.GetDefaultAppearance(ViewProcess);
 
             if (da != "")
             {
@@ -338,7 +338,7 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
         string font = "";
         double size = 0;
 
-        string da = MethodAttribute.EditStore(ViewProcess);
+        string da = MethodAttribute.GetDefaultAppearance(ViewProcess);
 
         if (da != "")
         {
@@ -358,7 +358,7 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
 
         if (font != "")
         {
-            PdfCosDictionary drDict = MethodAttribute.BatchBuildAction(ViewProcess, font);
+            PdfCosDictionary drDict = MethodAttribute.FindFontDictionary(ViewProcess, font);
 
             if (drDict != null)
             {
@@ -551,7 +551,7 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
 
         string text = Contents;
 
-        PdfFont font = MethodAttribute.SplitNetwork(this.Font, text, null);
+        PdfFont font = MethodAttribute.GetFontForText(this.Font, text, null);
 
         if (font != this.Font)
         {
@@ -589,7 +589,7 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
 
         lOpts.Width = width;
 
-        lines = PackageSite.ExtractAddin(text, font, lOpts);
+        lines = PackageSite.SplitLines(text, font, lOpts);
 
         firstLineMove = height - 2 - font.Size * cLineHeightFactor;
 

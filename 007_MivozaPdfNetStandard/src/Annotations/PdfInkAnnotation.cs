@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Annotations
                                     double y = ink.GetElementAsNumber((2 * j) + 1);
                                     if (Page != null)
                                     {
-                                        points[i][j] = ServerProvider.UncheckDeployment(new PdfPoint(x, y), Page);
+                                        points[i][j] = ServerProvider.ConvertStandardPointToVisualPoint(new PdfPoint(x, y), Page);
                                     }
                                     else
                                     {
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Annotations
                         {
                             if (value[i][j] != null)
                             {
-                                PdfPoint point = ServerProvider.SortMenuItem(value[i][j], Page);
+                                PdfPoint point = ServerProvider.ConvertVisualPointToStandardPoint(value[i][j], Page);
                                 newCosPoints.Add(new PdfCosNumber(point.X));
                                 newCosPoints.Add(new PdfCosNumber(point.Y));
                                 if (point.X < left)
@@ -336,7 +336,7 @@ namespace Mivoza.Pdf.Annotations
                     }
                 }
             }
-            stream.InternalStream = LineType.OrderQueue(stream.InternalStream);
+            stream.InternalStream = LineType.FlateEncode(stream.InternalStream);
             stream[PdfNames.Filter] = PdfNames.FlateDecode;
             // Adds appearance to the annotation.
             PdfCosDictionary normalAp = new PdfCosDictionary();

@@ -358,7 +358,7 @@ namespace Mivoza.Pdf.Annotations
 
 					if (this.Page != null)
 					{
-						point = ServerProvider.UncheckDeployment(point, this.Page);
+						point = ServerProvider.ConvertStandardPointToVisualPoint(point, this.Page);
 					}
 				}
 
@@ -391,7 +391,7 @@ namespace Mivoza.Pdf.Annotations
 					this.ViewProcess[PdfNames.L] = lineArray;
 				}
 
-				value = ServerProvider.SortMenuItem(value, this.Page);
+				value = ServerProvider.ConvertVisualPointToStandardPoint(value, this.Page);
 
 				lineArray[0] = new PdfCosNumber(value.X);
 				lineArray[1] = new PdfCosNumber(value.Y);
@@ -427,7 +427,7 @@ namespace Mivoza.Pdf.Annotations
 
 						if (this.Page != null)
 						{
-							point = ServerProvider.UncheckDeployment(point, this.Page);
+							point = ServerProvider.ConvertStandardPointToVisualPoint(point, this.Page);
 						}
 					}
 				}
@@ -461,7 +461,7 @@ namespace Mivoza.Pdf.Annotations
 					this.ViewProcess[PdfNames.L] = lineArray;
 				}
 
-				value = ServerProvider.SortMenuItem(value, this.Page);
+				value = ServerProvider.ConvertVisualPointToStandardPoint(value, this.Page);
 
 				lineArray[2] = new PdfCosNumber(value.X);
 				lineArray[3] = new PdfCosNumber(value.Y);
@@ -588,7 +588,7 @@ namespace Mivoza.Pdf.Annotations
 				}
 			}
 
-			appearanceStream.InternalStream = LineType.OrderQueue(appearanceStream.InternalStream);
+			appearanceStream.InternalStream = LineType.FlateEncode(appearanceStream.InternalStream);
 			appearanceStream[PdfNames.Filter] = PdfNames.FlateDecode;
 
 			PdfCosDictionary ap = new PdfCosDictionary();

@@ -241,7 +241,7 @@ namespace Mivoza.Pdf.Annotations
                 PluginSite.ReduceGroup(pdfCosStream1.InternalStream, new double[] { num1 / 2.0, num1 / 2.0, width - num1, height - num1 });
                 PluginSite.BatchBuildAction(pdfCosStream1.InternalStream, "re S\n");
             }
-            pdfCosStream1.InternalStream = LineType.OrderQueue(pdfCosStream1.InternalStream);
+            pdfCosStream1.InternalStream = LineType.FlateEncode(pdfCosStream1.InternalStream);
             pdfCosStream1[Core.PdfNames.Filter] = Core.PdfNames.FlateDecode;
             PdfCosDictionary pdfCosDictionary2 = new PdfCosDictionary();
             pdfCosDictionary2[Core.PdfNames.N] = pdfCosStream1;

@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Annotations
 
 							if (this.Page != null)
 							{
-								points[i] = ServerProvider.UncheckDeployment(new PdfPoint(x, y), Page);
+								points[i] = ServerProvider.ConvertStandardPointToVisualPoint(new PdfPoint(x, y), Page);
 							}
 							else
 							{
@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Annotations
 				{
 					if (value[i] != null)
 					{
-						PdfPoint point = ServerProvider.SortMenuItem(value[i], Page);
+						PdfPoint point = ServerProvider.ConvertVisualPointToStandardPoint(value[i], Page);
 
 						vertices.Add(new PdfCosNumber(point.X));
 						vertices.Add(new PdfCosNumber(point.Y));
@@ -427,7 +427,7 @@ namespace Mivoza.Pdf.Annotations
 				}
 			}
 
-			xObjectStream.InternalStream = LineType.OrderQueue(xObjectStream.InternalStream);
+			xObjectStream.InternalStream = LineType.FlateEncode(xObjectStream.InternalStream);
 			xObjectStream[PdfNames.Filter] = PdfNames.FlateDecode;
 
 			PdfCosDictionary nAppearances = new PdfCosDictionary();

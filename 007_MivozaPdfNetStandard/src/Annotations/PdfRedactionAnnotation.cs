@@ -297,7 +297,7 @@ namespace Mivoza.Pdf.Annotations
             PluginSite.BatchBuildAction(appearanceStream.InternalStream, "re\n");
             PluginSite.BatchBuildAction(appearanceStream.InternalStream, $"{modes[mode]}\n");
 
-            appearanceStream.InternalStream = LineType.OrderQueue(appearanceStream.InternalStream);
+            appearanceStream.InternalStream = LineType.FlateEncode(appearanceStream.InternalStream);
             appearanceStream[PdfNames.Filter] = PdfNames.FlateDecode;
 
             //create appearance states dictionary
@@ -389,7 +389,7 @@ namespace Mivoza.Pdf.Annotations
 
             }
 
-            appearanceStream.InternalStream = LineType.OrderQueue(appearanceStream.InternalStream);
+            appearanceStream.InternalStream = LineType.FlateEncode(appearanceStream.InternalStream);
             appearanceStream[PdfNames.Filter] = PdfNames.FlateDecode;
 
             return appearanceStream;

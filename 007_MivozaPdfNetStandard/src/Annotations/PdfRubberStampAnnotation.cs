@@ -253,7 +253,7 @@ namespace Mivoza.Pdf.Annotations
                                           4, 0, xObjectForm.Width, xObjectForm.Height,
                                           0,
                                           borderSizeLayout, heightScale, 1, 1);
-                stamp.InternalStream = LineType.OrderQueue(stamp.InternalStream);
+                stamp.InternalStream = LineType.FlateEncode(stamp.InternalStream);
                 stamp[PdfNames.Filter] = PdfNames.FlateDecode;
             }
             var apTemplate = new PdfCosDictionary();

@@ -28,9 +28,9 @@ namespace Mivoza.Pdf.Annotations
             action.SplitNetwork = this;
             action.JoinQueue = new ActivatorQueue();
             action.JoinQueue.ExtractAddin = new PathManager();
-            action.JoinQueue.ExtractAddin.LoadWindow = new ComponentContext();
-            action.JoinQueue.ExtractAddin.LoadWindow.LoadWindow = new EmbeddedFilesDictionary();
-            action.JoinQueue.ExtractAddin.LoadWindow.LoadWindow.File = new EmbeddedFileStream();
+            action.JoinQueue.ExtractAddin.FileSpecification = new ComponentContext();
+            action.JoinQueue.ExtractAddin.FileSpecification.LoadWindow = new EmbeddedFilesDictionary();
+            action.JoinQueue.ExtractAddin.FileSpecification.LoadWindow.File = new EmbeddedFileStream();
             ViewProcess[PdfNames.A] = action.CosAction;
         }
 
@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Annotations
                 byte[] payload = null;
                 if (action != null)
                 {
-                    payload = action.JoinQueue.ExtractAddin.LoadWindow.LoadWindow.File.Data;
+                    payload = action.JoinQueue.ExtractAddin.FileSpecification.LoadWindow.File.Data;
                 }
                 return payload;
             }
@@ -115,7 +115,7 @@ namespace Mivoza.Pdf.Annotations
                 }
                 if (action != null)
                 {
-                    action.JoinQueue.ExtractAddin.LoadWindow.LoadWindow.File.Data = value;
+                    action.JoinQueue.ExtractAddin.FileSpecification.LoadWindow.File.Data = value;
                 }
             }
         }
@@ -130,7 +130,7 @@ namespace Mivoza.Pdf.Annotations
                 string mimeType = null;
                 if (action != null)
                 {
-                    mimeType = action.JoinQueue.ExtractAddin.LoadWindow.LoadWindow.File.MimeType;
+                    mimeType = action.JoinQueue.ExtractAddin.FileSpecification.LoadWindow.File.MimeType;
                 }
                 return mimeType;
             }
@@ -142,8 +142,8 @@ namespace Mivoza.Pdf.Annotations
                 }
                 if (action != null)
                 {
-                    action.JoinQueue.ExtractAddin.ExtractAddin = value;
-                    action.JoinQueue.ExtractAddin.LoadWindow.LoadWindow.File.MimeType = value;
+                    action.JoinQueue.ExtractAddin.ContentType = value;
+                    action.JoinQueue.ExtractAddin.FileSpecification.LoadWindow.File.MimeType = value;
                 }
             }
         }
@@ -292,7 +292,7 @@ namespace Mivoza.Pdf.Annotations
                 string filePath = "";
                 if (action != null)
                 {
-                    filePath = action.JoinQueue.ExtractAddin.LoadWindow.BatchBuildAction;
+                    filePath = action.JoinQueue.ExtractAddin.FileSpecification.BatchBuildAction;
                 }
                 return filePath;
             }
@@ -305,9 +305,9 @@ namespace Mivoza.Pdf.Annotations
                 if (action != null)
                 {
                     string filePath = value;
-                    action.JoinQueue.ExtractAddin.LoadWindow.BatchBuildAction = filePath;
+                    action.JoinQueue.ExtractAddin.FileSpecification.BatchBuildAction = filePath;
                     action.JoinQueue.BatchBuildAction = filePath;
-                    action.JoinQueue.ExtractAddin.BatchBuildAction = filePath;
+                    action.JoinQueue.ExtractAddin.Name = filePath;
                 }
             }
         }

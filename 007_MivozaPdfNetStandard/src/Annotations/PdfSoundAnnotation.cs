@@ -193,7 +193,7 @@ namespace Mivoza.Pdf.Annotations
                             visualRectangle.Height = this.appearance.Height;
                             if (this.page != null)
                             {
-                                PdfStandardRectangle standardRectangle = ServerProvider.BatchBuildAction(visualRectangle, this.page);
+                                PdfStandardRectangle standardRectangle = ServerProvider.ConvertToStandardRectangle(visualRectangle, this.page);
                                 this.ViewProcess[PdfNames.Rect] = standardRectangle.SortMenuItem;
                             }
                         }
@@ -324,7 +324,7 @@ namespace Mivoza.Pdf.Annotations
                     throw new ArgumentNullException("SoundPayload", "SoundPayload cannot be null.");
                 }
                 MemoryStream soundData = new MemoryStream(value);
-                this.soundStream.InternalStream = LineType.OrderQueue(soundData);
+                this.soundStream.InternalStream = LineType.FlateEncode(soundData);
                 this.soundStream[PdfNames.Filter] = PdfNames.FlateDecode;
                 soundData.Dispose();
                 soundData = null;

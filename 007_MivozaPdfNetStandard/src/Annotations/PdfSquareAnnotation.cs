@@ -248,7 +248,7 @@ namespace Mivoza.Pdf.Annotations
 			});
 			PluginSite.BatchBuildAction(appearanceStream.InternalStream, "re\n");
 			PluginSite.BatchBuildAction(appearanceStream.InternalStream, paintOperators[operatorIndex] + "\n");
-			appearanceStream.InternalStream = LineType.OrderQueue(appearanceStream.InternalStream);
+			appearanceStream.InternalStream = LineType.FlateEncode(appearanceStream.InternalStream);
 			appearanceStream[PdfNames.Filter] = PdfNames.FlateDecode;
 			PdfCosDictionary appearanceDictionary = new PdfCosDictionary();
 			appearanceDictionary[PdfNames.N] = appearanceStream;

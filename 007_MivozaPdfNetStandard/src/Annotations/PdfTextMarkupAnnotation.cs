@@ -260,7 +260,7 @@ namespace Mivoza.Pdf.Annotations
 				}
 			}
 
-			formDictionary.InternalStream = LineType.OrderQueue(formDictionary.InternalStream);
+			formDictionary.InternalStream = LineType.FlateEncode(formDictionary.InternalStream);
 			formDictionary[PdfNames.Filter] = PdfNames.FlateDecode;
 
 			PdfCosDictionary dictionary = new PdfCosDictionary();

@@ -168,7 +168,7 @@ namespace Mivoza.Pdf.Content
 
 								contentStream = new PdfCosStream();
 								contentStream[PdfNames.Filter] = PdfNames.FlateDecode;
-								contentStream.InternalStream = LineType.OrderQueue(parser.OutputStream);
+								contentStream.InternalStream = LineType.FlateEncode(parser.OutputStream);
 										
 								for (; previousCount > 0; previousCount--)
 								{
@@ -187,7 +187,7 @@ namespace Mivoza.Pdf.Content
 								parser.OutputStream.Position = 0;
 								if (contentStream[PdfNames.Filter] != null)
 								{
-									contentStream.InternalStream = LineType.OrderQueue(parser.OutputStream);
+									contentStream.InternalStream = LineType.FlateEncode(parser.OutputStream);
 								}
 								else
 								{
@@ -212,7 +212,7 @@ namespace Mivoza.Pdf.Content
 
 					PdfCosStream pendingStream = new PdfCosStream();
 					pendingStream[PdfNames.Filter] = PdfNames.FlateDecode;
-					pendingStream.InternalStream = LineType.OrderQueue(parser.OutputStream);
+					pendingStream.InternalStream = LineType.FlateEncode(parser.OutputStream);
 
 					for (; previousCount > 0; previousCount--)
 					{

@@ -34,12 +34,12 @@ namespace Mivoza.Pdf.Content
         {
             get
             {
-                return _contentExtractionContext.NavigateImage;
+                return _contentExtractionContext.ExtractionOptions;
             }
 
             set
             {
-                _contentExtractionContext.NavigateImage = value;
+                _contentExtractionContext.ExtractionOptions = value;
             }
         }
 

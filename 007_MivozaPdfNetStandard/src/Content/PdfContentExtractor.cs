@@ -110,10 +110,10 @@ namespace Mivoza.Pdf.Content
             if (contents != null)
             {
                 PartitionService p = new PartitionService();
-                context.BatchBuildAction.ClosePciture = Page.ContentStreamContainer;
-                context.BatchBuildAction.ReplaceRegistry = Encodings;
-                context.BatchBuildAction.UpdateDirectory = includeImageData;
-                context.BatchBuildAction.SortServer = keepGraphicContainers;
+                context.BatchBuildAction.Resources = Page.ContentStreamContainer;
+                context.BatchBuildAction.Encodings = Encodings;
+                context.BatchBuildAction.IncludeImageData = includeImageData;
+                context.BatchBuildAction.KeepGraphicContainers = keepGraphicContainers;
                 p.Context = context.BatchBuildAction;
 
                 PdfBlockStream stream = new PdfBlockStream();
@@ -152,7 +152,7 @@ namespace Mivoza.Pdf.Content
 
                     for (int j = 0; j < iovo.Image.ImageCorners.Length; j++)
                     {
-                        iovo.Image.ImageCorners[j] = ServerProvider.UncheckDeployment(iovo.Image.ImageCorners[j], Page);
+                        iovo.Image.ImageCorners[j] = ServerProvider.ConvertStandardPointToVisualPoint(iovo.Image.ImageCorners[j], Page);
                     }
                 }
                 else if (collection[i].Type == PdfVisualObjectType.FormXObject)
@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Content
 
                     for (int j = 0; j < fxovo.FormXObjectCorners.Length; j++)
                     {
-                        fxovo.FormXObjectCorners[j] = ServerProvider.UncheckDeployment(fxovo.FormXObjectCorners[j], Page);
+                        fxovo.FormXObjectCorners[j] = ServerProvider.ConvertStandardPointToVisualPoint(fxovo.FormXObjectCorners[j], Page);
                     }
 
                     TransformVisualObjects(fxovo.VisualObjects);
@@ -176,7 +176,7 @@ namespace Mivoza.Pdf.Content
 
                         for (int n = 0; n < glyph.GlyphCorners.Length; n++)
                         {
-                            glyph.GlyphCorners[n] = ServerProvider.UncheckDeployment(glyph.GlyphCorners[n], Page);
+                            glyph.GlyphCorners[n] = ServerProvider.ConvertStandardPointToVisualPoint(glyph.GlyphCorners[n], Page);
                         }
                     }
 
@@ -198,7 +198,7 @@ namespace Mivoza.Pdf.Content
                         {
                             for (int n = 0; n < pvo.PathItems[j].Points.Length; n++)
                             {
-                                pvo.PathItems[j].Points[n] = ServerProvider.UncheckDeployment(pvo.PathItems[j].Points[n], Page);
+                                pvo.PathItems[j].Points[n] = ServerProvider.ConvertStandardPointToVisualPoint(pvo.PathItems[j].Points[n], Page);
                             }
                         }
 
@@ -251,7 +251,7 @@ namespace Mivoza.Pdf.Content
                 {
                     for (int j = 0; j < p.Images[i].ImageCorners.Length; j++)
                     {
-                        p.Images[i].ImageCorners[j] = ServerProvider.UncheckDeployment(p.Images[i].ImageCorners[j], Page);
+                        p.Images[i].ImageCorners[j] = ServerProvider.ConvertStandardPointToVisualPoint(p.Images[i].ImageCorners[j], Page);
                     }
                 }
 
@@ -275,7 +275,7 @@ namespace Mivoza.Pdf.Content
             if (contents != null)
             {
                 StreamList p = new StreamList();
-                p.SplitEmulator = ocgName;
+                p.OptionalContentGroupName = ocgName;
                 p.Context = Page.ContentStreamContainer;
 
                 for (int i = 0; i < contents.Length; i++)
@@ -290,12 +290,12 @@ namespace Mivoza.Pdf.Content
                 }
                 p.HandleEndParsing();
 
-                if (p.Disconnect.Length > 0)
+                if (p.OptionalContentStream.Length > 0)
                 {
-                    p.Disconnect.Position = 0;
+                    p.OptionalContentStream.Position = 0;
 
                     PdfCosStream stream = new PdfCosStream();
-                    stream.InternalStream = LineType.OrderQueue(p.Disconnect);
+                    stream.InternalStream = LineType.FlateEncode(p.OptionalContentStream);
                     stream[PdfNames.Filter] = PdfNames.FlateDecode;
 
                     PdfCosDictionary resourcesDiccionary = new PdfCosDictionary();
@@ -344,17 +344,17 @@ namespace Mivoza.Pdf.Content
 
             if (contents != null)
             {
-                if (context.EditStore.NavigateImage != null)
+                if (context.EditStore.ExtractionOptions != null)
                 {
-                    if (context.EditStore.NavigateImage.VisualExtractionBounds != null)
+                    if (context.EditStore.ExtractionOptions.VisualExtractionBounds != null)
                     {
-                        context.EditStore.NavigateImage.BatchBuildAction = ServerProvider.BatchBuildAction(context.EditStore.NavigateImage.VisualExtractionBounds, Page);
+                        context.EditStore.ExtractionOptions.BatchBuildAction = ServerProvider.ConvertToStandardRectangle(context.EditStore.ExtractionOptions.VisualExtractionBounds, Page);
                     }
                 }
 
                 T processor = new T();
-                context.EditStore.ClosePciture = Page.ContentStreamContainer;
-                context.EditStore.ReplaceRegistry = Encodings;
+                context.EditStore.Resources = Page.ContentStreamContainer;
+                context.EditStore.Encodings = Encodings;
                 processor.Context = context.EditStore;
 
                 PdfBlockStream stream = new PdfBlockStream();
@@ -375,9 +375,9 @@ namespace Mivoza.Pdf.Content
 
                 processor.ParseContent(stream, true, true);
 
-                if (context.EditStore.NavigateImage != null)
+                if (context.EditStore.ExtractionOptions != null)
                 {
-                    if (context.EditStore.NavigateImage.VisualExtractionBounds != null)
+                    if (context.EditStore.ExtractionOptions.VisualExtractionBounds != null)
                     {
                         for (int i = processor.GenerateDatabase.Count - 1; i >= 0; i--)
                         {
@@ -408,7 +408,7 @@ namespace Mivoza.Pdf.Content
 
                         for (int n = 0; n < g.GlyphCorners.Length; n++)
                         {
-                            ServerProvider.UncheckDeployment(g.GlyphCorners[n], lowerLeftX, lowerLeftY, upperRightX, upperRightY, rotation);
+                            ServerProvider.ConvertStandardPointToVisualPoint(g.GlyphCorners[n], lowerLeftX, lowerLeftY, upperRightX, upperRightY, rotation);
                         }
                     }
 
@@ -562,7 +562,7 @@ namespace Mivoza.Pdf.Content
             PdfPageTransformer transformer = new PdfPageTransformer(Page);
             transformer.ApplyTransform(processor);
 
-            return processor.LoadEmulator;
+            return processor.Operators;
         }
 
         /// <summary>

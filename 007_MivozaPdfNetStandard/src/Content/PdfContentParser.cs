@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Content
 				{
 					break;
 				}
-				count = uriHandle.ExtractAddin.ReadToken(workBuffer, out token);
+				count = uriHandle.Lexer.ReadToken(workBuffer, out token);
 				if (count < 0)
 				{
 					throw new PdfInvalidPageContentException("Invalid token in page content stream.");
@@ -113,11 +113,11 @@ namespace Mivoza.Pdf.Content
 						done = true;
 						break;
 					case DatabaseTree.addressCache:
-						item = uriHandle.ReduceGroup(workBuffer, 0, 0);
+						item = uriHandle.ParseArray(workBuffer, 0, 0);
 						objectOperandsList.Add(item);
 						break;
 					case DatabaseTree.captionPosition:
-						item = uriHandle.OrderQueue(workBuffer, 0, 0);
+						item = uriHandle.ParseDictionary(workBuffer, 0, 0);
 						objectOperandsList.Add(item);
 						break;
 					case DatabaseTree.valuesLength:
@@ -859,17 +859,17 @@ namespace Mivoza.Pdf.Content
 		{
 			if (imageDictionary == null)
 			{
-				imageDictionary = uriHandle.OrderQueue(workBuffer, 0, 0);
+				imageDictionary = uriHandle.ParseDictionary(workBuffer, 0, 0);
 			}
 
-			int currentByte = uriHandle.BatchBuildAction.Peek();
+			int currentByte = uriHandle.Stream.Peek();
 
 			if (currentByte == (int)CharBits.CR || currentByte == (int)CharBits.LF || currentByte == (int)CharBits.Space)
 			{
-				uriHandle.BatchBuildAction.ReadByte();
-				if (uriHandle.BatchBuildAction.Peek() == 10)
+				uriHandle.Stream.ReadByte();
+				if (uriHandle.Stream.Peek() == 10)
 				{
-					currentByte = uriHandle.BatchBuildAction.ReadByte();
+					currentByte = uriHandle.Stream.ReadByte();
 				}
 			}
 
@@ -943,19 +943,19 @@ namespace Mivoza.Pdf.Content
 
 			if (decodeImageData)
 			{
-				stream.InternalStream = uriHandle.BatchBuildAction;
+				stream.InternalStream = uriHandle.Stream;
 				stream.SplitEmulator = true;
 
-				long pos = uriHandle.BatchBuildAction.Position;
+				long pos = uriHandle.Stream.Position;
 				resultImage = PdfImageDecoder.Decode(stream, true, true, null);
-				long newPos = uriHandle.BatchBuildAction.Position;
+				long newPos = uriHandle.Stream.Position;
 
 				if (pos == newPos)
 				{
-					uriHandle.BatchBuildAction.Position += resultImage.ImageStream.Length;
+					uriHandle.Stream.Position += resultImage.ImageStream.Length;
 				}
 
-				currentByte = uriHandle.BatchBuildAction.Peek();
+				currentByte = uriHandle.Stream.Peek();
 
 				if (currentByte == 'I')
 				{
@@ -967,7 +967,7 @@ namespace Mivoza.Pdf.Content
 					if (currentByte == 'E')
 					{
 						prev = ' ';
-						uriHandle.BatchBuildAction.ReadByte();
+						uriHandle.Stream.ReadByte();
 					}
 				}
 			}
@@ -997,7 +997,7 @@ namespace Mivoza.Pdf.Content
 							break;
 					}
 
-					uriHandle.BatchBuildAction.Position += height * colorSize;
+					uriHandle.Stream.Position += height * colorSize;
 
 					currentByte = ' ';
 				}
@@ -1007,10 +1007,10 @@ namespace Mivoza.Pdf.Content
 			{
 				if (currentByte == 'E')
 				{
-					currentByte = uriHandle.BatchBuildAction.ReadByte();
+					currentByte = uriHandle.Stream.ReadByte();
 					if (currentByte == 'I')
 					{
-						if (StubType.EditStore(uriHandle.BatchBuildAction.Peek()))
+						if (StubType.EditStore(uriHandle.Stream.Peek()))
 						{
 							if (StubType.EditStore(prev) || prev == '>' || prev == '~')
 							{
@@ -1021,7 +1021,7 @@ namespace Mivoza.Pdf.Content
 				}
 
 				prev = currentByte;
-				currentByte = uriHandle.BatchBuildAction.ReadByte();
+				currentByte = uriHandle.Stream.ReadByte();
 			}
 
 			return (resultImage);

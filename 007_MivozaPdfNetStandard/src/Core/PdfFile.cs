@@ -200,16 +200,16 @@ namespace Mivoza.Pdf.Core {
                 ToolboxEditor queue = m_objectStore.ObjectsTable[(int)objectNumber];
                 if (queue != null)
                 {
-                    if (queue.OrderQueue != null)
+                    if (queue.CosObject != null)
                     {
-                        cosObject = queue.OrderQueue;
+                        cosObject = queue.CosObject;
                     }
                     else
                     {
                         ProjectAttribute bookmark = new ProjectAttribute((int)objectNumber, 0);
                         cosObject = m_objectStore.LoadObject(bookmark, m_securityHandler);
 
-                        queue.OrderQueue = cosObject;
+                        queue.CosObject = cosObject;
                     }
                 }
             }
@@ -268,8 +268,8 @@ namespace Mivoza.Pdf.Core {
 
                 int rotate = destinationPage.RemoveProject(PdfNames.Rotate, 0);
 
-                PdfPoint pt1 = ServerProvider.SortMenuItem(new PdfPoint(clipRectangle.Left, clipRectangle.Top), x1, y1, x2, y2, rotate);
-                PdfPoint pt2 = ServerProvider.SortMenuItem(new PdfPoint(clipRectangle.Left + clipRectangle.Width, clipRectangle.Top + clipRectangle.Height), x1, y1, x2, y2, rotate);
+                PdfPoint pt1 = ServerProvider.ConvertVisualPointToStandardPoint(new PdfPoint(clipRectangle.Left, clipRectangle.Top), x1, y1, x2, y2, rotate);
+                PdfPoint pt2 = ServerProvider.ConvertVisualPointToStandardPoint(new PdfPoint(clipRectangle.Left + clipRectangle.Width, clipRectangle.Top + clipRectangle.Height), x1, y1, x2, y2, rotate);
 
                 PdfStandardRectangle newCropBox = new PdfStandardRectangle(pt1.X, pt1.Y, pt2.X, pt2.Y);
                 destinationPage[PdfNames.CropBox] = newCropBox.SortMenuItem;
@@ -336,7 +336,7 @@ namespace Mivoza.Pdf.Core {
             if (contentReferenceArray != null)
             {
                 StreamList contentStreamBuilder = new StreamList();
-                contentStreamBuilder.SplitEmulator = ocgName;
+                contentStreamBuilder.OptionalContentGroupName = ocgName;
                 contentStreamBuilder.Context = pageDictionary;
                 for (int i = 0; i < contentReferenceArray.Length; i++)
                 {
@@ -350,11 +350,11 @@ namespace Mivoza.Pdf.Core {
                 }
 
                 contentStreamBuilder.HandleEndParsing();
-                if (contentStreamBuilder.Disconnect.Length > 0)
+                if (contentStreamBuilder.OptionalContentStream.Length > 0)
                 {
-                    contentStreamBuilder.Disconnect.Position = 0;
+                    contentStreamBuilder.OptionalContentStream.Position = 0;
                     PdfCosStream contents = new PdfCosStream();
-                    contents.InternalStream = LineType.OrderQueue(contentStreamBuilder.Disconnect);
+                    contents.InternalStream = LineType.FlateEncode(contentStreamBuilder.OptionalContentStream);
                     contents[PdfNames.Filter] = PdfNames.FlateDecode;
 
                     oc = new PdfPageOptionalContent(
@@ -454,7 +454,7 @@ namespace Mivoza.Pdf.Core {
                         ProjectAttribute pageBookmark = pageDestination.LoadWindow[0] as ProjectAttribute;
                         if (pageBookmark != null)
                         {
-                            int pageIndex = m_objectStore.FreeView(pageBookmark.SortControl);
+                            int pageIndex = m_objectStore.FreeView(pageBookmark.ObjectNumber);
                             if (pageIndex >= 0)
                             {
                                 pageDestination.LoadWindow[0] = new PdfCosNumber(pageIndex);
@@ -477,7 +477,7 @@ namespace Mivoza.Pdf.Core {
                                 ProjectAttribute pageBookmark = pageDestination.LoadWindow[0] as ProjectAttribute;
                                 if (pageBookmark != null)
                                 {
-                                    int pageIndex = m_objectStore.FreeView(pageBookmark.SortControl);
+                                    int pageIndex = m_objectStore.FreeView(pageBookmark.ObjectNumber);
                                     if (pageIndex >= 0)
                                     {
                                         pageDestination.LoadWindow[0] = new PdfCosNumber(pageIndex);
@@ -531,7 +531,7 @@ namespace Mivoza.Pdf.Core {
                     ProjectAttribute pageBookmark = pageDestination.LoadWindow[0] as ProjectAttribute;
                     if (pageBookmark != null)
                     {
-                        int pageIndex = m_objectStore.FreeView(pageBookmark.SortControl);
+                        int pageIndex = m_objectStore.FreeView(pageBookmark.ObjectNumber);
                         if (pageIndex >= 0)
                         {
                             pageDestination.LoadWindow[0] = new PdfCosNumber(pageIndex);
@@ -603,7 +603,7 @@ namespace Mivoza.Pdf.Core {
                     ProjectAttribute pageBookmark = pageDestination.LoadWindow[0] as ProjectAttribute;
                     if (pageBookmark != null)
                     {
-                        int pageIndex = m_objectStore.FreeView(pageBookmark.SortControl);
+                        int pageIndex = m_objectStore.FreeView(pageBookmark.ObjectNumber);
                         if (pageIndex >= 0)
                         {
                             pageDestination.LoadWindow[0] = new PdfCosNumber(pageIndex);
@@ -625,7 +625,7 @@ namespace Mivoza.Pdf.Core {
                             ProjectAttribute pageBookmark = pageDestination.LoadWindow[0] as ProjectAttribute;
                             if (pageBookmark != null)
                             {
-                                int pageIndex = m_objectStore.FreeView(pageBookmark.SortControl);
+                                int pageIndex = m_objectStore.FreeView(pageBookmark.ObjectNumber);
                                 if (pageIndex >= 0)
                                 {
                                     pageDestination.LoadWindow[0] = new PdfCosNumber(pageIndex);
@@ -969,7 +969,7 @@ namespace Mivoza.Pdf.Core {
 
             ControlResolver writerStream = new ControlResolver(this.m_storeID.Next(), stream, securityToUse, false);
             long nextObjectNumber = 1;
-            writerStream.DeleteDrive = nextObjectNumber;
+            writerStream.NextObjectNumber = nextObjectNumber;
 
             if (m_info != null)
             {
@@ -990,7 +990,7 @@ namespace Mivoza.Pdf.Core {
                 nextObjectNumber = p.Key.AssignObjectNumber(writerStream, nextObjectNumber);
             }
 
-            writerStream.ClosePciture = new long[nextObjectNumber - writerStream.DeleteDrive + 1];
+            writerStream.XrefOffsets = new long[nextObjectNumber - writerStream.NextObjectNumber + 1];
 
             if (m_info != null)
             {
@@ -999,10 +999,10 @@ namespace Mivoza.Pdf.Core {
 
             if (m_encrypt != null)
             {
-                securityToUse = writerStream.BuildIcon;
-                writerStream.BuildIcon = new WindowSerializer();
+                securityToUse = writerStream.SecurityHandler;
+                writerStream.SecurityHandler = new WindowSerializer();
                 m_encrypt.Save(writerStream, m_encrypt.SortControl);
-                writerStream.BuildIcon = securityToUse;
+                writerStream.SecurityHandler = securityToUse;
             }
 
             if (useObjectStreams)
@@ -1024,8 +1024,8 @@ namespace Mivoza.Pdf.Core {
                 }
 
                 List<PdfCosStream> objStms = WriteObjectStreams(writerStream, sortedList, ref nextObjectNumber);
-                writerStream.ReplaceRegistry(nextObjectNumber);
-                writerStream.DeleteDrive = nextObjectNumber;
+                writerStream.ResizeXrefOffsets(nextObjectNumber);
+                writerStream.NextObjectNumber = nextObjectNumber;
 
                 for (int i = 0; i < streamList.Count; i++)
                 {
@@ -1055,15 +1055,15 @@ namespace Mivoza.Pdf.Core {
         /// <returns>The offset of the start of the newly written XREF table.</returns>
         private long WriteXrefTree(ControlResolver writerStream)
         {
-            long offsetXref = writerStream.SplitNetwork.Position;
+            long offsetXref = writerStream.OutputStream.Position;
 
-            string tempString = string.Format(CultureInfo.InvariantCulture, "xref\r\n0 {0}\r\n", writerStream.ClosePciture.Length);
-            PluginSite.BatchBuildAction(writerStream.SplitNetwork, tempString);
-            PluginSite.BatchBuildAction(writerStream.SplitNetwork, "0000000000 65535 f\r\n");
-            for (int i = 1; i < writerStream.ClosePciture.Length; i++)
+            string tempString = string.Format(CultureInfo.InvariantCulture, "xref\r\n0 {0}\r\n", writerStream.XrefOffsets.Length);
+            PluginSite.BatchBuildAction(writerStream.OutputStream, tempString);
+            PluginSite.BatchBuildAction(writerStream.OutputStream, "0000000000 65535 f\r\n");
+            for (int i = 1; i < writerStream.XrefOffsets.Length; i++)
             {
-                tempString = string.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", writerStream.ClosePciture[i]);
-                PluginSite.BatchBuildAction(writerStream.SplitNetwork, tempString);
+                tempString = string.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", writerStream.XrefOffsets[i]);
+                PluginSite.BatchBuildAction(writerStream.OutputStream, tempString);
             }
 
             return offsetXref;
@@ -1103,9 +1103,9 @@ namespace Mivoza.Pdf.Core {
 
             if (prev >= 0 && !useXrefStream)
             {
-                PluginSite.BatchBuildAction(writerStream.SplitNetwork, "trailer\r\n");
+                PluginSite.BatchBuildAction(writerStream.OutputStream, "trailer\r\n");
                 PdfCosDictionary trailerDictionary = new PdfCosDictionary();
-                trailerDictionary[PdfNames.Size] = new PdfCosNumber(writerStream.ClosePciture.Length);
+                trailerDictionary[PdfNames.Size] = new PdfCosNumber(writerStream.XrefOffsets.Length);
 
                 trailerDictionary[PdfNames.Root] = m_catalog;
 
@@ -1134,7 +1134,7 @@ namespace Mivoza.Pdf.Core {
                 PdfCosStream trailerDictionaryNew = null;
                 if (useXrefStream)
                 {
-                    startXref = writerStream.SplitNetwork.Position;
+                    startXref = writerStream.OutputStream.Position;
                     trailerDictionaryNew = GetXrefStream(writerStream, startXref);
                     if (m_encrypt != null)
                     {
@@ -1143,7 +1143,7 @@ namespace Mivoza.Pdf.Core {
                 }
                 else
                 {
-                    writerStream.ClosePciture[writerStream.ClosePciture.Length - 1] = startXref;
+                    writerStream.XrefOffsets[writerStream.XrefOffsets.Length - 1] = startXref;
                     trailerDictionaryNew = GetXrefStreamPart(writerStream);
                     if (m_encrypt != null)
                     {
@@ -1152,7 +1152,7 @@ namespace Mivoza.Pdf.Core {
                 }
 
                 trailerDictionaryNew[PdfNames.Root] = m_catalog;
-                trailerDictionaryNew[PdfNames.Size] = new PdfCosNumber(writerStream.ClosePciture.Length);
+                trailerDictionaryNew[PdfNames.Size] = new PdfCosNumber(writerStream.XrefOffsets.Length);
 
                 // in updated files PREV is required.
                 if (prev != 0)
@@ -1161,13 +1161,13 @@ namespace Mivoza.Pdf.Core {
                 }
 
                 trailerDictionaryNew[PdfNames.ID] = idArray;
-                writerStream.BuildIcon = new WindowSerializer();
+                writerStream.SecurityHandler = new WindowSerializer();
                 trailerDictionaryNew.Save(writerStream, 0);
             }
 
-            PluginSite.BatchBuildAction(writerStream.SplitNetwork, "\r\nstartxref\r\n");
-            PluginSite.ReduceGroup(writerStream.SplitNetwork, new double[] { startXref });
-            PluginSite.BatchBuildAction(writerStream.SplitNetwork, "\r\n%%EOF\r\n");
+            PluginSite.BatchBuildAction(writerStream.OutputStream, "\r\nstartxref\r\n");
+            PluginSite.ReduceGroup(writerStream.OutputStream, new double[] { startXref });
+            PluginSite.BatchBuildAction(writerStream.OutputStream, "\r\n%%EOF\r\n");
         }
 
         /// <summary>
@@ -1197,7 +1197,7 @@ namespace Mivoza.Pdf.Core {
             ControlResolver writerStream = new ControlResolver(storeID.Next(), stream, securityHandler, hasUpdate);
 
             nextObjectNumber = (m_catalog[PdfNames.Pages] as PdfCosDictionaryContainer).BuildBookmark(writerStream, nextObjectNumber);
-            writerStream.DeleteDrive = nextObjectNumber;
+            writerStream.NextObjectNumber = nextObjectNumber;
 
             return writerStream;
         }
@@ -1209,7 +1209,7 @@ namespace Mivoza.Pdf.Core {
         /// <param name="fileId">The file identifier data to use into ID array.</param>
         internal void EndUpdate(ControlResolver writerStream, byte[] fileId)
         {
-            long nextObjectNumber = writerStream.DeleteDrive;
+            long nextObjectNumber = writerStream.NextObjectNumber;
 
             if (m_info != null)
             {
@@ -1232,10 +1232,10 @@ namespace Mivoza.Pdf.Core {
             // This ensures XREF preserves cross-reference to XRef stream itself.
             if (m_prevXrefOffset < 0)
             {
-                writerStream.DeleteDrive = nextObjectNumber++;
+                writerStream.NextObjectNumber = nextObjectNumber++;
             }
 
-            writerStream.ReplaceRegistry(nextObjectNumber - 1);
+            writerStream.ResizeXrefOffsets(nextObjectNumber - 1);
 
             if (m_info != null)
             {
@@ -1244,10 +1244,10 @@ namespace Mivoza.Pdf.Core {
 
             if (m_encrypt != null)
             {
-                PdfSecurityHandler securityToUse = writerStream.BuildIcon;
-                writerStream.BuildIcon = new WindowSerializer();
+                PdfSecurityHandler securityToUse = writerStream.SecurityHandler;
+                writerStream.SecurityHandler = new WindowSerializer();
                 m_encrypt.Save(writerStream, m_encrypt.SortControl);
-                writerStream.BuildIcon = securityToUse;
+                writerStream.SecurityHandler = securityToUse;
             }
 
             foreach (var p in dict)
@@ -1256,7 +1256,7 @@ namespace Mivoza.Pdf.Core {
             }
 
             long offsetXref = 0;
-            if (writerStream.GenerateLine)
+            if (writerStream.IsIncrementalUpdate)
             {
                 offsetXref = WriteXrefSections(writerStream, m_prevXrefOffset < 0);
             }
@@ -1312,7 +1312,7 @@ namespace Mivoza.Pdf.Core {
             }
 
             ControlResolver writerStream = new ControlResolver(storeID.Next(), stream, securityHandlerToUse, true);
-            writerStream.DeleteDrive = nextObjectNumber;
+            writerStream.NextObjectNumber = nextObjectNumber;
 
             if (m_info != null)
             {
@@ -1326,7 +1326,7 @@ namespace Mivoza.Pdf.Core {
                 nextObjectNumber = p.Key.AssignObjectNumber(writerStream, nextObjectNumber);
             }
 
-            writerStream.DeleteDrive = nextObjectNumber;
+            writerStream.NextObjectNumber = nextObjectNumber;
 
             // This ensures XREF preserves cross-reference to XRef stream itself.
             if (m_prevXrefOffset < 0)
@@ -1334,7 +1334,7 @@ namespace Mivoza.Pdf.Core {
                 nextObjectNumber++;
             }
 
-            writerStream.ClosePciture = new long[nextObjectNumber];
+            writerStream.XrefOffsets = new long[nextObjectNumber];
 
             if (m_info != null)
             {
@@ -1357,37 +1357,37 @@ namespace Mivoza.Pdf.Core {
         /// <returns>The offset of XREF.</returns>
         private long WriteXrefSections(ControlResolver writerStream, bool generateXrefStream)
         {
-            long offsetXref = writerStream.SplitNetwork.Position;
+            long offsetXref = writerStream.OutputStream.Position;
             if (!generateXrefStream)
             {
-                PluginSite.BatchBuildAction(writerStream.SplitNetwork, "xref\n");
-                for (int i = 1; i < writerStream.ClosePciture.Length; i++)
+                PluginSite.BatchBuildAction(writerStream.OutputStream, "xref\n");
+                for (int i = 1; i < writerStream.XrefOffsets.Length; i++)
                 {
-                    if (writerStream.ClosePciture[i] != 0)
+                    if (writerStream.XrefOffsets[i] != 0)
                     {
                         int count = 0;
                         int j = i;
-                        while (j < writerStream.ClosePciture.Length && writerStream.ClosePciture[j] != 0)
+                        while (j < writerStream.XrefOffsets.Length && writerStream.XrefOffsets[j] != 0)
                         {
                             count++;
                             j++;
                         }
 
                         string startNumberStr = string.Format(CultureInfo.InvariantCulture, "{0} {1}\n", i, count);
-                        PluginSite.BatchBuildAction(writerStream.SplitNetwork, startNumberStr);
+                        PluginSite.BatchBuildAction(writerStream.OutputStream, startNumberStr);
                         for (j = i; j < i + count; j++)
                         {
-                            string tmpStr = string.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", writerStream.ClosePciture[j]);
-                            PluginSite.BatchBuildAction(writerStream.SplitNetwork, tmpStr);
+                            string tmpStr = string.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", writerStream.XrefOffsets[j]);
+                            PluginSite.BatchBuildAction(writerStream.OutputStream, tmpStr);
                         }
 
                         i += count;
                     }
                 }
 
-                if (writerStream.SplitNetwork.Position - offsetXref <= 5L)
+                if (writerStream.OutputStream.Position - offsetXref <= 5L)
                 {
-                    PluginSite.BatchBuildAction(writerStream.SplitNetwork, "0 0\n"); // empty subsection to keep the file valid.
+                    PluginSite.BatchBuildAction(writerStream.OutputStream, "0 0\n"); // empty subsection to keep the file valid.
                 }
             }
 
@@ -1419,10 +1419,10 @@ namespace Mivoza.Pdf.Core {
         /// <returns>The XREF stream used as trailer.</returns>
         private PdfCosStream GetXrefStream(ControlResolver writerStream, long offset)
         {
-            writerStream.ClosePciture[writerStream.ClosePciture.Length - 1] = offset;
+            writerStream.XrefOffsets[writerStream.XrefOffsets.Length - 1] = offset;
 
             // calculate number of bytes to encode second field with maximum value.
-            long offsetCopy = writerStream.ClosePciture[writerStream.ClosePciture.Length - 1];
+            long offsetCopy = writerStream.XrefOffsets[writerStream.XrefOffsets.Length - 1];
             int numBytes = 0;
             while (offsetCopy > 0)
             {
@@ -1442,12 +1442,12 @@ namespace Mivoza.Pdf.Core {
             // Negative offsets denote objects stored in object streams.
             byte type = 0;
             byte generationNumber = 0;
-            for (int i = 1; i < writerStream.ClosePciture.Length; i++)
+            for (int i = 1; i < writerStream.XrefOffsets.Length; i++)
             {
                 type = 1; // 1 = uncompressed object
                 generationNumber = 0;
 
-                long offsetValue = writerStream.ClosePciture[i];
+                long offsetValue = writerStream.XrefOffsets[i];
                 if (offsetValue < 0)
                 {
                     offsetValue = -offsetValue;
@@ -1465,8 +1465,8 @@ namespace Mivoza.Pdf.Core {
 
             // Create Trailer
             PdfCosStream xrefStream = new PdfCosStream();
-            writerStream.DeleteDrive = xrefStream.BuildBookmark(writerStream, writerStream.DeleteDrive);
-            xrefStream.InternalStream = LineType.OrderQueue(memStream);
+            writerStream.NextObjectNumber = xrefStream.BuildBookmark(writerStream, writerStream.NextObjectNumber);
+            xrefStream.InternalStream = LineType.FlateEncode(memStream);
 
             xrefStream[PdfNames.Filter] = PdfNames.FlateDecode;
             xrefStream[PdfNames.Type] = PdfNames.XRef;
@@ -1474,7 +1474,7 @@ namespace Mivoza.Pdf.Core {
             xrefStream[PdfNames.W] = new PdfCosArray(new double[] { 1, numBytes, 1 });
             PdfCosArray indexes = new PdfCosArray();
             indexes.Add(new PdfCosNumber(0));
-            indexes.Add(new PdfCosNumber(writerStream.ClosePciture.Length));
+            indexes.Add(new PdfCosNumber(writerStream.XrefOffsets.Length));
             xrefStream[PdfNames.Index] = indexes;
 
             if (m_info != null)
@@ -1492,7 +1492,7 @@ namespace Mivoza.Pdf.Core {
         /// <returns>The XREF stream used as trailer.</returns>
         private PdfCosStream GetXrefStreamPart(ControlResolver writerStream)
         {
-            long oriValue = writerStream.ClosePciture[writerStream.ClosePciture.Length - 1];
+            long oriValue = writerStream.XrefOffsets[writerStream.XrefOffsets.Length - 1];
 
             // calculate number of bytes to encode second field with maximum value.
             int numBytes = 0;
@@ -1505,15 +1505,15 @@ namespace Mivoza.Pdf.Core {
             byte[] numBuf = new byte[numBytes];
             PdfCosArray indexArray = new PdfCosArray();
             PdfBlockStream memStream = new PdfBlockStream();
-            for (int i = 1; i < writerStream.ClosePciture.Length; i++)
+            for (int i = 1; i < writerStream.XrefOffsets.Length; i++)
             {
-                if (writerStream.ClosePciture[i] != 0)
+                if (writerStream.XrefOffsets[i] != 0)
                 {
                     int size = 0;
                     int tempI = i;
 
                     // coalesce subsections.
-                    while (tempI < writerStream.ClosePciture.Length && writerStream.ClosePciture[tempI] != 0)
+                    while (tempI < writerStream.XrefOffsets.Length && writerStream.XrefOffsets[tempI] != 0)
                     {
                         size++;
                         tempI++;
@@ -1525,7 +1525,7 @@ namespace Mivoza.Pdf.Core {
                     for (tempI = i; tempI < i + size; tempI++)
                     {
                         memStream.WriteByte(1);
-                        long value = writerStream.ClosePciture[tempI];
+                        long value = writerStream.XrefOffsets[tempI];
                         DecomposeToBytes(value, numBuf);
 
                         memStream.Write(numBuf, 0, numBytes);
@@ -1537,8 +1537,8 @@ namespace Mivoza.Pdf.Core {
             }
 
             PdfCosStream xrefStream = new PdfCosStream();
-            writerStream.DeleteDrive = xrefStream.BuildBookmark(writerStream, writerStream.DeleteDrive);
-            xrefStream.InternalStream = LineType.OrderQueue(memStream);
+            writerStream.NextObjectNumber = xrefStream.BuildBookmark(writerStream, writerStream.NextObjectNumber);
+            xrefStream.InternalStream = LineType.FlateEncode(memStream);
 
             xrefStream[PdfNames.Filter] = PdfNames.FlateDecode;
             xrefStream[PdfNames.Type] = PdfNames.XRef;
@@ -1576,7 +1576,7 @@ namespace Mivoza.Pdf.Core {
             {
                 tempString.AppendFormat("{0} {1} ", sortedList[i].Number, objStm.Position);
                 (sortedList[i] as PdfCosDictionaryContainer).DeployPath(memWriter, 0);
-                writerStream.ClosePciture[sortedList[i].Number] = -((nextObjectNumber << 8) + objStmElementCount);
+                writerStream.XrefOffsets[sortedList[i].Number] = -((nextObjectNumber << 8) + objStmElementCount);
                 objStmElementCount++;
 
                 if (objStmElementCount > 255 || (i == (sortedList.Count - 1)))

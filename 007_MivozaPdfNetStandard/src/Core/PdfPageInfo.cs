@@ -18,32 +18,32 @@ namespace Mivoza.Pdf.Core
 
         internal PdfPageInfo(PdfCosDictionary pageDictionary)
         {
-            if (ServerProvider.ReduceGroup(pageDictionary, PdfNames.MediaBox) is PdfCosArray mediaBox)
+            if (ServerProvider.FindInheritedValue(pageDictionary, PdfNames.MediaBox) is PdfCosArray mediaBox)
             {
                 this.mediaBox = new PdfStandardRectangle(mediaBox); 
             }
 
-            if (ServerProvider.ReduceGroup(pageDictionary, PdfNames.CropBox) is PdfCosArray cropBox)
+            if (ServerProvider.FindInheritedValue(pageDictionary, PdfNames.CropBox) is PdfCosArray cropBox)
             {
                 this.cropBox = new PdfStandardRectangle(cropBox);
             }
 
-            if (ServerProvider.ReduceGroup(pageDictionary, PdfNames.ArtBox) is PdfCosArray artBox)
+            if (ServerProvider.FindInheritedValue(pageDictionary, PdfNames.ArtBox) is PdfCosArray artBox)
             {
                 this.artBox = new PdfStandardRectangle(artBox);
             }
 
-            if (ServerProvider.ReduceGroup(pageDictionary, PdfNames.TrimBox) is PdfCosArray trimBox)
+            if (ServerProvider.FindInheritedValue(pageDictionary, PdfNames.TrimBox) is PdfCosArray trimBox)
             {
                 this.trimBox = new PdfStandardRectangle(trimBox);
             }
 
-            if (ServerProvider.ReduceGroup(pageDictionary, PdfNames.BleedBox) is PdfCosArray bleedBox)
+            if (ServerProvider.FindInheritedValue(pageDictionary, PdfNames.BleedBox) is PdfCosArray bleedBox)
             {
                 this.bleedBox = new PdfStandardRectangle(bleedBox);
             }
 
-            if (ServerProvider.ReduceGroup(pageDictionary, PdfNames.Rotate) is PdfCosNumber rotate)
+            if (ServerProvider.FindInheritedValue(pageDictionary, PdfNames.Rotate) is PdfCosNumber rotate)
                 this.rotate = (int)rotate.Value;
         }
 

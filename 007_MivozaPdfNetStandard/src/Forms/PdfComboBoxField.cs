@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Forms
 
             NavigateImage[PdfNames.BS] = dict;
 
-            UpdateDirectory = Mivoza.Pdf.NetStandard.MethodAttribute.ReduceGroup(NavigateImage);
+            UpdateDirectory = Mivoza.Pdf.NetStandard.MethodAttribute.BuildFieldHierarchy(NavigateImage);
 
             CheckPartition();
 
@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.Forms
             if (updateName == true)
             {
                 name = fieldName;
-                UpdateDirectory = Mivoza.Pdf.NetStandard.MethodAttribute.ReduceGroup(NavigateImage);
+                UpdateDirectory = Mivoza.Pdf.NetStandard.MethodAttribute.BuildFieldHierarchy(NavigateImage);
             }
 
             CheckPartition();

@@ -238,7 +238,7 @@ namespace Mivoza.Pdf.Forms
 
                 NavigateImage[PdfNames.T] = new PdfCosString(value);
 
-                originalDictionary = MethodAttribute.ReduceGroup(fieldDictionary);
+                originalDictionary = MethodAttribute.BuildFieldHierarchy(fieldDictionary);
 
                 if (Form != null)
                 {
@@ -528,7 +528,7 @@ namespace Mivoza.Pdf.Forms
                     }
                 }
 
-                PdfCosDictionary inheritedValueDictionary = MethodAttribute.UncheckDeployment(fieldDictionary);
+                PdfCosDictionary inheritedValueDictionary = MethodAttribute.SeparateWidget(fieldDictionary);
 
                 if (inheritedValueDictionary != null)
                 {

@@ -265,7 +265,7 @@ namespace Mivoza.Pdf.Forms
 			get
 			{
 				PdfColor result = null;
-				string da = MethodAttribute.EditStore(ViewProcess);
+				string da = MethodAttribute.GetDefaultAppearance(ViewProcess);
 
 				if (da != "")
 				{
@@ -576,7 +576,7 @@ namespace Mivoza.Pdf.Forms
 
 			string fontName = "";
 			double fontSize = 0;
-			string da = MethodAttribute.EditStore(ViewProcess);
+			string da = MethodAttribute.GetDefaultAppearance(ViewProcess);
 
 			if (da != "")
 			{
@@ -597,7 +597,7 @@ namespace Mivoza.Pdf.Forms
 
 			if (fontName != "")
 			{
-				PdfCosDictionary daFont = MethodAttribute.BatchBuildAction(ViewProcess, fontName);
+				PdfCosDictionary daFont = MethodAttribute.FindFontDictionary(ViewProcess, fontName);
 
 				if (daFont != null)
 				{

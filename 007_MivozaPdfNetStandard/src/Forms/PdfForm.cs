@@ -166,10 +166,10 @@ namespace Mivoza.Pdf.Forms
                     // if field is the last in the field name array -> parent name already exists -> delete parent childs
                     if (i + 1 == fieldsList.Count)
                     {
-                        MethodAttribute.UncheckDeployment(currentParent);
+                        MethodAttribute.SeparateWidget(currentParent);
 
                         // if the current field has childs, copy childs to current parent
-                        PdfCosDictionary field = MethodAttribute.UncheckDeployment(fieldsList[i]);
+                        PdfCosDictionary field = MethodAttribute.SeparateWidget(fieldsList[i]);
 
                         PdfCosArray newKids = currentParent[PdfNames.Kids] as PdfCosArray;
                         PdfCosArray oldKids = fieldsList[i][PdfNames.Kids] as PdfCosArray;
@@ -260,7 +260,7 @@ namespace Mivoza.Pdf.Forms
 
             if (mergeStreams != null)
             {
-                MethodAttribute.LoadWindow(mergeStreams, this.fields);
+                MethodAttribute.LoadFields(mergeStreams, this.fields);
             }
 
             for (int i = 0; i < this.fields.Count; i++)
@@ -526,7 +526,7 @@ namespace Mivoza.Pdf.Forms
         private void ExportFdf(Stream stream, string fileName)
         {
             ControlResolver writer = new ControlResolver(1, stream, new WindowSerializer(), false);
-            writer.ClosePciture = new long[2];
+            writer.XrefOffsets = new long[2];
             PluginSite.BatchBuildAction(stream, "%FDF-1.2\n");
 
             PdfCosDictionaryContainer root = new PdfCosDictionaryContainer();

@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Forms
             bs[PdfNames.W] = new PdfCosNumber(1);
             this.NavigateImage[PdfNames.BS] = bs;
             
-            UpdateDirectory = MethodAttribute.ReduceGroup(this.NavigateImage);
+            UpdateDirectory = MethodAttribute.BuildFieldHierarchy(this.NavigateImage);
 
             CheckPartition();
 
@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Forms
             if (setName)
             {
                 this.name = fieldName;
-                UpdateDirectory = MethodAttribute.ReduceGroup(this.NavigateImage);
+                UpdateDirectory = MethodAttribute.BuildFieldHierarchy(this.NavigateImage);
             }
 
             CheckPartition();

@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Forms
             bs[PdfNames.W] = new PdfCosNumber(1);
             this.NavigateImage[PdfNames.BS] = bs;
 
-            this.UpdateDirectory = MethodAttribute.ReduceGroup(this.NavigateImage);
+            this.UpdateDirectory = MethodAttribute.BuildFieldHierarchy(this.NavigateImage);
 
             this.CheckPartition();
 
@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Forms
             if (initName)
             {
                 this.name = name;
-                this.UpdateDirectory = MethodAttribute.ReduceGroup(this.NavigateImage);
+                this.UpdateDirectory = MethodAttribute.BuildFieldHierarchy(this.NavigateImage);
             }
             this.CheckPartition();
         }

@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Forms
             // Standard configuration for radio buttons
             NavigateImage[PdfNames.Ff] = new PdfCosNumber(RadioFlag);
 
-            UpdateDirectory = MethodAttribute.ReduceGroup(NavigateImage);
+            UpdateDirectory = MethodAttribute.BuildFieldHierarchy(NavigateImage);
         }
 
         /// <summary>
@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Forms
             if (assignName)
             {
                 name = fieldName;
-                UpdateDirectory = MethodAttribute.ReduceGroup(NavigateImage);
+                UpdateDirectory = MethodAttribute.BuildFieldHierarchy(NavigateImage);
             }
 
             CheckPartition();

@@ -32,7 +32,7 @@ public class PdfSignatureField : PdfField
 		borderStyle[PdfNames.W] = new PdfCosNumber(1);
 		NavigateImage[PdfNames.BS] = borderStyle;
 
-		UpdateDirectory = MethodAttribute.ReduceGroup(NavigateImage);
+		UpdateDirectory = MethodAttribute.BuildFieldHierarchy(NavigateImage);
 		CheckPartition();
 	}
 
@@ -50,7 +50,7 @@ public class PdfSignatureField : PdfField
 
 		if (initialize)
 		{
-			UpdateDirectory = MethodAttribute.ReduceGroup(NavigateImage);
+			UpdateDirectory = MethodAttribute.BuildFieldHierarchy(NavigateImage);
 		}
 
 		PdfCosDictionary signDictionary = NavigateImage[PdfNames.V] as PdfCosDictionary;

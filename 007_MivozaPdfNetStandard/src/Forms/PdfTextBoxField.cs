@@ -30,7 +30,7 @@ public class PdfTextBoxField : PdfField
 		this.Scroll = true;
 		this.ReadOnly = false;
 
-		UpdateDirectory = MethodAttribute.ReduceGroup(NavigateImage);
+		UpdateDirectory = MethodAttribute.BuildFieldHierarchy(NavigateImage);
 		CheckPartition();
 
 		Widgets[0].Font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10);
@@ -45,7 +45,7 @@ public class PdfTextBoxField : PdfField
 		if (initialize)
 		{
 			name = fieldName;
-			UpdateDirectory = MethodAttribute.ReduceGroup(NavigateImage);
+			UpdateDirectory = MethodAttribute.BuildFieldHierarchy(NavigateImage);
 		}
 
 		CheckPartition();

@@ -274,7 +274,7 @@ namespace Mivoza.Pdf.Forms
 				opts.Width = width - 4;
 				opts.ForceLongWordsWrap = true;
 
-				lines = PackageSite.ExtractAddin(text, appFont, opts);	
+				lines = PackageSite.SplitLines(text, appFont, opts);	
 
 				if (!acroformXfa)
 				{

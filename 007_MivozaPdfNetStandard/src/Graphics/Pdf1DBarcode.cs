@@ -372,14 +372,14 @@ namespace Mivoza.Pdf.Graphics {
             offset = left + offset;
 
             if (character != null) {
-                for (int index = 0; index < character.ReduceGroup.Length; index++) {
+                for (int index = 0; index < character.Bars.Length; index++) {
                     if (index % 2 == 0) { //draw bars
-                        if (character.ReduceGroup[index] * barWidth - barWidthReduction > 0) {
-                            outputAvailable.BatchBuildAction(offset + barWidthReduction / 2, barTop, character.ReduceGroup[index] * barWidth - barWidthReduction, barHeight, barColor);
+                        if (character.Bars[index] * barWidth - barWidthReduction > 0) {
+                            outputAvailable.BatchBuildAction(offset + barWidthReduction / 2, barTop, character.Bars[index] * barWidth - barWidthReduction, barHeight, barColor);
                         }
                     }
 
-                    offset += character.ReduceGroup[index] * barWidth;
+                    offset += character.Bars[index] * barWidth;
                 }
             }
 
@@ -434,7 +434,7 @@ namespace Mivoza.Pdf.Graphics {
                 while (enumerator.MoveNext()) {
                     var pair = enumerator.Current;
 
-                    if (pair.Value.LoadWindow == checkValue) {
+                    if (pair.Value.Value == checkValue) {
                         return pair.Value.Symbol;
                     }
                 }

@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Graphics {
                     FileCollection previousCharacter = previousGenerator[data[i]];
 
                     if (previousCharacter != null) {
-                        checkSum += previousCharacter.LoadWindow * weight;
+                        checkSum += previousCharacter.Value * weight;
                     }
                 }
 
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Graphics {
                         FileCollection previousCharacter = previousGenerator[data[i]];
 
                         if (previousCharacter != null) {
-                            checkSum += previousCharacter.LoadWindow * weight;
+                            checkSum += previousCharacter.Value * weight;
                         }
                     }
 

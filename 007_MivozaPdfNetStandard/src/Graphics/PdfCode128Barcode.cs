@@ -62,12 +62,12 @@ namespace Mivoza.Pdf.Graphics
       {
         var data = GetDataToEncode(this.data);
         Mivoza.Pdf.NetStandard.FileCollection symbol = previousGenerator[startSymbol];
-        int checkSum = symbol.LoadWindow;
+        int checkSum = symbol.Value;
         for (int i = 0; i < data.Length; i++)
         {
           symbol = previousGenerator[data[i]];
           if (symbol != null)
-            checkSum += symbol.LoadWindow * (i + 1);
+            checkSum += symbol.Value * (i + 1);
         }
         checkSum %= 103;
         var checkSumSymbol = '\0';
@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.Graphics
           previousGenerator[_128A.propStoreInitialized] = _128A.BuildStore[_128A.propStoreInitialized];
           previousGenerator[originalData[0]] = _128A.BuildStore[originalData[0]];
           symbol = _128A.BuildStore[originalData[0]];
-          checkSum = (int)((checkSum + symbol.LoadWindow) % 103);
+          checkSum = (int)((checkSum + symbol.Value) % 103);
           var logChar = _128A.GetSymbolByValue(checkSum);
           symbolOffset = logChar - checkSum;
           previousGenerator[logChar] = _128A.BuildStore[logChar];
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Graphics
           previousGenerator[_128B.propStoreInitialized] = _128B.BuildStore[_128B.propStoreInitialized];
           previousGenerator[originalData[0]] = _128B.BuildStore[originalData[0]];
           symbol = _128B.BuildStore[originalData[0]];
-          checkSum = (int)((checkSum + symbol.LoadWindow) % 103);
+          checkSum = (int)((checkSum + symbol.Value) % 103);
           var logChar = _128B.GetSymbolByValue(checkSum);
           symbolOffset = logChar - checkSum;
           previousGenerator[logChar] = _128B.BuildStore[logChar];
@@ -159,7 +159,7 @@ namespace Mivoza.Pdf.Graphics
         sb.Append(fc);
         i += 2;
         symbol = _128C.BuildStore[fp];
-        checkSum += symbol.LoadWindow * weight;
+        checkSum += symbol.Value * weight;
         ++weight;
       }
       else if (_128B.CheckOptions.IndexOf(originalData[0]) != -1 && _128B.CheckOptions.IndexOf(originalData[1]) != -1)
@@ -176,10 +176,10 @@ namespace Mivoza.Pdf.Graphics
         sb.Append(rg);
         i += 2;
         symbol = _128B.BuildStore[originalData[0]];
-        checkSum += symbol.LoadWindow * weight;
+        checkSum += symbol.Value * weight;
         ++weight;
         symbol = _128B.BuildStore[originalData[1]];
-        checkSum += symbol.LoadWindow * weight;
+        checkSum += symbol.Value * weight;
         ++weight;
       }
       else if (_128A.CheckOptions.IndexOf(originalData[0]) != -1 && _128A.CheckOptions.IndexOf(originalData[1]) != -1)
@@ -196,10 +196,10 @@ namespace Mivoza.Pdf.Graphics
         sb.Append(ru);
         i += 2;
         symbol = _128A.BuildStore[originalData[0]];
-        checkSum += symbol.LoadWindow * weight;
+        checkSum += symbol.Value * weight;
         ++weight;
         symbol = _128A.BuildStore[originalData[1]];
-        checkSum += symbol.LoadWindow * weight;
+        checkSum += symbol.Value * weight;
         ++weight;
       }
       else if (_128B.CheckOptions.IndexOf(originalData[0]) != -1)
@@ -213,7 +213,7 @@ namespace Mivoza.Pdf.Graphics
         sb.Append(sp);
         i++;
         symbol = _128B.BuildStore[originalData[0]];
-        checkSum += symbol.LoadWindow * weight;
+        checkSum += symbol.Value * weight;
         ++weight;
       }
       else
@@ -227,7 +227,7 @@ namespace Mivoza.Pdf.Graphics
         sb.Append(first);
         i++;
         symbol = _128A.BuildStore[originalData[0]];
-        checkSum += symbol.LoadWindow * weight;
+        checkSum += symbol.Value * weight;
         ++weight;
       }
 
@@ -247,7 +247,7 @@ namespace Mivoza.Pdf.Graphics
             sb.Append(PdfCode128ABarcode.codeCSymbol);
             previousGenerator[PdfCode128ABarcode.codeCSymbol] = _128A.BuildStore[PdfCode128ABarcode.codeCSymbol];
             symbol = _128A.BuildStore[PdfCode128ABarcode.codeCSymbol];
-            checkSum += symbol.LoadWindow * weight;
+            checkSum += symbol.Value * weight;
             ++weight;
             continue;
           }
@@ -257,7 +257,7 @@ namespace Mivoza.Pdf.Graphics
             sb.Append(c);
             previousGenerator[c] = _128A.BuildStore[originalData[i]];
             symbol = _128A.BuildStore[originalData[i]];
-            checkSum += symbol.LoadWindow * weight;
+            checkSum += symbol.Value * weight;
             ++weight;
             ++i;
           }
@@ -271,7 +271,7 @@ namespace Mivoza.Pdf.Graphics
                 sb.Append(PdfCode128ABarcode.codeBSymbol);
                 previousGenerator[PdfCode128ABarcode.codeBSymbol] = _128A.BuildStore[PdfCode128ABarcode.codeBSymbol];
                 symbol = _128A.BuildStore[PdfCode128ABarcode.codeBSymbol];
-                checkSum += symbol.LoadWindow * weight;
+                checkSum += symbol.Value * weight;
                 ++weight;
                 continue;
               }
@@ -283,10 +283,10 @@ namespace Mivoza.Pdf.Graphics
             sb.Append(c);
             previousGenerator[c] = _128B.BuildStore[originalData[i]];
             symbol = _128A.BuildStore[PdfCode128ABarcode.shiftSymbol];
-            checkSum += symbol.LoadWindow * weight;
+            checkSum += symbol.Value * weight;
             ++weight;
             symbol = _128B.BuildStore[originalData[i]];
-            checkSum += symbol.LoadWindow * weight;
+            checkSum += symbol.Value * weight;
             ++weight;
             ++i;
           }
@@ -308,7 +308,7 @@ namespace Mivoza.Pdf.Graphics
             sb.Append(PdfCode128ABarcode.codeCSymbol);
             previousGenerator[PdfCode128ABarcode.codeCSymbol] = _128B.BuildStore[PdfCode128ABarcode.codeCSymbol];
             symbol = _128B.BuildStore[PdfCode128ABarcode.codeCSymbol];
-            checkSum += symbol.LoadWindow * weight;
+            checkSum += symbol.Value * weight;
             ++weight;
             continue;
           }
@@ -318,7 +318,7 @@ namespace Mivoza.Pdf.Graphics
             sb.Append(c);
             previousGenerator[c] = _128B.BuildStore[originalData[i]];
             symbol = _128B.BuildStore[originalData[i]];
-            checkSum += symbol.LoadWindow * weight;
+            checkSum += symbol.Value * weight;
             ++weight;
             ++i;
           }
@@ -333,7 +333,7 @@ namespace Mivoza.Pdf.Graphics
                 sb.Append('ú');
                 previousGenerator['ú'] = _128B.BuildStore['ú'];
                 symbol = _128B.BuildStore['ú'];
-                checkSum += symbol.LoadWindow * weight;
+                checkSum += symbol.Value * weight;
                 ++weight;
                 continue;
               }
@@ -345,10 +345,10 @@ namespace Mivoza.Pdf.Graphics
             sb.Append(c);
             previousGenerator[c] = _128A.BuildStore[originalData[i]];
             symbol = _128B.BuildStore[PdfCode128ABarcode.shiftSymbol];
-            checkSum += symbol.LoadWindow * weight;
+            checkSum += symbol.Value * weight;
             ++weight;
             symbol = _128A.BuildStore[originalData[i]];
-            checkSum += symbol.LoadWindow * weight;
+            checkSum += symbol.Value * weight;
             ++weight;
             ++i;
           }
@@ -368,7 +368,7 @@ namespace Mivoza.Pdf.Graphics
                 sb.Append(w);
                 i += 2;
                 symbol = _128C.BuildStore[c];
-                checkSum += symbol.LoadWindow * weight;
+                checkSum += symbol.Value * weight;
                 ++weight;
                 continue;
               }
@@ -384,7 +384,7 @@ namespace Mivoza.Pdf.Graphics
                 sb.Append(PdfCode128ABarcode.codeBSymbol);
                 previousGenerator[PdfCode128ABarcode.codeBSymbol] = _128C.BuildStore[PdfCode128ABarcode.codeBSymbol];
                 symbol = _128C.BuildStore[PdfCode128ABarcode.codeBSymbol];
-                checkSum += symbol.LoadWindow * weight;
+                checkSum += symbol.Value * weight;
                 ++weight;
                 continue;
               }
@@ -401,7 +401,7 @@ namespace Mivoza.Pdf.Graphics
                 sb.Append('ú');
                 previousGenerator['ú'] = _128C.BuildStore['ú'];
                 symbol = _128C.BuildStore['ú'];
-                checkSum += symbol.LoadWindow * weight;
+                checkSum += symbol.Value * weight;
                 ++weight;
                 continue;
               }
@@ -414,7 +414,7 @@ namespace Mivoza.Pdf.Graphics
             sb.Append(PdfCode128ABarcode.codeBSymbol);
             previousGenerator[PdfCode128ABarcode.codeBSymbol] = _128C.BuildStore[PdfCode128ABarcode.codeBSymbol];
             symbol = _128C.BuildStore[PdfCode128ABarcode.codeBSymbol];
-            checkSum += symbol.LoadWindow * weight;
+            checkSum += symbol.Value * weight;
             ++weight;
 
           }
@@ -424,7 +424,7 @@ namespace Mivoza.Pdf.Graphics
             sb.Append('ú');
             previousGenerator['ú'] = _128C.BuildStore['ú'];
             symbol = _128C.BuildStore['ú'];
-            checkSum += symbol.LoadWindow * weight;
+            checkSum += symbol.Value * weight;
             ++weight;
           }
         }

@@ -152,7 +152,7 @@ namespace Mivoza.Pdf.Graphics
             if (this.enableCheckSum)
             {
                 var fileCollection = this.previousGenerator[this.startSymbol];
-                int currentPosition = fileCollection.LoadWindow;
+                int currentPosition = fileCollection.Value;
                 string data = this.GetDataForChecksum();
 
                 if (data.Length % 2 == 1)
@@ -167,7 +167,7 @@ namespace Mivoza.Pdf.Graphics
 
                     if (fileCollection != null)
                     {
-                        currentPosition += fileCollection.LoadWindow * ((i / 2) + 1);
+                        currentPosition += fileCollection.Value * ((i / 2) + 1);
                     }
                 }
 

@@ -136,13 +136,13 @@ namespace Mivoza.Pdf.Graphics
 
             if (fileCollection != null)
             {
-                for (int i = 0; i < fileCollection.ReduceGroup.Length; i++)
+                for (int i = 0; i < fileCollection.Bars.Length; i++)
                 {
                     // draw a bar
                     if (i % 2 == 0)
                     {
                         // wide bar
-                        if (fileCollection.ReduceGroup[i] > 1)
+                        if (fileCollection.Bars[i] > 1)
                         {
                             this.outputAvailable.BatchBuildAction(x + (this.barWidthReduction / 2), y, (barWidth * wideToNarrowRatio) - this.barWidthReduction, barHeight, this.barColor);
                             x += barWidth * wideToNarrowRatio;
@@ -160,7 +160,7 @@ namespace Mivoza.Pdf.Graphics
                     else
                     {
                         // wide space
-                        if (fileCollection.ReduceGroup[i] > 1)
+                        if (fileCollection.Bars[i] > 1)
                         {
                             x += barWidth * wideToNarrowRatio;
                         }

@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Graphics
                 FileCollection character;
                 if (previousGenerator.TryGetValue(dataToEncode[i], out character))
                 {
-                    sum += character.LoadWindow;
+                    sum += character.Value;
                 }
             }
 
@@ -133,9 +133,9 @@ namespace Mivoza.Pdf.Graphics
 
             if (character != null)
             {
-                for (int index = 0; index < character.ReduceGroup.Length; index++)
+                for (int index = 0; index < character.Bars.Length; index++)
                 {
-                    double elementWidth = (character.ReduceGroup[index] > 1 ? wideToNarrowRatio : 1) * barWidth;
+                    double elementWidth = (character.Bars[index] > 1 ? wideToNarrowRatio : 1) * barWidth;
                     if (index % 2 == 0 && elementWidth - barWidthReduction > 0)
                     {
                         outputAvailable.BatchBuildAction(offset + barWidthReduction / 2, barTop, elementWidth - barWidthReduction, barHeight, barColor);

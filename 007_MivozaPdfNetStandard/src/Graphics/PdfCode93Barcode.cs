@@ -98,7 +98,7 @@ namespace Mivoza.Pdf.Graphics
                     FileCollection codeSymbol = previousGenerator[dataToEncode[i]];
                     if (codeSymbol != null)
                     {
-                        intValue += codeSymbol.LoadWindow * position;
+                        intValue += codeSymbol.Value * position;
                     }
                 }
 
@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.Graphics
                     FileCollection codeSymbol = previousGenerator[dataToEncode[i]];
                     if (codeSymbol != null)
                     {
-                        intValue += codeSymbol.LoadWindow * position;
+                        intValue += codeSymbol.Value * position;
                     }
                 }
 

@@ -770,20 +770,20 @@ namespace Mivoza.Pdf.Graphics
             if (item != null)
             {
                 double adjustment = xDimension * widthAdjustment;
-                for (int i = 0; i < item.ReduceGroup.Length; i++)
+                for (int i = 0; i < item.Bars.Length; i++)
                 {
                     if ((i % 2) == 0)
                     {
-                        double barWidth = xDimension * item.ReduceGroup[i] - this.barWidthReduction;
+                        double barWidth = xDimension * item.Bars[i] - this.barWidthReduction;
                         if (barWidth > 0)
                         {
                             outputAvailable.BatchBuildAction(left + (this.barWidthReduction / 2), top, barWidth - adjustment,
                                 height, barColor);
                         }
                     }
-                    if (item.ReduceGroup[i] > 0)
+                    if (item.Bars[i] > 0)
                     {
-                        left += item.ReduceGroup[i] * xDimension + (lastColor * adjustment);
+                        left += item.Bars[i] * xDimension + (lastColor * adjustment);
                         lastColor = -lastColor;
                     }
                 }

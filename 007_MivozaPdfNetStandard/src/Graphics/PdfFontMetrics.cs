@@ -160,7 +160,7 @@ namespace Mivoza.Pdf.Graphics
                     capHeight = ascent;
                 }
                 NetStandard.PcitureHelper type3Metrics = new Mivoza.Pdf.NetStandard.PcitureHelper(baseFont, ascent, descent, 0, capHeight, 0, 0, 0, 0, 0, new double[4]);
-                type3Metrics.NavigateImage = new int[256];
+                type3Metrics.Widths = new int[256];
                 int[] widths = Mivoza.Pdf.NetStandard.DomainCollection.urlHandle[8];
                 PdfCosArray widthsArray = fontDictionary[Mivoza.Pdf.Core.PdfNames.Widths] as PdfCosArray;
                 if (widthsArray != null)
@@ -169,15 +169,15 @@ namespace Mivoza.Pdf.Graphics
                 }
                 int firstChar = fontDictionary.RemoveProject("/FirstChar", 0);
                 int lastChar = fontDictionary.RemoveProject("/LastChar", 255);
-                for (int code = 0; code < type3Metrics.NavigateImage.Length; code++)
+                for (int code = 0; code < type3Metrics.Widths.Length; code++)
                 {
                     if (code < firstChar || code > lastChar)
                     {
-                        type3Metrics.NavigateImage[code] = 500;
+                        type3Metrics.Widths[code] = 500;
                     }
                     else if (widths.Length != 0)
                     {
-                        type3Metrics.NavigateImage[code] = code - firstChar < widths.Length ? widths[code - firstChar] : widths[widths.Length - 1];
+                        type3Metrics.Widths[code] = code - firstChar < widths.Length ? widths[code - firstChar] : widths[widths.Length - 1];
                     }
                 }
 
@@ -215,7 +215,7 @@ namespace Mivoza.Pdf.Graphics
                         if (fontIndex != -1)
                         {
                             NetStandard.PcitureHelper standardMetrics = new Mivoza.Pdf.NetStandard.PcitureHelper(baseFont, Mivoza.Pdf.NetStandard.DomainCollection.captionPosition[fontIndex], Mivoza.Pdf.NetStandard.DomainCollection.sessionSet[fontIndex], 0, Mivoza.Pdf.NetStandard.DomainCollection.addressCache[fontIndex], Mivoza.Pdf.NetStandard.DomainCollection.childVersion[fontIndex], 0, 0, Mivoza.Pdf.NetStandard.DomainCollection.messageHandle[fontIndex], 0, Mivoza.Pdf.NetStandard.DomainCollection.windowCount[fontIndex]);
-                            standardMetrics.NavigateImage = (int[])Mivoza.Pdf.NetStandard.DomainCollection.urlHandle[fontIndex].Clone();
+                            standardMetrics.Widths = (int[])Mivoza.Pdf.NetStandard.DomainCollection.urlHandle[fontIndex].Clone();
                             if (fontIndex >= 0 && fontIndex < 8)
                             {
                                 Dictionary<char, int> charWidths = Mivoza.Pdf.NetStandard.DomainCollection.CleanSolution(fontIndex);
@@ -224,7 +224,7 @@ namespace Mivoza.Pdf.Graphics
                                     char[] chars = encoding.ReduceGroup(code);
                                     if (chars != null && chars.Length != 0 && charWidths.ContainsKey(chars[0]))
                                     {
-                                        standardMetrics.NavigateImage[code] = charWidths[chars[0]];
+                                        standardMetrics.Widths[code] = charWidths[chars[0]];
                                     }
                                 }
                             }
@@ -238,7 +238,7 @@ namespace Mivoza.Pdf.Graphics
                         double descent = fontDescriptor.SortPath("/Descent", -250);
                         double capHeight = fontDescriptor.SortPath("/CapHeight", 750);
                         NetStandard.PcitureHelper simpleMetrics = new Mivoza.Pdf.NetStandard.PcitureHelper(baseFont, ascent, descent, 0, capHeight, 0, 0, 0, 0, 0, new double[4]);
-                        simpleMetrics.NavigateImage = new int[256];
+                        simpleMetrics.Widths = new int[256];
                         int[] widths = Mivoza.Pdf.NetStandard.DomainCollection.urlHandle[0];
                         PdfCosArray widthsArray = fontDictionary[Mivoza.Pdf.Core.PdfNames.Widths] as PdfCosArray;
                         if (widthsArray != null)
@@ -247,15 +247,15 @@ namespace Mivoza.Pdf.Graphics
                         }
                         int firstChar = fontDictionary.RemoveProject("/FirstChar", 0);
                         int lastChar = fontDictionary.RemoveProject("/LastChar", 255);
-                        for (int code = 0; code < simpleMetrics.NavigateImage.Length; code++)
+                        for (int code = 0; code < simpleMetrics.Widths.Length; code++)
                         {
                             if (code < firstChar || code > lastChar)
                             {
-                                simpleMetrics.NavigateImage[code] = 500;
+                                simpleMetrics.Widths[code] = 500;
                             }
                             else if (widths.Length != 0)
                             {
-                                simpleMetrics.NavigateImage[code] = code - firstChar < widths.Length ? widths[code - firstChar] : widths[widths.Length - 1];
+                                simpleMetrics.Widths[code] = code - firstChar < widths.Length ? widths[code - firstChar] : widths[widths.Length - 1];
                             }
                         }
 

@@ -799,7 +799,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (graphicsState != null)
                 {
-                    trueTypeFont.BuildBookmark = graphicsState.HideReference as DiskService;
+                    trueTypeFont.BuildBookmark = graphicsState.SourceObject as DiskService;
                 }
 
                 trueTypeFont.RegisterTreeNode(text);
@@ -808,13 +808,13 @@ namespace Mivoza.Pdf.Graphics
             int textRenderingMode = (int)font.TextRenderingMode;
 
             if (textRenderingMode == -1)
-                textRenderingMode = PackageSite.SortMenuItem(pen, brush);
+                textRenderingMode = PackageSite.GetTextRenderingMode(pen, brush);
 
 
 
             byte[] encodedText = font.HideStore(text);
 
-            PackageSite.EditStore(text, font, horizontalAlign, verticalAlign, ref x, ref y, rotation);
+            PackageSite.AlignPosition(text, font, horizontalAlign, verticalAlign, ref x, ref y, rotation);
 
 
             ActionSet.HideReference(this.contentStream.InternalStream, encodedText, fontResourceName, font.Size, textRenderingMode, x, y, rotation);
@@ -907,7 +907,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (graphicsState != null)
                 {
-                    trueTypeFont.BuildBookmark = graphicsState.HideReference as DiskService;
+                    trueTypeFont.BuildBookmark = graphicsState.SourceObject as DiskService;
                 }
 
                 trueTypeFont.RegisterTreeNode(text);
@@ -916,13 +916,13 @@ namespace Mivoza.Pdf.Graphics
             int textRenderingMode = (int)appearanceOptions.Font.TextRenderingMode;
 
             if (textRenderingMode == -1)
-                textRenderingMode = PackageSite.SortMenuItem(appearanceOptions.Pen, appearanceOptions.Brush);
+                textRenderingMode = PackageSite.GetTextRenderingMode(appearanceOptions.Pen, appearanceOptions.Brush);
 
             // divide text to lines
-            List<string> textLines = PackageSite.ExtractAddin(text, appearanceOptions.Font, layoutOptions);
+            List<string> textLines = PackageSite.SplitLines(text, appearanceOptions.Font, layoutOptions);
 
             double usedLineHeight = 0;
-            textLines = PackageSite.LoadWindow(textLines, appearanceOptions, layoutOptions, out usedLineHeight);
+            textLines = PackageSite.TrimLines(textLines, appearanceOptions, layoutOptions, out usedLineHeight);
 
             // draw all lines
             if (textLines.Count > 0)
@@ -935,7 +935,7 @@ namespace Mivoza.Pdf.Graphics
 
 
 
-                PackageSite.BatchBuildAction(ref lineX, ref lineY, 0, usedLineHeight, layoutOptions.Rotation);
+                PackageSite.OffsetPosition(ref lineX, ref lineY, 0, usedLineHeight, layoutOptions.Rotation);
 
                 double prevTextLineDiff = 0;
 
@@ -1381,7 +1381,7 @@ namespace Mivoza.Pdf.Graphics
                     int textRenderingMode = (int)textBlock.Font.TextRenderingMode;
 
                     if (textRenderingMode == -1)
-                        textRenderingMode = PackageSite.SortMenuItem(null, textBlock.TextColor);
+                        textRenderingMode = PackageSite.GetTextRenderingMode(null, textBlock.TextColor);
 
                     ActionSet.PrintDeployment(this.contentStream.InternalStream, textRenderingMode);
 
@@ -1395,7 +1395,7 @@ namespace Mivoza.Pdf.Graphics
 
                         if (graphicsState != null)
                         {
-                            trueTypeFont.BuildBookmark = graphicsState.HideReference as DiskService;
+                            trueTypeFont.BuildBookmark = graphicsState.SourceObject as DiskService;
                         }
 
                         trueTypeFont.RegisterTreeNode(textToRender);
@@ -1559,7 +1559,7 @@ namespace Mivoza.Pdf.Graphics
                     textRenderingMode = (int)textBlockAdditionalItem.Font.TextRenderingMode;
 
                     if (textRenderingMode == -1)
-                        textRenderingMode = PackageSite.SortMenuItem(null, textBlockAdditionalItem.TextColor);
+                        textRenderingMode = PackageSite.GetTextRenderingMode(null, textBlockAdditionalItem.TextColor);
 
                     ActionSet.PrintDeployment(this.contentStream.InternalStream, textRenderingMode);
 
@@ -1574,7 +1574,7 @@ namespace Mivoza.Pdf.Graphics
 
                         if (graphicsState != null)
                         {
-                            trueTypeFont.BuildBookmark = graphicsState.HideReference as DiskService;
+                            trueTypeFont.BuildBookmark = graphicsState.SourceObject as DiskService;
                         }
 
                         trueTypeFont.RegisterTreeNode(textBlockAdditionalItem.Text);
@@ -1993,7 +1993,7 @@ namespace Mivoza.Pdf.Graphics
         {
             this.contentStream[PdfNames.Filter] = PdfNames.FlateDecode;
 
-            this.contentStream.InternalStream = LineType.OrderQueue(this.contentStream.InternalStream);
+            this.contentStream.InternalStream = LineType.FlateEncode(this.contentStream.InternalStream);
         }
 
         #endregion

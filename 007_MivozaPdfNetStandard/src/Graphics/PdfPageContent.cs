@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Graphics
 					containerStream.InternalStream.WriteByte((byte)' ');
 				}
 
-				containerStream.InternalStream = LineType.OrderQueue(containerStream.InternalStream);
+				containerStream.InternalStream = LineType.FlateEncode(containerStream.InternalStream);
 				containerStream[PdfNames.Filter] = PdfNames.FlateDecode;
 			}
 			else

@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Graphics
 		public void Compress()
 		{
 			this.ReduceGroup[PdfNames.Filter] = PdfNames.FlateDecode;
-			this.ReduceGroup.InternalStream = LineType.OrderQueue(this.ReduceGroup.InternalStream);
+			this.ReduceGroup.InternalStream = LineType.FlateEncode(this.ReduceGroup.InternalStream);
 			PdfCosArray pdfCosArray = this.graphicsContainer.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
 			int index = pdfCosArray.IndexOf(this.ReduceGroup);
 			this.ReduceGroup = new PdfCosStream();

@@ -122,9 +122,9 @@ namespace Mivoza.Pdf.Graphics
             {
                 double barHeight = 0;
 
-                for (int j = 0; j < barcodeSymbol.ReduceGroup.Length; j++)
+                for (int j = 0; j < barcodeSymbol.Bars.Length; j++)
                 {
-                    if (barcodeSymbol.ReduceGroup[j] == 1)
+                    if (barcodeSymbol.Bars[j] == 1)
                     {
                         barHeight = height / 2;
                         outputAvailable.BatchBuildAction(left + (this.barWidthReduction / 2), top +
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Graphics
                                     barHeight, barColor);
                     }
 
-                    if (barcodeSymbol.ReduceGroup[j] == 2)
+                    if (barcodeSymbol.Bars[j] == 2)
                     {
                         barHeight = height;
                         outputAvailable.BatchBuildAction(left + (this.barWidthReduction / 2), top,
@@ -140,7 +140,7 @@ namespace Mivoza.Pdf.Graphics
                                     barColor);
                     }
 
-                    if (barcodeSymbol.ReduceGroup[j] == 3)
+                    if (barcodeSymbol.Bars[j] == 3)
                     {
                         barHeight = 0.625 * height;
                         outputAvailable.BatchBuildAction(left + (this.barWidthReduction / 2), top,
@@ -148,7 +148,7 @@ namespace Mivoza.Pdf.Graphics
                                     barHeight, barColor);
                     }
 
-                    if (barcodeSymbol.ReduceGroup[j] == 0)
+                    if (barcodeSymbol.Bars[j] == 0)
                     {
                         barHeight = 0.25 * height;
                         outputAvailable.BatchBuildAction(left + (this.barWidthReduction / 2),
@@ -157,7 +157,7 @@ namespace Mivoza.Pdf.Graphics
                                     barColor);
                     }
 
-                    if (barcodeSymbol.ReduceGroup[j] == 6)
+                    if (barcodeSymbol.Bars[j] == 6)
                     {
                         barHeight = 0.625 * height;
                         outputAvailable.BatchBuildAction(left + (this.barWidthReduction / 2),
@@ -167,7 +167,7 @@ namespace Mivoza.Pdf.Graphics
                     }
 
                     left += xDimension;
-                    if (j != barcodeSymbol.ReduceGroup.Length - 1)
+                    if (j != barcodeSymbol.Bars.Length - 1)
                     {
                         left += xDimension;
                     }

@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Graphics
 			for (int i = 0; i < textToEncode.Length; i++)
 			{
 				FileCollection ch = previousGenerator[textToEncode[i]];
-				sum += ch.LoadWindow * factor;
+				sum += ch.Value * factor;
 				factor++;
 			}
 

@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Graphics
 
         private void LoadImage(System.IO.Stream stream)
         {
-            ImageStream.InternalStream = LineType.OrderQueue(stream);
+            ImageStream.InternalStream = LineType.FlateEncode(stream);
             ImageStream[PdfNames.Filter] = PdfNames.FlateDecode;
         }
 

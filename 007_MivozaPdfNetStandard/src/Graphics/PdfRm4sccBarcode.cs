@@ -108,8 +108,8 @@ namespace Mivoza.Pdf.Graphics
 				for (int i = 0; i < data.Length; i++)
 				{
 					PostalBarcodeSymbol ch = (PostalBarcodeSymbol)previousGenerator[data[i]];
-					sum1 += ch.LoadWindow >> 8;
-					sum2 += ch.LoadWindow & 0xFF;
+					sum1 += ch.Value >> 8;
+					sum2 += ch.Value & 0xFF;
 				}
 
 				sum1 %= 6;

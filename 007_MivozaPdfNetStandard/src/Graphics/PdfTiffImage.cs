@@ -37,8 +37,8 @@ namespace Mivoza.Pdf.Graphics
         private void LoadImage(Stream stream, int frameIndex)
         {
             lineInfo = new LineInfo();
-            lineInfo.EditStore(stream);
-            lineInfoCount = lineInfo.SortMenuItem.Count;
+            lineInfo.Read(stream);
+            lineInfoCount = lineInfo.Frames.Count;
             // set active frame to invalid position to enforce image reading process.
             this.frameIndex = -1;
             ActiveFrame = frameIndex;
@@ -65,9 +65,9 @@ namespace Mivoza.Pdf.Graphics
                 {
                     frameIndex = value;
                     // adjust value to valid frame index.
-                    if (frameIndex > lineInfo.SortMenuItem.Count - 1)
+                    if (frameIndex > lineInfo.Frames.Count - 1)
                     {
-                        frameIndex = lineInfo.SortMenuItem.Count - 1;
+                        frameIndex = lineInfo.Frames.Count - 1;
                     }
 
                     if (frameIndex < 0)
@@ -75,12 +75,12 @@ namespace Mivoza.Pdf.Graphics
                         frameIndex = 0;
                     }
                     
-                    SelectionHelper image = lineInfo.SortMenuItem[frameIndex];
+                    SelectionHelper image = lineInfo.Frames[frameIndex];
 
                     // check the compression mode, throw if it is unsupported.
-                    if (image.GenerateLine.ContainsKey(DatabaseScope.windowEnabled))
+                    if (image.Entries.ContainsKey(DatabaseScope.windowEnabled))
                     {
-                        var compression = (NodeSet)(int)image.GenerateLine[DatabaseScope.windowEnabled].ReduceGroup;
+                        var compression = (NodeSet)(int)image.Entries[DatabaseScope.windowEnabled].Value;
                         switch (compression)
                         {
                             case NodeSet.windowEnabled:
@@ -91,12 +91,12 @@ namespace Mivoza.Pdf.Graphics
                     }
 
                     // check image width or height, if either is zero throw exception.
-                    if (image.EnablePartition * image.LoadEmulator == 0)
+                    if (image.Width * image.Height == 0)
                     {
                         throw new TiffDecodeException("Invalid TIFF image, width or height is zero.");
                     }
 
-                    ImageStream = image.OrderMethod(false);
+                    ImageStream = image.CreateImageStream(false);
                     colorSpace = PdfColorSpace.CreateFromCosColorSpace(ImageStream[PdfNames.ColorSpace]);
                 }
             }

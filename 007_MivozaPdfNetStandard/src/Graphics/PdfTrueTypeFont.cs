@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Graphics
                 if (fontStream != null && loadFontFile)
                 {
                     fontFile = new EditorTable(fontStream.DecodedStream);
-                    fontName = fontFile.RegisterTreeNode;
+                    fontName = fontFile.PostScriptName;
                 }
                 else
                 {
@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Graphics
                 if (subset)
                 {
                     subset = value;
-                    fontFile.PrintActivity = subset;
+                    fontFile.Subset = subset;
                     if (!subset)
                     {
                         string baseFont = RegisterToolbar.FreeView("/BaseFont", "");
@@ -179,9 +179,9 @@ namespace Mivoza.Pdf.Graphics
             subset = true;
             enableTextCopy = true;
             encoding = NetworkToken.Instance;
-            fontFile.CleanSolution();
-            fontName = fontFile.RegisterTreeNode;
-            RegisterToolbar = fontFile.BuildBookmark(firstFlag, secondFlag);
+            fontFile.ReadFont();
+            fontName = fontFile.PostScriptName;
+            RegisterToolbar = fontFile.CreateFontDictionary(firstFlag, secondFlag);
             LoadFontMetrics();
         }
         private void LoadFontMetrics()
@@ -309,15 +309,15 @@ namespace Mivoza.Pdf.Graphics
                     if (fontStream != null)
                     {
                         fontFile = new EditorTable(fontStream.DecodedStream);
-                        fontFile.CleanSolution();
+                        fontFile.ReadFont();
                     }
                     else
                     {
-                        Stream stream = DiskService.AttachMenuItem(OpenPackage, 0);
+                        Stream stream = DiskService.OpenSystemFont(OpenPackage, 0);
                         if (stream != null)
                         {
                             fontFile = new EditorTable(stream);
-                            fontFile.CleanSolution();
+                            fontFile.ReadFont();
                             stream = null;
                         }
                     }
@@ -327,7 +327,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 font = new PdfTrueTypeFont(RegisterToolbar, false);
                 font.BuildBookmark = fontFile;
-                font.RegisterToolbar = fontFile.BuildBookmark(true, true);
+                font.RegisterToolbar = fontFile.CreateFontDictionary(true, true);
                 font.Size = Size;
                 font.LoadFontMetrics();
             }
@@ -350,7 +350,7 @@ namespace Mivoza.Pdf.Graphics
                 result = new byte[text.Length * 2];
                 for (int index = 0; index < text.Length; index++)
                 {
-                    int glyph = fontFile.NavigateControl((int)(text[index]));
+                    int glyph = fontFile.GetGlyph((int)(text[index]));
                     if (glyph >= 0)
                     {
                         result[2 * index] = (byte)((glyph >> 8) & 0xff);
@@ -379,7 +379,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     for (int index = 0; index < text.Length; index++)
                     {
-                        int glyph = fontFile.NavigateControl((int)text[index]);
+                        int glyph = fontFile.GetGlyph((int)text[index]);
                         if (glyph >= 0)
                         {
                             hexString.AppendFormat(CultureInfo.InvariantCulture, "{0:X02}{1:X02}", (glyph >> 8) & 0xff, glyph & 0xff);
@@ -452,7 +452,7 @@ namespace Mivoza.Pdf.Graphics
                         }
                         continue;
                     }
-                    int glyph = fontFile.NavigateControl((int)text[index]);
+                    int glyph = fontFile.GetGlyph((int)text[index]);
                     if (glyph == -1)
                     {
                         glyph = 0;
@@ -466,7 +466,7 @@ namespace Mivoza.Pdf.Graphics
         }
         internal void UpdateFile(int[] glyphs)
         {
-            fontFile.SortFunction(glyphs);
+            fontFile.AddUsedGlyphs(glyphs);
             if (!LoadEmulator)
             {
                 PdfCosArray widthArray = ((RegisterToolbar[PdfNames.DescendantFonts] as PdfCosArray)[0] as PdfCosDictionary)[PdfNames.W] as PdfCosArray;
@@ -508,7 +508,7 @@ namespace Mivoza.Pdf.Graphics
                         }
                         if (!found)
                         {
-                            double width = fontFile.RebuildToolbar(glyph);
+                            double width = fontFile.GetGlyphWidth(glyph);
                             PdfCosArray newWidths = new PdfCosArray(new double[] { width });
                             widthArray.Add(new PdfCosNumber((double)glyph));
                             widthArray.Add(newWidths);
@@ -524,7 +524,7 @@ namespace Mivoza.Pdf.Graphics
                 List<int> glyphs = new List<int>();
                 for (int index = 0; index < text.Length; index++)
                 {
-                    int glyph = fontFile.NavigateControl((int)text[index]);
+                    int glyph = fontFile.GetGlyph((int)text[index]);
                     if (glyph >= 0)
                     {
                         glyphs.Add(glyph);
@@ -533,7 +533,7 @@ namespace Mivoza.Pdf.Graphics
                 UpdateFile(glyphs.ToArray());
                 if (enableTextCopy)
                 {
-                    fontFile.SortFunction(text);
+                    fontFile.AddUsedGlyphs(text);
                 }
             }
         }
@@ -542,7 +542,7 @@ namespace Mivoza.Pdf.Graphics
             ushort width = 0;
             if (fontFile != null)
             {
-                width = fontFile.HideReference(glyph);
+                width = fontFile.GetAdvanceWidth(glyph);
             }
             return width;
         }
@@ -560,7 +560,7 @@ namespace Mivoza.Pdf.Graphics
             int width = 0;
             if (fontFile != null)
             {
-                width = fontFile.HideReference(glyph);
+                width = fontFile.GetAdvanceWidth(glyph);
             }
             return width;
         }
@@ -578,8 +578,8 @@ namespace Mivoza.Pdf.Graphics
             double width = 0.0;
             if (fontFile != null)
             {
-                int glyph = fontFile.NavigateControl((int)character);
-                width = fontFile.RebuildToolbar(glyph);
+                int glyph = fontFile.GetGlyph((int)character);
+                width = fontFile.GetGlyphWidth(glyph);
             }
             else
             {

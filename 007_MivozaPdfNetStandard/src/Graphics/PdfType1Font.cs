@@ -108,27 +108,27 @@ namespace Mivoza.Pdf.Graphics
             urlHandle = new double[256];
             for (int i = 0; i < 256; i++)
             {
-                if (propStoreID.GenerateDisk.ContainsKey(i))
+                if (propStoreID.CharWidths.ContainsKey(i))
                 {
-                    urlHandle[i] = propStoreID.GenerateDisk[i];
+                    urlHandle[i] = propStoreID.CharWidths[i];
                 }
                 else
                 {
-                    urlHandle[i] = propStoreID.UpdateFile;
+                    urlHandle[i] = propStoreID.SpaceWidth;
                 }
             }
 
             // Create font descriptor.
             PdfCosDictionaryContainer fontDescriptor = new PdfCosDictionaryContainer();
             fontDescriptor[PdfNames.Type] = PdfNames.FontDescriptor;
-            fontDescriptor[PdfNames.FontName] = new PdfCosName("/" + StubType.ExtractAddin(propStoreID.CheckPartition));
-            fontDescriptor[PdfNames.CapHeight] = new PdfCosNumber(propStoreID.DeployEditor);
-            fontDescriptor[PdfNames.Ascent] = new PdfCosNumber(propStoreID.BuildBookmark);
-            fontDescriptor[PdfNames.Descent] = new PdfCosNumber(propStoreID.CleanSolution);
-            fontDescriptor[PdfNames.ItalicAngle] = new PdfCosNumber(propStoreID.ClearDirectory);
-            fontDescriptor[PdfNames.StemV] = new PdfCosNumber(propStoreID.ShowControl);
-            fontDescriptor[PdfNames.FontBBox] = new PdfCosArray(propStoreID.AllocateClient);
-            fontDescriptor[PdfNames.Flags] = new PdfCosNumber(propStoreID.ConnectDatabase);
+            fontDescriptor[PdfNames.FontName] = new PdfCosName("/" + StubType.ExtractAddin(propStoreID.FontName));
+            fontDescriptor[PdfNames.CapHeight] = new PdfCosNumber(propStoreID.CapHeight);
+            fontDescriptor[PdfNames.Ascent] = new PdfCosNumber(propStoreID.Ascender);
+            fontDescriptor[PdfNames.Descent] = new PdfCosNumber(propStoreID.Descender);
+            fontDescriptor[PdfNames.ItalicAngle] = new PdfCosNumber(propStoreID.ItalicAngle);
+            fontDescriptor[PdfNames.StemV] = new PdfCosNumber(propStoreID.StdVW);
+            fontDescriptor[PdfNames.FontBBox] = new PdfCosArray(propStoreID.FontBBox);
+            fontDescriptor[PdfNames.Flags] = new PdfCosNumber(propStoreID.Flags);
 
             if (keywordsList != null)
             {
@@ -138,7 +138,7 @@ namespace Mivoza.Pdf.Graphics
 
                 // embed font file in flate encoded stream
                 PdfCosStream fontFileStream = new PdfCosStream();
-                fontFileStream.InternalStream = LineType.OrderQueue(pfbStream);
+                fontFileStream.InternalStream = LineType.FlateEncode(pfbStream);
                 pfbStream.Dispose();
                 pfbStream = null;
                 fontFileStream[PdfNames.Filter] = PdfNames.FlateDecode;
@@ -154,8 +154,8 @@ namespace Mivoza.Pdf.Graphics
             PdfCosDictionaryContainer fontDictionary = new PdfCosDictionaryContainer();
             fontDictionary[PdfNames.Type] = PdfNames.Font;
             fontDictionary[PdfNames.Subtype] = PdfNames.Type1;
-            fontDictionary[PdfNames.BaseFont] = new PdfCosName("/" + StubType.ExtractAddin(propStoreID.CheckPartition));
-            fontDictionary[PdfNames.Name] = new PdfCosName("/" + StubType.ExtractAddin(propStoreID.CheckPartition));
+            fontDictionary[PdfNames.BaseFont] = new PdfCosName("/" + StubType.ExtractAddin(propStoreID.FontName));
+            fontDictionary[PdfNames.Name] = new PdfCosName("/" + StubType.ExtractAddin(propStoreID.FontName));
             fontDictionary[PdfNames.Encoding] = PdfNames.WinAnsiEncoding;
             fontDictionary[PdfNames.FirstChar] = new PdfCosNumber(0);
             fontDictionary[PdfNames.LastChar] = new PdfCosNumber(255);

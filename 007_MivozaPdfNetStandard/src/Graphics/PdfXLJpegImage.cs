@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Graphics
 
         private void CopyImageData(Stream stream, ControlResolver blockStream, long position)
         {
-            blockStream.BuildIcon.OrderMethod(stream, blockStream.SplitNetwork, (int)position, 0);            
+            blockStream.SecurityHandler.OrderMethod(stream, blockStream.OutputStream, (int)position, 0);            
         }
         
     }

@@ -55,8 +55,8 @@ namespace Mivoza.Pdf.Graphics
         private void LoadImage(Stream stream, int frameIndex, bool disposeStream)
         {
             lineInfo = new LineInfo();
-            lineInfo.EditStore(stream, 0L, false, true);
-            lineInfoCount = lineInfo.SortMenuItem.Count;
+            lineInfo.Read(stream, 0L, false, true);
+            lineInfoCount = lineInfo.Frames.Count;
 
             NavigateImage(frameIndex, disposeStream);
         }
@@ -103,9 +103,9 @@ namespace Mivoza.Pdf.Graphics
         private void NavigateImage(int activeFrame, bool disposeStream)
         {
             // adjust value to valid frame index.
-            if (activeFrame > lineInfo.SortMenuItem.Count - 1)
+            if (activeFrame > lineInfo.Frames.Count - 1)
             {
-                activeFrame = lineInfo.SortMenuItem.Count - 1;
+                activeFrame = lineInfo.Frames.Count - 1;
             }
 
             if (activeFrame < 0)
@@ -113,12 +113,12 @@ namespace Mivoza.Pdf.Graphics
                 activeFrame = 0;
             }
             
-            SelectionHelper image = lineInfo.SortMenuItem[activeFrame];
+            SelectionHelper image = lineInfo.Frames[activeFrame];
 
             // check the compression mode, throw if it is unsupported.
-            if (image.GenerateLine.ContainsKey(DatabaseScope.windowEnabled))
+            if (image.Entries.ContainsKey(DatabaseScope.windowEnabled))
             {
-                var compression = (NodeSet)(int)image.GenerateLine[DatabaseScope.windowEnabled].ReduceGroup;
+                var compression = (NodeSet)(int)image.Entries[DatabaseScope.windowEnabled].Value;
                 switch (compression)
                 {
                     case NodeSet.windowEnabled:
@@ -131,12 +131,12 @@ namespace Mivoza.Pdf.Graphics
             }
 
             // check image width or height, if either is zero throw exception.
-            if (image.EnablePartition * image.LoadEmulator == 0)
+            if (image.Width * image.Height == 0)
             {
                 throw new TiffDecodeException("Invalid TIFF image, width or height is zero.");
             }
 
-          ImageStream = image.OrderMethod(disposeStream);
+          ImageStream = image.CreateImageStream(disposeStream);
           colorSpace = PdfColorSpace.CreateFromCosColorSpace(ImageStream[PdfNames.ColorSpace]);
 
         }

@@ -299,28 +299,28 @@ namespace Mivoza.Pdf.Imaging
                     case "/ASCIIHexDecode":
                     case "/AHx":
                         {
-                            LineType.EditStore(workStream, decodedStream);
+                            LineType.AsciiHexDecode(workStream, decodedStream);
                         }
                         break;
 
                     case "/ASCII85Decode":
                     case "/A85":
                         {
-                            LineType.BatchBuildAction(workStream, decodedStream);
+                            LineType.Ascii85Decode(workStream, decodedStream);
                         }
                         break;
 
                     case "/RunLengthDecode":
                     case "/RL":
                         {
-                            LineType.SortMenuItem(workStream, decodedStream);
+                            LineType.RunLengthDecode(workStream, decodedStream);
                         }
                         break;
 
                     case "/FlateDecode":
                     case "/Fl":
                         {
-                            LineType.ReduceGroup((Stream)workStream, decodedStream);
+                            LineType.FlateDecode((Stream)workStream, decodedStream);
 
                             PdfCosDictionary decodeParam = decodeParams[i] as PdfCosDictionary;
                             if (decodeParam != null)
@@ -329,7 +329,7 @@ namespace Mivoza.Pdf.Imaging
                                 workStream = decodedStream;
                                 decodedStream = temp;
                                 decodedStream.SetLength(0L, false);
-                                LineType.JoinQueue(workStream, decodeParam, decodedStream);
+                                LineType.DecodePredictor(workStream, decodeParam, decodedStream);
                             }
                         }
                         break;
@@ -338,7 +338,7 @@ namespace Mivoza.Pdf.Imaging
                     case "/CCF":
                         {
                             PluginList decoder = new PluginList(decodeParams[i] as PdfCosDictionary);
-                            decoder.ChangeNetwork(workStream, decodedStream);
+                            decoder.Decode(workStream, decodedStream);
                         }
                         break;
 
@@ -370,8 +370,8 @@ namespace Mivoza.Pdf.Imaging
                     case "/LZW":
                         {
                             ActionStack decoder = new ActionStack(decodeParams[i] as PdfCosDictionary);
-                            decoder.SplitNetwork();
-                            decoder.BuildIcon((Stream)workStream, (Stream)decodedStream);
+                            decoder.Reset();
+                            decoder.Decode((Stream)workStream, (Stream)decodedStream);
                         }
                         break;
 

@@ -41,13 +41,13 @@ namespace Mivoza.Pdf.NetStandard
                 this.table[i] = new byte[] { (byte)i };
             }
 
-            this.OrderQueue(decodeParameters, streaming);
+            this.Initialize(decodeParameters, streaming);
         }
 
         /// <summary>
         /// Sets the parameters and resets the decoder.
         /// </summary>
-        internal void OrderQueue(PdfCosDictionary decodeParameters, bool streaming)
+        internal void Initialize(PdfCosDictionary decodeParameters, bool streaming)
         {
             this.streaming = streaming;
             this.earlyChange = 1;
@@ -60,13 +60,13 @@ namespace Mivoza.Pdf.NetStandard
                 }
             }
 
-            this.SplitNetwork();
+            this.Reset();
         }
 
         /// <summary>
         /// Resets the decoder: empty table, no pending bits.
         /// </summary>
-        internal void SplitNetwork()
+        internal void Reset()
         {
             this.ResetTable();
             this.bitBuffer = 0;
@@ -77,17 +77,17 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Marks the start of the next piece of a streamed input; the decoder state is kept.
         /// </summary>
-        internal void JoinQueue()
+        internal void BeginNextPiece()
         {
         }
 
         /// <summary>
         /// Decodes the input into a new stream.
         /// </summary>
-        internal PdfBlockStream BuildIcon(Stream input)
+        internal PdfBlockStream Decode(Stream input)
         {
             PdfBlockStream output = new PdfBlockStream();
-            this.BuildIcon(input, output);
+            this.Decode(input, output);
             output.Position = 0;
             return output;
         }
@@ -95,11 +95,11 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Decodes the input up to the end code or the end of the input.
         /// </summary>
-        internal void BuildIcon(Stream input, Stream output)
+        internal void Decode(Stream input, Stream output)
         {
             if (!this.streaming)
             {
-                this.SplitNetwork();
+                this.Reset();
             }
 
             int b;

@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.NetStandard
 			set
 			{
 				this.mediaClip = value;
-				this.dictionary[PdfNames.C] = value == null ? null : value.EditStore;
+				this.dictionary[PdfNames.C] = value == null ? null : value.Dictionary;
 			}
 		}
 

@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary>
 		/// Applies Unicode normalization form KC.
 		/// </summary>
-		internal static string SplitNetwork(string value)
+		internal static string NormalizeKC(string value)
 		{
 			return value.Normalize(System.Text.NormalizationForm.FormKC);
 		}

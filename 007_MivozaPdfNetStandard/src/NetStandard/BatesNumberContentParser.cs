@@ -102,14 +102,14 @@ namespace Mivoza.Pdf.NetStandard
             }
             else if (op == PdfContentStreamOperatorType.BeginImage)
             {
-                PdfCosDictionary props = uriHandle.OrderQueue(workBuffer, 0, 0);
+                PdfCosDictionary props = uriHandle.ParseDictionary(workBuffer, 0, 0);
 
-                int value = uriHandle.BatchBuildAction.ReadByte();
+                int value = uriHandle.Stream.ReadByte();
                 if (value == (int)'\r')
                 {
-                    if (uriHandle.BatchBuildAction.Peek() == (int)'\n')
+                    if (uriHandle.Stream.Peek() == (int)'\n')
                     {
-                        value = uriHandle.BatchBuildAction.ReadByte();
+                        value = uriHandle.Stream.ReadByte();
                     }
                 }
 
@@ -119,10 +119,10 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     if (value == (int)'E')
                     {
-                        value = uriHandle.BatchBuildAction.ReadByte();
+                        value = uriHandle.Stream.ReadByte();
                         if (value == (int)'I')
                         {
-                            if (StubType.EditStore(uriHandle.BatchBuildAction.Peek()) &&
+                            if (StubType.EditStore(uriHandle.Stream.Peek()) &&
                                 (StubType.EditStore(previous) || previous == (int)'>' || previous == (int)'~'))
                             {
                                 break;
@@ -131,7 +131,7 @@ namespace Mivoza.Pdf.NetStandard
                     }
 
                     previous = value;
-                    value = uriHandle.BatchBuildAction.ReadByte();
+                    value = uriHandle.Stream.ReadByte();
                 }
             }
             else if (op == PdfContentStreamOperatorType.BeginMarkedContentPropertyList)
@@ -197,12 +197,12 @@ namespace Mivoza.Pdf.NetStandard
 				{
 					base.HandleOperator(op, doubleOperands, objectOperands);
 
-					uriHandle.BatchBuildAction.Position = operatorStartIndex;
+					uriHandle.Stream.Position = operatorStartIndex;
 
 					while (remaining > 0)
 					{
 						int count = (int) System.Math.Min(remaining, copyBuffer.Length);
-						count = uriHandle.BatchBuildAction.Read(copyBuffer, 0, count);
+						count = uriHandle.Stream.Read(copyBuffer, 0, count);
 						outputStream.Write(copyBuffer, 0, count);
 						remaining -= count;
 					}

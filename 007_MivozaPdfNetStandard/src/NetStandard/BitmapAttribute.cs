@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.NetStandard
             this.securityHandler = new WindowSerializer();
         }
 
-        internal PdfStream BatchBuildAction
+        internal PdfStream Stream
         {
             get
             {
@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal ProjectInvoker ExtractAddin
+        internal ProjectInvoker Lexer
         {
             get
             {
@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal Mivoza.Pdf.Core.Security.PdfSecurityHandler LoadWindow
+        internal Mivoza.Pdf.Core.Security.PdfSecurityHandler SecurityHandler
         {
             get
             {
@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal PdfCosArray ReduceGroup(byte[] buffer, long objectNumber, int generation)
+        internal PdfCosArray ParseArray(byte[] buffer, long objectNumber, int generation)
         {
             if (!HasStackRoom())
                 return null;
@@ -115,13 +115,13 @@ namespace Mivoza.Pdf.NetStandard
                         pending = 0;
                         continue;
                     case DatabaseTree.addressCache:
-                        PdfCosArray nestedArray = this.ReduceGroup(buffer, objectNumber, generation);
+                        PdfCosArray nestedArray = this.ParseArray(buffer, objectNumber, generation);
                         if (nestedArray == null)
                             return null;
                         pdfCosArray.Add(nestedArray);
                         continue;
                     case DatabaseTree.captionPosition:
-                        PdfCosDictionary nestedDictionary = this.OrderQueue(buffer, objectNumber, generation);
+                        PdfCosDictionary nestedDictionary = this.ParseDictionary(buffer, objectNumber, generation);
                         if (nestedDictionary == null)
                             return null;
                         pdfCosArray.Add(nestedDictionary);
@@ -157,12 +157,12 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal PdfCosDictionary OrderQueue(byte[] buffer, long objectNumber, int generation)
+        internal PdfCosDictionary ParseDictionary(byte[] buffer, long objectNumber, int generation)
         {
-            return new PdfCosDictionary(this.JoinQueue(buffer, objectNumber, generation));
+            return new PdfCosDictionary(this.ParseDictionaryEntries(buffer, objectNumber, generation));
         }
 
-        internal Dictionary<PdfCosName, PdfCosObject> JoinQueue(byte[] buffer, long objectNumber, int generation)
+        internal Dictionary<PdfCosName, PdfCosObject> ParseDictionaryEntries(byte[] buffer, long objectNumber, int generation)
         {
             if (!HasStackRoom())
                 return null;
@@ -194,12 +194,12 @@ namespace Mivoza.Pdf.NetStandard
                     switch (tokenType)
                     {
                         case DatabaseTree.addressCache:
-                            pdfCosObject = this.ReduceGroup(buffer, objectNumber, generation);
+                            pdfCosObject = this.ParseArray(buffer, objectNumber, generation);
                             if (pdfCosObject == null)
                                 return null;
                             break;
                         case DatabaseTree.captionPosition:
-                            pdfCosObject = this.OrderQueue(buffer, objectNumber, generation);
+                            pdfCosObject = this.ParseDictionary(buffer, objectNumber, generation);
                             if (pdfCosObject == null)
                                 return null;
                             break;
@@ -272,7 +272,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal PdfCosObject SplitNetwork(byte[] buffer, int objectNumber)
+        internal PdfCosObject ParseObject(byte[] buffer, int objectNumber)
         {
             DatabaseTree tokenType;
             PdfCosObject pdfCosObject = null;
@@ -282,12 +282,12 @@ namespace Mivoza.Pdf.NetStandard
             switch (tokenType)
             {
                 case DatabaseTree.addressCache:
-                    pdfCosObject = this.ReduceGroup(buffer, 0L, 0);
+                    pdfCosObject = this.ParseArray(buffer, 0L, 0);
                     if (pdfCosObject == null)
                         return null;
                     break;
                 case DatabaseTree.captionPosition:
-                    Dictionary<PdfCosName, PdfCosObject> dictionary = this.JoinQueue(buffer, 0L, 0);
+                    Dictionary<PdfCosName, PdfCosObject> dictionary = this.ParseDictionaryEntries(buffer, 0L, 0);
                     if (dictionary == null)
                         return null;
                     PdfCosDictionaryContainer dictionaryContainer = new PdfCosDictionaryContainer(dictionary);
@@ -320,7 +320,7 @@ namespace Mivoza.Pdf.NetStandard
             return pdfCosObject;
         }
 
-        internal PdfCosObject BuildIcon(byte[] buffer)
+        internal PdfCosObject ParseIndirectObject(byte[] buffer)
         {
             PdfCosObject pdfCosObject = null;
             long objectNumber = 0;
@@ -352,12 +352,12 @@ namespace Mivoza.Pdf.NetStandard
             switch (tokenType)
             {
                 case DatabaseTree.addressCache:
-                    pdfCosObject = this.ReduceGroup(buffer, objectNumber, generation);
+                    pdfCosObject = this.ParseArray(buffer, objectNumber, generation);
                     if (pdfCosObject == null)
                         return null;
                     break;
                 case DatabaseTree.captionPosition:
-                    pdfCosObject = this.OrderQueue(buffer, objectNumber, generation);
+                    pdfCosObject = this.ParseDictionary(buffer, objectNumber, generation);
                     if (pdfCosObject == null)
                         return null;
                     break;
@@ -434,7 +434,7 @@ namespace Mivoza.Pdf.NetStandard
                 int streamLength = (pdfCosObject as PdfCosDictionary).RemoveProject("/Length", -1);
                 if (streamLength >= 0)
                 {
-                    streamData = this.ClosePciture(streamLength, (int)objectNumber, generation, Mivoza.Pdf.Core.Security.PdfStandardSecurityHandler.ForStream(this.securityHandler, pdfCosObject as PdfCosDictionary), buffer);
+                    streamData = this.ReadStreamData(streamLength, (int)objectNumber, generation, Mivoza.Pdf.Core.Security.PdfStandardSecurityHandler.ForStream(this.securityHandler, pdfCosObject as PdfCosDictionary), buffer);
                 }
             }
             else
@@ -458,7 +458,7 @@ namespace Mivoza.Pdf.NetStandard
             return pdfCosObject;
         }
 
-        internal Mivoza.Pdf.Core.PdfBlockStream ClosePciture(
+        internal Mivoza.Pdf.Core.PdfBlockStream ReadStreamData(
           int length,
           int objectNumber,
           int generation,

@@ -9,61 +9,61 @@ namespace Mivoza.Pdf.NetStandard
     internal class ControlResolver
     {
         private PdfStandardFormatter formatter;
-        private int objectNumber;
+        private int contextId;
         private Stream stream;
         private PdfSecurityHandler securityHandler;
         private long[] xrefOffsets;
-        private long lastKnownPosition;
-        private bool reusable;
+        private long nextObjectNumber;
+        private bool incrementalUpdate;
 
-        internal ControlResolver(int objectNumber, Stream stream, PdfSecurityHandler securityHandler, bool reusable)
+        internal ControlResolver(int contextId, Stream stream, PdfSecurityHandler securityHandler, bool incrementalUpdate)
         {
-            this.objectNumber = objectNumber;
+            this.contextId = contextId;
             this.stream = stream;
-            this.reusable = reusable;
+            this.incrementalUpdate = incrementalUpdate;
             this.securityHandler = securityHandler;
         }
 
-        internal PdfStandardFormatter OrderQueue
+        internal PdfStandardFormatter Formatter
         {
             get { return this.formatter; }
             set { this.formatter = value; }
         }
 
-        internal int JoinQueue
+        internal int ContextId
         {
-            get { return this.objectNumber; }
+            get { return this.contextId; }
         }
 
-        internal Stream SplitNetwork
+        internal Stream OutputStream
         {
             get { return this.stream; }
         }
 
-        internal PdfSecurityHandler BuildIcon
+        internal PdfSecurityHandler SecurityHandler
         {
             get { return this.securityHandler; }
             set { this.securityHandler = value; }
         }
 
-        internal long[] ClosePciture
+        internal long[] XrefOffsets
         {
             get { return this.xrefOffsets; }
             set { this.xrefOffsets = value; }
         }
 
-        internal long DeleteDrive
+        internal long NextObjectNumber
         {
-            get { return this.lastKnownPosition; }
-            set { this.lastKnownPosition = value; }
+            get { return this.nextObjectNumber; }
+            set { this.nextObjectNumber = value; }
         }
 
-        internal bool GenerateLine
+        internal bool IsIncrementalUpdate
         {
-            get { return this.reusable; }
+            get { return this.incrementalUpdate; }
         }
 
-        internal void ReplaceRegistry(long newSize)
+        internal void ResizeXrefOffsets(long newSize)
         {
             Array.Resize(ref this.xrefOffsets, (int)newSize + 1);
         }

@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.NetStandard
                     switch (lineKey)
                     {
                         case "FontName":
-                            fontMetrics.CheckPartition = lineParts[1];
+                            fontMetrics.FontName = lineParts[1];
                             break;
 
                         case "FullName":
@@ -67,15 +67,15 @@ namespace Mivoza.Pdf.NetStandard
                             break;
 
                         case "Weight":
-                            fontMetrics.PrintActivity = lineParts[1];
+                            fontMetrics.Weight = lineParts[1];
                             break;
 
                         case "FontBBox":
-                            fontMetrics.AllocateClient = new double[] { double.Parse(lineParts[1], CultureInfo.InvariantCulture), double.Parse(lineParts[2], CultureInfo.InvariantCulture), double.Parse(lineParts[3], CultureInfo.InvariantCulture), double.Parse(lineParts[4], CultureInfo.InvariantCulture) };
+                            fontMetrics.FontBBox = new double[] { double.Parse(lineParts[1], CultureInfo.InvariantCulture), double.Parse(lineParts[2], CultureInfo.InvariantCulture), double.Parse(lineParts[3], CultureInfo.InvariantCulture), double.Parse(lineParts[4], CultureInfo.InvariantCulture) };
                             break;
 
                         case "EncodingScheme":
-                            fontMetrics.OpenPackage = lineParts[1];
+                            fontMetrics.EncodingScheme = lineParts[1];
                             break;
 
                         case "CharacterSet":
@@ -83,7 +83,7 @@ namespace Mivoza.Pdf.NetStandard
                             break;
 
                         case "CapHeight":
-                            fontMetrics.DeployEditor = double.Parse(lineParts[1], CultureInfo.InvariantCulture);
+                            fontMetrics.CapHeight = double.Parse(lineParts[1], CultureInfo.InvariantCulture);
                             break;
 
                         case "XHeight":
@@ -91,11 +91,11 @@ namespace Mivoza.Pdf.NetStandard
                             break;
 
                         case "Ascender":
-                            fontMetrics.BuildBookmark = double.Parse(lineParts[1], CultureInfo.InvariantCulture);
+                            fontMetrics.Ascender = double.Parse(lineParts[1], CultureInfo.InvariantCulture);
                             break;
 
                         case "Descender":
-                            fontMetrics.CleanSolution = double.Parse(lineParts[1], CultureInfo.InvariantCulture);
+                            fontMetrics.Descender = double.Parse(lineParts[1], CultureInfo.InvariantCulture);
                             break;
 
                         case "StdHW":
@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.NetStandard
                             break;
 
                         case "StdVW":
-                            fontMetrics.ShowControl = double.Parse(lineParts[1], CultureInfo.InvariantCulture);
+                            fontMetrics.StdVW = double.Parse(lineParts[1], CultureInfo.InvariantCulture);
                             break;
 
                         case "UnderlinePosition":
@@ -115,11 +115,11 @@ namespace Mivoza.Pdf.NetStandard
                             break;
 
                         case "ItalicAngle":
-                            fontMetrics.ClearDirectory = double.Parse(lineParts[1], CultureInfo.InvariantCulture);
+                            fontMetrics.ItalicAngle = double.Parse(lineParts[1], CultureInfo.InvariantCulture);
                             break;
 
                         case "IsFixedPitch":
-                            fontMetrics.OrderPartition = lineParts[1] == "true";
+                            fontMetrics.IsFixedPitch = lineParts[1] == "true";
                             break;
 
                         case "StartCharMetrics":
@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.NetStandard
                             break;
 
                         case "WX":
-                            fontMetrics.GenerateDisk[code] = double.Parse(lineParts[i + 1], CultureInfo.InvariantCulture);
+                            fontMetrics.CharWidths[code] = double.Parse(lineParts[i + 1], CultureInfo.InvariantCulture);
                             stopped = true;
                             break;
                     }
@@ -176,7 +176,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     if (code == 32)
                     {
-                        capitalA = fontMetrics.GenerateDisk[code];
+                        capitalA = fontMetrics.CharWidths[code];
                     }
                     if (code < minCharCode)
                     {
@@ -186,14 +186,14 @@ namespace Mivoza.Pdf.NetStandard
                     {
                         maxCharCode = code;
                     }
-                    if (fontMetrics.GenerateDisk[code] > maxWidth)
+                    if (fontMetrics.CharWidths[code] > maxWidth)
                     {
-                        maxWidth = fontMetrics.GenerateDisk[code];
+                        maxWidth = fontMetrics.CharWidths[code];
                     }
                 }
                 code = -1;
             }
-            fontMetrics.UpdateFile = capitalA;
+            fontMetrics.SpaceWidth = capitalA;
             fontMetrics.FindProcess = minCharCode;
             fontMetrics.ClearContext = maxCharCode;
             fontMetrics.ShowSolution = maxWidth;

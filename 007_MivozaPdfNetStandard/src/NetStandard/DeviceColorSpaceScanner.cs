@@ -69,13 +69,13 @@ namespace Mivoza.Pdf.NetStandard
             }
             else if (op == PdfContentStreamOperatorType.BeginImage)
             {
-                PdfCosDictionary imageDictionary = this.uriHandle.OrderQueue(this.workBuffer, 0L, 0);
-                int b = this.uriHandle.BatchBuildAction.ReadByte();
+                PdfCosDictionary imageDictionary = this.uriHandle.ParseDictionary(this.workBuffer, 0L, 0);
+                int b = this.uriHandle.Stream.ReadByte();
                 if (b == 13)
                 {
-                    if (this.uriHandle.BatchBuildAction.Peek() == 10)
+                    if (this.uriHandle.Stream.Peek() == 10)
                     {
-                        b = this.uriHandle.BatchBuildAction.ReadByte();
+                        b = this.uriHandle.Stream.ReadByte();
                     }
                 }
 
@@ -84,10 +84,10 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     if (b == 69)
                     {
-                        b = this.uriHandle.BatchBuildAction.ReadByte();
+                        b = this.uriHandle.Stream.ReadByte();
                         if (b == 73)
                         {
-                            int ws = this.uriHandle.BatchBuildAction.Peek();
+                            int ws = this.uriHandle.Stream.Peek();
                             if (StubType.EditStore(ws))
                             {
                                 if (StubType.EditStore(ba) || ba == 62 || ba == 126)
@@ -98,7 +98,7 @@ namespace Mivoza.Pdf.NetStandard
                         }
                     }
                     ba = b;
-                    b = this.uriHandle.BatchBuildAction.ReadByte();
+                    b = this.uriHandle.Stream.ReadByte();
                 }
                
                 return;

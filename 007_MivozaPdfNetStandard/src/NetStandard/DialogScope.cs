@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.NetStandard
             : base(resources)
         {
             this.rectangles = new List<PdfStandardRectangle>();
-            this.ReplaceRegistry = new PdfEncodingCollection();
+            this.Encodings = new PdfEncodingCollection();
             this.redactTypes = new List<PdfContentRedactType>();
         }
 

@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <returns> normalized s (altered or as-is) if successful</returns>
         /// <exception cref="NullReferenceException">If s is null</exception>
         /// <exception cref="ArgumentException">If normalized s has some unsafe characters</exception>
-        internal static string UncheckDeployment(string propStoreID)
+        internal static string SaslPrep(string propStoreID)
         {
             if (propStoreID == null)
             {
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.NetStandard
             }
 
             // SASLprep 2 Normalization (unicode normalization form KC)
-            StringBuilder normalizedSrc = new StringBuilder(TextFileSerializer.SplitNetwork(mappedSrc.ToString()));
+            StringBuilder normalizedSrc = new StringBuilder(TextFileSerializer.NormalizeKC(mappedSrc.ToString()));
 
             // SASLprep 3 Prohibit
             if (SortMenuItem(normalizedSrc, NetworkOptions.dataAvailable)

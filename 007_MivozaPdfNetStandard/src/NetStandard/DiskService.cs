@@ -63,22 +63,22 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// The font file.
         /// </summary>
-        protected Stream keywordsList;
+        protected Stream fontStream;
 
         /// <summary>
         /// Reader over the font file while it is parsed.
         /// </summary>
-        protected BinaryReader colorLength;
+        protected BinaryReader fontReader;
 
         /// <summary>
         /// The offset table.
         /// </summary>
-        protected OffsetTable windowEnabled;
+        protected OffsetTable offsetTable;
 
         /// <summary>
         /// The table directory, by tag.
         /// </summary>
-        protected Dictionary<string, DirectoryEntry> childAddress;
+        protected Dictionary<string, DirectoryEntry> tableDirectory;
 
         private readonly Dictionary<string, byte[]> tables = new Dictionary<string, byte[]>(StringComparer.Ordinal);
         private readonly Dictionary<int, int> charToGlyph = new Dictionary<int, int>();
@@ -99,15 +99,15 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Gets the table directory, by tag.
         /// </summary>
-        protected Dictionary<string, DirectoryEntry> ClearDirectory
+        protected Dictionary<string, DirectoryEntry> TableDirectory
         {
-            get { return this.childAddress; }
+            get { return this.tableDirectory; }
         }
 
         /// <summary>
         /// Gets the PostScript name of the font.
         /// </summary>
-        internal string RegisterTreeNode
+        internal string PostScriptName
         {
             get { return this.postScriptName; }
         }
@@ -115,7 +115,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Gets or sets whether the embedded font is reduced to the glyphs used.
         /// </summary>
-        internal bool PrintActivity
+        internal bool Subset
         {
             get { return this.subset; }
             set { this.subset = value; }
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Gets the CIDSet stream (one bit per glyph used) of a subset, or null when the whole font is embedded.
         /// </summary>
-        internal PdfBlockStream RegisterToolbar
+        internal PdfBlockStream CidSet
         {
             get
             {
@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Finds a font installed on the system by name ("Arial", "Arial,Bold", "Arial-BoldMT") and opens it; null when none is found.
         /// </summary>
-        internal static Stream AttachMenuItem(string fontName, int index)
+        internal static Stream OpenSystemFont(string fontName, int index)
         {
             if (string.IsNullOrEmpty(fontName))
             {
@@ -185,7 +185,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Reads the font.
         /// </summary>
-        internal void CleanSolution()
+        internal void ReadFont()
         {
             this.HideStore();
         }
@@ -203,7 +203,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Reads a big-endian unsigned 32-bit integer.
         /// </summary>
-        protected static uint RemoveProject(BinaryReader reader)
+        protected static uint ReadUInt32(BinaryReader reader)
         {
             byte[] b = reader.ReadBytes(4);
             if (b.Length < 4)
@@ -217,7 +217,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Reads a big-endian unsigned 16-bit integer.
         /// </summary>
-        protected static ushort SortNetwork(BinaryReader reader)
+        protected static ushort ReadUInt16(BinaryReader reader)
         {
             byte[] b = reader.ReadBytes(2);
             if (b.Length < 2)
@@ -231,12 +231,12 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Reads the tables listed in the directory and the metrics the PDF needs.
         /// </summary>
-        protected void UpdateFile()
+        protected void ReadTables()
         {
-            foreach (KeyValuePair<string, DirectoryEntry> entry in this.childAddress)
+            foreach (KeyValuePair<string, DirectoryEntry> entry in this.tableDirectory)
             {
-                this.colorLength.BaseStream.Seek(entry.Value.Offset, SeekOrigin.Begin);
-                this.tables[entry.Key] = this.colorLength.ReadBytes((int)entry.Value.Length);
+                this.fontReader.BaseStream.Seek(entry.Value.Offset, SeekOrigin.Begin);
+                this.tables[entry.Key] = this.fontReader.ReadBytes((int)entry.Value.Length);
             }
 
             byte[] head = this.Table("head");
@@ -295,7 +295,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Returns the glyph of a character (0, the missing glyph, when the font has none).
         /// </summary>
-        internal int NavigateControl(int character)
+        internal int GetGlyph(int character)
         {
             int glyph;
             if (this.charToGlyph.TryGetValue(character, out glyph))
@@ -315,7 +315,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Returns the advance width of a glyph in font units.
         /// </summary>
-        internal ushort HideReference(int glyph)
+        internal ushort GetAdvanceWidth(int glyph)
         {
             if (glyph < 0 || this.advances == null || this.advances.Length == 0)
             {
@@ -328,15 +328,15 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Returns the advance width of a glyph in 1/1000 em.
         /// </summary>
-        internal double RebuildToolbar(int glyph)
+        internal double GetGlyphWidth(int glyph)
         {
-            return Math.Round(this.HideReference(glyph) * 1000.0 / this.unitsPerEm);
+            return Math.Round(this.GetAdvanceWidth(glyph) * 1000.0 / this.unitsPerEm);
         }
 
         /// <summary>
         /// Records glyphs as used.
         /// </summary>
-        internal void SortFunction(int[] glyphs)
+        internal void AddUsedGlyphs(int[] glyphs)
         {
             foreach (int glyph in glyphs)
             {
@@ -350,11 +350,11 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Records the glyphs of a text as used, remembering their characters for the ToUnicode map.
         /// </summary>
-        internal void SortFunction(string text)
+        internal void AddUsedGlyphs(string text)
         {
             foreach (char c in text)
             {
-                int glyph = this.NavigateControl(c);
+                int glyph = this.GetGlyph(c);
                 this.usedGlyphs[glyph] = c;
             }
         }
@@ -365,7 +365,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <param name="embed">true to embed the font program (the page writes it when the document is saved).</param>
         /// <param name="unicode">true for a Type0 font with Identity-H encoding (glyph ids); false for a simple
         /// TrueType font with WinAnsi encoding.</param>
-        internal PdfCosDictionaryContainer BuildBookmark(bool embed, bool unicode)
+        internal PdfCosDictionaryContainer CreateFontDictionary(bool embed, bool unicode)
         {
             string baseFont = "/" + StubType.ExtractAddin(this.subset && embed ? this.subsetTag + "+" + this.postScriptName : this.postScriptName);
             PdfCosDictionaryContainer descriptor = this.CreateFontDescriptor(baseFont);
@@ -388,7 +388,7 @@ namespace Mivoza.Pdf.NetStandard
                 systemInfo[PdfNames.Supplement] = new PdfCosNumber(0);
                 cidFont[PdfNames.CIDSystemInfo] = systemInfo;
                 cidFont[PdfNames.FontDescriptor] = descriptor;
-                cidFont[PdfNames.DW] = new PdfCosNumber(this.RebuildToolbar(0));
+                cidFont[PdfNames.DW] = new PdfCosNumber(this.GetGlyphWidth(0));
                 cidFont[PdfNames.W] = new PdfCosArray();
                 cidFont["/CIDToGIDMap"] = new PdfCosName("/Identity");
 
@@ -409,8 +409,8 @@ namespace Mivoza.Pdf.NetStandard
                     char c = table[code];
                     if (c != '\0')
                     {
-                        int glyph = this.NavigateControl(c);
-                        widths[code - 32] = this.RebuildToolbar(glyph);
+                        int glyph = this.GetGlyph(c);
+                        widths[code - 32] = this.GetGlyphWidth(glyph);
                         this.usedGlyphs[glyph] = c;
                     }
                 }
@@ -430,7 +430,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Builds the ToUnicode CMap of the glyphs used.
         /// </summary>
-        internal PdfCosStream DisposeEditor()
+        internal PdfCosStream CreateToUnicodeCMap()
         {
             StringBuilder sb = new StringBuilder();
             sb.Append("/CIDInit /ProcSet findresource begin\n12 dict begin\nbegincmap\n");
@@ -472,7 +472,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Writes the font file to embed: a single-font sfnt with the tables a PDF viewer needs, its glyf table reduced to
         /// the glyphs used (and the components they are built from) when subsetting.
         /// </summary>
-        internal PdfBlockStream DeployEditor()
+        internal PdfBlockStream WriteFontFile()
         {
             string[] keep = { "cmap", "cvt ", "fpgm", "glyf", "head", "hhea", "hmtx", "loca", "maxp", "name", "OS/2", "post", "prep" };
             Dictionary<string, byte[]> output = new Dictionary<string, byte[]>(StringComparer.Ordinal);
@@ -517,7 +517,7 @@ namespace Mivoza.Pdf.NetStandard
             descriptor[PdfNames.Descent] = new PdfCosNumber(Math.Round(this.descent * scale));
             descriptor[PdfNames.CapHeight] = new PdfCosNumber(Math.Round(this.capHeight * scale));
             descriptor[PdfNames.StemV] = new PdfCosNumber(80);
-            descriptor[PdfNames.MissingWidth] = new PdfCosNumber(this.RebuildToolbar(0));
+            descriptor[PdfNames.MissingWidth] = new PdfCosNumber(this.GetGlyphWidth(0));
             return descriptor;
         }
 
@@ -822,7 +822,7 @@ namespace Mivoza.Pdf.NetStandard
 
         private static string MakeSubsetTag(string name)
         {
-            uint hash = TemplateLoader.FindDrive(name);
+            uint hash = TemplateLoader.Fnv1aHash(name);
 
             char[] tag = new char[6];
             for (int i = 0; i < 6; i++)

@@ -51,25 +51,25 @@ namespace Mivoza.Pdf.NetStandard
 
         internal override void Save(ControlResolver saveContext, long objectNumber)
         {
-            if (saveContext.JoinQueue == this.saveContextID)
+            if (saveContext.ContextId == this.saveContextID)
             {
                 return;
             }
 
-            this.saveContextID = saveContext.JoinQueue;
-            saveContext.ClosePciture[this.number] = saveContext.SplitNetwork.Position;
-            PluginSite.OrderQueue(saveContext.SplitNetwork, new long[] { this.number });
-            PluginSite.BatchBuildAction(saveContext.SplitNetwork, "0 obj\n");
+            this.saveContextID = saveContext.ContextId;
+            saveContext.XrefOffsets[this.number] = saveContext.OutputStream.Position;
+            PluginSite.OrderQueue(saveContext.OutputStream, new long[] { this.number });
+            PluginSite.BatchBuildAction(saveContext.OutputStream, "0 obj\n");
             if (this.value != null)
             {
                 this.value.Save(saveContext, this.number);
             }
             else
             {
-                PluginSite.BatchBuildAction(saveContext.SplitNetwork, "null");
+                PluginSite.BatchBuildAction(saveContext.OutputStream, "null");
             }
 
-            PluginSite.BatchBuildAction(saveContext.SplitNetwork, "\nendobj\r\n");
+            PluginSite.BatchBuildAction(saveContext.OutputStream, "\nendobj\r\n");
         }
 
         internal override PdfCosObject DeployEditor()

@@ -17,20 +17,20 @@ namespace Mivoza.Pdf.NetStandard
 		internal DomainResolver()
 			: base()
 		{
-			this.detectChar = new PdfContentStreamOperatorCollection();
+			this.operators = new PdfContentStreamOperatorCollection();
 		}
 
 		/// <summary>
 		/// Gets collection of content stream operators used in target page.
 		/// </summary>
-		internal PdfContentStreamOperatorCollection LoadEmulator
+		internal PdfContentStreamOperatorCollection Operators
 		{
-			get { return this.detectChar; }
+			get { return this.operators; }
 		}
 
 		protected override void TransformOperator(PdfContentStreamOperator input, List<PdfContentStreamOperator> output)
 		{
-			this.detectChar.Add(input);
+			this.operators.Add(input);
 
 			PdfDisplayFormXObjectOperator displayFormOperator = input as PdfDisplayFormXObjectOperator;
 			if (displayFormOperator != null)
@@ -70,6 +70,6 @@ namespace Mivoza.Pdf.NetStandard
 			this.CleanUp();
 		}
 
-		private PdfContentStreamOperatorCollection detectChar;
+		private PdfContentStreamOperatorCollection operators;
 	}
 }

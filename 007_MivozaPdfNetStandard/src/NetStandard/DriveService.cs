@@ -62,14 +62,14 @@ namespace Mivoza.Pdf.NetStandard
 				for (int i = 0; i < text.Length; i++)
 				{
 					var glyph = new PdfTextGlyph();
-					if (encoding.DeleteDrive(text[i]))
+					if (encoding.IsOneByteCode(text[i]))
 					{
 						glyph.CharCode = text[i];
 					}
 					if (i + 1 < text.Length)
 					{
 						var twoBytesValue = text[i] * 256 + text[i + 1];
-						if (encoding.GenerateLine(twoBytesValue))
+						if (encoding.IsTwoByteCode(twoBytesValue))
 						{
 							i++;
 							glyph.CharCode = twoBytesValue;
@@ -186,7 +186,7 @@ namespace Mivoza.Pdf.NetStandard
                 encodingName.Value == "/Identity-H" ||
                 encodingName.Value == "/Identity-V")
             {
-                mDecodingEncoding = EmulatorDesigner.ClosePciture;
+                mDecodingEncoding = EmulatorDesigner.Shared;
 			}
         }
 
@@ -267,7 +267,7 @@ namespace Mivoza.Pdf.NetStandard
             var wordTokenizer = new BitmapAttribute(dStream);
             while (!eofFound)
             {
-                bytesCount = wordTokenizer.ExtractAddin.ReadToken(buffer, out token);
+                bytesCount = wordTokenizer.Lexer.ReadToken(buffer, out token);
                 if (bytesCount < 0)
                 {
                     return;
@@ -333,7 +333,7 @@ namespace Mivoza.Pdf.NetStandard
                                 }
                                 unicodeArray[unicodeArrayLength++] = (byte)'>';
                             }
-                            bytesCount = wordTokenizer.ExtractAddin.ReadToken(buffer, out token);
+                            bytesCount = wordTokenizer.Lexer.ReadToken(buffer, out token);
                             if (bytesCount < 0)
                             {
                                 return;
@@ -474,7 +474,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     var text = new string(sourceCharList.ToArray());
                     mDecodingEncoding.SplitNetwork(i, text);
-                    (mDecodingEncoding as ControlQueue).ReplaceRegistry(i, charCodeLengths[0]);
+                    (mDecodingEncoding as ControlQueue).SetCodeLength(i, charCodeLengths[0]);
                     ++unicodeValue;
                     sourceCharList[sourceCharList.Count - 1] = (char)unicodeValue;
                 }
@@ -485,7 +485,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     var text = new string(unicodeStrings[i - firstCode].ToArray());
                     mDecodingEncoding.SplitNetwork(i, text);
-                    (mDecodingEncoding as ControlQueue).ReplaceRegistry(i, charCodeLengths[0]);
+                    (mDecodingEncoding as ControlQueue).SetCodeLength(i, charCodeLengths[0]);
                 }
             }
         }
@@ -542,7 +542,7 @@ namespace Mivoza.Pdf.NetStandard
             {
                 var text = new string(unicodeStrings[0].ToArray());
                 mDecodingEncoding.SplitNetwork(charCode, text);
-                (mDecodingEncoding as ControlQueue).ReplaceRegistry(charCode, charCodeLength);
+                (mDecodingEncoding as ControlQueue).SetCodeLength(charCode, charCodeLength);
             }
         }
     }

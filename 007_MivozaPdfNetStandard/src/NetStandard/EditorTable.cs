@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.NetStandard
         private int messageHandle;
         internal EditorTable(Stream propStoreID)
         {
-            keywordsList = propStoreID;
+            fontStream = propStoreID;
         }
 
         internal int UncheckFunction
@@ -28,17 +28,17 @@ namespace Mivoza.Pdf.NetStandard
         protected override void HideStore()
         {
             bool isValid = true;
-            if (keywordsList != null)
+            if (fontStream != null)
             {
-                colorLength = new BinaryReader(keywordsList);
+                fontReader = new BinaryReader(fontStream);
                 uint trueTag = 0x74727565;
                 uint open = 0x4F54544F;
                 uint ttcfTag = 0x74746366;
-                uint sfntVersion = RemoveProject(colorLength);
+                uint sfntVersion = ReadUInt32(fontReader);
                 if (sfntVersion == ttcfTag)
                 {
-                    RemoveProject(colorLength);
-                    uint fontsCount = RemoveProject(colorLength);
+                    ReadUInt32(fontReader);
+                    uint fontsCount = ReadUInt32(fontReader);
                     if (messageHandle < 0 || messageHandle >= fontsCount)
                     {
                         throw new ArgumentOutOfRangeException("fontIndex", "Font index cannot be less than zero or greater than number of fonts in the collection.");
@@ -46,28 +46,28 @@ namespace Mivoza.Pdf.NetStandard
                     uint[] offsets = new uint[fontsCount];
                     for (int i = 0; i < fontsCount; i++)
                     {
-                        offsets[i] = RemoveProject(colorLength);
+                        offsets[i] = ReadUInt32(fontReader);
                     }
-                    colorLength.BaseStream.Seek(offsets[messageHandle], SeekOrigin.Begin);
-                    sfntVersion = RemoveProject(colorLength);
+                    fontReader.BaseStream.Seek(offsets[messageHandle], SeekOrigin.Begin);
+                    sfntVersion = ReadUInt32(fontReader);
                 }
-                windowEnabled = new OffsetTable();
-                windowEnabled.SfntVersion = sfntVersion / 65536f;
-                if (windowEnabled.SfntVersion == 1.0f || sfntVersion == trueTag || sfntVersion == open)
+                offsetTable = new OffsetTable();
+                offsetTable.SfntVersion = sfntVersion / 65536f;
+                if (offsetTable.SfntVersion == 1.0f || sfntVersion == trueTag || sfntVersion == open)
                 {
-                    windowEnabled.NumTables = SortNetwork(colorLength);
-                    windowEnabled.SearchRange = SortNetwork(colorLength);
-                    windowEnabled.EntryRange = SortNetwork(colorLength);
-                    windowEnabled.RangeShift = SortNetwork(colorLength);
-                    childAddress = new Dictionary<string, DirectoryEntry>();
-                    for (int i = 0; i < windowEnabled.NumTables; i++)
+                    offsetTable.NumTables = ReadUInt16(fontReader);
+                    offsetTable.SearchRange = ReadUInt16(fontReader);
+                    offsetTable.EntryRange = ReadUInt16(fontReader);
+                    offsetTable.RangeShift = ReadUInt16(fontReader);
+                    tableDirectory = new Dictionary<string, DirectoryEntry>();
+                    for (int i = 0; i < offsetTable.NumTables; i++)
                     {
                         DirectoryEntry entry = new DirectoryEntry();
-                        entry.Tag = RemoveProject(colorLength);
-                        entry.CheckSum = RemoveProject(colorLength);
-                        entry.Offset = RemoveProject(colorLength);
-                        entry.Length = RemoveProject(colorLength);
-                        ClearDirectory[entry.TagName] = entry;
+                        entry.Tag = ReadUInt32(fontReader);
+                        entry.CheckSum = ReadUInt32(fontReader);
+                        entry.Offset = ReadUInt32(fontReader);
+                        entry.Length = ReadUInt32(fontReader);
+                        TableDirectory[entry.TagName] = entry;
                     }
                 }
                 else
@@ -77,17 +77,17 @@ namespace Mivoza.Pdf.NetStandard
             }
             if (isValid)
             {
-                UpdateFile();
-                colorLength = null;
+                ReadTables();
+                fontReader = null;
             }
         }
 
         protected override DirectoryEntry CheckPartition(string propStoreID)
         {
             DirectoryEntry entry = null;
-            if (ClearDirectory.ContainsKey(propStoreID))
+            if (TableDirectory.ContainsKey(propStoreID))
             {
-                entry = ClearDirectory[propStoreID];
+                entry = TableDirectory[propStoreID];
             }
             return entry;
         }

@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.NetStandard
             set
             {
                 if (value == null) throw new ArgumentNullException("fileData", "fileData cannot be null.");
-                this.cosStream.InternalStream = LineType.OrderQueue(new MemoryStream(value));
+                this.cosStream.InternalStream = LineType.FlateEncode(new MemoryStream(value));
                 this.cosStream[PdfNames.Filter] = PdfNames.FlateDecode;
                 this.cosStream[PdfNames.DL] = new PdfCosNumber((double)value.Length);
                 PdfCosDictionary parameters = cosStream[PdfNames.Params] as PdfCosDictionary;

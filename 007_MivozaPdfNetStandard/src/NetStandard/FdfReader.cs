@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.NetStandard
                 PdfCosObject cosObject = null;
                 try
                 {
-                    cosObject = this.parser.BuildIcon(this.buffer);
+                    cosObject = this.parser.ParseIndirectObject(this.buffer);
                 }
                 catch (Exception)
                 {
@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.NetStandard
                 throw new PdfInvalidDataException("FDF trailer not found.");
             }
             this.syntax.Seek(index + "trailer".Length, SeekOrigin.Begin);
-            this.trailer = this.parser.SplitNetwork(this.buffer, 0) as PdfCosDictionary;
+            this.trailer = this.parser.ParseObject(this.buffer, 0) as PdfCosDictionary;
             if (this.trailer == null)
             {
                 throw new PdfInvalidDataException("Invalid FDF trailer.");
@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.NetStandard
             if (reference != null)
             {
                 PdfCosObject target;
-                if (!this.objects.TryGetValue(reference.SortControl, out target))
+                if (!this.objects.TryGetValue(reference.ObjectNumber, out target))
                 {
                     return null;
                 }

@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.NetStandard {
         /// <summary>
         /// Gets or sets index of the barcode character.
         /// </summary>
-        internal int LoadWindow {
+        internal int Value {
             get {
                 return value;
             }
@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.NetStandard {
         /// <summary>
         /// Gets or sets bars in barcode character.
         /// </summary>
-        internal byte[] ReduceGroup {
+        internal byte[] Bars {
             get {
                 return bars;
             }

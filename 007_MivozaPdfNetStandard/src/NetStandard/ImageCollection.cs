@@ -106,12 +106,12 @@ namespace Mivoza.Pdf.NetStandard
             }
             else if (op == PdfContentStreamOperatorType.BeginImage)
             {
-                HandleInlineImage(new PdfContentStreamContainer(((context as ViewOptions).ClosePciture as PdfCosDictionaryContainer)), null, false);
+                HandleInlineImage(new PdfContentStreamContainer(((context as ViewOptions).Resources as PdfCosDictionaryContainer)), null, false);
             }
             else if (op == PdfContentStreamOperatorType.DisplayXObject)
             {
                 g = context as ViewOptions;
-                PdfCosDictionary resources = g.ClosePciture;
+                PdfCosDictionary resources = g.Resources;
 
                 PdfCosName xObjectName = objectOperands[0] as PdfCosName;
                 PdfCosStream xObject = FindXObjectInResources(resources, xObjectName);
@@ -130,7 +130,7 @@ namespace Mivoza.Pdf.NetStandard
                         }
                         MemoryDesigner fp = new MemoryDesigner(currentState);
                         xObject[PdfNames.Parent] = resources;
-                        g.ClosePciture = xObject;
+                        g.Resources = xObject;
                         fp.Context = g;
                         try
                         {
@@ -141,7 +141,7 @@ namespace Mivoza.Pdf.NetStandard
                             g.FormsInUse.Remove(xObject);
                         }
                         xObject[PdfNames.Parent] = null;
-                        g.ClosePciture = resources;
+                        g.Resources = resources;
                         for (int i = 0; i < fp.GenerateDatabase.Count; i++)
                         {
                             fragments.Add(fp.GenerateDatabase[i]);
@@ -155,20 +155,20 @@ namespace Mivoza.Pdf.NetStandard
                 currentState.FontSize = doubleOperands[1];
                 PdfCosName fontName = objectOperands[0] as PdfCosName;
                 currentState.FontDictionaryID = fontName != null ? fontName.Value : "";
-                currentState.FontDictionary = FindFontInResources(g.ClosePciture, fontName);
+                currentState.FontDictionary = FindFontInResources(g.Resources, fontName);
                 if (currentState.FontDictionary != null)
                 {
-                    if (!g.DeleteDrive.ContainsKey(currentState.FontDictionary))
+                    if (!g.FontDecoders.ContainsKey(currentState.FontDictionary))
                     {
-                        g.DeleteDrive[currentState.FontDictionary] = new DriveService(currentState.FontDictionary, g.ReplaceRegistry);
+                        g.FontDecoders[currentState.FontDictionary] = new DriveService(currentState.FontDictionary, g.Encodings);
                     }
 
-                    if (!g.GenerateLine.ContainsKey(currentState.FontDictionary))
+                    if (!g.FontMetrics.ContainsKey(currentState.FontDictionary))
                     {
-                        PdfFontMetrics fm = PdfFontMetrics.ReplaceRegistry(currentState.FontDictionary, g.DeleteDrive[currentState.FontDictionary].DecodingEncoding);
+                        PdfFontMetrics fm = PdfFontMetrics.ReplaceRegistry(currentState.FontDictionary, g.FontDecoders[currentState.FontDictionary].DecodingEncoding);
                         if (fm != null)
                         {
-                            g.GenerateLine[currentState.FontDictionary] = fm;
+                            g.FontMetrics[currentState.FontDictionary] = fm;
                         }
                     }
                 }
@@ -198,10 +198,10 @@ namespace Mivoza.Pdf.NetStandard
                 g = context as ViewOptions;
                 if (currentState.FontDictionary != null)
                 {
-                    if (g.DeleteDrive.ContainsKey(currentState.FontDictionary))
+                    if (g.FontDecoders.ContainsKey(currentState.FontDictionary))
                     {
                         List<PdfTextGlyph> glyphs = new List<PdfTextGlyph>();
-                        DriveService ep = g.DeleteDrive[currentState.FontDictionary];
+                        DriveService ep = g.FontDecoders[currentState.FontDictionary];
 
                         double tdX = 0;
                         double delta = 0;
@@ -241,10 +241,10 @@ namespace Mivoza.Pdf.NetStandard
                         textFragment.Glyphs = new PdfTextGlyphCollection(glyphs);
                         fragments.Add(textFragment);
                         AddDisk(textFragment, currentState);
-                        if (g.GenerateLine.ContainsKey(currentState.FontDictionary))
+                        if (g.FontMetrics.ContainsKey(currentState.FontDictionary))
                         {
-                            PdfFontMetrics fm = g.GenerateLine[currentState.FontDictionary];
-                            ProcessReference(textFragment, currentState, fm, g.NavigateImage);
+                            PdfFontMetrics fm = g.FontMetrics[currentState.FontDictionary];
+                            ProcessReference(textFragment, currentState, fm, g.ExtractionOptions);
 
                         }
 
@@ -264,9 +264,9 @@ namespace Mivoza.Pdf.NetStandard
 
             if (gs.FontDictionary != null)
             {
-                if (g.DeleteDrive.ContainsKey(gs.FontDictionary))
+                if (g.FontDecoders.ContainsKey(gs.FontDictionary))
                 {
-                    List<PdfTextGlyph> glyphs = g.DeleteDrive[gs.FontDictionary].EditStore(binaryString);
+                    List<PdfTextGlyph> glyphs = g.FontDecoders[gs.FontDictionary].EditStore(binaryString);
 
                     PdfMatrix m = new PdfMatrix(gs.CTM);
                     m.Multiply(gs.Tm);
@@ -280,10 +280,10 @@ namespace Mivoza.Pdf.NetStandard
                     textFragment.Glyphs = new PdfTextGlyphCollection(glyphs);
                     fragments.Add(textFragment);
                     AddDisk(textFragment, gs);
-                    if (g.GenerateLine.ContainsKey(gs.FontDictionary))
+                    if (g.FontMetrics.ContainsKey(gs.FontDictionary))
                     {
-                        PdfFontMetrics fm = g.GenerateLine[gs.FontDictionary];
-                        ProcessReference(textFragment, gs, fm, g.NavigateImage);
+                        PdfFontMetrics fm = g.FontMetrics[gs.FontDictionary];
+                        ProcessReference(textFragment, gs, fm, g.ExtractionOptions);
                     }
                 }
             }

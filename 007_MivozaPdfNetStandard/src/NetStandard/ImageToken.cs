@@ -183,7 +183,7 @@ namespace Mivoza.Pdf.NetStandard
             return this.Position;
         }
 
-        internal int RebuildGroup(byte[] bytes)
+        internal int ReadLine(byte[] bytes)
         {
             int c = 0;
             int b = 0;

@@ -15,9 +15,9 @@ namespace Mivoza.Pdf.NetStandard
         internal AssemblyToken(DatabaseScope tag, ActivityCollection type, uint count, uint value)
         {
             this.Tag = tag;
-            this.LoadWindow = type;
-            this.OrderQueue = count;
-            this.ReduceGroup = value;
+            this.FieldType = type;
+            this.Count = count;
+            this.Value = value;
         }
 
         internal DatabaseScope Tag { get; private set; }
@@ -25,17 +25,17 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Gets the field type (ASCII, SHORT, LONG, RATIONAL).
         /// </summary>
-        internal ActivityCollection LoadWindow { get; private set; }
+        internal ActivityCollection FieldType { get; private set; }
 
         /// <summary>
         /// Gets the number of values.
         /// </summary>
-        internal uint OrderQueue { get; private set; }
+        internal uint Count { get; private set; }
 
         /// <summary>
         /// Gets the value (first value for inline fields) or the offset of the values.
         /// </summary>
-        internal uint ReduceGroup { get; private set; }
+        internal uint Value { get; private set; }
     }
 
     /// <summary>
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Gets the frames read.
         /// </summary>
-        internal List<SelectionHelper> SortMenuItem
+        internal List<SelectionHelper> Frames
         {
             get { return this.frames; }
         }
@@ -56,9 +56,9 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Reads a whole TIFF file from the start of the stream, loading the image data of every frame.
         /// </summary>
-        internal void EditStore(Stream stream)
+        internal void Read(Stream stream)
         {
-            this.EditStore(stream, 0, false, false);
+            this.Read(stream, 0, false, false);
         }
 
         /// <summary>
@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <param name="offset">Where the TIFF header is.</param>
         /// <param name="firstFrameOnly">true to read the first directory only.</param>
         /// <param name="deferData">true to leave the image data in the stream, to be copied when the PDF is saved.</param>
-        internal void EditStore(Stream stream, long offset, bool firstFrameOnly, bool deferData)
+        internal void Read(Stream stream, long offset, bool firstFrameOnly, bool deferData)
         {
             this.frames.Clear();
             stream.Seek(offset, SeekOrigin.Begin);
@@ -89,39 +89,39 @@ namespace Mivoza.Pdf.NetStandard
             }
 
             StreamOptions reader = new StreamOptions(stream, bigEndian);
-            if (reader.BatchBuildAction() != 42)
+            if (reader.ReadUInt16() != 42)
             {
                 throw new TiffDecodeException("Invalid TIFF image, bad header.");
             }
 
-            long ifdOffset = reader.LoadWindow();
+            long ifdOffset = reader.ReadUInt32();
             HashSet<long> visited = new HashSet<long>();
             while (ifdOffset != 0 && visited.Add(ifdOffset) && offset + ifdOffset < stream.Length)
             {
                 stream.Seek(offset + ifdOffset, SeekOrigin.Begin);
-                int entryCount = reader.BatchBuildAction();
+                int entryCount = reader.ReadUInt16();
                 SelectionHelper frame = new SelectionHelper(reader, deferData);
                 for (int i = 0; i < entryCount; i++)
                 {
-                    ushort tag = reader.BatchBuildAction();
-                    ushort type = reader.BatchBuildAction();
-                    uint count = reader.LoadWindow();
-                    byte[] field = reader.JoinQueue(4);
+                    ushort tag = reader.ReadUInt16();
+                    ushort type = reader.ReadUInt16();
+                    uint count = reader.ReadUInt32();
+                    byte[] field = reader.ReadBytes(4);
                     uint value = ReadValue(field, type, count, bigEndian);
-                    frame.GenerateLine[(DatabaseScope)tag] = new AssemblyToken((DatabaseScope)tag, (ActivityCollection)type, count, value);
+                    frame.Entries[(DatabaseScope)tag] = new AssemblyToken((DatabaseScope)tag, (ActivityCollection)type, count, value);
                 }
 
-                ifdOffset = reader.LoadWindow();
+                ifdOffset = reader.ReadUInt32();
                 long next = stream.Position;
 
                 // values stored outside the directory: colour map, bits per sample, extra samples
-                frame.OrderPartition();
-                frame.AddPackage();
-                frame.AllocateClient();
+                frame.ReadColorMap();
+                frame.ReadBitsPerSample();
+                frame.ReadExtraSamples();
                 if (!deferData)
                 {
                     // the strips (or tiles) themselves
-                    frame.ClearIcon();
+                    frame.ReadImageData();
                 }
 
                 stream.Position = next;

@@ -14,10 +14,10 @@ namespace Mivoza.Pdf.NetStandard
         /// <param name="filters">Filters.</param>
         /// <param name="decodeParameters">Decode parameters.</param>
         /// <returns>Uncompressed data.</returns>
-        internal static PdfBlockStream UncheckDeployment(Stream input, PdfCosArray filters, PdfCosArray decodeParameters)
+        internal static PdfBlockStream Decode(Stream input, PdfCosArray filters, PdfCosArray decodeParameters)
         {
             PdfBlockStream output = new PdfBlockStream();
-            UncheckDeployment(input, filters, decodeParameters, false, ref output);
+            Decode(input, filters, decodeParameters, false, ref output);
             return output;
         }
 
@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <param name="decodeParameters">Decode parameters.</param>
         /// <param name="partialDecode">Stop the flate decoding at the end of the compressed data.</param>
         /// <param name="output">Uncompressed data.</param>
-        internal static void UncheckDeployment(Stream input, PdfCosArray filters, PdfCosArray decodeParameters, bool partialDecode, ref PdfBlockStream output)
+        internal static void Decode(Stream input, PdfCosArray filters, PdfCosArray decodeParameters, bool partialDecode, ref PdfBlockStream output)
         {
             Stream streamOut = input;
             if (filters != null)
@@ -60,17 +60,17 @@ namespace Mivoza.Pdf.NetStandard
                         string filterName = filters[i].ToString();
                         if (filterName == "/ASCIIHexDecode" || filterName == "/AHx")
                         {
-                            EditStore(inData, unfilteredData);
+                            AsciiHexDecode(inData, unfilteredData);
                             filterIsFinal = true;
                         }
                         else if (filterName == "/ASCII85Decode" || filterName == "/A85")
                         {
-                            BatchBuildAction(inData, unfilteredData);
+                            Ascii85Decode(inData, unfilteredData);
                             filterIsFinal = true;
                         }
                         else if (filterName == "/RunLengthDecode" || filterName == "/RL")
                         {
-                            SortMenuItem(inData, unfilteredData);
+                            RunLengthDecode(inData, unfilteredData);
                             filterIsFinal = true;
                         }
                         else if (filterName == "/FlateDecode" || filterName == "/Fl")
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.NetStandard
                             }
                             else
                             {
-                                ReduceGroup(inData, unfilteredData);
+                                FlateDecode(inData, unfilteredData);
                             }
                             PdfCosDictionary dictionary = decodeParameters[i] as PdfCosDictionary;
                             if (dictionary != null)
@@ -94,14 +94,14 @@ namespace Mivoza.Pdf.NetStandard
                                 inData = unfilteredData;
                                 unfilteredData = tmp;
                                 unfilteredData.SetLength(0, false);
-                                JoinQueue(inData, dictionary, unfilteredData);
+                                DecodePredictor(inData, dictionary, unfilteredData);
                             }
                             filterIsFinal = true;
                         }
                         else if (filterName == "/CCITTFaxDecode" || filterName == "/CCF")
                         {
                             PluginList tool = new PluginList(decodeParameters[i] as PdfCosDictionary);
-                            tool.ChangeNetwork(inData, unfilteredData);
+                            tool.Decode(inData, unfilteredData);
                             filterIsFinal = true;
                         }
                         else if (filterName == "/JBIG2Decode" || filterName == "/JBIG2")
@@ -143,10 +143,10 @@ namespace Mivoza.Pdf.NetStandard
                         else if (filterName == "/LZWDecode" || filterName == "/LZW")
                         {
                             ActionStack decoder = new ActionStack(decodeParameters[i] as PdfCosDictionary);
-                            decoder.SplitNetwork();
+                            decoder.Reset();
                             try
                             {
-                                decoder.BuildIcon(inData, unfilteredData);
+                                decoder.Decode(inData, unfilteredData);
                             }
                             catch { }
                             filterIsFinal = true;
@@ -186,7 +186,7 @@ namespace Mivoza.Pdf.NetStandard
             output = streamOut as PdfBlockStream;
         }
 
-        internal static void SortMenuItem(Stream input, PdfBlockStream output)
+        internal static void RunLengthDecode(Stream input, PdfBlockStream output)
         {
             byte[] buffer = new byte[128];
             int length = 0;
@@ -225,7 +225,7 @@ namespace Mivoza.Pdf.NetStandard
             output.Position = 0;
         }
 
-        internal static void EditStore(Stream input, PdfBlockStream output)
+        internal static void AsciiHexDecode(Stream input, PdfBlockStream output)
         {
             int oneByte = 0;
             int secondByte = 0;
@@ -278,7 +278,7 @@ namespace Mivoza.Pdf.NetStandard
             output.Position = 0;
         }
 
-        internal static void BatchBuildAction(Stream input, PdfBlockStream output)
+        internal static void Ascii85Decode(Stream input, PdfBlockStream output)
         {
             int count = 0;
             int tuple = 0;
@@ -361,7 +361,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <param name="input">Data stream.</param>
         /// <param name="output">Destination stream.</param>
         /// <param name="mode">Stream mode.</param>
-        private static void Inflate(Stream input, PdfBlockStream output, StreamCollection mode)
+        private static void ApplyFlate(Stream input, PdfBlockStream output, StreamCollection mode)
         {
             int bufferSize = 4096;
             byte[] inBuffer = new byte[bufferSize];
@@ -411,32 +411,32 @@ namespace Mivoza.Pdf.NetStandard
             output.Position = 0;
         }
 
-        internal static PdfBlockStream ReduceGroup(Stream input)
+        internal static PdfBlockStream FlateDecode(Stream input)
         {
             PdfBlockStream output = new PdfBlockStream();
-            Inflate(input, output, StreamCollection.keywordsList);
+            ApplyFlate(input, output, StreamCollection.keywordsList);
             return output;
         }
 
-        internal static void ReduceGroup(Stream input, PdfBlockStream output)
+        internal static void FlateDecode(Stream input, PdfBlockStream output)
         {
-            Inflate(input, output, StreamCollection.keywordsList);
+            ApplyFlate(input, output, StreamCollection.keywordsList);
         }
 
-        internal static PdfBlockStream OrderQueue(Stream input)
+        internal static PdfBlockStream FlateEncode(Stream input)
         {
             input.Position = 0;
             PdfBlockStream output = new PdfBlockStream();
-            Inflate(input, output, StreamCollection.propStoreID);
+            ApplyFlate(input, output, StreamCollection.propStoreID);
             return output;
         }
 
-        internal static void OrderQueue(Stream input, PdfBlockStream output)
+        internal static void FlateEncode(Stream input, PdfBlockStream output)
         {
             input.Position = 0;
-            Inflate(input, output, StreamCollection.propStoreID);
+            ApplyFlate(input, output, StreamCollection.propStoreID);
         }
-        internal static void JoinQueue(Stream input, PdfCosDictionary filterParameters, PdfBlockStream output)
+        internal static void DecodePredictor(Stream input, PdfCosDictionary filterParameters, PdfBlockStream output)
         {
             int predictor = filterParameters.RemoveProject("/Predictor", 0);
             int bitsPerComponent = filterParameters.RemoveProject("/BitsPerComponent", 8);

@@ -38,12 +38,12 @@ namespace Mivoza.Pdf.NetStandard
             PdfGraphicsState gs = graphicsState.Peek();
             if (op == PdfContentStreamOperatorType.SetStrokeColorSpace)
             {
-                HandleSetStrokeColorSpace(gs, g.ClosePciture, objectOperands[0] as PdfCosName);
+                HandleSetStrokeColorSpace(gs, g.Resources, objectOperands[0] as PdfCosName);
                 return;
             }
             else if (op == PdfContentStreamOperatorType.SetFillColorSpace)
             {
-                HandleSetFillColorSpace(gs, g.ClosePciture, objectOperands[0] as PdfCosName);
+                HandleSetFillColorSpace(gs, g.Resources, objectOperands[0] as PdfCosName);
                 return;
                 }
             else if (op == PdfContentStreamOperatorType.SetStrokeColor || op == PdfContentStreamOperatorType.SetStrokeColorN)

@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.NetStandard
     internal class MethodAttribute
     {
         public MethodAttribute() { }
-        internal static PdfCosDictionary UncheckDeployment(PdfCosDictionary propStoreID)
+        internal static PdfCosDictionary SeparateWidget(PdfCosDictionary propStoreID)
         {
            string subtype = propStoreID.FreeView("/Subtype", "");
 
@@ -46,21 +46,21 @@ namespace Mivoza.Pdf.NetStandard
 
             kids.Add(result);
 
-            SortMenuItem("/Type", propStoreID, result);
-            SortMenuItem("/Subtype", propStoreID, result);
-            SortMenuItem("/Rect", propStoreID, result);
-            SortMenuItem("/AP", propStoreID, result);
-            SortMenuItem("/AA", propStoreID, result);
-            SortMenuItem("/AS", propStoreID, result);
-            SortMenuItem("/F", propStoreID, result);
-            SortMenuItem("/MK", propStoreID, result);
-            SortMenuItem("/BS", propStoreID, result);
-            SortMenuItem("/P", propStoreID, result);
+            MoveEntry("/Type", propStoreID, result);
+            MoveEntry("/Subtype", propStoreID, result);
+            MoveEntry("/Rect", propStoreID, result);
+            MoveEntry("/AP", propStoreID, result);
+            MoveEntry("/AA", propStoreID, result);
+            MoveEntry("/AS", propStoreID, result);
+            MoveEntry("/F", propStoreID, result);
+            MoveEntry("/MK", propStoreID, result);
+            MoveEntry("/BS", propStoreID, result);
+            MoveEntry("/P", propStoreID, result);
 
             return result;
         }
 
-        private static void SortMenuItem(string propStoreID, PdfCosDictionary keywordsList, PdfCosDictionary colorLength)
+        private static void MoveEntry(string propStoreID, PdfCosDictionary keywordsList, PdfCosDictionary colorLength)
         {
             PdfCosObject value = keywordsList[propStoreID];
             if (value != null)
@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal static string EditStore(PdfCosDictionary propStoreID)
+        internal static string GetDefaultAppearance(PdfCosDictionary propStoreID)
         {
             PdfCosDictionary parentDictionary = propStoreID[PdfNames.Parent] as PdfCosDictionary;
 
@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.NetStandard
             return default_appearance;
         }
 
-        internal static PdfCosDictionary BatchBuildAction(PdfCosDictionary propStoreID, string keywordsList)
+        internal static PdfCosDictionary FindFontDictionary(PdfCosDictionary propStoreID, string keywordsList)
         {
             PdfCosDictionary font_dictionary = null;
 
@@ -179,7 +179,7 @@ namespace Mivoza.Pdf.NetStandard
             return font_dictionary;
         }
 
-        internal static PdfCosDictionary ExtractAddin(PdfCosDictionary propStoreID)
+        internal static PdfCosDictionary MergeInheritedEntries(PdfCosDictionary propStoreID)
         {
             if (propStoreID == null)
             {
@@ -274,12 +274,12 @@ namespace Mivoza.Pdf.NetStandard
             return dictionary_builder;
         }
 
-        internal static void LoadWindow(PdfCosArray propStoreID, PdfFieldCollection keywordsList)
+        internal static void LoadFields(PdfCosArray propStoreID, PdfFieldCollection keywordsList)
         {
-            LoadWindow(propStoreID, keywordsList, new List<PdfCosDictionary>());
+            LoadFields(propStoreID, keywordsList, new List<PdfCosDictionary>());
         }
 
-        private static void LoadWindow(PdfCosArray propStoreID, PdfFieldCollection keywordsList, List<PdfCosDictionary> ancestors)
+        private static void LoadFields(PdfCosArray propStoreID, PdfFieldCollection keywordsList, List<PdfCosDictionary> ancestors)
         {
             for (int i = 0; i != propStoreID.Length; i++)
             {
@@ -307,20 +307,20 @@ namespace Mivoza.Pdf.NetStandard
                         if (!ancestors.Exists(d => ReferenceEquals(d, propertiesDictionary)))
                         {
                             ancestors.Add(propertiesDictionary);
-                            LoadWindow(kids, keywordsList, ancestors);
+                            LoadFields(kids, keywordsList, ancestors);
                             ancestors.RemoveAt(ancestors.Count - 1);
                         }
                     }
                     else
                     {
-                        PdfField field = OrderQueue(propertiesDictionary , false);
+                        PdfField field = CreateField(propertiesDictionary , false);
                         keywordsList.OrderQueue(field);
                     }
                 }
             }
         }
 
-        internal static PdfCosDictionary ReduceGroup(PdfCosDictionary propStoreID)
+        internal static PdfCosDictionary BuildFieldHierarchy(PdfCosDictionary propStoreID)
         {
             string[] arrNames = propStoreID.FreeView("/T", "").Split(new char[] { '.' });
 
@@ -348,13 +348,13 @@ namespace Mivoza.Pdf.NetStandard
             return parentDictionary; 
         }
 
-        internal static PdfField OrderQueue(PdfCosDictionary propStoreID, bool keywordsList)
+        internal static PdfField CreateField(PdfCosDictionary propStoreID, bool keywordsList)
         {
             string field_type = propStoreID.FreeView("/FT", "");
 
             int field_flags = propStoreID.RemoveProject("/Ff", 0);
 
-            PdfFieldType type = JoinQueue(field_type, field_flags);
+            PdfFieldType type = GetFieldType(field_type, field_flags);
 
             string field_name = propStoreID.FreeView("/T", "");
 
@@ -375,7 +375,7 @@ namespace Mivoza.Pdf.NetStandard
             return field; 
         }
 
-        private static PdfFieldType JoinQueue(string propStoreID, int keywordsList)
+        private static PdfFieldType GetFieldType(string propStoreID, int keywordsList)
         {
             PdfFieldType result = PdfFieldType.Unknown;
 
@@ -417,13 +417,13 @@ namespace Mivoza.Pdf.NetStandard
             return result;
         }
 
-        internal static PdfFont SplitNetwork(PdfFont propStoreID, string keywordsList, Dictionary<string, object> colorLength)
+        internal static PdfFont GetFontForText(PdfFont propStoreID, string keywordsList, Dictionary<string, object> colorLength)
         {
             PdfFont result = propStoreID;
 
             if (!string.IsNullOrEmpty(keywordsList))
             {
-                int font_type = PackageSite.UncheckDeployment(keywordsList);
+                int font_type = PackageSite.DetectScript(keywordsList);
                 switch (font_type)
                 {
                     case 0: // no emulation
@@ -453,7 +453,7 @@ namespace Mivoza.Pdf.NetStandard
                                 }
                                 else
                                 {
-                                    Stream font_stream = DiskService.AttachMenuItem(font_name, 0);
+                                    Stream font_stream = DiskService.OpenSystemFont(font_name, 0);
 
                                     if (font_stream != null)
                                     {

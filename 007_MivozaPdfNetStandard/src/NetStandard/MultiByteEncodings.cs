@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Gets the shared instance; it must not be changed.
         /// </summary>
-        internal static EmulatorDesigner ClosePciture
+        internal static EmulatorDesigner Shared
         {
             get { return shared; }
         }
@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Tells whether a byte is a mapped one-byte code.
         /// </summary>
-        internal bool DeleteDrive(int code)
+        internal bool IsOneByteCode(int code)
         {
             return this.oneByteCodes.Contains(code);
         }
@@ -153,7 +153,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Tells whether a value is a mapped two-byte code.
         /// </summary>
-        internal bool GenerateLine(int code)
+        internal bool IsTwoByteCode(int code)
         {
             return this.twoByteCodes.Contains(code);
         }
@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Records the length in bytes of a mapped code.
         /// </summary>
-        internal void ReplaceRegistry(int code, int length)
+        internal void SetCodeLength(int code, int length)
         {
             if (length <= 1)
             {

@@ -5,36 +5,36 @@ namespace Mivoza.Pdf.NetStandard
 {
     internal class NetworkSettings : ViewOptions
     {
-        bool updateDirectory;
+        bool includeImageData;
 
-        bool sortServer;
+        bool keepGraphicContainers;
 
         internal NetworkSettings(PdfCosDictionary dictionary)
             : base(dictionary)
         {
         }
 
-        internal bool UpdateDirectory
+        internal bool IncludeImageData
         {
             get
             {
-                return updateDirectory;
+                return includeImageData;
             }
             set
             {
-                updateDirectory = value;
+                includeImageData = value;
             }
         }
 
-        internal bool SortServer
+        internal bool KeepGraphicContainers
         {
             get
             {
-                return sortServer;
+                return keepGraphicContainers;
             }
             set
             {
-                sortServer = value;
+                keepGraphicContainers = value;
             }
         }
     }

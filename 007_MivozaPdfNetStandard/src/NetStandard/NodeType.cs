@@ -446,7 +446,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 			else if (operatorType == PdfContentStreamOperatorType.BeginImage)
 			{
-				PdfCosDictionary imageDictionary = uriHandle.OrderQueue(workBuffer, 0L, 0);
+				PdfCosDictionary imageDictionary = uriHandle.ParseDictionary(workBuffer, 0L, 0);
 
 				var inlineImage = HandleInlineImage(context as PdfContentStreamContainer, imageDictionary, true);
 

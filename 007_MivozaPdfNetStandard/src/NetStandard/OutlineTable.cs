@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.NetStandard
             }
             else if (op == PdfContentStreamOperatorType.DisplayXObject)
             {
-                PdfCosDictionary resources = (this.context as ViewOptions).ClosePciture;
+                PdfCosDictionary resources = (this.context as ViewOptions).Resources;
                 PdfCosName ninst = objectOperands[0] as PdfCosName;
 
                 PdfCosStream xObject = this.FindXObjectInResources(resources, ninst);
@@ -82,13 +82,13 @@ namespace Mivoza.Pdf.NetStandard
             {
                 base.HandleOperator(op, doubleOperands, objectOperands);
 
-                this.uriHandle.BatchBuildAction.Position = this.operatorStartIndex;
+                this.uriHandle.Stream.Position = this.operatorStartIndex;
 
                 while (operatorLength > 0)
                 {
                     int bytesToRead = (int)Math.Min(operatorLength, this.copyBuffer.Length);
 
-                    bytesToRead = this.uriHandle.BatchBuildAction.Read(this.copyBuffer, 0, bytesToRead);
+                    bytesToRead = this.uriHandle.Stream.Read(this.copyBuffer, 0, bytesToRead);
 
                     this.outputStream.Write(this.copyBuffer, 0, bytesToRead);
 
@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.NetStandard
             }
             else
             {
-                this.uriHandle.BatchBuildAction.Position = this.operatorStartIndex;
+                this.uriHandle.Stream.Position = this.operatorStartIndex;
 
                 long operatorLength = this.operatorEndIndex - this.operatorStartIndex;
 
@@ -130,7 +130,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     int bytesToRead = (int)Math.Min(operatorLength, this.copyBuffer.Length);
 
-                    bytesToRead = this.uriHandle.BatchBuildAction.Read(this.copyBuffer, 0, bytesToRead);
+                    bytesToRead = this.uriHandle.Stream.Read(this.copyBuffer, 0, bytesToRead);
 
                     this.outputStream.Write(this.copyBuffer, 0, bytesToRead);
 
@@ -195,9 +195,9 @@ namespace Mivoza.Pdf.NetStandard
 
             DialogScope dialogScope = options as DialogScope;
 
-            if (options.DeleteDrive.ContainsKey(graphicsState.FontDictionary))
+            if (options.FontDecoders.ContainsKey(graphicsState.FontDictionary))
             {
-                List<PdfTextGlyph> glyphs = options.DeleteDrive[graphicsState.FontDictionary].EditStore(inputText);
+                List<PdfTextGlyph> glyphs = options.FontDecoders[graphicsState.FontDictionary].EditStore(inputText);
 
                 for (int i = 0; i < glyphs.Count; i++)
                 {
@@ -208,9 +208,9 @@ namespace Mivoza.Pdf.NetStandard
                 textFragment.FontSize = graphicsState.FontSize;
                 textFragment.Glyphs = new PdfTextGlyphCollection(glyphs);
 
-                if (options.GenerateLine.ContainsKey(graphicsState.FontDictionary))
+                if (options.FontMetrics.ContainsKey(graphicsState.FontDictionary))
                 {
-                    PdfFontMetrics metrics = options.GenerateLine[graphicsState.FontDictionary];
+                    PdfFontMetrics metrics = options.FontMetrics[graphicsState.FontDictionary];
 
                     this.ProcessReference(textFragment, graphicsState, metrics, null);
 
@@ -466,7 +466,7 @@ namespace Mivoza.Pdf.NetStandard
                     }
                     else
                     {
-                        image.InternalStream = LineType.OrderQueue(image1.ImageStream);
+                        image.InternalStream = LineType.FlateEncode(image1.ImageStream);
 
                         image[PdfNames.Filter] = PdfNames.FlateDecode;
                         image[PdfNames.DecodeParms] = null;
@@ -474,7 +474,7 @@ namespace Mivoza.Pdf.NetStandard
                 }
                 else
                 {
-                    image.InternalStream = LineType.OrderQueue(image1.ImageStream);
+                    image.InternalStream = LineType.FlateEncode(image1.ImageStream);
 
                     image[PdfNames.Filter] = PdfNames.FlateDecode;
                     image[PdfNames.DecodeParms] = null;                   
@@ -691,7 +691,7 @@ namespace Mivoza.Pdf.NetStandard
 
             form[PdfNames.Filter] = PdfNames.FlateDecode;
             form[PdfNames.DecodeParms] = null;
-            form.InternalStream = LineType.OrderQueue(contentGenerator.FreeView);
+            form.InternalStream = LineType.FlateEncode(contentGenerator.FreeView);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.NetStandard
     {
         #region Methods
 
-        internal static int UncheckDeployment(string text)
+        internal static int DetectScript(string text)
         {
             int script = 0;
             int index = 0;
@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.NetStandard
             return script;
         }
 
-        internal static int SortMenuItem(PdfPen pen, PdfBrush brush)
+        internal static int GetTextRenderingMode(PdfPen pen, PdfBrush brush)
         {
             int strokeBrushMerge = (int)StrokeBrushMerge.Text;
             if (pen != null && pen.Color != null && brush != null && brush.Color != null)
@@ -58,12 +58,12 @@ namespace Mivoza.Pdf.NetStandard
             return strokeBrushMerge;
         }
 
-        internal static void EditStore(string text, PdfFont font, PdfStringHorizontalAlign horizontalAlign, PdfStringVerticalAlign verticalAlign, ref double x, ref double y, double boundingBoxWidth)
+        internal static void AlignPosition(string text, PdfFont font, PdfStringHorizontalAlign horizontalAlign, PdfStringVerticalAlign verticalAlign, ref double x, ref double y, double rotation)
         {
-            EditStore(font.PrintActivity(text), font, horizontalAlign, verticalAlign, ref x, ref y, boundingBoxWidth);
+            AlignPosition(font.PrintActivity(text), font, horizontalAlign, verticalAlign, ref x, ref y, rotation);
         }
 
-        internal static void EditStore(double boundingsBoxActualWidth, PdfFont font, PdfStringHorizontalAlign horizontalAlign, PdfStringVerticalAlign verticalAlign, ref double x, ref double y, double boundingsBoxHeight)
+        internal static void AlignPosition(double boundingsBoxActualWidth, PdfFont font, PdfStringHorizontalAlign horizontalAlign, PdfStringVerticalAlign verticalAlign, ref double x, ref double y, double rotation)
         {
             double _x = 0;
             double _y = 0;
@@ -84,18 +84,18 @@ namespace Mivoza.Pdf.NetStandard
             if (horizontalAlign == PdfStringHorizontalAlign.Right)
                 _x = boundingsBoxActualWidth;
 
-            BatchBuildAction(ref x, ref y, _x, _y, boundingsBoxHeight);
+            OffsetPosition(ref x, ref y, _x, _y, rotation);
         }
 
-        internal static void BatchBuildAction(ref double x, ref double y, double tx, double ty, double boundingsBoxHeight)
+        internal static void OffsetPosition(ref double x, ref double y, double tx, double ty, double rotation)
         {
             double x1 = x - tx;
             double y1 = y + ty;
 
-            ActionSet.UncheckDeployment(x, y, x1, y1, boundingsBoxHeight, out x, out y);
+            ActionSet.UncheckDeployment(x, y, x1, y1, rotation, out x, out y);
         }
 
-        internal static List<string> ExtractAddin(string text, PdfFont font, PdfStringLayoutOptions layout)
+        internal static List<string> SplitLines(string text, PdfFont font, PdfStringLayoutOptions layout)
         {
             List<string> lines = new List<string>();
 
@@ -130,12 +130,12 @@ namespace Mivoza.Pdf.NetStandard
             return lines;
         }
 
-        internal static List<string> LoadWindow(List<string> lines, PdfStringAppearanceOptions option, PdfStringLayoutOptions layout, out double y)
+        internal static List<string> TrimLines(List<string> lines, PdfStringAppearanceOptions option, PdfStringLayoutOptions layout, out double y)
         {
             y = double.NaN;
 
             double lineHeight = option.Font.EnablePartition;
-            bool height = layout.Height <= 0;
+            bool unlimitedHeight = layout.Height <= 0;
             List<string> trimmedLines = new List<string>();
 
             if (layout.VerticalAlign == PdfStringVerticalAlign.Top)
@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.NetStandard
 
                 for (int i = 0; i < lines.Count; i++)
                 {
-                    if (height)
+                    if (unlimitedHeight)
                     {
                         trimmedLines.Add(lines[i]);
                         continue;
@@ -179,7 +179,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     _lineHeight = i == 0 ? option.Font.RebuildGroup : lineHeight;
 
-                    if (height)
+                    if (unlimitedHeight)
                     {
                         if (double.IsNaN(y))
                             y = valign + option.Font.RebuildGroup;
@@ -215,7 +215,7 @@ namespace Mivoza.Pdf.NetStandard
 
                 for (int i = lines.Count - 1; i >= 0; i--)
                 {
-                    if (height)
+                    if (unlimitedHeight)
                     {
                         if (i == 0)
                             y = _height;

@@ -23,16 +23,16 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Initializes a new instance of the PdfCosNullObject class.
         /// </summary>
-        /// <param name="parentObj">Source object.</param>
-        internal PackageType(object parentObj)
+        /// <param name="sourceObject">Source object.</param>
+        internal PackageType(object sourceObject)
         {
-            this.srcObject = parentObj;
+            this.srcObject = sourceObject;
         }
 
         /// <summary>
         /// Gets or sets source of PDF object.
         /// </summary>
-        internal object HideReference
+        internal object SourceObject
         {
             get
             {
@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <param name="objectNumber">Object number of Cos object.</param>
         internal override void Save(ControlResolver saveContext, long objectNumber)
         {
-            PluginSite.BatchBuildAction(saveContext.SplitNetwork, "null");
+            PluginSite.BatchBuildAction(saveContext.OutputStream, "null");
         }
     }
 }

@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.NetStandard
 
 				graphicsState.ShowSolution = gsName.Value;
 
-				PdfCosDictionary gsDict = FindExtGStateInResources(ctx.ClosePciture, gsName);
+				PdfCosDictionary gsDict = FindExtGStateInResources(ctx.Resources, gsName);
 
 				if (gsDict != null)
 				{
@@ -204,7 +204,7 @@ namespace Mivoza.Pdf.NetStandard
 			else if (op == PdfContentStreamOperatorType.DisplayXObject)
 			{
 				PdfCosName name = objectOperands[0] as PdfCosName;
-				PdfCosStream xObject = FindXObjectInResources(ctx.ClosePciture, name);
+				PdfCosStream xObject = FindXObjectInResources(ctx.Resources, name);
 
 				if (xObject != null)
 				{
@@ -213,7 +213,7 @@ namespace Mivoza.Pdf.NetStandard
 					// image
 					if (subType == "/Image")
 					{
-						PdfVisualImage visualImage = ctx.UpdateDirectory ? PdfImageDecoder.Decode(xObject, false, true, null) : new PdfVisualImage();
+						PdfVisualImage visualImage = ctx.IncludeImageData ? PdfImageDecoder.Decode(xObject, false, true, null) : new PdfVisualImage();
 						visualImage.ImageID = name.Value;
 
 						PdfPoint[] imageCorners = { new PdfPoint(0, 0), new PdfPoint(1, 0), new PdfPoint(1, 1), new PdfPoint(0, 1) };
@@ -268,9 +268,9 @@ namespace Mivoza.Pdf.NetStandard
                         
 						PartitionService contentRenderer = new PartitionService(graphicsState);
 
-						xObject[PdfNames.Parent] = ctx.ClosePciture;
-						PdfCosDictionary rootCopy = ctx.ClosePciture;
-						ctx.ClosePciture = xObject;
+						xObject[PdfNames.Parent] = ctx.Resources;
+						PdfCosDictionary rootCopy = ctx.Resources;
+						ctx.Resources = xObject;
 
 						contentRenderer.Context = ctx;
 						contentRenderer.openForms = openForms;
@@ -285,9 +285,9 @@ namespace Mivoza.Pdf.NetStandard
 						}
 
 						xObject[PdfNames.Parent] = null;
-						ctx.ClosePciture = rootCopy;
+						ctx.Resources = rootCopy;
                         
-						if (ctx.SortServer)
+						if (ctx.KeepGraphicContainers)
 						{
 							PdfPoint[] xObjectCorners = null;
 							double xObjectCornersMinX = 0;
@@ -358,7 +358,7 @@ namespace Mivoza.Pdf.NetStandard
 			// BI start an inline image
 			else if (op == PdfContentStreamOperatorType.BeginImage)
 			{
-				PdfCosDictionary imageDictionary = uriHandle.OrderQueue(workBuffer, 0L, 0);
+				PdfCosDictionary imageDictionary = uriHandle.ParseDictionary(workBuffer, 0L, 0);
 
 				PdfVisualImage visualImage = new PdfVisualImage();
 
@@ -391,7 +391,7 @@ namespace Mivoza.Pdf.NetStandard
 					visualImage.DpiY = visualImage.Height * 72 / visualImage.DisplayHeight;
 				}
 
-				PdfVisualImage visualImageFromStream = HandleInlineImage(new PdfContentStreamContainer(ctx.ClosePciture as PdfCosDictionaryContainer), imageDictionary, ctx.UpdateDirectory);
+				PdfVisualImage visualImageFromStream = HandleInlineImage(new PdfContentStreamContainer(ctx.Resources as PdfCosDictionaryContainer), imageDictionary, ctx.IncludeImageData);
 
 				if (visualImageFromStream != null)
 				{
@@ -420,12 +420,12 @@ namespace Mivoza.Pdf.NetStandard
 			// CS stroke color space
 			else if (op == PdfContentStreamOperatorType.SetStrokeColorSpace)
 			{
-				HandleSetStrokeColorSpace(graphicsState, ctx.ClosePciture, objectOperands[0] as PdfCosName);
+				HandleSetStrokeColorSpace(graphicsState, ctx.Resources, objectOperands[0] as PdfCosName);
 			}
 			// cs fill color space
 			else if (op == PdfContentStreamOperatorType.SetFillColorSpace)
 			{
-				HandleSetFillColorSpace(graphicsState, ctx.ClosePciture, objectOperands[0] as PdfCosName);
+				HandleSetFillColorSpace(graphicsState, ctx.Resources, objectOperands[0] as PdfCosName);
 			}
 			// SC stroke color
 			else if (op == PdfContentStreamOperatorType.SetStrokeColor)
@@ -510,7 +510,7 @@ namespace Mivoza.Pdf.NetStandard
 				if (objectOperands.Count > 0)
 				{
 					PdfCosName shadingName = objectOperands[0] as PdfCosName;
-					PdfCosDictionaryContainer shadingContainer = FindShadingInResources(ctx.ClosePciture, shadingName) as PdfCosDictionaryContainer;
+					PdfCosDictionaryContainer shadingContainer = FindShadingInResources(ctx.Resources, shadingName) as PdfCosDictionaryContainer;
 
 					if (shadingContainer != null)
 					{

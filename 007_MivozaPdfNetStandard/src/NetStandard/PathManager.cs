@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary>
 		/// Gets the media clip dictionary.
 		/// </summary>
-		internal PdfCosDictionary EditStore
+		internal PdfCosDictionary Dictionary
 		{
 			get { return this.dictionary; }
 		}
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary>
 		/// Gets or sets the file specification of the media data (/D).
 		/// </summary>
-		internal ComponentContext LoadWindow
+		internal ComponentContext FileSpecification
 		{
 			get
 			{
@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary>
 		/// Gets or sets the MIME content type of the media (/CT).
 		/// </summary>
-		internal string ExtractAddin
+		internal string ContentType
 		{
 			get
 			{
@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary>
 		/// Gets or sets the media clip name (/N).
 		/// </summary>
-		internal string BatchBuildAction
+		internal string Name
 		{
 			get
 			{

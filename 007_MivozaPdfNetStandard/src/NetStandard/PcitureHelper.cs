@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.NetStandard {
             this.widths = new int[256];
         }
 
-        internal int[] NavigateImage
+        internal int[] Widths
         {
             get { return this.widths; }
             set { this.widths = value; }

@@ -122,46 +122,46 @@ namespace Mivoza.Pdf.NetStandard
             }
 
             // save
-            saveContext.ClosePciture[this.SortControl] = saveContext.SplitNetwork.Position;
-            PluginSite.OrderQueue(saveContext.SplitNetwork, new long[] { this.SortControl });
-            PluginSite.BatchBuildAction(saveContext.SplitNetwork, "0 obj\n");
+            saveContext.XrefOffsets[this.SortControl] = saveContext.OutputStream.Position;
+            PluginSite.OrderQueue(saveContext.OutputStream, new long[] { this.SortControl });
+            PluginSite.BatchBuildAction(saveContext.OutputStream, "0 obj\n");
 
-            PluginSite.BatchBuildAction(saveContext.SplitNetwork, "<<\n"); // start dictionary
+            PluginSite.BatchBuildAction(saveContext.OutputStream, "<<\n"); // start dictionary
             foreach (KeyValuePair<PdfCosName, PdfCosObject> pair in this.UncheckFunction)
             {
                 PdfCosDictionaryContainer dict = pair.Value as PdfCosDictionaryContainer;
                 if (dict != null)
                 {
-                    PluginSite.BatchBuildAction(saveContext.SplitNetwork, pair.Key.Value + " ");
-                    PluginSite.OrderQueue(saveContext.SplitNetwork, new long[] { dict.SortControl });
-                    PluginSite.BatchBuildAction(saveContext.SplitNetwork, "0 R\n");
+                    PluginSite.BatchBuildAction(saveContext.OutputStream, pair.Key.Value + " ");
+                    PluginSite.OrderQueue(saveContext.OutputStream, new long[] { dict.SortControl });
+                    PluginSite.BatchBuildAction(saveContext.OutputStream, "0 R\n");
                 }
                 else
                 {
-                    PluginSite.BatchBuildAction(saveContext.SplitNetwork, pair.Key.Value + " ");
+                    PluginSite.BatchBuildAction(saveContext.OutputStream, pair.Key.Value + " ");
 
                     if (pair.Key.Equals(PdfNames.ByteRange))
                     {
-                        this.byteRangeOffset = saveContext.SplitNetwork.Position;
+                        this.byteRangeOffset = saveContext.OutputStream.Position;
                     }
 
                     if (pair.Key.Equals(PdfNames.Contents))
                     {
-                        this.contentsOffset = saveContext.SplitNetwork.Position;
+                        this.contentsOffset = saveContext.OutputStream.Position;
                     }
 
                     pair.Value.Save(saveContext, objectNumber);
 
                     if (pair.Key.Equals(PdfNames.Contents))
                     {
-                        this.contentsEndOffset = saveContext.SplitNetwork.Position;
+                        this.contentsEndOffset = saveContext.OutputStream.Position;
                     }
                 }
             }
 
-            PluginSite.BatchBuildAction(saveContext.SplitNetwork, ">>"); // end dictionary
+            PluginSite.BatchBuildAction(saveContext.OutputStream, ">>"); // end dictionary
 
-            PluginSite.BatchBuildAction(saveContext.SplitNetwork, "\nendobj\r\n");
+            PluginSite.BatchBuildAction(saveContext.OutputStream, "\nendobj\r\n");
         }
     }
 }

@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.NetStandard
       else if (op == PdfContentStreamOperatorType.BeginImage)
       {
         // beging image operator block - BI - EI
-        PdfCosDictionary imageDict = uriHandle.OrderQueue(workBuffer, 0, 0);
+        PdfCosDictionary imageDict = uriHandle.ParseDictionary(workBuffer, 0, 0);
 
         PdfVisualImage image = new PdfVisualImage();
         image.ImageID = null;
@@ -182,9 +182,9 @@ namespace Mivoza.Pdf.NetStandard
         if (image.DisplayHeight != 0)
           image.DpiY = image.Height * 72.0 / image.DisplayHeight;
         
-        if (uriHandle.BatchBuildAction.ReadByte() == '\r' && uriHandle.BatchBuildAction.Peek() == '\n')
+        if (uriHandle.Stream.ReadByte() == '\r' && uriHandle.Stream.Peek() == '\n')
         {
-          int p = uriHandle.BatchBuildAction.ReadByte();
+          int p = uriHandle.Stream.ReadByte();
         }
 
         PdfVisualImage inlineImage = HandleInlineImage(new PdfContentStreamContainer(context as PdfCosDictionaryContainer), imageDict, includeInlineImages);

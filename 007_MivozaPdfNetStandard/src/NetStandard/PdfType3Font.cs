@@ -33,25 +33,25 @@ namespace Mivoza.Pdf.NetStandard
             }
             int[] widths = ReadWidths(reader, (long)header.timerHeader, header.messageHandle, header.windowCount);
             ToolboxScope metrics = new ToolboxScope();
-            metrics.CheckPartition = fontName;
-            metrics.OrderPartition = ((header.sessionSet & 1) != 1 && header.addressCache != header.childVersion) ? false : true;
-            metrics.BuildBookmark = header.dataAvailable;
-            metrics.DeployEditor = extendedMetrics.colorLength;
-            metrics.CleanSolution = extendedMetrics.windowEnabled;
-            metrics.AllocateClient = new double[4] { metrics.OrderPartition ? -20 : -100, -(extendedMetrics.windowEnabled + 5), header.childVersion + 10, header.dataAvailable + 5 };
-            metrics.ClearDirectory = extendedMetrics.propStoreInitialized / 10f;
-            metrics.ShowControl = 80d;
+            metrics.FontName = fontName;
+            metrics.IsFixedPitch = ((header.sessionSet & 1) != 1 && header.addressCache != header.childVersion) ? false : true;
+            metrics.Ascender = header.dataAvailable;
+            metrics.CapHeight = extendedMetrics.colorLength;
+            metrics.Descender = extendedMetrics.windowEnabled;
+            metrics.FontBBox = new double[4] { metrics.IsFixedPitch ? -20 : -100, -(extendedMetrics.windowEnabled + 5), header.childVersion + 10, header.dataAvailable + 5 };
+            metrics.ItalicAngle = extendedMetrics.propStoreInitialized / 10f;
+            metrics.StdVW = 80d;
             metrics.DisposeEditor = extendedMetrics.filterDisposed;
             metrics.FindProcess = header.messageHandle;
             metrics.ClearContext = header.windowCount;
             double spaceWidth = 0d;
             for (int code = header.messageHandle; code <= header.windowCount; code++)
             {
-                metrics.GenerateDisk[code] = widths[code - header.messageHandle];
+                metrics.CharWidths[code] = widths[code - header.messageHandle];
                 if (code == 32)
                     spaceWidth = widths[code - header.messageHandle];
             }
-            metrics.UpdateFile = spaceWidth;
+            metrics.SpaceWidth = spaceWidth;
             return metrics;
         }
 
@@ -59,70 +59,70 @@ namespace Mivoza.Pdf.NetStandard
         {
             return new ActivatorLayout()
             {
-                propStoreID = reader.BatchBuildAction(),
-                keywordsList = reader.LoadWindow(),
-                colorLength = reader.JoinQueue(60),
-                filterDisposed = reader.BatchBuildAction(),
-                childData = reader.BatchBuildAction(),
-                windowEnabled = reader.BatchBuildAction(),
-                propStoreInitialized = reader.BatchBuildAction(),
-                dataAvailable = reader.BatchBuildAction(),
-                childAddress = reader.BatchBuildAction(),
-                managerLength = reader.BatchBuildAction(),
-                nextValues = (byte)reader.ReduceGroup(),
-                nextVersion = (byte)reader.ReduceGroup(),
-                containerCollection = (byte)reader.ReduceGroup(),
-                currentReason = reader.BatchBuildAction(),
-                keywords = (byte)reader.ReduceGroup(),
-                urlHandle = reader.BatchBuildAction(),
-                captionPosition = reader.BatchBuildAction(),
-                sessionSet = (byte)reader.ReduceGroup(),
-                addressCache = reader.BatchBuildAction(),
-                childVersion = reader.BatchBuildAction(),
-                messageHandle = (byte)reader.ReduceGroup(),
-                windowCount = (byte)reader.ReduceGroup(),
-                valuesLength = (byte)reader.ReduceGroup(),
-                versionSet = (byte)reader.ReduceGroup(),
-                reasonInitialized = reader.BatchBuildAction(),
-                lastWrapper = reader.LoadWindow(),
-                outputMap = reader.LoadWindow(),
-                idCount = reader.LoadWindow(),
-                uriHandle = reader.LoadWindow(),
-                url = reader.BatchBuildAction(),
-                keywordsCollection = reader.LoadWindow(),
-                timerHeader = reader.LoadWindow(),
-                reasonToken = reader.LoadWindow(),
-                userDataInitialized = reader.LoadWindow(),
-                logCount = reader.LoadWindow(),
-                keywordsHeader = reader.LoadWindow()
+                propStoreID = reader.ReadUInt16(),
+                keywordsList = reader.ReadUInt32(),
+                colorLength = reader.ReadBytes(60),
+                filterDisposed = reader.ReadUInt16(),
+                childData = reader.ReadUInt16(),
+                windowEnabled = reader.ReadUInt16(),
+                propStoreInitialized = reader.ReadUInt16(),
+                dataAvailable = reader.ReadUInt16(),
+                childAddress = reader.ReadUInt16(),
+                managerLength = reader.ReadUInt16(),
+                nextValues = (byte)reader.ReadByte(),
+                nextVersion = (byte)reader.ReadByte(),
+                containerCollection = (byte)reader.ReadByte(),
+                currentReason = reader.ReadUInt16(),
+                keywords = (byte)reader.ReadByte(),
+                urlHandle = reader.ReadUInt16(),
+                captionPosition = reader.ReadUInt16(),
+                sessionSet = (byte)reader.ReadByte(),
+                addressCache = reader.ReadUInt16(),
+                childVersion = reader.ReadUInt16(),
+                messageHandle = (byte)reader.ReadByte(),
+                windowCount = (byte)reader.ReadByte(),
+                valuesLength = (byte)reader.ReadByte(),
+                versionSet = (byte)reader.ReadByte(),
+                reasonInitialized = reader.ReadUInt16(),
+                lastWrapper = reader.ReadUInt32(),
+                outputMap = reader.ReadUInt32(),
+                idCount = reader.ReadUInt32(),
+                uriHandle = reader.ReadUInt32(),
+                url = reader.ReadUInt16(),
+                keywordsCollection = reader.ReadUInt32(),
+                timerHeader = reader.ReadUInt32(),
+                reasonToken = reader.ReadUInt32(),
+                userDataInitialized = reader.ReadUInt32(),
+                logCount = reader.ReadUInt32(),
+                keywordsHeader = reader.ReadUInt32()
             };
         }
 
         private ActivityLoader ReadExtendedMetrics(StreamOptions reader, long offset)
         {
-            reader.OrderQueue.Seek(offset, SeekOrigin.Begin);
+            reader.BaseStream.Seek(offset, SeekOrigin.Begin);
             return new ActivityLoader()
             {
-                propStoreID = reader.BatchBuildAction(),
-                keywordsList = reader.JoinQueue(12),
-                colorLength = reader.BatchBuildAction(),
-                filterDisposed = reader.BatchBuildAction(),
-                childData = reader.BatchBuildAction(),
-                windowEnabled = reader.BatchBuildAction(),
-                propStoreInitialized = reader.EditStore(),
-                dataAvailable = reader.EditStore(),
-                childAddress = reader.EditStore(),
-                managerLength = reader.EditStore(),
-                nextValues = reader.EditStore(),
-                nextVersion = reader.EditStore(),
-                containerCollection = reader.EditStore()
+                propStoreID = reader.ReadUInt16(),
+                keywordsList = reader.ReadBytes(12),
+                colorLength = reader.ReadUInt16(),
+                filterDisposed = reader.ReadUInt16(),
+                childData = reader.ReadUInt16(),
+                windowEnabled = reader.ReadUInt16(),
+                propStoreInitialized = reader.ReadInt16(),
+                dataAvailable = reader.ReadInt16(),
+                childAddress = reader.ReadInt16(),
+                managerLength = reader.ReadInt16(),
+                nextValues = reader.ReadInt16(),
+                nextVersion = reader.ReadInt16(),
+                containerCollection = reader.ReadInt16()
             };
         }
 
         private string ReadFontName(StreamOptions reader, long offset)
         {
-            reader.OrderQueue.Seek(offset, SeekOrigin.Begin);
-            byte[] nameBytes = reader.JoinQueue(256);
+            reader.BaseStream.Seek(offset, SeekOrigin.Begin);
+            byte[] nameBytes = reader.ReadBytes(256);
             int length = 0;
             for (; length < 256; length++)
             {
@@ -135,10 +135,10 @@ namespace Mivoza.Pdf.NetStandard
         private int[] ReadWidths(StreamOptions reader, long offset, byte firstChar, byte lastChar)
         {
             int[] widths = new int[(lastChar - firstChar) + 1];
-            reader.OrderQueue.Seek(offset, SeekOrigin.Begin);
+            reader.BaseStream.Seek(offset, SeekOrigin.Begin);
             for (int i = 0; i < widths.Length; i++)
             {
-                widths[i] = reader.BatchBuildAction();
+                widths[i] = reader.ReadUInt16();
             }
             return widths;
         }

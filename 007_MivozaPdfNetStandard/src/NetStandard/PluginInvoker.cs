@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.NetStandard
                 smask[PdfNames.Filter] = PdfNames.FlateDecode;
                 smask[PdfNames.Subtype] = PdfNames.Image;
                 smask[PdfNames.ColorSpace] = PdfNames.DeviceGray;
-                smask.InternalStream = LineType.OrderQueue(_smaskStream);
+                smask.InternalStream = LineType.FlateEncode(_smaskStream);
                 smask[PdfNames.Length] = new PdfCosNumber(smask.Stream.Length);
 
                 image[PdfNames.SMask] = smask;
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.NetStandard
                     index++;
                 }
 
-                smask.InternalStream = LineType.OrderQueue(stream);
+                smask.InternalStream = LineType.FlateEncode(stream);
                 smask[PdfNames.Length] = new PdfCosNumber(smask.Stream.Length);
             }
         }

@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Decodes the input to rows of pixels.
         /// </summary>
-        internal void ChangeNetwork(Stream input, Stream output)
+        internal void Decode(Stream input, Stream output)
         {
             BitReader reader = new BitReader(input);
             bool[] reference = new bool[this.columns];

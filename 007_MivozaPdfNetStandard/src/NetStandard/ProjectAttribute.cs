@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Gets or sets the object number.
         /// </summary>
-        public long SortControl
+        public long ObjectNumber
         {
             get { return this.objectNumber; }
             set { this.objectNumber = value; }
@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Gets or sets the generation number.
         /// </summary>
-        public int ProcessImage
+        public int GenerationNumber
         {
             get { return this.generationNumber; }
             set { this.generationNumber = value; }
@@ -55,8 +55,8 @@ namespace Mivoza.Pdf.NetStandard
 
         internal override void Save(ControlResolver saveContext, long objectNumber)
         {
-            PluginSite.OrderQueue(saveContext.SplitNetwork, new long[] { this.objectNumber, this.generationNumber });
-            PluginSite.BatchBuildAction(saveContext.SplitNetwork, "R");
+            PluginSite.OrderQueue(saveContext.OutputStream, new long[] { this.objectNumber, this.generationNumber });
+            PluginSite.BatchBuildAction(saveContext.OutputStream, "R");
         }
 
         protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)
@@ -65,8 +65,8 @@ namespace Mivoza.Pdf.NetStandard
 
             if (typedObjectToMatch == null) return false;
 
-            return (typedObjectToMatch.SortControl == this.SortControl)
-                && (typedObjectToMatch.ProcessImage == this.ProcessImage);
+            return (typedObjectToMatch.ObjectNumber == this.ObjectNumber)
+                && (typedObjectToMatch.GenerationNumber == this.GenerationNumber);
         }
     }
 }

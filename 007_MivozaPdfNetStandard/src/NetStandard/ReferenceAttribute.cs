@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.NetStandard
 					}
 
 					this.m_securityHandler = PdfStandardSecurityHandler.CreateSecurityHandler(encryptionDictionary, fileTrailerID, userPassword);
-					this.m_parser.LoadWindow = this.m_securityHandler;
+					this.m_parser.SecurityHandler = this.m_securityHandler;
 				}
 			}
 		}
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.NetStandard
 			this.m_catalog.ViewTextFile = catalog.ViewTextFile;
 			this.m_catalog.OriginalObjectNumber = catalog.ViewTextFile;
 			// save deep parsed catalog in object table
-			this.m_objectsTable[catalog.ViewTextFile].OrderQueue = this.m_catalog;
+			this.m_objectsTable[catalog.ViewTextFile].CosObject = this.m_catalog;
 		}
 
 		internal void LoadOCProperties()
@@ -229,8 +229,8 @@ namespace Mivoza.Pdf.NetStandard
             if (pagesObject.Type == PdfCosObjectType.Dictionary)
             {
                 pages = new PdfCosDictionaryContainer(pagesObject as PdfCosDictionary);
-                pages.ViewTextFile = pagesRef.SortControl;
-                pages.OriginalObjectNumber = pagesRef.SortControl;
+                pages.ViewTextFile = pagesRef.ObjectNumber;
+                pages.OriginalObjectNumber = pagesRef.ObjectNumber;
             }
             else
             {
@@ -478,17 +478,17 @@ namespace Mivoza.Pdf.NetStandard
 			{
 				if (this.m_objectsTable[i] != null)
 				{
-					if (this.m_objectsTable[i].OrderQueue == null)
+					if (this.m_objectsTable[i].CosObject == null)
 					{
-						switch (this.m_objectsTable[i].ReduceGroup)
+						switch (this.m_objectsTable[i].ObjectType)
 						{
 							case 'n': //inUse
 								{
-									long pos = this.m_syntaxParser.Seek((long)this.m_objectsTable[i].ExtractAddin, SeekOrigin.Begin);
+									long pos = this.m_syntaxParser.Seek((long)this.m_objectsTable[i].Position, SeekOrigin.Begin);
 
-									this.m_objectsTable[i].OrderQueue = this.m_parser.BuildIcon(this.m_buffer);
+									this.m_objectsTable[i].CosObject = this.m_parser.ParseIndirectObject(this.m_buffer);
 
-									if (this.m_objectsTable[i].OrderQueue is PdfCosStream stream && stream.Disconnect > 0)
+									if (this.m_objectsTable[i].CosObject is PdfCosStream stream && stream.Disconnect > 0)
 									{
                                         // do not read the same stream twice
                                         if (stream.InternalStream == null)
@@ -505,7 +505,7 @@ namespace Mivoza.Pdf.NetStandard
                                                 }
 
                                                 long posAfterParse = this.m_syntaxParser.Seek(stream.Disconnect, SeekOrigin.Begin);
-                                                stream.InternalStream = this.m_parser.ClosePciture((int)length.Value, (int)stream.ViewTextFile, (int)stream.ProcessImage, PdfStandardSecurityHandler.ForStream(this.m_securityHandler, stream), this.m_buffer);
+                                                stream.InternalStream = this.m_parser.ReadStreamData((int)length.Value, (int)stream.ViewTextFile, (int)stream.ProcessImage, PdfStandardSecurityHandler.ForStream(this.m_securityHandler, stream), this.m_buffer);
                                             }
                                         }
                                     }
@@ -513,14 +513,14 @@ namespace Mivoza.Pdf.NetStandard
 								break;
 							case 'o': //packed in object stream
 								{
-									ProjectAttribute objStmRef = new ProjectAttribute((int)this.m_objectsTable[i].ExtractAddin, 0);
+									ProjectAttribute objStmRef = new ProjectAttribute((int)this.m_objectsTable[i].Position, 0);
 									// parse all objects
 									PdfCosStream objectStream = this.LoadObject(objStmRef, this.m_securityHandler) as PdfCosStream;
 									this.LoadObjectStream(objectStream, i);
 								}
 								break;
 							case 'f': //free, set to null object
-								this.m_objectsTable[i].OrderQueue = PdfCosNull.OpenActivity;
+								this.m_objectsTable[i].CosObject = PdfCosNull.OpenActivity;
 								break;
 						}
 					}
@@ -742,12 +742,12 @@ namespace Mivoza.Pdf.NetStandard
 						{
 							// IMPORTANT: this is issue in MS Word generated PDF
 							ProjectAttribute refContents = contents as ProjectAttribute;
-							long objNumber = refContents.SortControl;
+							long objNumber = refContents.ObjectNumber;
 							contents = this.LoadObject(refContents, this.m_securityHandler);
 							if (contents.Type == PdfCosObjectType.Cos)
 							{
 								// reset parsed flag on xref table and store refrence
-								this.m_objectsTable[objNumber].OrderQueue = null;
+								this.m_objectsTable[objNumber].CosObject = null;
 								PdfCosArray contentsArray = new PdfCosArray();
 								contentsArray.Add(refContents);
                                 pageDict[PdfNames.Contents] = contentsArray;
@@ -889,14 +889,14 @@ namespace Mivoza.Pdf.NetStandard
 					while (parentRef != null)
 					{
 						// parent is necessary then object must be in table
-						ToolboxEditor containerTableElement = this.m_objectsTable[parentRef.SortControl];
+						ToolboxEditor containerTableElement = this.m_objectsTable[parentRef.ObjectNumber];
 						if (containerTableElement == null)
 						{
 							break;
 						}
 
 						// element may not be pre-loaded
-						if (!(containerTableElement.OrderQueue is PdfCosDictionary parentDict))
+						if (!(containerTableElement.CosObject is PdfCosDictionary parentDict))
 						{
 							break;
 						}
@@ -920,7 +920,7 @@ namespace Mivoza.Pdf.NetStandard
 							ProjectAttribute lazyRef = parent[entryName] as ProjectAttribute;
 							if (lazyRef != null)
 							{
-								ToolboxEditor containerTableElement = this.m_objectsTable[lazyRef.SortControl];
+								ToolboxEditor containerTableElement = this.m_objectsTable[lazyRef.ObjectNumber];
 								if (containerTableElement == null)
 								{
 									// very odd, but try to workaround and break;
@@ -928,12 +928,12 @@ namespace Mivoza.Pdf.NetStandard
 								}
 
 								// Have seen some pages with lazily loaded array of 4 int.
-								if (containerTableElement.OrderQueue == null)
+								if (containerTableElement.CosObject == null)
 								{
-									containerTableElement.OrderQueue = this.LoadObject(lazyRef, this.m_securityHandler) as PdfCosArray;
+									containerTableElement.CosObject = this.LoadObject(lazyRef, this.m_securityHandler) as PdfCosArray;
 								}
 
-								mediaBox = containerTableElement.OrderQueue as PdfCosArray;
+								mediaBox = containerTableElement.CosObject as PdfCosArray;
 							}
 						}
 
@@ -970,14 +970,14 @@ namespace Mivoza.Pdf.NetStandard
 					while (parentRef != null)
 					{
 						// parent is necessary then object must be in table
-						ToolboxEditor containerTableElement = this.m_objectsTable[parentRef.SortControl];
+						ToolboxEditor containerTableElement = this.m_objectsTable[parentRef.ObjectNumber];
 						if (containerTableElement == null)
 						{
 							break;
 						}
 
 						// element may not be pre-loaded
-						if (!(containerTableElement.OrderQueue is PdfCosDictionary parentDict))
+						if (!(containerTableElement.CosObject is PdfCosDictionary parentDict))
 						{
 							break;
 						}
@@ -1114,10 +1114,10 @@ namespace Mivoza.Pdf.NetStandard
 						res = true;
 						for (int i = 0; i < this.m_objectsTable.Length; i++)
 						{
-							if (this.m_objectsTable[i] != null && this.m_objectsTable[i].ReduceGroup == 'n')
+							if (this.m_objectsTable[i] != null && this.m_objectsTable[i].ObjectType == 'n')
 							{
-								if (this.m_objectsTable[i].ExtractAddin >= 0
-									&& this.m_objectsTable[i].ExtractAddin < this.m_syntaxParser.Length)
+								if (this.m_objectsTable[i].Position >= 0
+									&& this.m_objectsTable[i].Position < this.m_syntaxParser.Length)
 								{
 									continue;
 								}
@@ -1292,7 +1292,7 @@ namespace Mivoza.Pdf.NetStandard
 			byte[] xrefToken = { (byte)'x', (byte)'r', (byte)'e', (byte)'f' };
 
 			// skip "xref" token
-			int bufferedBytes = this.m_syntaxParser.RebuildGroup(parsingBuffer);
+			int bufferedBytes = this.m_syntaxParser.ReadLine(parsingBuffer);
 
 			// it should start with xref token, otherwise it is error
 			if (StubType.UncheckDeployment(parsingBuffer, 0, xrefToken) == -1)
@@ -1306,7 +1306,7 @@ namespace Mivoza.Pdf.NetStandard
 			// parse object number and number of obects in section
 			while (true)
 			{
-				this.m_parser.ExtractAddin.SkipWhitespace();
+				this.m_parser.Lexer.SkipWhitespace();
 				int nextByte = this.m_syntaxParser.Peek();
 				if (nextByte < '0' || nextByte > '9')
 				{
@@ -1314,7 +1314,7 @@ namespace Mivoza.Pdf.NetStandard
 				}
 
 				// get first object number
-				bytesRead = this.m_parser.ExtractAddin.ReadToken(parsingBuffer, out result);
+				bytesRead = this.m_parser.Lexer.ReadToken(parsingBuffer, out result);
 
 				if (result != DatabaseTree.propStoreID)
 				{
@@ -1324,7 +1324,7 @@ namespace Mivoza.Pdf.NetStandard
 				int firstObjectNumber = (int)ProjectTable.BatchBuildAction(parsingBuffer, 0, bytesRead);
 
 				// read number of objects in section
-				bytesRead = this.m_parser.ExtractAddin.ReadToken(parsingBuffer, out result);
+				bytesRead = this.m_parser.Lexer.ReadToken(parsingBuffer, out result);
 
 				if (result != DatabaseTree.propStoreID)
 				{
@@ -1340,7 +1340,7 @@ namespace Mivoza.Pdf.NetStandard
 				for (int i = firstObjectNumber; i < firstObjectNumber + numObjects; i++)
 				{
 					// get object offset
-					bytesRead = this.m_parser.ExtractAddin.ReadToken(parsingBuffer, out result);
+					bytesRead = this.m_parser.Lexer.ReadToken(parsingBuffer, out result);
 
 					if (result != DatabaseTree.propStoreID)
 					{
@@ -1350,7 +1350,7 @@ namespace Mivoza.Pdf.NetStandard
 					long objOffset = (long)ProjectTable.BatchBuildAction(parsingBuffer, 0, bytesRead);
 
 					// read generation number
-					bytesRead = this.m_parser.ExtractAddin.ReadToken(parsingBuffer, out result);
+					bytesRead = this.m_parser.Lexer.ReadToken(parsingBuffer, out result);
 
 					if (result != DatabaseTree.propStoreID)
 					{
@@ -1360,7 +1360,7 @@ namespace Mivoza.Pdf.NetStandard
 					int objGeneration = (int)ProjectTable.BatchBuildAction(parsingBuffer, 0, bytesRead);
 
 					// read type letter
-					bytesRead = this.m_parser.ExtractAddin.ReadToken(parsingBuffer, out result);
+					bytesRead = this.m_parser.Lexer.ReadToken(parsingBuffer, out result);
 					char type = (char)parsingBuffer[0];
 
 					if (objOffset == 0 && objGeneration == 65535 && type == 'f' && i == 1)
@@ -1380,21 +1380,21 @@ namespace Mivoza.Pdf.NetStandard
 			// parse trailer
 
 			// should be "trailer" token
-			bytesRead = this.m_parser.ExtractAddin.ReadToken(parsingBuffer, out result);
+			bytesRead = this.m_parser.Lexer.ReadToken(parsingBuffer, out result);
 
 			if (result != DatabaseTree.windowEnabled)
 			{
 				return false;
 			}
 
-			bytesRead = this.m_parser.ExtractAddin.ReadToken(parsingBuffer, out result);
+			bytesRead = this.m_parser.Lexer.ReadToken(parsingBuffer, out result);
 
 			if (result != DatabaseTree.captionPosition)
 			{
 				return false;
 			}
 
-			PdfCosDictionary trailer = this.m_parser.OrderQueue(parsingBuffer, 0L, 0);
+			PdfCosDictionary trailer = this.m_parser.ParseDictionary(parsingBuffer, 0L, 0);
 
 			if (trailer == null)
 			{
@@ -1411,7 +1411,7 @@ namespace Mivoza.Pdf.NetStandard
 		internal bool ReadXRefStream(byte[] parsingBuffer)
 		{
 			bool res = false;
-			PdfCosStream xrefStream = this.m_parser.BuildIcon(parsingBuffer) as PdfCosStream;
+			PdfCosStream xrefStream = this.m_parser.ParseIndirectObject(parsingBuffer) as PdfCosStream;
 
 			if (xrefStream != null)
 			{
@@ -1516,22 +1516,22 @@ namespace Mivoza.Pdf.NetStandard
 		internal PdfCosObject LoadObject(ProjectAttribute objRef, PdfSecurityHandler encProvider)
 		{
 			PdfCosObject res = null;
-			long objNumber = objRef.SortControl;
+			long objNumber = objRef.ObjectNumber;
 			if (objNumber > 0 && objNumber < this.m_objectsTable.Length)
 			{
 				ToolboxEditor xrefElement = this.m_objectsTable[objNumber];
 				if (xrefElement != null)
 				{
-					res = xrefElement.OrderQueue;
+					res = xrefElement.CosObject;
 					if (res == null)
 					{
-						char xrefType = xrefElement.ReduceGroup;
+						char xrefType = xrefElement.ObjectType;
 						switch (xrefType)
 						{
 							case 'n': //inUse
 								{
-									long pos = this.m_syntaxParser.Seek(xrefElement.ExtractAddin, SeekOrigin.Begin);
-									res = this.m_parser.BuildIcon(this.m_buffer);
+									long pos = this.m_syntaxParser.Seek(xrefElement.Position, SeekOrigin.Begin);
+									res = this.m_parser.ParseIndirectObject(this.m_buffer);
 
 									// for streams read whole stream data into memeory and close stream
 									if (res is PdfCosStream stream)
@@ -1546,7 +1546,7 @@ namespace Mivoza.Pdf.NetStandard
                                                     if (this.LoadObject(lengthRef, encProvider) is PdfCosNumber length)
                                                     {
                                                         long endOfFileGoToXRef = this.m_syntaxParser.Seek(stream.Disconnect, SeekOrigin.Begin);
-                                                        stream.InternalStream = this.m_parser.ClosePciture((int)length.Value, (int)stream.ViewTextFile, (int)stream.ProcessImage, PdfStandardSecurityHandler.ForStream(encProvider, stream), this.m_buffer);
+                                                        stream.InternalStream = this.m_parser.ReadStreamData((int)length.Value, (int)stream.ViewTextFile, (int)stream.ProcessImage, PdfStandardSecurityHandler.ForStream(encProvider, stream), this.m_buffer);
                                                     }
                                                 }
                                             }
@@ -1558,13 +1558,13 @@ namespace Mivoza.Pdf.NetStandard
 
 							case 'o': //packed in object stream
 								{
-									ProjectAttribute objStmRef = new ProjectAttribute((int)xrefElement.ExtractAddin, 0);
+									ProjectAttribute objStmRef = new ProjectAttribute((int)xrefElement.Position, 0);
 
 									// parse all objects
 									PdfCosStream objectStream = this.LoadObject(objStmRef, encProvider) as PdfCosStream;
 									this.LoadObjectStream(objectStream, (int)objNumber);
 
-									res = this.m_objectsTable[objNumber].OrderQueue;
+									res = this.m_objectsTable[objNumber].CosObject;
 
 									// have to convert dictionary type to dictionary container type because it is used in enumeration function to find object by object number
 									if (res is PdfCosDictionary objStmDict)
@@ -1572,7 +1572,7 @@ namespace Mivoza.Pdf.NetStandard
 										PdfCosDictionaryContainer dictContainer = new PdfCosDictionaryContainer(objStmDict);
 										dictContainer.ViewTextFile = objNumber;
 										dictContainer.OriginalObjectNumber = objNumber;
-										this.m_objectsTable[objNumber].OrderQueue = dictContainer;
+										this.m_objectsTable[objNumber].CosObject = dictContainer;
 										res = dictContainer;
 									}
 
@@ -1584,7 +1584,7 @@ namespace Mivoza.Pdf.NetStandard
 								break;
 						}
 
-						xrefElement.OrderQueue = res;
+						xrefElement.CosObject = res;
 					}
 				}
 			}
@@ -1606,14 +1606,14 @@ namespace Mivoza.Pdf.NetStandard
 			DatabaseTree res = DatabaseTree.propStoreID;
 			for (int i = 0; i < n; i++)
 			{
-				int num = p.ExtractAddin.ReadToken(this.m_buffer, out res);
+				int num = p.Lexer.ReadToken(this.m_buffer, out res);
 
 				if (res == DatabaseTree.propStoreID)
 				{
 					objNumbers[i] = (int)ProjectTable.BatchBuildAction(this.m_buffer, 0, num);
 				}
 
-				num = p.ExtractAddin.ReadToken(this.m_buffer, out res);
+				num = p.Lexer.ReadToken(this.m_buffer, out res);
 
 				if (res == DatabaseTree.propStoreID)
 				{
@@ -1631,14 +1631,14 @@ namespace Mivoza.Pdf.NetStandard
 				}
 
 				posAfterParse = s.Seek(firstObjLength + offsets[i], SeekOrigin.Begin);
-				PdfCosObject obj = p.SplitNetwork(this.m_buffer, objNumbers[i]);
+				PdfCosObject obj = p.ParseObject(this.m_buffer, objNumbers[i]);
 
-				if (this.m_objectsTable[objNumbers[i]].ReduceGroup == 'o')
+				if (this.m_objectsTable[objNumbers[i]].ObjectType == 'o')
 				{
 					// now store completely loaded object into xref table
-					if (this.m_objectsTable[objNumbers[i]].ExtractAddin == objectStream.ViewTextFile)
+					if (this.m_objectsTable[objNumbers[i]].Position == objectStream.ViewTextFile)
 					{
-						this.m_objectsTable[objNumbers[i]].OrderQueue = obj;
+						this.m_objectsTable[objNumbers[i]].CosObject = obj;
 					}
 				}
 			}
@@ -1651,16 +1651,16 @@ namespace Mivoza.Pdf.NetStandard
 			{
 				if (this.m_objectsTable[i] != null)
 				{
-					if (this.m_objectsTable[i].OrderQueue != null)
+					if (this.m_objectsTable[i].CosObject != null)
 					{
-						switch (this.m_objectsTable[i].OrderQueue.Type)
+						switch (this.m_objectsTable[i].CosObject.Type)
 						{
 							case PdfCosObjectType.Cos:
 							case PdfCosObjectType.Dictionary:
-								this.ResolveDictionaryReferences(this.m_objectsTable[i].OrderQueue as PdfCosDictionary);
+								this.ResolveDictionaryReferences(this.m_objectsTable[i].CosObject as PdfCosDictionary);
 								break;
 							case PdfCosObjectType.Array:
-								this.ResolveArrayReferences(this.m_objectsTable[i].OrderQueue as PdfCosArray);
+								this.ResolveArrayReferences(this.m_objectsTable[i].CosObject as PdfCosArray);
 								break;
 						}
 					}
@@ -1954,7 +1954,7 @@ namespace Mivoza.Pdf.NetStandard
 			do
 			{
 				tokenPosition = this.m_syntaxParser.Position;
-				bytesRead = this.m_parser.ExtractAddin.ReadToken(this.m_buffer, out resultType);
+				bytesRead = this.m_parser.Lexer.ReadToken(this.m_buffer, out resultType);
 				if (resultType == DatabaseTree.propStoreID)
 				{
 					// keep the last two numbers and their positions: "objNumber gen obj"
@@ -2021,7 +2021,7 @@ namespace Mivoza.Pdf.NetStandard
 				if (resultType == DatabaseTree.captionPosition)
 				{
 					// trailer dictionary
-					PdfCosDictionary trailerDict = this.m_parser.OrderQueue(this.m_buffer, 0L, 0);
+					PdfCosDictionary trailerDict = this.m_parser.ParseDictionary(this.m_buffer, 0L, 0);
 
 					if (trailerDict[PdfNames.Encrypt] != null)
 					{
@@ -2095,12 +2095,12 @@ namespace Mivoza.Pdf.NetStandard
 			long streamPos = 0;
 			PdfCosDictionary dict = null;
 
-			int bytesRead = this.m_parser.ExtractAddin.ReadToken(this.m_buffer, out parseResultType);
+			int bytesRead = this.m_parser.Lexer.ReadToken(this.m_buffer, out parseResultType);
 
 			// if it's a dictionary then do your thing
 			if (parseResultType == DatabaseTree.captionPosition)
 			{
-				dict = this.m_parser.OrderQueue(this.m_buffer, 0L, 0);
+				dict = this.m_parser.ParseDictionary(this.m_buffer, 0L, 0);
 				if (dict == null)
 				{
 					throw new PdfInvalidDataException("Cannot parse dictionary.");
@@ -2130,7 +2130,7 @@ namespace Mivoza.Pdf.NetStandard
 
 			while (parseResultType != DatabaseTree.managerLength && parseResultType != DatabaseTree.dataAvailable && parseResultType != DatabaseTree.urlHandle && parseResultType != DatabaseTree.keywords)
 			{
-				bytesRead = this.m_parser.ExtractAddin.ReadToken(this.m_buffer, out parseResultType);
+				bytesRead = this.m_parser.Lexer.ReadToken(this.m_buffer, out parseResultType);
 			}
 
 			// at the end of "stream" keyword after CR and LF bytes.
@@ -2154,7 +2154,7 @@ namespace Mivoza.Pdf.NetStandard
 				{
 					// we have correct length
 					this.m_syntaxParser.Position = streamPos + streamLength;
-					this.m_parser.ExtractAddin.ReadToken(this.m_buffer, out parseResultType);
+					this.m_parser.Lexer.ReadToken(this.m_buffer, out parseResultType);
 
 					// it they don't match then calculate actual length
 					if (parseResultType != DatabaseTree.nextValues)
@@ -2205,9 +2205,9 @@ namespace Mivoza.Pdf.NetStandard
 			// get root dictionary
 			if (this.m_trailers[0][PdfNames.Root] is ProjectAttribute rootRef)
 			{
-				ToolboxEditor xrefResource = this.m_objectsTable[rootRef.SortControl];
+				ToolboxEditor xrefResource = this.m_objectsTable[rootRef.ObjectNumber];
 
-				this.m_catalog = new PluginManager(xrefResource.OrderQueue as PdfCosDictionary);
+				this.m_catalog = new PluginManager(xrefResource.CosObject as PdfCosDictionary);
 			}
 		}
 	}

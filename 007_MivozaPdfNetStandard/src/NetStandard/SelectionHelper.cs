@@ -12,27 +12,27 @@ namespace Mivoza.Pdf.NetStandard
 	{
 		#region fields
 
-		private bool propStoreID;
-		private NodeSet keywordsList;
-		private ClientHelper colorLength;
+		private bool deferData;
+		private NodeSet compressionScheme;
+		private ClientHelper photometric;
 		private int filterDisposed;
-		private StreamOptions childData;
-		private Dictionary<DatabaseScope, AssemblyToken> windowEnabled = null;
-		private uint[] propStoreInitialized, dataAvailable;
-		private List<byte[]> childAddress, managerLength;
-		private byte[] nextValues;
-		private uint[] nextVersion, containerCollection;
+		private StreamOptions reader;
+		private Dictionary<DatabaseScope, AssemblyToken> entries = null;
+		private uint[] stripOffsets, stripByteCounts;
+		private List<byte[]> strips, managerLength;
+		private byte[] palette;
+		private uint[] bitsPerComponent, extraSampleTypes;
 
 		#endregion
 
 		#region constructors
 
-		internal SelectionHelper(StreamOptions propStoreID, bool keywordsList)
+		internal SelectionHelper(StreamOptions reader, bool deferData)
 		{
-			this.childData = propStoreID;
-			this.propStoreID = keywordsList;
-			this.windowEnabled = new Dictionary<DatabaseScope, AssemblyToken>();
-			this.childAddress = new List<byte[]>();
+			this.reader = reader;
+			this.deferData = deferData;
+			this.entries = new Dictionary<DatabaseScope, AssemblyToken>();
+			this.strips = new List<byte[]>();
 			this.managerLength = new List<byte[]>();
 		}
 
@@ -40,11 +40,11 @@ namespace Mivoza.Pdf.NetStandard
 
 		#region properties
 
-		internal Dictionary<DatabaseScope, AssemblyToken> GenerateLine
+		internal Dictionary<DatabaseScope, AssemblyToken> Entries
 		{
 			get
 			{
-				return this.windowEnabled;
+				return this.entries;
 			}
 		}
 
@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			get
 			{
-				return this.childAddress;
+				return this.strips;
 			}
 		}
 
@@ -68,11 +68,11 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			get
 			{
-				return this.nextValues;
+				return this.palette;
 			}
 			set
 			{
-				this.nextValues = value;
+				this.palette = value;
 			}
 		}
 
@@ -80,11 +80,11 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			get
 			{
-				return this.nextVersion;
+				return this.bitsPerComponent;
 			}
 			set
 			{
-				this.nextVersion = value;
+				this.bitsPerComponent = value;
 			}
 		}
 
@@ -92,35 +92,35 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			get
 			{
-				return this.containerCollection;
+				return this.extraSampleTypes;
 			}
 			set
 			{
-				this.containerCollection = value;
+				this.extraSampleTypes = value;
 			}
 		}
 
-		internal int EnablePartition
+		internal int Width
 		{
 			get
 			{
 				int result = -1;
-				if (this.windowEnabled.ContainsKey(DatabaseScope.colorLength))
+				if (this.entries.ContainsKey(DatabaseScope.colorLength))
 				{
-					result = (int)this.windowEnabled[DatabaseScope.colorLength].ReduceGroup;
+					result = (int)this.entries[DatabaseScope.colorLength].Value;
 				}
 				return result;
 			}
 		}
 
-		internal int LoadEmulator
+		internal int Height
 		{
 			get
 			{
 				int result = -1;
-				if (this.windowEnabled.ContainsKey(DatabaseScope.filterDisposed))
+				if (this.entries.ContainsKey(DatabaseScope.filterDisposed))
 				{
-					result = (int)this.windowEnabled[DatabaseScope.filterDisposed].ReduceGroup;
+					result = (int)this.entries[DatabaseScope.filterDisposed].Value;
 				}
 				return result;
 			}
@@ -131,9 +131,9 @@ namespace Mivoza.Pdf.NetStandard
 			get
 			{
 				int result = -1;
-				if (this.windowEnabled.ContainsKey(DatabaseScope.uriToken))
+				if (this.entries.ContainsKey(DatabaseScope.uriToken))
 				{
-					result = (int)this.windowEnabled[DatabaseScope.uriToken].ReduceGroup;
+					result = (int)this.entries[DatabaseScope.uriToken].Value;
 				}
 				return result;
 			}
@@ -144,9 +144,9 @@ namespace Mivoza.Pdf.NetStandard
 			get
 			{
 				int result = -1;
-				if (this.windowEnabled.ContainsKey(DatabaseScope.currentVersion))
+				if (this.entries.ContainsKey(DatabaseScope.currentVersion))
 				{
-					result = (int)this.windowEnabled[DatabaseScope.currentVersion].ReduceGroup;
+					result = (int)this.entries[DatabaseScope.currentVersion].Value;
 				}
 				return result;
 			}
@@ -156,14 +156,14 @@ namespace Mivoza.Pdf.NetStandard
 
 		#region internal methods
 
-		internal void ClearIcon()
+		internal void ReadImageData()
 		{
-			if (this.windowEnabled.ContainsKey(DatabaseScope.colorHeader) && this.windowEnabled.ContainsKey(DatabaseScope.keywordsMap))
+			if (this.entries.ContainsKey(DatabaseScope.colorHeader) && this.entries.ContainsKey(DatabaseScope.keywordsMap))
 			{
 				this.RegisterTreeNode();
 				return;
 			}
-			if (this.windowEnabled.ContainsKey(DatabaseScope.urlHandle) && this.windowEnabled.ContainsKey(DatabaseScope.childVersion))
+			if (this.entries.ContainsKey(DatabaseScope.urlHandle) && this.entries.ContainsKey(DatabaseScope.childVersion))
 			{
 				this.ClearDirectory();
 			}
@@ -171,48 +171,48 @@ namespace Mivoza.Pdf.NetStandard
 
 		internal void RegisterTreeNode()
 		{
-			if (this.windowEnabled.ContainsKey(DatabaseScope.colorHeader) && this.windowEnabled.ContainsKey(DatabaseScope.keywordsMap))
+			if (this.entries.ContainsKey(DatabaseScope.colorHeader) && this.entries.ContainsKey(DatabaseScope.keywordsMap))
 			{
-				AssemblyToken stripOffsets = this.windowEnabled[DatabaseScope.colorHeader];
-				uint[] segmentOffsets = new uint[stripOffsets.OrderQueue];
+				AssemblyToken tileOffsets = this.entries[DatabaseScope.colorHeader];
+				uint[] segmentOffsets = new uint[tileOffsets.Count];
 				if (segmentOffsets.Length == 1)
 				{
-					segmentOffsets[0] = stripOffsets.ReduceGroup;
+					segmentOffsets[0] = tileOffsets.Value;
 				}
 				else
 				{
-					long seekResult = this.childData.OrderQueue.Seek(stripOffsets.ReduceGroup, SeekOrigin.Begin);
+					long seekResult = this.reader.BaseStream.Seek(tileOffsets.Value, SeekOrigin.Begin);
 					for (int i = 0; i < segmentOffsets.Length; i++)
 					{
-						if (stripOffsets.LoadWindow == ActivityCollection.colorLength)
+						if (tileOffsets.FieldType == ActivityCollection.colorLength)
 						{
-							segmentOffsets[i] = this.childData.LoadWindow();
+							segmentOffsets[i] = this.reader.ReadUInt32();
 						}
 						else
 						{
-							segmentOffsets[i] = this.childData.BatchBuildAction();
+							segmentOffsets[i] = this.reader.ReadUInt16();
 						}
 					}
 				}
 
-				AssemblyToken stripByteCounts = this.windowEnabled[DatabaseScope.keywordsMap];
-				uint[] segmentSizes = new uint[stripByteCounts.OrderQueue];
+				AssemblyToken tileByteCounts = this.entries[DatabaseScope.keywordsMap];
+				uint[] segmentSizes = new uint[tileByteCounts.Count];
 				if (segmentSizes.Length == 1)
 				{
-					segmentSizes[0] = stripByteCounts.ReduceGroup;
+					segmentSizes[0] = tileByteCounts.Value;
 				}
 				else
 				{
-					long seekResult = this.childData.OrderQueue.Seek(stripByteCounts.ReduceGroup, SeekOrigin.Begin);
+					long seekResult = this.reader.BaseStream.Seek(tileByteCounts.Value, SeekOrigin.Begin);
 					for (int j = 0; j < segmentSizes.Length; j++)
 					{
-						if (stripByteCounts.LoadWindow == ActivityCollection.colorLength)
+						if (tileByteCounts.FieldType == ActivityCollection.colorLength)
 						{
-							segmentSizes[j] = this.childData.LoadWindow();
+							segmentSizes[j] = this.reader.ReadUInt32();
 						}
 						else
 						{
-							segmentSizes[j] = this.childData.BatchBuildAction();
+							segmentSizes[j] = this.reader.ReadUInt16();
 						}
 					}
 				}
@@ -224,8 +224,8 @@ namespace Mivoza.Pdf.NetStandard
 				for (int k = 0; k < segmentOffsets.Length; k++)
 				{
 					byte[] buffer = new byte[segmentSizes[k]];
-					long seekResult = this.childData.OrderQueue.Seek(segmentOffsets[k], SeekOrigin.Begin);
-					if (this.childData.OrderQueue.Read(buffer, 0, buffer.Length) != buffer.Length)
+					long seekResult = this.reader.BaseStream.Seek(segmentOffsets[k], SeekOrigin.Begin);
+					if (this.reader.BaseStream.Read(buffer, 0, buffer.Length) != buffer.Length)
 					{
 						return;
 					}
@@ -236,55 +236,55 @@ namespace Mivoza.Pdf.NetStandard
 
 		private void PrintActivity()
 		{
-			if (this.windowEnabled.ContainsKey(DatabaseScope.urlHandle) && this.windowEnabled.ContainsKey(DatabaseScope.childVersion))
+			if (this.entries.ContainsKey(DatabaseScope.urlHandle) && this.entries.ContainsKey(DatabaseScope.childVersion))
 			{
-				AssemblyToken stripOffsets = this.windowEnabled[DatabaseScope.urlHandle];
-				this.propStoreInitialized = new uint[stripOffsets.OrderQueue];
-				if (this.propStoreInitialized.Length == 1)
+				AssemblyToken offsetsEntry = this.entries[DatabaseScope.urlHandle];
+				this.stripOffsets = new uint[offsetsEntry.Count];
+				if (this.stripOffsets.Length == 1)
 				{
-					this.propStoreInitialized[0] = stripOffsets.ReduceGroup;
+					this.stripOffsets[0] = offsetsEntry.Value;
 				}
 				else
 				{
-					long seekResult = this.childData.OrderQueue.Seek(stripOffsets.ReduceGroup, SeekOrigin.Begin);
-					for (int i = 0; i < this.propStoreInitialized.Length; i++)
+					long seekResult = this.reader.BaseStream.Seek(offsetsEntry.Value, SeekOrigin.Begin);
+					for (int i = 0; i < this.stripOffsets.Length; i++)
 					{
-						if (stripOffsets.LoadWindow == ActivityCollection.colorLength)
+						if (offsetsEntry.FieldType == ActivityCollection.colorLength)
 						{
-							this.propStoreInitialized[i] = this.childData.LoadWindow();
+							this.stripOffsets[i] = this.reader.ReadUInt32();
 						}
 						else
 						{
-							this.propStoreInitialized[i] = this.childData.BatchBuildAction();
+							this.stripOffsets[i] = this.reader.ReadUInt16();
 						}
 					}
 				}
 
-				AssemblyToken stripByteCounts = this.windowEnabled[DatabaseScope.childVersion];
-				this.dataAvailable = new uint[stripByteCounts.OrderQueue];
-				if (this.dataAvailable.Length == 1)
+				AssemblyToken byteCountsEntry = this.entries[DatabaseScope.childVersion];
+				this.stripByteCounts = new uint[byteCountsEntry.Count];
+				if (this.stripByteCounts.Length == 1)
 				{
-					this.dataAvailable[0] = stripByteCounts.ReduceGroup;
+					this.stripByteCounts[0] = byteCountsEntry.Value;
 				}
 				else
 				{
-					long seekResult = this.childData.OrderQueue.Seek(stripByteCounts.ReduceGroup, SeekOrigin.Begin);
-					for (int i = 0; i < this.dataAvailable.Length; i++)
+					long seekResult = this.reader.BaseStream.Seek(byteCountsEntry.Value, SeekOrigin.Begin);
+					for (int i = 0; i < this.stripByteCounts.Length; i++)
 					{
-						if (stripByteCounts.LoadWindow == ActivityCollection.colorLength)
+						if (byteCountsEntry.FieldType == ActivityCollection.colorLength)
 						{
-							this.dataAvailable[i] = this.childData.LoadWindow();
+							this.stripByteCounts[i] = this.reader.ReadUInt32();
 						}
 						else
 						{
-							this.dataAvailable[i] = this.childData.BatchBuildAction();
+							this.stripByteCounts[i] = this.reader.ReadUInt16();
 						}
 					}
 				}
 
-				if (this.dataAvailable.Length != this.propStoreInitialized.Length)
+				if (this.stripByteCounts.Length != this.stripOffsets.Length)
 				{
-					this.propStoreInitialized = null;
+					this.stripOffsets = null;
 				}
 			}
 		}
@@ -293,130 +293,130 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			this.PrintActivity();
 
-			if (this.propStoreInitialized != null)
+			if (this.stripOffsets != null)
 			{
-				for (int i = 0; i < this.propStoreInitialized.Length; i++)
+				for (int i = 0; i < this.stripOffsets.Length; i++)
 				{
-					byte[] buffer = new byte[this.dataAvailable[i]];
-					long seekResult = this.childData.OrderQueue.Seek(this.propStoreInitialized[i], SeekOrigin.Begin);
-					if (this.childData.OrderQueue.Read(buffer, 0, buffer.Length) != buffer.Length)
+					byte[] buffer = new byte[this.stripByteCounts[i]];
+					long seekResult = this.reader.BaseStream.Seek(this.stripOffsets[i], SeekOrigin.Begin);
+					if (this.reader.BaseStream.Read(buffer, 0, buffer.Length) != buffer.Length)
 					{
 						return;
 					}
-					this.childAddress.Add(buffer);
+					this.strips.Add(buffer);
 				}
 			}
 		}
 
-		internal void OrderPartition()
+		internal void ReadColorMap()
 		{
-			if (this.windowEnabled.ContainsKey(DatabaseScope.activeContainer))
+			if (this.entries.ContainsKey(DatabaseScope.activeContainer))
 			{
-				AssemblyToken colorMap = this.windowEnabled[DatabaseScope.activeContainer];
-				this.nextValues = new byte[colorMap.OrderQueue];
-				int count = (int)colorMap.OrderQueue / 3;
-				long seekResult = this.childData.OrderQueue.Seek(colorMap.ReduceGroup, SeekOrigin.Begin);
+				AssemblyToken colorMap = this.entries[DatabaseScope.activeContainer];
+				this.palette = new byte[colorMap.Count];
+				int count = (int)colorMap.Count / 3;
+				long seekResult = this.reader.BaseStream.Seek(colorMap.Value, SeekOrigin.Begin);
 				for (int i = 0; i < count; i++)
 				{
-					short val = this.childData.EditStore();
-					this.nextValues[3 * i] = (byte)(((255 * (ushort)val / 65535.0) + 0.5));
+					short val = this.reader.ReadInt16();
+					this.palette[3 * i] = (byte)(((255 * (ushort)val / 65535.0) + 0.5));
 				}
 				for (int i = 0; i < count; i++)
 				{
-					short val = this.childData.EditStore();
-					this.nextValues[3 * i + 1] = (byte)(((255 * (ushort)val / 65535.0) + 0.5));
+					short val = this.reader.ReadInt16();
+					this.palette[3 * i + 1] = (byte)(((255 * (ushort)val / 65535.0) + 0.5));
 				}
 				for (int i = 0; i < count; i++)
 				{
-					short val = this.childData.EditStore();
-					this.nextValues[3 * i + 2] = (byte)(((255 * (ushort)val / 65535.0) + 0.5));
+					short val = this.reader.ReadInt16();
+					this.palette[3 * i + 2] = (byte)(((255 * (ushort)val / 65535.0) + 0.5));
 				}
 			}
 		}
 
-		internal void AddPackage()
+		internal void ReadBitsPerSample()
 		{
-			if (this.windowEnabled.ContainsKey(DatabaseScope.childData))
+			if (this.entries.ContainsKey(DatabaseScope.childData))
 			{
-				AssemblyToken bitsPerSample = this.windowEnabled[DatabaseScope.childData];
-				if (bitsPerSample.OrderQueue == 1)
+				AssemblyToken bitsPerSample = this.entries[DatabaseScope.childData];
+				if (bitsPerSample.Count == 1)
 				{
-					this.nextVersion = new uint[1];
-					this.nextVersion[0] = bitsPerSample.ReduceGroup;
+					this.bitsPerComponent = new uint[1];
+					this.bitsPerComponent[0] = bitsPerSample.Value;
 					return;
 				}
-				long seekResult = this.childData.OrderQueue.Seek(bitsPerSample.ReduceGroup, SeekOrigin.Begin);
-				this.nextVersion = new uint[bitsPerSample.OrderQueue];
-				for (int i = 0; i < bitsPerSample.OrderQueue; i++)
+				long seekResult = this.reader.BaseStream.Seek(bitsPerSample.Value, SeekOrigin.Begin);
+				this.bitsPerComponent = new uint[bitsPerSample.Count];
+				for (int i = 0; i < bitsPerSample.Count; i++)
 				{
-					if (bitsPerSample.LoadWindow == ActivityCollection.keywordsList)
+					if (bitsPerSample.FieldType == ActivityCollection.keywordsList)
 					{
-						this.nextVersion[i] = this.childData.BatchBuildAction();
+						this.bitsPerComponent[i] = this.reader.ReadUInt16();
 					}
 					else
 					{
-						this.nextVersion[i] = this.childData.LoadWindow();
+						this.bitsPerComponent[i] = this.reader.ReadUInt32();
 					}
 				}
 			}
 		}
 
-		internal void AllocateClient()
+		internal void ReadExtraSamples()
 		{
-			if (this.windowEnabled.ContainsKey(DatabaseScope.reasonInstance))
+			if (this.entries.ContainsKey(DatabaseScope.reasonInstance))
 			{
-				AssemblyToken extraSamples = this.windowEnabled[DatabaseScope.reasonInstance];
-				if (extraSamples.OrderQueue == 1)
+				AssemblyToken extraSamples = this.entries[DatabaseScope.reasonInstance];
+				if (extraSamples.Count == 1)
 				{
-					this.containerCollection = new uint[1];
-					this.containerCollection[0] = extraSamples.ReduceGroup;
+					this.extraSampleTypes = new uint[1];
+					this.extraSampleTypes[0] = extraSamples.Value;
 					return;
 				}
-				long seekResult = this.childData.OrderQueue.Seek(extraSamples.ReduceGroup, SeekOrigin.Begin);
-				this.containerCollection = new uint[extraSamples.OrderQueue];
-				for (int i = 0; i < extraSamples.OrderQueue; i++)
+				long seekResult = this.reader.BaseStream.Seek(extraSamples.Value, SeekOrigin.Begin);
+				this.extraSampleTypes = new uint[extraSamples.Count];
+				for (int i = 0; i < extraSamples.Count; i++)
 				{
-					if (extraSamples.LoadWindow == ActivityCollection.keywordsList)
+					if (extraSamples.FieldType == ActivityCollection.keywordsList)
 					{
-						this.containerCollection[i] = this.childData.BatchBuildAction();
+						this.extraSampleTypes[i] = this.reader.ReadUInt16();
 					}
 					else
 					{
-						this.containerCollection[i] = this.childData.LoadWindow();
+						this.extraSampleTypes[i] = this.reader.ReadUInt32();
 					}
 				}
 			}
 		}
 
-		internal PdfCosStream OrderMethod(bool propStoreID)
+		internal PdfCosStream CreateImageStream(bool disposeSource)
 		{
 			AssemblyToken photometricInterpretation = null;
-			this.colorLength = ClientHelper.propStoreID;
-			if (!this.windowEnabled.ContainsKey(DatabaseScope.propStoreInitialized))
+			this.photometric = ClientHelper.propStoreID;
+			if (!this.entries.ContainsKey(DatabaseScope.propStoreInitialized))
 			{
 				throw new Imaging.Tiff.TiffDecodeException("Invalid TIFF frame, unknown colorspace.");
 			}
 
-			photometricInterpretation = this.windowEnabled[DatabaseScope.propStoreInitialized];
-			this.colorLength = (ClientHelper)(int)photometricInterpretation.ReduceGroup;
+			photometricInterpretation = this.entries[DatabaseScope.propStoreInitialized];
+			this.photometric = (ClientHelper)(int)photometricInterpretation.Value;
 
-			this.keywordsList = NodeSet.propStoreID;
-			if (this.windowEnabled.ContainsKey(DatabaseScope.windowEnabled))
+			this.compressionScheme = NodeSet.propStoreID;
+			if (this.entries.ContainsKey(DatabaseScope.windowEnabled))
 			{
-				AssemblyToken compression = this.windowEnabled[DatabaseScope.windowEnabled];
-				this.keywordsList = (NodeSet)(int)compression.ReduceGroup;
+				AssemblyToken compression = this.entries[DatabaseScope.windowEnabled];
+				this.compressionScheme = (NodeSet)(int)compression.Value;
 			}
 
 			this.filterDisposed = 1;
-			if (this.windowEnabled.ContainsKey(DatabaseScope.nameList))
+			if (this.entries.ContainsKey(DatabaseScope.nameList))
 			{
-				AssemblyToken predictor = this.windowEnabled[DatabaseScope.nameList];
-				this.filterDisposed = (int)predictor.ReduceGroup;
+				AssemblyToken predictor = this.entries[DatabaseScope.nameList];
+				this.filterDisposed = (int)predictor.Value;
 			}
 
-			PdfCosStream returnValue = this.RegisterToolbar(this.keywordsList, this.filterDisposed, this.colorLength, propStoreID);
+			PdfCosStream returnValue = this.RegisterToolbar(this.compressionScheme, this.filterDisposed, this.photometric, disposeSource);
 
-			switch (this.colorLength)
+			switch (this.photometric)
 			{
 				case ClientHelper.propStoreID:
 				case ClientHelper.keywordsList:
@@ -428,16 +428,16 @@ namespace Mivoza.Pdf.NetStandard
 					break;
 
 				case ClientHelper.filterDisposed:
-					if (this.nextValues != null)
+					if (this.palette != null)
 					{
 						PdfCosStream paletteStream = new PdfCosStream();
 						paletteStream[PdfNames.Filter] = PdfNames.FlateDecode;
-						paletteStream.InternalStream = LineType.OrderQueue(new MemoryStream(this.nextValues));
+						paletteStream.InternalStream = LineType.FlateEncode(new MemoryStream(this.palette));
 
 						PdfCosArray paletteArray = new PdfCosArray();
 						paletteArray.Add(PdfNames.Indexed);
 						paletteArray.Add(PdfNames.DeviceRGB);
-						paletteArray.Add(new PdfCosNumber(((this.nextValues.Length / 3) - 1)));
+						paletteArray.Add(new PdfCosNumber(((this.palette.Length / 3) - 1)));
 						paletteArray.Add(paletteStream);
 						returnValue[PdfNames.ColorSpace] = paletteArray;
 					}
@@ -455,31 +455,31 @@ namespace Mivoza.Pdf.NetStandard
 			return returnValue;
 		}
 
-		private PdfCosStream RegisterToolbar(NodeSet propStoreID, int keywordsList, ClientHelper colorLength, bool filterDisposed)
+		private PdfCosStream RegisterToolbar(NodeSet compression, int predictor, ClientHelper photometric, bool disposeSource)
 		{
 			PdfCosStream imageStream = null;
-			if (!this.propStoreID)
+			if (!this.deferData)
 			{
 				imageStream = new PdfCosStream();
 			}
 			else
 			{
-				ToolbarList imageWriteStream = new ToolbarList(this.childData.OrderQueue, this.containerCollection == null ? filterDisposed : false);
+				ToolbarList imageWriteStream = new ToolbarList(this.reader.BaseStream, this.extraSampleTypes == null ? disposeSource : false);
 				imageWriteStream.managerLength += this.DeployEditor;
 				imageStream = imageWriteStream;
 			}
 
 			imageStream[PdfNames.Subtype] = PdfNames.Image;
-			imageStream[PdfNames.Width] = new PdfCosNumber(this.EnablePartition);
-			imageStream[PdfNames.Height] = new PdfCosNumber(this.LoadEmulator);
+			imageStream[PdfNames.Width] = new PdfCosNumber(this.Width);
+			imageStream[PdfNames.Height] = new PdfCosNumber(this.Height);
 
-			if (this.nextVersion != null)
+			if (this.bitsPerComponent != null)
 			{
-				imageStream[PdfNames.BitsPerComponent] = new PdfCosNumber(this.nextVersion[0]);
+				imageStream[PdfNames.BitsPerComponent] = new PdfCosNumber(this.bitsPerComponent[0]);
 			}
 			else
 			{
-				if (propStoreID == NodeSet.colorLength || propStoreID == NodeSet.filterDisposed)
+				if (compression == NodeSet.colorLength || compression == NodeSet.filterDisposed)
 				{
 					imageStream[PdfNames.BitsPerComponent] = new PdfCosNumber(1);
 				}
@@ -490,34 +490,34 @@ namespace Mivoza.Pdf.NetStandard
 			}
 
 			PdfBlockStream maskStream = null;
-			if (this.containerCollection != null)
+			if (this.extraSampleTypes != null)
 			{
 				maskStream = new PdfBlockStream();
 			}
 
 			PdfBlockStream dataStream = new PdfBlockStream();
-			switch (propStoreID)
+			switch (compression)
 			{
 				case NodeSet.propStoreID:
-					if (!this.propStoreID)
+					if (!this.deferData)
 					{
-						if (this.containerCollection != null)
+						if (this.extraSampleTypes != null)
 						{
-							for (int i = 0; i < this.childAddress.Count; i++)
+							for (int i = 0; i < this.strips.Count; i++)
 							{
-								this.OpenPackage(new MemoryStream(this.childAddress[i]), colorLength, maskStream).WriteTo(dataStream);
+								this.OpenPackage(new MemoryStream(this.strips[i]), photometric, maskStream).WriteTo(dataStream);
 							}
 						}
 						else
 						{
-							for (int i = 0; i < this.childAddress.Count; i++)
+							for (int i = 0; i < this.strips.Count; i++)
 							{
-								dataStream.Write(this.childAddress[i], 0, this.childAddress[i].Length);
+								dataStream.Write(this.strips[i], 0, this.strips[i].Length);
 							}
 						}
 
 						dataStream.Position = 0;
-						imageStream.InternalStream = LineType.OrderQueue(dataStream);
+						imageStream.InternalStream = LineType.FlateEncode(dataStream);
 					}
 
 					imageStream[PdfNames.Filter] = PdfNames.FlateDecode;
@@ -525,57 +525,57 @@ namespace Mivoza.Pdf.NetStandard
 
 				case NodeSet.dataAvailable:
 				case NodeSet.childAddress:
-					if (!this.propStoreID)
+					if (!this.deferData)
 					{
-						for (int i = 0; i < this.childAddress.Count; i++)
+						for (int i = 0; i < this.strips.Count; i++)
 						{
-							PdfBlockStream writeStream = LineType.ReduceGroup(new MemoryStream(this.childAddress[i]));
-							if (this.containerCollection != null)
+							PdfBlockStream writeStream = LineType.FlateDecode(new MemoryStream(this.strips[i]));
+							if (this.extraSampleTypes != null)
 							{
-								writeStream = this.OpenPackage(writeStream, colorLength, maskStream);
+								writeStream = this.OpenPackage(writeStream, photometric, maskStream);
 							}
 							writeStream.WriteTo(dataStream);
 						}
 
 						dataStream.Position = 0;
-						imageStream.InternalStream = LineType.OrderQueue(dataStream);
+						imageStream.InternalStream = LineType.FlateEncode(dataStream);
 					}
 
 					imageStream[PdfNames.Filter] = PdfNames.FlateDecode;
 					break;
 
 				case NodeSet.childData:
-					if (!this.propStoreID)
+					if (!this.deferData)
 					{
 						PdfCosDictionary decodeParms = new PdfCosDictionary();
-						decodeParms[PdfNames.Colors] = new PdfCosNumber(this.nextVersion.Length);
-						decodeParms[PdfNames.BitsPerComponent] = new PdfCosNumber(this.nextVersion[0]);
+						decodeParms[PdfNames.Colors] = new PdfCosNumber(this.bitsPerComponent.Length);
+						decodeParms[PdfNames.BitsPerComponent] = new PdfCosNumber(this.bitsPerComponent[0]);
 						decodeParms[PdfNames.Columns] = imageStream[PdfNames.Width];
 						decodeParms[PdfNames.Predictor] = new PdfCosNumber(2);
 
 						ActionStack action = new ActionStack(null);
-						for (int i = 0; i < this.childAddress.Count; i++)
+						for (int i = 0; i < this.strips.Count; i++)
 						{
-							action.OrderQueue(null, false);
+							action.Initialize(null, false);
 
-							PdfBlockStream readStream = action.BuildIcon(new MemoryStream(this.childAddress[i]));
-							if (keywordsList == 2)
+							PdfBlockStream readStream = action.Decode(new MemoryStream(this.strips[i]));
+							if (predictor == 2)
 							{
 								PdfBlockStream predictorStream = new PdfBlockStream();
 
-								LineType.JoinQueue(readStream, decodeParms, predictorStream);
+								LineType.DecodePredictor(readStream, decodeParms, predictorStream);
 								readStream = predictorStream;
 							}
 
-							if (this.containerCollection != null)
+							if (this.extraSampleTypes != null)
 							{
-								readStream = this.OpenPackage(readStream, colorLength, maskStream);
+								readStream = this.OpenPackage(readStream, photometric, maskStream);
 							}
 
 							readStream.WriteTo(dataStream);
 						}
 						dataStream.Position = 0;
-						imageStream.InternalStream = LineType.OrderQueue(dataStream);
+						imageStream.InternalStream = LineType.FlateEncode(dataStream);
 					}
 
 					imageStream[PdfNames.Filter] = PdfNames.FlateDecode;
@@ -585,10 +585,10 @@ namespace Mivoza.Pdf.NetStandard
 				case NodeSet.colorLength:
 				case NodeSet.filterDisposed:
 					PdfCosDictionary decodeParmsCcitt = new PdfCosDictionary();
-					decodeParmsCcitt[PdfNames.Columns] = new PdfCosNumber(this.EnablePartition);
+					decodeParmsCcitt[PdfNames.Columns] = new PdfCosNumber(this.Width);
 
 					int k = 0;
-					switch (propStoreID)
+					switch (compression)
 					{
 						case NodeSet.colorLength: k = 0;
 							break;
@@ -601,40 +601,40 @@ namespace Mivoza.Pdf.NetStandard
 					}
 					decodeParmsCcitt[PdfNames.K] = new PdfCosNumber(k);
 
-					if (colorLength == ClientHelper.propStoreID)
+					if (photometric == ClientHelper.propStoreID)
 					{
 						decodeParmsCcitt[PdfNames.BlackIs1] = new PdfCosBoolean(true);
 					}
 
-					if (!this.propStoreID)
+					if (!this.deferData)
 					{
-						if (propStoreID == NodeSet.filterDisposed)
+						if (compression == NodeSet.filterDisposed)
 						{
-							int height = 0, width = 1;
-							if (this.windowEnabled.ContainsKey(DatabaseScope.addressCache))
+							int rowsPerStrip = 0, fillOrder = 1;
+							if (this.entries.ContainsKey(DatabaseScope.addressCache))
 							{
-								height = (int)this.windowEnabled[DatabaseScope.addressCache].ReduceGroup;
+								rowsPerStrip = (int)this.entries[DatabaseScope.addressCache].Value;
 							}
-							if (this.windowEnabled.ContainsKey(DatabaseScope.nextValues))
+							if (this.entries.ContainsKey(DatabaseScope.nextValues))
 							{
-								width = (int)this.windowEnabled[DatabaseScope.nextValues].ReduceGroup;
+								fillOrder = (int)this.entries[DatabaseScope.nextValues].Value;
 							}
 
-							ViewDesigner specialDecoder = new ViewDesigner(propStoreID, this.EnablePartition, this.LoadEmulator, height, this.childAddress, width);
+							ViewDesigner specialDecoder = new ViewDesigner(compression, this.Width, this.Height, rowsPerStrip, this.strips, fillOrder);
 							dataStream = specialDecoder.SelectPath();
 						}
 						else
 						{
-							if (this.windowEnabled.ContainsKey(DatabaseScope.addressCache))
+							if (this.entries.ContainsKey(DatabaseScope.addressCache))
 							{
-								decodeParmsCcitt[PdfNames.Rows] = new PdfCosNumber(this.windowEnabled[DatabaseScope.addressCache].ReduceGroup);
+								decodeParmsCcitt[PdfNames.Rows] = new PdfCosNumber(this.entries[DatabaseScope.addressCache].Value);
 							}
 
 							PluginList decoder = new PluginList(decodeParmsCcitt);
-							for (int i = 0; i < this.childAddress.Count; i++)
+							for (int i = 0; i < this.strips.Count; i++)
 							{
 								PdfBlockStream decodedStream = new PdfBlockStream();
-								decoder.ChangeNetwork(new MemoryStream(this.childAddress[i]), decodedStream);
+								decoder.Decode(new MemoryStream(this.strips[i]), decodedStream);
 								decodedStream.WriteTo(dataStream);
 								decoder.GenerateDisk();
 							}
@@ -643,7 +643,7 @@ namespace Mivoza.Pdf.NetStandard
 						}
 
 						dataStream.Position = 0;
-						CcittEncoder encoder = new CcittEncoder(this.EnablePartition, this.LoadEmulator, dataStream);
+						CcittEncoder encoder = new CcittEncoder(this.Width, this.Height, dataStream);
 						imageStream.InternalStream = encoder.Encode();
 					}
 
@@ -661,12 +661,12 @@ namespace Mivoza.Pdf.NetStandard
 					break;
 			}
 
-			if ((maskStream != null && maskStream.Length > 0) || (this.propStoreID && this.containerCollection != null))
+			if ((maskStream != null && maskStream.Length > 0) || (this.deferData && this.extraSampleTypes != null))
 			{
 				PdfCosStream smaskStream = null;
-				if (this.propStoreID)
+				if (this.deferData)
 				{
-					ToolbarList maskWriteStream = new ToolbarList(this.childData.OrderQueue, filterDisposed);
+					ToolbarList maskWriteStream = new ToolbarList(this.reader.BaseStream, disposeSource);
 					maskWriteStream.managerLength += this.DisposeEditor;
 					smaskStream = maskWriteStream;
 				}
@@ -675,16 +675,16 @@ namespace Mivoza.Pdf.NetStandard
 					smaskStream = new PdfCosStream();
 				}
 
-				smaskStream[PdfNames.Width] = new PdfCosNumber(this.EnablePartition);
-				smaskStream[PdfNames.Height] = new PdfCosNumber(this.LoadEmulator);
+				smaskStream[PdfNames.Width] = new PdfCosNumber(this.Width);
+				smaskStream[PdfNames.Height] = new PdfCosNumber(this.Height);
 				smaskStream[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
 				smaskStream[PdfNames.Subtype] = PdfNames.Image;
 				smaskStream[PdfNames.ColorSpace] = PdfNames.DeviceGray;
 				smaskStream[PdfNames.Filter] = PdfNames.FlateDecode;
 
-				if (!this.propStoreID)
+				if (!this.deferData)
 				{
-					smaskStream.InternalStream = LineType.OrderQueue(maskStream);
+					smaskStream.InternalStream = LineType.FlateEncode(maskStream);
 				}
 
 				imageStream[PdfNames.SMask] = smaskStream;
@@ -699,12 +699,12 @@ namespace Mivoza.Pdf.NetStandard
 
 			int pixelSizeInBytes = 0;
 			int colorSizeInBytes = 0;
-			int pixelsPerRow = this.EnablePartition;
+			int pixelsPerRow = this.Width;
 			bool useSMask = false;
 
 			if (colorLength == ClientHelper.colorLength)
 			{
-				pixelSizeInBytes = this.nextVersion.Length * pixelsPerRow;
+				pixelSizeInBytes = this.bitsPerComponent.Length * pixelsPerRow;
 				colorSizeInBytes = 3 * pixelsPerRow;
 			}
 
@@ -715,7 +715,7 @@ namespace Mivoza.Pdf.NetStandard
 			{
 				for (int i = 0; i < pixelsPerRow; i++)
 				{
-					Array.Copy(buffer, i * this.nextVersion.Length, colorBuffer, 3 * i, 3);
+					Array.Copy(buffer, i * this.bitsPerComponent.Length, colorBuffer, 3 * i, 3);
 				}
 
 				if (maskStream != null)
@@ -745,7 +745,7 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			PrintActivity();
 
-			if (this.propStoreInitialized == null)
+			if (this.stripOffsets == null)
 			{
 				return;
 			}
@@ -759,20 +759,20 @@ namespace Mivoza.Pdf.NetStandard
 			int count = 0;
 			int bytesRead = 0;
 
-			switch (this.keywordsList)
+			switch (this.compressionScheme)
 			{
 				case NodeSet.propStoreID:
-					colorMode.BuildIcon.OrderPartition((int)height, 0);
+					colorMode.SecurityHandler.OrderPartition((int)height, 0);
 
-					for (int j = 0; j < this.propStoreInitialized.Length; j++)
+					for (int j = 0; j < this.stripOffsets.Length; j++)
 					{
-						long seekResult = outputStream.Seek(this.propStoreInitialized[j], SeekOrigin.Begin);
-						ToolboxResolver dataStream = new ToolboxResolver(outputStream, this.dataAvailable[j]);
+						long seekResult = outputStream.Seek(this.stripOffsets[j], SeekOrigin.Begin);
+						ToolboxResolver dataStream = new ToolboxResolver(outputStream, this.stripByteCounts[j]);
 						bytesRead = dataStream.Read(buffer, 0, buffer.Length);
 
 						while (bytesRead > 0)
 						{
-							if (this.containerCollection != null)
+							if (this.extraSampleTypes != null)
 							{
 								count = 0;
 								for (int i = 0; i < bytesRead; i += 4)
@@ -785,14 +785,14 @@ namespace Mivoza.Pdf.NetStandard
 								maskStream.Position = 0;
 								int encodedByteCount = maskEncoder.Push(pixelBuffer, 0, count);
 
-								colorMode.BuildIcon.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
+								colorMode.SecurityHandler.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
 							}
 							else
 							{
 								maskStream.Position = 0;
 								int encodedByteCount = maskEncoder.Push(buffer, 0, bytesRead);
 
-								colorMode.BuildIcon.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
+								colorMode.SecurityHandler.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
 							}
 
 							bytesRead = dataStream.Read(buffer, 0, buffer.Length);
@@ -803,8 +803,8 @@ namespace Mivoza.Pdf.NetStandard
 					maskEncoder.Finish();
 					maskEncoder.Reset();
 
-					colorMode.BuildIcon.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
-					colorMode.BuildIcon.AllocateClient(colorMode.SplitNetwork);
+					colorMode.SecurityHandler.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
+					colorMode.SecurityHandler.AllocateClient(colorMode.OutputStream);
 					break;
 
 				case NodeSet.dataAvailable:
@@ -813,12 +813,12 @@ namespace Mivoza.Pdf.NetStandard
 					long bufferLength = 0;
 					PdfMemoryStream nativeStream = new PdfMemoryStream(8388608);
 					ToolboxQueue nativeEncoder = new ToolboxQueue(nativeStream, StreamCollection.keywordsList, ReferenceProvider.childAddress);
-					colorMode.BuildIcon.OrderPartition((int)height, 0);
+					colorMode.SecurityHandler.OrderPartition((int)height, 0);
 
-					for (int j = 0; j < this.propStoreInitialized.Length; j++)
+					for (int j = 0; j < this.stripOffsets.Length; j++)
 					{
-						long seekResult = outputStream.Seek(this.propStoreInitialized[j], SeekOrigin.Begin);
-						ToolboxResolver dataStream = new ToolboxResolver(outputStream, this.dataAvailable[j]);
+						long seekResult = outputStream.Seek(this.stripOffsets[j], SeekOrigin.Begin);
+						ToolboxResolver dataStream = new ToolboxResolver(outputStream, this.stripByteCounts[j]);
 						bytesRead = dataStream.Read(buffer, 0, buffer.Length);
 
 						while (bytesRead > 0)
@@ -828,7 +828,7 @@ namespace Mivoza.Pdf.NetStandard
 							bufferTemp = nativeStream.Buffer;
 							bufferLength = nativeStream.Position;
 
-							if (this.containerCollection != null)
+							if (this.extraSampleTypes != null)
 							{
 								count = 0;
 								if (pixelBuffer.Length < bufferLength)
@@ -851,14 +851,14 @@ namespace Mivoza.Pdf.NetStandard
 								maskStream.Position = 0;
 								encodedByteCount = maskEncoder.Push(pixelBuffer, 0, count);
 
-								colorMode.BuildIcon.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
+								colorMode.SecurityHandler.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
 							}
 							else
 							{
 								maskStream.Position = 0;
 								encodedByteCount = maskEncoder.Push(bufferTemp, 0, (int)bufferLength);
 
-								colorMode.BuildIcon.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
+								colorMode.SecurityHandler.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
 							}
 
 							bytesRead = dataStream.Read(buffer, 0, buffer.Length);
@@ -872,7 +872,7 @@ namespace Mivoza.Pdf.NetStandard
 
 						if (bufferLength > 0)
 						{
-							if (this.containerCollection != null)
+							if (this.extraSampleTypes != null)
 							{
 								count = 0;
 								for (int i = 0; i < bufferLength; i += 4)
@@ -891,14 +891,14 @@ namespace Mivoza.Pdf.NetStandard
 								maskStream.Position = 0;
 								maskEncoder.Push(pixelBuffer, 0, count);
 
-								colorMode.BuildIcon.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
+								colorMode.SecurityHandler.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
 							}
 							else
 							{
 								maskStream.Position = 0;
 								maskEncoder.Push(bufferTemp, 0, (int)bufferLength);
 
-								colorMode.BuildIcon.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
+								colorMode.SecurityHandler.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
 							}
 						}
 					}
@@ -907,8 +907,8 @@ namespace Mivoza.Pdf.NetStandard
 					maskEncoder.Finish();
 					maskEncoder.Reset();
 
-					colorMode.BuildIcon.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
-					colorMode.BuildIcon.AllocateClient(colorMode.SplitNetwork);
+					colorMode.SecurityHandler.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
+					colorMode.SecurityHandler.AllocateClient(colorMode.OutputStream);
 					break;
 
 				case NodeSet.childData:
@@ -918,7 +918,7 @@ namespace Mivoza.Pdf.NetStandard
 					int[] previousPixel = new int[5];
 					int pixelCount = 0, sampleIndex = 0;
 					int colorComponentCount = 1;
-					switch (this.colorLength)
+					switch (this.photometric)
 					{
 						case ClientHelper.colorLength:
 							colorComponentCount = 3;
@@ -927,29 +927,29 @@ namespace Mivoza.Pdf.NetStandard
 							colorComponentCount = 4;
 							break;
 					}
-					if (this.containerCollection != null)
+					if (this.extraSampleTypes != null)
 					{
 						colorComponentCount += 1;
 					}
-					int width = this.EnablePartition;
-					colorMode.BuildIcon.OrderPartition((int)height, 0);
-					for (int j = 0; j < this.propStoreInitialized.Length; j++)
+					int width = this.Width;
+					colorMode.SecurityHandler.OrderPartition((int)height, 0);
+					for (int j = 0; j < this.stripOffsets.Length; j++)
 					{
 						Array.Clear(previousPixel, 0, previousPixel.Length);
 						pixelCount = 0; sampleIndex = 0;
-						method.OrderQueue(null, true);
-						method.SplitNetwork();
+						method.Initialize(null, true);
+						method.Reset();
 
-						long seekResult = outputStream.Seek(this.propStoreInitialized[j], SeekOrigin.Begin);
-						ToolboxResolver dataStream = new ToolboxResolver(outputStream, this.dataAvailable[j]);
+						long seekResult = outputStream.Seek(this.stripOffsets[j], SeekOrigin.Begin);
+						ToolboxResolver dataStream = new ToolboxResolver(outputStream, this.stripByteCounts[j]);
 						bytesRead = dataStream.Read(buffer, 0, buffer.Length);
 
 						while (bytesRead > 0)
 						{
 							memStream.Position = 0;
 							pdfMemStream.Position = 0;
-							method.JoinQueue();
-							method.BuildIcon(memStream, pdfMemStream);
+							method.BeginNextPiece();
+							method.Decode(memStream, pdfMemStream);
 							bufferTemp = pdfMemStream.Buffer;
 							bufferLength = pdfMemStream.Position;
 
@@ -972,7 +972,7 @@ namespace Mivoza.Pdf.NetStandard
 								}
 							}
 
-							if (this.containerCollection != null)
+							if (this.extraSampleTypes != null)
 							{
 								count = 0;
 								for (int i = 0; i < bufferLength; i += 4)
@@ -991,14 +991,14 @@ namespace Mivoza.Pdf.NetStandard
 								maskStream.Position = 0;
 								int encodedByteCount = maskEncoder.Push(pixelBuffer, 0, count);
 
-								colorMode.BuildIcon.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
+								colorMode.SecurityHandler.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
 							}
 							else
 							{
 								maskStream.Position = 0;
 								int encodedByteCount = maskEncoder.Push(bufferTemp, 0, (int)bufferLength);
 
-								colorMode.BuildIcon.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
+								colorMode.SecurityHandler.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
 							}
 
 							bytesRead = dataStream.Read(buffer, 0, buffer.Length);
@@ -1009,8 +1009,8 @@ namespace Mivoza.Pdf.NetStandard
 					maskEncoder.Finish();
 					maskEncoder.Reset();
 
-					colorMode.BuildIcon.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
-					colorMode.BuildIcon.AllocateClient(colorMode.SplitNetwork);
+					colorMode.SecurityHandler.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
+					colorMode.SecurityHandler.AllocateClient(colorMode.OutputStream);
 					break;
 				case NodeSet.keywordsList:
 				case NodeSet.colorLength:
@@ -1024,12 +1024,12 @@ namespace Mivoza.Pdf.NetStandard
 
 		private void DisposeEditor(Stream outputStream, ControlResolver colorMode, long height)
 		{
-			if (this.propStoreInitialized == null)
+			if (this.stripOffsets == null)
 			{
 				this.PrintActivity();
 			}
 
-			if (this.propStoreInitialized == null)
+			if (this.stripOffsets == null)
 			{
 				return;
 			}
@@ -1043,15 +1043,15 @@ namespace Mivoza.Pdf.NetStandard
 
 			int bytesRead = 0;
 
-			switch (this.keywordsList)
+			switch (this.compressionScheme)
 			{
 				case NodeSet.propStoreID:
-					colorMode.BuildIcon.OrderPartition((int)height, 0);
+					colorMode.SecurityHandler.OrderPartition((int)height, 0);
 
-					for (int j = 0; j < this.propStoreInitialized.Length; j++)
+					for (int j = 0; j < this.stripOffsets.Length; j++)
 					{
-						long seekResult = outputStream.Seek(this.propStoreInitialized[j], SeekOrigin.Begin);
-						ToolboxResolver dataStream = new ToolboxResolver(outputStream, this.dataAvailable[j]);
+						long seekResult = outputStream.Seek(this.stripOffsets[j], SeekOrigin.Begin);
+						ToolboxResolver dataStream = new ToolboxResolver(outputStream, this.stripByteCounts[j]);
 						bytesRead = dataStream.Read(buffer, 0, buffer.Length);
 
 						while (bytesRead > 0)
@@ -1065,7 +1065,7 @@ namespace Mivoza.Pdf.NetStandard
 							maskStream.Position = 0;
 							int encodedByteCount = maskEncoder.Push(maskBuffer, 0, count);
 
-							colorMode.BuildIcon.AddPackage(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
+							colorMode.SecurityHandler.AddPackage(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
 
 							bytesRead = dataStream.Read(buffer, 0, buffer.Length);
 						}
@@ -1075,8 +1075,8 @@ namespace Mivoza.Pdf.NetStandard
 					maskEncoder.Finish();
 					maskEncoder.Reset();
 
-					colorMode.BuildIcon.AddPackage(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
-					colorMode.BuildIcon.AllocateClient(colorMode.SplitNetwork);
+					colorMode.SecurityHandler.AddPackage(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
+					colorMode.SecurityHandler.AllocateClient(colorMode.OutputStream);
 					break;
 
 				case NodeSet.dataAvailable:
@@ -1085,12 +1085,12 @@ namespace Mivoza.Pdf.NetStandard
 					long bufferLength = 0;
 					PdfMemoryStream nativeStream = new PdfMemoryStream(8388608);
 					ToolboxQueue nativeEncoder = new ToolboxQueue(nativeStream, StreamCollection.keywordsList, ReferenceProvider.childAddress);
-					colorMode.BuildIcon.OrderPartition((int)height, 0);
+					colorMode.SecurityHandler.OrderPartition((int)height, 0);
 
-					for (int j = 0; j < this.propStoreInitialized.Length; j++)
+					for (int j = 0; j < this.stripOffsets.Length; j++)
 					{
-						long seekResult = outputStream.Seek(this.propStoreInitialized[j], SeekOrigin.Begin);
-						ToolboxResolver dataStream = new ToolboxResolver(outputStream, this.dataAvailable[j]);
+						long seekResult = outputStream.Seek(this.stripOffsets[j], SeekOrigin.Begin);
+						ToolboxResolver dataStream = new ToolboxResolver(outputStream, this.stripByteCounts[j]);
 						bytesRead = dataStream.Read(buffer, 0, buffer.Length);
 
 						while (bytesRead > 0)
@@ -1116,7 +1116,7 @@ namespace Mivoza.Pdf.NetStandard
 							maskStream.Position = 0;
 							encodedByteCount = maskEncoder.Push(maskBuffer, 0, count);
 
-							colorMode.BuildIcon.AddPackage(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
+							colorMode.SecurityHandler.AddPackage(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
 
 							bytesRead = dataStream.Read(buffer, 0, buffer.Length);
 						}
@@ -1142,7 +1142,7 @@ namespace Mivoza.Pdf.NetStandard
 							maskStream.Position = 0;
 							maskEncoder.Push(maskBuffer, 0, count);
 
-							colorMode.BuildIcon.AddPackage(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
+							colorMode.SecurityHandler.AddPackage(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
 						}
 					}
 
@@ -1150,8 +1150,8 @@ namespace Mivoza.Pdf.NetStandard
 					maskEncoder.Finish();
 					maskEncoder.Reset();
 
-					colorMode.BuildIcon.AddPackage(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
-					colorMode.BuildIcon.AllocateClient(colorMode.SplitNetwork);
+					colorMode.SecurityHandler.AddPackage(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
+					colorMode.SecurityHandler.AllocateClient(colorMode.OutputStream);
 					break;
 
 				case NodeSet.childData:
@@ -1161,29 +1161,29 @@ namespace Mivoza.Pdf.NetStandard
 					int[] previousPixel = new int[4];
 					int pixelCount = 0, sampleIndex = 0;
 					int colorComponentCount = 3;
-					if (this.containerCollection != null)
+					if (this.extraSampleTypes != null)
 					{
 						colorComponentCount = 4;
 					}
 
-					int width = this.EnablePartition;
-					colorMode.BuildIcon.OrderPartition((int)height, 0);
-					for (int j = 0; j < this.propStoreInitialized.Length; j++)
+					int width = this.Width;
+					colorMode.SecurityHandler.OrderPartition((int)height, 0);
+					for (int j = 0; j < this.stripOffsets.Length; j++)
 					{
 						previousPixel[0] = previousPixel[1] = previousPixel[2] = previousPixel[3] = 0;
 						pixelCount = 0; sampleIndex = 0;
-						method.OrderQueue(null, true);
-						method.SplitNetwork();
+						method.Initialize(null, true);
+						method.Reset();
 
-						long seekResult = outputStream.Seek(this.propStoreInitialized[j], SeekOrigin.Begin);
-						ToolboxResolver dataStream = new ToolboxResolver(outputStream, this.dataAvailable[j]);
+						long seekResult = outputStream.Seek(this.stripOffsets[j], SeekOrigin.Begin);
+						ToolboxResolver dataStream = new ToolboxResolver(outputStream, this.stripByteCounts[j]);
 						bytesRead = dataStream.Read(buffer, 0, buffer.Length);
 
 						while (bytesRead > 0)
 						{
 							memStream.Position = 0;
 							pdfMemStream.Position = 0;
-							method.BuildIcon(memStream, pdfMemStream);
+							method.Decode(memStream, pdfMemStream);
 							bufferTemp = pdfMemStream.Buffer;
 							bufferLength = pdfMemStream.Position;
 
@@ -1218,7 +1218,7 @@ namespace Mivoza.Pdf.NetStandard
 							maskStream.Position = 0;
 							int encodedByteCount = maskEncoder.Push(maskBuffer, 0, count);
 
-							colorMode.BuildIcon.AddPackage(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
+							colorMode.SecurityHandler.AddPackage(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
 
 							bytesRead = dataStream.Read(buffer, 0, buffer.Length);
 						}
@@ -1228,8 +1228,8 @@ namespace Mivoza.Pdf.NetStandard
 					maskEncoder.Finish();
 					maskEncoder.Reset();
 
-					colorMode.BuildIcon.AddPackage(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.SplitNetwork);
-					colorMode.BuildIcon.AllocateClient(colorMode.SplitNetwork);
+					colorMode.SecurityHandler.AddPackage(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
+					colorMode.SecurityHandler.AllocateClient(colorMode.OutputStream);
 					break;
 				case NodeSet.keywordsList:
 				case NodeSet.colorLength:

@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.NetStandard
     {
         #region Methods
 
-        internal static PdfPoint UncheckDeployment(PdfPoint point, PdfPage page)
+        internal static PdfPoint ConvertStandardPointToVisualPoint(PdfPoint point, PdfPage page)
         {
             PdfStandardRectangle mediaBox = page.CropBox;
             if (mediaBox == null)
@@ -17,12 +17,12 @@ namespace Mivoza.Pdf.NetStandard
 
             var newPoint = new PdfPoint(point.X, point.Y);
 
-            UncheckDeployment(newPoint, mediaBox.LLX, mediaBox.LLY, mediaBox.URX, mediaBox.URY, page.Rotation);
+            ConvertStandardPointToVisualPoint(newPoint, mediaBox.LLX, mediaBox.LLY, mediaBox.URX, mediaBox.URY, page.Rotation);
 
             return newPoint;
         }
 
-        internal static void UncheckDeployment(PdfPoint point, double llx, double lly, double urx, double ury, int rotation)
+        internal static void ConvertStandardPointToVisualPoint(PdfPoint point, double llx, double lly, double urx, double ury, int rotation)
         {
             double x = 0;
             double y = 0;
@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.NetStandard
             point.Y = y;
         }
 
-        internal static PdfPoint SortMenuItem(PdfPoint point, PdfPage page)
+        internal static PdfPoint ConvertVisualPointToStandardPoint(PdfPoint point, PdfPage page)
         {
             PdfStandardRectangle mediaBox = page.CropBox;
             if (mediaBox == null)
@@ -75,10 +75,10 @@ namespace Mivoza.Pdf.NetStandard
             double ury = mediaBox.URY;
             int rotation = page.Rotation;
 
-            return SortMenuItem(point, llx, lly, urx, ury, rotation);
+            return ConvertVisualPointToStandardPoint(point, llx, lly, urx, ury, rotation);
         }
 
-        internal static PdfPoint SortMenuItem(PdfPoint point, double llx, double lly, double urx, double ury, int rotation)
+        internal static PdfPoint ConvertVisualPointToStandardPoint(PdfPoint point, double llx, double lly, double urx, double ury, int rotation)
         {
             double x = 0;
             double y = 0;
@@ -117,10 +117,10 @@ namespace Mivoza.Pdf.NetStandard
             return new PdfPoint(x, y);
         }
 
-        internal static PdfVisualRectangle EditStore(PdfStandardRectangle rect, PdfPage page)
+        internal static PdfVisualRectangle ConvertToVisualRectangle(PdfStandardRectangle rect, PdfPage page)
         {
-            PdfPoint ll = ServerProvider.UncheckDeployment(rect.LL, page);
-            PdfPoint ur = ServerProvider.UncheckDeployment(rect.UR, page);
+            PdfPoint ll = ServerProvider.ConvertStandardPointToVisualPoint(rect.LL, page);
+            PdfPoint ur = ServerProvider.ConvertStandardPointToVisualPoint(rect.UR, page);
 
             double x = Math.Min(ll.X, ur.X);
             double y = Math.Min(ll.Y, ur.Y);
@@ -130,15 +130,15 @@ namespace Mivoza.Pdf.NetStandard
             return new PdfVisualRectangle(x, y, width, height);
         }
 
-        internal static PdfStandardRectangle BatchBuildAction(PdfVisualRectangle rect, PdfPage page)
+        internal static PdfStandardRectangle ConvertToStandardRectangle(PdfVisualRectangle rect, PdfPage page)
         {
-            PdfPoint ll = ServerProvider.SortMenuItem(new PdfPoint(rect.Left, rect.Top), page);
-            PdfPoint ur = ServerProvider.SortMenuItem(new PdfPoint(rect.Left + rect.Width, rect.Top + rect.Height), page);
+            PdfPoint ll = ServerProvider.ConvertVisualPointToStandardPoint(new PdfPoint(rect.Left, rect.Top), page);
+            PdfPoint ur = ServerProvider.ConvertVisualPointToStandardPoint(new PdfPoint(rect.Left + rect.Width, rect.Top + rect.Height), page);
 
             return new PdfStandardRectangle(ll.X, ll.Y, ur.X, ur.Y);
         }
 
-        internal static void ExtractAddin(PdfCosDictionary resources)
+        internal static void EmbedFontFiles(PdfCosDictionary resources)
         {
             if (resources["/SubsetInProgress"] != null)
                 return;
@@ -157,19 +157,19 @@ namespace Mivoza.Pdf.NetStandard
 
                         if (fontProgram != null)
                         {
-                            DiskService tt = fontProgram.HideReference as DiskService;
+                            DiskService tt = fontProgram.SourceObject as DiskService;
 
                             if (font.FreeView("/Encoding", "") == "/Identity-H")
-                                font["/ToUnicode"] = tt.DisposeEditor();
+                                font["/ToUnicode"] = tt.CreateToUnicodeCMap();
 
-                            PdfBlockStream fontFile = tt.DeployEditor();
+                            PdfBlockStream fontFile = tt.WriteFontFile();
 
-                            bool disableSubsetting = tt.PrintActivity;
-                            PdfBlockStream cidset = tt.RegisterToolbar;
+                            bool subset = tt.Subset;
+                            PdfBlockStream cidset = tt.CidSet;
 
                             string bf = font.FreeView("/BaseFont", "");
 
-                            if (disableSubsetting == false)
+                            if (subset == false)
                             {
                                 if (bf.IndexOf("+") != -1)
                                 {
@@ -198,7 +198,7 @@ namespace Mivoza.Pdf.NetStandard
                                 fontDescriptor[PdfNames.FontName] = new PdfCosName(bf);
 
                                 PdfCosStream cosFontFile = new PdfCosStream();
-                                cosFontFile.InternalStream = LineType.OrderQueue(fontFile);
+                                cosFontFile.InternalStream = LineType.FlateEncode(fontFile);
                                 cosFontFile[PdfNames.Filter] = PdfNames.FlateDecode;
                                 cosFontFile[PdfNames.Length1] = new PdfCosNumber(fontFile.Length);
                                 fontDescriptor[PdfNames.FontFile2] = cosFontFile;
@@ -206,7 +206,7 @@ namespace Mivoza.Pdf.NetStandard
                                 if (cidset != null)
                                 {
                                     PdfCosStream cosCIDSetFile = new PdfCosStream();
-                                    cosCIDSetFile.InternalStream = LineType.OrderQueue(cidset);
+                                    cosCIDSetFile.InternalStream = LineType.FlateEncode(cidset);
                                     cosCIDSetFile[PdfNames.Filter] = PdfNames.FlateDecode;
                                     fontDescriptor[PdfNames.CIDSet] = cosCIDSetFile;
                                 }
@@ -237,7 +237,7 @@ namespace Mivoza.Pdf.NetStandard
                             PdfCosDictionary formResources = xobject[PdfNames.Resources] as PdfCosDictionary;
                             if (formResources != null)
                             {
-                                ExtractAddin(formResources);
+                                EmbedFontFiles(formResources);
                             }
                         }
                     }
@@ -248,25 +248,25 @@ namespace Mivoza.Pdf.NetStandard
         }
 
 
-        internal static PdfCosDictionary LoadWindow(PdfCosDictionary largeResources, PdfCosDictionary resources)
+        internal static PdfCosDictionary MergeResources(PdfCosDictionary largeResources, PdfCosDictionary resources)
         {
             PdfCosDictionary mergedResources = new PdfCosDictionary();
 
-            LoadWindow("/Font", mergedResources, largeResources);
-            LoadWindow("/XObject", mergedResources, largeResources);
-            LoadWindow("/ExtGState", mergedResources, largeResources);
-            LoadWindow("/Shading", mergedResources, largeResources);
-            LoadWindow("/Pattern", mergedResources, largeResources);
-            LoadWindow("/Properties", mergedResources, largeResources);
-            LoadWindow("/ColorSpace", mergedResources, largeResources);
+            MergeResources("/Font", mergedResources, largeResources);
+            MergeResources("/XObject", mergedResources, largeResources);
+            MergeResources("/ExtGState", mergedResources, largeResources);
+            MergeResources("/Shading", mergedResources, largeResources);
+            MergeResources("/Pattern", mergedResources, largeResources);
+            MergeResources("/Properties", mergedResources, largeResources);
+            MergeResources("/ColorSpace", mergedResources, largeResources);
 
-            LoadWindow("/Font", mergedResources, resources);
-            LoadWindow("/XObject", mergedResources, resources);
-            LoadWindow("/ExtGState", mergedResources, resources);
-            LoadWindow("/Shading", mergedResources, resources);
-            LoadWindow("/Pattern", mergedResources, resources);
-            LoadWindow("/Properties", mergedResources, resources);
-            LoadWindow("/ColorSpace", mergedResources, resources);
+            MergeResources("/Font", mergedResources, resources);
+            MergeResources("/XObject", mergedResources, resources);
+            MergeResources("/ExtGState", mergedResources, resources);
+            MergeResources("/Shading", mergedResources, resources);
+            MergeResources("/Pattern", mergedResources, resources);
+            MergeResources("/Properties", mergedResources, resources);
+            MergeResources("/ColorSpace", mergedResources, resources);
 
             PdfCosArray pdfProcSet = new PdfCosArray();
             pdfProcSet.Add(new PdfCosName("/Pdf"));
@@ -279,7 +279,7 @@ namespace Mivoza.Pdf.NetStandard
             return mergedResources;
         }
 
-        private static void LoadWindow(string resourceDictName, PdfCosDictionary mergedResources, PdfCosDictionary resources)
+        private static void MergeResources(string resourceDictName, PdfCosDictionary mergedResources, PdfCosDictionary resources)
         {
             if (resources == null || resources[resourceDictName] == null)
                 return;
@@ -303,7 +303,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal static PdfCosObject ReduceGroup(PdfCosDictionary resources, PdfCosName key)
+        internal static PdfCosObject FindInheritedValue(PdfCosDictionary resources, PdfCosName key)
         {
             PdfCosDictionary parentResources = null;
             PdfCosObject value = resources[key];

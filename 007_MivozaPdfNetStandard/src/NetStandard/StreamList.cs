@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.NetStandard
             _resources[PdfNames.Properties] = _propertyResources;
         }
 
-		internal string SplitEmulator
+		internal string OptionalContentGroupName
 		{
 			get
 			{
@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-        internal PdfBlockStream Disconnect
+        internal PdfBlockStream OptionalContentStream
         {
             get
             {
@@ -248,7 +248,7 @@ namespace Mivoza.Pdf.NetStandard
             }
             else if (op == PdfContentStreamOperatorType.BeginImage)
             {
-                PdfCosDictionary metadata = this.uriHandle.OrderQueue(this.workBuffer, 0, 0);
+                PdfCosDictionary metadata = this.uriHandle.ParseDictionary(this.workBuffer, 0, 0);
 
                 if (this._optionalContentGroupLevel > 0)
                 {
@@ -259,16 +259,16 @@ namespace Mivoza.Pdf.NetStandard
                     PluginSite.BatchBuildAction(_optionalContentStream, "\nID");
                 }
 
-                int firstImageDataByte = this.uriHandle.BatchBuildAction.ReadByte();
+                int firstImageDataByte = this.uriHandle.Stream.ReadByte();
                 if (this._optionalContentGroupLevel > 0)
                 {
                     _optionalContentStream.WriteByte((byte)firstImageDataByte);
                 }
                 if (firstImageDataByte == 13) //CR
                 {
-                    if (this.uriHandle.BatchBuildAction.Peek() == 10) //LF
+                    if (this.uriHandle.Stream.Peek() == 10) //LF
                     {
-                        firstImageDataByte = this.uriHandle.BatchBuildAction.ReadByte();
+                        firstImageDataByte = this.uriHandle.Stream.ReadByte();
                         if (this._optionalContentGroupLevel > 0)
                         {
                             _optionalContentStream.WriteByte((byte)firstImageDataByte);
@@ -311,7 +311,7 @@ namespace Mivoza.Pdf.NetStandard
                 if (rawDataLength > 0)
                 {
                     byte[] imageData = new byte[rawDataLength];
-                    int readedCount = this.uriHandle.BatchBuildAction.Read(imageData, 0, rawDataLength);
+                    int readedCount = this.uriHandle.Stream.Read(imageData, 0, rawDataLength);
                     if (this._optionalContentGroupLevel > 0)
                     {
                         _optionalContentStream.Write(imageData, 0, rawDataLength);
@@ -319,7 +319,7 @@ namespace Mivoza.Pdf.NetStandard
                 }
                 else
                 {
-                    firstImageDataByte = this.uriHandle.BatchBuildAction.ReadByte();
+                    firstImageDataByte = this.uriHandle.Stream.ReadByte();
                     if (this._optionalContentGroupLevel > 0)
                     {
                         _optionalContentStream.WriteByte((byte)firstImageDataByte);
@@ -331,7 +331,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     if (firstImageDataByte == 69)
                     {
-                        firstImageDataByte = this.uriHandle.BatchBuildAction.ReadByte();
+                        firstImageDataByte = this.uriHandle.Stream.ReadByte();
                         if (this._optionalContentGroupLevel > 0)
                         {
                             _optionalContentStream.WriteByte((byte)firstImageDataByte);
@@ -339,7 +339,7 @@ namespace Mivoza.Pdf.NetStandard
 
                         if (firstImageDataByte == 73) //EI
                         {
-                            if (StubType.EditStore(this.uriHandle.BatchBuildAction.Peek()))
+                            if (StubType.EditStore(this.uriHandle.Stream.Peek()))
                             {
                                 if (StubType.EditStore(b) || b == '>' || b == 0x7e) //  space, LF, '>',  '~'
                                 {
@@ -354,7 +354,7 @@ namespace Mivoza.Pdf.NetStandard
                     }
 
                     b = firstImageDataByte;
-                    firstImageDataByte = this.uriHandle.BatchBuildAction.ReadByte();
+                    firstImageDataByte = this.uriHandle.Stream.ReadByte();
                     if (this._optionalContentGroupLevel > 0)
                     {
                         _optionalContentStream.WriteByte((byte)firstImageDataByte);

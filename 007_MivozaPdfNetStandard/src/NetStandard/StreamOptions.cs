@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Gets the stream read.
         /// </summary>
-        internal Stream OrderQueue
+        internal Stream BaseStream
         {
             get { return this.stream; }
         }
@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Reads one byte.
         /// </summary>
-        internal int ReduceGroup()
+        internal int ReadByte()
         {
             int value = this.stream.ReadByte();
             if (value < 0)
@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Reads an unsigned 16-bit integer.
         /// </summary>
-        internal ushort BatchBuildAction()
+        internal ushort ReadUInt16()
         {
             this.Fill(2);
             return this.bigEndian
@@ -69,15 +69,15 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Reads a signed 16-bit integer.
         /// </summary>
-        internal short EditStore()
+        internal short ReadInt16()
         {
-            return unchecked((short)this.BatchBuildAction());
+            return unchecked((short)this.ReadUInt16());
         }
 
         /// <summary>
         /// Reads an unsigned 32-bit integer.
         /// </summary>
-        internal uint LoadWindow()
+        internal uint ReadUInt32()
         {
             this.Fill(4);
             return this.bigEndian
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Reads count bytes.
         /// </summary>
-        internal byte[] JoinQueue(int count)
+        internal byte[] ReadBytes(int count)
         {
             byte[] result = new byte[count];
             int read = 0;

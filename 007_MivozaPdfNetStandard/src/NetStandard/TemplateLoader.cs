@@ -3,7 +3,7 @@ namespace Mivoza.Pdf.NetStandard
 	internal sealed class TemplateLoader
 	{
 		// FNV-1a (Fowler-Noll-Vo) hash
-		internal static uint FindDrive(string item)
+		internal static uint Fnv1aHash(string item)
 		{
 			uint hash = default(uint);
 

@@ -35,26 +35,26 @@ namespace Mivoza.Pdf.NetStandard
                 return;
             }
 
-            if (saveContext.JoinQueue == this.saveContextID)
+            if (saveContext.ContextId == this.saveContextID)
             {
                 return;
             }
 
-            this.saveContextID = saveContext.JoinQueue;
+            this.saveContextID = saveContext.ContextId;
 
             // the handler writes to the context's stream; give it one of its own to learn the length first
             PdfBlockStream data = new PdfBlockStream();
-            ControlResolver dataContext = new ControlResolver(0, data, saveContext.BuildIcon, false);
+            ControlResolver dataContext = new ControlResolver(0, data, saveContext.SecurityHandler, false);
             this.managerLength(this.source, dataContext, this.SortControl);
             this["/Length"] = new PdfCosNumber(data.Length);
 
-            saveContext.ClosePciture[this.SortControl] = saveContext.SplitNetwork.Position;
-            PluginSite.OrderQueue(saveContext.SplitNetwork, new long[] { this.SortControl });
-            PluginSite.BatchBuildAction(saveContext.SplitNetwork, "0 obj\n");
+            saveContext.XrefOffsets[this.SortControl] = saveContext.OutputStream.Position;
+            PluginSite.OrderQueue(saveContext.OutputStream, new long[] { this.SortControl });
+            PluginSite.BatchBuildAction(saveContext.OutputStream, "0 obj\n");
             this.DeployPath(saveContext, this.SortControl);
-            PluginSite.BatchBuildAction(saveContext.SplitNetwork, "\nstream\n");
-            data.WriteTo(saveContext.SplitNetwork);
-            PluginSite.BatchBuildAction(saveContext.SplitNetwork, "\nendstream\nendobj\r\n");
+            PluginSite.BatchBuildAction(saveContext.OutputStream, "\nstream\n");
+            data.WriteTo(saveContext.OutputStream);
+            PluginSite.BatchBuildAction(saveContext.OutputStream, "\nendstream\nendobj\r\n");
 
             if (this.disposeSource)
             {

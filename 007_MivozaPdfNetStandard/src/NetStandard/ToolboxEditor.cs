@@ -22,10 +22,10 @@ namespace Mivoza.Pdf.NetStandard
             this.length = objectState.length;
             this.objectType = objectState.objectType;
 
-            this.cosObject = objectState.OrderQueue;
+            this.cosObject = objectState.CosObject;
         }
 
-        internal long ExtractAddin
+        internal long Position
         {
             get { return this.position; }
         }
@@ -35,12 +35,12 @@ namespace Mivoza.Pdf.NetStandard
             get { return this.length; }
         }
 
-        internal char ReduceGroup
+        internal char ObjectType
         {
             get { return this.objectType; }
         }
 
-        internal PdfCosObject OrderQueue
+        internal PdfCosObject CosObject
         {
             get { return this.cosObject; }
             set { this.cosObject = value; }

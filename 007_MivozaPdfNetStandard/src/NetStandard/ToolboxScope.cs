@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.NetStandard
 
         #region Internal Properties
 
-        internal string CheckPartition
+        internal string FontName
         {
             get
             {
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal string PrintActivity
+        internal string Weight
         {
             get
             {
@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal double ClearDirectory
+        internal double ItalicAngle
         {
             get
             {
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal bool OrderPartition
+        internal bool IsFixedPitch
         {
             get
             {
@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal double[] AllocateClient
+        internal double[] FontBBox
         {
             get
             {
@@ -194,7 +194,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal string OpenPackage
+        internal string EncodingScheme
         {
             get
             {
@@ -206,7 +206,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal double DeployEditor
+        internal double CapHeight
         {
             get
             {
@@ -230,7 +230,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal double BuildBookmark
+        internal double Ascender
         {
             get
             {
@@ -242,7 +242,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal double CleanSolution
+        internal double Descender
         {
             get
             {
@@ -266,7 +266,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal double ShowControl
+        internal double StdVW
         {
             get
             {
@@ -278,7 +278,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal Dictionary<int, double> GenerateDisk
+        internal Dictionary<int, double> CharWidths
         {
             get
             {
@@ -286,16 +286,16 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal int ConnectDatabase
+        internal int Flags
         {
             get
             {
                 int flags = 0;
-                if (OrderPartition)
+                if (IsFixedPitch)
                 {
                     flags |= 1;
                 }
-                if (OpenPackage == "AdobeStandardEncoding" || OpenPackage == "StandardEncoding")
+                if (EncodingScheme == "AdobeStandardEncoding" || EncodingScheme == "StandardEncoding")
                 {
                     flags |= 32;
                 }
@@ -303,15 +303,15 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     flags |= 4;
                 }
-                if (ClearDirectory < 0.0)
+                if (ItalicAngle < 0.0)
                 {
                     flags |= 64;
                 }
-                if (CheckPartition.IndexOf("Caps") >= 0 || CheckPartition.EndsWith("SC"))
+                if (FontName.IndexOf("Caps") >= 0 || FontName.EndsWith("SC"))
                 {
                     flags |= 131072;
                 }
-                if (PrintActivity == "Bold")
+                if (Weight == "Bold")
                 {
                     flags |= 262144;
                 }
@@ -319,7 +319,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal double UpdateFile
+        internal double SpaceWidth
         {
             get
             {

@@ -33,29 +33,29 @@ namespace Mivoza.Pdf.NetStandard
             get { return formsInUse; }
         }
 
-        internal PdfCosDictionary ClosePciture
+        internal PdfCosDictionary Resources
         {
             get { return resources; }
             set { resources = value; }
         }
 
-        internal Dictionary<PdfCosDictionary, DriveService> DeleteDrive
+        internal Dictionary<PdfCosDictionary, DriveService> FontDecoders
         {
             get { return fontDecoders; }
         }
 
-        internal Dictionary<PdfCosDictionary, PdfFontMetrics> GenerateLine
+        internal Dictionary<PdfCosDictionary, PdfFontMetrics> FontMetrics
         {
             get { return fontMetrics; }
         }
 
-        internal PdfEncodingCollection ReplaceRegistry
+        internal PdfEncodingCollection Encodings
         {
             get { return encodings; }
             set { encodings = value; }
         }
 
-        internal PdfTextExtractionOptions NavigateImage
+        internal PdfTextExtractionOptions ExtractionOptions
         {
             get { return extractionOptions; }
             set { extractionOptions = value; }

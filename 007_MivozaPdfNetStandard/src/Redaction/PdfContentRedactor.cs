@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Redaction
                 this.redactTypes.Clear();
             }
 
-            PdfStandardRectangle rectangle = ServerProvider.BatchBuildAction(redactionArea, this.page);
+            PdfStandardRectangle rectangle = ServerProvider.ConvertToStandardRectangle(redactionArea, this.page);
 
             this.redactionAreas.Add(rectangle);
             this.redactionColors.Add(redactionColor);
@@ -228,7 +228,7 @@ namespace Mivoza.Pdf.Redaction
                             cosStream = new PdfCosStream();
 
                             cosStream[PdfNames.Filter] = PdfNames.FlateDecode;
-                            cosStream.InternalStream = LineType.OrderQueue(contentGenerator.FreeView);
+                            cosStream.InternalStream = LineType.FlateEncode(contentGenerator.FreeView);
 
                             for (; operatorCount > 0; operatorCount--)
                             {
@@ -253,7 +253,7 @@ namespace Mivoza.Pdf.Redaction
 
                             if (cosStream[PdfNames.Filter] != null)
                             {
-                                cosStream.InternalStream = LineType.OrderQueue(contentGenerator.FreeView);
+                                cosStream.InternalStream = LineType.FlateEncode(contentGenerator.FreeView);
                             }
                             else
                             {
@@ -278,7 +278,7 @@ namespace Mivoza.Pdf.Redaction
             {
                 if (redactionColors[i] != null)
                 {
-                    PdfVisualRectangle rectangle = ServerProvider.EditStore(redactionAreas[i], this.page);
+                    PdfVisualRectangle rectangle = ServerProvider.ConvertToVisualRectangle(redactionAreas[i], this.page);
 
                     brush.Color = redactionColors[i];
                     this.page.Graphics.DrawRectangle(brush, rectangle.Left, rectangle.Top, rectangle.Width, rectangle.Height);

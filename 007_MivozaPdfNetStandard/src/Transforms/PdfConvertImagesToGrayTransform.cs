@@ -67,7 +67,7 @@ public class PdfConvertImagesToGrayTransform : PdfPageTransform
 			{
 				[PdfNames.Filter] = PdfNames.FlateDecode,
 				[PdfNames.ColorSpace] = PdfNames.DeviceGray,
-				InternalStream = LineType.OrderQueue(image.ImageStream)
+				InternalStream = LineType.FlateEncode(image.ImageStream)
 			};
 		}
 		else if (image.ColorSpace.Type == PdfColorSpaceType.Indexed)
@@ -136,7 +136,7 @@ public class PdfConvertImagesToGrayTransform : PdfPageTransform
 			[PdfNames.Filter] = PdfNames.FlateDecode,
 			[PdfNames.ColorSpace] = PdfNames.DeviceGray,
 			[PdfNames.BitsPerComponent] = new PdfCosNumber(8.0),
-			InternalStream = LineType.OrderQueue(pdfBlockStream)
+			InternalStream = LineType.FlateEncode(pdfBlockStream)
 		};
 	}
 
@@ -157,7 +157,7 @@ public class PdfConvertImagesToGrayTransform : PdfPageTransform
 		{
 			[PdfNames.Filter] = PdfNames.FlateDecode,
 			[PdfNames.ColorSpace] = pdfIndexedColorSpace.HideStore,
-			InternalStream = LineType.OrderQueue(image.ImageStream)
+			InternalStream = LineType.FlateEncode(image.ImageStream)
 		};
 	}
 
@@ -189,7 +189,7 @@ public class PdfConvertImagesToGrayTransform : PdfPageTransform
 			[PdfNames.Filter] = PdfNames.FlateDecode,
 			[PdfNames.ColorSpace] = PdfNames.DeviceGray,
 			[PdfNames.BitsPerComponent] = new PdfCosNumber(8.0),
-			InternalStream = LineType.OrderQueue(pdfBlockStream)
+			InternalStream = LineType.FlateEncode(pdfBlockStream)
 		};
 	}
 }

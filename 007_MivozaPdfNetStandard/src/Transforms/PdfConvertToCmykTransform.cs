@@ -484,7 +484,7 @@ namespace Mivoza.Pdf.Transforms
             if (compress == true)
             {
                 newImage[PdfNames.Filter] = PdfNames.FlateDecode;
-                newImage.InternalStream = NetStandard.LineType.OrderQueue(blockStream);
+                newImage.InternalStream = NetStandard.LineType.FlateEncode(blockStream);
             }
             else
             {

@@ -454,7 +454,7 @@ namespace Mivoza.Pdf.Transforms
             {
                 // apply flate filter
                 stream[PdfNames.Filter] = PdfNames.FlateDecode;
-                stream.InternalStream = LineType.OrderQueue(blockStream);
+                stream.InternalStream = LineType.FlateEncode(blockStream);
             }
             else
             {

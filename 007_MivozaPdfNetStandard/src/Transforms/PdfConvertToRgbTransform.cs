@@ -377,7 +377,7 @@ namespace Mivoza.Pdf.Transforms
 			if (initColorComponents)
 			{
 				filteredStream[PdfNames.Filter] = PdfNames.FlateDecode;
-				filteredStream.InternalStream = LineType.OrderQueue(rgbStream);
+				filteredStream.InternalStream = LineType.FlateEncode(rgbStream);
 			}
 			else
 			{

@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Transforms
 			PdfCosName filter = null;
 			if (transformedStream.Length > 16)
 			{
-				transformedStream = LineType.OrderQueue(transformedStream);
+				transformedStream = LineType.FlateEncode(transformedStream);
 				filter = PdfNames.FlateDecode;
 			}
 

@@ -75,19 +75,19 @@ namespace Mivoza.Pdf.Core.Cos
         {
             string alpha = "0123456789ABCDEF";
             int tmp = 0;
-            byte[] buf = saveContext.BuildIcon.PrintActivity(this.propValue, (int)objectNumber, 0);
-            saveContext.SplitNetwork.WriteByte(0x3C);
+            byte[] buf = saveContext.SecurityHandler.PrintActivity(this.propValue, (int)objectNumber, 0);
+            saveContext.OutputStream.WriteByte(0x3C);
             if (buf != null)
             {
                 for (int i = 0; i < buf.Length; i++)
                 {
                     tmp = (buf[i] >> 4) & 0x0F;
-                    saveContext.SplitNetwork.WriteByte((byte)alpha[tmp]);
+                    saveContext.OutputStream.WriteByte((byte)alpha[tmp]);
                     tmp = buf[i] & 0x0F;
-                    saveContext.SplitNetwork.WriteByte((byte)alpha[tmp]);
+                    saveContext.OutputStream.WriteByte((byte)alpha[tmp]);
                 }
             }
-            saveContext.SplitNetwork.WriteByte(0x3E);
+            saveContext.OutputStream.WriteByte(0x3E);
         }
 
         /// <summary>

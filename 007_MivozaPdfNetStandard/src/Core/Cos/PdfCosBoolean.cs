@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="objectNumber">Object number of Cos object.</param>
         internal override void Save(ControlResolver saveContext, long objectNumber)
         {
-            PluginSite.BatchBuildAction(saveContext.SplitNetwork, this.propValue == false ? "false" : "true");
+            PluginSite.BatchBuildAction(saveContext.OutputStream, this.propValue == false ? "false" : "true");
         }
 
         /// <summary>

@@ -531,9 +531,9 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="objectNumber">Object number of Cos object.</param>       
         internal void DeployPath(ControlResolver saveContext, long objectNumber)
         {
-            PluginSite.BatchBuildAction(saveContext.SplitNetwork, "<<");
+            PluginSite.BatchBuildAction(saveContext.OutputStream, "<<");
             this.WriteItems(saveContext, objectNumber);
-            PluginSite.BatchBuildAction(saveContext.SplitNetwork, ">>");
+            PluginSite.BatchBuildAction(saveContext.OutputStream, ">>");
         }
 
         /// <summary>
@@ -545,14 +545,14 @@ namespace Mivoza.Pdf.Core.Cos
         {
             foreach (KeyValuePair<PdfCosName, PdfCosObject> pair in this.items)
             { 
-                PluginSite.BatchBuildAction(saveContext.SplitNetwork, StubType.ExtractAddin(pair.Key.Value, true));
-                saveContext.SplitNetwork.WriteByte((byte)' ');
+                PluginSite.BatchBuildAction(saveContext.OutputStream, StubType.ExtractAddin(pair.Key.Value, true));
+                saveContext.OutputStream.WriteByte((byte)' ');
 
                 StoreQueue reference = pair.Value as StoreQueue;
                 if (reference != null)
                 {
-                    PluginSite.OrderQueue(saveContext.SplitNetwork, new long[] { reference.Number });
-                    PluginSite.BatchBuildAction(saveContext.SplitNetwork, "0 R");
+                    PluginSite.OrderQueue(saveContext.OutputStream, new long[] { reference.Number });
+                    PluginSite.BatchBuildAction(saveContext.OutputStream, "0 R");
                 }
                 else
                 {

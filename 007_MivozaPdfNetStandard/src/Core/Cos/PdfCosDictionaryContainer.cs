@@ -189,10 +189,10 @@ namespace Mivoza.Pdf.Core.Cos
         /// <returns>Next free object number after the assignment.</returns>
         internal virtual long BuildBookmark(ControlResolver saveContext, long objectNumber)
         {
-            if (saveContext.JoinQueue != this.setObjectNumberContextID)
+            if (saveContext.ContextId != this.setObjectNumberContextID)
             {
-                this.setObjectNumberContextID = saveContext.JoinQueue;
-                if (!saveContext.GenerateLine)
+                this.setObjectNumberContextID = saveContext.ContextId;
+                if (!saveContext.IsIncrementalUpdate)
                 {
                     this.propObjNumber = objectNumber;
                     objectNumber++;
@@ -230,16 +230,16 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="objectNumber">Object number of Cos object.</param>
         internal override void Save(ControlResolver saveContext, long objectNumber)
         {
-            if (this.ChangeDrive || !saveContext.GenerateLine)
+            if (this.ChangeDrive || !saveContext.IsIncrementalUpdate)
             {
-                if (saveContext.JoinQueue != this.saveContextID)
+                if (saveContext.ContextId != this.saveContextID)
                 {
-                    this.saveContextID = saveContext.JoinQueue;
-                    saveContext.ClosePciture[this.propObjNumber] = saveContext.SplitNetwork.Position;
-                    PluginSite.OrderQueue(saveContext.SplitNetwork, new long[] { this.propObjNumber });
-                    PluginSite.BatchBuildAction(saveContext.SplitNetwork, "0 obj\n");
+                    this.saveContextID = saveContext.ContextId;
+                    saveContext.XrefOffsets[this.propObjNumber] = saveContext.OutputStream.Position;
+                    PluginSite.OrderQueue(saveContext.OutputStream, new long[] { this.propObjNumber });
+                    PluginSite.BatchBuildAction(saveContext.OutputStream, "0 obj\n");
                     base.Save(saveContext, this.propObjNumber);
-                    PluginSite.BatchBuildAction(saveContext.SplitNetwork, "\nendobj\r\n");
+                    PluginSite.BatchBuildAction(saveContext.OutputStream, "\nendobj\r\n");
                 }
             }
         }

@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         internal override void Save(ControlResolver saveContext, long objectNumber)
         {
-            PluginSite.BatchBuildAction(saveContext.SplitNetwork, StubType.ExtractAddin(this.value, true));
+            PluginSite.BatchBuildAction(saveContext.OutputStream, StubType.ExtractAddin(this.value, true));
         }
 
         protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)

@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         internal override void Save(ControlResolver saveContext, long objectNumber)
         {
-            PluginSite.ReduceGroup(saveContext.SplitNetwork, new double[] { this.value });
+            PluginSite.ReduceGroup(saveContext.OutputStream, new double[] { this.value });
         }
 
         protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)

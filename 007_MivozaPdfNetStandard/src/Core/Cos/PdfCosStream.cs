@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.Core.Cos
                 if (this.splitEmulator) stream.Position = this.internalStream.Position;
 
                 result = new PdfBlockStream();
-                LineType.UncheckDeployment(stream, filters, filterParams, this.splitEmulator, ref result);
+                LineType.Decode(stream, filters, filterParams, this.splitEmulator, ref result);
 
                 if (this.splitEmulator) this.internalStream.Position = stream.Position;
 
@@ -169,34 +169,34 @@ namespace Mivoza.Pdf.Core.Cos
 
         internal override void Save(ControlResolver saveContext, long objectNumber)
         {
-            if (ChangeDrive || !saveContext.GenerateLine)
+            if (ChangeDrive || !saveContext.IsIncrementalUpdate)
             {
-                if (saveContext.JoinQueue != this.saveContextID)
+                if (saveContext.ContextId != this.saveContextID)
                 {
-                    this.saveContextID = saveContext.JoinQueue;
+                    this.saveContextID = saveContext.ContextId;
 
                     PdfStream stream = this.internalStream;
 
                     if (stream != null)
                     {
                         stream.Position = 0;
-                        stream = Mivoza.Pdf.Core.Security.PdfStandardSecurityHandler.ForStream(saveContext.BuildIcon, this).PrintActivity(stream, (int)this.SortControl, 0) as PdfStream;
+                        stream = Mivoza.Pdf.Core.Security.PdfStandardSecurityHandler.ForStream(saveContext.SecurityHandler, this).PrintActivity(stream, (int)this.SortControl, 0) as PdfStream;
                         this["/Length"] = new PdfCosNumber(stream.Length);
                     }
 
-                    saveContext.ClosePciture[this.SortControl] = saveContext.SplitNetwork.Position;
-                    PluginSite.OrderQueue(saveContext.SplitNetwork, new long[] { this.SortControl });
-                    PluginSite.BatchBuildAction(saveContext.SplitNetwork, "0 obj\n");
+                    saveContext.XrefOffsets[this.SortControl] = saveContext.OutputStream.Position;
+                    PluginSite.OrderQueue(saveContext.OutputStream, new long[] { this.SortControl });
+                    PluginSite.BatchBuildAction(saveContext.OutputStream, "0 obj\n");
                     base.DeployPath(saveContext, this.SortControl);
 
                     if (stream != null)
                     {
-                        PluginSite.BatchBuildAction(saveContext.SplitNetwork, "\nstream\n");
-                        stream.WriteTo(saveContext.SplitNetwork);
-                        PluginSite.BatchBuildAction(saveContext.SplitNetwork, "\nendstream");
+                        PluginSite.BatchBuildAction(saveContext.OutputStream, "\nstream\n");
+                        stream.WriteTo(saveContext.OutputStream);
+                        PluginSite.BatchBuildAction(saveContext.OutputStream, "\nendstream");
                     }
 
-                    PluginSite.BatchBuildAction(saveContext.SplitNetwork, "\nendobj\r\n");
+                    PluginSite.BatchBuildAction(saveContext.OutputStream, "\nendobj\r\n");
                 }
             }
         }

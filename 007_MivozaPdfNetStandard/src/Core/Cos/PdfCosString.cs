@@ -72,10 +72,10 @@ namespace Mivoza.Pdf.Core.Cos
 
             if (capacity != null)
             {
-                capacity = saveContext.BuildIcon.PrintActivity(capacity, (int)objectNumber, 0);
+                capacity = saveContext.SecurityHandler.PrintActivity(capacity, (int)objectNumber, 0);
             }
 
-            this.QuotePciture(saveContext.SplitNetwork, capacity);
+            this.QuotePciture(saveContext.OutputStream, capacity);
         }
 
         internal void QuotePciture(System.IO.Stream stream, byte[] data)

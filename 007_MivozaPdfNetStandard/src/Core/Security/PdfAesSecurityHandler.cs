@@ -318,7 +318,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// </summary>
 		private static byte[] PreparePassword256(string password)
 		{
-			byte[] bytes = Encoding.UTF8.GetBytes(DirectoryList.UncheckDeployment(password ?? ""));
+			byte[] bytes = Encoding.UTF8.GetBytes(DirectoryList.SaslPrep(password ?? ""));
 			return Truncate(bytes, 127);
 		}
 

@@ -536,7 +536,7 @@ namespace Mivoza.Pdf.Core.Security
 				Array.Copy(userKeyValue, 32, vs, 0, 8);
 				Array.Copy(userKeyValue, 40, ved, 0, 8);
 				var pcb = userPassword ?? "";
-				var authPassword = DirectoryList.UncheckDeployment(pcb);
+				var authPassword = DirectoryList.SaslPrep(pcb);
 
 				byte[] vsv = Encoding.UTF8.GetBytes(authPassword);
 				int vsvl = (vsv.Length > 127) ? 127 : vsv.Length;
@@ -594,7 +594,7 @@ namespace Mivoza.Pdf.Core.Security
 				Array.Copy(ownerKeyValue, 32, vs, 0, 8);
 				Array.Copy(ownerKeyValue, 40, ved, 0, 8);
 				var pcb = ownerPassword ?? "";
-				var authPassword = DirectoryList.UncheckDeployment(pcb);
+				var authPassword = DirectoryList.SaslPrep(pcb);
 
 				byte[] vsv = Encoding.UTF8.GetBytes(authPassword);
 				int vsvl = (vsv.Length > 127) ? 127 : vsv.Length;

@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Graphics.Text
 
             List<PdfTextLine> lines = new List<PdfTextLine>();
             PdfStringLayoutOptions options = new PdfStringLayoutOptions { Width = width, ForceLongWordsWrap = forceLongWordsWrap };
-            List<string> stringLines = PackageSite.ExtractAddin(s, font, options);
+            List<string> stringLines = PackageSite.SplitLines(s, font, options);
             for (int i = 0; i < stringLines.Count; i++)
             {
                 string ss = stringLines[i].TrimEnd(new char[] { ' ', '\r', '\n', '\t' });
@@ -147,7 +147,7 @@ namespace Mivoza.Pdf.Graphics.Text
                 throw new ArgumentOutOfRangeException("width cannot be less than or equal to 0.");
 
             PdfStringLayoutOptions options = new PdfStringLayoutOptions { Width = width, ForceLongWordsWrap = forceLongWordsWrap };
-            List<string> lines = PackageSite.ExtractAddin(s, font, options);
+            List<string> lines = PackageSite.SplitLines(s, font, options);
             int count = Math.Min((int)(height / font.EnablePartition), lines.Count);
             StringBuilder builder = new StringBuilder();
             for (int i = 0; i < count; i++)
