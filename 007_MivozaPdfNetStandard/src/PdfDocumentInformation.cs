@@ -145,12 +145,12 @@ namespace Mivoza.Pdf
 				}
 				else
 				{
-					return NetStandard.ProjectTable.ReduceGroup(dateText);
+					return NetStandard.ProjectTable.ParsePdfDate(dateText);
 				}
 			}
 			set
 			{
-				string dateText = value == DateTime.MinValue ? null : NetStandard.ProjectTable.LoadWindow(value);
+				string dateText = value == DateTime.MinValue ? null : NetStandard.ProjectTable.FormatPdfDate(value);
 				this.SetStringValue(PdfNames.CreationDate, dateText);
 			}
 		}
@@ -169,12 +169,12 @@ namespace Mivoza.Pdf
 				}
 				else
 				{
-					return NetStandard.ProjectTable.ReduceGroup(dateText);
+					return NetStandard.ProjectTable.ParsePdfDate(dateText);
 				}
 			}
 			set
 			{
-				string dateText = value == DateTime.MinValue ? null : NetStandard.ProjectTable.LoadWindow(value);
+				string dateText = value == DateTime.MinValue ? null : NetStandard.ProjectTable.FormatPdfDate(value);
 				this.SetStringValue(PdfNames.ModDate, dateText);
 			}
 		}

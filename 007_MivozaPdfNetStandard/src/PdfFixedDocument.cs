@@ -1564,7 +1564,7 @@ namespace Mivoza.Pdf
                                     sigBytes = tmp;
                                 }
 
-                                string sigContents = ProjectTable.EditStore(sigBytes);
+                                string sigContents = ProjectTable.ToHexString(sigBytes);
                                 long sigPosition = stream.Seek(byteRangePosition1, System.IO.SeekOrigin.Begin);
                                 byte[] sigBytesAll = NetworkToken.Instance.OrderQueue(sigContents);
                                 stream.Write(sigBytesAll, 0, sigBytesAll.Length);

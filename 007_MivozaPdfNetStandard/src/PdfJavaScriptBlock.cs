@@ -117,7 +117,7 @@ namespace Mivoza.Pdf
                 PdfBlockStream m = (dictionary[PdfNames.JS] as PdfCosStream).DecodedStream as PdfBlockStream;
 
                 byte[] buff = m.UpdateDirectory();
-                return ProjectTable.SortMenuItem(buff, 0, buff.Length);
+                return ProjectTable.DecodeTextString(buff, 0, buff.Length);
             }
             set
             {

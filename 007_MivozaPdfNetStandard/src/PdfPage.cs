@@ -322,13 +322,13 @@ namespace Mivoza.Pdf
             PdfCosStream streamBegin = new PdfCosStream();
             streamBegin["/MIVOZA.Pdf:Type"] = new PdfCosName("/PageEnvelope");
             streamBegin.InternalStream = new PdfBlockStream();
-            PluginSite.BatchBuildAction(streamBegin.InternalStream, " q\n");
+            PluginSite.WriteString(streamBegin.InternalStream, " q\n");
 
             cosContents.Insert(0, streamBegin);
 
             PdfCosStream streamEnd = new PdfCosStream();
             streamEnd.InternalStream = new PdfBlockStream();
-            PluginSite.BatchBuildAction(streamEnd.InternalStream, " Q\n");
+            PluginSite.WriteString(streamEnd.InternalStream, " Q\n");
             cosContents.Add(streamEnd);
 
             cosContents.Insert(0, this.underGraphics.SortServer);
@@ -478,14 +478,14 @@ namespace Mivoza.Pdf
 
         internal override void AddPackage()
         {
-            ActionSet.CheckPartition(this.graphics.ReduceGroup.InternalStream);
+            ActionSet.RestoreGraphicsState(this.graphics.ReduceGroup.InternalStream);
         }
 
         internal override void AllocateClient()
         {
-            ActionSet.HideStore(this.graphics.ReduceGroup.InternalStream);
+            ActionSet.SaveGraphicsState(this.graphics.ReduceGroup.InternalStream);
             PdfStandardRectangle rect = this.cropBox != null ? this.cropBox : this.mediaBox;
-            ActionSet.GenerateLine(this.graphics.ReduceGroup.InternalStream, rect.LLX, rect.LLY, rect.URX, rect.URY, this.Rotation);
+            ActionSet.SetTopLeftOrigin(this.graphics.ReduceGroup.InternalStream, rect.LLX, rect.LLY, rect.URX, rect.URY, this.Rotation);
         }
 
         private void ProcessImage(PdfCosDictionary resources)

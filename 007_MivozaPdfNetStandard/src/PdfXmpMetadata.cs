@@ -327,7 +327,7 @@ namespace Mivoza.Pdf
                 // write xmp to stream
                 metadataStream.InternalStream.SetLength(0);
 
-                PluginSite.BatchBuildAction(metadataStream.InternalStream, "<?xpacket begin=\"\" id=\"W5M0MpCehiHzreSzNTczkc9d\"?>\r\n");
+                PluginSite.WriteString(metadataStream.InternalStream, "<?xpacket begin=\"\" id=\"W5M0MpCehiHzreSzNTczkc9d\"?>\r\n");
 
                 set = new System.Xml.XmlWriterSettings();
                 set.Encoding = System.Text.Encoding.UTF8;
@@ -339,7 +339,7 @@ namespace Mivoza.Pdf
                 xmp.Root.Save(xw);
                 xw.Flush();
 
-                PluginSite.BatchBuildAction(metadataStream.InternalStream, "\r\n<?xpacket end=\"w\"?>");
+                PluginSite.WriteString(metadataStream.InternalStream, "\r\n<?xpacket end=\"w\"?>");
             }
             catch
             {

@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Actions
 
 				byte[] bytes = blockStream.UpdateDirectory();
 
-				return ProjectTable.SortMenuItem(bytes, 0, bytes.Length);
+				return ProjectTable.DecodeTextString(bytes, 0, bytes.Length);
 			}
 			set
 			{

@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Annotations
 			cosDictionary = new PdfCosDictionaryContainer();
 			cosDictionary[PdfNames.Type] = PdfNames.Annot;
 			cosDictionary[PdfNames.F] = new PdfCosNumber(4);
-			cosDictionary[PdfNames.M] = new PdfCosString(ProjectTable.LoadWindow(DateTime.Now));
+			cosDictionary[PdfNames.M] = new PdfCosString(ProjectTable.FormatPdfDate(DateTime.Now));
 			cosDictionary[PdfNames.NM] = new PdfCosString(Guid.NewGuid().ToString("D"));
 
 			cosDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
@@ -381,12 +381,12 @@ namespace Mivoza.Pdf.Annotations
 		/// </summary>
 		public DateTime CreationDate
 		{
-			get { return ProjectTable.ReduceGroup(cosDictionary.FreeView("/CreationDate", "")); }
+			get { return ProjectTable.ParsePdfDate(cosDictionary.FreeView("/CreationDate", "")); }
 			set
 			{
 				if (value != CreationDate)
 				{
-					cosDictionary[PdfNames.CreationDate] = new PdfCosString(ProjectTable.LoadWindow(value));
+					cosDictionary[PdfNames.CreationDate] = new PdfCosString(ProjectTable.FormatPdfDate(value));
 				}
 			}
 		}
@@ -396,12 +396,12 @@ namespace Mivoza.Pdf.Annotations
 		/// </summary>
 		public DateTime ModifiedDate
 		{
-			get { return ProjectTable.ReduceGroup(cosDictionary.FreeView("/M", "")); }
+			get { return ProjectTable.ParsePdfDate(cosDictionary.FreeView("/M", "")); }
 			set
 			{
 				if (value != ModifiedDate)
 				{
-					cosDictionary[PdfNames.M] = new PdfCosString(ProjectTable.LoadWindow(value));
+					cosDictionary[PdfNames.M] = new PdfCosString(ProjectTable.FormatPdfDate(value));
 				}
 			}
 		}
@@ -938,22 +938,22 @@ namespace Mivoza.Pdf.Annotations
 					long streamEndPosition = outputStream.Seek(0, SeekOrigin.End);
 
 					// q
-					PluginSite.BatchBuildAction(outputStream, " q\n");
+					PluginSite.WriteString(outputStream, " q\n");
 
 					// re
-					PluginSite.ReduceGroup(outputStream, new double[] { clippingPathLLX, clippingPathLLY, clippingPathWidth, clippingPathHeight });
-					PluginSite.BatchBuildAction(outputStream, " re W n\n");
+					PluginSite.WriteReals(outputStream, new double[] { clippingPathLLX, clippingPathLLY, clippingPathWidth, clippingPathHeight });
+					PluginSite.WriteString(outputStream, " re W n\n");
 
 					// cm
-					PluginSite.ReduceGroup(outputStream, new double[] { scaleX, 0, 0, scaleY, translateX, translateY });
-					PluginSite.BatchBuildAction(outputStream, " cm\n");
+					PluginSite.WriteReals(outputStream, new double[] { scaleX, 0, 0, scaleY, translateX, translateY });
+					PluginSite.WriteString(outputStream, " cm\n");
 
 					// Do
 					string resourceName = "/" + Guid.NewGuid().ToString().ToUpper();
-					PluginSite.BatchBuildAction(outputStream, resourceName + " Do\n");
+					PluginSite.WriteString(outputStream, resourceName + " Do\n");
 
 					// Q
-					PluginSite.BatchBuildAction(outputStream, " Q\n");
+					PluginSite.WriteString(outputStream, " Q\n");
 
 					// add xobject to resource dict
 					PdfCosDictionary resources = Page.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;

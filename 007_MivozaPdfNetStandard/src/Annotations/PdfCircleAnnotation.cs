@@ -233,12 +233,12 @@ namespace Mivoza.Pdf.Annotations
             }
             double[] BBox = new double[] { 0, 0, width, height };
             pdfBuilder[PdfNames.BBox] = new PdfCosArray(BBox);
-            double[] Matrix = ActionSet.EditStore(BBox, rotation);
+            double[] Matrix = ActionSet.GetRotationMatrix(BBox, rotation);
             pdfBuilder[PdfNames.Matrix] = new PdfCosArray(Matrix);
 
             pdfBuilder.InternalStream = new PdfBlockStream();
 
-            PluginSite.BatchBuildAction(pdfBuilder.InternalStream, h);
+            PluginSite.WriteString(pdfBuilder.InternalStream, h);
 
             double borderWidth = this.BorderWidth;
             string[] action = new string[] { "", "f", "S", "B" };
@@ -246,36 +246,36 @@ namespace Mivoza.Pdf.Annotations
             if (this.BorderColor != null && borderWidth > 0)
             {
                 int r1 = this.BorderColor.SortServer(doubleBuffer, 0);
-                PluginSite.EditStore(pdfBuilder.InternalStream, doubleBuffer, 0, r1, true);
+                PluginSite.WriteDeviceColor(pdfBuilder.InternalStream, doubleBuffer, 0, r1, true);
                 index = 2;
             }
             if (this.InteriorColor != null)
             {
                 int r2 = this.InteriorColor.SortServer(doubleBuffer, 0);
-                PluginSite.EditStore(pdfBuilder.InternalStream, doubleBuffer, 0, r2, false);
+                PluginSite.WriteDeviceColor(pdfBuilder.InternalStream, doubleBuffer, 0, r2, false);
                 index++;
             }
 
             if (borderWidth > 0)
             {
-                PluginSite.ReduceGroup(pdfBuilder.InternalStream, new double[] { borderWidth });
-                PluginSite.BatchBuildAction(pdfBuilder.InternalStream, "w\n");
+                PluginSite.WriteReals(pdfBuilder.InternalStream, new double[] { borderWidth });
+                PluginSite.WriteString(pdfBuilder.InternalStream, "w\n");
             }
 
             double k = 0.552300f;
             double width2 = width / 2, height2 = height / 2;
             double width3 = (width - borderWidth) / 2 - 1, height3 = (height - borderWidth) / 2 - 1;
-            PluginSite.ReduceGroup(pdfBuilder.InternalStream, new double[] { width2 + width3, height2 });
-            PluginSite.BatchBuildAction(pdfBuilder.InternalStream, "m\n");
-            PluginSite.ReduceGroup(pdfBuilder.InternalStream, new double[] { width2 + width3, height2 + height3 * k, width2 + width3 * k, height2 + height3, width2, height2 + height3 });
-            PluginSite.BatchBuildAction(pdfBuilder.InternalStream, "c\n");
-            PluginSite.ReduceGroup(pdfBuilder.InternalStream, new double[] { width2 - width3 * k, height2 + height3, width2 - width3, height2 + height3 * k, width2 - width3, height2 });
-            PluginSite.BatchBuildAction(pdfBuilder.InternalStream, "c\n");
-            PluginSite.ReduceGroup(pdfBuilder.InternalStream, new double[] { width2 - width3, height2 - height3 * k, width2 - width3 * k, height2 - height3, width2, height2 - height3 });
-            PluginSite.BatchBuildAction(pdfBuilder.InternalStream, "c\n");
-            PluginSite.ReduceGroup(pdfBuilder.InternalStream, new double[] { width2 + width3 * k, height2 - height3, width2 + width3, height2 - height3 * k, width2 + width3, height2 });
-            PluginSite.BatchBuildAction(pdfBuilder.InternalStream, "c\n");
-            PluginSite.BatchBuildAction(pdfBuilder.InternalStream, action[index] + "\n");
+            PluginSite.WriteReals(pdfBuilder.InternalStream, new double[] { width2 + width3, height2 });
+            PluginSite.WriteString(pdfBuilder.InternalStream, "m\n");
+            PluginSite.WriteReals(pdfBuilder.InternalStream, new double[] { width2 + width3, height2 + height3 * k, width2 + width3 * k, height2 + height3, width2, height2 + height3 });
+            PluginSite.WriteString(pdfBuilder.InternalStream, "c\n");
+            PluginSite.WriteReals(pdfBuilder.InternalStream, new double[] { width2 - width3 * k, height2 + height3, width2 - width3, height2 + height3 * k, width2 - width3, height2 });
+            PluginSite.WriteString(pdfBuilder.InternalStream, "c\n");
+            PluginSite.WriteReals(pdfBuilder.InternalStream, new double[] { width2 - width3, height2 - height3 * k, width2 - width3 * k, height2 - height3, width2, height2 - height3 });
+            PluginSite.WriteString(pdfBuilder.InternalStream, "c\n");
+            PluginSite.WriteReals(pdfBuilder.InternalStream, new double[] { width2 + width3 * k, height2 - height3, width2 + width3, height2 - height3 * k, width2 + width3, height2 });
+            PluginSite.WriteString(pdfBuilder.InternalStream, "c\n");
+            PluginSite.WriteString(pdfBuilder.InternalStream, action[index] + "\n");
 
             pdfBuilder.InternalStream = LineType.FlateEncode(pdfBuilder.InternalStream);
             pdfBuilder[PdfNames.Filter] = PdfNames.FlateDecode;

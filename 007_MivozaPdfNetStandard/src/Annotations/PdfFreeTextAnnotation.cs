@@ -501,7 +501,7 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
             resourcesTemp[PdfNames.ExtGState] = extGStateDict;
 
             //set gs
-            PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, "/Opacity gs\r\n");
+            PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "/Opacity gs\r\n");
         }
 
         //add border and background
@@ -510,9 +510,9 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
 
         //background rectangle
 
-        ActionSet.InsertCondition(appearance.Graphics.ReduceGroup.InternalStream, mbuf[0], mbuf[1], width - mbuf[0] - mbuf[2], height - mbuf[1] - mbuf[3], 0.0);
+        ActionSet.AddRectangle(appearance.Graphics.ReduceGroup.InternalStream, mbuf[0], mbuf[1], width - mbuf[0] - mbuf[2], height - mbuf[1] - mbuf[3], 0.0);
 
-        ActionSet.ClearIcon(appearance.Graphics.ReduceGroup.InternalStream);
+        ActionSet.ClipNonZero(appearance.Graphics.ReduceGroup.InternalStream);
 
         //fill color
 
@@ -571,13 +571,13 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
 
         //string data
         //********************************************************************
-        PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, "/Tx BMC\nBT\n");
+        PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "/Tx BMC\nBT\n");
 
         string fontColor = BuildAppearanceString(font, this.TextColor);
 
-        PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, fontColor);
+        PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, fontColor);
 
-        PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, "\n");
+        PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "\n");
 
         List<string> lines = null;
 
@@ -603,22 +603,22 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
         {
             lineXMove = Math.Max(mbuf[0] * 2, 2);
 
-            PluginSite.ReduceGroup(appearance.Graphics.ReduceGroup.InternalStream, new double[] { lineXMove - lineYMove, firstLineMove });
+            PluginSite.WriteReals(appearance.Graphics.ReduceGroup.InternalStream, new double[] { lineXMove - lineYMove, firstLineMove });
 
-            PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, "Td\n");
+            PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "Td\n");
 
             byte[] lineBuf = font.HideStore(lines[i].TrimEnd(new char[] { '\r', '\n' }));
 
             appearance.Graphics.ReduceGroup.InternalStream.Write(lineBuf, 0, lineBuf.Length);
 
-            PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, " Tj\n");
+            PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, " Tj\n");
 
             lineYMove = lineXMove;
 
             firstLineMove = -font.Size * cLineHeightFactor;
         }
 
-        PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, "ET\nEMC\n");
+        PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "ET\nEMC\n");
         //********************************************************************
 
         appearance.Graphics.CompressAndClose();
@@ -640,23 +640,23 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
             double aWidth = target.Width;
             double aHeight = target.Height;
 
-            ActionSet.GenerateDisk(target.Graphics.ReduceGroup.InternalStream, width / 2, width / 2);
+            ActionSet.MoveTo(target.Graphics.ReduceGroup.InternalStream, width / 2, width / 2);
 
-            ActionSet.ConnectDatabase(target.Graphics.ReduceGroup.InternalStream, aWidth - width / 2, width / 2);
-            ActionSet.ConnectDatabase(target.Graphics.ReduceGroup.InternalStream, aWidth - width / 2, aHeight - width / 2);
-            ActionSet.ConnectDatabase(target.Graphics.ReduceGroup.InternalStream, width / 2, aHeight - width / 2);
+            ActionSet.LineTo(target.Graphics.ReduceGroup.InternalStream, aWidth - width / 2, width / 2);
+            ActionSet.LineTo(target.Graphics.ReduceGroup.InternalStream, aWidth - width / 2, aHeight - width / 2);
+            ActionSet.LineTo(target.Graphics.ReduceGroup.InternalStream, width / 2, aHeight - width / 2);
 
-            ActionSet.ShowControl(target.Graphics.ReduceGroup.InternalStream);
+            ActionSet.CloseSubpath(target.Graphics.ReduceGroup.InternalStream);
 
-            ActionSet.PrintActivity(target.Graphics.ReduceGroup.InternalStream, color.ColorSpace.NavigateImage); 
+            ActionSet.SetStrokeColorSpace(target.Graphics.ReduceGroup.InternalStream, color.ColorSpace.NavigateImage); 
 
             int cnt = color.SortServer(doubleBuffer, 0);
 
-            ActionSet.OrderPartition(target.Graphics.ReduceGroup.InternalStream, color.ColorSpace, doubleBuffer, 0, cnt);
+            ActionSet.SetStrokeColor(target.Graphics.ReduceGroup.InternalStream, color.ColorSpace, doubleBuffer, 0, cnt);
 
-            ActionSet.ReplaceRegistry(target.Graphics.ReduceGroup.InternalStream, width);
+            ActionSet.SetLineWidth(target.Graphics.ReduceGroup.InternalStream, width);
 
-            ActionSet.RegisterToolbar(target.Graphics.ReduceGroup.InternalStream);
+            ActionSet.Stroke(target.Graphics.ReduceGroup.InternalStream);
 
             left = width;
             top = width;
@@ -671,20 +671,20 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
         double width = target.Width;
         double height = target.Height;
 
-        ActionSet.GenerateDisk(target.Graphics.ReduceGroup.InternalStream, 0 , 0 );
+        ActionSet.MoveTo(target.Graphics.ReduceGroup.InternalStream, 0 , 0 );
 
-        ActionSet.ConnectDatabase(target.Graphics.ReduceGroup.InternalStream, width, 0);
-        ActionSet.ConnectDatabase(target.Graphics.ReduceGroup.InternalStream, width, height);
-        ActionSet.ConnectDatabase(target.Graphics.ReduceGroup.InternalStream, 0, height);
+        ActionSet.LineTo(target.Graphics.ReduceGroup.InternalStream, width, 0);
+        ActionSet.LineTo(target.Graphics.ReduceGroup.InternalStream, width, height);
+        ActionSet.LineTo(target.Graphics.ReduceGroup.InternalStream, 0, height);
 
-        ActionSet.ShowControl(target.Graphics.ReduceGroup.InternalStream);
+        ActionSet.CloseSubpath(target.Graphics.ReduceGroup.InternalStream);
 
-        ActionSet.ClearDirectory(target.Graphics.ReduceGroup.InternalStream, fillColor.ColorSpace.NavigateImage); 
+        ActionSet.SetFillColorSpace(target.Graphics.ReduceGroup.InternalStream, fillColor.ColorSpace.NavigateImage); 
 
         int cnt = fillColor.SortServer(doubleBuffer, 0);
 
-        ActionSet.AllocateClient(target.Graphics.ReduceGroup.InternalStream, fillColor.ColorSpace, doubleBuffer, 0, cnt);
+        ActionSet.SetFillColor(target.Graphics.ReduceGroup.InternalStream, fillColor.ColorSpace, doubleBuffer, 0, cnt);
 
-        ActionSet.OpenPackage(target.Graphics.ReduceGroup.InternalStream);
+        ActionSet.FillNonZero(target.Graphics.ReduceGroup.InternalStream);
     }
 }

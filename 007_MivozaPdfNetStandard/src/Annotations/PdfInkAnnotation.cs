@@ -264,7 +264,7 @@ namespace Mivoza.Pdf.Annotations
             // Stream content.
             stream.InternalStream = new PdfBlockStream();
 
-            PluginSite.BatchBuildAction(stream.InternalStream, opacCommand);
+            PluginSite.WriteString(stream.InternalStream, opacCommand);
 
             PdfStandardRectangle innerRect = SortNetwork;
             double width = innerRect.Width;
@@ -276,8 +276,8 @@ namespace Mivoza.Pdf.Annotations
                 height = innerRect.Width;
                 double scaleX = innerRect.Width / width;
                 double scaleY = innerRect.Height / height;
-                PluginSite.ReduceGroup(stream.InternalStream, new double[] { scaleY, 0, 0, scaleX });
-                PluginSite.BatchBuildAction(stream.InternalStream, "0 0 cm\n");
+                PluginSite.WriteReals(stream.InternalStream, new double[] { scaleY, 0, 0, scaleX });
+                PluginSite.WriteString(stream.InternalStream, "0 0 cm\n");
             }
 
             // Stream dimensions.
@@ -285,7 +285,7 @@ namespace Mivoza.Pdf.Annotations
             stream[PdfNames.BBox] = new PdfCosArray(streamBox);
 
             // Set correct orientation.
-            double[] streamMatrix = ActionSet.EditStore(streamBox, rotation);
+            double[] streamMatrix = ActionSet.GetRotationMatrix(streamBox, rotation);
             stream[PdfNames.Matrix] = new PdfCosArray(streamMatrix);
 
             double borderWidth = InkWidth;
@@ -294,10 +294,10 @@ namespace Mivoza.Pdf.Annotations
 
                 // Set ink color
                 int length = InkColor.SortServer(doubleBuffer, 0);
-                PluginSite.EditStore(stream.InternalStream, doubleBuffer, 0, length, true);
+                PluginSite.WriteDeviceColor(stream.InternalStream, doubleBuffer, 0, length, true);
                 // Set line width
-                PluginSite.ReduceGroup(stream.InternalStream, new double[] { borderWidth });
-                PluginSite.BatchBuildAction(stream.InternalStream, "w\n");
+                PluginSite.WriteReals(stream.InternalStream, new double[] { borderWidth });
+                PluginSite.WriteString(stream.InternalStream, "w\n");
 
                 PdfCosArray cosPath = ViewProcess[PdfNames.InkList] as PdfCosArray;
                 if (cosPath != null)
@@ -315,21 +315,21 @@ namespace Mivoza.Pdf.Annotations
                                     // Move to first point.
                                     double x = points[0] - innerRect.LLX;
                                     double y = points[1] - innerRect.LLY;
-                                    PluginSite.ReduceGroup(stream.InternalStream, new double[] { x, y });
-                                    PluginSite.BatchBuildAction(stream.InternalStream, "m\n");
+                                    PluginSite.WriteReals(stream.InternalStream, new double[] { x, y });
+                                    PluginSite.WriteString(stream.InternalStream, "m\n");
                                 }
                                 for (int j = 2; j < points.Length; j += 2)
                                 {
                                     // Draw line to the next point.
                                     double x = points[j] - innerRect.LLX;
                                     double y = points[j + 1] - innerRect.LLY;
-                                    PluginSite.ReduceGroup(stream.InternalStream, new double[] { x, y });
-                                    PluginSite.BatchBuildAction(stream.InternalStream, "l\n");
+                                    PluginSite.WriteReals(stream.InternalStream, new double[] { x, y });
+                                    PluginSite.WriteString(stream.InternalStream, "l\n");
                                 }
                                 if (points.Length > 3)
                                 {
                                     // Stroke path.
-                                    PluginSite.BatchBuildAction(stream.InternalStream, "S\n");
+                                    PluginSite.WriteString(stream.InternalStream, "S\n");
                                 }
                             }
                         }

@@ -512,7 +512,7 @@ namespace Mivoza.Pdf.Annotations
 			appearanceStream[PdfNames.Resources] = resources1;
 
 			appearanceStream.InternalStream = new PdfBlockStream();
-			PluginSite.BatchBuildAction(appearanceStream.InternalStream, opacity);
+			PluginSite.WriteString(appearanceStream.InternalStream, opacity);
 
 			PdfStandardRectangle realVisualRectangle = this.SortNetwork;
 			double width = realVisualRectangle.Width;
@@ -527,14 +527,14 @@ namespace Mivoza.Pdf.Annotations
 				double xRotationMatrix = realVisualRectangle.Width / width;
 				double yRotationMatrix = realVisualRectangle.Height / height;
 
-				PluginSite.ReduceGroup(appearanceStream.InternalStream, new double[] { yRotationMatrix, 0, 0, xRotationMatrix });
-				PluginSite.BatchBuildAction(appearanceStream.InternalStream, "0 0 cm\n");
+				PluginSite.WriteReals(appearanceStream.InternalStream, new double[] { yRotationMatrix, 0, 0, xRotationMatrix });
+				PluginSite.WriteString(appearanceStream.InternalStream, "0 0 cm\n");
 			}
 
 			double[] appearanceBBox = new double[] { 0d, 0d, width, height };
 			appearanceStream[PdfNames.BBox] = new PdfCosArray(appearanceBBox);
 
-			double[] appearanceMatrix = ActionSet.EditStore(appearanceBBox, rotation);
+			double[] appearanceMatrix = ActionSet.GetRotationMatrix(appearanceBBox, rotation);
 			appearanceStream[PdfNames.Matrix] = new PdfCosArray(appearanceMatrix);
 
 			double lineWidth2 = this.LineWidth;
@@ -544,7 +544,7 @@ namespace Mivoza.Pdf.Annotations
 			if (this.LineColor != null && lineWidth2 > 0)
 			{
 				int lenght = this.LineColor.SortServer(this.doubleBuffer, 0);
-				PluginSite.EditStore(appearanceStream.InternalStream, this.doubleBuffer, 0, lenght, true);
+				PluginSite.WriteDeviceColor(appearanceStream.InternalStream, this.doubleBuffer, 0, lenght, true);
 
 				strokeOrFillIndex = 2;
 			}
@@ -552,15 +552,15 @@ namespace Mivoza.Pdf.Annotations
 			if (this.InteriorColor != null)
 			{
 				int lenght = this.InteriorColor.SortServer(this.doubleBuffer, 0);
-				PluginSite.EditStore(appearanceStream.InternalStream, this.doubleBuffer, 0, lenght, false);
+				PluginSite.WriteDeviceColor(appearanceStream.InternalStream, this.doubleBuffer, 0, lenght, false);
 
 				strokeOrFillIndex += 1;
 			}
 
 			if (lineWidth2 > 0)
 			{
-				PluginSite.ReduceGroup(appearanceStream.InternalStream, new double[] { lineWidth2 });
-				PluginSite.BatchBuildAction(appearanceStream.InternalStream, "w\n");
+				PluginSite.WriteReals(appearanceStream.InternalStream, new double[] { lineWidth2 });
+				PluginSite.WriteString(appearanceStream.InternalStream, "w\n");
 			}
 
 			PdfCosArray lineArray = this.ViewProcess[PdfNames.L] as PdfCosArray;
@@ -580,11 +580,11 @@ namespace Mivoza.Pdf.Annotations
 					PdfPoint adjStart = this.ChangeVector(appearanceStream.InternalStream, start, end);
 					PdfPoint adjEnd = this.RebuildNetwork(appearanceStream.InternalStream, start, end);
 
-					PluginSite.ReduceGroup(appearanceStream.InternalStream, new double[] { adjStart.X, adjStart.Y });
-					PluginSite.BatchBuildAction(appearanceStream.InternalStream, "m\n");
+					PluginSite.WriteReals(appearanceStream.InternalStream, new double[] { adjStart.X, adjStart.Y });
+					PluginSite.WriteString(appearanceStream.InternalStream, "m\n");
 
-					PluginSite.ReduceGroup(appearanceStream.InternalStream, new double[] { adjEnd.X, adjEnd.Y });
-					PluginSite.BatchBuildAction(appearanceStream.InternalStream, "l " + strokeOrFillOperator[strokeOrFillIndex] + "\n");
+					PluginSite.WriteReals(appearanceStream.InternalStream, new double[] { adjEnd.X, adjEnd.Y });
+					PluginSite.WriteString(appearanceStream.InternalStream, "l " + strokeOrFillOperator[strokeOrFillIndex] + "\n");
 				}
 			}
 
@@ -658,18 +658,18 @@ namespace Mivoza.Pdf.Annotations
 			double x2 = x0 + lenght / 2 * Math.Sin(angle);
 			double y2 = y0 + lenght / 2 * Math.Cos(angle);
 
-			PluginSite.ReduceGroup(stream, new double[] { x1, y1 });
-			PluginSite.BatchBuildAction(stream, "m ");
+			PluginSite.WriteReals(stream, new double[] { x1, y1 });
+			PluginSite.WriteString(stream, "m ");
 
-			PluginSite.ReduceGroup(stream, new double[] { start.X, start.Y });
-			PluginSite.BatchBuildAction(stream, "l ");
+			PluginSite.WriteReals(stream, new double[] { start.X, start.Y });
+			PluginSite.WriteString(stream, "l ");
 
-			PluginSite.ReduceGroup(stream, new double[] { x2, y2 });
-			PluginSite.BatchBuildAction(stream, "l ");
+			PluginSite.WriteReals(stream, new double[] { x2, y2 });
+			PluginSite.WriteString(stream, "l ");
 
 			if (!open)
 			{
-				PluginSite.BatchBuildAction(stream, "h ");
+				PluginSite.WriteString(stream, "h ");
 			}
 
 			if (!open)
@@ -688,20 +688,20 @@ namespace Mivoza.Pdf.Annotations
 
 			double k = 0.552299976348877;
 
-			PluginSite.ReduceGroup(stream, new double[] { start.X + radius, start.Y });
-			PluginSite.BatchBuildAction(stream, "m\n");
+			PluginSite.WriteReals(stream, new double[] { start.X + radius, start.Y });
+			PluginSite.WriteString(stream, "m\n");
 
-			PluginSite.ReduceGroup(stream, new double[] { start.X + radius, start.Y + radius * k, start.X + radius * k, start.Y + radius, start.X, start.Y + radius });
-			PluginSite.BatchBuildAction(stream, "c\n");
+			PluginSite.WriteReals(stream, new double[] { start.X + radius, start.Y + radius * k, start.X + radius * k, start.Y + radius, start.X, start.Y + radius });
+			PluginSite.WriteString(stream, "c\n");
 
-			PluginSite.ReduceGroup(stream, new double[] { start.X - radius * k, start.Y + radius, start.X - radius, start.Y + radius * k, start.X - radius, start.Y });
-			PluginSite.BatchBuildAction(stream, "c\n");
+			PluginSite.WriteReals(stream, new double[] { start.X - radius * k, start.Y + radius, start.X - radius, start.Y + radius * k, start.X - radius, start.Y });
+			PluginSite.WriteString(stream, "c\n");
 
-			PluginSite.ReduceGroup(stream, new double[] { start.X - radius, start.Y - radius * k, start.X - radius * k, start.Y - radius, start.X, start.Y - radius });
-			PluginSite.BatchBuildAction(stream, "c\n");
+			PluginSite.WriteReals(stream, new double[] { start.X - radius, start.Y - radius * k, start.X - radius * k, start.Y - radius, start.X, start.Y - radius });
+			PluginSite.WriteString(stream, "c\n");
 
-			PluginSite.ReduceGroup(stream, new double[] { start.X + radius * k, start.Y - radius, start.X + radius, start.Y - radius * k, start.X + radius, start.Y });
-			PluginSite.BatchBuildAction(stream, "c\n");
+			PluginSite.WriteReals(stream, new double[] { start.X + radius * k, start.Y - radius, start.X + radius, start.Y - radius * k, start.X + radius, start.Y });
+			PluginSite.WriteString(stream, "c\n");
 
 			return new PdfPoint(x3, y3);
 		}

@@ -228,18 +228,18 @@ namespace Mivoza.Pdf.Annotations
             }
             double[] numArray = new double[4] { 0.0, 0.0, width, height };
             pdfCosStream1[Core.PdfNames.BBox] = new PdfCosArray(numArray);
-            double[] searchWindow = ActionSet.EditStore(numArray, rotation);
+            double[] searchWindow = ActionSet.GetRotationMatrix(numArray, rotation);
             pdfCosStream1[Core.PdfNames.Matrix] = new PdfCosArray(searchWindow);
             pdfCosStream1.InternalStream = new Core.PdfBlockStream();
             double num1 = BorderWidth;
             if (BorderColor != null && num1 > 0.0)
             {
                 int length = BorderColor.SortServer(doubleBuffer, 0);
-                PluginSite.EditStore(pdfCosStream1.InternalStream, doubleBuffer, 0, length, true);
-                PluginSite.ReduceGroup(pdfCosStream1.InternalStream, new double[] { num1 });
-                PluginSite.BatchBuildAction(pdfCosStream1.InternalStream, "w\n");
-                PluginSite.ReduceGroup(pdfCosStream1.InternalStream, new double[] { num1 / 2.0, num1 / 2.0, width - num1, height - num1 });
-                PluginSite.BatchBuildAction(pdfCosStream1.InternalStream, "re S\n");
+                PluginSite.WriteDeviceColor(pdfCosStream1.InternalStream, doubleBuffer, 0, length, true);
+                PluginSite.WriteReals(pdfCosStream1.InternalStream, new double[] { num1 });
+                PluginSite.WriteString(pdfCosStream1.InternalStream, "w\n");
+                PluginSite.WriteReals(pdfCosStream1.InternalStream, new double[] { num1 / 2.0, num1 / 2.0, width - num1, height - num1 });
+                PluginSite.WriteString(pdfCosStream1.InternalStream, "re S\n");
             }
             pdfCosStream1.InternalStream = LineType.FlateEncode(pdfCosStream1.InternalStream);
             pdfCosStream1[Core.PdfNames.Filter] = Core.PdfNames.FlateDecode;

@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.Annotations
 
         protected PdfMarkupAnnotation()
         {
-            ViewProcess[Core.PdfNames.CreationDate] = new PdfCosString(ProjectTable.LoadWindow(DateTime.Now));
+            ViewProcess[Core.PdfNames.CreationDate] = new PdfCosString(ProjectTable.FormatPdfDate(DateTime.Now));
             Subject = GetType().Name;
         }
 

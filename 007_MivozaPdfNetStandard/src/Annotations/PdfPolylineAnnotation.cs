@@ -334,7 +334,7 @@ namespace Mivoza.Pdf.Annotations
 			xObjectStream[PdfNames.Resources] = xObjectResources;
 
 			xObjectStream.InternalStream = new PdfBlockStream();
-			PluginSite.BatchBuildAction(xObjectStream.InternalStream, extGStateName);
+			PluginSite.WriteString(xObjectStream.InternalStream, extGStateName);
 
 			PdfStandardRectangle visPdfRect = SortNetwork;
 
@@ -350,14 +350,14 @@ namespace Mivoza.Pdf.Annotations
 				double scaleX = visPdfRect.Width / width;
 				double scaleY = visPdfRect.Height / height;
 
-				PluginSite.ReduceGroup(xObjectStream.InternalStream, new double[] { scaleY, 0, 0, scaleX });
-				PluginSite.BatchBuildAction(xObjectStream.InternalStream, "0 0 cm\n");
+				PluginSite.WriteReals(xObjectStream.InternalStream, new double[] { scaleY, 0, 0, scaleX });
+				PluginSite.WriteString(xObjectStream.InternalStream, "0 0 cm\n");
 			}
 
 			double[] bBox = { 0, 0, width, height };
 			xObjectStream[PdfNames.BBox] = new PdfCosArray(bBox);
 
-			double[] matrix = ActionSet.EditStore(bBox, rotation);
+			double[] matrix = ActionSet.GetRotationMatrix(bBox, rotation);
 			xObjectStream[PdfNames.Matrix] = new PdfCosArray(matrix);
 
 			double lineWidth = LineWidth;
@@ -370,7 +370,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				int iLength = LineColor.SortServer(doubleBuffer, 0);
 
-				PluginSite.EditStore(xObjectStream.InternalStream, doubleBuffer, 0, iLength, true);
+				PluginSite.WriteDeviceColor(xObjectStream.InternalStream, doubleBuffer, 0, iLength, true);
 
 				lineActionIndex = 2;
 			}
@@ -379,15 +379,15 @@ namespace Mivoza.Pdf.Annotations
 			{
 				int iLength = InteriorColor.SortServer(doubleBuffer, 0);
 
-				PluginSite.EditStore(xObjectStream.InternalStream, doubleBuffer, 0, iLength, false);
+				PluginSite.WriteDeviceColor(xObjectStream.InternalStream, doubleBuffer, 0, iLength, false);
 
 				lineActionIndex++;
 			}
 
 			if (lineWidth > 0)
 			{
-				PluginSite.ReduceGroup(xObjectStream.InternalStream, new double[] { lineWidth });
-				PluginSite.BatchBuildAction(xObjectStream.InternalStream, "w\n");
+				PluginSite.WriteReals(xObjectStream.InternalStream, new double[] { lineWidth });
+				PluginSite.WriteString(xObjectStream.InternalStream, "w\n");
 			}
 
 			PdfCosArray vertices = ViewProcess[PdfNames.Vertices] as PdfCosArray;
@@ -402,8 +402,8 @@ namespace Mivoza.Pdf.Annotations
 						double x = pointsArray[0] - visPdfRect.LLX;
 						double y = pointsArray[1] - visPdfRect.LLY;
 
-						PluginSite.ReduceGroup(xObjectStream.InternalStream, new double[] { x, y });
-						PluginSite.BatchBuildAction(xObjectStream.InternalStream, "m\n");
+						PluginSite.WriteReals(xObjectStream.InternalStream, new double[] { x, y });
+						PluginSite.WriteString(xObjectStream.InternalStream, "m\n");
 					}
 
 					for (int i = 2; i < pointsArray.Length; i += 2)
@@ -411,18 +411,18 @@ namespace Mivoza.Pdf.Annotations
 						double x = pointsArray[i] - visPdfRect.LLX;
 						double y = pointsArray[i + 1] - visPdfRect.LLY;
 
-						PluginSite.ReduceGroup(xObjectStream.InternalStream, new double[] { x, y });
-						PluginSite.BatchBuildAction(xObjectStream.InternalStream, "l\n");
+						PluginSite.WriteReals(xObjectStream.InternalStream, new double[] { x, y });
+						PluginSite.WriteString(xObjectStream.InternalStream, "l\n");
 					}
 
 					if (pointsArray.Length > 3)
 					{
 						if (this.annotationType == PdfAnnotationType.Polygon)
 						{
-							PluginSite.BatchBuildAction(xObjectStream.InternalStream, "h ");
+							PluginSite.WriteString(xObjectStream.InternalStream, "h ");
 						}
 
-						PluginSite.BatchBuildAction(xObjectStream.InternalStream, lineActions[lineActionIndex] + "\n");
+						PluginSite.WriteString(xObjectStream.InternalStream, lineActions[lineActionIndex] + "\n");
 					}
 				}
 			}

@@ -265,12 +265,12 @@ namespace Mivoza.Pdf.Annotations
             var bbox = new[] {0.0, 0.0, width, height};
             appearanceStream[PdfNames.BBox] = new PdfCosArray(bbox);
 
-            var matrix = ActionSet.EditStore(bbox, rotation);
+            var matrix = ActionSet.GetRotationMatrix(bbox, rotation);
             appearanceStream[PdfNames.Matrix] = new PdfCosArray(matrix);
 
             appearanceStream.InternalStream = new PdfBlockStream();
 
-            PluginSite.BatchBuildAction(appearanceStream.InternalStream, actionString);
+            PluginSite.WriteString(appearanceStream.InternalStream, actionString);
 
             var borderWidth = BorderWidth;
             var modes = new[] {"", "f", "S", "B"};
@@ -279,23 +279,23 @@ namespace Mivoza.Pdf.Annotations
             if (BorderColor != null && borderWidth > 0)
             {
                 var count = BorderColor.SortServer(doubleBuffer, 0);
-                PluginSite.EditStore(appearanceStream.InternalStream, doubleBuffer, 0, count, true);
+                PluginSite.WriteDeviceColor(appearanceStream.InternalStream, doubleBuffer, 0, count, true);
                 mode = 2;
             }
 
             if (borderWidth > 0)
             {
-                PluginSite.ReduceGroup(appearanceStream.InternalStream, new[] {borderWidth});
-                PluginSite.BatchBuildAction(appearanceStream.InternalStream, "w\n");
+                PluginSite.WriteReals(appearanceStream.InternalStream, new[] {borderWidth});
+                PluginSite.WriteString(appearanceStream.InternalStream, "w\n");
             }
 
-            PluginSite.ReduceGroup(appearanceStream.InternalStream, new[]
+            PluginSite.WriteReals(appearanceStream.InternalStream, new[]
             {
                 borderWidth / 2.0, borderWidth / 2.0, width - borderWidth, height - borderWidth
             });
 
-            PluginSite.BatchBuildAction(appearanceStream.InternalStream, "re\n");
-            PluginSite.BatchBuildAction(appearanceStream.InternalStream, $"{modes[mode]}\n");
+            PluginSite.WriteString(appearanceStream.InternalStream, "re\n");
+            PluginSite.WriteString(appearanceStream.InternalStream, $"{modes[mode]}\n");
 
             appearanceStream.InternalStream = LineType.FlateEncode(appearanceStream.InternalStream);
             appearanceStream[PdfNames.Filter] = PdfNames.FlateDecode;
@@ -348,7 +348,7 @@ namespace Mivoza.Pdf.Annotations
             var bbox = new[] {0.0, 0.0, width, height};
             appearanceStream[PdfNames.BBox] = new PdfCosArray(bbox);
 
-            var matrix = ActionSet.EditStore(bbox, rotation);
+            var matrix = ActionSet.GetRotationMatrix(bbox, rotation);
             appearanceStream[PdfNames.Matrix] = new PdfCosArray(matrix);
 
             appearanceStream.InternalStream = new PdfBlockStream();
@@ -361,10 +361,10 @@ namespace Mivoza.Pdf.Annotations
                 resources[PdfNames.XObject] = xObjectDict;
                 xObjectDict["/OverlayAppearance"] = internalAppearance.ContentStreamContainer;
 
-                PluginSite.ReduceGroup(appearanceStream.InternalStream, new[]
+                PluginSite.WriteReals(appearanceStream.InternalStream, new[]
                     {width / internalAppearance.Width,0, 0, height / internalAppearance.Height,0, 0});
 
-                PluginSite.BatchBuildAction(appearanceStream.InternalStream, " cm\n/OverlayAppearance Do");
+                PluginSite.WriteString(appearanceStream.InternalStream, " cm\n/OverlayAppearance Do");
 
             }
             else
@@ -376,16 +376,16 @@ namespace Mivoza.Pdf.Annotations
                 if (OverlayInteriorColor != null)
                 {
                     var count = OverlayInteriorColor.SortServer(doubleBuffer, 0);
-                    PluginSite.EditStore(appearanceStream.InternalStream, doubleBuffer, 0, count, false);
+                    PluginSite.WriteDeviceColor(appearanceStream.InternalStream, doubleBuffer, 0, count, false);
                     mode++;
                 }
 
-                PluginSite.ReduceGroup(appearanceStream.InternalStream, new[]
+                PluginSite.WriteReals(appearanceStream.InternalStream, new[]
                 {
                 borderWidth / 2.0, borderWidth / 2.0, width - borderWidth, height - borderWidth
             });
-                PluginSite.BatchBuildAction(appearanceStream.InternalStream, "re\n");
-                PluginSite.BatchBuildAction(appearanceStream.InternalStream, $"{modes[mode]}\n");
+                PluginSite.WriteString(appearanceStream.InternalStream, "re\n");
+                PluginSite.WriteString(appearanceStream.InternalStream, $"{modes[mode]}\n");
 
             }
 

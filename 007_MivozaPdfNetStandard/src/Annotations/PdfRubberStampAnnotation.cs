@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 string name = this.ViewProcess.FreeView("/Name", "/");
-                string unescaped = StubType.LoadWindow(name.Substring(1));
+                string unescaped = StubType.UnescapeName(name.Substring(1));
                 return unescaped;
             }
             set
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Annotations
                     }
                     else
                     {
-                        this.ViewProcess[PdfNames.Name] = PdfNames.GetMatchingName("/" + StubType.ExtractAddin(value));
+                        this.ViewProcess[PdfNames.Name] = PdfNames.GetMatchingName("/" + StubType.EscapeName(value));
                     }
                 }
             }
@@ -212,7 +212,7 @@ namespace Mivoza.Pdf.Annotations
 
             stamp.InternalStream = new PdfBlockStream();
 
-            PluginSite.BatchBuildAction(stamp.InternalStream, opacityData);
+            PluginSite.WriteString(stamp.InternalStream, opacityData);
 
             double[] side = this.SortNetwork.EditStore();
 
@@ -229,27 +229,27 @@ namespace Mivoza.Pdf.Annotations
                 bbox[3] = tempBoxVal;
             }
             stamp[PdfNames.BBox] = new PdfCosArray(bbox);
-            double[] matrix = ActionSet.EditStore(bbox, Rotation);
+            double[] matrix = ActionSet.GetRotationMatrix(bbox, Rotation);
             stamp[PdfNames.Matrix] = new PdfCosArray(matrix);
 
             if (Color != null)
             {
                 int count = Color.SortServer(doubleBuffer, 0);
-                ActionSet.PrintActivity(stamp.InternalStream, Color.ColorSpace.NavigateImage);
-                ActionSet.OrderPartition(stamp.InternalStream, Color.ColorSpace, doubleBuffer, 0, count);
-                ActionSet.ClearDirectory(stamp.InternalStream, Color.ColorSpace.NavigateImage);
-                ActionSet.AllocateClient(stamp.InternalStream, Color.ColorSpace, doubleBuffer, 0, count);
+                ActionSet.SetStrokeColorSpace(stamp.InternalStream, Color.ColorSpace.NavigateImage);
+                ActionSet.SetStrokeColor(stamp.InternalStream, Color.ColorSpace, doubleBuffer, 0, count);
+                ActionSet.SetFillColorSpace(stamp.InternalStream, Color.ColorSpace.NavigateImage);
+                ActionSet.SetFillColor(stamp.InternalStream, Color.ColorSpace, doubleBuffer, 0, count);
 
                 // build stamp border
-                ActionSet.ReplaceRegistry(stamp.InternalStream, 1); // line width
+                ActionSet.SetLineWidth(stamp.InternalStream, 1); // line width
                 ActionSet.SortControl(stamp.InternalStream, 1, 1, bbox[2] - 2, bbox[3] - 2, 5, 5, 0);
-                ActionSet.RegisterToolbar(stamp.InternalStream);
-                ActionSet.EnablePartition(stamp.InternalStream, 1, 0, 0, -1, 0, 10);
+                ActionSet.Stroke(stamp.InternalStream);
+                ActionSet.ConcatenateMatrix(stamp.InternalStream, 1, 0, 0, -1, 0, 10);
 
                 double borderSizeLayout = ((bbox[2] - 8) / xObjectForm.Width);
                 double heightScale = (bbox[3]) / xObjectForm.Height;
                 // draw text
-                ActionSet.RebuildToolbar(stamp.InternalStream, "/StampText",
+                ActionSet.DrawXObject(stamp.InternalStream, "/StampText",
                                           4, 0, xObjectForm.Width, xObjectForm.Height,
                                           0,
                                           borderSizeLayout, heightScale, 1, 1);

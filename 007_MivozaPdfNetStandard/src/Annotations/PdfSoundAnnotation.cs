@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return StubType.LoadWindow(this.ViewProcess.FreeView("/Name", "/").Substring(1));
+                return StubType.UnescapeName(this.ViewProcess.FreeView("/Name", "/").Substring(1));
             }
             set
             {
@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Annotations
                     }
                     else
                     {
-                        this.ViewProcess[PdfNames.Name] = new PdfCosName("/" + StubType.ExtractAddin(value));
+                        this.ViewProcess[PdfNames.Name] = new PdfCosName("/" + StubType.EscapeName(value));
                     }
                 }
             }

@@ -206,10 +206,10 @@ namespace Mivoza.Pdf.Annotations
 			}
 			double[] boundingBox = new double[] { 0.0, 0.0, width, height };
 			appearanceStream[PdfNames.BBox] = new PdfCosArray(boundingBox);
-			double[] matrix = ActionSet.EditStore(boundingBox, rotation);
+			double[] matrix = ActionSet.GetRotationMatrix(boundingBox, rotation);
 			appearanceStream[PdfNames.Matrix] = new PdfCosArray(matrix);
 			appearanceStream.InternalStream = new PdfBlockStream();
-			PluginSite.BatchBuildAction(appearanceStream.InternalStream, data);
+			PluginSite.WriteString(appearanceStream.InternalStream, data);
 			double borderWidth = this.BorderWidth;
 			string[] paintOperators = new string[]
 			{
@@ -222,32 +222,32 @@ namespace Mivoza.Pdf.Annotations
 			if (this.BorderColor != null && borderWidth > 0.0)
 			{
 				int borderColorLength = this.BorderColor.SortServer(doubleBuffer, 0);
-				PluginSite.EditStore(appearanceStream.InternalStream, doubleBuffer, 0, borderColorLength, true);
+				PluginSite.WriteDeviceColor(appearanceStream.InternalStream, doubleBuffer, 0, borderColorLength, true);
 				operatorIndex = 2;
 			}
 			if (this.InteriorColor != null)
 			{
 				int interiorColorLength = this.InteriorColor.SortServer(doubleBuffer, 0);
-				PluginSite.EditStore(appearanceStream.InternalStream, doubleBuffer, 0, interiorColorLength, false);
+				PluginSite.WriteDeviceColor(appearanceStream.InternalStream, doubleBuffer, 0, interiorColorLength, false);
 				operatorIndex++;
 			}
 			if (borderWidth > 0.0)
 			{
-				PluginSite.ReduceGroup(appearanceStream.InternalStream, new double[]
+				PluginSite.WriteReals(appearanceStream.InternalStream, new double[]
 				{
 					borderWidth
 				});
-				PluginSite.BatchBuildAction(appearanceStream.InternalStream, "w\n");
+				PluginSite.WriteString(appearanceStream.InternalStream, "w\n");
 			}
-			PluginSite.ReduceGroup(appearanceStream.InternalStream, new double[]
+			PluginSite.WriteReals(appearanceStream.InternalStream, new double[]
 			{
 				borderWidth / 2.0,
 				borderWidth / 2.0,
 				width - borderWidth,
 				height - borderWidth
 			});
-			PluginSite.BatchBuildAction(appearanceStream.InternalStream, "re\n");
-			PluginSite.BatchBuildAction(appearanceStream.InternalStream, paintOperators[operatorIndex] + "\n");
+			PluginSite.WriteString(appearanceStream.InternalStream, "re\n");
+			PluginSite.WriteString(appearanceStream.InternalStream, paintOperators[operatorIndex] + "\n");
 			appearanceStream.InternalStream = LineType.FlateEncode(appearanceStream.InternalStream);
 			appearanceStream[PdfNames.Filter] = PdfNames.FlateDecode;
 			PdfCosDictionary appearanceDictionary = new PdfCosDictionary();

@@ -199,13 +199,13 @@ namespace Mivoza.Pdf.Annotations
 
 			formDictionary[PdfNames.BBox] = new PdfCosArray(rect);
 
-			double[] matrix = ActionSet.EditStore(rect, rotation);
+			double[] matrix = ActionSet.GetRotationMatrix(rect, rotation);
 
 			formDictionary[PdfNames.Matrix] = new PdfCosArray(matrix);
 
 			formDictionary.InternalStream = new PdfBlockStream();
 
-			PluginSite.BatchBuildAction(formDictionary.InternalStream, drawCommand);
+			PluginSite.WriteString(formDictionary.InternalStream, drawCommand);
 
 			PdfColor borderColor = this.TextMarkupColor;
 			if (borderColor != null)
@@ -215,46 +215,46 @@ namespace Mivoza.Pdf.Annotations
 				switch (TextMarkupType)
 				{
 					case PdfTextMarkupAnnotationType.Highlight:
-						PluginSite.EditStore(formDictionary.InternalStream, doubleBuffer, 0, count, false);
-						PluginSite.BatchBuildAction(formDictionary.InternalStream, "0 0 ");
-						PluginSite.ReduceGroup(formDictionary.InternalStream, new double[] { width, height });
-						PluginSite.BatchBuildAction(formDictionary.InternalStream, "re f");
+						PluginSite.WriteDeviceColor(formDictionary.InternalStream, doubleBuffer, 0, count, false);
+						PluginSite.WriteString(formDictionary.InternalStream, "0 0 ");
+						PluginSite.WriteReals(formDictionary.InternalStream, new double[] { width, height });
+						PluginSite.WriteString(formDictionary.InternalStream, "re f");
 						break;
 
 					case PdfTextMarkupAnnotationType.Underline:
-						PluginSite.BatchBuildAction(formDictionary.InternalStream, "1 w ");
-						PluginSite.EditStore(formDictionary.InternalStream, doubleBuffer, 0, count, true);
-						PluginSite.BatchBuildAction(formDictionary.InternalStream, "0 0.5 m ");
-						PluginSite.ReduceGroup(formDictionary.InternalStream, new double[] { width });
-						PluginSite.BatchBuildAction(formDictionary.InternalStream, "0.5 l S");
+						PluginSite.WriteString(formDictionary.InternalStream, "1 w ");
+						PluginSite.WriteDeviceColor(formDictionary.InternalStream, doubleBuffer, 0, count, true);
+						PluginSite.WriteString(formDictionary.InternalStream, "0 0.5 m ");
+						PluginSite.WriteReals(formDictionary.InternalStream, new double[] { width });
+						PluginSite.WriteString(formDictionary.InternalStream, "0.5 l S");
 						break;
 
 					case PdfTextMarkupAnnotationType.StrikeOut:
-						PluginSite.EditStore(formDictionary.InternalStream, doubleBuffer, 0, count, true);
-						PluginSite.BatchBuildAction(formDictionary.InternalStream, "0 ");
-						PluginSite.ReduceGroup(formDictionary.InternalStream, new double[] { height / 2 });
-						PluginSite.BatchBuildAction(formDictionary.InternalStream, "m ");
-						PluginSite.ReduceGroup(formDictionary.InternalStream, new double[] { width, height / 2 });
-						PluginSite.BatchBuildAction(formDictionary.InternalStream, " l S");
+						PluginSite.WriteDeviceColor(formDictionary.InternalStream, doubleBuffer, 0, count, true);
+						PluginSite.WriteString(formDictionary.InternalStream, "0 ");
+						PluginSite.WriteReals(formDictionary.InternalStream, new double[] { height / 2 });
+						PluginSite.WriteString(formDictionary.InternalStream, "m ");
+						PluginSite.WriteReals(formDictionary.InternalStream, new double[] { width, height / 2 });
+						PluginSite.WriteString(formDictionary.InternalStream, " l S");
 						break;
 
 					case PdfTextMarkupAnnotationType.Squiggly:
-						PluginSite.EditStore(formDictionary.InternalStream, doubleBuffer, 0, count, true);
+						PluginSite.WriteDeviceColor(formDictionary.InternalStream, doubleBuffer, 0, count, true);
 
-						PluginSite.BatchBuildAction(formDictionary.InternalStream, "0 0 m ");
+						PluginSite.WriteString(formDictionary.InternalStream, "0 0 m ");
 
 						bool up = true;
 
 						double line = 2;
 						for (double i = line; i < width; i += line)
 						{
-							PluginSite.ReduceGroup(formDictionary.InternalStream, new double[] { i, up ? line : 0 });
-							PluginSite.BatchBuildAction(formDictionary.InternalStream, "l ");
+							PluginSite.WriteReals(formDictionary.InternalStream, new double[] { i, up ? line : 0 });
+							PluginSite.WriteString(formDictionary.InternalStream, "l ");
 
 							up = !up;
 						}
 
-						PluginSite.BatchBuildAction(formDictionary.InternalStream, "S");
+						PluginSite.WriteString(formDictionary.InternalStream, "S");
 
 						break;
 				}

@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Content
 				PdfCosDictionary gimpPieceInfo = new PdfCosDictionary();
 				pieceInfo["/MIVOZAPDF:BatesNumber"] = gimpPieceInfo;
 
-				gimpPieceInfo["/LastModified"] = new PdfCosString(ProjectTable.LoadWindow(DateTime.Now));
+				gimpPieceInfo["/LastModified"] = new PdfCosString(ProjectTable.FormatPdfDate(DateTime.Now));
 				gimpPieceInfo["/Private"] = new PdfCosName("/BatesN");
 				gimpPieceInfo["/DocSettings"] = new PdfCosString(settings);
 			}

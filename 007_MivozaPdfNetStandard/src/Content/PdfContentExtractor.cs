@@ -379,17 +379,17 @@ namespace Mivoza.Pdf.Content
                 {
                     if (context.EditStore.ExtractionOptions.VisualExtractionBounds != null)
                     {
-                        for (int i = processor.GenerateDatabase.Count - 1; i >= 0; i--)
+                        for (int i = processor.Fragments.Count - 1; i >= 0; i--)
                         {
-                            if (processor.GenerateDatabase[i].Glyphs.Count == 0)
+                            if (processor.Fragments[i].Glyphs.Count == 0)
                             {
-                                processor.GenerateDatabase.RemoveAt(i);
+                                processor.Fragments.RemoveAt(i);
                             }
                         }
                     }
                 }
 
-                r = new PdfTextFragmentCollection(processor.GenerateDatabase);
+                r = new PdfTextFragmentCollection(processor.Fragments);
 
                 PdfStandardRectangle rCropBox = Page.CropBox ?? Page.MediaBox;
                 int rotation = Page.Rotation;

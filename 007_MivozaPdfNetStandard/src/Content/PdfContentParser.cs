@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Content
 						{
 							Array.Resize(ref numericOperands, numericOperands.Length * 2);
 						}
-						numericOperands[(int)numericOperands[0]] = ProjectTable.BatchBuildAction(workBuffer, 0, count);
+						numericOperands[(int)numericOperands[0]] = ProjectTable.ParseNumber(workBuffer, 0, count);
 						break;
 					case DatabaseTree.versionSet:
 						byte[] sourceStr = new byte[count];
@@ -1010,9 +1010,9 @@ namespace Mivoza.Pdf.Content
 					currentByte = uriHandle.Stream.ReadByte();
 					if (currentByte == 'I')
 					{
-						if (StubType.EditStore(uriHandle.Stream.Peek()))
+						if (StubType.IsWhiteSpace(uriHandle.Stream.Peek()))
 						{
-							if (StubType.EditStore(prev) || prev == '>' || prev == '~')
+							if (StubType.IsWhiteSpace(prev) || prev == '>' || prev == '~')
 							{
 								break;
 							}

@@ -1058,12 +1058,12 @@ namespace Mivoza.Pdf.Core {
             long offsetXref = writerStream.OutputStream.Position;
 
             string tempString = string.Format(CultureInfo.InvariantCulture, "xref\r\n0 {0}\r\n", writerStream.XrefOffsets.Length);
-            PluginSite.BatchBuildAction(writerStream.OutputStream, tempString);
-            PluginSite.BatchBuildAction(writerStream.OutputStream, "0000000000 65535 f\r\n");
+            PluginSite.WriteString(writerStream.OutputStream, tempString);
+            PluginSite.WriteString(writerStream.OutputStream, "0000000000 65535 f\r\n");
             for (int i = 1; i < writerStream.XrefOffsets.Length; i++)
             {
                 tempString = string.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", writerStream.XrefOffsets[i]);
-                PluginSite.BatchBuildAction(writerStream.OutputStream, tempString);
+                PluginSite.WriteString(writerStream.OutputStream, tempString);
             }
 
             return offsetXref;
@@ -1103,7 +1103,7 @@ namespace Mivoza.Pdf.Core {
 
             if (prev >= 0 && !useXrefStream)
             {
-                PluginSite.BatchBuildAction(writerStream.OutputStream, "trailer\r\n");
+                PluginSite.WriteString(writerStream.OutputStream, "trailer\r\n");
                 PdfCosDictionary trailerDictionary = new PdfCosDictionary();
                 trailerDictionary[PdfNames.Size] = new PdfCosNumber(writerStream.XrefOffsets.Length);
 
@@ -1165,9 +1165,9 @@ namespace Mivoza.Pdf.Core {
                 trailerDictionaryNew.Save(writerStream, 0);
             }
 
-            PluginSite.BatchBuildAction(writerStream.OutputStream, "\r\nstartxref\r\n");
-            PluginSite.ReduceGroup(writerStream.OutputStream, new double[] { startXref });
-            PluginSite.BatchBuildAction(writerStream.OutputStream, "\r\n%%EOF\r\n");
+            PluginSite.WriteString(writerStream.OutputStream, "\r\nstartxref\r\n");
+            PluginSite.WriteReals(writerStream.OutputStream, new double[] { startXref });
+            PluginSite.WriteString(writerStream.OutputStream, "\r\n%%EOF\r\n");
         }
 
         /// <summary>
@@ -1360,7 +1360,7 @@ namespace Mivoza.Pdf.Core {
             long offsetXref = writerStream.OutputStream.Position;
             if (!generateXrefStream)
             {
-                PluginSite.BatchBuildAction(writerStream.OutputStream, "xref\n");
+                PluginSite.WriteString(writerStream.OutputStream, "xref\n");
                 for (int i = 1; i < writerStream.XrefOffsets.Length; i++)
                 {
                     if (writerStream.XrefOffsets[i] != 0)
@@ -1374,11 +1374,11 @@ namespace Mivoza.Pdf.Core {
                         }
 
                         string startNumberStr = string.Format(CultureInfo.InvariantCulture, "{0} {1}\n", i, count);
-                        PluginSite.BatchBuildAction(writerStream.OutputStream, startNumberStr);
+                        PluginSite.WriteString(writerStream.OutputStream, startNumberStr);
                         for (j = i; j < i + count; j++)
                         {
                             string tmpStr = string.Format(CultureInfo.InvariantCulture, "{0:0000000000} 00000 n\r\n", writerStream.XrefOffsets[j]);
-                            PluginSite.BatchBuildAction(writerStream.OutputStream, tmpStr);
+                            PluginSite.WriteString(writerStream.OutputStream, tmpStr);
                         }
 
                         i += count;
@@ -1387,7 +1387,7 @@ namespace Mivoza.Pdf.Core {
 
                 if (writerStream.OutputStream.Position - offsetXref <= 5L)
                 {
-                    PluginSite.BatchBuildAction(writerStream.OutputStream, "0 0\n"); // empty subsection to keep the file valid.
+                    PluginSite.WriteString(writerStream.OutputStream, "0 0\n"); // empty subsection to keep the file valid.
                 }
             }
 

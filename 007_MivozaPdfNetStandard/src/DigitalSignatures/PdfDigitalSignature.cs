@@ -148,7 +148,7 @@ namespace Mivoza.Pdf.DigitalSignatures
         /// </summary>
         internal virtual void ShowSolution()
         {
-            this.signatureDictionary[PdfNames.M] = new PdfCosString(ProjectTable.LoadWindow(DateTime.Now));
+            this.signatureDictionary[PdfNames.M] = new PdfCosString(ProjectTable.FormatPdfDate(DateTime.Now));
             if (this.certificate != null && this.signatureDictionary["/Name"] == null)
             {
                 string name = this.certificate.GetNameInfo(X509NameType.SimpleName, false);
@@ -226,14 +226,14 @@ namespace Mivoza.Pdf.DigitalSignatures
             try
             {
                 // ContentInfo { contentType, [0] { SignedData { version, digestAlgorithms, encapContentInfo, [0] certificates, ... } } }
-                List<ClientEditor> contentInfo = ReferenceToken.UncheckDeployment(cms, 4);
-                ClientEditor signedData = contentInfo[0].JoinQueue[1].JoinQueue[0];
-                foreach (ClientEditor item in signedData.JoinQueue)
+                List<ClientEditor> contentInfo = ReferenceToken.ReadElements(cms, 4);
+                ClientEditor signedData = contentInfo[0].Children[1].Children[0];
+                foreach (ClientEditor item in signedData.Children)
                 {
-                    if (item.LoadWindow == 0xA0)
+                    if (item.Tag == 0xA0)
                     {
-                        List<ClientEditor> certificates = ReferenceToken.UncheckDeployment(item.OrderQueue, 1);
-                        return certificates.Count > 0 ? new X509Certificate2(certificates[0].ReduceGroup) : null;
+                        List<ClientEditor> certificates = ReferenceToken.ReadElements(item.Content, 1);
+                        return certificates.Count > 0 ? new X509Certificate2(certificates[0].Encoded) : null;
                     }
                 }
             }

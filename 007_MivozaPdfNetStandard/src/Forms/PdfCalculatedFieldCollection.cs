@@ -211,10 +211,10 @@ namespace Mivoza.Pdf.Forms
 
             ReadOnly = false;
 
-            if (formData.ClosePciture.Length > 0)
+            if (formData.Value.Length > 0)
             {
-                int startIndex = formData.ClosePciture.StartsWith("/") ? 1 : 0;
-                Value = formData.ClosePciture.Substring(startIndex);
+                int startIndex = formData.Value.StartsWith("/") ? 1 : 0;
+                Value = formData.Value.Substring(startIndex);
             }
 
             ReadOnly = isReadOnly;

@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Forms
       {
         if (key != "/Off")
         {
-          this.exportValue = StubType.LoadWindow(key.Substring(1));
+          this.exportValue = StubType.UnescapeName(key.Substring(1));
           PdfCosDictionary pdfCosDictionary2 = this.ViewProcess[PdfNames.Parent] as PdfCosDictionary;
           if (pdfCosDictionary2 == null)
             return;
@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.Forms
       {
         string str = "";
         if (this.optionIndex == -1)
-          str = "/" + StubType.ExtractAddin(this.ExportValue);
+          str = "/" + StubType.EscapeName(this.ExportValue);
         else
           str = "/" + this.optionIndex;
         return str;
@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Forms
           throw new ArgumentException("ExportValue cannot be null or an empty string for a check widget.");
         if (this.optionIndex == -1)
         {
-          string key = "/" + StubType.ExtractAddin(this.exportValue);
+          string key = "/" + StubType.EscapeName(this.exportValue);
           this.exportValue = value;
           PdfCosDictionary viewProcess = this.ViewProcess[PdfNames.AP] as PdfCosDictionary;
           if (viewProcess == null)
@@ -172,7 +172,7 @@ namespace Mivoza.Pdf.Forms
             return;
           PdfCosObject pdfCosObject = pdfCosDictionary[key];
           pdfCosDictionary.SortNetwork(key);
-          pdfCosDictionary["/" + StubType.ExtractAddin(this.exportValue)] = pdfCosObject;
+          pdfCosDictionary["/" + StubType.EscapeName(this.exportValue)] = pdfCosObject;
         }
         else
         {
@@ -203,7 +203,7 @@ namespace Mivoza.Pdf.Forms
             PdfCheckWidget pdfCheckWidget = this.Field.Widgets[index] as PdfCheckWidget;
             if (pdfCheckWidget.ExportValue == this.ExportValue)
             {
-              pdfCheckWidget.UncheckFunction = StubType.LoadWindow(pdfCheckWidget.AttachMenuItem);
+              pdfCheckWidget.UncheckFunction = StubType.UnescapeName(pdfCheckWidget.AttachMenuItem);
               @field[PdfNames.V] = (PdfCosObject) new PdfCosName(pdfCheckWidget.UncheckFunction);
             }
             else
@@ -319,7 +319,7 @@ namespace Mivoza.Pdf.Forms
     private void SetStateAppearance(string appearanceKey, string stateName, PdfAnnotationAppearance stateAppearance)
     {
       stateName = stateName.Substring(1);
-      stateName = StubType.ExtractAddin(stateName);
+      stateName = StubType.EscapeName(stateName);
       stateName = "/" + stateName;
       if (stateAppearance != null)
       {
@@ -459,48 +459,48 @@ namespace Mivoza.Pdf.Forms
       if (textColor == null)
         return;
       int colorCount = textColor.SortServer(this.doubleBuffer, 0);
-      ActionSet.ClearDirectory(stateAppearance.Graphics.ReduceGroup.InternalStream, textColor.ColorSpace.NavigateImage);
-      ActionSet.AllocateClient(stateAppearance.Graphics.ReduceGroup.InternalStream, textColor.ColorSpace, this.doubleBuffer, 0, colorCount);
-      ActionSet.PrintActivity(stateAppearance.Graphics.ReduceGroup.InternalStream, textColor.ColorSpace.NavigateImage);
-      ActionSet.OrderPartition(stateAppearance.Graphics.ReduceGroup.InternalStream, textColor.ColorSpace, this.doubleBuffer, 0, colorCount);
+      ActionSet.SetFillColorSpace(stateAppearance.Graphics.ReduceGroup.InternalStream, textColor.ColorSpace.NavigateImage);
+      ActionSet.SetFillColor(stateAppearance.Graphics.ReduceGroup.InternalStream, textColor.ColorSpace, this.doubleBuffer, 0, colorCount);
+      ActionSet.SetStrokeColorSpace(stateAppearance.Graphics.ReduceGroup.InternalStream, textColor.ColorSpace.NavigateImage);
+      ActionSet.SetStrokeColor(stateAppearance.Graphics.ReduceGroup.InternalStream, textColor.ColorSpace, this.doubleBuffer, 0, colorCount);
       switch (this.CheckStyle)
       {
         case PdfCheckStyle.Check:
-          ActionSet.EnablePartition(stateAppearance.Graphics.ReduceGroup.InternalStream, 1.0, 0.0, 0.0, 1.0, markRect.LLX, markRect.URY);
-          ActionSet.EnablePartition(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.Width / 11.83, 0.0, 0.0, markRect.Height / 11.426, 0.0, 0.0);
-          ActionSet.EnablePartition(stateAppearance.Graphics.ReduceGroup.InternalStream, 1.0, 0.0, 0.0, 1.0, -1.3007813, 1.4000387);
-          ActionSet.EnablePartition(stateAppearance.Graphics.ReduceGroup.InternalStream, 1.0, 0.0, 0.0, -1.0, 0.0, 0.0);
+          ActionSet.ConcatenateMatrix(stateAppearance.Graphics.ReduceGroup.InternalStream, 1.0, 0.0, 0.0, 1.0, markRect.LLX, markRect.URY);
+          ActionSet.ConcatenateMatrix(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.Width / 11.83, 0.0, 0.0, markRect.Height / 11.426, 0.0, 0.0);
+          ActionSet.ConcatenateMatrix(stateAppearance.Graphics.ReduceGroup.InternalStream, 1.0, 0.0, 0.0, 1.0, -1.3007813, 1.4000387);
+          ActionSet.ConcatenateMatrix(stateAppearance.Graphics.ReduceGroup.InternalStream, 1.0, 0.0, 0.0, -1.0, 0.0, 0.0);
           string s1 = "12.867188 1.4000387 m 13.130859 1.85707 l 11.414063 3.0699606 9.8232422 4.6051168 8.3583984 6.4625387 c 6.8935547 8.3199606 5.8359375 10.139297 5.1855469 11.920547 c 4.7988281 12.175429 l 4.4648438 12.392226 4.1777344 12.609023 3.9375 12.82582 c 3.8964844 12.614882 3.7822266 12.275039 3.5947266 11.806289 c 3.3925781 11.305312 l 2.953125 10.221328 2.5825195 9.4640036 2.2807617 9.0333395 c 1.9790039 8.6026754 1.6523438 8.3697653 1.3007813 8.334609 c 1.7753906 7.9010153 2.1884766 7.6842184 2.5400391 7.6842184 c 3.0263672 7.6842184 3.5595703 8.3375387 4.1396484 9.6441793 c 4.4560547 10.347304 l 5.4931641 8.4898825 6.7456055 6.778945 8.2133789 5.2144918 c 9.6811523 3.6500387 11.232422 2.3785543 12.867188 1.4000387 c f ";
-          PluginSite.BatchBuildAction(stateAppearance.Graphics.ReduceGroup.InternalStream, s1);
+          PluginSite.WriteString(stateAppearance.Graphics.ReduceGroup.InternalStream, s1);
           break;
         case PdfCheckStyle.Circle:
-          ActionSet.IncreaseFunction(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.LLX, markRect.LLY, markRect.Width, markRect.Height, 0.0);
-          ActionSet.OpenPackage(stateAppearance.Graphics.ReduceGroup.InternalStream);
+          ActionSet.AddEllipse(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.LLX, markRect.LLY, markRect.Width, markRect.Height, 0.0);
+          ActionSet.FillNonZero(stateAppearance.Graphics.ReduceGroup.InternalStream);
           break;
         case PdfCheckStyle.Cross:
-          ActionSet.ReplaceRegistry(stateAppearance.Graphics.ReduceGroup.InternalStream, 1.0);
-          ActionSet.ClearContext(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.LLX, markRect.LLY, markRect.URX, markRect.URY);
-          ActionSet.ClearContext(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.LLX, markRect.URY, markRect.URX, markRect.LLY);
-          ActionSet.RegisterToolbar(stateAppearance.Graphics.ReduceGroup.InternalStream);
+          ActionSet.SetLineWidth(stateAppearance.Graphics.ReduceGroup.InternalStream, 1.0);
+          ActionSet.AddLine(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.LLX, markRect.LLY, markRect.URX, markRect.URY);
+          ActionSet.AddLine(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.LLX, markRect.URY, markRect.URX, markRect.LLY);
+          ActionSet.Stroke(stateAppearance.Graphics.ReduceGroup.InternalStream);
           break;
         case PdfCheckStyle.Diamond:
-          ActionSet.GenerateDisk(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.LLX, markRect.LLY + markRect.Height / 2.0);
-          ActionSet.ConnectDatabase(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.LLX + markRect.Width / 2.0, markRect.URY);
-          ActionSet.ConnectDatabase(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.URX, markRect.LLY + markRect.Height / 2.0);
-          ActionSet.ConnectDatabase(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.LLX + markRect.Width / 2.0, markRect.LLY);
-          ActionSet.OpenPackage(stateAppearance.Graphics.ReduceGroup.InternalStream);
+          ActionSet.MoveTo(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.LLX, markRect.LLY + markRect.Height / 2.0);
+          ActionSet.LineTo(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.LLX + markRect.Width / 2.0, markRect.URY);
+          ActionSet.LineTo(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.URX, markRect.LLY + markRect.Height / 2.0);
+          ActionSet.LineTo(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.LLX + markRect.Width / 2.0, markRect.LLY);
+          ActionSet.FillNonZero(stateAppearance.Graphics.ReduceGroup.InternalStream);
           break;
         case PdfCheckStyle.Square:
-          ActionSet.InsertCondition(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.LLX, markRect.LLY, markRect.Width, markRect.Height, 0.0);
-          ActionSet.OpenPackage(stateAppearance.Graphics.ReduceGroup.InternalStream);
+          ActionSet.AddRectangle(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.LLX, markRect.LLY, markRect.Width, markRect.Height, 0.0);
+          ActionSet.FillNonZero(stateAppearance.Graphics.ReduceGroup.InternalStream);
           break;
         case PdfCheckStyle.Star:
-          ActionSet.EnablePartition(stateAppearance.Graphics.ReduceGroup.InternalStream, 1.0, 0.0, 0.0, 1.0, markRect.LLX, markRect.URY);
-          ActionSet.EnablePartition(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.Width / 11.9, 0.0, 0.0, markRect.Height / 11.324, 0.0, 0.0);
-          ActionSet.EnablePartition(stateAppearance.Graphics.ReduceGroup.InternalStream, 1.0, 0.0, 0.0, 1.0, -1.7688802, 3.052578);
-          ActionSet.EnablePartition(stateAppearance.Graphics.ReduceGroup.InternalStream, 1.0, 0.0, 0.0, -1.0, 0.0, 0.0);
+          ActionSet.ConcatenateMatrix(stateAppearance.Graphics.ReduceGroup.InternalStream, 1.0, 0.0, 0.0, 1.0, markRect.LLX, markRect.URY);
+          ActionSet.ConcatenateMatrix(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.Width / 11.9, 0.0, 0.0, markRect.Height / 11.324, 0.0, 0.0);
+          ActionSet.ConcatenateMatrix(stateAppearance.Graphics.ReduceGroup.InternalStream, 1.0, 0.0, 0.0, 1.0, -1.7688802, 3.052578);
+          ActionSet.ConcatenateMatrix(stateAppearance.Graphics.ReduceGroup.InternalStream, 1.0, 0.0, 0.0, -1.0, 0.0, 0.0);
           string s2 = "7.71875 3.052578 m 9.1236982 7.3774481 l 13.66862 7.3774481 l 9.9954424 10.051928 l 11.400391 14.376797 l 7.71875 11.702318 l 4.0371094 14.376797 l 5.4420571 10.051928 l 1.7688802 7.3774481 l 6.3138022 7.3774481 l f";
-          PluginSite.BatchBuildAction(stateAppearance.Graphics.ReduceGroup.InternalStream, s2);
+          PluginSite.WriteString(stateAppearance.Graphics.ReduceGroup.InternalStream, s2);
           break;
         default:
           break;

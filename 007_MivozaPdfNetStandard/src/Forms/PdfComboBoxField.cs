@@ -137,34 +137,34 @@ namespace Mivoza.Pdf.Forms
 
             ReadOnly = false;
 
-            OrderPartition = settings.ClosePciture;
+            OrderPartition = settings.Value;
 
             ReadOnly = ro;
 
             base.DeleteDrive(settings);
 
-            if (settings.GenerateLine != long.MaxValue)
+            if (settings.FieldFlags != long.MaxValue)
             {
-                Editable = (settings.GenerateLine & (1 << 18)) == (1 << 18);
-                Sort = (settings.GenerateLine & (1 << 19)) == (1 << 19);
-                EnableSpellCheck = ((settings.GenerateLine & (1 << 22)) != (1 << 22));
-                CommitOnSelectionChange = (settings.GenerateLine & (1 << 26)) == (1 << 26);
+                Editable = (settings.FieldFlags & (1 << 18)) == (1 << 18);
+                Sort = (settings.FieldFlags & (1 << 19)) == (1 << 19);
+                EnableSpellCheck = ((settings.FieldFlags & (1 << 22)) != (1 << 22));
+                CommitOnSelectionChange = (settings.FieldFlags & (1 << 26)) == (1 << 26);
                 return;
             }
-            else if (settings.ReplaceRegistry != long.MaxValue)
+            else if (settings.SetFieldFlags != long.MaxValue)
             {
-                Editable = Editable || (settings.ReplaceRegistry & (1 << 18)) == (1 << 18);
-                Sort = Sort || (settings.ReplaceRegistry & (1 << 19)) == (1 << 19);
-                EnableSpellCheck = EnableSpellCheck && ((settings.ReplaceRegistry & (1 << 22)) != (1 << 22));
-                CommitOnSelectionChange = CommitOnSelectionChange || (settings.ReplaceRegistry & (1 << 26)) == (1 << 26);
+                Editable = Editable || (settings.SetFieldFlags & (1 << 18)) == (1 << 18);
+                Sort = Sort || (settings.SetFieldFlags & (1 << 19)) == (1 << 19);
+                EnableSpellCheck = EnableSpellCheck && ((settings.SetFieldFlags & (1 << 22)) != (1 << 22));
+                CommitOnSelectionChange = CommitOnSelectionChange || (settings.SetFieldFlags & (1 << 26)) == (1 << 26);
             }
 
-            if (settings.NavigateImage != long.MaxValue)
+            if (settings.ClearFieldFlags != long.MaxValue)
             {
-                Editable = Editable && !((settings.NavigateImage & (1 << 18)) == (1 << 18));
-                Sort = Sort && !((settings.NavigateImage & (1 << 19)) == (1 << 19));
-                EnableSpellCheck = EnableSpellCheck || (settings.NavigateImage & (1 << 22)) == (1 << 22);
-                CommitOnSelectionChange = CommitOnSelectionChange && !((settings.NavigateImage & (1 << 26)) == (1 << 26));
+                Editable = Editable && !((settings.ClearFieldFlags & (1 << 18)) == (1 << 18));
+                Sort = Sort && !((settings.ClearFieldFlags & (1 << 19)) == (1 << 19));
+                EnableSpellCheck = EnableSpellCheck || (settings.ClearFieldFlags & (1 << 22)) == (1 << 22);
+                CommitOnSelectionChange = CommitOnSelectionChange && !((settings.ClearFieldFlags & (1 << 26)) == (1 << 26));
             }
         }
 

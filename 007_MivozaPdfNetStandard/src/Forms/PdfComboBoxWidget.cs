@@ -69,9 +69,9 @@ namespace Mivoza.Pdf.Forms
 
             double[] borderThickness = ClearImage(appearance, false);
 
-            ActionSet.InsertCondition(appearance.Graphics.ReduceGroup.InternalStream, borderThickness[0], borderThickness[1], innerRectWidth - borderThickness[0] - borderThickness[2], innerRectHeight - borderThickness[1] - borderThickness[3], 0);
+            ActionSet.AddRectangle(appearance.Graphics.ReduceGroup.InternalStream, borderThickness[0], borderThickness[1], innerRectWidth - borderThickness[0] - borderThickness[2], innerRectHeight - borderThickness[1] - borderThickness[3], 0);
 
-            ActionSet.ClearIcon(appearance.Graphics.ReduceGroup.InternalStream);
+            ActionSet.ClipNonZero(appearance.Graphics.ReduceGroup.InternalStream);
 
             if (Font == null)
             {
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Forms
 
             appearanceResources[PdfNames.ProcSet] = procSets;
 
-            Mivoza.Pdf.NetStandard.PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, "/Tx BMC\nBT\n");
+            Mivoza.Pdf.NetStandard.PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "/Tx BMC\nBT\n");
 
             string appearanceAppearanceOperators = SortPath(Font, TextColor);
 
@@ -143,8 +143,8 @@ namespace Mivoza.Pdf.Forms
                 Font.Size = 0;
             }
 
-            Mivoza.Pdf.NetStandard.PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, appearanceAppearanceOperators);
-            Mivoza.Pdf.NetStandard.PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, "\n");
+            Mivoza.Pdf.NetStandard.PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, appearanceAppearanceOperators);
+            Mivoza.Pdf.NetStandard.PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "\n");
 
             // Align the text by the left border and vertical center.
             double textX;
@@ -158,9 +158,9 @@ namespace Mivoza.Pdf.Forms
 
             textX = Math.Max(borderThickness[0] * 2, 2);
 
-            Mivoza.Pdf.NetStandard.PluginSite.ReduceGroup(appearance.Graphics.ReduceGroup.InternalStream, new double[] { textX, textY });
+            Mivoza.Pdf.NetStandard.PluginSite.WriteReals(appearance.Graphics.ReduceGroup.InternalStream, new double[] { textX, textY });
 
-            Mivoza.Pdf.NetStandard.PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, "Td\n");
+            Mivoza.Pdf.NetStandard.PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "Td\n");
 
             // Add Text
 
@@ -168,9 +168,9 @@ namespace Mivoza.Pdf.Forms
 
             appearance.Graphics.ReduceGroup.InternalStream.Write(text, 0, text.Length);
 
-            Mivoza.Pdf.NetStandard.PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, " Tj\n");
+            Mivoza.Pdf.NetStandard.PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, " Tj\n");
 
-            Mivoza.Pdf.NetStandard.PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, "ET\nEMC\n");
+            Mivoza.Pdf.NetStandard.PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "ET\nEMC\n");
 
             appearance.Graphics.CompressAndClose();
         }

@@ -703,25 +703,25 @@ namespace Mivoza.Pdf.Forms
         /// </summary>
         internal virtual void DeleteDrive(Mivoza.Pdf.NetStandard.EmulatorSet settings)
         {
-            if (settings.GenerateLine != long.MaxValue)
+            if (settings.FieldFlags != long.MaxValue)
             {
-                ReadOnly = (settings.GenerateLine & (1 << 0)) == (1 << 0);
-                Required = (settings.GenerateLine & (1 << 1)) == (1 << 1);
-                Export = !((settings.GenerateLine & (1 << 2)) == (1 << 2));
+                ReadOnly = (settings.FieldFlags & (1 << 0)) == (1 << 0);
+                Required = (settings.FieldFlags & (1 << 1)) == (1 << 1);
+                Export = !((settings.FieldFlags & (1 << 2)) == (1 << 2));
                 return;
             }
-            else if (settings.ReplaceRegistry != long.MaxValue)
+            else if (settings.SetFieldFlags != long.MaxValue)
             {
-                ReadOnly = ReadOnly || (settings.ReplaceRegistry & (1 << 0)) == (1 << 0);
-                Required = Required || (settings.ReplaceRegistry & (1 << 1)) == (1 << 1);
-                Export = Export && !((settings.ReplaceRegistry & (1 << 2)) == (1 << 2));
+                ReadOnly = ReadOnly || (settings.SetFieldFlags & (1 << 0)) == (1 << 0);
+                Required = Required || (settings.SetFieldFlags & (1 << 1)) == (1 << 1);
+                Export = Export && !((settings.SetFieldFlags & (1 << 2)) == (1 << 2));
             }
 
-            if (settings.NavigateImage != long.MaxValue)
+            if (settings.ClearFieldFlags != long.MaxValue)
             {
-                ReadOnly = ReadOnly && !((settings.NavigateImage & (1 << 0)) == (1 << 0));
-                Required = Required && !((settings.NavigateImage & (1 << 1)) == (1 << 1));
-                Export = Export || (settings.NavigateImage & (1 << 2)) == (1 << 2);
+                ReadOnly = ReadOnly && !((settings.ClearFieldFlags & (1 << 0)) == (1 << 0));
+                Required = Required && !((settings.ClearFieldFlags & (1 << 1)) == (1 << 1));
+                Export = Export || (settings.ClearFieldFlags & (1 << 2)) == (1 << 2);
             }
         }
 

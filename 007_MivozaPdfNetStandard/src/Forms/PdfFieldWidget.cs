@@ -676,15 +676,15 @@ namespace Mivoza.Pdf.Forms
 				double width = appearance.Width;
 				double height = appearance.Height;
 
-				ActionSet.GenerateDisk(appearance.Graphics.ReduceGroup.InternalStream, 0, 0);
-				ActionSet.ConnectDatabase(appearance.Graphics.ReduceGroup.InternalStream, width, 0);
-				ActionSet.ConnectDatabase(appearance.Graphics.ReduceGroup.InternalStream, width, height);
-				ActionSet.ConnectDatabase(appearance.Graphics.ReduceGroup.InternalStream, 0, height);
-				ActionSet.ShowControl(appearance.Graphics.ReduceGroup.InternalStream);
-				ActionSet.ClearDirectory(appearance.Graphics.ReduceGroup.InternalStream, backgroundColor.ColorSpace.NavigateImage);
+				ActionSet.MoveTo(appearance.Graphics.ReduceGroup.InternalStream, 0, 0);
+				ActionSet.LineTo(appearance.Graphics.ReduceGroup.InternalStream, width, 0);
+				ActionSet.LineTo(appearance.Graphics.ReduceGroup.InternalStream, width, height);
+				ActionSet.LineTo(appearance.Graphics.ReduceGroup.InternalStream, 0, height);
+				ActionSet.CloseSubpath(appearance.Graphics.ReduceGroup.InternalStream);
+				ActionSet.SetFillColorSpace(appearance.Graphics.ReduceGroup.InternalStream, backgroundColor.ColorSpace.NavigateImage);
 				int components = backgroundColor.SortServer(doubleBuffer, 0);
-				ActionSet.AllocateClient(appearance.Graphics.ReduceGroup.InternalStream, backgroundColor.ColorSpace, doubleBuffer, 0, components);
-				ActionSet.OpenPackage(appearance.Graphics.ReduceGroup.InternalStream);
+				ActionSet.SetFillColor(appearance.Graphics.ReduceGroup.InternalStream, backgroundColor.ColorSpace, doubleBuffer, 0, components);
+				ActionSet.FillNonZero(appearance.Graphics.ReduceGroup.InternalStream);
 			}
 		}
 
@@ -699,16 +699,16 @@ namespace Mivoza.Pdf.Forms
 				double width = appearance.Width;
 				double height = appearance.Height;
 
-				ActionSet.GenerateDisk(appearance.Graphics.ReduceGroup.InternalStream, borderWidth / 2, borderWidth / 2);
-				ActionSet.ConnectDatabase(appearance.Graphics.ReduceGroup.InternalStream, width - borderWidth / 2, borderWidth / 2);
-				ActionSet.ConnectDatabase(appearance.Graphics.ReduceGroup.InternalStream, width - borderWidth / 2, height - borderWidth / 2);
-				ActionSet.ConnectDatabase(appearance.Graphics.ReduceGroup.InternalStream, borderWidth / 2, height - borderWidth / 2);
-				ActionSet.ShowControl(appearance.Graphics.ReduceGroup.InternalStream);
-				ActionSet.PrintActivity(appearance.Graphics.ReduceGroup.InternalStream, borderColor.ColorSpace.NavigateImage);
+				ActionSet.MoveTo(appearance.Graphics.ReduceGroup.InternalStream, borderWidth / 2, borderWidth / 2);
+				ActionSet.LineTo(appearance.Graphics.ReduceGroup.InternalStream, width - borderWidth / 2, borderWidth / 2);
+				ActionSet.LineTo(appearance.Graphics.ReduceGroup.InternalStream, width - borderWidth / 2, height - borderWidth / 2);
+				ActionSet.LineTo(appearance.Graphics.ReduceGroup.InternalStream, borderWidth / 2, height - borderWidth / 2);
+				ActionSet.CloseSubpath(appearance.Graphics.ReduceGroup.InternalStream);
+				ActionSet.SetStrokeColorSpace(appearance.Graphics.ReduceGroup.InternalStream, borderColor.ColorSpace.NavigateImage);
 				int components = borderColor.SortServer(doubleBuffer, 0);
-				ActionSet.OrderPartition(appearance.Graphics.ReduceGroup.InternalStream, borderColor.ColorSpace, doubleBuffer, 0, components);
-				ActionSet.ReplaceRegistry(appearance.Graphics.ReduceGroup.InternalStream, borderWidth);
-				ActionSet.RegisterToolbar(appearance.Graphics.ReduceGroup.InternalStream);
+				ActionSet.SetStrokeColor(appearance.Graphics.ReduceGroup.InternalStream, borderColor.ColorSpace, doubleBuffer, 0, components);
+				ActionSet.SetLineWidth(appearance.Graphics.ReduceGroup.InternalStream, borderWidth);
+				ActionSet.Stroke(appearance.Graphics.ReduceGroup.InternalStream);
 				bboxUpperY = bboxUpperX = bboxLowerY = bboxLowerX = borderWidth;
 			}
 

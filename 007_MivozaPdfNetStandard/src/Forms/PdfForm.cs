@@ -383,7 +383,7 @@ namespace Mivoza.Pdf.Forms
             for (int i = 0; i < fdf.Fields.Count; i++)
             {
                 EmulatorSet field = fdf.Fields[i];
-                PdfField pdfField = this.fields[field.BuildIcon];
+                PdfField pdfField = this.fields[field.Name];
 
                 if (pdfField != null)
                 {
@@ -527,7 +527,7 @@ namespace Mivoza.Pdf.Forms
         {
             ControlResolver writer = new ControlResolver(1, stream, new WindowSerializer(), false);
             writer.XrefOffsets = new long[2];
-            PluginSite.BatchBuildAction(stream, "%FDF-1.2\n");
+            PluginSite.WriteString(stream, "%FDF-1.2\n");
 
             PdfCosDictionaryContainer root = new PdfCosDictionaryContainer();
             long idGroupRootEnd = root.BuildBookmark(writer, 1);
@@ -536,7 +536,7 @@ namespace Mivoza.Pdf.Forms
             fdfObj[PdfNames.F] = new PdfCosString(fileName);
             PdfCosArray idsArray = new PdfCosArray();
 
-            PdfCosRawString id = new PdfCosRawString(ProjectTable.EditStore(this.document.ID));
+            PdfCosRawString id = new PdfCosRawString(ProjectTable.ToHexString(this.document.ID));
             idsArray.Add(id);
             idsArray.Add(id);
 
@@ -558,7 +558,7 @@ namespace Mivoza.Pdf.Forms
 
             root[PdfNames.FDF] = fdfObj;
             root.Save(writer, 1);
-            PluginSite.BatchBuildAction(stream, "trailer\n<</Root 1 0 R>>\n");
+            PluginSite.WriteString(stream, "trailer\n<</Root 1 0 R>>\n");
 
             stream.Flush();
         }
@@ -611,7 +611,7 @@ namespace Mivoza.Pdf.Forms
             writer.WriteEndElement();
 
             writer.WriteStartElement("ids");
-            string id = ProjectTable.EditStore(this.document.ID);
+            string id = ProjectTable.ToHexString(this.document.ID);
             id = id.Substring(1, id.Length - 2);
             writer.WriteAttributeString("original", id);
             writer.WriteAttributeString("modified", id);
@@ -675,7 +675,7 @@ namespace Mivoza.Pdf.Forms
                         if (fieldValueStr.StartsWith("/"))
                         {
                             fieldValueStr = fieldValueStr.Substring(1);
-                            fieldValueStr = StubType.LoadWindow(fieldValueStr);
+                            fieldValueStr = StubType.UnescapeName(fieldValueStr);
                         }
 
                         writer.WriteString(fieldValueStr);
@@ -756,7 +756,7 @@ namespace Mivoza.Pdf.Forms
                         if (fieldValueStr.StartsWith("/"))
                         {
                             fieldValueStr = fieldValueStr.Substring(1);
-                            fieldValueStr = StubType.LoadWindow(fieldValueStr);
+                            fieldValueStr = StubType.UnescapeName(fieldValueStr);
                         }
 
                         writer.WriteString(fieldValueStr);

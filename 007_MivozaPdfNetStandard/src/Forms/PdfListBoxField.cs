@@ -93,17 +93,17 @@ namespace Mivoza.Pdf.Forms
             bool readOnly = ReadOnly;
             ReadOnly = false;
 
-            if (fdfField.DeleteDrive == null)
+            if (fdfField.Values == null)
             {
-                OrderPartition = fdfField.ClosePciture;
+                OrderPartition = fdfField.Value;
             }
             else
             {
                 List<int> sel = new List<int>();
                 int selectedIndex = -1;
-                for (int i = 0; i < fdfField.DeleteDrive.Length; i++)
+                for (int i = 0; i < fdfField.Values.Length; i++)
                 {
-                    selectedIndex = managerLength.BatchBuildAction(fdfField.DeleteDrive[i]);
+                    selectedIndex = managerLength.BatchBuildAction(fdfField.Values[i]);
                     if (selectedIndex != -1)
                     {
                         sel.Add(selectedIndex);
@@ -119,23 +119,23 @@ namespace Mivoza.Pdf.Forms
 
             base.DeleteDrive(fdfField);
 
-            if (fdfField.GenerateLine != long.MaxValue)
+            if (fdfField.FieldFlags != long.MaxValue)
             {
-                Sort = (fdfField.GenerateLine & 524288) == 524288;
-                CommitOnSelectionChange = (fdfField.GenerateLine & 67108864) == 67108864;
+                Sort = (fdfField.FieldFlags & 524288) == 524288;
+                CommitOnSelectionChange = (fdfField.FieldFlags & 67108864) == 67108864;
                 return;
             }
 
-            if (fdfField.ReplaceRegistry != long.MaxValue)
+            if (fdfField.SetFieldFlags != long.MaxValue)
             {
-                Sort = Sort || (fdfField.ReplaceRegistry & 524288) == 524288;
-                CommitOnSelectionChange = CommitOnSelectionChange || (fdfField.ReplaceRegistry & 67108864) == 67108864;
+                Sort = Sort || (fdfField.SetFieldFlags & 524288) == 524288;
+                CommitOnSelectionChange = CommitOnSelectionChange || (fdfField.SetFieldFlags & 67108864) == 67108864;
             }
 
-            if (fdfField.NavigateImage != long.MaxValue)
+            if (fdfField.ClearFieldFlags != long.MaxValue)
             {
-                Sort = Sort && !((fdfField.NavigateImage & 524288) == 524288);
-                CommitOnSelectionChange = CommitOnSelectionChange && !((fdfField.NavigateImage & 67108864) == 67108864);
+                Sort = Sort && !((fdfField.ClearFieldFlags & 524288) == 524288);
+                CommitOnSelectionChange = CommitOnSelectionChange && !((fdfField.ClearFieldFlags & 67108864) == 67108864);
             }
         }
     }

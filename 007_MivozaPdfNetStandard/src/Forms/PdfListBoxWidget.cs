@@ -84,9 +84,9 @@ namespace Mivoza.Pdf.Forms
 
             double[] borderSize = ClearImage(appearance, false);
 
-            ActionSet.InsertCondition(appearance.Graphics.ReduceGroup.InternalStream, borderSize[0], borderSize[1], width - borderSize[0] - borderSize[2], height - borderSize[1] - borderSize[3], 0);
+            ActionSet.AddRectangle(appearance.Graphics.ReduceGroup.InternalStream, borderSize[0], borderSize[1], width - borderSize[0] - borderSize[2], height - borderSize[1] - borderSize[3], 0);
 
-            ActionSet.ClearIcon(appearance.Graphics.ReduceGroup.InternalStream);
+            ActionSet.ClipNonZero(appearance.Graphics.ReduceGroup.InternalStream);
 
             //draw selection and list items.
 
@@ -172,7 +172,7 @@ namespace Mivoza.Pdf.Forms
                 }
             }
 
-            PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, "/Tx BMC\n");
+            PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "/Tx BMC\n");
 
             int[] selIndexes = ListConnection.SelectedIndexes;
             if (null == selIndexes)
@@ -197,11 +197,11 @@ namespace Mivoza.Pdf.Forms
 
             //draw items.
 
-            PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, "BT\n");
+            PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "BT\n");
 
             string daFill = SortPath(Font, TextColor);
-            PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, daFill);
-            PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, "\n");
+            PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, daFill);
+            PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "\n");
 
             double lineOffsetY = offsetY;
 
@@ -210,18 +210,18 @@ namespace Mivoza.Pdf.Forms
 
             for (int i = range; i <= end; i++)
             {
-                PluginSite.ReduceGroup(appearance.Graphics.ReduceGroup.InternalStream, new double[] { borderX, lineOffsetY });
-                PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, "Td\n");
+                PluginSite.WriteReals(appearance.Graphics.ReduceGroup.InternalStream, new double[] { borderX, lineOffsetY });
+                PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "Td\n");
 
                 byte[] data = Font.HideStore(ListConnection.Items[i].Name);
                 appearance.Graphics.ReduceGroup.InternalStream.Write(data, 0, data.Length);
-                PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, " Tj\n");
+                PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, " Tj\n");
 
                 borderX = 0;
                 lineOffsetY = -Font.Size * lineFactor;
             }
 
-            PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, "ET\nEMC\n");
+            PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "ET\nEMC\n");
             appearance.Graphics.CompressAndClose();
         }
 

@@ -420,8 +420,8 @@ namespace Mivoza.Pdf.Forms
             double height = targetAppearance.Height;
             FreeView(targetAppearance);
             double[] insets = ClearImage(targetAppearance, appearanceState == "/D");
-            ActionSet.InsertCondition(targetAppearance.Graphics.ReduceGroup.InternalStream, insets[0], insets[1], width - insets[0] - insets[2], height - insets[1] - insets[3], 0.0);
-            ActionSet.ClearIcon(targetAppearance.Graphics.ReduceGroup.InternalStream);
+            ActionSet.AddRectangle(targetAppearance.Graphics.ReduceGroup.InternalStream, insets[0], insets[1], width - insets[0] - insets[2], height - insets[1] - insets[3], 0.0);
+            ActionSet.ClipNonZero(targetAppearance.Graphics.ReduceGroup.InternalStream);
 
             string buttonText = Caption;
 
@@ -574,19 +574,19 @@ namespace Mivoza.Pdf.Forms
 
             if (IconLayout != PdfPushButtonIconLayout.IconOnly)
             {
-                PluginSite.BatchBuildAction(targetAppearance.Graphics.ReduceGroup.InternalStream, "BT\n");
-                PluginSite.BatchBuildAction(targetAppearance.Graphics.ReduceGroup.InternalStream, fontCommand + "\n");
-                PluginSite.ReduceGroup(targetAppearance.Graphics.ReduceGroup.InternalStream, new double[]
+                PluginSite.WriteString(targetAppearance.Graphics.ReduceGroup.InternalStream, "BT\n");
+                PluginSite.WriteString(targetAppearance.Graphics.ReduceGroup.InternalStream, fontCommand + "\n");
+                PluginSite.WriteReals(targetAppearance.Graphics.ReduceGroup.InternalStream, new double[]
                 {
                     textX,textY
                 });
-                PluginSite.BatchBuildAction(targetAppearance.Graphics.ReduceGroup.InternalStream, "Td\n");
+                PluginSite.WriteString(targetAppearance.Graphics.ReduceGroup.InternalStream, "Td\n");
 
                 byte[] data = textFont.HideStore(buttonText);
                 targetAppearance.Graphics.ReduceGroup.InternalStream.Write(data, 0, data.Length);
 
-                PluginSite.BatchBuildAction(targetAppearance.Graphics.ReduceGroup.InternalStream, " Tj\n");
-                PluginSite.BatchBuildAction(targetAppearance.Graphics.ReduceGroup.InternalStream, "ET\n");
+                PluginSite.WriteString(targetAppearance.Graphics.ReduceGroup.InternalStream, " Tj\n");
+                PluginSite.WriteString(targetAppearance.Graphics.ReduceGroup.InternalStream, "ET\n");
             }
 
             targetAppearance.Graphics.CompressAndClose();

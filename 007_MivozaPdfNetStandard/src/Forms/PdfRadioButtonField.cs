@@ -302,10 +302,10 @@ namespace Mivoza.Pdf.Forms
             bool valueReadOnly = ReadOnly;
             ReadOnly = false;
 
-            if (fieldData.ClosePciture.Length > 0)
+            if (fieldData.Value.Length > 0)
             {
-                int start = fieldData.ClosePciture.StartsWith(@"/") ? 1 : 0;
-                OrderPartition = fieldData.ClosePciture.Substring(start);
+                int start = fieldData.Value.StartsWith(@"/") ? 1 : 0;
+                OrderPartition = fieldData.Value.Substring(start);
             }
 
             ReadOnly = valueReadOnly;
@@ -314,19 +314,19 @@ namespace Mivoza.Pdf.Forms
             // RadiosInUnison and NoToggleToOff
             base.DeleteDrive(fieldData);
 
-            if (fieldData.GenerateLine != long.MaxValue)
+            if (fieldData.FieldFlags != long.MaxValue)
             {
-                NoToggleToOff = (fieldData.GenerateLine & NoToggleToOffFlag) == NoToggleToOffFlag;
+                NoToggleToOff = (fieldData.FieldFlags & NoToggleToOffFlag) == NoToggleToOffFlag;
                 return;
             }
-            else if (fieldData.ReplaceRegistry != long.MaxValue)
+            else if (fieldData.SetFieldFlags != long.MaxValue)
             {
-                NoToggleToOff = NoToggleToOff || (fieldData.ReplaceRegistry & NoToggleToOffFlag) == NoToggleToOffFlag;
+                NoToggleToOff = NoToggleToOff || (fieldData.SetFieldFlags & NoToggleToOffFlag) == NoToggleToOffFlag;
             }
 
-            if (fieldData.NavigateImage != long.MaxValue)
+            if (fieldData.ClearFieldFlags != long.MaxValue)
             {
-                NoToggleToOff = ((fieldData.NavigateImage & NoToggleToOffFlag) == NoToggleToOffFlag) ? false : NoToggleToOff;
+                NoToggleToOff = ((fieldData.ClearFieldFlags & NoToggleToOffFlag) == NoToggleToOffFlag) ? false : NoToggleToOff;
             }
         }
 

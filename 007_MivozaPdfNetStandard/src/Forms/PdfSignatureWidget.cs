@@ -71,7 +71,7 @@ public class PdfSignatureWidget : PdfFieldWidget
 		PdfCosString signDate = Disconnect.Signature.CleanSolution[PdfNames.M] as PdfCosString;
 		if (signDate != null)
 		{
-			signatureLine4 = string.Format(CultureInfo.InvariantCulture, "{0}", ProjectTable.ReduceGroup(signDate.Value));
+			signatureLine4 = string.Format(CultureInfo.InvariantCulture, "{0}", ProjectTable.ParsePdfDate(signDate.Value));
 		}
 
 		double signatureFormWidth1 = referenceFont.PrintActivity(signatureLine1);

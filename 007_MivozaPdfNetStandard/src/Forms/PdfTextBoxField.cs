@@ -347,38 +347,38 @@ public class PdfTextBoxField : PdfField
 	{
 		bool wasReadOnly = ReadOnly;
 		ReadOnly = false;
-		Value = importData.ClosePciture;
-		Text = importData.ClosePciture;
+		Value = importData.Value;
+		Text = importData.Value;
 		ReadOnly = wasReadOnly;
 
 		base.DeleteDrive(importData);
 
-		if (importData.GenerateLine != long.MaxValue)
+		if (importData.FieldFlags != long.MaxValue)
 		{
-			Multiline = ((importData.GenerateLine & 4096) == 4096);
-			Password = ((importData.GenerateLine & 8192) == 8192);
-			SpellCheck = !((importData.GenerateLine & 4194304) == 4194304);
-			Scroll = !((importData.GenerateLine & 8388608) == 8388608);
-			Comb = ((importData.GenerateLine & 16777216) == 16777216);
+			Multiline = ((importData.FieldFlags & 4096) == 4096);
+			Password = ((importData.FieldFlags & 8192) == 8192);
+			SpellCheck = !((importData.FieldFlags & 4194304) == 4194304);
+			Scroll = !((importData.FieldFlags & 8388608) == 8388608);
+			Comb = ((importData.FieldFlags & 16777216) == 16777216);
 			return;
 		}
 
-		if (importData.ReplaceRegistry != long.MaxValue)
+		if (importData.SetFieldFlags != long.MaxValue)
 		{
-			Multiline = Multiline || ((importData.ReplaceRegistry & 4096) == 4096);
-			Password = Password || ((importData.ReplaceRegistry & 8192) == 8192);
-			SpellCheck = SpellCheck && !((importData.ReplaceRegistry & 4194304) == 4194304);
-			Scroll = Scroll && !((importData.ReplaceRegistry & 8388608) == 8388608);
-			Comb = Comb || ((importData.ReplaceRegistry & 16777216) == 16777216);
+			Multiline = Multiline || ((importData.SetFieldFlags & 4096) == 4096);
+			Password = Password || ((importData.SetFieldFlags & 8192) == 8192);
+			SpellCheck = SpellCheck && !((importData.SetFieldFlags & 4194304) == 4194304);
+			Scroll = Scroll && !((importData.SetFieldFlags & 8388608) == 8388608);
+			Comb = Comb || ((importData.SetFieldFlags & 16777216) == 16777216);
 		}
 
-		if (importData.NavigateImage != long.MaxValue)
+		if (importData.ClearFieldFlags != long.MaxValue)
 		{
-			Multiline = Multiline && !((importData.NavigateImage & 4096) == 4096);
-			Password = Password && !((importData.NavigateImage & 8192) == 8192);
-			SpellCheck = SpellCheck || ((importData.NavigateImage & 4194304) == 4194304);
-			Scroll = Scroll || ((importData.NavigateImage & 8388608) == 8388608);
-			Comb = Comb && !((importData.NavigateImage & 16777216) == 16777216);
+			Multiline = Multiline && !((importData.ClearFieldFlags & 4096) == 4096);
+			Password = Password && !((importData.ClearFieldFlags & 8192) == 8192);
+			SpellCheck = SpellCheck || ((importData.ClearFieldFlags & 4194304) == 4194304);
+			Scroll = Scroll || ((importData.ClearFieldFlags & 8388608) == 8388608);
+			Comb = Comb && !((importData.ClearFieldFlags & 16777216) == 16777216);
 		}
 	}
 

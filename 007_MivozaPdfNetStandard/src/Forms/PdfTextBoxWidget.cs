@@ -93,9 +93,9 @@ namespace Mivoza.Pdf.Forms
 
 			double[] borderWidth = ClearImage(appearance, false);
 
-			ActionSet.InsertCondition(appearance.Graphics.ReduceGroup.InternalStream, borderWidth[0], borderWidth[1], width - borderWidth[0] - borderWidth[2], height - borderWidth[1] - borderWidth[3], 0);
+			ActionSet.AddRectangle(appearance.Graphics.ReduceGroup.InternalStream, borderWidth[0], borderWidth[1], width - borderWidth[0] - borderWidth[2], height - borderWidth[1] - borderWidth[3], 0);
 
-			ActionSet.ClearIcon(appearance.Graphics.ReduceGroup.InternalStream);
+			ActionSet.ClipNonZero(appearance.Graphics.ReduceGroup.InternalStream);
 
 			#region Comb Field
 
@@ -214,7 +214,7 @@ namespace Mivoza.Pdf.Forms
 
 			resourcesAppear[PdfNames.ProcSet] = pdfText;
 
-			PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, "/Tx BMC\nBT\n");				
+			PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "/Tx BMC\nBT\n");				
 
 			string apperanceFontInfo = SortPath(appFont, TextColor);
 
@@ -255,9 +255,9 @@ namespace Mivoza.Pdf.Forms
 			
 			#endregion
 
-			PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, apperanceFontInfo);				
+			PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, apperanceFontInfo);				
 				
-			PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, "\n");
+			PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "\n");
 
 			bool acroformXfa = (Field.Form != null) ? (Field.Form.JoinQueue[PdfNames.XFA] != null) : false;
 
@@ -324,15 +324,15 @@ namespace Mivoza.Pdf.Forms
 							break;
 					}
 
-					PluginSite.ReduceGroup(appearance.Graphics.ReduceGroup.InternalStream, new double[] { offsetX - offsetY, _topOffset });
+					PluginSite.WriteReals(appearance.Graphics.ReduceGroup.InternalStream, new double[] { offsetX - offsetY, _topOffset });
 
-					PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, "Td\n");
+					PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "Td\n");
 
 					byte[] convertedText = appFont.HideStore(lines[i].TrimEnd('\x0D', '\x0A'));
 
 					appearance.Graphics.ReduceGroup.InternalStream.Write(convertedText, 0, convertedText.Length);
 
-					PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, " Tj\n");
+					PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, " Tj\n");
 
 					offsetY = offsetX;
 					_topOffset = -appFont.Size * (float)linespace;
@@ -364,15 +364,15 @@ namespace Mivoza.Pdf.Forms
 
 					double offset = currCharPos - prevCharPos;
 
-					PluginSite.ReduceGroup(appearance.Graphics.ReduceGroup.InternalStream, new double[] { offset, _topOffset });
+					PluginSite.WriteReals(appearance.Graphics.ReduceGroup.InternalStream, new double[] { offset, _topOffset });
 
-					PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, "Td\n");
+					PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "Td\n");
 
 					byte[] convertedText = appFont.HideStore(text.Substring(i, 1));
 
 					appearance.Graphics.ReduceGroup.InternalStream.Write(convertedText, 0, convertedText.Length);
 
-					PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, " Tj\n");
+					PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, " Tj\n");
 
 					prevCharPos = currCharPos;
 					_topOffset = 0;
@@ -391,7 +391,7 @@ namespace Mivoza.Pdf.Forms
 			
 			#endregion
 
-			PluginSite.BatchBuildAction(appearance.Graphics.ReduceGroup.InternalStream, "ET\nEMC\n");
+			PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "ET\nEMC\n");
 
 			appearance.Graphics.CompressAndClose();
 		}

@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="fillMode">The fill mode.</param>
         public void CloseFillNonZeroStroke(PdfFillMode fillMode)
         {
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "b " : "b* ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "b " : "b* ");
         }
 
         /// <summary>
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="fillMode">The fill mode.</param>
         public void FillNonZeroStroke(PdfFillMode fillMode)
         {
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "B " : "B* ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "B " : "B* ");
         }
 
         /// <summary>
@@ -131,7 +131,7 @@ namespace Mivoza.Pdf.Graphics
             tag.Save(cache, 0);
             properties.Save(cache, 0);
 
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, " BDC ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, " BDC ");
         }
 
         /// <summary>
@@ -139,7 +139,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void BeginInlineImage()
         {
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "BI ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "BI ");
         }
 
         /// <summary>
@@ -151,9 +151,9 @@ namespace Mivoza.Pdf.Graphics
             if (tag == null) { throw new ArgumentNullException(nameof(tag)); }
 
             string tagValue = tag.Value;
-            tagValue = StubType.ExtractAddin(tagValue, true);
+            tagValue = StubType.EscapeName(tagValue, true);
 
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, tagValue + " BMC ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, tagValue + " BMC ");
         }
 
         /// <summary>
@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void BeginText()
         {
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "BT ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "BT ");
         }
 
         /// <summary>
@@ -169,7 +169,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void BeginCompatibilitySection()
         {
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "BX ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "BX ");
         }
 
         /// <summary>
@@ -187,8 +187,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="y3">The y coordinate of the ending point.</param>
         public void CCurveTo(double x1, double y1, double x2, double y2, double x3, double y3)
         {
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { x1, y1, x2, y2, x3, y3 });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "c ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { x1, y1, x2, y2, x3, y3 });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "c ");
         }
 
         /// <summary>
@@ -202,8 +202,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="f">The f component of the affine transformation matrix.</param>
         public void ConcatenateMatrix(double a, double b, double c, double d, double e, double f)
         {
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { a, b, c, d, e, f });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "cm ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { a, b, c, d, e, f });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "cm ");
         }
 
         /// <summary>
@@ -216,7 +216,7 @@ namespace Mivoza.Pdf.Graphics
 
             string csResourceName = m_graphcis.LoadWindow.DeployEditor(colorSpace);
 
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, csResourceName + " cs ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, csResourceName + " cs ");
         }
 
         /// <summary>
@@ -229,7 +229,7 @@ namespace Mivoza.Pdf.Graphics
 
             string csResourceName = m_graphcis.LoadWindow.DeployEditor(colorSpace);
 
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, csResourceName + " CS ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, csResourceName + " CS ");
         }
 
         /// <summary>
@@ -239,14 +239,14 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="dashPattern">The dash pattern.</param>
         public void SetLineDashPattern(double dashPhase, double[] dashPattern)
         {
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "[");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "[");
             if( (dashPattern != null) && (dashPattern.Length > 0) ) 
             {
-                PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, dashPattern);
+                PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, dashPattern);
             }
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "]");
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { dashPhase });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "d ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "]");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { dashPhase });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "d ");
         }
 
         /// <summary>
@@ -257,7 +257,7 @@ namespace Mivoza.Pdf.Graphics
         {
             string imageResourceName = m_graphcis.LoadWindow.OpenPackage(image.CosDictionary);
                
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, imageResourceName + " Do ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, imageResourceName + " Do ");
         }
 
         /// <summary>
@@ -268,7 +268,7 @@ namespace Mivoza.Pdf.Graphics
         {
             string objectName = m_graphcis.LoadWindow.OpenPackage(xObject.CosDictionary);
 
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, objectName + " Do ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, objectName + " Do ");
         }   
 
         /// <summary>
@@ -289,7 +289,7 @@ namespace Mivoza.Pdf.Graphics
             tag.Save(cache, 0);
             properties.Save(cache, 0);
 
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, " DP ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, " DP ");
         }
 
         /// <summary>
@@ -297,7 +297,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void EndInlineImage()
         {
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "EI ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "EI ");
         }
 
         /// <summary>
@@ -305,7 +305,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void EndMarkedContent()
         {
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "EMC ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "EMC ");
         }
 
         /// <summary>
@@ -313,7 +313,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void EndText()
         {
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "ET ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "ET ");
         }
 
         /// <summary>
@@ -321,7 +321,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void EndCompatibilitySection()
         {
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "EX ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "EX ");
         }
 
         /// <summary>
@@ -331,7 +331,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="fillMode">The fill mode.</param>
         public void FillPath(PdfFillMode fillMode)
         {
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "f " : "f* ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "f " : "f* ");
         }
 
         /// <summary>
@@ -342,8 +342,8 @@ namespace Mivoza.Pdf.Graphics
         public void SetGrayFillColor(double g)
         {
             g = (g < 0) ? 0 : (g > 1) ? 1 : g;
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { g });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "g ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { g });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "g ");
         }
 
         /// <summary>
@@ -354,8 +354,8 @@ namespace Mivoza.Pdf.Graphics
         public void SetGrayStrokeColor(double g)
         {
             g = (g < 0) ? 0 : (g > 1) ? 1 : g;
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { g });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "G ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { g });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "G ");
         }
 
         /// <summary>
@@ -366,7 +366,7 @@ namespace Mivoza.Pdf.Graphics
         {
             string gsResourceName = m_graphcis.LoadWindow.BuildBookmark(gs);
 
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, gsResourceName + " gs ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, gsResourceName + " gs ");
         }
 
         /// <summary>
@@ -375,7 +375,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void CloseSubpath()
         {
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "h ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "h ");
         }
 
         /// <summary>
@@ -386,8 +386,8 @@ namespace Mivoza.Pdf.Graphics
         public void SetFlatnessTolerance(double flatness)
         {
             flatness = (flatness < 0) ? 0 : (flatness > 100) ? 100 : flatness;
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { flatness });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "i ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { flatness });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "i ");
         }
 
         /// <summary>
@@ -395,7 +395,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void BeginInlineImageData()
         {
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "ID ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "ID ");
         }
 
         /// <summary>
@@ -404,8 +404,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="lineJoin">The line join style.</param>
         public void SetLineJoin(PdfLineJoin lineJoin)
         {
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { (int)lineJoin });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "j ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { (int)lineJoin });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "j ");
         }
 
         /// <summary>
@@ -414,8 +414,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="lineCap">The line cap style.</param>
         public void SetLineCap(PdfLineCap lineCap)
         {
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { (int)lineCap });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "J ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { (int)lineCap });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "J ");
         }
 
         /// <summary>
@@ -428,8 +428,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="k">A number between 0.0 and 1.0 indicating the black tint.</param>
         public void SetCmykFillColor(double c, double m, double y, double k)
         {
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { c, m, y, k });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "k ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { c, m, y, k });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "k ");
         }
 
         /// <summary>
@@ -442,8 +442,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="k">A number between 0.0 and 1.0 indicating the black tint.</param>
         public void SetCmykStrokeColor(double c, double m, double y, double k)
         {
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { c, m, y, k });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "K ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { c, m, y, k });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "K ");
         }
 
         /// <summary>
@@ -454,8 +454,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="y">The y coordinate to draw a line to.</param>
         public void LineTo(double x, double y)
         {
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { x, y });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "l ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { x, y });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "l ");
         }
 
         
@@ -467,8 +467,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="y">The y coordinate to move to.</param>
         public void MoveTo(double x, double y)
         {
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { x, y });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "m ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { x, y });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "m ");
         }
 
         /// <summary>
@@ -477,8 +477,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="miterLimit">The value of the miter limit.</param>
         public void SetMiterLimit(double miterLimit)
         {
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { miterLimit });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "M ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { miterLimit });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "M ");
         }
 
         /// <summary>
@@ -490,9 +490,9 @@ namespace Mivoza.Pdf.Graphics
             if (tag == null) { throw new ArgumentNullException(nameof(tag)); }
 
             string tagValue = tag.Value;
-            tagValue = StubType.ExtractAddin(tagValue, true);
+            tagValue = StubType.EscapeName(tagValue, true);
 
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, tagValue + " MP ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, tagValue + " MP ");
         }
 
         /// <summary>
@@ -502,7 +502,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void EndPath()
         {
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "n ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "n ");
         }
 
         /// <summary>
@@ -510,7 +510,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void SaveGraphicsState()
         {
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "q ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "q ");
         }
 
         /// <summary>
@@ -519,7 +519,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void RestoreGraphicsState()
         {
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "Q ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "Q ");
         }
 
         /// <summary>
@@ -533,8 +533,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="height">The height of the rectangle.</param>
         public void Rectangle(double x, double y, double width, double height)
         {
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { x, y, width, height });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "re ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { x, y, width, height });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "re ");
         }
 
         /// <summary>
@@ -547,8 +547,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="b">The blue color component.</param>
         public void SetRgbFillColor(double r, double g, double b)
         {
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { r, g, b });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "rg ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { r, g, b });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "rg ");
         }
 
         /// <summary>
@@ -561,8 +561,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="b">The blue color component.</param>
         public void SetRgbStrokeColor(double r, double g, double b)
         {
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { r, g, b });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "RG ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { r, g, b });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "RG ");
         }
 
         /// <summary>
@@ -570,7 +570,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void CloseAndStrokePath()
         {
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "s ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "s ");
         }
 
         /// <summary>
@@ -578,7 +578,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void StrokePath()
         {
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "S ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "S ");
         }
 
         /// <summary>
@@ -587,8 +587,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="color">The color components to use for filling, given in the color space specified by using SetFillColorSpace.</param>
         public void SetFillColor(params double[] color)
         {
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, color);
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "sc ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, color);
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "sc ");
         }
 
         /// <summary>
@@ -597,8 +597,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="color">The color components to use for filling, given in the color space specified by using SetStrokeColorSpace.</param>
         public void SetStrokeColor(params double[] color)
         {
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, color);
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "SC ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, color);
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "SC ");
         }
 
         /// <summary>
@@ -639,16 +639,16 @@ namespace Mivoza.Pdf.Graphics
 
             if (color != null)
             {
-                PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, color);
+                PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, color);
             }
 
             if (pattern != null)
             {
                 string patternResourceName = m_graphcis.LoadWindow.CleanSolution(pattern);
-                PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, patternResourceName + " ");
+                PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, patternResourceName + " ");
             }
 
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "scn ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "scn ");
         }
 
         /// <summary>
@@ -689,16 +689,16 @@ namespace Mivoza.Pdf.Graphics
 
             if (color != null)
             {
-                PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, color);
+                PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, color);
             }
 
             if (pattern != null)
             {
                 string patternResourceName = m_graphcis.LoadWindow.CleanSolution(pattern);
-                PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, patternResourceName + " ");
+                PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, patternResourceName + " ");
             }
 
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "SCN ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "SCN ");
         }
 
         /// <summary>
@@ -713,7 +713,7 @@ namespace Mivoza.Pdf.Graphics
 
             string shResourceName = m_graphcis.LoadWindow.SortFunction(sh);        
 
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, shResourceName + " sh ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, shResourceName + " sh ");
         }
 
         /// <summary>
@@ -721,7 +721,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>             
         public void MoveToStartOfNextTextLine()
         {
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "T* ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "T* ");
         }
 
         /// <summary>
@@ -730,8 +730,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="characterSpacing">The character spacing.</param>
         public void SetCharacterSpacing(double characterSpacing)
         {
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { characterSpacing });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "Tc ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { characterSpacing });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "Tc ");
         }
 
         /// <summary>
@@ -741,8 +741,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="ty">The y offset from the start of the current line.</param>
         public void MoveTextPosition(double tx, double ty)
         {
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { tx, ty });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "Td ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { tx, ty });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "Td ");
         }
 
         /// <summary>
@@ -753,8 +753,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="ty">The y offset from the start of the current line.</param>
         public void MoveTextPositionAndSetLeading(double tx, double ty)
         {
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { tx, ty });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "TD ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { tx, ty });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "TD ");
         }
 
         /// <summary>
@@ -768,9 +768,9 @@ namespace Mivoza.Pdf.Graphics
 
             string fontResourceName = m_graphcis.LoadWindow.DisposeEditor(font);
 
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, fontResourceName + " ");
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { size });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "Tf ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, fontResourceName + " ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { size });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "Tf ");
         }
 
         /// <summary>
@@ -783,7 +783,7 @@ namespace Mivoza.Pdf.Graphics
 
             ControlResolver cache = new ControlResolver(0, m_graphcis.ReduceGroup.InternalStream, new WindowSerializer(), false);
             text.Save(cache, 0);
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "Tj ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "Tj ");
         }
 
         /// <summary>
@@ -796,7 +796,7 @@ namespace Mivoza.Pdf.Graphics
 
             ControlResolver cache = new ControlResolver(0, m_graphcis.ReduceGroup.InternalStream, new WindowSerializer(), false);
             textArray.Save(cache, 0);
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "TJ ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "TJ ");
         }
 
         /// <summary>
@@ -806,8 +806,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="textLeading">The text leading.</param>
         public void SetTextLeading(double textLeading)
         {
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { textLeading });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "TL ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { textLeading });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "TL ");
         }
 
         /// <summary>
@@ -821,8 +821,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="f">The f component of the affine transformation matrix.</param>
         public void SetTextMatrix(double a, double b, double c, double d, double e, double f)
         {
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { a, b, c, d, e, f });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "Tm ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { a, b, c, d, e, f });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "Tm ");
         }
 
         /// <summary>
@@ -831,8 +831,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="textRenderingMode">The text rendering mode.</param>
         public void SetTextRendering(PdfTextRenderingMode textRenderingMode)
         {
-            PluginSite.OrderQueue(m_graphcis.ReduceGroup.InternalStream, new long[] { (int)textRenderingMode });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "Tr ");
+            PluginSite.WriteIntegers(m_graphcis.ReduceGroup.InternalStream, new long[] { (int)textRenderingMode });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "Tr ");
         }
 
         /// <summary>
@@ -841,8 +841,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="textRise">The text rise.</param>
         public void SetTextRise(double textRise)
         {
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { textRise });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "Ts ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { textRise });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "Ts ");
         }
 
         /// <summary>
@@ -855,8 +855,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="wordSpacing">The word spacing.</param>
         public void SetWordSpacing(double wordSpacing)
         {
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { wordSpacing });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "Tw ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { wordSpacing });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "Tw ");
         }
 
         /// <summary>
@@ -868,8 +868,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="horizontalScaling">The horizontal scaling.</param>
         public void SetTextHorizontalScaling(double horizontalScaling)
         {
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { horizontalScaling });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "Tz ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { horizontalScaling });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "Tz ");
         }
 
         /// <summary>
@@ -883,8 +883,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="y3">The y coordinate of the ending point.</param>
         public void VCurveTo(double x2, double y2, double x3, double y3)
         {
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { x2, y2, x3, y3 });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "v ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { x2, y2, x3, y3 });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "v ");
         }
 
         /// <summary>
@@ -893,8 +893,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="lineWidth">The linewidth to use in stroke operations.</param>
         public void SetLineWidth(double lineWidth)
         {
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { lineWidth });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "w ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { lineWidth });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "w ");
         }
 
         /// <summary>
@@ -904,7 +904,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="fillMode">The fill mode.</param>
         public void SetClipPath(PdfFillMode fillMode)
         {
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "W " : "W* ");
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "W " : "W* ");
         }
 
         /// <summary>
@@ -918,8 +918,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="y3">The y coordinate of the ending point.</param>
         public void YCurveTo(double x1, double y1, double x3, double y3)
         {
-            PluginSite.ReduceGroup((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { x1, y1, x3, y3 });
-            PluginSite.BatchBuildAction(m_graphcis.ReduceGroup.InternalStream, "y ");
+            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { x1, y1, x3, y3 });
+            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "y ");
         }
 
     }

@@ -16,10 +16,10 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         internal static void BuildClip(Stream stream, double llx, double lly, double urx, double ury, int rotation)
         {
-            PluginSite.ReduceGroup(stream, llx, lly, urx - llx, ury - lly);
-            PluginSite.BatchBuildAction(stream, "re W n\n");
-            PluginSite.ReduceGroup(stream, PageMatrix(llx, lly, urx, ury, rotation));
-            PluginSite.BatchBuildAction(stream, "cm\n");
+            PluginSite.WriteReals(stream, llx, lly, urx - llx, ury - lly);
+            PluginSite.WriteString(stream, "re W n\n");
+            PluginSite.WriteReals(stream, PageMatrix(llx, lly, urx, ury, rotation));
+            PluginSite.WriteString(stream, "cm\n");
         }
 
         /// <summary>

@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Graphics
                 var name = cosArray.SelectPath(i) as PdfCosName;
                 if (name != null)
                 {
-                    string colorantName = Mivoza.Pdf.NetStandard.StubType.LoadWindow(name.Value.Substring(1));
+                    string colorantName = Mivoza.Pdf.NetStandard.StubType.UnescapeName(name.Value.Substring(1));
                     base.InsertItem(index, colorantName);
                     index++;
                 }
@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Graphics
         protected override void InsertItem(int index, string newItem)
         {
             base.InsertItem(index, newItem);
-            cosArray.Insert(index, new PdfCosName('/' + Mivoza.Pdf.NetStandard.StubType.ExtractAddin(newItem)));
+            cosArray.Insert(index, new PdfCosName('/' + Mivoza.Pdf.NetStandard.StubType.EscapeName(newItem)));
         }
 
         /// <summary>
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Graphics
         protected override void SetItem(int index, string newItem)
         {
             base.SetItem(index, newItem);
-            cosArray[index] = new PdfCosName('/' + Mivoza.Pdf.NetStandard.StubType.ExtractAddin(newItem));
+            cosArray[index] = new PdfCosName('/' + Mivoza.Pdf.NetStandard.StubType.EscapeName(newItem));
         }
 
         /// <summary>

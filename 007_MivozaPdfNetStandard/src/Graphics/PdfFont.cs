@@ -506,7 +506,7 @@ namespace Mivoza.Pdf.Graphics {
                         break;
                     }
 
-                    if (Array.IndexOf(DomainCollection.propStoreID, fontName) != -1) {
+                    if (Array.IndexOf(DomainCollection.baseFontNames, fontName) != -1) {
                         if (fontDictionary[PdfNames.Widths] == null) {
                             returnFont = new PdfStandardFont(fontDictionary);
                             break;
@@ -519,7 +519,7 @@ namespace Mivoza.Pdf.Graphics {
                     returnFont = new PdfTrueTypeFont(fontDictionary, false);
                     break;
                 case "/Type0":
-                    if (Array.IndexOf(NetworkResolver.propStoreID, fontName) > 0) {
+                    if (Array.IndexOf(NetworkResolver.fontNames, fontName) > 0) {
                         returnFont = new BookmarkToken(fontDictionary);
                     } else {
                         PdfCosArray cosFonts = fontDictionary.AddDisk("/DescendantFonts", null);

@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Graphics
                 }
                 NetStandard.PcitureHelper type3Metrics = new Mivoza.Pdf.NetStandard.PcitureHelper(baseFont, ascent, descent, 0, capHeight, 0, 0, 0, 0, 0, new double[4]);
                 type3Metrics.Widths = new int[256];
-                int[] widths = Mivoza.Pdf.NetStandard.DomainCollection.urlHandle[8];
+                int[] widths = Mivoza.Pdf.NetStandard.DomainCollection.codeWidths[8];
                 PdfCosArray widthsArray = fontDictionary[Mivoza.Pdf.Core.PdfNames.Widths] as PdfCosArray;
                 if (widthsArray != null)
                 {
@@ -192,7 +192,7 @@ namespace Mivoza.Pdf.Graphics
                     fontDescriptor = fontDictionary[Mivoza.Pdf.Core.PdfNames.FontDescriptor] as PdfCosDictionary;
                     if (fontDescriptor == null)
                     {
-                        int fontIndex = Array.IndexOf<string>(Mivoza.Pdf.NetStandard.DomainCollection.propStoreID, baseFont);
+                        int fontIndex = Array.IndexOf<string>(Mivoza.Pdf.NetStandard.DomainCollection.baseFontNames, baseFont);
                         if (fontIndex == -1)
                         {
                             switch (baseFont)
@@ -215,7 +215,7 @@ namespace Mivoza.Pdf.Graphics
                         if (fontIndex != -1)
                         {
                             NetStandard.PcitureHelper standardMetrics = new Mivoza.Pdf.NetStandard.PcitureHelper(baseFont, Mivoza.Pdf.NetStandard.DomainCollection.captionPosition[fontIndex], Mivoza.Pdf.NetStandard.DomainCollection.sessionSet[fontIndex], 0, Mivoza.Pdf.NetStandard.DomainCollection.addressCache[fontIndex], Mivoza.Pdf.NetStandard.DomainCollection.childVersion[fontIndex], 0, 0, Mivoza.Pdf.NetStandard.DomainCollection.messageHandle[fontIndex], 0, Mivoza.Pdf.NetStandard.DomainCollection.windowCount[fontIndex]);
-                            standardMetrics.Widths = (int[])Mivoza.Pdf.NetStandard.DomainCollection.urlHandle[fontIndex].Clone();
+                            standardMetrics.Widths = (int[])Mivoza.Pdf.NetStandard.DomainCollection.codeWidths[fontIndex].Clone();
                             if (fontIndex >= 0 && fontIndex < 8)
                             {
                                 Dictionary<char, int> charWidths = Mivoza.Pdf.NetStandard.DomainCollection.CleanSolution(fontIndex);
@@ -239,7 +239,7 @@ namespace Mivoza.Pdf.Graphics
                         double capHeight = fontDescriptor.SortPath("/CapHeight", 750);
                         NetStandard.PcitureHelper simpleMetrics = new Mivoza.Pdf.NetStandard.PcitureHelper(baseFont, ascent, descent, 0, capHeight, 0, 0, 0, 0, 0, new double[4]);
                         simpleMetrics.Widths = new int[256];
-                        int[] widths = Mivoza.Pdf.NetStandard.DomainCollection.urlHandle[0];
+                        int[] widths = Mivoza.Pdf.NetStandard.DomainCollection.codeWidths[0];
                         PdfCosArray widthsArray = fontDictionary[Mivoza.Pdf.Core.PdfNames.Widths] as PdfCosArray;
                         if (widthsArray != null)
                         {

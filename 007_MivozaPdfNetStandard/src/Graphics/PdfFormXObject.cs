@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Graphics
 			m_graphics = new PdfGraphics(this);
 			m_graphics.ReduceGroup = contentStreamContainer as PdfCosStream;
 			m_graphics.ReduceGroup.InternalStream = new PdfBlockStream();
-			ActionSet.GenerateLine(m_graphics.ReduceGroup.InternalStream, 0, 0, width, height, 0);
+			ActionSet.SetTopLeftOrigin(m_graphics.ReduceGroup.InternalStream, 0, 0, width, height, 0);
 		}
 
 		/// <summary>
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Graphics
 			m_graphics = new PdfGraphics(this);
 			m_graphics.ReduceGroup = contentStreamContainer as PdfCosStream;
 			m_graphics.ReduceGroup.InternalStream = new PdfBlockStream();
-			ActionSet.GenerateLine(m_graphics.ReduceGroup.InternalStream, 0, 0, width, height, 0);
+			ActionSet.SetTopLeftOrigin(m_graphics.ReduceGroup.InternalStream, 0, 0, width, height, 0);
 			var val = image.Orientation;
 			image.Orientation = ProjectType.propStoreID;
 
@@ -291,8 +291,8 @@ namespace Mivoza.Pdf.Graphics
 
 		internal override void AddPackage()
 		{
-			ActionSet.EnablePartition(m_graphics.ReduceGroup.InternalStream, 1, 0, 0, 1, 0, Height);
-			ActionSet.EnablePartition(m_graphics.ReduceGroup.InternalStream, 1, 0, 0, -1, 0, 0);
+			ActionSet.ConcatenateMatrix(m_graphics.ReduceGroup.InternalStream, 1, 0, 0, 1, 0, Height);
+			ActionSet.ConcatenateMatrix(m_graphics.ReduceGroup.InternalStream, 1, 0, 0, -1, 0, 0);
 		}
 
 		internal override void AllocateClient()
@@ -302,7 +302,7 @@ namespace Mivoza.Pdf.Graphics
 			double bottom = bbox.GetElementAsNumber(1);
 			double right = bbox.GetElementAsNumber(2);
 			double top = bbox.GetElementAsNumber(3);
-			ActionSet.GenerateLine(m_graphics.ReduceGroup.InternalStream, left, bottom, right, top, 0);
+			ActionSet.SetTopLeftOrigin(m_graphics.ReduceGroup.InternalStream, left, bottom, right, top, 0);
 		}
 
 		#endregion

@@ -99,9 +99,9 @@ namespace Mivoza.Pdf.Graphics
             {
                 this.OrderQueue.FindProcess(this.contentStream.InternalStream, pen, this.graphicsContainer);
 
-                ActionSet.ClearContext(this.contentStream.InternalStream, x1, y1, x2, y2);
+                ActionSet.AddLine(this.contentStream.InternalStream, x1, y1, x2, y2);
 
-                ActionSet.RegisterToolbar(this.contentStream.InternalStream);
+                ActionSet.Stroke(this.contentStream.InternalStream);
             }
         }
 
@@ -147,18 +147,18 @@ namespace Mivoza.Pdf.Graphics
                 this.OrderQueue.FindProcess(this.contentStream.InternalStream, pen, this.graphicsContainer);
                 this.OrderQueue.FindProcess(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
-                ActionSet.InsertCondition(this.contentStream.InternalStream, x, y, width, height, rotation);
+                ActionSet.AddRectangle(this.contentStream.InternalStream, x, y, width, height, rotation);
 
                 if (pen != null && brush != null)
                 {
-                    ActionSet.DisposeEditor(this.contentStream.InternalStream);
+                    ActionSet.FillNonZeroStroke(this.contentStream.InternalStream);
                 }
                 else
                 {
                     if (pen != null)
-                        ActionSet.RegisterToolbar(this.contentStream.InternalStream);
+                        ActionSet.Stroke(this.contentStream.InternalStream);
                     else
-                        ActionSet.OpenPackage(this.contentStream.InternalStream);
+                        ActionSet.FillNonZero(this.contentStream.InternalStream);
                 }
             }
         }
@@ -206,14 +206,14 @@ namespace Mivoza.Pdf.Graphics
 
                 if (pen != null && brush != null)
                 {
-                    ActionSet.DisposeEditor(this.contentStream.InternalStream);
+                    ActionSet.FillNonZeroStroke(this.contentStream.InternalStream);
                 }
                 else
                 {
                     if (pen != null)
-                        ActionSet.RegisterToolbar(this.contentStream.InternalStream);
+                        ActionSet.Stroke(this.contentStream.InternalStream);
                     else
-                        ActionSet.OpenPackage(this.contentStream.InternalStream);
+                        ActionSet.FillNonZero(this.contentStream.InternalStream);
                 }
             }
         }
@@ -260,18 +260,18 @@ namespace Mivoza.Pdf.Graphics
                 if (pen != null && brush != null)
                 {
                     if (fillMode == PdfFillMode.NonZeroWinding)
-                        ActionSet.DisposeEditor(this.contentStream.InternalStream);
+                        ActionSet.FillNonZeroStroke(this.contentStream.InternalStream);
                     else
                         ActionSet.BuildBookmark(this.contentStream.InternalStream);
                 }
                 else
                 {
                     if (pen != null)
-                        ActionSet.RegisterToolbar(this.contentStream.InternalStream);
+                        ActionSet.Stroke(this.contentStream.InternalStream);
                     else
                     {
                         if (fillMode == PdfFillMode.NonZeroWinding)
-                            ActionSet.OpenPackage(this.contentStream.InternalStream);
+                            ActionSet.FillNonZero(this.contentStream.InternalStream);
                         else
                             ActionSet.DeployEditor(this.contentStream.InternalStream);
                     }
@@ -316,18 +316,18 @@ namespace Mivoza.Pdf.Graphics
                 this.OrderQueue.FindProcess(this.contentStream.InternalStream, pen, this.graphicsContainer);
                 this.OrderQueue.FindProcess(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
-                ActionSet.IncreaseFunction(this.contentStream.InternalStream, x, y, width, height, rotation);
+                ActionSet.AddEllipse(this.contentStream.InternalStream, x, y, width, height, rotation);
 
                 if (pen != null && brush != null)
                 {
-                    ActionSet.DisposeEditor(this.contentStream.InternalStream);
+                    ActionSet.FillNonZeroStroke(this.contentStream.InternalStream);
                 }
                 else
                 {
                     if (pen != null)
-                        ActionSet.RegisterToolbar(this.contentStream.InternalStream);
+                        ActionSet.Stroke(this.contentStream.InternalStream);
                     else
-                        ActionSet.OpenPackage(this.contentStream.InternalStream);
+                        ActionSet.FillNonZero(this.contentStream.InternalStream);
                 }
             }
         }
@@ -370,18 +370,18 @@ namespace Mivoza.Pdf.Graphics
                 this.OrderQueue.FindProcess(this.contentStream.InternalStream, pen, this.graphicsContainer);
                 this.OrderQueue.FindProcess(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
-                ActionSet.SelectPath(this.contentStream.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 0);
+                ActionSet.AddArc(this.contentStream.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 0);
 
                 if (pen != null && brush != null)
                 {
-                    ActionSet.DisposeEditor(this.contentStream.InternalStream);
+                    ActionSet.FillNonZeroStroke(this.contentStream.InternalStream);
                 }
                 else
                 {
                     if(pen != null)
-                        ActionSet.RegisterToolbar(this.contentStream.InternalStream);
+                        ActionSet.Stroke(this.contentStream.InternalStream);
                     else
-                        ActionSet.OpenPackage(this.contentStream.InternalStream);
+                        ActionSet.FillNonZero(this.contentStream.InternalStream);
                 }
             }
         }
@@ -423,18 +423,18 @@ namespace Mivoza.Pdf.Graphics
                 this.OrderQueue.FindProcess(this.contentStream.InternalStream, pen, this.graphicsContainer);
                 this.OrderQueue.FindProcess(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
-                ActionSet.SelectPath(this.contentStream.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 1);
+                ActionSet.AddArc(this.contentStream.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 1);
 
                 if (pen != null && brush != null)
                 {
-                    ActionSet.DisposeEditor(this.contentStream.InternalStream);
+                    ActionSet.FillNonZeroStroke(this.contentStream.InternalStream);
                 }
                 else
                 {
                     if (pen != null)
-                        ActionSet.RegisterToolbar(this.contentStream.InternalStream);
+                        ActionSet.Stroke(this.contentStream.InternalStream);
                     else
-                        ActionSet.OpenPackage(this.contentStream.InternalStream);
+                        ActionSet.FillNonZero(this.contentStream.InternalStream);
                 }
             }
         }
@@ -476,18 +476,18 @@ namespace Mivoza.Pdf.Graphics
                 this.OrderQueue.FindProcess(this.contentStream.InternalStream, pen, this.graphicsContainer);
                 this.OrderQueue.FindProcess(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
-                ActionSet.SelectPath(this.contentStream.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 2);
+                ActionSet.AddArc(this.contentStream.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 2);
 
                 if (pen != null && brush != null)
                 {
-                    ActionSet.DisposeEditor(this.contentStream.InternalStream);
+                    ActionSet.FillNonZeroStroke(this.contentStream.InternalStream);
                 }
                 else
                 {
                     if (pen != null)
-                        ActionSet.RegisterToolbar(this.contentStream.InternalStream);
+                        ActionSet.Stroke(this.contentStream.InternalStream);
                     else
-                        ActionSet.OpenPackage(this.contentStream.InternalStream);
+                        ActionSet.FillNonZero(this.contentStream.InternalStream);
                 }
             }
         }
@@ -511,7 +511,7 @@ namespace Mivoza.Pdf.Graphics
 
                 ActionSet.TestQueue(this.contentStream.InternalStream, x1, y1, x2, y2, x3, y3, x4, y4);
 
-                ActionSet.RegisterToolbar(this.contentStream.InternalStream);
+                ActionSet.Stroke(this.contentStream.InternalStream);
             }
         }
 
@@ -590,7 +590,7 @@ namespace Mivoza.Pdf.Graphics
                 int verticalFlip = (flipDirection & PdfFlipDirection.VerticalFlip) == PdfFlipDirection.VerticalFlip ? -1 : 1;
                 int horizontalFlip = (flipDirection & PdfFlipDirection.HorizontalFlip) == PdfFlipDirection.HorizontalFlip ? -1 : 1;
 
-                ActionSet.RebuildToolbar(this.contentStream.InternalStream, imageResourceName, x, y, width, height, rotation, width, height, verticalFlip, horizontalFlip);
+                ActionSet.DrawXObject(this.contentStream.InternalStream, imageResourceName, x, y, width, height, rotation, width, height, verticalFlip, horizontalFlip);
             }
             else
             {
@@ -679,7 +679,7 @@ namespace Mivoza.Pdf.Graphics
 
             this.OrderQueue.FindProcess(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
-            ActionSet.RebuildToolbar(this.contentStream.InternalStream, imageResourceName, x, y, width, height, rotation, width, height, verticalFlip, horizontalFlip);
+            ActionSet.DrawXObject(this.contentStream.InternalStream, imageResourceName, x, y, width, height, rotation, width, height, verticalFlip, horizontalFlip);
 
             return size;
         }
@@ -837,8 +837,8 @@ namespace Mivoza.Pdf.Graphics
                     double x2 = x + font.PrintActivity(text);
                     double y2 = y + textLineWidth;
 
-                    ActionSet.UncheckDeployment(x, y, x1, y1, rotation, out x1, out y1);
-                    ActionSet.UncheckDeployment(x, y, x2, y2, rotation, out x2, out y2);
+                    ActionSet.RotatePoint(x, y, x1, y1, rotation, out x1, out y1);
+                    ActionSet.RotatePoint(x, y, x2, y2, rotation, out x2, out y2);
 
                     DrawLine(textLinePen, x1, y1, x2, y2);
                 }
@@ -862,8 +862,8 @@ namespace Mivoza.Pdf.Graphics
                         y2 -= font.StrikethroughOffset;
                     }
 
-                    ActionSet.UncheckDeployment(x, y, x1, y1, rotation, out x1, out y1);
-                    ActionSet.UncheckDeployment(x, y, x2, y2, rotation, out x2, out y2);
+                    ActionSet.RotatePoint(x, y, x1, y1, rotation, out x1, out y1);
+                    ActionSet.RotatePoint(x, y, x2, y2, rotation, out x2, out y2);
 
                     DrawLine(textLinePen, x1, y1, x2, y2);
                 }
@@ -945,9 +945,9 @@ namespace Mivoza.Pdf.Graphics
 
 
 
-                ActionSet.NavigateControl(this.contentStream.InternalStream, textRenderingMode, lineX, lineY, layoutOptions.Rotation);
+                ActionSet.BeginText(this.contentStream.InternalStream, textRenderingMode, lineX, lineY, layoutOptions.Rotation);
 
-                ActionSet.RemoveProject(this.contentStream.InternalStream, fontResourceName, appearanceOptions.Font.Size);
+                ActionSet.SetTextFontAndSize(this.contentStream.InternalStream, fontResourceName, appearanceOptions.Font.Size);
 
                 List<double> ul = new List<double>();
 
@@ -976,7 +976,7 @@ namespace Mivoza.Pdf.Graphics
                         diffX = layoutOptions.Width - textLineWidth;
                     }
 
-                    ActionSet.SortPath(this.contentStream.InternalStream, diffX - prevTextLineDiff, _y);
+                    ActionSet.MoveTextPosition(this.contentStream.InternalStream, diffX - prevTextLineDiff, _y);
 
 
 
@@ -1000,7 +1000,7 @@ namespace Mivoza.Pdf.Graphics
 
 
 
-                    ActionSet.AddDisk(this.contentStream.InternalStream, encodedText);
+                    ActionSet.ShowTextArray(this.contentStream.InternalStream, encodedText);
 
                     ul.Add(x + diffX);
                     ul.Add(y + diffY);
@@ -1013,7 +1013,7 @@ namespace Mivoza.Pdf.Graphics
                     diffY -= _y;
                 }
 
-                ActionSet.FreeView(this.contentStream.InternalStream);
+                ActionSet.EndText(this.contentStream.InternalStream);
 
                 if (appearanceOptions.Font.Underline || appearanceOptions.Font.Strikethrough)
                 {
@@ -1034,8 +1034,8 @@ namespace Mivoza.Pdf.Graphics
                             double x2 = ul[i] + ul[i + 2];
                             double y2 = ul[i + 1] + textLineWidth;
 
-                            ActionSet.UncheckDeployment(x, y, x1, y1, layoutOptions.Rotation, out x1, out y1);
-                            ActionSet.UncheckDeployment(x, y, x2, y2, layoutOptions.Rotation, out x2, out y2);
+                            ActionSet.RotatePoint(x, y, x1, y1, layoutOptions.Rotation, out x1, out y1);
+                            ActionSet.RotatePoint(x, y, x2, y2, layoutOptions.Rotation, out x2, out y2);
 
                             DrawLine(textLinePen, x1, y1, x2, y2);
                         }
@@ -1048,8 +1048,8 @@ namespace Mivoza.Pdf.Graphics
                             double x2 = ul[i] + ul[i + 2];
                             double y2 = ul[i + 1] - appearanceOptions.Font.RebuildGroup / 2;
 
-                            ActionSet.UncheckDeployment(x, y, x1, y1, layoutOptions.Rotation, out x1, out y1);
-                            ActionSet.UncheckDeployment(x, y, x2, y2, layoutOptions.Rotation, out x2, out y2);
+                            ActionSet.RotatePoint(x, y, x1, y1, layoutOptions.Rotation, out x1, out y1);
+                            ActionSet.RotatePoint(x, y, x2, y2, layoutOptions.Rotation, out x2, out y2);
 
                             DrawLine(textLinePen, x1, y1, x2, y2);
                         }
@@ -1129,15 +1129,15 @@ namespace Mivoza.Pdf.Graphics
 
             this.graphicsStates.Push(newState);
 
-            ActionSet.HideStore(this.contentStream.InternalStream);
+            ActionSet.SaveGraphicsState(this.contentStream.InternalStream);
 
 
 
             PdfMatrix m = new PdfMatrix(1, 0, 0, 1, x, y);
             m.Rotate(rotation);
 
-            ActionSet.EnablePartition(this.contentStream.InternalStream, m.M11, m.M12, m.M21, m.M22, m.TX, m.TY);
-            ActionSet.EnablePartition(this.contentStream.InternalStream, 1, 0, 0, 1, 0, startPosY);
+            ActionSet.ConcatenateMatrix(this.contentStream.InternalStream, m.M11, m.M12, m.M21, m.M22, m.TX, m.TY);
+            ActionSet.ConcatenateMatrix(this.contentStream.InternalStream, 1, 0, 0, 1, 0, startPosY);
 
             int columnNumber = formattedContent.CountFittedLines(height);
 
@@ -1149,7 +1149,7 @@ namespace Mivoza.Pdf.Graphics
 
             DrawTextDecorations(fj, columnNumber);
 
-            ActionSet.CheckPartition(this.contentStream.InternalStream);
+            ActionSet.RestoreGraphicsState(this.contentStream.InternalStream);
 
             PdfGraphicsState oldState = this.graphicsStates.Pop();
 
@@ -1180,8 +1180,8 @@ namespace Mivoza.Pdf.Graphics
                         {
                             this.OrderQueue.FindProcess(this.contentStream.InternalStream, lines[k].SourceParagraph.BackgroundColor, this.graphicsContainer);
 
-                            ActionSet.InsertCondition(this.contentStream.InternalStream, 0, locationY - lines[k].SourceParagraph.BackgroundBaselineOffset, contentWidth, -(locationY - columnLocationY + firstParagraphBeforeSpacing), 0);
-                            ActionSet.OpenPackage(this.contentStream.InternalStream);
+                            ActionSet.AddRectangle(this.contentStream.InternalStream, 0, locationY - lines[k].SourceParagraph.BackgroundBaselineOffset, contentWidth, -(locationY - columnLocationY + firstParagraphBeforeSpacing), 0);
+                            ActionSet.FillNonZero(this.contentStream.InternalStream);
                         }
                     }
 
@@ -1247,8 +1247,8 @@ namespace Mivoza.Pdf.Graphics
                         {
                             this.OrderQueue.FindProcess(this.contentStream.InternalStream, textBlock.BackgroundColor, this.graphicsContainer);
 
-                            ActionSet.InsertCondition(this.contentStream.InternalStream, columnLocationX, locationY - textBlock.BackgroundBaselineOffset, adjustedWidth, -lines[k].Height, 0);
-                            ActionSet.OpenPackage(this.contentStream.InternalStream);
+                            ActionSet.AddRectangle(this.contentStream.InternalStream, columnLocationX, locationY - textBlock.BackgroundBaselineOffset, adjustedWidth, -lines[k].Height, 0);
+                            ActionSet.FillNonZero(this.contentStream.InternalStream);
                         }
                     }
 
@@ -1288,8 +1288,8 @@ namespace Mivoza.Pdf.Graphics
                                 {
                                     this.OrderQueue.FindProcess(this.contentStream.InternalStream, textBlockAdditionalItem.BackgroundColor, this.graphicsContainer);
 
-                                    ActionSet.InsertCondition(this.contentStream.InternalStream, lastLocationX, -baselineOffsetMod + locationY, width, -textBlockAdditionalItem.ClosePciture, 0);
-                                    ActionSet.OpenPackage(this.contentStream.InternalStream);
+                                    ActionSet.AddRectangle(this.contentStream.InternalStream, lastLocationX, -baselineOffsetMod + locationY, width, -textBlockAdditionalItem.ClosePciture, 0);
+                                    ActionSet.FillNonZero(this.contentStream.InternalStream);
                                 }
                             }
 
@@ -1339,13 +1339,13 @@ namespace Mivoza.Pdf.Graphics
 
             int textBlocksCount = 0;
 
-            ActionSet.NavigateControl(this.contentStream.InternalStream, 2, 0, 0, 0);
+            ActionSet.BeginText(this.contentStream.InternalStream, 2, 0, 0, 0);
 
             for (int k = 0; k < lineCount; k++)
             {
                 if (lines[k].IsParagraphBeginning)
                 {
-                    ActionSet.SortPath(this.contentStream.InternalStream, 0, -lines[k].SourceParagraph.SpacingBefore);
+                    ActionSet.MoveTextPosition(this.contentStream.InternalStream, 0, -lines[k].SourceParagraph.SpacingBefore);
                 }
 
                 textBlocks = lines[k].Blocks;
@@ -1354,7 +1354,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (offsetX != 0)
                 {
-                    ActionSet.SortPath(this.contentStream.InternalStream, offsetX, 0);
+                    ActionSet.MoveTextPosition(this.contentStream.InternalStream, offsetX, 0);
                 }
 
                 textBlocksCount = 0;
@@ -1401,7 +1401,7 @@ namespace Mivoza.Pdf.Graphics
                         trueTypeFont.RegisterTreeNode(textToRender);
                     }
 
-                    ActionSet.RemoveProject(this.contentStream.InternalStream, fontResourceName, textBlock.Font.Size);
+                    ActionSet.SetTextFontAndSize(this.contentStream.InternalStream, fontResourceName, textBlock.Font.Size);
 
 
                     byte[] encodedText = null;
@@ -1447,32 +1447,32 @@ namespace Mivoza.Pdf.Graphics
 
                             if (charCount > 0)
                             {
-                                ActionSet.SortPath(this.contentStream.InternalStream, diffX - charCount * charWidth, 0);
+                                ActionSet.MoveTextPosition(this.contentStream.InternalStream, diffX - charCount * charWidth, 0);
 
                                 string repeatedString = "".PadLeft(charCount, fillCharacter.PrefixSequence);
 
                                 byte[] encodedRepeatedString = fillCharacter.Font.HideStore(repeatedString);
 
-                                ActionSet.AddDisk(this.contentStream.InternalStream, encodedRepeatedString);
+                                ActionSet.ShowTextArray(this.contentStream.InternalStream, encodedRepeatedString);
 
                                 diffX = charCount * charWidth;
                             }
                         }
 
-                        ActionSet.SortPath(this.contentStream.InternalStream, diffX, 0);
+                        ActionSet.MoveTextPosition(this.contentStream.InternalStream, diffX, 0);
 
                         offsetX = contentWidth - blockWidth;
                     }
 
                     #endregion
 
-                    ActionSet.AddDisk(this.contentStream.InternalStream, encodedText);
+                    ActionSet.ShowTextArray(this.contentStream.InternalStream, encodedText);
 
-                    ActionSet.SortPath(this.contentStream.InternalStream, blockWidth, 0);
+                    ActionSet.MoveTextPosition(this.contentStream.InternalStream, blockWidth, 0);
 
                     DrawScriptBlocks(textBlock);
 
-                    ActionSet.SortPath(this.contentStream.InternalStream, adjustedOffset, 0);
+                    ActionSet.MoveTextPosition(this.contentStream.InternalStream, adjustedOffset, 0);
 
                     offsetX = offsetX + blockWidth + adjustedOffset;
 
@@ -1482,8 +1482,8 @@ namespace Mivoza.Pdf.Graphics
                 {
                     if (lines[k].IsParagraphEnd)
                     {
-                        ActionSet.SortPath(this.contentStream.InternalStream, 0, -lines[k].SourceParagraph.SpacingAfter);
-                        ActionSet.SortPath(this.contentStream.InternalStream, -offsetX, -lines[k + 1].Height);
+                        ActionSet.MoveTextPosition(this.contentStream.InternalStream, 0, -lines[k].SourceParagraph.SpacingAfter);
+                        ActionSet.MoveTextPosition(this.contentStream.InternalStream, -offsetX, -lines[k + 1].Height);
                     }
                     else
                     {
@@ -1492,17 +1492,17 @@ namespace Mivoza.Pdf.Graphics
                         {
                             case PdfFormattedParagraphLineSpacing.Single:
                                 {
-                                    ActionSet.SortPath(this.contentStream.InternalStream, -offsetX, -lines[k + 1].Height);
+                                    ActionSet.MoveTextPosition(this.contentStream.InternalStream, -offsetX, -lines[k + 1].Height);
                                     break;
                                 }
                             case PdfFormattedParagraphLineSpacing.Exact:
                                 {
-                                    ActionSet.SortPath(this.contentStream.InternalStream, -offsetX, -lines[k + 1].SourceParagraph.LineSpacing);
+                                    ActionSet.MoveTextPosition(this.contentStream.InternalStream, -offsetX, -lines[k + 1].SourceParagraph.LineSpacing);
                                     break;
                                 }
                             case PdfFormattedParagraphLineSpacing.Multiple:
                                 {
-                                    ActionSet.SortPath(this.contentStream.InternalStream, -offsetX, -lines[k + 1].Height * lines[k + 1].SourceParagraph.LineSpacing);
+                                    ActionSet.MoveTextPosition(this.contentStream.InternalStream, -offsetX, -lines[k + 1].Height * lines[k + 1].SourceParagraph.LineSpacing);
                                     break;
                                 }
                         }
@@ -1510,7 +1510,7 @@ namespace Mivoza.Pdf.Graphics
                 }
             }
 
-            ActionSet.FreeView(this.contentStream.InternalStream);
+            ActionSet.EndText(this.contentStream.InternalStream);
         }
 
         private void DrawScriptBlocks(PdfFormattedTextBlock textBlock)
@@ -1539,7 +1539,7 @@ namespace Mivoza.Pdf.Graphics
 
                 usedWidth = 0;
 
-                ActionSet.SortPath(this.contentStream.InternalStream, usedWidth, baselineOffsetMod);
+                ActionSet.MoveTextPosition(this.contentStream.InternalStream, usedWidth, baselineOffsetMod);
 
                 int textBlocksCount = 0;
 
@@ -1580,7 +1580,7 @@ namespace Mivoza.Pdf.Graphics
                         trueTypeFont.RegisterTreeNode(textBlockAdditionalItem.Text);
                     }
 
-                    ActionSet.RemoveProject(this.contentStream.InternalStream, fontResourceName, textBlockAdditionalItem.Font.Size);
+                    ActionSet.SetTextFontAndSize(this.contentStream.InternalStream, fontResourceName, textBlockAdditionalItem.Font.Size);
 
                     byte[] encodedText = null;
                     double blockWidth = 0;
@@ -1592,16 +1592,16 @@ namespace Mivoza.Pdf.Graphics
 
 
                     blockWidth -= adjustedOffset;
-                    ActionSet.AddDisk(this.contentStream.InternalStream, encodedText);
+                    ActionSet.ShowTextArray(this.contentStream.InternalStream, encodedText);
 
-                    ActionSet.SortPath(this.contentStream.InternalStream, blockWidth, 0);
+                    ActionSet.MoveTextPosition(this.contentStream.InternalStream, blockWidth, 0);
 
                     usedWidth = usedWidth + blockWidth + adjustedOffset;
 
                     textBlocksCount++;
                 }
 
-                ActionSet.SortPath(this.contentStream.InternalStream, -usedWidth, -baselineOffsetMod);
+                ActionSet.MoveTextPosition(this.contentStream.InternalStream, -usedWidth, -baselineOffsetMod);
             }
         }
 
@@ -1657,19 +1657,19 @@ namespace Mivoza.Pdf.Graphics
 
                                 if (textBlock.Font.Underline == true)
                                 {
-                                    ActionSet.GenerateDisk(this.contentStream.InternalStream, columnLocationX, locationY + textLineWidth * 1.5);
-                                    ActionSet.ConnectDatabase(this.contentStream.InternalStream, columnLocationX + adjustedWidth, locationY + textLineWidth * 1.5);
+                                    ActionSet.MoveTo(this.contentStream.InternalStream, columnLocationX, locationY + textLineWidth * 1.5);
+                                    ActionSet.LineTo(this.contentStream.InternalStream, columnLocationX + adjustedWidth, locationY + textLineWidth * 1.5);
                                 }
 
                                 if (textBlock.Font.Strikethrough == true)
                                 {
                                     double stroffset = textBlock.Font.StrikethroughOffset == 0 ? textBlock.Font.RebuildGroup / 2 : textBlock.Font.StrikethroughOffset;
 
-                                    ActionSet.GenerateDisk(this.contentStream.InternalStream, columnLocationX, locationY - stroffset);
-                                    ActionSet.ConnectDatabase(this.contentStream.InternalStream, columnLocationX + adjustedWidth, locationY - stroffset);
+                                    ActionSet.MoveTo(this.contentStream.InternalStream, columnLocationX, locationY - stroffset);
+                                    ActionSet.LineTo(this.contentStream.InternalStream, columnLocationX + adjustedWidth, locationY - stroffset);
                                 }
 
-                                ActionSet.RegisterToolbar(this.contentStream.InternalStream);
+                                ActionSet.Stroke(this.contentStream.InternalStream);
                             }
                         }
                     }
@@ -1722,17 +1722,17 @@ namespace Mivoza.Pdf.Graphics
 
                                         if (textBlockAdditionalItem.Font.Underline == true)
                                         {
-                                            ActionSet.GenerateDisk(this.contentStream.InternalStream, lastLocationX, -baselineOffsetMod + locationY + textLineWidth * 1.5);
-                                            ActionSet.ConnectDatabase(this.contentStream.InternalStream, lastLocationX + width, -baselineOffsetMod + locationY + textLineWidth * 1.5);
+                                            ActionSet.MoveTo(this.contentStream.InternalStream, lastLocationX, -baselineOffsetMod + locationY + textLineWidth * 1.5);
+                                            ActionSet.LineTo(this.contentStream.InternalStream, lastLocationX + width, -baselineOffsetMod + locationY + textLineWidth * 1.5);
                                         }
 
                                         if (textBlockAdditionalItem.Font.Strikethrough == true)
                                         {
-                                            ActionSet.GenerateDisk(this.contentStream.InternalStream, lastLocationX, -baselineOffsetMod + locationY - textBlockAdditionalItem.Font.RebuildGroup / 2);
-                                            ActionSet.ConnectDatabase(this.contentStream.InternalStream, lastLocationX + width, -baselineOffsetMod + locationY - textBlockAdditionalItem.Font.RebuildGroup / 2);
+                                            ActionSet.MoveTo(this.contentStream.InternalStream, lastLocationX, -baselineOffsetMod + locationY - textBlockAdditionalItem.Font.RebuildGroup / 2);
+                                            ActionSet.LineTo(this.contentStream.InternalStream, lastLocationX + width, -baselineOffsetMod + locationY - textBlockAdditionalItem.Font.RebuildGroup / 2);
                                         }
 
-                                        ActionSet.RegisterToolbar(this.contentStream.InternalStream);
+                                        ActionSet.Stroke(this.contentStream.InternalStream);
                                     }
                                 }
                             }
@@ -1950,7 +1950,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (fillMode == PdfFillMode.NonZeroWinding)
             {
-                ActionSet.ClearIcon(this.contentStream.InternalStream);
+                ActionSet.ClipNonZero(this.contentStream.InternalStream);
             }
             else
             {
@@ -1969,7 +1969,7 @@ namespace Mivoza.Pdf.Graphics
 
             this.graphicsStates.Push(newState);
 
-            ActionSet.HideStore(this.contentStream.InternalStream);
+            ActionSet.SaveGraphicsState(this.contentStream.InternalStream);
         }
 
         public void RestoreGraphicsState()
@@ -1979,7 +1979,7 @@ namespace Mivoza.Pdf.Graphics
                 throw new InvalidOperationException("Invalid graphics state restore.");
             }
 
-            ActionSet.CheckPartition(this.contentStream.InternalStream);
+            ActionSet.RestoreGraphicsState(this.contentStream.InternalStream);
 
             PdfGraphicsState oldState = this.graphicsStates.Pop();
         }
@@ -2015,7 +2015,7 @@ namespace Mivoza.Pdf.Graphics
 
         public void MultiplyTransform(double m11, double m12, double m21, double m22, double tx, double ty)
         {
-            ActionSet.EnablePartition(this.contentStream.InternalStream, m11, m12, m21, m22, tx, ty);
+            ActionSet.ConcatenateMatrix(this.contentStream.InternalStream, m11, m12, m21, m22, tx, ty);
         }
 
         public void TranslateTransform(double tx, double ty)
@@ -2101,7 +2101,7 @@ namespace Mivoza.Pdf.Graphics
             double scaleX = width / formXObject.Width;
             double scaleY = height / formXObject.Height;
 
-            ActionSet.RebuildToolbar(this.contentStream.InternalStream, formXObjectResourceName, x, y, width, height, rotation, scaleX, scaleY, verticalFlip, horizontalFlip);
+            ActionSet.DrawXObject(this.contentStream.InternalStream, formXObjectResourceName, x, y, width, height, rotation, scaleX, scaleY, verticalFlip, horizontalFlip);
         }
 
         #endregion

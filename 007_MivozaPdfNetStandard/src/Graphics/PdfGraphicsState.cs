@@ -506,23 +506,23 @@ namespace Mivoza.Pdf.Graphics
                 {
                     if (!pen.Color.ColorSpace.Equals(m_strokeColorSpace))
                     {
-                        ActionSet.PrintActivity(pageContentStream, savedColorSpaceID);
+                        ActionSet.SetStrokeColorSpace(pageContentStream, savedColorSpaceID);
                     }
                     m_strokeColor = pen.Color.RebuildGroup;
                     m_strokeColorSpace = pen.Color.ColorSpace;
                     if (savedPatternID == null)
                     {
-                        ActionSet.OrderPartition(pageContentStream, m_strokeColorSpace, m_strokeColor, 0, m_strokeColor.Length);
+                        ActionSet.SetStrokeColor(pageContentStream, m_strokeColorSpace, m_strokeColor, 0, m_strokeColor.Length);
                     }
                     else
                     {
                         if (hatchPatternwPaintColorComponents == null)
                         {
-                            ActionSet.AddPackage(pageContentStream, m_strokeColorSpace, savedPatternID, null, 0, 0);
+                            ActionSet.SetStrokeColorN(pageContentStream, m_strokeColorSpace, savedPatternID, null, 0, 0);
                         }
                         else
                         {
-                            ActionSet.AddPackage(pageContentStream, m_strokeColorSpace, savedPatternID, hatchPatternwPaintColorComponents, 0, hatchPatternwPaintColorComponents.Length);
+                            ActionSet.SetStrokeColorN(pageContentStream, m_strokeColorSpace, savedPatternID, hatchPatternwPaintColorComponents, 0, hatchPatternwPaintColorComponents.Length);
                         }
                     }
                 }
@@ -531,7 +531,7 @@ namespace Mivoza.Pdf.Graphics
             if (pen.Width != m_lineWidth)
             {
                 m_lineWidth = pen.Width;
-                ActionSet.ReplaceRegistry(pageContentStream, m_lineWidth);
+                ActionSet.SetLineWidth(pageContentStream, m_lineWidth);
             }
             if (pen.LineCap != m_lineCap)
             {
@@ -604,23 +604,23 @@ namespace Mivoza.Pdf.Graphics
             {
                 if (!brush.Color.ColorSpace.Equals(m_fillColorSpace))
                 {
-                    ActionSet.ClearDirectory(pageContentStream, savedColorSpaceID);
+                    ActionSet.SetFillColorSpace(pageContentStream, savedColorSpaceID);
                 }
                 m_fillColor = brush.Color.RebuildGroup;
                 m_fillColorSpace = brush.Color.ColorSpace;
                 if (savedPatternID == null)
                 {
-                    ActionSet.AllocateClient(pageContentStream, m_fillColorSpace, m_fillColor, 0, m_fillColor.Length);
+                    ActionSet.SetFillColor(pageContentStream, m_fillColorSpace, m_fillColor, 0, m_fillColor.Length);
                 }
                 else
                 {
                     if (hatchPatternwPaintColorComponents == null)
                     {
-                        ActionSet.OrderMethod(pageContentStream, m_fillColorSpace, savedPatternID, null, 0, 0);
+                        ActionSet.SetFillColorN(pageContentStream, m_fillColorSpace, savedPatternID, null, 0, 0);
                     }
                     else
                     {
-                        ActionSet.OrderMethod(pageContentStream, m_fillColorSpace, savedPatternID, hatchPatternwPaintColorComponents, 0, hatchPatternwPaintColorComponents.Length);
+                        ActionSet.SetFillColorN(pageContentStream, m_fillColorSpace, savedPatternID, hatchPatternwPaintColorComponents, 0, hatchPatternwPaintColorComponents.Length);
                     }
                 }
             }

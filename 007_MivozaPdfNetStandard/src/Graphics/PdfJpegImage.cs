@@ -52,13 +52,13 @@ namespace Mivoza.Pdf.Graphics
             int start = 0;
             int end = 1;
 
-            if (jpegInfo.HideReference && jpegInfo.JoinTreeNode == 4)
+            if (jpegInfo.HasAdobeMarker && jpegInfo.ComponentCount == 4)
             {
                 start = 1;
                 end = 0;
             }
 
-            for (int i = 0; i < jpegInfo.JoinTreeNode; i++)
+            for (int i = 0; i < jpegInfo.ComponentCount; i++)
             {
                 decode.Add(new PdfCosNumber(start));
                 decode.Add(new PdfCosNumber(end));
@@ -71,12 +71,12 @@ namespace Mivoza.Pdf.Graphics
         
         private void DecodeImageDimensionAndComponentsType(GroupQueue jpegInfo)
         {
-            Orientation = (ProjectType)jpegInfo.RebuildToolbar;
-            this.Width = jpegInfo.SelectPath;
-            this.Height = jpegInfo.TestQueue;
+            Orientation = (ProjectType)jpegInfo.ExifOrientation;
+            this.Width = jpegInfo.Width;
+            this.Height = jpegInfo.Height;
             ImageStream[PdfNames.BitsPerComponent] = new PdfCosNumber(8);
 
-            switch (jpegInfo.JoinTreeNode)
+            switch (jpegInfo.ComponentCount)
             {
                 case 1:
                     ColorSpace = new PdfGrayColorSpace();

@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Graphics
 			m_lastPoint.Y = y;
 			m_beginPoint.X = x;
 			m_beginPoint.Y = y;
-			ActionSet.GenerateDisk(m_stream, x, y);
+			ActionSet.MoveTo(m_stream, x, y);
 			m_controlPoint2 = null;
 			UpdateBoundingBox(x, y);
 		}
@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Graphics
 			m_lastPoint.Y += dy;
 			m_beginPoint.X = m_lastPoint.X;
 			m_beginPoint.Y = m_lastPoint.Y;
-			ActionSet.GenerateDisk(m_stream, m_lastPoint.X, m_lastPoint.Y);
+			ActionSet.MoveTo(m_stream, m_lastPoint.X, m_lastPoint.Y);
 			m_controlPoint2 = null;
 			UpdateBoundingBox(m_lastPoint.X, m_lastPoint.Y);
 		}
@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			m_lastPoint.X = x;
 			m_lastPoint.Y = y;
-			ActionSet.ConnectDatabase(m_stream, x, y);
+			ActionSet.LineTo(m_stream, x, y);
 			m_controlPoint2 = null;
 			UpdateBoundingBox(m_lastPoint.X, m_lastPoint.Y);
 		}
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			m_lastPoint.X += dx;
 			m_lastPoint.Y += dy;
-			ActionSet.ConnectDatabase(m_stream, m_lastPoint.X, m_lastPoint.Y);
+			ActionSet.LineTo(m_stream, m_lastPoint.X, m_lastPoint.Y);
 			m_controlPoint2 = null;
 			UpdateBoundingBox(m_lastPoint.X, m_lastPoint.Y);
 		}
@@ -151,7 +151,7 @@ namespace Mivoza.Pdf.Graphics
 
 			for (int i = 0; i < points.Length; i++)
 			{
-				ActionSet.ConnectDatabase(m_stream, points[i].X, points[i].Y);
+				ActionSet.LineTo(m_stream, points[i].X, points[i].Y);
 				UpdateBoundingBox(points[i].X, points[i].Y);
 			}
 
@@ -170,16 +170,16 @@ namespace Mivoza.Pdf.Graphics
 				throw new ArgumentNullException("points", "points cannot be null or empty.");
 			}
 
-			ActionSet.GenerateDisk(m_stream, points[0].X, points[0].Y);
+			ActionSet.MoveTo(m_stream, points[0].X, points[0].Y);
 			UpdateBoundingBox(points[0].X, points[0].Y);
 
 			for (int i = 1; i < points.Length; i++)
 			{
-				ActionSet.ConnectDatabase(m_stream, points[i].X, points[i].Y);
+				ActionSet.LineTo(m_stream, points[i].X, points[i].Y);
 				UpdateBoundingBox(points[i].X, points[i].Y);
 			}
 
-			ActionSet.ShowControl(m_stream);
+			ActionSet.CloseSubpath(m_stream);
 			m_lastPoint.X = points[points.Length - 1].X;
 			m_lastPoint.Y = points[points.Length - 1].Y;
 			m_controlPoint2 = null;
@@ -190,7 +190,7 @@ namespace Mivoza.Pdf.Graphics
 		/// </summary>
 		public void AddRectangle(double left, double top, double width, double height)
 		{
-			ActionSet.InsertCondition(m_stream, left, top, width, height, 0);
+			ActionSet.AddRectangle(m_stream, left, top, width, height, 0);
 			UpdateBoundingBox(left, top);
 			UpdateBoundingBox(left + width, top + height);
 		}
@@ -210,7 +210,7 @@ namespace Mivoza.Pdf.Graphics
 		/// </summary>
 		public void AddBezierTo(double x1, double y1, double x2, double y2, double x3, double y3)
 		{
-			ActionSet.UpdateFile(m_stream, x1, y1, x2, y2, x3, y3);
+			ActionSet.CurveTo(m_stream, x1, y1, x2, y2, x3, y3);
 			m_lastPoint.X = x3;
 			m_lastPoint.Y = y3;
 			m_controlPoint2 = new PdfPoint(x3 + (x3 - x2), y3 + (y3 - y2));
@@ -228,12 +228,12 @@ namespace Mivoza.Pdf.Graphics
 		{
 			if (m_controlPoint2 != null)
 			{
-				ActionSet.UpdateFile(m_stream, m_controlPoint2.X, m_controlPoint2.Y, x1, y1, x2, y2);
+				ActionSet.CurveTo(m_stream, m_controlPoint2.X, m_controlPoint2.Y, x1, y1, x2, y2);
 				UpdateBoundingBox(m_controlPoint2.X, m_controlPoint2.Y);
 			}
 			else
 			{
-				ActionSet.UpdateFile(m_stream, m_lastPoint.X, m_lastPoint.Y, x1, y1, x2, y2);
+				ActionSet.CurveTo(m_stream, m_lastPoint.X, m_lastPoint.Y, x1, y1, x2, y2);
 				UpdateBoundingBox(m_lastPoint.X, m_lastPoint.Y);
 			}
 
@@ -255,7 +255,7 @@ namespace Mivoza.Pdf.Graphics
 			double cpy1 = ((y1 * 2) / 3.0) + (m_lastPoint.Y * 1.0 / 3.0);
 			double cpx2 = ((x1 * 2) / 3.0) + (x2 * 1.0 / 3.0);
 			double cpy2 = ((y1 * 2) / 3.0) + (y2 * 1.0 / 3.0);
-			ActionSet.UpdateFile(m_stream, cpx1, cpy1, cpx2, cpy2, x2, y2);
+			ActionSet.CurveTo(m_stream, cpx1, cpy1, cpx2, cpy2, x2, y2);
 			m_lastPoint.X = x2;
 			m_lastPoint.Y = y2;
 			UpdateBoundingBox(cpx1, cpy1);
@@ -312,7 +312,7 @@ namespace Mivoza.Pdf.Graphics
 		/// </summary>
 		public void AddEllipse(double left, double top, double width, double height)
 		{
-			ActionSet.IncreaseFunction(m_stream, left, top, width, height, 0);
+			ActionSet.AddEllipse(m_stream, left, top, width, height, 0);
 			UpdateBoundingBox(left, top);
 			UpdateBoundingBox(left + width, top + height);
 		}
@@ -324,7 +324,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			m_lastPoint.X = m_beginPoint.X;
 			m_lastPoint.Y = m_beginPoint.Y;
-			ActionSet.ShowControl(m_stream);
+			ActionSet.CloseSubpath(m_stream);
 		}
 
 		#endregion

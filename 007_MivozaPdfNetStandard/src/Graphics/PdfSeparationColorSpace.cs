@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return StubType.LoadWindow(AddPackage.GetElementAsString(1).Substring(1));
+				return StubType.UnescapeName(AddPackage.GetElementAsString(1).Substring(1));
 			}
 			set
 			{
@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Graphics
 				{
 					throw new ArgumentNullException("Colorant", "Colorant cannot be null or empty.");
 				}
-				AddPackage[1] = new PdfCosName("/" + StubType.ExtractAddin(value));
+				AddPackage[1] = new PdfCosName("/" + StubType.EscapeName(value));
 			}
 		}
 

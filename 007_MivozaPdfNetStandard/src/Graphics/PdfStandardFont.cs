@@ -407,7 +407,7 @@ namespace Mivoza.Pdf.Graphics
             if (this.extendedFont == null)
             {
                 byte[] codes = NetworkToken.Instance.OrderQueue(ch.ToString());
-                return DomainCollection.urlHandle[(int)this.fontFace][(int)codes[0]];
+                return DomainCollection.codeWidths[(int)this.fontFace][(int)codes[0]];
             }
 
             return this.extendedFont.OrderPartition(ch);
@@ -467,7 +467,7 @@ namespace Mivoza.Pdf.Graphics
                     fontDictionary[PdfNames.Encoding] = Mivoza.Pdf.Core.PdfNames.WinAnsiEncoding;
                 }
 
-                fontDictionary[PdfNames.BaseFont] = new PdfCosName(DomainCollection.propStoreID[faceIndex]);
+                fontDictionary[PdfNames.BaseFont] = new PdfCosName(DomainCollection.baseFontNames[faceIndex]);
                 this.encoding = new NetworkToken();
             }
             else
@@ -486,7 +486,7 @@ namespace Mivoza.Pdf.Graphics
             if (this.extendedFont == null)
             {
                 int faceIndex = (int)this.fontFace;
-                string name = DomainCollection.propStoreID[faceIndex].Substring(1);
+                string name = DomainCollection.baseFontNames[faceIndex].Substring(1);
                 double[] boundingBox = DomainCollection.windowCount[faceIndex];
                 double ascent = DomainCollection.captionPosition[faceIndex];
                 double descent = DomainCollection.sessionSet[faceIndex];

@@ -202,7 +202,7 @@ namespace Mivoza.Pdf.Graphics
             }
             if (fontDescriptor != null)
             {
-                string name = StubType.LoadWindow(fontDescriptor.FreeView("/FontName", "/").Substring(1));
+                string name = StubType.UnescapeName(fontDescriptor.FreeView("/FontName", "/").Substring(1));
                 PdfCosArray boundingBox = fontDescriptor[PdfNames.FontBBox] as PdfCosArray;
                 if (boundingBox == null)
                 {

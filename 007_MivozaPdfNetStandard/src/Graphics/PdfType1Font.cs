@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.Graphics
             // Create font descriptor.
             PdfCosDictionaryContainer fontDescriptor = new PdfCosDictionaryContainer();
             fontDescriptor[PdfNames.Type] = PdfNames.FontDescriptor;
-            fontDescriptor[PdfNames.FontName] = new PdfCosName("/" + StubType.ExtractAddin(propStoreID.FontName));
+            fontDescriptor[PdfNames.FontName] = new PdfCosName("/" + StubType.EscapeName(propStoreID.FontName));
             fontDescriptor[PdfNames.CapHeight] = new PdfCosNumber(propStoreID.CapHeight);
             fontDescriptor[PdfNames.Ascent] = new PdfCosNumber(propStoreID.Ascender);
             fontDescriptor[PdfNames.Descent] = new PdfCosNumber(propStoreID.Descender);
@@ -154,8 +154,8 @@ namespace Mivoza.Pdf.Graphics
             PdfCosDictionaryContainer fontDictionary = new PdfCosDictionaryContainer();
             fontDictionary[PdfNames.Type] = PdfNames.Font;
             fontDictionary[PdfNames.Subtype] = PdfNames.Type1;
-            fontDictionary[PdfNames.BaseFont] = new PdfCosName("/" + StubType.ExtractAddin(propStoreID.FontName));
-            fontDictionary[PdfNames.Name] = new PdfCosName("/" + StubType.ExtractAddin(propStoreID.FontName));
+            fontDictionary[PdfNames.BaseFont] = new PdfCosName("/" + StubType.EscapeName(propStoreID.FontName));
+            fontDictionary[PdfNames.Name] = new PdfCosName("/" + StubType.EscapeName(propStoreID.FontName));
             fontDictionary[PdfNames.Encoding] = PdfNames.WinAnsiEncoding;
             fontDictionary[PdfNames.FirstChar] = new PdfCosNumber(0);
             fontDictionary[PdfNames.LastChar] = new PdfCosNumber(255);
@@ -171,7 +171,7 @@ namespace Mivoza.Pdf.Graphics
             PdfCosDictionary fontDescriptor = RegisterToolbar[PdfNames.FontDescriptor] as PdfCosDictionary;
             if (fontDescriptor != null)
             {
-                string fontName = StubType.LoadWindow(fontDescriptor.FreeView("/FontName", "/").Substring(1));
+                string fontName = StubType.UnescapeName(fontDescriptor.FreeView("/FontName", "/").Substring(1));
                 PdfCosArray fontBBox = fontDescriptor[PdfNames.FontBBox] as PdfCosArray;
                 if (fontBBox == null)
                 {

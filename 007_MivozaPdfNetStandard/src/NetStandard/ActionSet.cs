@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.NetStandard
 {
     internal class ActionSet
     {
-        internal static void UncheckDeployment(double propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData, out double windowEnabled, out double propStoreInitialized)
+        internal static void RotatePoint(double propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData, out double windowEnabled, out double propStoreInitialized)
         {
             windowEnabled = colorLength;
             propStoreInitialized = filterDisposed;
@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.NetStandard
             return matrix.JoinQueue();
         }
 
-        internal static double[] EditStore(double[] propStoreID, int keywordsList)
+        internal static double[] GetRotationMatrix(double[] propStoreID, int keywordsList)
         {
             double[] rem = null;
             switch (keywordsList)
@@ -283,255 +283,255 @@ namespace Mivoza.Pdf.NetStandard
             return rem;            
         }
 
-        internal static void GenerateLine(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData, int windowEnabled)
+        internal static void SetTopLeftOrigin(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData, int windowEnabled)
         {
             if (windowEnabled == 0)
             {
-                PluginSite.BatchBuildAction(propStoreID, "1 0 0 1 ");
-                PluginSite.ReduceGroup(propStoreID, new double[] { keywordsList, childData });
-                PluginSite.BatchBuildAction(propStoreID, "cm\n");
-                PluginSite.BatchBuildAction(propStoreID, "1 0 0 -1 0 0 cm\n");
+                PluginSite.WriteString(propStoreID, "1 0 0 1 ");
+                PluginSite.WriteReals(propStoreID, new double[] { keywordsList, childData });
+                PluginSite.WriteString(propStoreID, "cm\n");
+                PluginSite.WriteString(propStoreID, "1 0 0 -1 0 0 cm\n");
             }
             else if (windowEnabled == 90)
             {
-                PluginSite.BatchBuildAction(propStoreID, "1 0 0 1 ");
-                PluginSite.ReduceGroup(propStoreID, new double[] { keywordsList, colorLength }); 
-                PluginSite.BatchBuildAction(propStoreID, "cm\n");
-                PluginSite.BatchBuildAction(propStoreID, "0 1 -1 0 0 0 cm\n");
-                PluginSite.BatchBuildAction(propStoreID, "1 0 0 -1 0 0 cm\n");
+                PluginSite.WriteString(propStoreID, "1 0 0 1 ");
+                PluginSite.WriteReals(propStoreID, new double[] { keywordsList, colorLength }); 
+                PluginSite.WriteString(propStoreID, "cm\n");
+                PluginSite.WriteString(propStoreID, "0 1 -1 0 0 0 cm\n");
+                PluginSite.WriteString(propStoreID, "1 0 0 -1 0 0 cm\n");
             }
             else if (windowEnabled == 180)
             {
-                PluginSite.BatchBuildAction(propStoreID, "1 0 0 1 ");
-                PluginSite.ReduceGroup(propStoreID, new double[] { filterDisposed, colorLength }); 
-                PluginSite.BatchBuildAction(propStoreID, "cm\n");
-                PluginSite.BatchBuildAction(propStoreID, "-1 0 0 1 0 0 cm\n");
+                PluginSite.WriteString(propStoreID, "1 0 0 1 ");
+                PluginSite.WriteReals(propStoreID, new double[] { filterDisposed, colorLength }); 
+                PluginSite.WriteString(propStoreID, "cm\n");
+                PluginSite.WriteString(propStoreID, "-1 0 0 1 0 0 cm\n");
             }
             else if (windowEnabled == 270 || windowEnabled == -90)
             {
-                PluginSite.BatchBuildAction(propStoreID, "1 0 0 1 ");
-                PluginSite.ReduceGroup(propStoreID, new double[] { filterDisposed, childData }); 
-                PluginSite.BatchBuildAction(propStoreID, "cm\n");
-                PluginSite.BatchBuildAction(propStoreID, "0 -1 1 0 0 0 cm\n");
-                PluginSite.BatchBuildAction(propStoreID, "1 0 0 -1 0 0 cm\n");
+                PluginSite.WriteString(propStoreID, "1 0 0 1 ");
+                PluginSite.WriteReals(propStoreID, new double[] { filterDisposed, childData }); 
+                PluginSite.WriteString(propStoreID, "cm\n");
+                PluginSite.WriteString(propStoreID, "0 -1 1 0 0 0 cm\n");
+                PluginSite.WriteString(propStoreID, "1 0 0 -1 0 0 cm\n");
             }
         }
 
-        internal static void ReplaceRegistry(Stream propStoreID, double keywordsList)
+        internal static void SetLineWidth(Stream propStoreID, double keywordsList)
         {
-            PluginSite.ReduceGroup(propStoreID, new double[] { keywordsList });
-            PluginSite.BatchBuildAction(propStoreID, "w\n");            
+            PluginSite.WriteReals(propStoreID, new double[] { keywordsList });
+            PluginSite.WriteString(propStoreID, "w\n");            
         }
         
         internal static void NavigateImage(Stream propStoreID, double keywordsList)
         {
-            PluginSite.ReduceGroup(propStoreID, new double[] { keywordsList });
-            PluginSite.BatchBuildAction(propStoreID, "M\n");
+            PluginSite.WriteReals(propStoreID, new double[] { keywordsList });
+            PluginSite.WriteString(propStoreID, "M\n");
         }
 
         internal static void UpdateDirectory(Stream propStoreID, int keywordsList)
         {
-            PluginSite.ReduceGroup(propStoreID, new double[] { keywordsList });
-            PluginSite.BatchBuildAction(propStoreID, "J\n");
+            PluginSite.WriteReals(propStoreID, new double[] { keywordsList });
+            PluginSite.WriteString(propStoreID, "J\n");
         }
 
         internal static void SortServer(Stream propStoreID, int keywordsList)
         {
-            PluginSite.ReduceGroup(propStoreID, new double[] { keywordsList });
-            PluginSite.BatchBuildAction(propStoreID, "j\n");
+            PluginSite.WriteReals(propStoreID, new double[] { keywordsList });
+            PluginSite.WriteString(propStoreID, "j\n");
         }
 
         internal static void RebuildGroup(Stream propStoreID, double[] keywordsList, double colorLength)
         {
             if (keywordsList == null)
-                PluginSite.BatchBuildAction(propStoreID, "[] 0 d\n");
+                PluginSite.WriteString(propStoreID, "[] 0 d\n");
             else
             {
-                PluginSite.BatchBuildAction(propStoreID, "[");
-                PluginSite.ReduceGroup(propStoreID, keywordsList);
-                PluginSite.BatchBuildAction(propStoreID, "] ");
-                PluginSite.ReduceGroup(propStoreID, new double[] { colorLength });
-                PluginSite.BatchBuildAction(propStoreID, "d\n");
+                PluginSite.WriteString(propStoreID, "[");
+                PluginSite.WriteReals(propStoreID, keywordsList);
+                PluginSite.WriteString(propStoreID, "] ");
+                PluginSite.WriteReals(propStoreID, new double[] { colorLength });
+                PluginSite.WriteString(propStoreID, "d\n");
             }
         }
 
-        internal static void EnablePartition(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData, double windowEnabled, double propStoreInitialized)
+        internal static void ConcatenateMatrix(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData, double windowEnabled, double propStoreInitialized)
         {
-            PluginSite.ReduceGroup(propStoreID, new double[] { keywordsList, colorLength, filterDisposed, childData, windowEnabled, propStoreInitialized });
-            PluginSite.BatchBuildAction(propStoreID, "cm\n");
+            PluginSite.WriteReals(propStoreID, new double[] { keywordsList, colorLength, filterDisposed, childData, windowEnabled, propStoreInitialized });
+            PluginSite.WriteString(propStoreID, "cm\n");
         }
 
         internal static void LoadEmulator(Stream propStoreID, string keywordsList)
         {
-            PluginSite.BatchBuildAction(propStoreID, keywordsList);
-            PluginSite.BatchBuildAction(propStoreID, " gs\n");
+            PluginSite.WriteString(propStoreID, keywordsList);
+            PluginSite.WriteString(propStoreID, " gs\n");
         }
 
-        internal static void HideStore(Stream propStoreID)
+        internal static void SaveGraphicsState(Stream propStoreID)
         {
-            PluginSite.BatchBuildAction(propStoreID, "q\n");
+            PluginSite.WriteString(propStoreID, "q\n");
         }
 
-        internal static void CheckPartition(Stream propStoreID)
+        internal static void RestoreGraphicsState(Stream propStoreID)
         {
-            PluginSite.BatchBuildAction(propStoreID, "Q\n");
+            PluginSite.WriteString(propStoreID, "Q\n");
         }
 
-        internal static void ClearIcon(Stream propStoreID)
+        internal static void ClipNonZero(Stream propStoreID)
         {
-            PluginSite.BatchBuildAction(propStoreID, "W\nn\n");
+            PluginSite.WriteString(propStoreID, "W\nn\n");
         }
 
         internal static void RegisterTreeNode(Stream propStoreID)
         {
-            PluginSite.BatchBuildAction(propStoreID, "W*\nn\n");
+            PluginSite.WriteString(propStoreID, "W*\nn\n");
         }
 
-        internal static void PrintActivity(Stream propStoreID, string keywordsList)
+        internal static void SetStrokeColorSpace(Stream propStoreID, string keywordsList)
         {
-            PluginSite.BatchBuildAction(propStoreID, keywordsList);
-            PluginSite.BatchBuildAction(propStoreID, " CS\n");
+            PluginSite.WriteString(propStoreID, keywordsList);
+            PluginSite.WriteString(propStoreID, " CS\n");
         }
 
-        internal static void ClearDirectory(Stream propStoreID, string keywordsList)
+        internal static void SetFillColorSpace(Stream propStoreID, string keywordsList)
         {
-            PluginSite.BatchBuildAction(propStoreID, keywordsList);
-            PluginSite.BatchBuildAction(propStoreID, " cs\n");
+            PluginSite.WriteString(propStoreID, keywordsList);
+            PluginSite.WriteString(propStoreID, " cs\n");
         }
 
-        internal static void OrderPartition(Stream propStoreID, PdfColorSpace keywordsList, double[] colorLength, int filterDisposed, int childData)
+        internal static void SetStrokeColor(Stream propStoreID, PdfColorSpace keywordsList, double[] colorLength, int filterDisposed, int childData)
         {
-            PluginSite.ReduceGroup(propStoreID, colorLength, filterDisposed, childData);
-            PluginSite.BatchBuildAction(propStoreID, keywordsList.EnablePartition + "\n");
+            PluginSite.WriteReals(propStoreID, colorLength, filterDisposed, childData);
+            PluginSite.WriteString(propStoreID, keywordsList.EnablePartition + "\n");
         }
 
-        internal static void AddPackage(Stream propStoreID, PdfColorSpace keywordsList, string colorLength, double[] filterDisposed, int childData, int windowEnabled)
-        {
-            if (filterDisposed != null)
-                PluginSite.ReduceGroup(propStoreID, filterDisposed, childData, windowEnabled);
-
-            if (colorLength != null)
-                PluginSite.BatchBuildAction(propStoreID, colorLength + " ");
-
-            PluginSite.BatchBuildAction(propStoreID, "SCN\n");
-        }
-
-        internal static void AllocateClient(Stream propStoreID, PdfColorSpace keywordsList, double[] colorLength, int filterDisposed, int childData)
-        {
-            PluginSite.ReduceGroup(propStoreID, colorLength, filterDisposed, childData);
-            PluginSite.BatchBuildAction(propStoreID, keywordsList.LoadEmulator + "\n");
-        }
-
-        internal static void OrderMethod(Stream propStoreID, PdfColorSpace keywordsList, string colorLength, double[] filterDisposed, int childData, int windowEnabled)
+        internal static void SetStrokeColorN(Stream propStoreID, PdfColorSpace keywordsList, string colorLength, double[] filterDisposed, int childData, int windowEnabled)
         {
             if (filterDisposed != null)
-                PluginSite.ReduceGroup(propStoreID, filterDisposed, childData, windowEnabled);
+                PluginSite.WriteReals(propStoreID, filterDisposed, childData, windowEnabled);
 
             if (colorLength != null)
-                PluginSite.BatchBuildAction(propStoreID, colorLength + " ");
+                PluginSite.WriteString(propStoreID, colorLength + " ");
 
-            PluginSite.BatchBuildAction(propStoreID, "scn\n");
+            PluginSite.WriteString(propStoreID, "SCN\n");
         }
 
-        internal static void RegisterToolbar(Stream propStoreID)
+        internal static void SetFillColor(Stream propStoreID, PdfColorSpace keywordsList, double[] colorLength, int filterDisposed, int childData)
         {
-            PluginSite.BatchBuildAction(propStoreID, "S\n");
+            PluginSite.WriteReals(propStoreID, colorLength, filterDisposed, childData);
+            PluginSite.WriteString(propStoreID, keywordsList.LoadEmulator + "\n");
         }
 
-        internal static void OpenPackage(Stream propStoreID)
+        internal static void SetFillColorN(Stream propStoreID, PdfColorSpace keywordsList, string colorLength, double[] filterDisposed, int childData, int windowEnabled)
         {
-            PluginSite.BatchBuildAction(propStoreID, "f\n");
+            if (filterDisposed != null)
+                PluginSite.WriteReals(propStoreID, filterDisposed, childData, windowEnabled);
+
+            if (colorLength != null)
+                PluginSite.WriteString(propStoreID, colorLength + " ");
+
+            PluginSite.WriteString(propStoreID, "scn\n");
+        }
+
+        internal static void Stroke(Stream propStoreID)
+        {
+            PluginSite.WriteString(propStoreID, "S\n");
+        }
+
+        internal static void FillNonZero(Stream propStoreID)
+        {
+            PluginSite.WriteString(propStoreID, "f\n");
         }
 
         internal static void DeployEditor(Stream propStoreID)
         {
-            PluginSite.BatchBuildAction(propStoreID, "f*\n");
+            PluginSite.WriteString(propStoreID, "f*\n");
         }
 
-        internal static void DisposeEditor(Stream propStoreID)
+        internal static void FillNonZeroStroke(Stream propStoreID)
         {
-            PluginSite.BatchBuildAction(propStoreID, "B\n");
+            PluginSite.WriteString(propStoreID, "B\n");
         }
 
         internal static void BuildBookmark(Stream propStoreID)
         {
-            PluginSite.BatchBuildAction(propStoreID, "B*\n");
+            PluginSite.WriteString(propStoreID, "B*\n");
         }
 
         internal static void CleanSolution(Stream propStoreID)
         {
-            PluginSite.BatchBuildAction(propStoreID, "n\n");
+            PluginSite.WriteString(propStoreID, "n\n");
         }
 
         internal static void SortFunction(Stream propStoreID, string keywordsList)
         {
-            PluginSite.BatchBuildAction(propStoreID, keywordsList);
-            PluginSite.BatchBuildAction(propStoreID, " sh\n");
+            PluginSite.WriteString(propStoreID, keywordsList);
+            PluginSite.WriteString(propStoreID, " sh\n");
         }
 
-        internal static void ShowControl(Stream propStoreID)
+        internal static void CloseSubpath(Stream propStoreID)
         {
-            PluginSite.BatchBuildAction(propStoreID, "h\n");
+            PluginSite.WriteString(propStoreID, "h\n");
         }
 
-        internal static void GenerateDisk(Stream propStoreID, double keywordsList, double colorLength)
+        internal static void MoveTo(Stream propStoreID, double keywordsList, double colorLength)
         {
-            PluginSite.ReduceGroup(propStoreID, new double[] { keywordsList, colorLength });
-            PluginSite.BatchBuildAction(propStoreID, "m\n");
+            PluginSite.WriteReals(propStoreID, new double[] { keywordsList, colorLength });
+            PluginSite.WriteString(propStoreID, "m\n");
         }
 
-        internal static void ConnectDatabase(Stream propStoreID, double keywordsList, double colorLength)
+        internal static void LineTo(Stream propStoreID, double keywordsList, double colorLength)
         {
-            PluginSite.ReduceGroup(propStoreID, new double[] { keywordsList, colorLength });
-            PluginSite.BatchBuildAction(propStoreID, "l\n");
+            PluginSite.WriteReals(propStoreID, new double[] { keywordsList, colorLength });
+            PluginSite.WriteString(propStoreID, "l\n");
         }
 
-        internal static void UpdateFile(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData, double windowEnabled, double propStoreInitialized)
+        internal static void CurveTo(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData, double windowEnabled, double propStoreInitialized)
         {
-            PluginSite.ReduceGroup(propStoreID, new double[] { keywordsList, colorLength, filterDisposed, childData, windowEnabled, propStoreInitialized });
-            PluginSite.BatchBuildAction(propStoreID, "c\n");
+            PluginSite.WriteReals(propStoreID, new double[] { keywordsList, colorLength, filterDisposed, childData, windowEnabled, propStoreInitialized });
+            PluginSite.WriteString(propStoreID, "c\n");
         }
 
         internal static void ShowSolution(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData)
         {
-            PluginSite.ReduceGroup(propStoreID, new double[] { keywordsList, colorLength, filterDisposed, childData });
-            PluginSite.BatchBuildAction(propStoreID, "v\n");
+            PluginSite.WriteReals(propStoreID, new double[] { keywordsList, colorLength, filterDisposed, childData });
+            PluginSite.WriteString(propStoreID, "v\n");
         }
 
-        internal static void FindProcess(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData)
+        internal static void YCurveTo(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData)
         {
-            PluginSite.ReduceGroup(propStoreID, new double[] { keywordsList, colorLength, filterDisposed, childData });
-            PluginSite.BatchBuildAction(propStoreID, "y\n");
+            PluginSite.WriteReals(propStoreID, new double[] { keywordsList, colorLength, filterDisposed, childData });
+            PluginSite.WriteString(propStoreID, "y\n");
         }
 
-        internal static void ClearContext(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData)
+        internal static void AddLine(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData)
         {
-            ActionSet.GenerateDisk(propStoreID, keywordsList, colorLength);
-            ActionSet.ConnectDatabase(propStoreID, filterDisposed, childData);
+            ActionSet.MoveTo(propStoreID, keywordsList, colorLength);
+            ActionSet.LineTo(propStoreID, filterDisposed, childData);
         }
 
-        internal static void InsertCondition(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData, double windowEnabled)
+        internal static void AddRectangle(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData, double windowEnabled)
         {
             double x;
             double y;
 
-            ActionSet.UncheckDeployment(keywordsList, colorLength, keywordsList + filterDisposed, colorLength, windowEnabled, out x, out y);
+            ActionSet.RotatePoint(keywordsList, colorLength, keywordsList + filterDisposed, colorLength, windowEnabled, out x, out y);
 
             double x1;
             double y1;
 
-            ActionSet.UncheckDeployment(keywordsList, colorLength, keywordsList + filterDisposed, colorLength + childData, windowEnabled, out x1, out y1);
+            ActionSet.RotatePoint(keywordsList, colorLength, keywordsList + filterDisposed, colorLength + childData, windowEnabled, out x1, out y1);
 
             double x2;
             double y2;
 
-            ActionSet.UncheckDeployment(keywordsList, colorLength, keywordsList, colorLength + childData, windowEnabled, out x2, out y2);
+            ActionSet.RotatePoint(keywordsList, colorLength, keywordsList, colorLength + childData, windowEnabled, out x2, out y2);
 
-            ActionSet.GenerateDisk(propStoreID, keywordsList, colorLength);
-            ActionSet.ConnectDatabase(propStoreID, x, y);
-            ActionSet.ConnectDatabase(propStoreID, x1, y1);
-            ActionSet.ConnectDatabase(propStoreID, x2, y2);
-            ActionSet.ShowControl(propStoreID);
+            ActionSet.MoveTo(propStoreID, keywordsList, colorLength);
+            ActionSet.LineTo(propStoreID, x, y);
+            ActionSet.LineTo(propStoreID, x1, y1);
+            ActionSet.LineTo(propStoreID, x2, y2);
+            ActionSet.CloseSubpath(propStoreID);
         }
 
         internal static void SortControl(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData, double windowEnabled, double propStoreInitialized, double dataAvailable)
@@ -574,27 +574,27 @@ namespace Mivoza.Pdf.NetStandard
             double y_2 =  y + propStoreInitialized / 2;
 
 
-            ActionSet.UncheckDeployment(keywordsList, colorLength, x1, y1, dataAvailable, out x1, out y1);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, x2, y2, dataAvailable, out x2, out y2);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, x3, y3, dataAvailable, out x3, out y3);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, x_1, y_1, dataAvailable, out x_1, out y_1);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, x1_1, y1_1, dataAvailable, out x1_1, out y1_1);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, x1_2, y1_2, dataAvailable, out x1_2, out y1_2);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, x2_1, y2_1, dataAvailable, out x2_1, out y2_1);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, x2_2, y2_2, dataAvailable, out x2_2, out y2_2);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, x3_1, y3_1, dataAvailable, out x3_1, out y3_1);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, x3_2, y3_2, dataAvailable, out x3_2, out y3_2);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, x_2, y_2, dataAvailable, out x_2, out y_2);
+            ActionSet.RotatePoint(keywordsList, colorLength, x1, y1, dataAvailable, out x1, out y1);
+            ActionSet.RotatePoint(keywordsList, colorLength, x2, y2, dataAvailable, out x2, out y2);
+            ActionSet.RotatePoint(keywordsList, colorLength, x3, y3, dataAvailable, out x3, out y3);
+            ActionSet.RotatePoint(keywordsList, colorLength, x_1, y_1, dataAvailable, out x_1, out y_1);
+            ActionSet.RotatePoint(keywordsList, colorLength, x1_1, y1_1, dataAvailable, out x1_1, out y1_1);
+            ActionSet.RotatePoint(keywordsList, colorLength, x1_2, y1_2, dataAvailable, out x1_2, out y1_2);
+            ActionSet.RotatePoint(keywordsList, colorLength, x2_1, y2_1, dataAvailable, out x2_1, out y2_1);
+            ActionSet.RotatePoint(keywordsList, colorLength, x2_2, y2_2, dataAvailable, out x2_2, out y2_2);
+            ActionSet.RotatePoint(keywordsList, colorLength, x3_1, y3_1, dataAvailable, out x3_1, out y3_1);
+            ActionSet.RotatePoint(keywordsList, colorLength, x3_2, y3_2, dataAvailable, out x3_2, out y3_2);
+            ActionSet.RotatePoint(keywordsList, colorLength, x_2, y_2, dataAvailable, out x_2, out y_2);
 
-            ActionSet.GenerateDisk(propStoreID, x_1, y_1);
-            ActionSet.ConnectDatabase(propStoreID, x1_1, y1_1);
-            ActionSet.FindProcess(propStoreID, x1, y1, x1_2, y1_2);
-            ActionSet.ConnectDatabase(propStoreID, x2_1, y2_1);
-            ActionSet.FindProcess(propStoreID, x2, y2, x2_2, y2_2);
-            ActionSet.ConnectDatabase(propStoreID, x3_1, y3_1);
-            ActionSet.FindProcess(propStoreID, x3, y3, x3_2, y3_2);
-            ActionSet.ConnectDatabase(propStoreID, x_2, y_2);
-            ActionSet.FindProcess(propStoreID, x, y, x_1, y_1);
+            ActionSet.MoveTo(propStoreID, x_1, y_1);
+            ActionSet.LineTo(propStoreID, x1_1, y1_1);
+            ActionSet.YCurveTo(propStoreID, x1, y1, x1_2, y1_2);
+            ActionSet.LineTo(propStoreID, x2_1, y2_1);
+            ActionSet.YCurveTo(propStoreID, x2, y2, x2_2, y2_2);
+            ActionSet.LineTo(propStoreID, x3_1, y3_1);
+            ActionSet.YCurveTo(propStoreID, x3, y3, x3_2, y3_2);
+            ActionSet.LineTo(propStoreID, x_2, y_2);
+            ActionSet.YCurveTo(propStoreID, x, y, x_1, y_1);
         }
 
         internal static void ProcessImage(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData, double windowEnabled, double propStoreInitialized, double dataAvailable)
@@ -658,42 +658,42 @@ namespace Mivoza.Pdf.NetStandard
             double c4_y2 = colorLength;
 
 
-            ActionSet.UncheckDeployment(keywordsList, colorLength, s_x, s_y, dataAvailable, out s_x, out s_y);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, l1_x, l1_y, dataAvailable, out l1_x, out l1_y);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, c1_x1, c1_y1, dataAvailable, out c1_x1, out c1_y1);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, c1_x2, c1_y2, dataAvailable, out c1_x2, out c1_y2);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, c1_x3, c1_y3, dataAvailable, out c1_x3, out c1_y3);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, l2_x, l2_y, dataAvailable, out l2_x, out l2_y);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, c2_x1, c2_y1, dataAvailable, out c2_x1, out c2_y1);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, c2_x2, c2_y2, dataAvailable, out c2_x2, out c2_y2);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, c2_x3, c2_y3, dataAvailable, out c2_x3, out c2_y3);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, l3_x, l3_y, dataAvailable, out l3_x, out l3_y);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, c3_x1, c3_y1, dataAvailable, out c3_x1, out c3_y1);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, c3_x2, c3_y2, dataAvailable, out c3_x2, out c3_y2);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, c3_x3, c3_y3, dataAvailable, out c3_x3, out c3_y3);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, l4_x, l4_y, dataAvailable, out l4_x, out l4_y);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, c4_x1, c4_y1, dataAvailable, out c4_x1, out c4_y1);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, c4_x2, c4_y2, dataAvailable, out c4_x2, out c4_y2);
+            ActionSet.RotatePoint(keywordsList, colorLength, s_x, s_y, dataAvailable, out s_x, out s_y);
+            ActionSet.RotatePoint(keywordsList, colorLength, l1_x, l1_y, dataAvailable, out l1_x, out l1_y);
+            ActionSet.RotatePoint(keywordsList, colorLength, c1_x1, c1_y1, dataAvailable, out c1_x1, out c1_y1);
+            ActionSet.RotatePoint(keywordsList, colorLength, c1_x2, c1_y2, dataAvailable, out c1_x2, out c1_y2);
+            ActionSet.RotatePoint(keywordsList, colorLength, c1_x3, c1_y3, dataAvailable, out c1_x3, out c1_y3);
+            ActionSet.RotatePoint(keywordsList, colorLength, l2_x, l2_y, dataAvailable, out l2_x, out l2_y);
+            ActionSet.RotatePoint(keywordsList, colorLength, c2_x1, c2_y1, dataAvailable, out c2_x1, out c2_y1);
+            ActionSet.RotatePoint(keywordsList, colorLength, c2_x2, c2_y2, dataAvailable, out c2_x2, out c2_y2);
+            ActionSet.RotatePoint(keywordsList, colorLength, c2_x3, c2_y3, dataAvailable, out c2_x3, out c2_y3);
+            ActionSet.RotatePoint(keywordsList, colorLength, l3_x, l3_y, dataAvailable, out l3_x, out l3_y);
+            ActionSet.RotatePoint(keywordsList, colorLength, c3_x1, c3_y1, dataAvailable, out c3_x1, out c3_y1);
+            ActionSet.RotatePoint(keywordsList, colorLength, c3_x2, c3_y2, dataAvailable, out c3_x2, out c3_y2);
+            ActionSet.RotatePoint(keywordsList, colorLength, c3_x3, c3_y3, dataAvailable, out c3_x3, out c3_y3);
+            ActionSet.RotatePoint(keywordsList, colorLength, l4_x, l4_y, dataAvailable, out l4_x, out l4_y);
+            ActionSet.RotatePoint(keywordsList, colorLength, c4_x1, c4_y1, dataAvailable, out c4_x1, out c4_y1);
+            ActionSet.RotatePoint(keywordsList, colorLength, c4_x2, c4_y2, dataAvailable, out c4_x2, out c4_y2);
 
-            ActionSet.GenerateDisk(propStoreID, s_x, s_y);
-            ActionSet.ConnectDatabase(propStoreID, l1_x, l1_y);
-            ActionSet.UpdateFile(propStoreID, c1_x1, c1_y1, c1_x2, c1_y2, c1_x3, c1_y3);
-            ActionSet.ConnectDatabase(propStoreID, l2_x, l2_y);
-            ActionSet.UpdateFile(propStoreID, c2_x1, c2_y1, c2_x2, c2_y2, c2_x3, c2_y3);
-            ActionSet.ConnectDatabase(propStoreID, l3_x, l3_y);
-            ActionSet.UpdateFile(propStoreID, c3_x1, c3_y1, c3_x2, c3_y2, c3_x3, c3_y3);
-            ActionSet.ConnectDatabase(propStoreID, l4_x, l4_y);
-            ActionSet.UpdateFile(propStoreID, c4_x1, c4_y1, c4_x2, c4_y2, s_x, s_y);
+            ActionSet.MoveTo(propStoreID, s_x, s_y);
+            ActionSet.LineTo(propStoreID, l1_x, l1_y);
+            ActionSet.CurveTo(propStoreID, c1_x1, c1_y1, c1_x2, c1_y2, c1_x3, c1_y3);
+            ActionSet.LineTo(propStoreID, l2_x, l2_y);
+            ActionSet.CurveTo(propStoreID, c2_x1, c2_y1, c2_x2, c2_y2, c2_x3, c2_y3);
+            ActionSet.LineTo(propStoreID, l3_x, l3_y);
+            ActionSet.CurveTo(propStoreID, c3_x1, c3_y1, c3_x2, c3_y2, c3_x3, c3_y3);
+            ActionSet.LineTo(propStoreID, l4_x, l4_y);
+            ActionSet.CurveTo(propStoreID, c4_x1, c4_y1, c4_x2, c4_y2, s_x, s_y);
         }
 
         internal static void ChangeNetwork(Stream propStoreID, double[] keywordsList)
         {
-            ActionSet.GenerateDisk(propStoreID, keywordsList[0], keywordsList[1]);
+            ActionSet.MoveTo(propStoreID, keywordsList[0], keywordsList[1]);
 
             for (int i = 2; i < keywordsList.Length; i += 2)
-                ActionSet.ConnectDatabase(propStoreID, keywordsList[i], keywordsList[i + 1]);
+                ActionSet.LineTo(propStoreID, keywordsList[i], keywordsList[i + 1]);
 
-            ActionSet.ShowControl(propStoreID);
+            ActionSet.CloseSubpath(propStoreID);
         }
 
         internal static void ChangeDrive(Stream propStoreID, double[][] keywordsList)
@@ -702,7 +702,7 @@ namespace Mivoza.Pdf.NetStandard
                 ActionSet.ChangeNetwork(propStoreID, keywordsList[i]);
         }
 
-        internal static void IncreaseFunction(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed,
+        internal static void AddEllipse(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed,
             double childData, double windowEnabled)
         {
             double c = 0.55;
@@ -751,40 +751,40 @@ namespace Mivoza.Pdf.NetStandard
             double toSouth_x1 = keywordsList + filterDisposed;
             double toSouth_y1 = colorLength + ry;
 
-            ActionSet.UncheckDeployment(keywordsList, colorLength, toWest_x, toWest_y, windowEnabled, out toWest_x, out toWest_y);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, toWest_x1, toWest_y1, windowEnabled, out toWest_x1, out toWest_y1);
+            ActionSet.RotatePoint(keywordsList, colorLength, toWest_x, toWest_y, windowEnabled, out toWest_x, out toWest_y);
+            ActionSet.RotatePoint(keywordsList, colorLength, toWest_x1, toWest_y1, windowEnabled, out toWest_x1, out toWest_y1);
 
 
-            ActionSet.UncheckDeployment(keywordsList, colorLength, toNorth_x, toNorth_y, windowEnabled, out toNorth_x, out toNorth_y);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, toNorth_x1, toNorth_y1, windowEnabled, out toNorth_x1, out toNorth_y1);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, toNorth_x2, toNorth_y2, windowEnabled, out toNorth_x2, out toNorth_y2);
+            ActionSet.RotatePoint(keywordsList, colorLength, toNorth_x, toNorth_y, windowEnabled, out toNorth_x, out toNorth_y);
+            ActionSet.RotatePoint(keywordsList, colorLength, toNorth_x1, toNorth_y1, windowEnabled, out toNorth_x1, out toNorth_y1);
+            ActionSet.RotatePoint(keywordsList, colorLength, toNorth_x2, toNorth_y2, windowEnabled, out toNorth_x2, out toNorth_y2);
 
 
-            ActionSet.UncheckDeployment(keywordsList, colorLength, toLeft_x, toLeft_y, windowEnabled, out toLeft_x, out toLeft_y);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, toLeft_x1, toLeft_y1, windowEnabled, out toLeft_x1, out toLeft_y1);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, toLeft_x2, toLeft_y2, windowEnabled, out toLeft_x2, out toLeft_y2);
+            ActionSet.RotatePoint(keywordsList, colorLength, toLeft_x, toLeft_y, windowEnabled, out toLeft_x, out toLeft_y);
+            ActionSet.RotatePoint(keywordsList, colorLength, toLeft_x1, toLeft_y1, windowEnabled, out toLeft_x1, out toLeft_y1);
+            ActionSet.RotatePoint(keywordsList, colorLength, toLeft_x2, toLeft_y2, windowEnabled, out toLeft_x2, out toLeft_y2);
 
 
-            ActionSet.UncheckDeployment(keywordsList, colorLength, toEast_x, toEast_y, windowEnabled, out toEast_x, out toEast_y);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, toEast_x1, toEast_y1, windowEnabled, out toEast_x1, out toEast_y1);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, toEast_x2, toEast_y2, windowEnabled, out toEast_x2, out toEast_y2);
+            ActionSet.RotatePoint(keywordsList, colorLength, toEast_x, toEast_y, windowEnabled, out toEast_x, out toEast_y);
+            ActionSet.RotatePoint(keywordsList, colorLength, toEast_x1, toEast_y1, windowEnabled, out toEast_x1, out toEast_y1);
+            ActionSet.RotatePoint(keywordsList, colorLength, toEast_x2, toEast_y2, windowEnabled, out toEast_x2, out toEast_y2);
 
 
-            ActionSet.UncheckDeployment(keywordsList, colorLength, toSouth_x, toSouth_y, windowEnabled, out toSouth_x, out toSouth_y);
-            ActionSet.UncheckDeployment(keywordsList, colorLength, toSouth_x1, toSouth_y1, windowEnabled, out toSouth_x1, out toSouth_y1);
+            ActionSet.RotatePoint(keywordsList, colorLength, toSouth_x, toSouth_y, windowEnabled, out toSouth_x, out toSouth_y);
+            ActionSet.RotatePoint(keywordsList, colorLength, toSouth_x1, toSouth_y1, windowEnabled, out toSouth_x1, out toSouth_y1);
 
 
-            ActionSet.GenerateDisk(propStoreID, toWest_x, toWest_y);
-            ActionSet.UpdateFile(propStoreID, toWest_x1, toWest_y1, toNorth_x, toNorth_y, toNorth_x1, toNorth_y1);
+            ActionSet.MoveTo(propStoreID, toWest_x, toWest_y);
+            ActionSet.CurveTo(propStoreID, toWest_x1, toWest_y1, toNorth_x, toNorth_y, toNorth_x1, toNorth_y1);
 
-            ActionSet.UpdateFile(propStoreID, toNorth_x2, toNorth_y2, toLeft_x, toLeft_y, toLeft_x1, toLeft_y1);
+            ActionSet.CurveTo(propStoreID, toNorth_x2, toNorth_y2, toLeft_x, toLeft_y, toLeft_x1, toLeft_y1);
 
-            ActionSet.UpdateFile(propStoreID, toLeft_x2, toLeft_y2, toEast_x, toEast_y, toEast_x1, toEast_y1);
+            ActionSet.CurveTo(propStoreID, toLeft_x2, toLeft_y2, toEast_x, toEast_y, toEast_x1, toEast_y1);
 
-            ActionSet.UpdateFile(propStoreID, toEast_x2, toEast_y2, toSouth_x, toSouth_y, toSouth_x1, toSouth_y1);
+            ActionSet.CurveTo(propStoreID, toEast_x2, toEast_y2, toSouth_x, toSouth_y, toSouth_x1, toSouth_y1);
         }
 
-        internal static void SelectPath(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData,
+        internal static void AddArc(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData,
             double windowEnabled, double propStoreInitialized, double dataAvailable, int childAddress)
         {
             int nEdge;
@@ -835,11 +835,11 @@ namespace Mivoza.Pdf.NetStandard
                                                cx + (rx * (cs_n1 - (k * sn_n1))), cy - (ry * (sn_n1 + (k * cs_n1))),
                                                cx + (rx * cs_n1), cy - (ry * sn_n1) };
 
-                ActionSet.UncheckDeployment(keywordsList, colorLength, cx, cy, dataAvailable, out cx, out cy);
-                ActionSet.UncheckDeployment(keywordsList, colorLength, rem[0], rem[1], dataAvailable, out rem[0], out rem[1]);
-                ActionSet.UncheckDeployment(keywordsList, colorLength, rem[2], rem[3], dataAvailable, out rem[2], out rem[3]);
-                ActionSet.UncheckDeployment(keywordsList, colorLength, rem[4], rem[5], dataAvailable, out rem[4], out rem[5]);
-                ActionSet.UncheckDeployment(keywordsList, colorLength, rem[6], rem[7], dataAvailable, out rem[6], out rem[7]);
+                ActionSet.RotatePoint(keywordsList, colorLength, cx, cy, dataAvailable, out cx, out cy);
+                ActionSet.RotatePoint(keywordsList, colorLength, rem[0], rem[1], dataAvailable, out rem[0], out rem[1]);
+                ActionSet.RotatePoint(keywordsList, colorLength, rem[2], rem[3], dataAvailable, out rem[2], out rem[3]);
+                ActionSet.RotatePoint(keywordsList, colorLength, rem[4], rem[5], dataAvailable, out rem[4], out rem[5]);
+                ActionSet.RotatePoint(keywordsList, colorLength, rem[6], rem[7], dataAvailable, out rem[6], out rem[7]);
 
                 if (firstTime)
                 {
@@ -847,42 +847,42 @@ namespace Mivoza.Pdf.NetStandard
                     {
                         case 0:
                         case 2:
-                            ActionSet.GenerateDisk(propStoreID, rem[0], rem[1]);
+                            ActionSet.MoveTo(propStoreID, rem[0], rem[1]);
                             break;
 
                         case 1:
-                            ActionSet.GenerateDisk(propStoreID, cx, cy);
-                            ActionSet.ConnectDatabase(propStoreID, rem[0], rem[1]);
+                            ActionSet.MoveTo(propStoreID, cx, cy);
+                            ActionSet.LineTo(propStoreID, rem[0], rem[1]);
                             break;
                     }
 
                     firstTime = false;
                 }
 
-                ActionSet.UpdateFile(propStoreID, rem[2], rem[3], rem[4], rem[5], rem[6], rem[7]);
+                ActionSet.CurveTo(propStoreID, rem[2], rem[3], rem[4], rem[5], rem[6], rem[7]);
             }
 
             if (childAddress == 1 || childAddress == 2)
-                ActionSet.ShowControl(propStoreID);
+                ActionSet.CloseSubpath(propStoreID);
         }
 
         internal static void TestQueue(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData, double windowEnabled, double propStoreInitialized, double dataAvailable, double childAddress)
         {
-            ActionSet.GenerateDisk(propStoreID, keywordsList, colorLength);
-            ActionSet.UpdateFile(propStoreID, filterDisposed, childData, windowEnabled, propStoreInitialized, dataAvailable, childAddress);
+            ActionSet.MoveTo(propStoreID, keywordsList, colorLength);
+            ActionSet.CurveTo(propStoreID, filterDisposed, childData, windowEnabled, propStoreInitialized, dataAvailable, childAddress);
         }
 
         internal static void JoinTreeNode(Stream propStoreID, double[] keywordsList)
         {
-            ActionSet.GenerateDisk(propStoreID, keywordsList[0], keywordsList[1]);
+            ActionSet.MoveTo(propStoreID, keywordsList[0], keywordsList[1]);
 
             for (int i = 2; i < keywordsList.Length; i += 6)
-                ActionSet.UpdateFile(propStoreID, keywordsList[i], keywordsList[i + 1], keywordsList[i + 2], keywordsList[i + 3], keywordsList[i + 4], keywordsList[i + 5]);
+                ActionSet.CurveTo(propStoreID, keywordsList[i], keywordsList[i + 1], keywordsList[i + 2], keywordsList[i + 3], keywordsList[i + 4], keywordsList[i + 5]);
 
-            ActionSet.ShowControl(propStoreID);
+            ActionSet.CloseSubpath(propStoreID);
         }
 
-        internal static void RebuildToolbar(Stream propStoreID, string keywordsList, double colorLength, double filterDisposed, double childData, double windowEnabled, double propStoreInitialized, double dataAvailable,
+        internal static void DrawXObject(Stream propStoreID, string keywordsList, double colorLength, double filterDisposed, double childData, double windowEnabled, double propStoreInitialized, double dataAvailable,
             double childAddress, int managerLength, int nextValues)
         {
             propStoreInitialized = -propStoreInitialized;
@@ -894,120 +894,120 @@ namespace Mivoza.Pdf.NetStandard
             double y = filterDisposed + windowEnabled * cs;
 
             if (managerLength == -1 && nextValues == -1)
-                ActionSet.UncheckDeployment(colorLength, filterDisposed, colorLength + childData, filterDisposed, -propStoreInitialized, out x, out y);
+                ActionSet.RotatePoint(colorLength, filterDisposed, colorLength + childData, filterDisposed, -propStoreInitialized, out x, out y);
             else if (managerLength == -1)
             {
                 x = colorLength;
                 y = filterDisposed;
             }
             else if (nextValues == -1)
-                ActionSet.UncheckDeployment(colorLength, filterDisposed, colorLength + childData, filterDisposed + windowEnabled, -propStoreInitialized, out x, out y);
+                ActionSet.RotatePoint(colorLength, filterDisposed, colorLength + childData, filterDisposed + windowEnabled, -propStoreInitialized, out x, out y);
 
-            ActionSet.HideStore(propStoreID);
-            ActionSet.EnablePartition(propStoreID, cs, sn, -sn, cs, x, y);
-            ActionSet.EnablePartition(propStoreID, dataAvailable * nextValues, 0, 0, -childAddress * managerLength, 0, 0);
-            PluginSite.BatchBuildAction(propStoreID, keywordsList + " Do\nQ\n");
+            ActionSet.SaveGraphicsState(propStoreID);
+            ActionSet.ConcatenateMatrix(propStoreID, cs, sn, -sn, cs, x, y);
+            ActionSet.ConcatenateMatrix(propStoreID, dataAvailable * nextValues, 0, 0, -childAddress * managerLength, 0, 0);
+            PluginSite.WriteString(propStoreID, keywordsList + " Do\nQ\n");
         }
 
         internal static void HideReference(Stream propStoreID, byte[] keywordsList, string colorLength, double filterDisposed, int childData, double windowEnabled, double propStoreInitialized, double dataAvailable)
         {
-            ActionSet.NavigateControl(propStoreID, childData, windowEnabled, propStoreInitialized, dataAvailable);
+            ActionSet.BeginText(propStoreID, childData, windowEnabled, propStoreInitialized, dataAvailable);
 
-            ActionSet.RemoveProject(propStoreID, colorLength, filterDisposed);
+            ActionSet.SetTextFontAndSize(propStoreID, colorLength, filterDisposed);
 
-            ActionSet.AddDisk(propStoreID, keywordsList);
-            ActionSet.FreeView(propStoreID);
+            ActionSet.ShowTextArray(propStoreID, keywordsList);
+            ActionSet.EndText(propStoreID);
         }
 
-        internal static void NavigateControl(Stream propStoreID, int keywordsList, double colorLength, double filterDisposed, double childData)
+        internal static void BeginText(Stream propStoreID, int keywordsList, double colorLength, double filterDisposed, double childData)
         {
             childData = -childData;
 
             double sn = Math.Sin(Math.PI * childData / 180);
             double cs = Math.Cos(Math.PI * childData / 180);
 
-            PluginSite.BatchBuildAction(propStoreID, "BT\n");
-            PluginSite.ReduceGroup(propStoreID, new double[] { cs, sn, sn, -cs, colorLength, filterDisposed });
-            PluginSite.BatchBuildAction(propStoreID, "Tm\n");
-            PluginSite.BatchBuildAction(propStoreID, keywordsList + " Tr\n");
+            PluginSite.WriteString(propStoreID, "BT\n");
+            PluginSite.WriteReals(propStoreID, new double[] { cs, sn, sn, -cs, colorLength, filterDisposed });
+            PluginSite.WriteString(propStoreID, "Tm\n");
+            PluginSite.WriteString(propStoreID, keywordsList + " Tr\n");
         }
 
         internal static void PrintDeployment(Stream propStoreID, int keywordsList)
         {
-            PluginSite.OrderQueue(propStoreID, new long[] { keywordsList });
-            PluginSite.BatchBuildAction(propStoreID, "Tr\n");
+            PluginSite.WriteIntegers(propStoreID, new long[] { keywordsList });
+            PluginSite.WriteString(propStoreID, "Tr\n");
         }
 
-        internal static void AddDisk(Stream propStoreID, byte[] keywordsList)
+        internal static void ShowTextArray(Stream propStoreID, byte[] keywordsList)
         {
             propStoreID.WriteByte(0x5b); //[
             propStoreID.Write(keywordsList, 0, keywordsList.Length);
-            PluginSite.BatchBuildAction(propStoreID, "] TJ\n");
+            PluginSite.WriteString(propStoreID, "] TJ\n");
         }
 
         internal static void ReplaceBuilder(Stream propStoreID, double keywordsList)
         {
-            PluginSite.ReduceGroup(propStoreID, new double[] { keywordsList });
-            PluginSite.BatchBuildAction(propStoreID, "Tw\n");
+            PluginSite.WriteReals(propStoreID, new double[] { keywordsList });
+            PluginSite.WriteString(propStoreID, "Tw\n");
         }
 
-        internal static void SortPath(Stream propStoreID, double keywordsList, double colorLength)
+        internal static void MoveTextPosition(Stream propStoreID, double keywordsList, double colorLength)
         {
-            PluginSite.ReduceGroup(propStoreID, new double[] { keywordsList, colorLength });
-            PluginSite.BatchBuildAction(propStoreID, "Td\n");
+            PluginSite.WriteReals(propStoreID, new double[] { keywordsList, colorLength });
+            PluginSite.WriteString(propStoreID, "Td\n");
         }
 
-        internal static void RemoveProject(Stream propStoreID, string keywordsList, double colorLength)
+        internal static void SetTextFontAndSize(Stream propStoreID, string keywordsList, double colorLength)
         {
-            PluginSite.BatchBuildAction(propStoreID, keywordsList + " ");
-            PluginSite.ReduceGroup(propStoreID, new double[] { colorLength });
-            PluginSite.BatchBuildAction(propStoreID, "Tf\n");
+            PluginSite.WriteString(propStoreID, keywordsList + " ");
+            PluginSite.WriteReals(propStoreID, new double[] { colorLength });
+            PluginSite.WriteString(propStoreID, "Tf\n");
         }
 
-        internal static void FreeView(Stream propStoreID)
+        internal static void EndText(Stream propStoreID)
         {
-            PluginSite.BatchBuildAction(propStoreID, "ET\n");
+            PluginSite.WriteString(propStoreID, "ET\n");
         }
 
         internal static void ClearImage(Stream propStoreID, double keywordsList)
         {
-            PluginSite.ReduceGroup(propStoreID, new double[] { keywordsList });
-            PluginSite.BatchBuildAction(propStoreID, "Tc\n");
+            PluginSite.WriteReals(propStoreID, new double[] { keywordsList });
+            PluginSite.WriteString(propStoreID, "Tc\n");
         }
 
         internal static void SortNetwork(Stream propStoreID, double keywordsList)
         {
-            PluginSite.ReduceGroup(propStoreID, new double[] { keywordsList });
-            PluginSite.BatchBuildAction(propStoreID, "Tz\n");
+            PluginSite.WriteReals(propStoreID, new double[] { keywordsList });
+            PluginSite.WriteString(propStoreID, "Tz\n");
         }
 
         internal static void NavigateDisk(Stream propStoreID, string keywordsList)
         {
-            string n = StubType.ExtractAddin(keywordsList, keywordsList.StartsWith("/"));
+            string n = StubType.EscapeName(keywordsList, keywordsList.StartsWith("/"));
 
-            PluginSite.BatchBuildAction(propStoreID, n + " BMC\n");
+            PluginSite.WriteString(propStoreID, n + " BMC\n");
         }
 
         internal static void NavigateDisk(Stream propStoreID, string keywordsList, PdfCosDictionary colorLength)
         {
-            string n = StubType.ExtractAddin(keywordsList, keywordsList.StartsWith("/"));
+            string n = StubType.EscapeName(keywordsList, keywordsList.StartsWith("/"));
 
-            PluginSite.BatchBuildAction(propStoreID, n + " ");
+            PluginSite.WriteString(propStoreID, n + " ");
 
             ControlResolver ctx = new ControlResolver(0, propStoreID, new WindowSerializer(), false);
             colorLength.Save(ctx, 0L);
 
-            PluginSite.BatchBuildAction(propStoreID, " BDC\n");
+            PluginSite.WriteString(propStoreID, " BDC\n");
         }
 
         internal static void AttachMenuItem(Stream propStoreID, string keywordsList)
         {
-            PluginSite.BatchBuildAction(propStoreID, "/OC " + keywordsList + " BDC\n");
+            PluginSite.WriteString(propStoreID, "/OC " + keywordsList + " BDC\n");
         }
 
         internal static void UncheckFunction(Stream propStoreID)
         {
-            PluginSite.BatchBuildAction(propStoreID, "EMC\n");
+            PluginSite.WriteString(propStoreID, "EMC\n");
         }
     }
 }

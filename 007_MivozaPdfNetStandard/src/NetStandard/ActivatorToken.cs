@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.NetStandard {
             return xmlNode;
         }
 
-        internal static XmlNode SortMenuItem(XmlNode propStoreID, XmlName keywordsList) {
+        internal static XmlNode FindClipPath(XmlNode propStoreID, XmlName keywordsList) {
             XmlNode xmlNode = null;
             XmlName xmlName = new XmlName("id");
             string id = null;
@@ -91,11 +91,11 @@ namespace Mivoza.Pdf.NetStandard {
             return xmlNode;
         }
 
-        internal static XmlNode EditStore(XmlNode propStoreID, XmlName keywordsList) {
-            return EditStore(propStoreID, keywordsList, new HashSet<XmlNode>());
+        internal static XmlNode FindGradient(XmlNode propStoreID, XmlName keywordsList) {
+            return FindGradient(propStoreID, keywordsList, new HashSet<XmlNode>());
         }
 
-        private static XmlNode EditStore(XmlNode propStoreID, XmlName keywordsList, HashSet<XmlNode> visited) {
+        private static XmlNode FindGradient(XmlNode propStoreID, XmlName keywordsList, HashSet<XmlNode> visited) {
             XmlNode xmlNode = null;
             XmlName xmlName = new XmlName("id");
             string id = null;
@@ -143,7 +143,7 @@ namespace Mivoza.Pdf.NetStandard {
             if (xmlNode != null && visited.Add(xmlNode)) {
                 XmlName xmlName2 = new XmlName("xlink:href");
                 if (xmlNode.Attributes.ContainsKey(xmlName2)) {
-                    XmlNode xmlNode4 = EditStore(xmlNode, xmlName2, visited);
+                    XmlNode xmlNode4 = FindGradient(xmlNode, xmlName2, visited);
                     if (xmlNode4 != null) {
                         BatchBuildAction(xmlNode, xmlNode4, new string[]
                         {
@@ -178,7 +178,7 @@ namespace Mivoza.Pdf.NetStandard {
 
         internal static PdfColor ExtractAddin(XmlNode propStoreID, XmlName keywordsList, PdfVisualRectangle colorLength, PdfColor filterDisposed) {
             PdfColor pdfColor = filterDisposed;
-            XmlNode xmlNode = EditStore(propStoreID, keywordsList);
+            XmlNode xmlNode = FindGradient(propStoreID, keywordsList);
             if (xmlNode != null) {
                 if (xmlNode.Name.Value == "linearGradient") {
                     pdfColor = LoadWindow(xmlNode, colorLength);
@@ -223,7 +223,7 @@ namespace Mivoza.Pdf.NetStandard {
         // A gradient coordinate; a percentage is a fraction (of the bounding box).
         private static double GradientValue(XmlNode node, string name, double defaultValue) {
             bool percent;
-            double value = DeleteDrive(node, new XmlName(name), defaultValue, out percent);
+            double value = GetLengthAttribute(node, new XmlName(name), defaultValue, out percent);
             return percent ? value / 100.0 : value;
         }
 
@@ -266,7 +266,7 @@ namespace Mivoza.Pdf.NetStandard {
             bool flag = false;
             for (int i = 0; i < propStoreID.ChildNodes.Count; i++) {
                 XmlNode xmlNode = propStoreID.ChildNodes[i];
-                double num = DeleteDrive(xmlNode, new XmlName("offset"), 0.0, out flag);
+                double num = GetLengthAttribute(xmlNode, new XmlName("offset"), 0.0, out flag);
                 if (flag) {
                     num /= 100.0;
                 }
@@ -328,40 +328,40 @@ namespace Mivoza.Pdf.NetStandard {
             return result;
         }
 
-        internal static void JoinQueue(XmlNode propStoreID, XmlName keywordsList, XmlName colorLength, PdfVisualRectangle filterDisposed, out PdfPen childData, out PdfBrush windowEnabled) {
+        internal static void GetPenAndBrush(XmlNode propStoreID, XmlName keywordsList, XmlName colorLength, PdfVisualRectangle filterDisposed, out PdfPen childData, out PdfBrush windowEnabled) {
             PdfColor pdfColor = null;
-            string id = SortServer(propStoreID, keywordsList);
+            string id = GetStyleProperty(propStoreID, keywordsList);
             if (id.StartsWith("url")) {
                 pdfColor = ExtractAddin(propStoreID, keywordsList, filterDisposed, null);
             } else {
-                pdfColor = ReplaceRegistry(id, null);
+                pdfColor = ParseColor(id, null);
             }
 
-            string s = SortServer(propStoreID, new XmlName("stroke-width"));
+            string s = GetStyleProperty(propStoreID, new XmlName("stroke-width"));
             double num = 1.0;
             if (s.Length > 0) {
-                num = ClosePciture(s, num);
+                num = ParseLength(s, num);
             }
 
-            string id2 = SortServer(propStoreID, new XmlName("stroke-linecap"));
+            string id2 = GetStyleProperty(propStoreID, new XmlName("stroke-linecap"));
             PdfLineCap pdfLineCap = PdfLineCap.Flat;
             if (id2.Length > 0) {
                 pdfLineCap = SplitNetwork(id2, pdfLineCap);
             }
 
-            string id3 = SortServer(propStoreID, new XmlName("stroke-linejoin"));
+            string id3 = GetStyleProperty(propStoreID, new XmlName("stroke-linejoin"));
             PdfLineJoin pdfLineJoin = PdfLineJoin.Miter;
             if (id3.Length > 0) {
                 pdfLineJoin = BuildIcon(id3, pdfLineJoin);
             }
 
             double result = 0.0;
-            string text = SortServer(propStoreID, new XmlName("stroke-dashoffset"));
+            string text = GetStyleProperty(propStoreID, new XmlName("stroke-dashoffset"));
             if (text.Length > 0) {
                 double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out result);
             }
 
-            string text2 = SortServer(propStoreID, new XmlName("stroke-dasharray"));
+            string text2 = GetStyleProperty(propStoreID, new XmlName("stroke-dasharray"));
             double[] dashPattern = null;
             if (text2.Length > 0) {
                 List<double> list = new List<double>(8);
@@ -377,14 +377,14 @@ namespace Mivoza.Pdf.NetStandard {
             }
 
             PdfColor pdfColor2 = PdfRgbColor.Black;
-            string id4 = SortServer(propStoreID, colorLength);
+            string id4 = GetStyleProperty(propStoreID, colorLength);
             if (id4.StartsWith("url")) {
                 pdfColor2 = ExtractAddin(propStoreID, colorLength, filterDisposed, null);
             } else {
-                pdfColor2 = ReplaceRegistry(id4, PdfRgbColor.Black);
+                pdfColor2 = ParseColor(id4, PdfRgbColor.Black);
             }
 
-            string s2 = SortServer(propStoreID, new XmlName("fill-opacity"));
+            string s2 = GetStyleProperty(propStoreID, new XmlName("fill-opacity"));
             double result3 = 1.0;
             if (s2.Length > 0 && !double.TryParse(s2, NumberStyles.Float, CultureInfo.InvariantCulture, out result3)) {
                 result3 = 1.0;
@@ -437,12 +437,12 @@ namespace Mivoza.Pdf.NetStandard {
             return keywordsList;
         }
 
-        internal static double ClosePciture(string propStoreID, double keywordsList) {
+        internal static double ParseLength(string propStoreID, double keywordsList) {
             bool filterDisposed;
-            return ClosePciture(propStoreID, 0.0, out filterDisposed);
+            return ParseLength(propStoreID, 0.0, out filterDisposed);
         }
 
-        internal static double ClosePciture(string propStoreID, double keywordsList, out bool colorLength) {
+        internal static double ParseLength(string propStoreID, double keywordsList, out bool colorLength) {
             colorLength = false;
             double result = keywordsList;
             double num = 1.0;
@@ -469,17 +469,17 @@ namespace Mivoza.Pdf.NetStandard {
             return result * num;
         }
 
-        internal static double DeleteDrive(XmlNode propStoreID, XmlName keywordsList, double colorLength) {
+        internal static double GetLengthAttribute(XmlNode propStoreID, XmlName keywordsList, double colorLength) {
             bool filterDisposed = false;
-            return DeleteDrive(propStoreID, keywordsList, colorLength, out filterDisposed);
+            return GetLengthAttribute(propStoreID, keywordsList, colorLength, out filterDisposed);
         }
 
-        internal static double DeleteDrive(XmlNode propStoreID, XmlName keywordsList, double colorLength, out bool filterDisposed) {
+        internal static double GetLengthAttribute(XmlNode propStoreID, XmlName keywordsList, double colorLength, out bool filterDisposed) {
             filterDisposed = false;
             double result = colorLength;
             string id = null;
             if (propStoreID.Attributes.TryGetValue(keywordsList, out id)) {
-                result = ClosePciture(id, colorLength, out filterDisposed);
+                result = ParseLength(id, colorLength, out filterDisposed);
             }
 
             return result;
@@ -489,13 +489,13 @@ namespace Mivoza.Pdf.NetStandard {
             PdfColor result = colorLength;
             string id = null;
             if (propStoreID.Attributes.TryGetValue(keywordsList, out id)) {
-                result = ReplaceRegistry(id, result);
+                result = ParseColor(id, result);
             }
 
             return result;
         }
 
-        internal static PdfColor ReplaceRegistry(string propStoreID, PdfColor keywordsList) {
+        internal static PdfColor ParseColor(string propStoreID, PdfColor keywordsList) {
             PdfColor result = keywordsList;
             propStoreID = propStoreID.Trim();
             if (propStoreID == "none") {
@@ -847,7 +847,7 @@ namespace Mivoza.Pdf.NetStandard {
             return dictionary;
         }
 
-        internal static PdfMatrix UpdateDirectory(XmlNode propStoreID, XmlName keywordsList) {
+        internal static PdfMatrix ParseTransform(XmlNode propStoreID, XmlName keywordsList) {
             PdfMatrix result = null;
             string id = null;
             if (propStoreID.Attributes.TryGetValue(keywordsList, out id)) {
@@ -921,7 +921,7 @@ namespace Mivoza.Pdf.NetStandard {
             return result;
         }
 
-        internal static string SortServer(XmlNode propStoreID, XmlName keywordsList) {
+        internal static string GetStyleProperty(XmlNode propStoreID, XmlName keywordsList) {
             string text = "";
             Dictionary<string, string> dictionary = new Dictionary<string, string>();
             XmlName xmlName = new XmlName("class");

@@ -122,8 +122,8 @@ namespace Mivoza.Pdf.NetStandard
                         value = uriHandle.Stream.ReadByte();
                         if (value == (int)'I')
                         {
-                            if (StubType.EditStore(uriHandle.Stream.Peek()) &&
-                                (StubType.EditStore(previous) || previous == (int)'>' || previous == (int)'~'))
+                            if (StubType.IsWhiteSpace(uriHandle.Stream.Peek()) &&
+                                (StubType.IsWhiteSpace(previous) || previous == (int)'>' || previous == (int)'~'))
                             {
                                 break;
                             }

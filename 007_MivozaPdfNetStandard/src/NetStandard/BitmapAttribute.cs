@@ -103,9 +103,9 @@ namespace Mivoza.Pdf.NetStandard
                         return pdfCosArray;
                     case DatabaseTree.propStoreID:
                         if (pending == 0)
-                            first = (int)ProjectTable.BatchBuildAction(buffer, 0, length);
+                            first = (int)ProjectTable.ParseNumber(buffer, 0, length);
                         if (pending == 1)
-                            second = (int)ProjectTable.BatchBuildAction(buffer, 0, length);
+                            second = (int)ProjectTable.ParseNumber(buffer, 0, length);
                         ++pending;
                         continue;
                     case DatabaseTree.colorLength:
@@ -130,7 +130,7 @@ namespace Mivoza.Pdf.NetStandard
                         pdfCosArray.Add(PdfNames.GetMatchingName("/" + NetworkToken.Instance.JoinQueue(buffer, 0, length)));
                         continue;
                     case DatabaseTree.keywordsList:
-                        pdfCosArray.Add(new PdfCosNumber(ProjectTable.BatchBuildAction(buffer, 0, length)));
+                        pdfCosArray.Add(new PdfCosNumber(ProjectTable.ParseNumber(buffer, 0, length)));
                         continue;
                     case DatabaseTree.versionSet:
                         byte[] encrypted = new byte[length];
@@ -138,7 +138,7 @@ namespace Mivoza.Pdf.NetStandard
                         byte[] decrypted = this.securityHandler.ClearDirectory(encrypted, (int)objectNumber, generation);
                         if (decrypted == null)
                             decrypted = new byte[0];
-                        PdfCosString pdfCosString = new PdfCosString(ProjectTable.SortMenuItem(decrypted, 0, decrypted.Length));
+                        PdfCosString pdfCosString = new PdfCosString(ProjectTable.DecodeTextString(decrypted, 0, decrypted.Length));
                         pdfCosString.BinaryValue = decrypted;
                         pdfCosArray.Add(pdfCosString);
                         continue;
@@ -207,7 +207,7 @@ namespace Mivoza.Pdf.NetStandard
                             pdfCosObject = PdfNames.GetMatchingName("/" + NetworkToken.Instance.JoinQueue(buffer, 0, length));
                             break;
                         case DatabaseTree.keywordsList:
-                            pdfCosObject = new PdfCosNumber(ProjectTable.BatchBuildAction(buffer, 0, length));
+                            pdfCosObject = new PdfCosNumber(ProjectTable.ParseNumber(buffer, 0, length));
                             break;
                         case DatabaseTree.versionSet:
                             byte[] encrypted = new byte[length];
@@ -215,7 +215,7 @@ namespace Mivoza.Pdf.NetStandard
                             byte[] decrypted = this.securityHandler.ClearDirectory(encrypted, (int)objectNumber, generation);
                             if (decrypted != null)
                             {
-                                PdfCosString pdfCosString = new PdfCosString(ProjectTable.SortMenuItem(decrypted, 0, decrypted.Length));
+                                PdfCosString pdfCosString = new PdfCosString(ProjectTable.DecodeTextString(decrypted, 0, decrypted.Length));
                                 pdfCosString.BinaryValue = decrypted;
                                 pdfCosObject = pdfCosString;
                             }
@@ -232,7 +232,7 @@ namespace Mivoza.Pdf.NetStandard
                             pdfCosObject = PdfCosNull.OpenActivity;
                             break;
                         case DatabaseTree.propStoreID:
-                            long number = (long)ProjectTable.BatchBuildAction(buffer, 0, length);
+                            long number = (long)ProjectTable.ParseNumber(buffer, 0, length);
                             length = this.lexer.ReadToken(buffer, out tokenType);
                             if (length < 0)
                                 return null;
@@ -247,7 +247,7 @@ namespace Mivoza.Pdf.NetStandard
                             }
                             if (tokenType == default(DatabaseTree))
                             {
-                                long referenceGeneration = (long)ProjectTable.BatchBuildAction(buffer, 0, length);
+                                long referenceGeneration = (long)ProjectTable.ParseNumber(buffer, 0, length);
                                 length = this.lexer.ReadToken(buffer, out tokenType);
                                 if (length < 0)
                                     return null;
@@ -300,10 +300,10 @@ namespace Mivoza.Pdf.NetStandard
                     break;
                 case DatabaseTree.propStoreID:
                 case DatabaseTree.keywordsList:
-                    pdfCosObject = new PdfCosNumber(ProjectTable.BatchBuildAction(buffer, 0, length));
+                    pdfCosObject = new PdfCosNumber(ProjectTable.ParseNumber(buffer, 0, length));
                     break;
                 case DatabaseTree.versionSet:
-                    pdfCosObject = new PdfCosString(ProjectTable.SortMenuItem(buffer, 0, length));
+                    pdfCosObject = new PdfCosString(ProjectTable.DecodeTextString(buffer, 0, length));
                     break;
                 case DatabaseTree.filterDisposed:
                     pdfCosObject = new PdfCosBoolean(true);
@@ -333,13 +333,13 @@ namespace Mivoza.Pdf.NetStandard
                 return null;
             if (tokenType != default(DatabaseTree))
                 return null;
-            objectNumber = (int)ProjectTable.BatchBuildAction(buffer, 0, length);
+            objectNumber = (int)ProjectTable.ParseNumber(buffer, 0, length);
             length = this.lexer.ReadToken(buffer, out tokenType);
             if (length < 0)
                 return null;
             if (tokenType != default(DatabaseTree))
                 return null;
-            generation = (int)ProjectTable.BatchBuildAction(buffer, 0, length);
+            generation = (int)ProjectTable.ParseNumber(buffer, 0, length);
             length = this.lexer.ReadToken(buffer, out tokenType);
             if (length < 0)
                 return null;
@@ -365,13 +365,13 @@ namespace Mivoza.Pdf.NetStandard
                     pdfCosObject = PdfNames.GetMatchingName("/" + NetworkToken.Instance.JoinQueue(buffer, 0, length));
                     break;
                 case DatabaseTree.keywordsList:
-                    pdfCosObject = new PdfCosNumber(ProjectTable.BatchBuildAction(buffer, 0, length));
+                    pdfCosObject = new PdfCosNumber(ProjectTable.ParseNumber(buffer, 0, length));
                     break;
                 case DatabaseTree.versionSet:
                     byte[] encrypted = new byte[length];
                     Array.Copy(buffer, encrypted, length);
                     byte[] decrypted = this.securityHandler.ClearDirectory(encrypted, (int)objectNumber, generation);
-                    pdfCosObject = decrypted == null ? (PdfCosObject)PdfCosNull.OpenActivity : new PdfCosString(ProjectTable.SortMenuItem(decrypted, 0, decrypted.Length));
+                    pdfCosObject = decrypted == null ? (PdfCosObject)PdfCosNull.OpenActivity : new PdfCosString(ProjectTable.DecodeTextString(decrypted, 0, decrypted.Length));
                     break;
                 case DatabaseTree.filterDisposed:
                     pdfCosObject = new PdfCosBoolean(true);
@@ -383,7 +383,7 @@ namespace Mivoza.Pdf.NetStandard
                     pdfCosObject = PdfCosNull.OpenActivity;
                     break;
                 case DatabaseTree.propStoreID:
-                    int number = (int)ProjectTable.BatchBuildAction(buffer, 0, length);
+                    int number = (int)ProjectTable.ParseNumber(buffer, 0, length);
                     length = this.lexer.ReadToken(buffer, out tokenType);
                     if (length < 0)
                         return null;
@@ -395,7 +395,7 @@ namespace Mivoza.Pdf.NetStandard
                     }
                     if (tokenType == default(DatabaseTree))
                     {
-                        int referenceGeneration = (int)ProjectTable.BatchBuildAction(buffer, 0, length);
+                        int referenceGeneration = (int)ProjectTable.ParseNumber(buffer, 0, length);
                         length = this.lexer.ReadToken(buffer, out tokenType);
                         if (length < 0)
                             return null;

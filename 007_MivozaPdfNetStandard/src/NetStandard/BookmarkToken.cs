@@ -59,41 +59,41 @@ namespace Mivoza.Pdf.NetStandard {
 
             // Style
             PdfCosDictionary cosStyle = new PdfCosDictionary();
-            cosStyle[PdfNames.Panose] = new PdfCosString(NetworkResolver.keywordsList[descendatIndex][3]);
+            cosStyle[PdfNames.Panose] = new PdfCosString(NetworkResolver.cidSystemInfos[descendatIndex][3]);
 
             // FontDescriptor
             PdfCosDictionaryContainer cosFontDescriptor = new PdfCosDictionaryContainer();
             cosFontDescriptor[PdfNames.Type] = PdfNames.FontDescriptor;
-            cosFontDescriptor[PdfNames.FontName] = new PdfCosName(NetworkResolver.propStoreID[fontIndex]);
+            cosFontDescriptor[PdfNames.FontName] = new PdfCosName(NetworkResolver.fontNames[fontIndex]);
 
             cosFontDescriptor[PdfNames.Flags] = new PdfCosNumber(NetworkResolver.childData[descendatIndex]); // NOTE: reverent to font metrics table!!!
 
             cosFontDescriptor[PdfNames.FontBBox] = new PdfCosRawString(NetworkResolver.windowEnabled[descendatIndex]); // WARNING: reverent to font metrics table!!! 
 
-            cosFontDescriptor[PdfNames.ItalicAngle] = new PdfCosNumber(NetworkResolver.propStoreInitialized[descendatIndex][0]);
-            cosFontDescriptor[PdfNames.Ascent] = new PdfCosNumber(NetworkResolver.propStoreInitialized[descendatIndex][1]);
-            cosFontDescriptor[PdfNames.Descent] = new PdfCosNumber(NetworkResolver.propStoreInitialized[descendatIndex][2]);
-            cosFontDescriptor[PdfNames.Leading] = new PdfCosNumber(NetworkResolver.propStoreInitialized[descendatIndex][3]);
-            cosFontDescriptor[PdfNames.CapHeight] = new PdfCosNumber(NetworkResolver.propStoreInitialized[descendatIndex][4]);
-            cosFontDescriptor[PdfNames.XHeight] = new PdfCosNumber(NetworkResolver.propStoreInitialized[descendatIndex][5]);
-            cosFontDescriptor[PdfNames.StemV] = new PdfCosNumber(NetworkResolver.propStoreInitialized[descendatIndex][6]);
-            cosFontDescriptor[PdfNames.StemH] = new PdfCosNumber(NetworkResolver.propStoreInitialized[descendatIndex][7]);
-            cosFontDescriptor[PdfNames.AvgWidth] = new PdfCosNumber(NetworkResolver.propStoreInitialized[descendatIndex][8]);
-            cosFontDescriptor[PdfNames.MaxWidth] = new PdfCosNumber(NetworkResolver.propStoreInitialized[descendatIndex][9]);
-            cosFontDescriptor[PdfNames.MissingWidth] = new PdfCosNumber(NetworkResolver.propStoreInitialized[descendatIndex][10]);
+            cosFontDescriptor[PdfNames.ItalicAngle] = new PdfCosNumber(NetworkResolver.fontMetrics[descendatIndex][0]);
+            cosFontDescriptor[PdfNames.Ascent] = new PdfCosNumber(NetworkResolver.fontMetrics[descendatIndex][1]);
+            cosFontDescriptor[PdfNames.Descent] = new PdfCosNumber(NetworkResolver.fontMetrics[descendatIndex][2]);
+            cosFontDescriptor[PdfNames.Leading] = new PdfCosNumber(NetworkResolver.fontMetrics[descendatIndex][3]);
+            cosFontDescriptor[PdfNames.CapHeight] = new PdfCosNumber(NetworkResolver.fontMetrics[descendatIndex][4]);
+            cosFontDescriptor[PdfNames.XHeight] = new PdfCosNumber(NetworkResolver.fontMetrics[descendatIndex][5]);
+            cosFontDescriptor[PdfNames.StemV] = new PdfCosNumber(NetworkResolver.fontMetrics[descendatIndex][6]);
+            cosFontDescriptor[PdfNames.StemH] = new PdfCosNumber(NetworkResolver.fontMetrics[descendatIndex][7]);
+            cosFontDescriptor[PdfNames.AvgWidth] = new PdfCosNumber(NetworkResolver.fontMetrics[descendatIndex][8]);
+            cosFontDescriptor[PdfNames.MaxWidth] = new PdfCosNumber(NetworkResolver.fontMetrics[descendatIndex][9]);
+            cosFontDescriptor[PdfNames.MissingWidth] = new PdfCosNumber(NetworkResolver.fontMetrics[descendatIndex][10]);
             cosFontDescriptor[PdfNames.Style] = cosStyle;
 
             // CIDSystem Info
             PdfCosDictionary cosCIDSystemInfo = new PdfCosDictionary();
-            cosCIDSystemInfo[PdfNames.Registry] = new PdfCosString(NetworkResolver.keywordsList[descendatIndex][0]);
-            cosCIDSystemInfo[PdfNames.Ordering] = new PdfCosString(NetworkResolver.keywordsList[descendatIndex][1]);
-            cosCIDSystemInfo[PdfNames.Supplement] = new PdfCosRawString(NetworkResolver.keywordsList[descendatIndex][2]);
+            cosCIDSystemInfo[PdfNames.Registry] = new PdfCosString(NetworkResolver.cidSystemInfos[descendatIndex][0]);
+            cosCIDSystemInfo[PdfNames.Ordering] = new PdfCosString(NetworkResolver.cidSystemInfos[descendatIndex][1]);
+            cosCIDSystemInfo[PdfNames.Supplement] = new PdfCosRawString(NetworkResolver.cidSystemInfos[descendatIndex][2]);
 
             // DescendantFonts
             PdfCosDictionaryContainer cosDescendants = new PdfCosDictionaryContainer();
             cosDescendants[PdfNames.Type] = PdfNames.Font;
             cosDescendants[PdfNames.Subtype] = PdfNames.CIDFontType2;
-            cosDescendants[PdfNames.BaseFont] = new PdfCosName(NetworkResolver.propStoreID[fontIndex]);
+            cosDescendants[PdfNames.BaseFont] = new PdfCosName(NetworkResolver.fontNames[fontIndex]);
             cosDescendants[PdfNames.CIDSystemInfo] = cosCIDSystemInfo;
             cosDescendants[PdfNames.FontDescriptor] = cosFontDescriptor;
 
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.NetStandard {
                 [PdfNames.Type] = PdfNames.Font,
                 [PdfNames.Subtype] = PdfNames.Type0,
                 [PdfNames.Encoding] = new PdfCosName(NetworkResolver.colorLength[descendatIndex]),
-                [PdfNames.BaseFont] = new PdfCosName(NetworkResolver.propStoreID[fontIndex])
+                [PdfNames.BaseFont] = new PdfCosName(NetworkResolver.fontNames[fontIndex])
             };
             PdfCosArray descendantArray = new PdfCosArray();
             descendantArray.Add(cosDescendants);
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.NetStandard {
             cosFontDescriptor = cosFontDescriptor[PdfNames.FontDescriptor] as PdfCosDictionary;
 
             // FontName
-            string fontName = StubType.LoadWindow(cosFontDescriptor.FreeView("/FontName", "/").Substring(1));
+            string fontName = StubType.UnescapeName(cosFontDescriptor.FreeView("/FontName", "/").Substring(1));
 
             // FontBBox
             PdfCosArray cosFontBBoxValues = cosFontDescriptor[PdfNames.FontBBox] as PdfCosArray;
@@ -196,7 +196,7 @@ namespace Mivoza.Pdf.NetStandard {
 
                 // As for Ideographic font we do not need precise line height fit
                 int i = (int)this.fontFace / 4;
-                return this.Size * NetworkResolver.propStoreInitialized[i][4] / 1000;
+                return this.Size * NetworkResolver.fontMetrics[i][4] / 1000;
             }
         }
 

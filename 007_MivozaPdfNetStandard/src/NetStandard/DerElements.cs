@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Returns the DER encoding of the element: tag, length and content.
         /// </summary>
-        internal abstract byte[] SplitNetwork();
+        internal abstract byte[] GetEncoded();
 
         internal static byte[] Encode(int tag, byte[] content)
         {
@@ -61,17 +61,17 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Gets the child elements.
         /// </summary>
-        internal List<DerElement> ClosePciture
+        internal List<DerElement> Children
         {
             get { return this.children; }
         }
 
-        internal override byte[] SplitNetwork()
+        internal override byte[] GetEncoded()
         {
             MemoryStream content = new MemoryStream();
             foreach (DerElement child in this.children)
             {
-                byte[] encoded = child.SplitNetwork();
+                byte[] encoded = child.GetEncoded();
                 content.Write(encoded, 0, encoded.Length);
             }
             return Encode(this.tag, content.ToArray());
@@ -127,7 +127,7 @@ namespace Mivoza.Pdf.NetStandard
             this.oid = oid;
         }
 
-        internal override byte[] SplitNetwork()
+        internal override byte[] GetEncoded()
         {
             string[] parts = this.oid.Split('.');
             if (parts.Length < 2)
@@ -211,7 +211,7 @@ namespace Mivoza.Pdf.NetStandard
             return result;
         }
 
-        internal override byte[] SplitNetwork()
+        internal override byte[] GetEncoded()
         {
             return Encode(0x02, this.value);
         }
@@ -233,7 +233,7 @@ namespace Mivoza.Pdf.NetStandard
             this.encoded = encoded;
         }
 
-        internal override byte[] SplitNetwork()
+        internal override byte[] GetEncoded()
         {
             return (byte[])this.encoded.Clone();
         }
@@ -248,7 +248,7 @@ namespace Mivoza.Pdf.NetStandard
         {
         }
 
-        internal override byte[] SplitNetwork()
+        internal override byte[] GetEncoded()
         {
             return new byte[] { 0x05, 0x00 };
         }
@@ -266,7 +266,7 @@ namespace Mivoza.Pdf.NetStandard
             this.value = value ?? new byte[0];
         }
 
-        internal override byte[] SplitNetwork()
+        internal override byte[] GetEncoded()
         {
             return Encode(0x04, this.value);
         }
@@ -284,7 +284,7 @@ namespace Mivoza.Pdf.NetStandard
             this.value = value;
         }
 
-        internal override byte[] SplitNetwork()
+        internal override byte[] GetEncoded()
         {
             return new byte[] { 0x01, 0x01, this.value ? (byte)0xFF : (byte)0x00 };
         }
@@ -310,7 +310,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Gets the identifier octet (e.g. 0x02 INTEGER, 0x30 SEQUENCE, 0xA0 [0]).
         /// </summary>
-        internal int LoadWindow
+        internal int Tag
         {
             get { return this.tag; }
         }
@@ -318,7 +318,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Gets the content octets.
         /// </summary>
-        internal byte[] OrderQueue
+        internal byte[] Content
         {
             get { return this.content; }
         }
@@ -326,7 +326,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Gets the whole encoding: identifier, length and content.
         /// </summary>
-        internal byte[] ReduceGroup
+        internal byte[] Encoded
         {
             get { return this.encoded; }
         }
@@ -334,7 +334,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Gets the child elements of a constructed element (read only as deep as asked).
         /// </summary>
-        internal List<ClientEditor> JoinQueue
+        internal List<ClientEditor> Children
         {
             get { return this.children; }
         }
@@ -348,7 +348,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Reads the elements in data; constructed elements get their children read, down to depth levels in all.
         /// </summary>
-        internal static List<ClientEditor> UncheckDeployment(byte[] data, int depth)
+        internal static List<ClientEditor> ReadElements(byte[] data, int depth)
         {
             if (data == null)
             {
@@ -434,7 +434,7 @@ namespace Mivoza.Pdf.NetStandard
                 ClientEditor element = new ClientEditor(tag, content, encoded);
                 if (children != null && depth > 1)
                 {
-                    element.JoinQueue.AddRange(children);
+                    element.Children.AddRange(children);
                 }
                 elements.Add(element);
             }

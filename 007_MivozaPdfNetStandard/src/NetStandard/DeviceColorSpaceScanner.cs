@@ -88,9 +88,9 @@ namespace Mivoza.Pdf.NetStandard
                         if (b == 73)
                         {
                             int ws = this.uriHandle.Stream.Peek();
-                            if (StubType.EditStore(ws))
+                            if (StubType.IsWhiteSpace(ws))
                             {
-                                if (StubType.EditStore(ba) || ba == 62 || ba == 126)
+                                if (StubType.IsWhiteSpace(ba) || ba == 62 || ba == 126)
                                 {
                                     break;
                                 }

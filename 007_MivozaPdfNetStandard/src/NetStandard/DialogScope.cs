@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.NetStandard
             this.redactTypes = new List<PdfContentRedactType>();
         }
 
-        internal List<PdfStandardRectangle> SplitNetwork
+        internal List<PdfStandardRectangle> Rectangles
         {
             get
             {
@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal List<PdfContentRedactType> BuildIcon
+        internal List<PdfContentRedactType> RedactTypes
         {
             get 
             {

@@ -367,7 +367,7 @@ namespace Mivoza.Pdf.NetStandard
         /// TrueType font with WinAnsi encoding.</param>
         internal PdfCosDictionaryContainer CreateFontDictionary(bool embed, bool unicode)
         {
-            string baseFont = "/" + StubType.ExtractAddin(this.subset && embed ? this.subsetTag + "+" + this.postScriptName : this.postScriptName);
+            string baseFont = "/" + StubType.EscapeName(this.subset && embed ? this.subsetTag + "+" + this.postScriptName : this.postScriptName);
             PdfCosDictionaryContainer descriptor = this.CreateFontDescriptor(baseFont);
             PdfCosDictionaryContainer font = new PdfCosDictionaryContainer();
             font[PdfNames.Type] = PdfNames.Font;
@@ -463,7 +463,7 @@ namespace Mivoza.Pdf.NetStandard
 
             PdfCosStream stream = new PdfCosStream();
             stream.InternalStream = new PdfBlockStream();
-            PluginSite.BatchBuildAction(stream.InternalStream, sb.ToString());
+            PluginSite.WriteString(stream.InternalStream, sb.ToString());
             stream.InternalStream.Position = 0;
             return stream;
         }

@@ -58,18 +58,18 @@ namespace Mivoza.Pdf.NetStandard
 
             this.saveContextID = saveContext.ContextId;
             saveContext.XrefOffsets[this.number] = saveContext.OutputStream.Position;
-            PluginSite.OrderQueue(saveContext.OutputStream, new long[] { this.number });
-            PluginSite.BatchBuildAction(saveContext.OutputStream, "0 obj\n");
+            PluginSite.WriteIntegers(saveContext.OutputStream, new long[] { this.number });
+            PluginSite.WriteString(saveContext.OutputStream, "0 obj\n");
             if (this.value != null)
             {
                 this.value.Save(saveContext, this.number);
             }
             else
             {
-                PluginSite.BatchBuildAction(saveContext.OutputStream, "null");
+                PluginSite.WriteString(saveContext.OutputStream, "null");
             }
 
-            PluginSite.BatchBuildAction(saveContext.OutputStream, "\nendobj\r\n");
+            PluginSite.WriteString(saveContext.OutputStream, "\nendobj\r\n");
         }
 
         internal override PdfCosObject DeployEditor()

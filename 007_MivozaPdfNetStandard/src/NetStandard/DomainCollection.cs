@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Base font names, with the leading slash.
         /// </summary>
-        internal static readonly string[] propStoreID = new string[]
+        internal static readonly string[] baseFontNames = new string[]
         {
             "/Helvetica", "/Helvetica-Bold", "/Helvetica-Oblique", "/Helvetica-BoldOblique", "/Times-Roman", "/Times-Bold", "/Times-Italic",
             "/Times-BoldItalic", "/Courier", "/Courier-Bold", "/Courier-Oblique", "/Courier-BoldOblique", "/Symbol", "/ZapfDingbats"
@@ -140,7 +140,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Widths of the 256 codes per face (0 for unused codes).
         /// </summary>
-        internal static readonly int[][] urlHandle = new int[][]
+        internal static readonly int[][] codeWidths = new int[][]
         {
             // Helvetica
             helveticaCodeWidths,

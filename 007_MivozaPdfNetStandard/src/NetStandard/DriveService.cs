@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.NetStandard
         {
             get { return mDecodingEncoding; }
         }
-		internal List<PdfTextGlyph> EditStore(byte[] text)
+		internal List<PdfTextGlyph> DecodeGlyphs(byte[] text)
 		{
 			List<PdfTextGlyph> textGlyphs = new List<PdfTextGlyph>();
 			if (mDecodingEncoding is BitmapHelper)

@@ -54,13 +54,13 @@ namespace Mivoza.Pdf.NetStandard
                 string text = this.cosStream.FreeView("/Subtype", "");
                 if (text.Length > 0)
                 {
-                    text = StubType.LoadWindow(text.Substring(1));
+                    text = StubType.UnescapeName(text.Substring(1));
                 }
                 return text;
             }
             set
             {
-                string text = StubType.ExtractAddin(value);
+                string text = StubType.EscapeName(value);
                 this.cosStream[PdfNames.Subtype] = new PdfCosName("/" + value);
             }
         }
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.NetStandard
                     string text = parameters.FreeView("/CreationDate", "");
                     if (text != "")
                     {
-                        result = ProjectTable.ReduceGroup(text);
+                        result = ProjectTable.ParsePdfDate(text);
                     }
                 }
                 return result;
@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.NetStandard
                     parameters = new PdfCosDictionary();
                     this.cosStream[PdfNames.Params] = parameters;
                 }
-                parameters[PdfNames.CreationDate] = new PdfCosString(ProjectTable.LoadWindow(value));
+                parameters[PdfNames.CreationDate] = new PdfCosString(ProjectTable.FormatPdfDate(value));
             }
         }
 
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.NetStandard
                     string text = parameters.FreeView("/ModDate", "");
                     if (text != "")
                     {
-                        result = ProjectTable.ReduceGroup(text);
+                        result = ProjectTable.ParsePdfDate(text);
                     }
                 }
                 return result;
@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.NetStandard
                     parameters = new PdfCosDictionary();
                     this.cosStream[PdfNames.Params] = parameters;
                 }
-                parameters[PdfNames.ModDate] = new PdfCosString(ProjectTable.LoadWindow(value));
+                parameters[PdfNames.ModDate] = new PdfCosString(ProjectTable.FormatPdfDate(value));
             }
         }
     }

@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.NetStandard
 
         #region Internal Properties
 
-        internal string BuildIcon
+        internal string Name
         {
 			get
 			{
@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.NetStandard
             }
 		}
         
-        internal string ClosePciture
+        internal string Value
         {
 			get
 			{
@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.NetStandard
             }
 		}
         
-        internal string[] DeleteDrive
+        internal string[] Values
         {
 			get
 			{
@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.NetStandard
             }
 		}
         
-        internal long GenerateLine
+        internal long FieldFlags
         {
 			get
 			{
@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.NetStandard
             }
 		}
         
-        internal long ReplaceRegistry
+        internal long SetFieldFlags
         {
 			get
 			{
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.NetStandard
             }
 		}
         
-        internal long NavigateImage
+        internal long ClearFieldFlags
         {
 			get
 			{
@@ -272,26 +272,26 @@ namespace Mivoza.Pdf.NetStandard
                 else
                 {
                     EmulatorSet formData = new EmulatorSet();
-                    formData.BuildIcon = fieldName;
+                    formData.Name = fieldName;
 
                     PdfCosArray valuesArray = field[PdfNames.V] as PdfCosArray;
                     if (valuesArray != null)
                     {
-                        formData.DeleteDrive = new string[valuesArray.Length];
+                        formData.Values = new string[valuesArray.Length];
 
                         for (int j = 0; j < valuesArray.Length; j++)
                         {
-                            formData.DeleteDrive[j] = valuesArray[j].ToString();
+                            formData.Values[j] = valuesArray[j].ToString();
                         }
                     }
                     else
                     {
-                        formData.ClosePciture = field.GetKeyValueAsString(PdfNames.V, "");
+                        formData.Value = field.GetKeyValueAsString(PdfNames.V, "");
                     }
 
-                    formData.GenerateLine = (long)field.ParseDecimal("/Ff", Int64.MaxValue);
-                    formData.ReplaceRegistry = (long)field.ParseDecimal("/SetFf", Int64.MaxValue);
-                    formData.NavigateImage = (long)field.ParseDecimal("/ClrFf", Int64.MaxValue);
+                    formData.FieldFlags = (long)field.ParseDecimal("/Ff", Int64.MaxValue);
+                    formData.SetFieldFlags = (long)field.ParseDecimal("/SetFf", Int64.MaxValue);
+                    formData.ClearFieldFlags = (long)field.ParseDecimal("/ClrFf", Int64.MaxValue);
                     formData.AnnotationFlags = (long)field.ParseDecimal("/F", Int64.MaxValue);
                     formData.SetAnnotationFlags = (long)field.ParseDecimal("/SetF", Int64.MaxValue);
                     formData.ClearAnnotationFlags = (long)field.ParseDecimal("/ClrF", Int64.MaxValue);

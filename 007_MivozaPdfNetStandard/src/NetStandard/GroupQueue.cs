@@ -22,27 +22,27 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Gets whether the file has an Adobe APP14 marker (Adobe CMYK JPEGs store inverted values).
         /// </summary>
-        internal bool HideReference { get; private set; }
+        internal bool HasAdobeMarker { get; private set; }
 
         /// <summary>
         /// Gets the number of colour components.
         /// </summary>
-        internal int JoinTreeNode { get; private set; }
+        internal int ComponentCount { get; private set; }
 
         /// <summary>
         /// Gets the image width.
         /// </summary>
-        internal int SelectPath { get; private set; }
+        internal int Width { get; private set; }
 
         /// <summary>
         /// Gets the image height.
         /// </summary>
-        internal int TestQueue { get; private set; }
+        internal int Height { get; private set; }
 
         /// <summary>
         /// Gets the EXIF orientation (1-8), 0 when the file has none.
         /// </summary>
-        internal int RebuildToolbar { get; private set; }
+        internal int ExifOrientation { get; private set; }
 
         /// <summary>
         /// Gets the bits per sample of the frame.
@@ -83,19 +83,19 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     // SOFn: precision, height, width, components
                     this.BitsPerSample = segment[0];
-                    this.TestQueue = (segment[1] << 8) | segment[2];
-                    this.SelectPath = (segment[3] << 8) | segment[4];
-                    this.JoinTreeNode = segment[5];
+                    this.Height = (segment[1] << 8) | segment[2];
+                    this.Width = (segment[3] << 8) | segment[4];
+                    this.ComponentCount = segment[5];
                     return;
                 }
 
                 if (marker == 0xEE && length >= 5 && segment[0] == 'A' && segment[1] == 'd' && segment[2] == 'o' && segment[3] == 'b' && segment[4] == 'e')
                 {
-                    this.HideReference = true;
+                    this.HasAdobeMarker = true;
                 }
                 else if (marker == 0xE1 && length >= 6 && segment[0] == 'E' && segment[1] == 'x' && segment[2] == 'i' && segment[3] == 'f' && segment[4] == 0 && segment[5] == 0)
                 {
-                    this.RebuildToolbar = ReadExifOrientation(segment, 6);
+                    this.ExifOrientation = ReadExifOrientation(segment, 6);
                 }
             }
         }
@@ -118,10 +118,10 @@ namespace Mivoza.Pdf.NetStandard
             JpegDecoder decoder = new JpegDecoder();
             decoder.Read(this.stream);
             byte[] samples = decoder.GetSamples();
-            this.SelectPath = decoder.Width;
-            this.TestQueue = decoder.Height;
-            this.JoinTreeNode = decoder.ComponentCount;
-            this.HideReference = decoder.HasAdobeMarker;
+            this.Width = decoder.Width;
+            this.Height = decoder.Height;
+            this.ComponentCount = decoder.ComponentCount;
+            this.HasAdobeMarker = decoder.HasAdobeMarker;
 
             PdfArgbStream argbStream = output as PdfArgbStream;
             if (!argb || argbStream == null)
@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.NetStandard
                 else
                 {
                     int c = samples[i * 4], m = samples[i * 4 + 1], y = samples[i * 4 + 2], k = samples[i * 4 + 3];
-                    if (this.invertCmyk && this.HideReference)
+                    if (this.invertCmyk && this.HasAdobeMarker)
                     {
                         c = 255 - c;
                         m = 255 - m;

@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.NetStandard
             prevOp = PdfContentStreamOperatorType.Stroke;
         }
 
-        internal List<PdfTextFragment> GenerateDatabase
+        internal List<PdfTextFragment> Fragments
 		{
             get { return fragments; }
 		}
@@ -142,9 +142,9 @@ namespace Mivoza.Pdf.NetStandard
                         }
                         xObject[PdfNames.Parent] = null;
                         g.Resources = resources;
-                        for (int i = 0; i < fp.GenerateDatabase.Count; i++)
+                        for (int i = 0; i < fp.Fragments.Count; i++)
                         {
-                            fragments.Add(fp.GenerateDatabase[i]);
+                            fragments.Add(fp.Fragments[i]);
                         }
                     }
                 }
@@ -210,7 +210,7 @@ namespace Mivoza.Pdf.NetStandard
                             PdfCosString pdfObject = pdfArray[i] as PdfCosString;
                             if (pdfObject != null)
                             {
-                                List<PdfTextGlyph> newGlyphs = ep.EditStore(pdfObject.BinaryValue);
+                                List<PdfTextGlyph> newGlyphs = ep.DecodeGlyphs(pdfObject.BinaryValue);
                                 for (int k = 0; k < newGlyphs.Count; k++)
                                 {
                                     newGlyphs[k].GlyphCorners[0].X = tdX;
@@ -266,7 +266,7 @@ namespace Mivoza.Pdf.NetStandard
             {
                 if (g.FontDecoders.ContainsKey(gs.FontDictionary))
                 {
-                    List<PdfTextGlyph> glyphs = g.FontDecoders[gs.FontDictionary].EditStore(binaryString);
+                    List<PdfTextGlyph> glyphs = g.FontDecoders[gs.FontDictionary].DecodeGlyphs(binaryString);
 
                     PdfMatrix m = new PdfMatrix(gs.CTM);
                     m.Multiply(gs.Tm);

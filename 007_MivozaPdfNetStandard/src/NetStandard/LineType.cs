@@ -267,7 +267,7 @@ namespace Mivoza.Pdf.NetStandard
                     }
                     else
                     {
-                        if (!StubType.EditStore(value))
+                        if (!StubType.IsWhiteSpace(value))
                         {
                             break;
                         }
@@ -345,7 +345,7 @@ namespace Mivoza.Pdf.NetStandard
                 }
                 else
                 {
-                    if (!StubType.EditStore(value))
+                    if (!StubType.IsWhiteSpace(value))
                     {
                         break;
                     }

@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.NetStandard {
         /// <summary>
         /// Font families names.
         /// </summary>
-        internal static string[] propStoreID = new string[] {
+        internal static string[] fontNames = new string[] {
                     @"/HeiseiKakuGo-W5",
                     @"/HeiseiKakuGo-W5,Bold",
                     @"/HeiseiKakuGo-W5,Italic",
@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.NetStandard {
         /// <summary>
         /// Font collections.
         /// </summary>
-        internal static string[][] keywordsList = new string[][] {
+        internal static string[][] cidSystemInfos = new string[][] {
                     new string[] { @"Adobe", @"Japan1", @"2", @"" }, // japan/original
                     new string[] { @"Adobe", @"Japan1", @"2", @"" }, // japan
                     new string[] { @"Adobe", @"Japan1", @"5", @"" }, // japan
@@ -133,7 +133,7 @@ namespace Mivoza.Pdf.NetStandard {
         /// <summary>
         /// Gets char sizes.
         /// </summary>
-        internal static double[][] propStoreInitialized = new double[][] {
+        internal static double[][] fontMetrics = new double[][] {
                 // Font1
                         new double[] { 
                           0, // ItalicAngle

@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.NetStandard
             this.copyBuffer = new byte[1 << 14];
         }
 
-        internal PdfBlockStream FreeView
+        internal PdfBlockStream OutputStream
         {
             get
             {
@@ -69,12 +69,12 @@ namespace Mivoza.Pdf.NetStandard
                     if (subtype == "/Image")
                     {
                         this.RedactImage(this.graphicsState.Peek() as PdfGraphicsState, this.context as DialogScope, xObject);
-                        PluginSite.BatchBuildAction(this.outputStream, ninst.Value + " Do\n");
+                        PluginSite.WriteString(this.outputStream, ninst.Value + " Do\n");
                     }
                     else if (subtype == "/Form")
                     {
                         this.RedactForm(this.graphicsState.Peek() as PdfGraphicsState, this.context as DialogScope, xObject as PdfCosStream);
-                        PluginSite.BatchBuildAction(this.outputStream, ninst.Value + " Do\n");
+                        PluginSite.WriteString(this.outputStream, ninst.Value + " Do\n");
                     }
                 }
             }
@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.NetStandard
             {
                 if (op != PdfContentStreamOperatorType.ShowText)
                 {
-                    PluginSite.BatchBuildAction(this.outputStream, "\n");
+                    PluginSite.WriteString(this.outputStream, "\n");
 
                     if (op == PdfContentStreamOperatorType.ShowText4)
                     {
@@ -113,12 +113,12 @@ namespace Mivoza.Pdf.NetStandard
                         ActionSet.ClearImage(this.outputStream, graphicsState.CharacterSpacing);
                     }
 
-                    PluginSite.BatchBuildAction(this.outputStream, "T*\n");
+                    PluginSite.WriteString(this.outputStream, "T*\n");
                 }
 
                 ControlResolver enumerator = new ControlResolver(0, this.outputStream, new WindowSerializer(), false);
                 cosArray.Save(enumerator, 0);
-                PluginSite.BatchBuildAction(this.outputStream, "TJ\n");
+                PluginSite.WriteString(this.outputStream, "TJ\n");
             }
             else
             {
@@ -141,7 +141,7 @@ namespace Mivoza.Pdf.NetStandard
 
         private void RedactTextArray(PdfGraphicsState graphicsState, ViewOptions options, PdfCosArray strings)
         {
-            PluginSite.BatchBuildAction(this.outputStream, "\n");
+            PluginSite.WriteString(this.outputStream, "\n");
 
             PdfCosArray newArray = new PdfCosArray();
 
@@ -184,7 +184,7 @@ namespace Mivoza.Pdf.NetStandard
 
             ControlResolver enumerator = new ControlResolver(0, this.outputStream, new WindowSerializer(), false);
             newArray.Save(enumerator, 0);
-            PluginSite.BatchBuildAction(this.outputStream, "TJ\n");
+            PluginSite.WriteString(this.outputStream, "TJ\n");
         }    
 
         private PdfCosArray RedactTextString(Mivoza.Pdf.Graphics.PdfGraphicsState graphicsState, ViewOptions options, PdfCosString text, double prev)
@@ -197,7 +197,7 @@ namespace Mivoza.Pdf.NetStandard
 
             if (options.FontDecoders.ContainsKey(graphicsState.FontDictionary))
             {
-                List<PdfTextGlyph> glyphs = options.FontDecoders[graphicsState.FontDictionary].EditStore(inputText);
+                List<PdfTextGlyph> glyphs = options.FontDecoders[graphicsState.FontDictionary].DecodeGlyphs(inputText);
 
                 for (int i = 0; i < glyphs.Count; i++)
                 {
@@ -226,11 +226,11 @@ namespace Mivoza.Pdf.NetStandard
 
                     for (int i = 0; i < glyphs.Count; i++)
                     {
-                        for (int j = 0; j < dialogScope.SplitNetwork.Count; j++)
+                        for (int j = 0; j < dialogScope.Rectangles.Count; j++)
                         {
-                            if ((dialogScope.BuildIcon[j] & PdfContentRedactType.Text) != 0)
+                            if ((dialogScope.RedactTypes[j] & PdfContentRedactType.Text) != 0)
                             {
-                                if (ActionSet.BatchBuildAction(dialogScope.SplitNetwork[j], glyphs[i].GlyphCorners))
+                                if (ActionSet.BatchBuildAction(dialogScope.Rectangles[j], glyphs[i].GlyphCorners))
                                 {
                                     if (detailsSection.Count == 0)
                                     {
@@ -356,11 +356,11 @@ namespace Mivoza.Pdf.NetStandard
 
             PdfVisualImage image1 = null;
 
-            for (int i = 0; i < dialogScope.SplitNetwork.Count; i++)
+            for (int i = 0; i < dialogScope.Rectangles.Count; i++)
             {
-                if ((dialogScope.BuildIcon[i] & PdfContentRedactType.Image) != 0)
+                if ((dialogScope.RedactTypes[i] & PdfContentRedactType.Image) != 0)
                 {
-                    PdfPoint[] points1 = dialogScope.SplitNetwork[i].ExtractAddin(points);
+                    PdfPoint[] points1 = dialogScope.Rectangles[i].ExtractAddin(points);
 
                     if (points1 != null && points1.Length != 0)
                     {   
@@ -676,22 +676,22 @@ namespace Mivoza.Pdf.NetStandard
             OutlineTable contentGenerator = new OutlineTable(graphicsState);
             DialogScope formScope = new DialogScope(form);
 
-            formScope.SplitNetwork.AddRange(dialogScope.SplitNetwork);
-            formScope.BuildIcon.AddRange(dialogScope.BuildIcon);
+            formScope.Rectangles.AddRange(dialogScope.Rectangles);
+            formScope.RedactTypes.AddRange(dialogScope.RedactTypes);
 
             contentGenerator.Context = formScope;
 
-            contentGenerator.FreeView = new PdfBlockStream();
+            contentGenerator.OutputStream = new PdfBlockStream();
             contentGenerator.activeForms = this.activeForms;
 
             contentGenerator.ParseContent(form.DecodedStream, true, true);
             this.activeForms.Remove(form);
 
-            contentGenerator.FreeView.Position = 0;
+            contentGenerator.OutputStream.Position = 0;
 
             form[PdfNames.Filter] = PdfNames.FlateDecode;
             form[PdfNames.DecodeParms] = null;
-            form.InternalStream = LineType.FlateEncode(contentGenerator.FreeView);
+            form.InternalStream = LineType.FlateEncode(contentGenerator.OutputStream);
         }
     }
 }

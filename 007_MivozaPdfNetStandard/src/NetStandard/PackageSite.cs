@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.NetStandard
             double x1 = x - tx;
             double y1 = y + ty;
 
-            ActionSet.UncheckDeployment(x, y, x1, y1, rotation, out x, out y);
+            ActionSet.RotatePoint(x, y, x1, y1, rotation, out x, out y);
         }
 
         internal static List<string> SplitLines(string text, PdfFont font, PdfStringLayoutOptions layout)

@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <param name="objectNumber">Object number of Cos object.</param>
         internal override void Save(ControlResolver saveContext, long objectNumber)
         {
-            PluginSite.BatchBuildAction(saveContext.OutputStream, "null");
+            PluginSite.WriteString(saveContext.OutputStream, "null");
         }
     }
 }

@@ -604,9 +604,9 @@ namespace Mivoza.Pdf.NetStandard
 				decoder.ExtractPlugin(graphicsState);
 				decoder.HandleOperator(op, doubleOperands, objectOperands);
 
-				for (int i = 0; i < decoder.GenerateDatabase.Count; i++)
+				for (int i = 0; i < decoder.Fragments.Count; i++)
 				{
-					PdfTextVisualObject visualObject = new PdfTextVisualObject(decoder.GenerateDatabase[i]);
+					PdfTextVisualObject visualObject = new PdfTextVisualObject(decoder.Fragments[i]);
 					visualObject.RenderingMode = graphicsState.TextRenderingMode;
 					visualObject.CTM = new PdfMatrix(graphicsState.CTM);
 					visualObject.TextMatrix = new PdfMatrix(graphicsState.Tm);
@@ -629,7 +629,7 @@ namespace Mivoza.Pdf.NetStandard
 					visualObjects.Add(visualObject);
 				}
 
-				decoder.GenerateDatabase.Clear();
+				decoder.Fragments.Clear();
 			}
 		}
 		#endregion public methods

@@ -43,11 +43,11 @@ namespace Mivoza.Pdf.NetStandard
 
             //signed attributes are encoded as a set for signing
             ActionQueue signedAttributesSet = new ActionQueue();
-            for (int i = 0; i < signedAttributes.ClosePciture.Count; i++)
+            for (int i = 0; i < signedAttributes.Children.Count; i++)
             {
-                signedAttributesSet.ClosePciture.Add(signedAttributes.ClosePciture[i]);
+                signedAttributesSet.Children.Add(signedAttributes.Children[i]);
             }
-            byte[] data = signedAttributesSet.SplitNetwork();
+            byte[] data = signedAttributesSet.GetEncoded();
 
 
             if (pKCS7DigitalSignature.OnComputeSignature == null)
@@ -55,11 +55,11 @@ namespace Mivoza.Pdf.NetStandard
 
 
 
-                using (HashAlgorithm signatureHashAlgorithm = RegisterTreeNode(_digestAlgorithm))
+                using (HashAlgorithm signatureHashAlgorithm = CreateHashAlgorithm(_digestAlgorithm))
                 {
 
                     byte[] dataDigest = signatureHashAlgorithm.ComputeHash(data);
-                    String digestOID = GenerateLine(_digestAlgorithm);
+                    String digestOID = GetDigestAlgorithmOid(_digestAlgorithm);
 
 
                     AsymmetricAlgorithm privateKey = _certificate.PrivateKey;
@@ -181,33 +181,33 @@ namespace Mivoza.Pdf.NetStandard
             EmulatorScope root = new EmulatorScope();
 
 
-            root.ClosePciture.Add(new ConnectionEditor("1.2.840.113549.1.7.2"));//signedData
+            root.Children.Add(new ConnectionEditor("1.2.840.113549.1.7.2"));//signedData
 
             WindowContext __column1 = new WindowContext(0);
-            root.ClosePciture.Add(__column1);
+            root.Children.Add(__column1);
 
 
             EmulatorScope rowHolder = new EmulatorScope();
-            __column1.ClosePciture.Add(rowHolder );
+            __column1.Children.Add(rowHolder );
 
-            rowHolder.ClosePciture.Add(new PageStream(1)); //version
+            rowHolder.Children.Add(new PageStream(1)); //version
 
 
             //digestAlgorithms
-            rowHolder.ClosePciture.Add(CreateDigestAlgorithms());
+            rowHolder.Children.Add(CreateDigestAlgorithms());
 
 
             //encapContentInfo
             EmulatorScope rowHolderCerts = new EmulatorScope();
 
-            rowHolderCerts.ClosePciture.Add(new ConnectionEditor("1.2.840.113549.1.7.1")); //data
-            rowHolder.ClosePciture.Add(rowHolderCerts);
+            rowHolderCerts.Children.Add(new ConnectionEditor("1.2.840.113549.1.7.1")); //data
+            rowHolder.Children.Add(rowHolderCerts);
 
             //certificates
             WindowContext thecerts = new WindowContext(0);
 
 
-            rowHolder.ClosePciture.Add(thecerts);
+            rowHolder.Children.Add(thecerts);
 
             switch (includeOption)
             {
@@ -219,22 +219,22 @@ namespace Mivoza.Pdf.NetStandard
 
                         for (int i = 0; i < chain.ChainElements.Count; i++)
                         {
-                            thecerts.ClosePciture.Add(new ActivatorStream(chain.ChainElements[i].Certificate.RawData));
+                            thecerts.Children.Add(new ActivatorStream(chain.ChainElements[i].Certificate.RawData));
                         }
 
                         //the root is the last element of the chain
                         if (includeOption == PdfX509CertificateIncludeOption.ExcludeRoot)
                         {
-                            if (thecerts.ClosePciture.Count > 1)
+                            if (thecerts.Children.Count > 1)
                             {
-                                thecerts.ClosePciture.RemoveAt(thecerts.ClosePciture.Count - 1);
+                                thecerts.Children.RemoveAt(thecerts.Children.Count - 1);
                             }
                         }
                     }
                     break;
                 case PdfX509CertificateIncludeOption.EndCertOnly:
                     {
-                        thecerts.ClosePciture.Add(new ActivatorStream(_certificate.RawData));
+                        thecerts.Children.Add(new ActivatorStream(_certificate.RawData));
                     }
                     break;
                 default:
@@ -247,12 +247,12 @@ namespace Mivoza.Pdf.NetStandard
 
             //signerInfos
             ActionQueue __keeper = new ActionQueue();
-            rowHolder.ClosePciture.Add(__keeper);
+            rowHolder.Children.Add(__keeper);
 
-            __keeper.ClosePciture.Add(CreateSignerInfo());
+            __keeper.Children.Add(CreateSignerInfo());
 
 
-            return root.SplitNetwork();
+            return root.GetEncoded();
 
         }
         private ActionQueue CreateDigestAlgorithms()
@@ -264,20 +264,20 @@ namespace Mivoza.Pdf.NetStandard
 
 
             //AlgorithmIdentifier = (oid)
-            String digestOID = GenerateLine(_digestAlgorithm);
+            String digestOID = GetDigestAlgorithmOid(_digestAlgorithm);
 
 
-            rowHolderSignerFragment1.ClosePciture.Add(new ConnectionEditor(digestOID));
+            rowHolderSignerFragment1.Children.Add(new ConnectionEditor(digestOID));
 
             //parameters = null
-            rowHolderSignerFragment1.ClosePciture.Add(new ActivityDesigner());
+            rowHolderSignerFragment1.Children.Add(new ActivityDesigner());
 
-            __keeper.ClosePciture.Add(rowHolderSignerFragment1);
+            __keeper.Children.Add(rowHolderSignerFragment1);
             return __keeper;
         }
 
 
-        internal static String GenerateLine(PdfDigitalSignatureDigestAlgorithm digestAlgorithm)
+        internal static String GetDigestAlgorithmOid(PdfDigitalSignatureDigestAlgorithm digestAlgorithm)
         {
             String result = "";
 
@@ -314,13 +314,13 @@ namespace Mivoza.Pdf.NetStandard
             //sid = IssuerAndSerialNumber
             EmulatorScope fragmentTwoHolder2vAndN = new EmulatorScope();
 
-            fragmentTwoHolder.ClosePciture.Add(new PageStream(1)); //version
+            fragmentTwoHolder.Children.Add(new PageStream(1)); //version
 
-            fragmentTwoHolder.ClosePciture.Add(fragmentTwoHolder2vAndN);
+            fragmentTwoHolder.Children.Add(fragmentTwoHolder2vAndN);
 
 
-            fragmentTwoHolder2vAndN.ClosePciture.Add(new ActivatorStream(_certificate.IssuerName.RawData));
-            fragmentTwoHolder2vAndN.ClosePciture.Add(new PageStream(_certificate.SerialNumber));
+            fragmentTwoHolder2vAndN.Children.Add(new ActivatorStream(_certificate.IssuerName.RawData));
+            fragmentTwoHolder2vAndN.Children.Add(new PageStream(_certificate.SerialNumber));
 
 
 
@@ -328,30 +328,30 @@ namespace Mivoza.Pdf.NetStandard
 
             ActionQueue handler2 = CreateDigestAlgorithms();
 
-            fragmentTwoHolder.ClosePciture.Add(handler2.ClosePciture[0]);
+            fragmentTwoHolder.Children.Add(handler2.Children[0]);
 
 
             //signedAttrs
-            fragmentTwoHolder.ClosePciture.Add(CreateSignedAttributes(_results, _CRLs, _OCSPs, _signature));
+            fragmentTwoHolder.Children.Add(CreateSignedAttributes(_results, _CRLs, _OCSPs, _signature));
 
 
             //signatureAlgorithm = (oid)
 
             EmulatorScope fragmentTwoHolder4 = new EmulatorScope();
-            fragmentTwoHolder4.ClosePciture.Add(new ConnectionEditor(_certificate.PublicKey.Oid.Value));
-            fragmentTwoHolder4.ClosePciture.Add(new ActivityDesigner());
-            fragmentTwoHolder.ClosePciture.Add(fragmentTwoHolder4);
+            fragmentTwoHolder4.Children.Add(new ConnectionEditor(_certificate.PublicKey.Oid.Value));
+            fragmentTwoHolder4.Children.Add(new ActivityDesigner());
+            fragmentTwoHolder.Children.Add(fragmentTwoHolder4);
 
 
 
 
             //signature = (STRING)
-            fragmentTwoHolder.ClosePciture.Add(new PackageLoader(_signedDigest));
+            fragmentTwoHolder.Children.Add(new PackageLoader(_signedDigest));
 
 
             if (_timeStamp != null)
             {
-                fragmentTwoHolder.ClosePciture.Add(CreateUnsignedAttributes());
+                fragmentTwoHolder.Children.Add(CreateUnsignedAttributes());
             }
 
 
@@ -365,19 +365,19 @@ namespace Mivoza.Pdf.NetStandard
         {
             WindowContext fragmentThree = new WindowContext(0);
 
-            fragmentThree.ClosePciture.Add(CreateContentTypeAttribute());
-            fragmentThree.ClosePciture.Add(CreateMessageDigestAttribute(digest));
-            fragmentThree.ClosePciture.Add(RebuildGroup(_certificate, _digestAlgorithm));
+            fragmentThree.Children.Add(CreateContentTypeAttribute());
+            fragmentThree.Children.Add(CreateMessageDigestAttribute(digest));
+            fragmentThree.Children.Add(RebuildGroup(_certificate, _digestAlgorithm));
 
             if (signature != null)
             {
-                fragmentThree.ClosePciture.Add(CreateSignaturePolicyAttribute(signature));
+                fragmentThree.Children.Add(CreateSignaturePolicyAttribute(signature));
 
             }
 
             if (CRLs.Count > 0 || OCSPs.Count > 0)
             {
-                fragmentThree.ClosePciture.Add(LoadEmulator(CRLs, OCSPs));
+                fragmentThree.Children.Add(LoadEmulator(CRLs, OCSPs));
             }
 
 
@@ -391,15 +391,15 @@ namespace Mivoza.Pdf.NetStandard
 
             EmulatorScope theReturn = new EmulatorScope();
 
-            theReturn.ClosePciture.Add(new ConnectionEditor("1.2.840.113549.1.9.3"));
+            theReturn.Children.Add(new ConnectionEditor("1.2.840.113549.1.9.3"));
 
             ActionQueue fragmentThreeAttributesetSub = new ActionQueue();
 
 
 
-            fragmentThreeAttributesetSub.ClosePciture.Add(new ConnectionEditor("1.2.840.113549.1.7.1"));
+            fragmentThreeAttributesetSub.Children.Add(new ConnectionEditor("1.2.840.113549.1.7.1"));
 
-            theReturn.ClosePciture.Add(fragmentThreeAttributesetSub);
+            theReturn.Children.Add(fragmentThreeAttributesetSub);
             return theReturn;
 
         }
@@ -408,13 +408,13 @@ namespace Mivoza.Pdf.NetStandard
         {
             EmulatorScope theReturn = new EmulatorScope();
 
-            theReturn.ClosePciture.Add(new ConnectionEditor("1.2.840.113549.1.9.4"));
+            theReturn.Children.Add(new ConnectionEditor("1.2.840.113549.1.9.4"));
 
             ActionQueue fragmentThreeAttributesetSub = new ActionQueue();
 
-            fragmentThreeAttributesetSub.ClosePciture.Add(new PackageLoader(Data));
+            fragmentThreeAttributesetSub.Children.Add(new PackageLoader(Data));
 
-            theReturn.ClosePciture.Add(fragmentThreeAttributesetSub);
+            theReturn.Children.Add(fragmentThreeAttributesetSub);
             return theReturn;
 
         }
@@ -422,7 +422,7 @@ namespace Mivoza.Pdf.NetStandard
         internal EmulatorScope RebuildGroup(X509Certificate2 certificate, PdfDigitalSignatureDigestAlgorithm digestAlgorithm)
         {
             byte[] hashed = null;
-            using (HashAlgorithm HashAlgorithmUsed = RegisterTreeNode(digestAlgorithm))
+            using (HashAlgorithm HashAlgorithmUsed = CreateHashAlgorithm(digestAlgorithm))
             {
                 hashed = HashAlgorithmUsed.ComputeHash(certificate.RawData);
 
@@ -431,32 +431,32 @@ namespace Mivoza.Pdf.NetStandard
 
             EmulatorScope theReturn = new EmulatorScope();
 
-            theReturn.ClosePciture.Add(new ConnectionEditor("1.2.840.113549.1.9.16.2.47"));
+            theReturn.Children.Add(new ConnectionEditor("1.2.840.113549.1.9.16.2.47"));
 
             ActionQueue attributeValues = new ActionQueue();
 
-            theReturn.ClosePciture.Add(attributeValues);
+            theReturn.Children.Add(attributeValues);
 
             EmulatorScope signingCertificate = new EmulatorScope();
 
-            attributeValues.ClosePciture.Add(signingCertificate);
+            attributeValues.Children.Add(signingCertificate);
 
             EmulatorScope certificates = new EmulatorScope();
 
-            signingCertificate.ClosePciture.Add(certificates);
+            signingCertificate.Children.Add(certificates);
 
             EmulatorScope hashColumn = new EmulatorScope();
 
-            certificates.ClosePciture.Add(hashColumn);
+            certificates.Children.Add(hashColumn);
 
             EmulatorScope hashOid = new EmulatorScope();
 
-            hashOid.ClosePciture.Add(new ConnectionEditor(GenerateLine(digestAlgorithm)));
+            hashOid.Children.Add(new ConnectionEditor(GetDigestAlgorithmOid(digestAlgorithm)));
 
-            hashColumn.ClosePciture.Add(hashOid);
+            hashColumn.Children.Add(hashOid);
 
 
-            hashColumn.ClosePciture.Add(new PackageLoader(hashed));
+            hashColumn.Children.Add(new PackageLoader(hashed));
 
 
             return theReturn;
@@ -466,15 +466,15 @@ namespace Mivoza.Pdf.NetStandard
         {
             EmulatorScope theReturn = new EmulatorScope();
 
-            theReturn.ClosePciture.Add(new ConnectionEditor("1.2.840.113549.1.9.16.2.15"));
+            theReturn.Children.Add(new ConnectionEditor("1.2.840.113549.1.9.16.2.15"));
 
             ActionQueue fragmentThreeAttributesetSub = new ActionQueue();
 
 
 
-            fragmentThreeAttributesetSub.ClosePciture.Add(new ActivatorStream(Data));
+            fragmentThreeAttributesetSub.Children.Add(new ActivatorStream(Data));
 
-            theReturn.ClosePciture.Add(fragmentThreeAttributesetSub);
+            theReturn.Children.Add(fragmentThreeAttributesetSub);
             return theReturn;
 
         }
@@ -483,28 +483,28 @@ namespace Mivoza.Pdf.NetStandard
         {
 
             EmulatorScope theReturn = new EmulatorScope();
-            theReturn.ClosePciture.Add(new ConnectionEditor("1.2.840.113583.1.1.8"));
+            theReturn.Children.Add(new ConnectionEditor("1.2.840.113583.1.1.8"));
 
             ActionQueue fragmentThreeAttributesetSub = new ActionQueue();
 
-            theReturn.ClosePciture.Add(fragmentThreeAttributesetSub);
+            theReturn.Children.Add(fragmentThreeAttributesetSub);
 
             EmulatorScope __status = new EmulatorScope();
 
-            fragmentThreeAttributesetSub.ClosePciture.Add(__status);
+            fragmentThreeAttributesetSub.Children.Add(__status);
 
             if (CRLs.Count > 0)
             {
                 WindowContext crlsColumn = new WindowContext(0);
-                __status.ClosePciture.Add(crlsColumn);
+                __status.Children.Add(crlsColumn);
 
                 EmulatorScope crlHolder = new EmulatorScope();
 
-                crlsColumn.ClosePciture.Add(crlHolder);
+                crlsColumn.Children.Add(crlHolder);
 
                 for (int i = 0; i < CRLs.Count; i++)
                 {
-                    crlHolder.ClosePciture.Add(new ActivatorStream(CRLs[i]));
+                    crlHolder.Children.Add(new ActivatorStream(CRLs[i]));
 
                 }
 
@@ -513,15 +513,15 @@ namespace Mivoza.Pdf.NetStandard
             if (OCSPs.Count > 0)
             {
                 WindowContext OCSPsColumn = new WindowContext(1);
-                __status.ClosePciture.Add(OCSPsColumn);
+                __status.Children.Add(OCSPsColumn);
 
                 EmulatorScope oscpHolder = new EmulatorScope();
 
-                OCSPsColumn.ClosePciture.Add(oscpHolder);
+                OCSPsColumn.Children.Add(oscpHolder);
 
                 for (int i = 0; i < OCSPs.Count; i++)
                 {
-                    oscpHolder.ClosePciture.Add(new ActivatorStream(OCSPs[i]));
+                    oscpHolder.Children.Add(new ActivatorStream(OCSPs[i]));
 
                 }
 
@@ -536,7 +536,7 @@ namespace Mivoza.Pdf.NetStandard
         {
             WindowContext fragmentFour = new WindowContext(1);
 
-            fragmentFour.ClosePciture.Add(CheckPartition(_timeStamp));
+            fragmentFour.Children.Add(CheckPartition(_timeStamp));
 
             return fragmentFour;
         }
@@ -545,13 +545,13 @@ namespace Mivoza.Pdf.NetStandard
         {
             EmulatorScope theReturn = new EmulatorScope();
 
-            theReturn.ClosePciture.Add(new ConnectionEditor("1.2.840.113549.1.9.16.2.14"));
+            theReturn.Children.Add(new ConnectionEditor("1.2.840.113549.1.9.16.2.14"));
 
             ActionQueue fragmentSigAttrSub = new ActionQueue();
 
-            fragmentSigAttrSub.ClosePciture.Add(new ActivatorStream(Data));
+            fragmentSigAttrSub.Children.Add(new ActivatorStream(Data));
 
-            theReturn.ClosePciture.Add(fragmentSigAttrSub);
+            theReturn.Children.Add(fragmentSigAttrSub);
             return theReturn;
 
         }
@@ -561,7 +561,7 @@ namespace Mivoza.Pdf.NetStandard
             Byte[] digestTemp = null;
 
 
-            using (HashAlgorithm digestAlgorithmUsed = RegisterTreeNode(digestAlgorithm))
+            using (HashAlgorithm digestAlgorithmUsed = CreateHashAlgorithm(digestAlgorithm))
             {
                 byte[] buffer = new byte[16384];
 
@@ -592,7 +592,7 @@ namespace Mivoza.Pdf.NetStandard
             return digestTemp;
         }
 
-        internal static HashAlgorithm RegisterTreeNode(PdfDigitalSignatureDigestAlgorithm digestAlgorithm)
+        internal static HashAlgorithm CreateHashAlgorithm(PdfDigitalSignatureDigestAlgorithm digestAlgorithm)
         {
             HashAlgorithm digestAlgorithmUsed = null;
             switch (digestAlgorithm)
@@ -621,7 +621,7 @@ namespace Mivoza.Pdf.NetStandard
             byte[] originalDigest = digest;
             if (shouldHashData)
             {
-                using (HashAlgorithm HashAlgorithmUsed = RegisterTreeNode(digestAlgorithm))
+                using (HashAlgorithm HashAlgorithmUsed = CreateHashAlgorithm(digestAlgorithm))
                 {
                     originalDigest = HashAlgorithmUsed.ComputeHash(digest);
 
@@ -632,19 +632,19 @@ namespace Mivoza.Pdf.NetStandard
 
 
             EmulatorScope fragmentMsgImprintContent2 = new EmulatorScope();
-            fragmentMsgImprintContent2.ClosePciture.Add(new ConnectionEditor(GenerateLine(digestAlgorithm)));
-            fragmentMsgImprintContent2.ClosePciture.Add(new ActivityDesigner());
+            fragmentMsgImprintContent2.Children.Add(new ConnectionEditor(GetDigestAlgorithmOid(digestAlgorithm)));
+            fragmentMsgImprintContent2.Children.Add(new ActivityDesigner());
 
             EmulatorScope fragmentMsgImprintContent1 = new EmulatorScope();
-            fragmentMsgImprintContent1.ClosePciture.Add(fragmentMsgImprintContent2);
-            fragmentMsgImprintContent1.ClosePciture.Add(new PackageLoader(originalDigest));
+            fragmentMsgImprintContent1.Children.Add(fragmentMsgImprintContent2);
+            fragmentMsgImprintContent1.Children.Add(new PackageLoader(originalDigest));
 
 
             EmulatorScope fragmentMsgImprintContent = new EmulatorScope();
 
-            fragmentMsgImprintContent.ClosePciture.Add(new PageStream(1)); //version
+            fragmentMsgImprintContent.Children.Add(new PageStream(1)); //version
 
-            fragmentMsgImprintContent.ClosePciture.Add(fragmentMsgImprintContent1);
+            fragmentMsgImprintContent.Children.Add(fragmentMsgImprintContent1);
 
 
             byte[] nonceBytes = new byte[4];
@@ -654,11 +654,11 @@ namespace Mivoza.Pdf.NetStandard
             }
             int nonce = BitConverter.ToInt32(nonceBytes, 0) & 0x7FFFFFFF;
 
-            fragmentMsgImprintContent.ClosePciture.Add(new PageStream(nonce));
+            fragmentMsgImprintContent.Children.Add(new PageStream(nonce));
 
-            fragmentMsgImprintContent.ClosePciture.Add(new ConnectionSet(true));
+            fragmentMsgImprintContent.Children.Add(new ConnectionSet(true));
 
-            return new PdfTimeStampEventData(originalDigest, fragmentMsgImprintContent.SplitNetwork());
+            return new PdfTimeStampEventData(originalDigest, fragmentMsgImprintContent.GetEncoded());
         }
 
         internal byte[] ClearDirectory(byte[] Data)
@@ -666,14 +666,14 @@ namespace Mivoza.Pdf.NetStandard
             byte[] timestampData = null;
             try
             {
-                List<ClientEditor> root = ReferenceToken.UncheckDeployment(Data, 2);
+                List<ClientEditor> root = ReferenceToken.ReadElements(Data, 2);
 
-                List<ClientEditor> signatureData = ReferenceToken.UncheckDeployment(root[0].JoinQueue[0].OrderQueue, 1);
-                if (signatureData[0].LoadWindow == 2)
+                List<ClientEditor> signatureData = ReferenceToken.ReadElements(root[0].Children[0].Content, 1);
+                if (signatureData[0].Tag == 2)
                 {
-                    if (signatureData[0].ReduceGroup[2] == 0)
+                    if (signatureData[0].Encoded[2] == 0)
                     {
-                        timestampData = root[0].JoinQueue[1].ReduceGroup;
+                        timestampData = root[0].Children[1].Encoded;
                     }
                 }
             }

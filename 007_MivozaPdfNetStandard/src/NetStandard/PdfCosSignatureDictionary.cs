@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.NetStandard
             PdfCosString contents = cosDsb[PdfNames.Contents] as PdfCosString;
             if (contents != null)
             {
-                string data = ProjectTable.EditStore(contents.BinaryValue);
+                string data = ProjectTable.ToHexString(contents.BinaryValue);
                 this[PdfNames.Contents] = new PdfCosRawString(data);
             }
 
@@ -117,28 +117,28 @@ namespace Mivoza.Pdf.NetStandard
             if (this.propDigSignature != null)
             {
                 byte[] dummy = new byte[this.propDigSignature.RegisterToolbar()]; // signature placeholder
-                string dummyStr = ProjectTable.EditStore(dummy);
+                string dummyStr = ProjectTable.ToHexString(dummy);
                 this[PdfNames.Contents] = new PdfCosRawString(dummyStr);
             }
 
             // save
             saveContext.XrefOffsets[this.SortControl] = saveContext.OutputStream.Position;
-            PluginSite.OrderQueue(saveContext.OutputStream, new long[] { this.SortControl });
-            PluginSite.BatchBuildAction(saveContext.OutputStream, "0 obj\n");
+            PluginSite.WriteIntegers(saveContext.OutputStream, new long[] { this.SortControl });
+            PluginSite.WriteString(saveContext.OutputStream, "0 obj\n");
 
-            PluginSite.BatchBuildAction(saveContext.OutputStream, "<<\n"); // start dictionary
+            PluginSite.WriteString(saveContext.OutputStream, "<<\n"); // start dictionary
             foreach (KeyValuePair<PdfCosName, PdfCosObject> pair in this.UncheckFunction)
             {
                 PdfCosDictionaryContainer dict = pair.Value as PdfCosDictionaryContainer;
                 if (dict != null)
                 {
-                    PluginSite.BatchBuildAction(saveContext.OutputStream, pair.Key.Value + " ");
-                    PluginSite.OrderQueue(saveContext.OutputStream, new long[] { dict.SortControl });
-                    PluginSite.BatchBuildAction(saveContext.OutputStream, "0 R\n");
+                    PluginSite.WriteString(saveContext.OutputStream, pair.Key.Value + " ");
+                    PluginSite.WriteIntegers(saveContext.OutputStream, new long[] { dict.SortControl });
+                    PluginSite.WriteString(saveContext.OutputStream, "0 R\n");
                 }
                 else
                 {
-                    PluginSite.BatchBuildAction(saveContext.OutputStream, pair.Key.Value + " ");
+                    PluginSite.WriteString(saveContext.OutputStream, pair.Key.Value + " ");
 
                     if (pair.Key.Equals(PdfNames.ByteRange))
                     {
@@ -159,9 +159,9 @@ namespace Mivoza.Pdf.NetStandard
                 }
             }
 
-            PluginSite.BatchBuildAction(saveContext.OutputStream, ">>"); // end dictionary
+            PluginSite.WriteString(saveContext.OutputStream, ">>"); // end dictionary
 
-            PluginSite.BatchBuildAction(saveContext.OutputStream, "\nendobj\r\n");
+            PluginSite.WriteString(saveContext.OutputStream, "\nendobj\r\n");
         }
     }
 }

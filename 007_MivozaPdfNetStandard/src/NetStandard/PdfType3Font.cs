@@ -428,15 +428,15 @@ namespace Mivoza.Pdf.Graphics
             graphics.ReduceGroup.InternalStream = new PdfBlockStream();
             if (coloredGlyph)
             {
-                PluginSite.ReduceGroup((Stream)graphics.ReduceGroup.InternalStream, new double[] { size.Width });
-                PluginSite.BatchBuildAction(graphics.ReduceGroup.InternalStream, " 0 d0\n");
+                PluginSite.WriteReals((Stream)graphics.ReduceGroup.InternalStream, new double[] { size.Width });
+                PluginSite.WriteString(graphics.ReduceGroup.InternalStream, " 0 d0\n");
             }
             else
             {
-                PluginSite.ReduceGroup((Stream)graphics.ReduceGroup.InternalStream, new double[] { size.Width, 0, bbox.LLX, bbox.LLY, bbox.URX, bbox.URY });
-                PluginSite.BatchBuildAction(graphics.ReduceGroup.InternalStream, " d1\n");
+                PluginSite.WriteReals((Stream)graphics.ReduceGroup.InternalStream, new double[] { size.Width, 0, bbox.LLX, bbox.LLY, bbox.URX, bbox.URY });
+                PluginSite.WriteString(graphics.ReduceGroup.InternalStream, " d1\n");
             }
-            ActionSet.GenerateLine(graphics.ReduceGroup.InternalStream, 0, 0, size.Width, size.Height, 0);
+            ActionSet.SetTopLeftOrigin(graphics.ReduceGroup.InternalStream, 0, 0, size.Width, size.Height, 0);
         }
 
         /// <summary>

@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Writes a string, one byte per character.
         /// </summary>
-        internal static void BatchBuildAction(Stream stream, string text)
+        internal static void WriteString(Stream stream, string text)
         {
             if (string.IsNullOrEmpty(text))
             {
@@ -32,11 +32,11 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Writes integers, each followed by a space.
         /// </summary>
-        internal static void OrderQueue(Stream stream, long[] values)
+        internal static void WriteIntegers(Stream stream, long[] values)
         {
             for (int i = 0; i < values.Length; i++)
             {
-                BatchBuildAction(stream, values[i].ToString(CultureInfo.InvariantCulture));
+                WriteString(stream, values[i].ToString(CultureInfo.InvariantCulture));
                 stream.WriteByte((byte)' ');
             }
         }
@@ -44,19 +44,19 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Writes real numbers, each followed by a space.
         /// </summary>
-        internal static void ReduceGroup(Stream stream, params double[] values)
+        internal static void WriteReals(Stream stream, params double[] values)
         {
-            ReduceGroup(stream, values, 0, values.Length);
+            WriteReals(stream, values, 0, values.Length);
         }
 
         /// <summary>
         /// Writes count real numbers of the array starting at start, each followed by a space.
         /// </summary>
-        internal static void ReduceGroup(Stream stream, double[] values, int start, int count)
+        internal static void WriteReals(Stream stream, double[] values, int start, int count)
         {
             for (int i = start; i < start + count; i++)
             {
-                BatchBuildAction(stream, FormatReal(values[i]));
+                WriteString(stream, FormatReal(values[i]));
                 stream.WriteByte((byte)' ');
             }
         }
@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.NetStandard
         /// 1 component is gray (G/g), 3 are RGB (RG/rg), 4 are CMYK (K/k).
         /// </summary>
         /// <param name="stroke">true for the stroking colour, false for the filling colour.</param>
-        internal static void EditStore(Stream stream, double[] components, int start, int count, bool stroke)
+        internal static void WriteDeviceColor(Stream stream, double[] components, int start, int count, bool stroke)
         {
             string op;
             switch (count)
@@ -84,8 +84,8 @@ namespace Mivoza.Pdf.NetStandard
                     throw new ArgumentException("A device colour has 1, 3 or 4 components.", "count");
             }
 
-            ReduceGroup(stream, components, start, count);
-            BatchBuildAction(stream, (stroke ? op : op.ToLowerInvariant()) + "\n");
+            WriteReals(stream, components, start, count);
+            WriteString(stream, (stroke ? op : op.ToLowerInvariant()) + "\n");
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.NetStandard
         /// </summary>
         internal static void UncheckDeployment(Stream stream, string version)
         {
-            BatchBuildAction(stream, "%PDF-" + version + "\n");
+            WriteString(stream, "%PDF-" + version + "\n");
             stream.Write(new byte[] { (byte)'%', 0xE2, 0xE3, 0xCF, 0xD3, (byte)'\n' }, 0, 6);
         }
 

@@ -55,8 +55,8 @@ namespace Mivoza.Pdf.NetStandard
 
         internal override void Save(ControlResolver saveContext, long objectNumber)
         {
-            PluginSite.OrderQueue(saveContext.OutputStream, new long[] { this.objectNumber, this.generationNumber });
-            PluginSite.BatchBuildAction(saveContext.OutputStream, "R");
+            PluginSite.WriteIntegers(saveContext.OutputStream, new long[] { this.objectNumber, this.generationNumber });
+            PluginSite.WriteString(saveContext.OutputStream, "R");
         }
 
         protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)

@@ -188,7 +188,7 @@ namespace Mivoza.Pdf.NetStandard
             do
             {
                 a = stream.ReadByte();
-            } while (StubType.EditStore(a));
+            } while (StubType.IsWhiteSpace(a));
 
             // step back over the first non-whitespace byte that was read
             if (a != -1)

@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.NetStandard
 {
     internal class ProjectTable
     {
-        internal static byte[] UncheckDeployment(string value)
+        internal static byte[] EncodeTextString(string value)
         {
             byte[] retBytes = null;
 
@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.NetStandard
             return retBytes;
         }
 
-        internal static string SortMenuItem(byte[] bytes, int sourceIndex, int count)
+        internal static string DecodeTextString(byte[] bytes, int sourceIndex, int count)
         {
             string str = "";
 
@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.NetStandard
             return str;
         }
 
-        internal static string EditStore(byte[] bytes)
+        internal static string ToHexString(byte[] bytes)
         {
             StringBuilder strBuilder = new StringBuilder();
 
@@ -83,7 +83,7 @@ namespace Mivoza.Pdf.NetStandard
             return strBuilder.ToString();
         }
 
-        internal static double BatchBuildAction(byte[] bytes, int offset, int length)
+        internal static double ParseNumber(byte[] bytes, int offset, int length)
         {
             double number = 0;
             double divider = 1;
@@ -157,7 +157,7 @@ namespace Mivoza.Pdf.NetStandard
             return str;            
         }
 
-        internal static string LoadWindow(DateTime value)
+        internal static string FormatPdfDate(DateTime value)
         {
             if (value == DateTime.MinValue)
             {
@@ -177,7 +177,7 @@ namespace Mivoza.Pdf.NetStandard
             return str;
         }
 
-        internal static DateTime ReduceGroup(string value)
+        internal static DateTime ParsePdfDate(string value)
         {
             DateTime result = DateTime.MinValue;
 

@@ -1159,7 +1159,7 @@ namespace Mivoza.Pdf.NetStandard
 			// position of "%PDF-"
 			byte[] pdfMarker = { (byte)'%', (byte)'P', (byte)'D', (byte)'F', (byte)'-' };
 
-			int markerPos = StubType.UncheckDeployment(this.m_buffer, 0, pdfMarker);
+			int markerPos = StubType.IndexOf(this.m_buffer, 0, pdfMarker);
 
 			if (markerPos >= 0)
 			{
@@ -1193,11 +1193,11 @@ namespace Mivoza.Pdf.NetStandard
 
 				for (int i = bytesRead - startXRef1.Length; i >= 0; i--)
 				{
-					if (StubType.SortMenuItem(file1KBbuffer, i, startXRef1, 0, startXRef1.Length))
+					if (StubType.BytesEqual(file1KBbuffer, i, startXRef1, 0, startXRef1.Length))
 					{
 						//  skip startxref over white space
 						i += 9;
-						for (; StubType.EditStore(file1KBbuffer[i]) && (i < bytesRead); i++)
+						for (; StubType.IsWhiteSpace(file1KBbuffer[i]) && (i < bytesRead); i++)
 						{
 						}
 
@@ -1207,7 +1207,7 @@ namespace Mivoza.Pdf.NetStandard
 						{
 						}
 
-						trailerPosition = (long)ProjectTable.BatchBuildAction(file1KBbuffer, readBufferPosition, (i - readBufferPosition));
+						trailerPosition = (long)ProjectTable.ParseNumber(file1KBbuffer, readBufferPosition, (i - readBufferPosition));
 						break;
 					}
 				}
@@ -1267,7 +1267,7 @@ namespace Mivoza.Pdf.NetStandard
 
 			// read first none white-space character
 			int firstByte = this.m_syntaxParser.ReadByte();
-			while (StubType.EditStore(firstByte))
+			while (StubType.IsWhiteSpace(firstByte))
 			{
 				firstByte = this.m_syntaxParser.ReadByte();
 			}
@@ -1295,7 +1295,7 @@ namespace Mivoza.Pdf.NetStandard
 			int bufferedBytes = this.m_syntaxParser.ReadLine(parsingBuffer);
 
 			// it should start with xref token, otherwise it is error
-			if (StubType.UncheckDeployment(parsingBuffer, 0, xrefToken) == -1)
+			if (StubType.IndexOf(parsingBuffer, 0, xrefToken) == -1)
 			{
 				return false;
 			}
@@ -1321,7 +1321,7 @@ namespace Mivoza.Pdf.NetStandard
 					return false;
 				}
 
-				int firstObjectNumber = (int)ProjectTable.BatchBuildAction(parsingBuffer, 0, bytesRead);
+				int firstObjectNumber = (int)ProjectTable.ParseNumber(parsingBuffer, 0, bytesRead);
 
 				// read number of objects in section
 				bytesRead = this.m_parser.Lexer.ReadToken(parsingBuffer, out result);
@@ -1331,7 +1331,7 @@ namespace Mivoza.Pdf.NetStandard
 					return false;
 				}
 
-				int numObjects = (int)ProjectTable.BatchBuildAction(parsingBuffer, 0, bytesRead);
+				int numObjects = (int)ProjectTable.ParseNumber(parsingBuffer, 0, bytesRead);
 
 				// increase objects table size if needed
 				this.EnsureObjectsTableSize(firstObjectNumber + numObjects);
@@ -1347,7 +1347,7 @@ namespace Mivoza.Pdf.NetStandard
 						return false;
 					}
 
-					long objOffset = (long)ProjectTable.BatchBuildAction(parsingBuffer, 0, bytesRead);
+					long objOffset = (long)ProjectTable.ParseNumber(parsingBuffer, 0, bytesRead);
 
 					// read generation number
 					bytesRead = this.m_parser.Lexer.ReadToken(parsingBuffer, out result);
@@ -1357,7 +1357,7 @@ namespace Mivoza.Pdf.NetStandard
 						return false;
 					}
 
-					int objGeneration = (int)ProjectTable.BatchBuildAction(parsingBuffer, 0, bytesRead);
+					int objGeneration = (int)ProjectTable.ParseNumber(parsingBuffer, 0, bytesRead);
 
 					// read type letter
 					bytesRead = this.m_parser.Lexer.ReadToken(parsingBuffer, out result);
@@ -1610,14 +1610,14 @@ namespace Mivoza.Pdf.NetStandard
 
 				if (res == DatabaseTree.propStoreID)
 				{
-					objNumbers[i] = (int)ProjectTable.BatchBuildAction(this.m_buffer, 0, num);
+					objNumbers[i] = (int)ProjectTable.ParseNumber(this.m_buffer, 0, num);
 				}
 
 				num = p.Lexer.ReadToken(this.m_buffer, out res);
 
 				if (res == DatabaseTree.propStoreID)
 				{
-					offsets[i] = (int)ProjectTable.BatchBuildAction(this.m_buffer, 0, num);
+					offsets[i] = (int)ProjectTable.ParseNumber(this.m_buffer, 0, num);
 				}
 			}
 
@@ -1926,7 +1926,7 @@ namespace Mivoza.Pdf.NetStandard
 			// position of "%PDF-"
 			byte[] pdfMarker = { (byte)'%', (byte)'P', (byte)'D', (byte)'F', (byte)'-' };
 
-			int markerPos = StubType.UncheckDeployment(this.m_buffer, 0, pdfMarker);
+			int markerPos = StubType.IndexOf(this.m_buffer, 0, pdfMarker);
 
 			// skip version.
 			if (markerPos >= 0)
@@ -1961,7 +1961,7 @@ namespace Mivoza.Pdf.NetStandard
 					objOffset = lastNumberPosition;
 					objNumber = gen;
 					lastNumberPosition = tokenPosition;
-					gen = (int)ProjectTable.BatchBuildAction(this.m_buffer, 0, bytesRead);
+					gen = (int)ProjectTable.ParseNumber(this.m_buffer, 0, bytesRead);
 				}
 
 				if (resultType == DatabaseTree.propStoreInitialized)
@@ -2170,8 +2170,8 @@ namespace Mivoza.Pdf.NetStandard
 
 						int bytesRead1 = this.m_syntaxParser.Read(this.m_buffer, 0, length);
 
-						while (!StubType.SortMenuItem(this.m_buffer, 0, endstream, 0, length)
-								&& !StubType.SortMenuItem(this.m_buffer, 0, endobj, 0, length))
+						while (!StubType.BytesEqual(this.m_buffer, 0, endstream, 0, length)
+								&& !StubType.BytesEqual(this.m_buffer, 0, endobj, 0, length))
 						{
 							int nextByte = this.m_syntaxParser.ReadByte();
 

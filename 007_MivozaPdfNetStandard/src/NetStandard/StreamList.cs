@@ -252,11 +252,11 @@ namespace Mivoza.Pdf.NetStandard
 
                 if (this._optionalContentGroupLevel > 0)
                 {
-                    PluginSite.BatchBuildAction(_optionalContentStream, "\nBI\n");
+                    PluginSite.WriteString(_optionalContentStream, "\nBI\n");
 
                     metadata.DeployPath(this._optionalContentWriter, 0);
 
-                    PluginSite.BatchBuildAction(_optionalContentStream, "\nID");
+                    PluginSite.WriteString(_optionalContentStream, "\nID");
                 }
 
                 int firstImageDataByte = this.uriHandle.Stream.ReadByte();
@@ -339,9 +339,9 @@ namespace Mivoza.Pdf.NetStandard
 
                         if (firstImageDataByte == 73) //EI
                         {
-                            if (StubType.EditStore(this.uriHandle.Stream.Peek()))
+                            if (StubType.IsWhiteSpace(this.uriHandle.Stream.Peek()))
                             {
-                                if (StubType.EditStore(b) || b == '>' || b == 0x7e) //  space, LF, '>',  '~'
+                                if (StubType.IsWhiteSpace(b) || b == '>' || b == 0x7e) //  space, LF, '>',  '~'
                                 {
                                     if (this._optionalContentGroupLevel > 0)
                                     {
@@ -446,7 +446,7 @@ namespace Mivoza.Pdf.NetStandard
                         optionalContentBegin = true;
                         if (_optionalContentGroupLevel == 0)
                         {
-                            PluginSite.BatchBuildAction(_optionalContentStream, "\n");
+                            PluginSite.WriteString(_optionalContentStream, "\n");
 
                             int depth = graphicsState.Count;
 
@@ -458,7 +458,7 @@ namespace Mivoza.Pdf.NetStandard
                             for (int i = 0; i < depth - 1; i++)
                             {
                                 this.HandleOptionalContentState(_optionalContentStream, statesStack[i]);
-                                PluginSite.BatchBuildAction(_optionalContentStream, "q\n");
+                                PluginSite.WriteString(_optionalContentStream, "q\n");
                             }
 
                           
@@ -470,20 +470,20 @@ namespace Mivoza.Pdf.NetStandard
                             HandleOptionalContentState(_optionalContentStream, currentGraphicsState);
                             if (this._textBegan)
                             {
-                                PluginSite.BatchBuildAction(_optionalContentStream, "BT\n");
+                                PluginSite.WriteString(_optionalContentStream, "BT\n");
 
                                 if (!String.IsNullOrEmpty(currentGraphicsState.FontDictionaryID))
                                 {
-                                    PluginSite.BatchBuildAction(_optionalContentStream, currentGraphicsState.FontDictionaryID + " ");
-                                    PluginSite.ReduceGroup(_optionalContentStream, new double[] { currentGraphicsState.FontSize });
-                                    PluginSite.BatchBuildAction(_optionalContentStream, "Tf\n");
+                                    PluginSite.WriteString(_optionalContentStream, currentGraphicsState.FontDictionaryID + " ");
+                                    PluginSite.WriteReals(_optionalContentStream, new double[] { currentGraphicsState.FontSize });
+                                    PluginSite.WriteString(_optionalContentStream, "Tf\n");
                                 }
 
-                                PluginSite.OrderQueue(_optionalContentStream, new long[] { (int)currentGraphicsState.TextRenderingMode });
-                                PluginSite.BatchBuildAction(_optionalContentStream, "Tr\n");
+                                PluginSite.WriteIntegers(_optionalContentStream, new long[] { (int)currentGraphicsState.TextRenderingMode });
+                                PluginSite.WriteString(_optionalContentStream, "Tr\n");
 
-                                PluginSite.ReduceGroup(_optionalContentStream, new double[] { currentGraphicsState.Tm.M11, currentGraphicsState.Tm.M12, currentGraphicsState.Tm.M21, currentGraphicsState.Tm.M22, currentGraphicsState.Tm.TX, currentGraphicsState.Tm.TY });
-                                PluginSite.BatchBuildAction(_optionalContentStream, "Tm\n");
+                                PluginSite.WriteReals(_optionalContentStream, new double[] { currentGraphicsState.Tm.M11, currentGraphicsState.Tm.M12, currentGraphicsState.Tm.M21, currentGraphicsState.Tm.M22, currentGraphicsState.Tm.TX, currentGraphicsState.Tm.TY });
+                                PluginSite.WriteString(_optionalContentStream, "Tm\n");
                             }
                         }
                     }
@@ -514,15 +514,15 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     if (this._textBegan)
                     {
-                        PluginSite.BatchBuildAction(_optionalContentStream, "ET\n");
+                        PluginSite.WriteString(_optionalContentStream, "ET\n");
                     }
 
-                    PluginSite.BatchBuildAction(_optionalContentStream, "\nEMC\n");
+                    PluginSite.WriteString(_optionalContentStream, "\nEMC\n");
 
                     int ctxDepth = graphicsState.Count;
                     for (int i = 0; i < ctxDepth - 1; i++)
                     {
-                        PluginSite.BatchBuildAction(_optionalContentStream, "Q\n");
+                        PluginSite.WriteString(_optionalContentStream, "Q\n");
                     }
                 }
                 if (_optionalContentGroupLevel > 0)
@@ -537,7 +537,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     if (doubleOperands[0] > 0)
                     {
-                        PluginSite.ReduceGroup(_optionalContentStream, doubleOperands, 1, (int)doubleOperands[0]);
+                        PluginSite.WriteReals(_optionalContentStream, doubleOperands, 1, (int)doubleOperands[0]);
                     }
                     for (int i = 0; i < objectOperands.Count; i++)
                     {
@@ -554,54 +554,54 @@ namespace Mivoza.Pdf.NetStandard
                     }
                     if (doubleOperands[0] > 0)
                     {
-                        PluginSite.ReduceGroup(_optionalContentStream, doubleOperands, 1, (int)doubleOperands[0]);
+                        PluginSite.WriteReals(_optionalContentStream, doubleOperands, 1, (int)doubleOperands[0]);
                     }
                 }
                 string op2 = PdfContentStreamOperator.OpenActivity(op);
-                PluginSite.BatchBuildAction(_optionalContentStream, op2 + "\n");
+                PluginSite.WriteString(_optionalContentStream, op2 + "\n");
             }
         }
 
         private void HandleOptionalContentState(Stream s, PdfGraphicsState state)
         {
-            ActionSet.EnablePartition(s, state.CTM.M11, state.CTM.M12, state.CTM.M21, state.CTM.M22, state.CTM.TX, state.CTM.TY);
+            ActionSet.ConcatenateMatrix(s, state.CTM.M11, state.CTM.M12, state.CTM.M21, state.CTM.M22, state.CTM.TX, state.CTM.TY);
             ActionSet.UpdateDirectory(s, (int)state.LineCap);
             ActionSet.SortServer(s, (int)state.LineJoin);
-            ActionSet.ReplaceRegistry(s, state.LineWidth);
+            ActionSet.SetLineWidth(s, state.LineWidth);
             ActionSet.NavigateImage(s, state.MiterLimit);
-            ActionSet.PrintActivity(s, state.StrokeColorSpaceID);
+            ActionSet.SetStrokeColorSpace(s, state.StrokeColorSpaceID);
             if (state.StrokeColorSpaceID == "/Pattern" || ((state.StrokeColorSpace != null) && state.StrokeColorSpace.Type == PdfColorSpaceType.Pattern))
             {
-                ActionSet.AddPackage(s, state.StrokeColorSpace, state.StrokePatternColorID, state.StrokeColor, 0, state.StrokeColor.Length);
+                ActionSet.SetStrokeColorN(s, state.StrokeColorSpace, state.StrokePatternColorID, state.StrokeColor, 0, state.StrokeColor.Length);
             }
             else
             {
-                ActionSet.OrderPartition(s, state.StrokeColorSpace, state.StrokeColor, 0, state.StrokeColor.Length);
+                ActionSet.SetStrokeColor(s, state.StrokeColorSpace, state.StrokeColor, 0, state.StrokeColor.Length);
             }
-            ActionSet.ClearDirectory(s, state.FillColorSpaceID);
+            ActionSet.SetFillColorSpace(s, state.FillColorSpaceID);
             if (state.FillColorSpaceID == "/Pattern" || (state.FillColorSpace != null && state.FillColorSpace.Type == PdfColorSpaceType.Pattern))
             {
-                ActionSet.OrderMethod(s, state.FillColorSpace, state.FillPatternColorID, state.FillColor, 0, state.FillColor.Length);
+                ActionSet.SetFillColorN(s, state.FillColorSpace, state.FillPatternColorID, state.FillColor, 0, state.FillColor.Length);
             }
             else
             {
-                ActionSet.AllocateClient(s, state.FillColorSpace, state.FillColor, 0, state.FillColor.Length);
+                ActionSet.SetFillColor(s, state.FillColorSpace, state.FillColor, 0, state.FillColor.Length);
             }
 
             ActionSet.RebuildGroup(s, state.DashPattern, state.DashPhase);
 
-            PluginSite.BatchBuildAction(s, "BT\n");
+            PluginSite.WriteString(s, "BT\n");
             if (!String.IsNullOrEmpty(state.FontDictionaryID))
             {
-                PluginSite.BatchBuildAction(s, state.FontDictionaryID + " ");
-                PluginSite.ReduceGroup(s, new double[] { state.FontSize });
-                PluginSite.BatchBuildAction(s, "Tf\n");
+                PluginSite.WriteString(s, state.FontDictionaryID + " ");
+                PluginSite.WriteReals(s, new double[] { state.FontSize });
+                PluginSite.WriteString(s, "Tf\n");
             }
-            PluginSite.OrderQueue(s, new long[] { (int)state.TextRenderingMode });
-            PluginSite.BatchBuildAction(s, "Tr\n");
-            PluginSite.ReduceGroup(s, new double[] { state.Tm.M11, state.Tm.M12, state.Tm.M21, state.Tm.M22, state.Tm.TX, state.Tm.TY });
-            PluginSite.BatchBuildAction(s, "Tm\n");
-            PluginSite.BatchBuildAction(s, "ET\n");
+            PluginSite.WriteIntegers(s, new long[] { (int)state.TextRenderingMode });
+            PluginSite.WriteString(s, "Tr\n");
+            PluginSite.WriteReals(s, new double[] { state.Tm.M11, state.Tm.M12, state.Tm.M21, state.Tm.M22, state.Tm.TX, state.Tm.TY });
+            PluginSite.WriteString(s, "Tm\n");
+            PluginSite.WriteString(s, "ET\n");
         }
 	}
 }

@@ -14,9 +14,9 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Escapes a name value (without the leading slash) for writing.
         /// </summary>
-        internal static string ExtractAddin(string name)
+        internal static string EscapeName(string name)
         {
-            return ExtractAddin(name, false);
+            return EscapeName(name, false);
         }
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.NetStandard
         /// </summary>
         /// <param name="name">The name value.</param>
         /// <param name="hasSlash">true if the value starts with the slash that marks a name; the slash is kept.</param>
-        internal static string ExtractAddin(string name, bool hasSlash)
+        internal static string EscapeName(string name, bool hasSlash)
         {
             if (name == null)
             {
@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Reverses the name escaping: #xx sequences become bytes, read as UTF-8 when they form valid UTF-8,
         /// otherwise one character per byte.
         /// </summary>
-        internal static string LoadWindow(string name)
+        internal static string UnescapeName(string name)
         {
             if (name == null || name.IndexOf('#') < 0)
             {
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Tells whether a byte is PDF white space (NUL, TAB, LF, FF, CR, SPACE).
         /// </summary>
-        internal static bool EditStore(int value)
+        internal static bool IsWhiteSpace(int value)
         {
             return value == 0x20 || value == 0x0A || value == 0x0D || value == 0x09 || value == 0x0C || value == 0x00;
         }
@@ -129,11 +129,11 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Returns the index of the first occurrence of pattern in buffer at or after start, or -1.
         /// </summary>
-        internal static int UncheckDeployment(byte[] buffer, int start, byte[] pattern)
+        internal static int IndexOf(byte[] buffer, int start, byte[] pattern)
         {
             for (int i = start; i <= buffer.Length - pattern.Length; i++)
             {
-                if (SortMenuItem(buffer, i, pattern, 0, pattern.Length))
+                if (BytesEqual(buffer, i, pattern, 0, pattern.Length))
                 {
                     return i;
                 }
@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Compares length bytes of two arrays at the given offsets.
         /// </summary>
-        internal static bool SortMenuItem(byte[] first, int firstOffset, byte[] second, int secondOffset, int length)
+        internal static bool BytesEqual(byte[] first, int firstOffset, byte[] second, int secondOffset, int length)
         {
             if (firstOffset < 0 || secondOffset < 0 || firstOffset + length > first.Length || secondOffset + length > second.Length)
             {

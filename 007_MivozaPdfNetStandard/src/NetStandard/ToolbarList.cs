@@ -49,12 +49,12 @@ namespace Mivoza.Pdf.NetStandard
             this["/Length"] = new PdfCosNumber(data.Length);
 
             saveContext.XrefOffsets[this.SortControl] = saveContext.OutputStream.Position;
-            PluginSite.OrderQueue(saveContext.OutputStream, new long[] { this.SortControl });
-            PluginSite.BatchBuildAction(saveContext.OutputStream, "0 obj\n");
+            PluginSite.WriteIntegers(saveContext.OutputStream, new long[] { this.SortControl });
+            PluginSite.WriteString(saveContext.OutputStream, "0 obj\n");
             this.DeployPath(saveContext, this.SortControl);
-            PluginSite.BatchBuildAction(saveContext.OutputStream, "\nstream\n");
+            PluginSite.WriteString(saveContext.OutputStream, "\nstream\n");
             data.WriteTo(saveContext.OutputStream);
-            PluginSite.BatchBuildAction(saveContext.OutputStream, "\nendstream\nendobj\r\n");
+            PluginSite.WriteString(saveContext.OutputStream, "\nendstream\nendobj\r\n");
 
             if (this.disposeSource)
             {

@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.PdfFunctions
                         break;
                     case DatabaseTree.propStoreID:
                     case DatabaseTree.keywordsList:
-                        double number = ProjectTable.BatchBuildAction(buffer, 0, length);
+                        double number = ProjectTable.ParseNumber(buffer, 0, length);
                         instruction = new Instruction(InstructionKind.Number, number);
                         this.program.Add(instruction);
                         break;

@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Portfolios
           throw new ArgumentNullException("key", "key cannot be null or empty.");
         }
 
-        key = "/" + StubType.ExtractAddin(key);
+        key = "/" + StubType.EscapeName(key);
         if (definitions.ContainsKey(key))
         {
           return definitions[key];
@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Portfolios
           throw new ArgumentException("key", "'Type' is a reserved key.");
         }
 
-        key = "/" + StubType.ExtractAddin(key);
+        key = "/" + StubType.EscapeName(key);
         if (value != null)
         {
           dataStore[key] = value.DataStore;
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Portfolios
         definitions.Keys.CopyTo(keyArray, 0);
         for (int i = 0; i < keyArray.Length; i++)
         {
-          keyArray[i] = StubType.LoadWindow(keyArray[i].Substring(1));
+          keyArray[i] = StubType.UnescapeName(keyArray[i].Substring(1));
         }
 
         return keyArray;

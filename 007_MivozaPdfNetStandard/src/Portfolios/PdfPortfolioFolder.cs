@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Portfolios
         string time = dataStore.FreeView("/CreationDate", string.Empty);
         if (time != string.Empty)
         {
-          t = ProjectTable.ReduceGroup(time);
+          t = ProjectTable.ParsePdfDate(time);
         }
 
         return t;
@@ -150,7 +150,7 @@ namespace Mivoza.Pdf.Portfolios
 
       set
       {
-        dataStore[PdfNames.CreationDate] = new PdfCosString(ProjectTable.LoadWindow(value));
+        dataStore[PdfNames.CreationDate] = new PdfCosString(ProjectTable.FormatPdfDate(value));
       }
     }
 
@@ -166,7 +166,7 @@ namespace Mivoza.Pdf.Portfolios
         string time = dataStore.FreeView("/ModDate", string.Empty);
         if (time != string.Empty)
         {
-          t = ProjectTable.ReduceGroup(time);
+          t = ProjectTable.ParsePdfDate(time);
         }
 
         return t;
@@ -174,7 +174,7 @@ namespace Mivoza.Pdf.Portfolios
 
       set
       {
-        dataStore[PdfNames.ModDate] = new PdfCosString(ProjectTable.LoadWindow(value));
+        dataStore[PdfNames.ModDate] = new PdfCosString(ProjectTable.FormatPdfDate(value));
       }
     }
 

@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Portfolios
                     throw new System.ArgumentNullException("attributeKey", "Attribute key cannot be null or empty.");
                 }
 
-                attributeKey = "/" + StubType.ExtractAddin(attributeKey);
+                attributeKey = "/" + StubType.EscapeName(attributeKey);
 
                 return dictionary[attributeKey];
             }
@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Portfolios
                     throw new System.ArgumentException("'Type' is a reserved key, it cannot be used as an attribute key.", "attributeKey");
                 }
 
-                attributeKey = "/" + StubType.ExtractAddin(attributeKey);
+                attributeKey = "/" + StubType.EscapeName(attributeKey);
 
                 if (value != null)
                 {
@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Portfolios
                 {
                     if (keys[i] != "/Type")
                     {
-                        string key = StubType.LoadWindow(keys[i].Substring(1));
+                        string key = StubType.UnescapeName(keys[i].Substring(1));
 
                         result.Add(key);
                     }

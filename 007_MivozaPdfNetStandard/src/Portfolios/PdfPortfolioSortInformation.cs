@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.Portfolios
                             attributeKey = attributeKey.Substring(1);
                         }
 
-                        attributeKey = StubType.LoadWindow(attributeKey);
+                        attributeKey = StubType.UnescapeName(attributeKey);
 
                         result[i] = attributeKey;
                     }
@@ -155,7 +155,7 @@ namespace Mivoza.Pdf.Portfolios
 
                 for(int i = 0; i < value.Length; i++)
                 {
-                    string val = "/" + StubType.ExtractAddin(value[i]);
+                    string val = "/" + StubType.EscapeName(value[i]);
                     array.Add(new PdfCosName(val));
                 }
 

@@ -187,8 +187,8 @@ namespace Mivoza.Pdf.Redaction
                 OutlineTable contentGenerator = new OutlineTable();
                 DialogScope dialogScope = new DialogScope(this.page.ContentStreamContainer);
 
-                dialogScope.SplitNetwork.AddRange(redactionAreas);
-                dialogScope.BuildIcon.AddRange(redactTypes);
+                dialogScope.Rectangles.AddRange(redactionAreas);
+                dialogScope.RedactTypes.AddRange(redactTypes);
 
                 contentGenerator.Context = dialogScope;
 
@@ -219,16 +219,16 @@ namespace Mivoza.Pdf.Redaction
                         {
                             operatorBuffer.Position = 0;
 
-                            contentGenerator.FreeView = new PdfBlockStream();
+                            contentGenerator.OutputStream = new PdfBlockStream();
 
                             contentGenerator.ParseContent(operatorBuffer, true, true);
 
-                            contentGenerator.FreeView.Position = 0;
+                            contentGenerator.OutputStream.Position = 0;
 
                             cosStream = new PdfCosStream();
 
                             cosStream[PdfNames.Filter] = PdfNames.FlateDecode;
-                            cosStream.InternalStream = LineType.FlateEncode(contentGenerator.FreeView);
+                            cosStream.InternalStream = LineType.FlateEncode(contentGenerator.OutputStream);
 
                             for (; operatorCount > 0; operatorCount--)
                             {
@@ -245,21 +245,21 @@ namespace Mivoza.Pdf.Redaction
                         }
                         else if (cosStream.ListConnection)
                         {
-                            contentGenerator.FreeView = new PdfBlockStream();
+                            contentGenerator.OutputStream = new PdfBlockStream();
 
                             contentGenerator.ParseContent(cosStream.DecodedStream, true, true);
 
-                            contentGenerator.FreeView.Position = 0;
+                            contentGenerator.OutputStream.Position = 0;
 
                             if (cosStream[PdfNames.Filter] != null)
                             {
-                                cosStream.InternalStream = LineType.FlateEncode(contentGenerator.FreeView);
+                                cosStream.InternalStream = LineType.FlateEncode(contentGenerator.OutputStream);
                             }
                             else
                             {
-                                cosStream.InternalStream = contentGenerator.FreeView;
-                                contentGenerator.FreeView.Position = contentGenerator.FreeView.Length; // the page graphics go on writing at its end
-                                contentGenerator.FreeView.WriteByte((byte)'\n');
+                                cosStream.InternalStream = contentGenerator.OutputStream;
+                                contentGenerator.OutputStream.Position = contentGenerator.OutputStream.Length; // the page graphics go on writing at its end
+                                contentGenerator.OutputStream.WriteByte((byte)'\n');
                             }
                         }
                     }

@@ -386,23 +386,23 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="objectNumber">Object number of Cos object.</param>
         internal override void Save(ControlResolver saveContext, long objectNumber)
         {
-            PluginSite.BatchBuildAction(saveContext.OutputStream, "[");
+            PluginSite.WriteString(saveContext.OutputStream, "[");
             for (int i = 0; i < this.items.Count; i++)
             {
                 var dictContainer = this.items[i] as PdfCosDictionaryContainer;
                 if (dictContainer != null)
                 {
-                    PluginSite.OrderQueue(saveContext.OutputStream, new long[] { dictContainer.SortControl });
-                    PluginSite.BatchBuildAction(saveContext.OutputStream, "0 R ");
+                    PluginSite.WriteIntegers(saveContext.OutputStream, new long[] { dictContainer.SortControl });
+                    PluginSite.WriteString(saveContext.OutputStream, "0 R ");
                 }
                 else
                 {
                     this.items[i].Save(saveContext, objectNumber);
-                    PluginSite.BatchBuildAction(saveContext.OutputStream, " ");
+                    PluginSite.WriteString(saveContext.OutputStream, " ");
                 }
             }
 
-            PluginSite.BatchBuildAction(saveContext.OutputStream, "]");
+            PluginSite.WriteString(saveContext.OutputStream, "]");
         }
 
         /// <summary>

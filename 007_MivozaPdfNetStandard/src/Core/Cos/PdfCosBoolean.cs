@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="objectNumber">Object number of Cos object.</param>
         internal override void Save(ControlResolver saveContext, long objectNumber)
         {
-            PluginSite.BatchBuildAction(saveContext.OutputStream, this.propValue == false ? "false" : "true");
+            PluginSite.WriteString(saveContext.OutputStream, this.propValue == false ? "false" : "true");
         }
 
         /// <summary>

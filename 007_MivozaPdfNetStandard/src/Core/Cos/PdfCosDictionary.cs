@@ -531,9 +531,9 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="objectNumber">Object number of Cos object.</param>       
         internal void DeployPath(ControlResolver saveContext, long objectNumber)
         {
-            PluginSite.BatchBuildAction(saveContext.OutputStream, "<<");
+            PluginSite.WriteString(saveContext.OutputStream, "<<");
             this.WriteItems(saveContext, objectNumber);
-            PluginSite.BatchBuildAction(saveContext.OutputStream, ">>");
+            PluginSite.WriteString(saveContext.OutputStream, ">>");
         }
 
         /// <summary>
@@ -545,14 +545,14 @@ namespace Mivoza.Pdf.Core.Cos
         {
             foreach (KeyValuePair<PdfCosName, PdfCosObject> pair in this.items)
             { 
-                PluginSite.BatchBuildAction(saveContext.OutputStream, StubType.ExtractAddin(pair.Key.Value, true));
+                PluginSite.WriteString(saveContext.OutputStream, StubType.EscapeName(pair.Key.Value, true));
                 saveContext.OutputStream.WriteByte((byte)' ');
 
                 StoreQueue reference = pair.Value as StoreQueue;
                 if (reference != null)
                 {
-                    PluginSite.OrderQueue(saveContext.OutputStream, new long[] { reference.Number });
-                    PluginSite.BatchBuildAction(saveContext.OutputStream, "0 R");
+                    PluginSite.WriteIntegers(saveContext.OutputStream, new long[] { reference.Number });
+                    PluginSite.WriteString(saveContext.OutputStream, "0 R");
                 }
                 else
                 {

@@ -236,10 +236,10 @@ namespace Mivoza.Pdf.Core.Cos
                 {
                     this.saveContextID = saveContext.ContextId;
                     saveContext.XrefOffsets[this.propObjNumber] = saveContext.OutputStream.Position;
-                    PluginSite.OrderQueue(saveContext.OutputStream, new long[] { this.propObjNumber });
-                    PluginSite.BatchBuildAction(saveContext.OutputStream, "0 obj\n");
+                    PluginSite.WriteIntegers(saveContext.OutputStream, new long[] { this.propObjNumber });
+                    PluginSite.WriteString(saveContext.OutputStream, "0 obj\n");
                     base.Save(saveContext, this.propObjNumber);
-                    PluginSite.BatchBuildAction(saveContext.OutputStream, "\nendobj\r\n");
+                    PluginSite.WriteString(saveContext.OutputStream, "\nendobj\r\n");
                 }
             }
         }

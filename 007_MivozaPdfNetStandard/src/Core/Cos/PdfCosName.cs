@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         internal override void Save(ControlResolver saveContext, long objectNumber)
         {
-            PluginSite.BatchBuildAction(saveContext.OutputStream, StubType.ExtractAddin(this.value, true));
+            PluginSite.WriteString(saveContext.OutputStream, StubType.EscapeName(this.value, true));
         }
 
         protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)

@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         internal override void Save(ControlResolver saveContext, long objectNumber)
         {
-            PluginSite.BatchBuildAction(saveContext.OutputStream, "null");
+            PluginSite.WriteString(saveContext.OutputStream, "null");
         }
 
         protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)

@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         internal override void Save(ControlResolver saveContext, long objectNumber)
         {
-            PluginSite.ReduceGroup(saveContext.OutputStream, new double[] { this.value });
+            PluginSite.WriteReals(saveContext.OutputStream, new double[] { this.value });
         }
 
         protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)

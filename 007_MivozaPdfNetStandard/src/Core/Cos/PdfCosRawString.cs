@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         internal override void Save(ControlResolver saveContext, long objectNumber)
         {
-            PluginSite.BatchBuildAction(saveContext.OutputStream, this.ToString());
+            PluginSite.WriteString(saveContext.OutputStream, this.ToString());
         }
 
         protected internal override bool IsLogicalMatch(PdfCosObject objectToMatch)

@@ -185,18 +185,18 @@ namespace Mivoza.Pdf.Core.Cos
                     }
 
                     saveContext.XrefOffsets[this.SortControl] = saveContext.OutputStream.Position;
-                    PluginSite.OrderQueue(saveContext.OutputStream, new long[] { this.SortControl });
-                    PluginSite.BatchBuildAction(saveContext.OutputStream, "0 obj\n");
+                    PluginSite.WriteIntegers(saveContext.OutputStream, new long[] { this.SortControl });
+                    PluginSite.WriteString(saveContext.OutputStream, "0 obj\n");
                     base.DeployPath(saveContext, this.SortControl);
 
                     if (stream != null)
                     {
-                        PluginSite.BatchBuildAction(saveContext.OutputStream, "\nstream\n");
+                        PluginSite.WriteString(saveContext.OutputStream, "\nstream\n");
                         stream.WriteTo(saveContext.OutputStream);
-                        PluginSite.BatchBuildAction(saveContext.OutputStream, "\nendstream");
+                        PluginSite.WriteString(saveContext.OutputStream, "\nendstream");
                     }
 
-                    PluginSite.BatchBuildAction(saveContext.OutputStream, "\nendobj\r\n");
+                    PluginSite.WriteString(saveContext.OutputStream, "\nendobj\r\n");
                 }
             }
         }

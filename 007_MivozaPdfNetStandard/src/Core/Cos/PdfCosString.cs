@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Core.Cos
 
         internal override void Save(ControlResolver saveContext, long objectNumber)
         {
-            byte[] capacity = ProjectTable.UncheckDeployment(this.value);
+            byte[] capacity = ProjectTable.EncodeTextString(this.value);
             if (this.binaryValue != null) capacity = this.binaryValue;
 
             if (capacity != null)

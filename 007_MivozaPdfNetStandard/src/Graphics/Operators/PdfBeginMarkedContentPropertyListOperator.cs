@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         {
             if (tag != null)
             {
-                PluginSite.BatchBuildAction(output, tag.Value);
+                PluginSite.WriteString(output, tag.Value);
                 output.WriteByte((byte)' ');
             }
             if (properties != null)

@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
         internal override void ConnectToolbox(Stream output)
         {
-            PluginSite.ReduceGroup(output, new[] { x1, y1, x2, y2, x3, y3 });
+            PluginSite.WriteReals(output, new[] { x1, y1, x2, y2, x3, y3 });
             base.ConnectToolbox(output);
         }
     }

@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
         internal override void ConnectToolbox(Stream output)
         {
-            PluginSite.ReduceGroup(output, new[] { m11, m12, m21, m22, dx, dy });
+            PluginSite.WriteReals(output, new[] { m11, m12, m21, m22, dx, dy });
             base.ConnectToolbox(output);
         }
     }

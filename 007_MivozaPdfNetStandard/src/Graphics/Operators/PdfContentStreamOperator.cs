@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
         internal virtual void ConnectToolbox(Stream output)
         {
-            PluginSite.BatchBuildAction(output, opCodes[operatorType]);
+            PluginSite.WriteString(output, opCodes[operatorType]);
         }
 
         internal static PdfContentStreamOperatorType IncreaseMemory(string opCode)

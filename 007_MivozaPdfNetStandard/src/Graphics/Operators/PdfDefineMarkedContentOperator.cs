@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         {
             if (tag != null)
             {
-                PluginSite.BatchBuildAction(output, tag.Value);
+                PluginSite.WriteString(output, tag.Value);
                 output.WriteByte((byte)' ');
             }
             base.ConnectToolbox(output);

@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         {
             if (formXObjectID != null)
             {
-                PluginSite.BatchBuildAction(output, formXObjectID.Value);
+                PluginSite.WriteString(output, formXObjectID.Value);
                 output.WriteByte((byte)' ');
                 base.ConnectToolbox(output);
             }

@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         {
             if (imageID != null)
             {
-                PluginSite.BatchBuildAction(output, imageID.Value);
+                PluginSite.WriteString(output, imageID.Value);
                 output.WriteByte((byte)' ');
                 base.ConnectToolbox(output);
             }

@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
         internal override void ConnectToolbox(Stream output)
         {
-            PluginSite.ReduceGroup(output, new[] { tx, ty });
+            PluginSite.WriteReals(output, new[] { tx, ty });
             base.ConnectToolbox(output);
         }
     }

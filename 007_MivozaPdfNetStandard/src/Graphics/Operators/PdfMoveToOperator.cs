@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
         internal override void ConnectToolbox(Stream output)
         {
-            PluginSite.ReduceGroup(output, new[] { x, y });
+            PluginSite.WriteReals(output, new[] { x, y });
             base.ConnectToolbox(output);
         }
     }

@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
         internal override void ConnectToolbox(Stream output)
         {
-            PluginSite.ReduceGroup(output, new[] { x, y, width, height });
+            PluginSite.WriteReals(output, new[] { x, y, width, height });
             base.ConnectToolbox(output);
         }
     }

@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
         internal override void ConnectToolbox(Stream output)
         {
-            PluginSite.ReduceGroup(output, new[] { characterSpacing });
+            PluginSite.WriteReals(output, new[] { characterSpacing });
             base.ConnectToolbox(output);
         }
     }

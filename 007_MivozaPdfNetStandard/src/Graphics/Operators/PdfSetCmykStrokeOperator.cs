@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
         internal override void ConnectToolbox(Stream output)
         {
-            PluginSite.ReduceGroup(output, new[] { cyan, magenta, yellow, black });
+            PluginSite.WriteReals(output, new[] { cyan, magenta, yellow, black });
             base.ConnectToolbox(output);
         }
     }

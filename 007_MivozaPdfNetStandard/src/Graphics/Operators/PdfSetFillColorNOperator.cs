@@ -53,11 +53,11 @@ namespace Mivoza.Pdf.Graphics.Operators
 		{
 			if (colorComponents != null)
 			{
-				PluginSite.ReduceGroup(stream, colorComponents);
+				PluginSite.WriteReals(stream, colorComponents);
 			}
 			if (patternID != null)
 			{
-				PluginSite.BatchBuildAction(stream, patternID.Value);
+				PluginSite.WriteString(stream, patternID.Value);
 				stream.WriteByte((byte)32);
 			}
 			base.ConnectToolbox(stream);

@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
 		internal override void ConnectToolbox(Stream stream)
 		{
-			PluginSite.ReduceGroup(stream, new double[1] { flatness });
+			PluginSite.WriteReals(stream, new double[1] { flatness });
 			base.ConnectToolbox(stream);
 		}
 	}

@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		{
 			if (graphicsStateID != null)
 			{
-				PluginSite.BatchBuildAction(stream, graphicsStateID.Value);
+				PluginSite.WriteString(stream, graphicsStateID.Value);
 				stream.WriteByte((byte)32);
 				base.ConnectToolbox(stream);
 			}

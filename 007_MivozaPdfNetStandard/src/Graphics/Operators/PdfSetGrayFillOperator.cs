@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
 		internal override void ConnectToolbox(Stream stream)
 		{
-			PluginSite.ReduceGroup(stream, new double[1] { gray });
+			PluginSite.WriteReals(stream, new double[1] { gray });
 			base.ConnectToolbox(stream);
 		}
 	}

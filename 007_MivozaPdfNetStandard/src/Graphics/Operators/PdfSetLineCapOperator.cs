@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
 		internal override void ConnectToolbox(Stream stream)
 		{
-			PluginSite.OrderQueue(stream, new long[1] { (long)lineCap });
+			PluginSite.WriteIntegers(stream, new long[1] { (long)lineCap });
 			base.ConnectToolbox(stream);
 		}
 	}

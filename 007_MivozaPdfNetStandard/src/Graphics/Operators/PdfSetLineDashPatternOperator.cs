@@ -52,11 +52,11 @@ namespace Mivoza.Pdf.Graphics.Operators
 			stream.WriteByte((byte)91);
 			if (dashArray != null)
 			{
-				PluginSite.ReduceGroup(stream, dashArray);
+				PluginSite.WriteReals(stream, dashArray);
 			}
 			stream.WriteByte((byte)93);
 			stream.WriteByte((byte)32);
-			PluginSite.ReduceGroup(stream, new double[1] { dashPhase });
+			PluginSite.WriteReals(stream, new double[1] { dashPhase });
 			base.ConnectToolbox(stream);
 		}
 	}

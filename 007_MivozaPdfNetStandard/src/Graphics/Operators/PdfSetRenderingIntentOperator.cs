@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		{
 			if (renderingIntent != null)
 			{
-				PluginSite.BatchBuildAction(stream, renderingIntent.Value);
+				PluginSite.WriteString(stream, renderingIntent.Value);
 				stream.WriteByte((byte)32);
 				base.ConnectToolbox(stream);
 			}

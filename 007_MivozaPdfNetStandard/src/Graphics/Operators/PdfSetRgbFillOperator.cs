@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
 		internal override void ConnectToolbox(Stream stream)
 		{
-			PluginSite.ReduceGroup(stream, new double[3] { red, green, blue });
+			PluginSite.WriteReals(stream, new double[3] { red, green, blue });
 			base.ConnectToolbox(stream);
 		}
 	}

@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		{
 			if (shadingID != null)
 			{
-				PluginSite.BatchBuildAction(stream, shadingID.Value);
+				PluginSite.WriteString(stream, shadingID.Value);
 				stream.WriteByte((byte)32);
 				base.ConnectToolbox(stream);
 			}

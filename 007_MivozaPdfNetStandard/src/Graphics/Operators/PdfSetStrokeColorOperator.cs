@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
 		internal override void ConnectToolbox(Stream stream)
 		{
-			PluginSite.ReduceGroup(stream, colorComponents);
+			PluginSite.WriteReals(stream, colorComponents);
 			base.ConnectToolbox(stream);
 		}
 	}

@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		{
 			if (colorSpaceID != null)
 			{
-				PluginSite.BatchBuildAction(stream, colorSpaceID.Value);
+				PluginSite.WriteString(stream, colorSpaceID.Value);
 				stream.WriteByte((byte)32);
 				base.ConnectToolbox(stream);
 				if (colorSpaceChanged && colorSpace != null && base.Context != null)

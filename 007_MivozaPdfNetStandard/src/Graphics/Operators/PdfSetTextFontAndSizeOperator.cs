@@ -82,9 +82,9 @@ namespace Mivoza.Pdf.Graphics.Operators
 		{
 			if (fontID != null)
 			{
-				PluginSite.BatchBuildAction(stream, fontID.Value);
+				PluginSite.WriteString(stream, fontID.Value);
 				stream.WriteByte((byte)32);
-				PluginSite.ReduceGroup(stream, new double[1] { fontSize });
+				PluginSite.WriteReals(stream, new double[1] { fontSize });
 				base.ConnectToolbox(stream);
 				if (fontChanged && font != null && base.Context != null)
 				{

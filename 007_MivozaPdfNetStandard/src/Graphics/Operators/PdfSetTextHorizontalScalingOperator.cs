@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
 		internal override void ConnectToolbox(Stream stream)
 		{
-			PluginSite.ReduceGroup(stream, new double[1] { horizontalScaling });
+			PluginSite.WriteReals(stream, new double[1] { horizontalScaling });
 			base.ConnectToolbox(stream);
 		}
 	}

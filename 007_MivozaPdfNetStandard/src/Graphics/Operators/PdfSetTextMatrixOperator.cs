@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
 		internal override void ConnectToolbox(Stream stream)
 		{
-			PluginSite.ReduceGroup(stream, new double[6] { m11, m12, m21, m22, dx, dy });
+			PluginSite.WriteReals(stream, new double[6] { m11, m12, m21, m22, dx, dy });
 			base.ConnectToolbox(stream);
 		}
 	}

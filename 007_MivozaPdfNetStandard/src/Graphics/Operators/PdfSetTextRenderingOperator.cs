@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 
 		internal override void ConnectToolbox(Stream stream)
 		{
-			PluginSite.OrderQueue(stream, new long[1] { textRendering });
+			PluginSite.WriteIntegers(stream, new long[1] { textRendering });
 			base.ConnectToolbox(stream);
 		}
 	}

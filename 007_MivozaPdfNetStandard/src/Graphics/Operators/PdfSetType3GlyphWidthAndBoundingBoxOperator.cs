@@ -150,7 +150,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         /// <param name="stream">Stream to write operator data to.</param>
         internal override void ConnectToolbox(Stream stream)
         {
-            PluginSite.ReduceGroup(stream, new double[] { m_wx, m_wy, m_llx, m_lly, m_urx, m_ury });
+            PluginSite.WriteReals(stream, new double[] { m_wx, m_wy, m_llx, m_lly, m_urx, m_ury });
             base.ConnectToolbox(stream);
         }
 	}

@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         /// <param name="stream">Stream to write operator data to.</param>
         internal override void ConnectToolbox(Stream stream)
         {
-            PluginSite.ReduceGroup(stream, new double[] { m_wx, m_wy });
+            PluginSite.WriteReals(stream, new double[] { m_wx, m_wy });
             base.ConnectToolbox(stream);
         }
 	}

@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		/// <param name="stream">Stream to write operator data to.</param>
 		internal override void ConnectToolbox(Stream stream)
 		{
-			PluginSite.ReduceGroup(stream, new double[] { WordSpacing });
+			PluginSite.WriteReals(stream, new double[] { WordSpacing });
 			base.ConnectToolbox(stream);
 		}
 	}

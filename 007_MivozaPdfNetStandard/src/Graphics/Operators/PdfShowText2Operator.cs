@@ -65,12 +65,12 @@ namespace Mivoza.Pdf.Graphics.Operators
 				{
 					if (m_text[i].Type == PdfCosObjectType.Number)
 					{
-						PluginSite.ReduceGroup(stream, new double[] { (m_text[i] as PdfCosNumber).Value });
+						PluginSite.WriteReals(stream, new double[] { (m_text[i] as PdfCosNumber).Value });
 					}
 					else if (m_text[i].Type == PdfCosObjectType.String)
 					{
 						var bs = m_text[i] as PdfCosString;
-						var bvalue = (bs.BinaryValue != null) ? bs.BinaryValue : ProjectTable.UncheckDeployment(bs.Value);
+						var bvalue = (bs.BinaryValue != null) ? bs.BinaryValue : ProjectTable.EncodeTextString(bs.Value);
 						bs.QuotePciture(stream, bvalue);
 					}
 				}

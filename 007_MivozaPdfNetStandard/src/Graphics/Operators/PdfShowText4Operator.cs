@@ -100,10 +100,10 @@ namespace Mivoza.Pdf.Graphics.Operators
 		{
 			if (m_text != null)
 			{
-				PluginSite.ReduceGroup(stream, new double[] { m_wordSpacing, m_characterSpacing });
+				PluginSite.WriteReals(stream, new double[] { m_wordSpacing, m_characterSpacing });
 
 				var bs = m_text;
-				var bvalue = (bs.BinaryValue != null) ? bs.BinaryValue : ProjectTable.UncheckDeployment(bs.Value);
+				var bvalue = (bs.BinaryValue != null) ? bs.BinaryValue : ProjectTable.EncodeTextString(bs.Value);
 				bs.QuotePciture(stream, bvalue);
 				base.ConnectToolbox(stream);
 			}

@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			if (m_text != null)
 			{
 				var bs = m_text;
-				var bvalue = (bs.BinaryValue != null) ? bs.BinaryValue : ProjectTable.UncheckDeployment(bs.Value);
+				var bvalue = (bs.BinaryValue != null) ? bs.BinaryValue : ProjectTable.EncodeTextString(bs.Value);
 				bs.QuotePciture(stream, bvalue);
 				base.ConnectToolbox(stream);
 			}

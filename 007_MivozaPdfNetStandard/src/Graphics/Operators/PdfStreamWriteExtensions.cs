@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         /// </summary>
         internal static void Write(this Stream stream, string text)
         {
-            PluginSite.BatchBuildAction(stream, text);
+            PluginSite.WriteString(stream, text);
         }
 
         /// <summary>
@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Graphics.Operators
         /// </summary>
         internal static void Write(this Stream stream, long[] values)
         {
-            PluginSite.OrderQueue(stream, values);
+            PluginSite.WriteIntegers(stream, values);
         }
     }
 }

@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		/// <param name="stream">Stream to write operator data to.</param>
 		internal override void ConnectToolbox(Stream stream)
 		{
-			PluginSite.ReduceGroup(stream, new double[] { m_x2, m_y2, m_x3, m_y3 });
+			PluginSite.WriteReals(stream, new double[] { m_x2, m_y2, m_x3, m_y3 });
 			base.ConnectToolbox(stream);
 		}
 	}

@@ -99,8 +99,8 @@ namespace Mivoza.Pdf.Graphics.Svg
         {
             double left = 0, top = 0, right = 0, bottom = 0;
             bool isUnitsPercent = false, heightUnitsPercent = false;
-            double width = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(root, _names.GetName("width"), 0, out isUnitsPercent);
-            double height = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(root, _names.GetName("height"), 0, out heightUnitsPercent);
+            double width = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(root, _names.GetName("width"), 0, out isUnitsPercent);
+            double height = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(root, _names.GetName("height"), 0, out heightUnitsPercent);
             // SVG element can have specific attributes which affect its visual representation
             // such as positioning (x and y attributes), and the establishment of a new viewport (width, height, and viewBox attributes)
             // When viewBox is specified, an additional transformation is applied to the children of the element where this attribute is specified to
@@ -141,7 +141,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                 contentStreamContainer[PdfNames.BBox] = viewPortArray;
 
                 this.Graphics.ReduceGroup.InternalStream = new PdfBlockStream();
-                Mivoza.Pdf.NetStandard.ActionSet.GenerateLine(this.Graphics.ReduceGroup.InternalStream, 0, 0, width, height, 0);
+                Mivoza.Pdf.NetStandard.ActionSet.SetTopLeftOrigin(this.Graphics.ReduceGroup.InternalStream, 0, 0, width, height, 0);
 
                 // start rendering nodes at page 0,0 coordinates and apply page transforms
                 PdfGraphics g = this.Graphics;
@@ -181,12 +181,12 @@ namespace Mivoza.Pdf.Graphics.Svg
                 if (used != null)
                 {
                     g.SaveGraphicsState();
-                    PdfMatrix useTransform = Mivoza.Pdf.NetStandard.ActivatorToken.UpdateDirectory(node, _names.GetName("transform"));
+                    PdfMatrix useTransform = Mivoza.Pdf.NetStandard.ActivatorToken.ParseTransform(node, _names.GetName("transform"));
                     if (useTransform != null)
                     {
                         g.MultiplyTransform(useTransform.M11, useTransform.M12, useTransform.M21, useTransform.M22, useTransform.TX, useTransform.TY);
                     }
-                    g.TranslateTransform(Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("x"), 0), Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("y"), 0));
+                    g.TranslateTransform(Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("x"), 0), Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("y"), 0));
                     RenderOneNode(g, used);
                     g.RestoreGraphicsState();
                 }
@@ -373,12 +373,12 @@ namespace Mivoza.Pdf.Graphics.Svg
         private void BeginGroup(PdfGraphics g, XmlNode node)
         {
             g.SaveGraphicsState();
-            PdfMatrix transform = Mivoza.Pdf.NetStandard.ActivatorToken.UpdateDirectory(node, _names.GetName("transform"));
+            PdfMatrix transform = Mivoza.Pdf.NetStandard.ActivatorToken.ParseTransform(node, _names.GetName("transform"));
             if (transform != null)
             {
                 g.MultiplyTransform(transform.M11, transform.M12, transform.M21, transform.M22, transform.TX, transform.TY);
             }
-            XmlNode clipPathNode = Mivoza.Pdf.NetStandard.ActivatorToken.SortMenuItem(node, _names.GetName("clip-path"));
+            XmlNode clipPathNode = Mivoza.Pdf.NetStandard.ActivatorToken.FindClipPath(node, _names.GetName("clip-path"));
             if (clipPathNode != null)
             {
                 SetClipPath(g, node, clipPathNode);
@@ -393,7 +393,7 @@ namespace Mivoza.Pdf.Graphics.Svg
         private void BeginSvg(PdfGraphics g, XmlNode node)
         {
             g.SaveGraphicsState();
-            XmlNode clipPathNode = Mivoza.Pdf.NetStandard.ActivatorToken.SortMenuItem(node, _names.GetName("clip-path"));
+            XmlNode clipPathNode = Mivoza.Pdf.NetStandard.ActivatorToken.FindClipPath(node, _names.GetName("clip-path"));
             if (clipPathNode != null)
             {
                 SetClipPath(g, node, clipPathNode);
@@ -402,8 +402,8 @@ namespace Mivoza.Pdf.Graphics.Svg
 
         private void RenderViewport(PdfGraphics g, XmlNode node)
         {
-            double width = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("width"), 0);
-            double height = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("height"), 0);
+            double width = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("width"), 0);
+            double height = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("height"), 0);
 
             // set clip path 
             PdfPath clip = new PdfPath();
@@ -694,15 +694,15 @@ namespace Mivoza.Pdf.Graphics.Svg
 
         private void RenderRectangle(PdfGraphics g, XmlNode node)
         {
-            double x = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("x"), 0);
-            double y = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("y"), 0);
-            double width = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("width"), 0);
-            double height = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("height"), 0);
-            double rx = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("rx"), 0);
-            double ry = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("ry"), 0);
+            double x = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("x"), 0);
+            double y = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("y"), 0);
+            double width = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("width"), 0);
+            double height = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("height"), 0);
+            double rx = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("rx"), 0);
+            double ry = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("ry"), 0);
             PdfPen pen = null;
             PdfBrush brush = null;
-            Mivoza.Pdf.NetStandard.ActivatorToken.JoinQueue(node, _names.GetName("stroke"), _names.GetName("fill"), new PdfVisualRectangle(x, y, width, height), out pen, out brush);
+            Mivoza.Pdf.NetStandard.ActivatorToken.GetPenAndBrush(node, _names.GetName("stroke"), _names.GetName("fill"), new PdfVisualRectangle(x, y, width, height), out pen, out brush);
 
             if ((width > 0) && (height > 0))
             {
@@ -749,12 +749,12 @@ namespace Mivoza.Pdf.Graphics.Svg
 
         private void RenderCircle(PdfGraphics g, XmlNode node)
         {
-            double x = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("cx"), 0);
-            double y = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("cy"), 0);
-            double r = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("r"), 0);
+            double x = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("cx"), 0);
+            double y = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("cy"), 0);
+            double r = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("r"), 0);
             PdfPen pen = null;
             PdfBrush brush = null;
-            Mivoza.Pdf.NetStandard.ActivatorToken.JoinQueue(node, _names.GetName("stroke"), _names.GetName("fill"), new PdfVisualRectangle(x - r, y - r, 2 * r, 2 * r), out pen, out brush);
+            Mivoza.Pdf.NetStandard.ActivatorToken.GetPenAndBrush(node, _names.GetName("stroke"), _names.GetName("fill"), new PdfVisualRectangle(x - r, y - r, 2 * r, 2 * r), out pen, out brush);
 
             if (r > 0)
             {
@@ -774,13 +774,13 @@ namespace Mivoza.Pdf.Graphics.Svg
 
         private void RenderEllipse(PdfGraphics g, XmlNode node)
         {
-            double cx = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("cx"), 0);
-            double cy = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("cy"), 0);
-            double rx = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("rx"), 0);
-            double ry = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("ry"), 0);
+            double cx = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("cx"), 0);
+            double cy = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("cy"), 0);
+            double rx = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("rx"), 0);
+            double ry = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("ry"), 0);
             PdfPen pen = null;
             PdfBrush brush = null;
-            Mivoza.Pdf.NetStandard.ActivatorToken.JoinQueue(node, _names.GetName("stroke"), _names.GetName("fill"), new PdfVisualRectangle(cx - rx, cy - ry, 2 * rx, 2 * ry), out pen, out brush);
+            Mivoza.Pdf.NetStandard.ActivatorToken.GetPenAndBrush(node, _names.GetName("stroke"), _names.GetName("fill"), new PdfVisualRectangle(cx - rx, cy - ry, 2 * rx, 2 * ry), out pen, out brush);
 
             if (rx > 0)
             {
@@ -800,17 +800,17 @@ namespace Mivoza.Pdf.Graphics.Svg
 
         private void RenderLine(PdfGraphics g, XmlNode node)
         {
-            double x1 = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("x1"), 0);
-            double y1 = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("y1"), 0);
-            double x2 = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("x2"), 0);
-            double y2 = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("y2"), 0);
+            double x1 = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("x1"), 0);
+            double y1 = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("y1"), 0);
+            double x2 = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("x2"), 0);
+            double y2 = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("y2"), 0);
             double x = Math.Min(x1, x2);
             double width = Math.Max(x1, x2);
             double y = Math.Min(y1, y2);
             double height = Math.Max(y1, y2);
             PdfPen pen = null;
             PdfBrush brush = null;
-            Mivoza.Pdf.NetStandard.ActivatorToken.JoinQueue(node, _names.GetName("stroke"), _names.GetName("fill"), new PdfVisualRectangle(x, y, width - x, height - y), out pen, out brush);
+            Mivoza.Pdf.NetStandard.ActivatorToken.GetPenAndBrush(node, _names.GetName("stroke"), _names.GetName("fill"), new PdfVisualRectangle(x, y, width - x, height - y), out pen, out brush);
             g.DrawLine(pen, x1, y1, x2, y2);
         }
 
@@ -864,7 +864,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 
             PdfPen pen = null;
             PdfBrush brush = null;
-            Mivoza.Pdf.NetStandard.ActivatorToken.JoinQueue(node, _names.GetName("stroke"), _names.GetName("fill"), path.BoundingBox, out pen, out brush);
+            Mivoza.Pdf.NetStandard.ActivatorToken.GetPenAndBrush(node, _names.GetName("stroke"), _names.GetName("fill"), path.BoundingBox, out pen, out brush);
             g.DrawPath(pen, brush, path);
         }
 
@@ -898,7 +898,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 
             PdfPen pen = null;
             PdfBrush brush = null;
-            Mivoza.Pdf.NetStandard.ActivatorToken.JoinQueue(node, _names.GetName("stroke"), _names.GetName("fill"), svgPath.BoundingBox, out pen, out brush);
+            Mivoza.Pdf.NetStandard.ActivatorToken.GetPenAndBrush(node, _names.GetName("stroke"), _names.GetName("fill"), svgPath.BoundingBox, out pen, out brush);
             g.DrawPath(pen, brush, svgPath);
         }
 
@@ -1273,8 +1273,8 @@ namespace Mivoza.Pdf.Graphics.Svg
 
         private void RenderText(PdfGraphics g, XmlNode node)
         {
-            double x = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("x"), 0);
-            double y = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("y"), 0);
+            double x = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("x"), 0);
+            double y = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("y"), 0);
 
             PdfSize textPosition = new PdfSize(0, 0);
             for (int i = 0; i < node.ChildNodes.Count; i++)
@@ -1292,7 +1292,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 
         private PdfSize RenderTextSpan(PdfGraphics g, XmlNode node, double x, double y)
         {
-            PdfMatrix transform = Mivoza.Pdf.NetStandard.ActivatorToken.UpdateDirectory(node, _names.GetName("transform"));
+            PdfMatrix transform = Mivoza.Pdf.NetStandard.ActivatorToken.ParseTransform(node, _names.GetName("transform"));
             if (transform != null)
             {
                 g.SaveGraphicsState();
@@ -1301,24 +1301,24 @@ namespace Mivoza.Pdf.Graphics.Svg
 
             // The effect of dx and dy attributes on text rendering are identical to the effect of the dx and dy attributes on tspan element.
             PdfSize returnVal = new PdfSize(0, 0);
-            x = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("x"), x);
-            y = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("y"), y);
-            double dx = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("dx"), 0);
-            double dy = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(node, _names.GetName("dy"), 0);
+            x = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("x"), x);
+            y = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("y"), y);
+            double dx = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("dx"), 0);
+            double dy = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("dy"), 0);
             x += dx;
             y += dy;
 
-            string fontSizeAttr = Mivoza.Pdf.NetStandard.ActivatorToken.SortServer(node, _names.GetName("font-size"));
+            string fontSizeAttr = Mivoza.Pdf.NetStandard.ActivatorToken.GetStyleProperty(node, _names.GetName("font-size"));
             double fontSize = 0;
             if (fontSizeAttr.Length > 0)
             {
-                fontSize = Mivoza.Pdf.NetStandard.ActivatorToken.ClosePciture(fontSizeAttr, fontSize);
+                fontSize = Mivoza.Pdf.NetStandard.ActivatorToken.ParseLength(fontSizeAttr, fontSize);
             }
             if (fontSize > 0)
             {
                 PdfStringHorizontalAlign hAlign = PdfStringHorizontalAlign.Left;
                 PdfStringVerticalAlign vAlign = PdfStringVerticalAlign.Bottom;
-                string textAnchor = Mivoza.Pdf.NetStandard.ActivatorToken.SortServer(node, _names.GetName("text-anchor"));
+                string textAnchor = Mivoza.Pdf.NetStandard.ActivatorToken.GetStyleProperty(node, _names.GetName("text-anchor"));
                 switch (textAnchor)
                 {
                     case "start":
@@ -1340,10 +1340,10 @@ namespace Mivoza.Pdf.Graphics.Svg
 
                 PdfFont font = _defaultRegularFont;
 
-                string fontStyle = Mivoza.Pdf.NetStandard.ActivatorToken.SortServer(node, _names.GetName("font-style"));
+                string fontStyle = Mivoza.Pdf.NetStandard.ActivatorToken.GetStyleProperty(node, _names.GetName("font-style"));
                 bool italic = (fontStyle == "italic" || fontStyle == "oblique") ? true : false;
 
-                string fontWeight = Mivoza.Pdf.NetStandard.ActivatorToken.SortServer(node, _names.GetName("font-weight"));
+                string fontWeight = Mivoza.Pdf.NetStandard.ActivatorToken.GetStyleProperty(node, _names.GetName("font-weight"));
                 bool bold = (fontWeight == "bold" || fontWeight == "bolder" || fontWeight == "600" || fontWeight == "700" || fontWeight == "800" || fontWeight == "900") ? true : false;
 
                 if (bold && italic)
@@ -1362,7 +1362,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                 double oldFontSize = font.Size;
                 font.Size = fontSize;
 
-                string textDecoration = Mivoza.Pdf.NetStandard.ActivatorToken.SortServer(node, _names.GetName("text-decoration"));
+                string textDecoration = Mivoza.Pdf.NetStandard.ActivatorToken.GetStyleProperty(node, _names.GetName("text-decoration"));
                 switch (textDecoration)
                 {
                     case "underline":
@@ -1379,7 +1379,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 
                 PdfPen pen = null;
                 PdfBrush brush = null;
-                Mivoza.Pdf.NetStandard.ActivatorToken.JoinQueue(node, _names.GetName("stroke"), _names.GetName("fill"), new PdfVisualRectangle(x, y, font.PrintActivity(node.Content), fontSize), out pen, out brush);
+                Mivoza.Pdf.NetStandard.ActivatorToken.GetPenAndBrush(node, _names.GetName("stroke"), _names.GetName("fill"), new PdfVisualRectangle(x, y, font.PrintActivity(node.Content), fontSize), out pen, out brush);
 
                 PdfStringLayoutOptions layout = new PdfStringLayoutOptions();
                 layout.X = x;
@@ -1412,8 +1412,8 @@ namespace Mivoza.Pdf.Graphics.Svg
 
         private void BeginElement(PdfGraphics g, XmlNode node)
         {
-            PdfMatrix transform = Mivoza.Pdf.NetStandard.ActivatorToken.UpdateDirectory(node, _names.GetName("transform"));
-            XmlNode clipPathNode = Mivoza.Pdf.NetStandard.ActivatorToken.SortMenuItem(node, _names.GetName("clip-path"));
+            PdfMatrix transform = Mivoza.Pdf.NetStandard.ActivatorToken.ParseTransform(node, _names.GetName("transform"));
+            XmlNode clipPathNode = Mivoza.Pdf.NetStandard.ActivatorToken.FindClipPath(node, _names.GetName("clip-path"));
             if (transform != null || clipPathNode != null)
             {
                 g.SaveGraphicsState();
@@ -1457,12 +1457,12 @@ namespace Mivoza.Pdf.Graphics.Svg
                 }
                 if (clipVisualNode.Name.Value == "rect")
                 {
-                    double x = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(clipVisualNode, _names.GetName("x"), 0);
-                    double y = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(clipVisualNode, _names.GetName("y"), 0);
-                    double width = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(clipVisualNode, _names.GetName("width"), 0);
-                    double height = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(clipVisualNode, _names.GetName("height"), 0);
-                    double rx = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(clipVisualNode, _names.GetName("rx"), 0);
-                    double ry = Mivoza.Pdf.NetStandard.ActivatorToken.DeleteDrive(clipVisualNode, _names.GetName("ry"), 0);
+                    double x = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(clipVisualNode, _names.GetName("x"), 0);
+                    double y = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(clipVisualNode, _names.GetName("y"), 0);
+                    double width = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(clipVisualNode, _names.GetName("width"), 0);
+                    double height = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(clipVisualNode, _names.GetName("height"), 0);
+                    double rx = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(clipVisualNode, _names.GetName("rx"), 0);
+                    double ry = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(clipVisualNode, _names.GetName("ry"), 0);
                     if ((width > 0) && (height > 0))
                     {
                         if ((rx > 0) || (ry > 0))
@@ -1502,7 +1502,7 @@ namespace Mivoza.Pdf.Graphics.Svg
             bool keyExists = clipPathNode.Attributes.TryGetValue(_names.GetName("clip-rule"), out clipRuleStr);
             if (clipRuleStr == null)
             {
-                clipRuleStr = Mivoza.Pdf.NetStandard.ActivatorToken.SortServer(node, _names.GetName("clip-rule"));
+                clipRuleStr = Mivoza.Pdf.NetStandard.ActivatorToken.GetStyleProperty(node, _names.GetName("clip-rule"));
             }
             PdfFillMode fillMode = clipRuleStr == "evenodd" ? PdfFillMode.EvenOdd : PdfFillMode.NonZeroWinding;
             g.SetClip(path, fillMode);
