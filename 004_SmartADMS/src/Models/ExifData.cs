@@ -59,7 +59,7 @@ namespace com.alvitra.SmartADMS
 
         public static string GetDMS(double gpscoord)
         {
-            var parameter = new StringBuilder(20);
+            var dms = new StringBuilder(20);
             gpscoord = Math.Abs(gpscoord);
 
             // You multiply the decimal part of the degrees by 60 to calculate minutes.
@@ -76,12 +76,12 @@ namespace com.alvitra.SmartADMS
             //      You use this to cancel the denominator in each value.
             var seconds = (int)(gpscoord * 1000.0d);
 
-            parameter.Length = 0;
-            parameter.AppendFormat("{0}/1,", degrees);
-            parameter.AppendFormat("{0}/1,", minutes);
-            parameter.AppendFormat("{0}/1000,", seconds);
+            dms.Length = 0;
+            dms.AppendFormat("{0}/1,", degrees);
+            dms.AppendFormat("{0}/1,", minutes);
+            dms.AppendFormat("{0}/1000,", seconds);
 
-            return parameter.ToString();
+            return dms.ToString();
         }
     }
 }

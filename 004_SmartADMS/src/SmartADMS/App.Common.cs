@@ -356,9 +356,9 @@ namespace com.alvitra.SmartADMS
         public static void SaveCheckedInEquipment(List<Models.Equipment> equipment)
         {
             List<string> ids = new List<string>();
-            foreach (Models.Equipment person in equipment)
+            foreach (Models.Equipment vehicle in equipment)
             {
-                ids.Add(person.EquipmentID);
+                ids.Add(vehicle.EquipmentID);
             }
             if (ids.Count > 0)
             {

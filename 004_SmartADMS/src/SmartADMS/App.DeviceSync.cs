@@ -173,13 +173,13 @@ namespace com.alvitra.SmartADMS
 						{
 							photosWorkOrderKey = photosWorkOrder.WorkOrderBaseKey;
 						}
-						string temp = "";
+						string filename = "";
 						if (photosWorkOrderKey > 0)
 						{
 							var response8 = await Managers.PortalManager.UploadWorkOrderImage(
 								Helpers.Settings.TenantID, Helpers.Settings.TenantPIN,
 								Helpers.Settings.OperatorID, Helpers.Settings.OperatorPIN,
-								photosWorkOrderKey, temp,
+								photosWorkOrderKey, filename,
 								good2goPhoto.ImageData);
 
 							if (response8.Success)
@@ -225,8 +225,8 @@ namespace com.alvitra.SmartADMS
 					}
 
 					// upload field event photos
-					var tobesyncticket2 = Managers.ADMSTicketManager.GetADMSTickets().Where(x => x.Synced && x.LoadTicketType.Equals("Ticket")).ToList();
-					foreach (var ticket in tobesyncticket2)
+					var syncedtickets = Managers.ADMSTicketManager.GetADMSTickets().Where(x => x.Synced && x.LoadTicketType.Equals("Ticket")).ToList();
+					foreach (var ticket in syncedtickets)
 					{
 						var fieldEventPhotosByFieldEventID = Managers.FieldEventPhotoManager.GetListOfUnsyncedFieldEventPhotoIDsByFieldEventID(ticket.FieldID);
 
@@ -261,14 +261,14 @@ namespace com.alvitra.SmartADMS
 
 					//we have to determine if we have unsynced workorders or images so we can decide what to delete later
 					var noofunsyncedworkorders = Managers.WorkOrderBaseManager.GetWorkOrderBases().Where(x => !x.Synced).Count();
-					var noofunsyncedtickets = (from photos in Managers.FieldEventPhotoManager.GetFieldEventPhotos()
+					var noofunsyncedticketphotos = (from photos in Managers.FieldEventPhotoManager.GetFieldEventPhotos()
 											   join tickets in Managers.ADMSTicketManager.GetADMSTickets()
 											   on photos.FieldID equals tickets.FieldID
 											   where (photos.Synced == false && tickets.LoadTicketType.Equals("Ticket"))
 											   select new { tickets, photos }).ToList().Count();
 
 
-                    if (errorcount == 0 && noofunsyncedworkorders <= 0 && noofunsyncedtickets <= 0)
+                    if (errorcount == 0 && noofunsyncedworkorders <= 0 && noofunsyncedticketphotos <= 0)
 					{
 						// get workorders here
 						dlg.Title = LocalizeResources.GETTINGWORKORDERS;

@@ -24,9 +24,9 @@ namespace com.alvitra.SmartADMS
         {
             string ci = Locale();
 
-            var temp = new ResourceManager(ResourceId, typeof(L10n).GetTypeInfo().Assembly);
+            var resourceManager = new ResourceManager(ResourceId, typeof(L10n).GetTypeInfo().Assembly);
 
-            string result = temp.GetString(key, new CultureInfo(ci));
+            string result = resourceManager.GetString(key, new CultureInfo(ci));
             if (result == null)
             {
                 result = key;

@@ -456,8 +456,8 @@ return RAW;
 byte[] data = new byte[0];
 byte[] id;
 byte[] types;
-byte[] majorBytes = System.BitConverter.GetBytes((UInt16)MfgID);
-byte[] majorBytes2 = System.BitConverter.GetBytes((UInt16)Major);
+byte[] companyBytes = System.BitConverter.GetBytes((UInt16)MfgID);
+byte[] majorNumberBytes = System.BitConverter.GetBytes((UInt16)Major);
 byte[] minorBytes = System.BitConverter.GetBytes((UInt16)Minor);
 byte[] powerOut = System.BitConverter.GetBytes((short)Convert.ToSByte(TXPower));
 byte[] ADVCNT = System.BitConverter.GetBytes(ADV_CNT);
@@ -468,8 +468,8 @@ byte[] VBATTBytes = System.BitConverter.GetBytes((UInt16)VBATT);
 byte[] VERBytes = System.BitConverter.GetBytes(Version);
 if (BitConverter.IsLittleEndian)
 {
-Array.Reverse(majorBytes);
-Array.Reverse(majorBytes2);
+Array.Reverse(companyBytes);
+Array.Reverse(majorNumberBytes);
 Array.Reverse(minorBytes);
 Array.Reverse(VERBytes);
 Array.Reverse(VBATTBytes);
@@ -511,7 +511,7 @@ id = new byte[] { 0xBE, 0xAC, };
 data = new byte[24];
 Array.Copy(id, 0, data, 0, 2);
 Array.Copy(byteGUIDBytes, 0, data, 2, 16);
-Array.Copy(majorBytes2, 0, data, 18, 2);
+Array.Copy(majorNumberBytes, 0, data, 18, 2);
 Array.Copy(minorBytes, 0, data, 20, 2);
 Array.Copy(powerOut, 0, data, 22, 1); // reference RSSI (2's com)
 Array.Copy(Rsvd1Out, 0, data, 23, 1); // mfg resvd
@@ -602,10 +602,10 @@ id = new byte[] { 0x02, 0x15, };
 
 // Packet
 data = new byte[25];
-Array.Copy(majorBytes, 0, data, 0, 2);//company
+Array.Copy(companyBytes, 0, data, 0, 2);//company
 Array.Copy(id, 0, data, 2, 2);
 Array.Copy(byteGUIDBytes, 0, data, 4, 16); //iBeacon GUID
-Array.Copy(majorBytes2, 0, data, 20, 2); //major
+Array.Copy(majorNumberBytes, 0, data, 20, 2); //major
 Array.Copy(minorBytes, 0, data, 22, 2); // minor
 Array.Copy(powerOut, 0, data, 24, 1); // reference rssi
 

@@ -18,57 +18,57 @@ namespace Plugin.QuameRia
 	{
         public DeviceInfo GetDeviceInfo(int xfdevicetype)
         {
-            DeviceInfo x = new DeviceInfo();
+            DeviceInfo info = new DeviceInfo();
             try
             {
                 string VersionNumber = Android.App.Application.Context.ApplicationContext.PackageManager.GetPackageInfo(Android.App.Application.Context.ApplicationContext.PackageName, 0).VersionName;
-                x.AppVersion = VersionNumber;
+                info.AppVersion = VersionNumber;
 
-                x.IsFrontCameraAvailable = Android.App.Application.Context.ApplicationContext.PackageManager.HasSystemFeature(PackageManager.FeatureCameraFront);
-                x.IsRearCameraAvailable = Android.App.Application.Context.ApplicationContext.PackageManager.HasSystemFeature(PackageManager.FeatureCamera);
-                x.IsSimulator = Build.Product.Equals("google_sdk");
+                info.IsFrontCameraAvailable = Android.App.Application.Context.ApplicationContext.PackageManager.HasSystemFeature(PackageManager.FeatureCameraFront);
+                info.IsRearCameraAvailable = Android.App.Application.Context.ApplicationContext.PackageManager.HasSystemFeature(PackageManager.FeatureCamera);
+                info.IsSimulator = Build.Product.Equals("google_sdk");
 
-                x.Manufacturer = Build.Manufacturer;
-                x.Model = Build.Model;
-                x.OSVersion = string.Format("{0} - SDK: {1}", Build.VERSION.Release, Build.VERSION.SdkInt);
-                var tel = Android.App.Application.Context.ApplicationContext.GetSystemService(Context.TelephonyService) as TelephonyManager;
+                info.Manufacturer = Build.Manufacturer;
+                info.Model = Build.Model;
+                info.OSVersion = string.Format("{0} - SDK: {1}", Build.VERSION.Release, Build.VERSION.SdkInt);
+                var telephony = Android.App.Application.Context.ApplicationContext.GetSystemService(Context.TelephonyService) as TelephonyManager;
 
-                x.DeviceGroup = "Android";
+                info.DeviceGroup = "Android";
                 switch (xfdevicetype)
                 {
                     case 1:
-                        x.DeviceType = "AP";
+                        info.DeviceType = "AP";
                         break;
                     case 2:
-                        x.DeviceType = "AT";
+                        info.DeviceType = "AT";
                         break;
                     case 3:
-                        x.DeviceType = "AD";
+                        info.DeviceType = "AD";
                         break;
                     default:
-                        x.DeviceType = "UK";
+                        info.DeviceType = "UK";
                         break;
                 }
-                x.DeviceID = new Lazy<string>(() =>
+                info.DeviceID = new Lazy<string>(() =>
                 {
                     if (!CheckPermission(Android.Manifest.Permission.ReadPhoneState))
                         return null;
 
-                    if (tel?.DeviceId == null)
+                    if (telephony?.DeviceId == null)
                         return Android.Provider.Settings.Secure.GetString(Android.App.Application.Context.ApplicationContext.ContentResolver, Android.Provider.Settings.Secure.AndroidId);
                     else
-                        return tel.DeviceId;
+                        return telephony.DeviceId;
                  }).Value;
 
                 var metrics = Resources.System.DisplayMetrics;
-                x.ScreenHeight = (int)(metrics.HeightPixels / metrics.Density);
-                x.ScreenWidth = (int)(metrics.WidthPixels / metrics.Density);
+                info.ScreenHeight = (int)(metrics.HeightPixels / metrics.Density);
+                info.ScreenWidth = (int)(metrics.WidthPixels / metrics.Density);
             }
             catch (Exception)
             {
                 // Unable to get some device information; those values keep their defaults.
             }
-            return x;
+            return info;
         }
         public static bool CheckPermission(string permission)
         {

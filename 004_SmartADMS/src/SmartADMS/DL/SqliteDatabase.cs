@@ -78,9 +78,9 @@ namespace com.alvitra.SmartADMS.DL
 		{
 			lock (locker) {
 				//we do a fake object and just set the ID because when used with interfaces it fails with "Cannot create an instance of an interface."
-				var man = new T ();
-				man.ID = uid;
-				return database.Delete<T> (man);
+				var item = new T ();
+				item.ID = uid;
+				return database.Delete<T> (item);
 			}
 		}
 

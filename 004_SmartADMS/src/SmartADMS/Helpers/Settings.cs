@@ -790,57 +790,57 @@ namespace com.alvitra.SmartADMS.Helpers
             {
                 Type t = p.PropertyType;
 
-                bool bFlag = false;
+                bool isSimpleType = false;
                 if (t == typeof(System.Boolean))
                 {
-                    bFlag = true;
+                    isSimpleType = true;
                 }
                 if (t == typeof(System.Byte))
                 {
-                    bFlag = true;
+                    isSimpleType = true;
                 }
                 if (t == typeof(System.SByte))
                 {
-                    bFlag = true;
+                    isSimpleType = true;
                 }
                 if (t == typeof(System.Int16))
                 {
-                    bFlag = true;
+                    isSimpleType = true;
                 }
                 if (t == typeof(System.Int32))
                 {
-                    bFlag = true;
+                    isSimpleType = true;
                 }
                 if (t == typeof(System.Int64))
                 {
-                    bFlag = true;
+                    isSimpleType = true;
                 }
                 if (t == typeof(System.Char))
                 {
-                    bFlag = true;
+                    isSimpleType = true;
                 }
                 if (t == typeof(System.String))
                 {
-                    bFlag = true;
+                    isSimpleType = true;
                 }
                 if (t == typeof(System.Single))
                 {
-                    bFlag = true;
+                    isSimpleType = true;
                 }
                 if (t == typeof(System.Decimal))
                 {
-                    bFlag = true;
+                    isSimpleType = true;
                 }
                 if (t == typeof(System.Double))
                 {
-                    bFlag = true;
+                    isSimpleType = true;
                 }
                 if (t == typeof(System.DateTime))
                 {
-                    bFlag = true;
+                    isSimpleType = true;
                 }
 
-                if (bFlag == true)
+                if (isSimpleType == true)
                 {
                     if (p.Name.Equals(TenantIDKey) == true) continue;
                     if (p.Name.Equals(TenantPINKey) == true) continue;

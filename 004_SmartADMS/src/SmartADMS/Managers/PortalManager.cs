@@ -817,141 +817,141 @@ namespace com.alvitra.SmartADMS.Managers
         /// PORTAL CONVERTERS
         /// </summary>
 
-        public static List<ProjectInfo> Convert_Array(AlviTra.Project[] someClass)
+        public static List<ProjectInfo> Convert_Array(AlviTra.Project[] source)
         {
-            if (someClass == null)
+            if (source == null)
             {
                 return new List<ProjectInfo>();
             }
             List<ProjectInfo> obj= new List<ProjectInfo>();
-            for (int i = 0; i < someClass.Length; i++)
+            for (int i = 0; i < source.Length; i++)
             {
                 ProjectInfo o = new ProjectInfo();
-                o.ProjectKey = someClass[i].ProjectKey;
-                o.ProjectName = someClass[i].ProjectName;
-                o.ProjectCustomer = someClass[i].CustomerName;
-                o.LoadTicketType = someClass[i].LoadTicketType;
-                o.TruckValidation = someClass[i].TruckValidation;
-                o.RequireROE = someClass[i].RequireROE == null ? false : someClass[i].RequireROE;
-                o.RequireWorkOrder = someClass[i].RequireWorkOrder == null ? false : someClass[i].RequireWorkOrder;
-                o.SuppressQuantity = someClass[i].SuppressQuantity;
+                o.ProjectKey = source[i].ProjectKey;
+                o.ProjectName = source[i].ProjectName;
+                o.ProjectCustomer = source[i].CustomerName;
+                o.LoadTicketType = source[i].LoadTicketType;
+                o.TruckValidation = source[i].TruckValidation;
+                o.RequireROE = source[i].RequireROE == null ? false : source[i].RequireROE;
+                o.RequireWorkOrder = source[i].RequireWorkOrder == null ? false : source[i].RequireWorkOrder;
+                o.SuppressQuantity = source[i].SuppressQuantity;
                 obj.Add(o);
             }
             return obj;
         }
 
-        public static List<MaterialInfo> Convert_Array(AlviTra.Material[] someClass)
+        public static List<MaterialInfo> Convert_Array(AlviTra.Material[] source)
         {
-            if (someClass == null)
+            if (source == null)
             {
                 return new List<MaterialInfo>();
             }
             List<MaterialInfo> obj = new List<MaterialInfo>();
-            for (int i = 0; i < someClass.Length; i++)
+            for (int i = 0; i < source.Length; i++)
             {
                 MaterialInfo o = new MaterialInfo();
-                o.MaterialKey = someClass[i].MaterialKey;
-                o.MaterialName = someClass[i].MaterialName;
-                o.UnitOfMeasure = someClass[i].UnitOfMeasure;
+                o.MaterialKey = source[i].MaterialKey;
+                o.MaterialName = source[i].MaterialName;
+                o.UnitOfMeasure = source[i].UnitOfMeasure;
                 obj.Add(o);
 
             }
             return obj;
         }
 
-        public static List<DisposalInfo> Convert_Array(AlviTra.Disposal[] someClass)
+        public static List<DisposalInfo> Convert_Array(AlviTra.Disposal[] source)
         {
-            if (someClass == null)
+            if (source == null)
             {
                 return new List<DisposalInfo>();
             }
             List<DisposalInfo> obj= new List<DisposalInfo>();
-            for (int i = 0; i < someClass.Length; i++)
+            for (int i = 0; i < source.Length; i++)
             {
                 DisposalInfo o = new DisposalInfo();
-                o.DisposalKey = someClass[i].LocationKey;
-                o.DisposalName = someClass[i].LocationName;
+                o.DisposalKey = source[i].LocationKey;
+                o.DisposalName = source[i].LocationName;
                 obj.Add(o);
             }
             return obj;
         }
 
-        public static List<Truck> Convert_Array(AlviTra.Truck[] someClass)
+        public static List<Truck> Convert_Array(AlviTra.Truck[] source)
         {
-            if (someClass == null)
+            if (source == null)
             {
                 return new List<Truck>();
             }
             List<Truck> obj = new List<Truck>();
-            for (int i = 0; i < someClass.Length; i++)
+            for (int i = 0; i < source.Length; i++)
             {
                 Truck o = new Truck();
-                o.AutoIDNum = someClass[i].AutoIDNum;
-                o.ContractorKey = someClass[i].ContractorKey;
-                o.ContractorName = someClass[i].ContractorName;
-                o.CYCapacity = someClass[i].CYCapacity;
-                o.LicenseNum = someClass[i].LicenseNum;
-                o.LoadLimit = someClass[i].LoadLimit;
-                o.MagstripeID = someClass[i].MagstripeID;
-                o.TareWeight = someClass[i].TareWeight;
-                o.TruckID = someClass[i].TruckID;
-                o.TruckKey = someClass[i].TruckKey;
-                o.WeightCapacity = someClass[i].WeightCapacity;
+                o.AutoIDNum = source[i].AutoIDNum;
+                o.ContractorKey = source[i].ContractorKey;
+                o.ContractorName = source[i].ContractorName;
+                o.CYCapacity = source[i].CYCapacity;
+                o.LicenseNum = source[i].LicenseNum;
+                o.LoadLimit = source[i].LoadLimit;
+                o.MagstripeID = source[i].MagstripeID;
+                o.TareWeight = source[i].TareWeight;
+                o.TruckID = source[i].TruckID;
+                o.TruckKey = source[i].TruckKey;
+                o.WeightCapacity = source[i].WeightCapacity;
                 obj.Add(o);
 
             }
             return obj;
         }
 
-        public static List<Contractor> Convert_Array(AlviTra.Contractor[] someClass)
+        public static List<Contractor> Convert_Array(AlviTra.Contractor[] source)
         {
-            if (someClass == null)
+            if (source == null)
             {
                 return new List<Contractor>();
             }
             List<Contractor> obj = new List<Contractor>();
-            for (int i = 0; i < someClass.Length; i++)
+            for (int i = 0; i < source.Length; i++)
             {
                 Contractor o = new Contractor();
-                o.ContractorKey = someClass[i].ContractorKey;
-                o.ContractorName = someClass[i].ContractorName;
+                o.ContractorKey = source[i].ContractorKey;
+                o.ContractorName = source[i].ContractorName;
                 obj.Add(o);
 
             }
             return obj;
         }
 
-		public static List<WorkOrderBase> Convert_Array(AlviTra.WorkOrderBase[] someClass)
+		public static List<WorkOrderBase> Convert_Array(AlviTra.WorkOrderBase[] source)
         {
-			if (someClass == null)
+			if (source == null)
 			{
 				return new List<WorkOrderBase>();
 			}
 			List<WorkOrderBase> obj = new List<WorkOrderBase>();
-			for (int i = 0; i < someClass.Length; i++)
+			for (int i = 0; i < source.Length; i++)
 			{
 				WorkOrderBase o = new WorkOrderBase();
-                o.WorkOrderBaseKey = someClass[ i ].WorkOrderBaseKey;
-    			o.ID1 = someClass[ i ].ID1;
-				o.ID2 = someClass[ i ].ID2;
-				o.UDF1 = someClass[ i ].UDF1;
-				o.UDF2 = someClass[ i ].UDF2;
-				o.UDF3 = someClass[ i ].UDF3;
-				o.Street = someClass[ i ].Street;
-				o.City = someClass[ i ].City;
-				o.State = someClass[ i ].State;
-				o.Zip = someClass[ i ].Zip;
-				o.County = someClass[ i ].County;
-				o.Latitude = someClass[ i ].Latitude;
-				o.Longitude = someClass[ i ].Longitude;
-				o.Comment = someClass[ i ].Comment;
-				o.Status = someClass[ i ].Status;
-				o.ContractorKey = someClass[ i ].ContractorKey;
-				o.ContractorName = someClass[ i ].ContractorName;
-				o.OwnerName = someClass[ i ].OwnerName;
-				o.OwnerPhone = someClass[ i ].OwnerPhone;
-                o.TreeCount = someClass[i].TreeCount;
-				o.Details = Convert_Array(someClass[i].Details);
+                o.WorkOrderBaseKey = source[ i ].WorkOrderBaseKey;
+    			o.ID1 = source[ i ].ID1;
+				o.ID2 = source[ i ].ID2;
+				o.UDF1 = source[ i ].UDF1;
+				o.UDF2 = source[ i ].UDF2;
+				o.UDF3 = source[ i ].UDF3;
+				o.Street = source[ i ].Street;
+				o.City = source[ i ].City;
+				o.State = source[ i ].State;
+				o.Zip = source[ i ].Zip;
+				o.County = source[ i ].County;
+				o.Latitude = source[ i ].Latitude;
+				o.Longitude = source[ i ].Longitude;
+				o.Comment = source[ i ].Comment;
+				o.Status = source[ i ].Status;
+				o.ContractorKey = source[ i ].ContractorKey;
+				o.ContractorName = source[ i ].ContractorName;
+				o.OwnerName = source[ i ].OwnerName;
+				o.OwnerPhone = source[ i ].OwnerPhone;
+                o.TreeCount = source[i].TreeCount;
+				o.Details = Convert_Array(source[i].Details);
                 o.Synced = true;
 
 				obj.Add(o);
@@ -959,14 +959,14 @@ namespace com.alvitra.SmartADMS.Managers
 			return obj;
         }
 
-		public static List<WorkOrderDetail> Convert_Array(List<WorkOrderBase> someClass)
+		public static List<WorkOrderDetail> Convert_Array(List<WorkOrderBase> source)
         {
-			if (someClass == null)
+			if (source == null)
 			{
 				return new List<WorkOrderDetail>();
 			}
 			List<WorkOrderDetail> obj = new List<WorkOrderDetail>();
-			foreach(WorkOrderBase w in someClass)
+			foreach(WorkOrderBase w in source)
 			{
 				foreach (WorkOrderDetail d in w.Details)
 				{
@@ -994,31 +994,31 @@ namespace com.alvitra.SmartADMS.Managers
 			return obj;
         }
 
-		public static List<WorkOrderDetail> Convert_Array(AlviTra.WorkOrderDetail[] someClass)
+		public static List<WorkOrderDetail> Convert_Array(AlviTra.WorkOrderDetail[] source)
         {
-			if (someClass == null)
+			if (source == null)
 			{
 				return new List<WorkOrderDetail>();
 			}
 			List<WorkOrderDetail> obj = new List<WorkOrderDetail>();
-			for (int i = 0; i < someClass.Length; i++)
+			for (int i = 0; i < source.Length; i++)
 			{
 				WorkOrderDetail o = new WorkOrderDetail();
-                o.WorkOrderBaseKey = someClass[i].WorkOrderBaseKey;
-				o.DetailKey = someClass[i].DetailKey;
-				o.Height = someClass[i].Height;
-				o.TreeID = someClass[i].TreeID;
-				o.Species = someClass[i].Species;
-				o.SizeQty = someClass[i].SizeQty;
-				o.DBHGroup = someClass[i].DBHGroup;
-				o.Note = someClass[i].Note;
-				o.InspectionStatus = someClass[i].InspectionStatus;
-				o.UDF1 = someClass[i].UDF1;
-				o.UDF2 = someClass[i].UDF2;
-				o.UDF3 = someClass[i].UDF3;
-				o.Latitude = someClass[i].Latitude;
-				o.Longitude = someClass[i].Longitude;
-				o.CutDate = someClass[i].CutDate;
+                o.WorkOrderBaseKey = source[i].WorkOrderBaseKey;
+				o.DetailKey = source[i].DetailKey;
+				o.Height = source[i].Height;
+				o.TreeID = source[i].TreeID;
+				o.Species = source[i].Species;
+				o.SizeQty = source[i].SizeQty;
+				o.DBHGroup = source[i].DBHGroup;
+				o.Note = source[i].Note;
+				o.InspectionStatus = source[i].InspectionStatus;
+				o.UDF1 = source[i].UDF1;
+				o.UDF2 = source[i].UDF2;
+				o.UDF3 = source[i].UDF3;
+				o.Latitude = source[i].Latitude;
+				o.Longitude = source[i].Longitude;
+				o.CutDate = source[i].CutDate;
                 o.Synced = true;
 
 				obj.Add(o);
@@ -1026,38 +1026,38 @@ namespace com.alvitra.SmartADMS.Managers
 			return obj;
         }
 
-        public static List<Personnel> Convert_Array(AlviTra.Personnel[] someClass)
+        public static List<Personnel> Convert_Array(AlviTra.Personnel[] source)
         {
-            if (someClass == null)
+            if (source == null)
             {
                 return new List<Personnel>();
             }
             List<Personnel> obj= new List<Personnel>();
-            for (int i = 0; i < someClass.Length; i++)
+            for (int i = 0; i < source.Length; i++)
             {
                 Personnel o = new Personnel();
-                o.Name = someClass[i].Name;
-                o.PersonnelID = someClass[i].PersonnelID;
-                o.PersonnelKey = someClass[i].PersonnelKey;
-                o.ImageData = String.IsNullOrWhiteSpace(someClass[i].ImageData) ? new byte[0]{} : Convert.FromBase64String(someClass[i].ImageData);
+                o.Name = source[i].Name;
+                o.PersonnelID = source[i].PersonnelID;
+                o.PersonnelKey = source[i].PersonnelKey;
+                o.ImageData = String.IsNullOrWhiteSpace(source[i].ImageData) ? new byte[0]{} : Convert.FromBase64String(source[i].ImageData);
                 obj.Add(o);
             }
             return obj;
         }
 
-        public static List<Equipment> Convert_Array(AlviTra.Equipment[] someClass)
+        public static List<Equipment> Convert_Array(AlviTra.Equipment[] source)
         {
-            if (someClass == null)
+            if (source == null)
             {
                 return new List<Equipment>();
             }
             List<Equipment> obj = new List<Equipment>();
-            for (int i = 0; i < someClass.Length; i++)
+            for (int i = 0; i < source.Length; i++)
             {
                 Equipment o = new Equipment();
-                o.EquipmentID = someClass[i].EquipmentID;
-                o.EquipmentKey = someClass[i].EquipmentKey;
-                o.ImageData = String.IsNullOrWhiteSpace(someClass[i].ImageData) ? new byte[0]{} : Convert.FromBase64String(someClass[i].ImageData);
+                o.EquipmentID = source[i].EquipmentID;
+                o.EquipmentKey = source[i].EquipmentKey;
+                o.ImageData = String.IsNullOrWhiteSpace(source[i].ImageData) ? new byte[0]{} : Convert.FromBase64String(source[i].ImageData);
                 obj.Add(o);
             }
             return obj;

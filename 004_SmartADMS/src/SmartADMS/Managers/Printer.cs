@@ -112,13 +112,13 @@ namespace com.alvitra.SmartADMS.Managers
             }
 
             // Check to see if ZPL is supported
-            byte[] configLabel = connection.SendAndWaitForResponse(GetBytes("! U1 getvar \"device.languages\"\r\n"), 500, 100, null);
-            string line_check_1 = System.Text.Encoding.UTF8.GetString(configLabel, 0, configLabel.Length);
-            if (line_check_1.Contains("line_print"))
+            byte[] replyBytes = connection.SendAndWaitForResponse(GetBytes("! U1 getvar \"device.languages\"\r\n"), 500, 100, null);
+            string languageReply = System.Text.Encoding.UTF8.GetString(replyBytes, 0, replyBytes.Length);
+            if (languageReply.Contains("line_print"))
             {
                 response.Message = "Switching printer to ZPL Control Language.";
             }
-            else if (line_check_1.Contains("zpl"))
+            else if (languageReply.Contains("zpl"))
             {
                 response.Success = true;
                 return response;
@@ -128,9 +128,9 @@ namespace com.alvitra.SmartADMS.Managers
             connection.Write(GetBytes("! U1 setvar \"device.languages\" \"zpl\"\r\n"));
 
             // Let's just check one more time to make sure we are using ZPL now
-            configLabel = connection.SendAndWaitForResponse(GetBytes("! U1 getvar \"device.languages\"\r\n"), 500, 100, null);
-            line_check_1 = System.Text.Encoding.UTF8.GetString(configLabel, 0, configLabel.Length);
-            if (!line_check_1.Contains("zpl"))
+            replyBytes = connection.SendAndWaitForResponse(GetBytes("! U1 getvar \"device.languages\"\r\n"), 500, 100, null);
+            languageReply = System.Text.Encoding.UTF8.GetString(replyBytes, 0, replyBytes.Length);
+            if (!languageReply.Contains("zpl"))
             {
                 response.Message = "Printer language not set. Not a ZPL printer.";
                 response.Success = false;

@@ -281,7 +281,7 @@ namespace com.alvitra.SmartADMS
                 if (ticket.UnloadLongitude.HasValue) lon = ticket.UnloadLongitude.Value;
             }
 
-            string OrderType = "AMMS LOAD " + ticket.LoadTicketType.ToUpper();
+            string ticketType = "AMMS LOAD " + ticket.LoadTicketType.ToUpper();
 
             //Portrait
             string retval = "! 0 200 200 840 " + Helpers.Settings.NumberOfCopies.ToString() + linechar;  // Portrait 
@@ -295,7 +295,7 @@ namespace com.alvitra.SmartADMS
             // ------ Ticket type, one size smaller font -------
             retval = retval + "CENTER" + linechar;
 
-            retval = retval + "T 5 0 0 " + 105.ToString() + " " + OrderType + linechar;
+            retval = retval + "T 5 0 0 " + 105.ToString() + " " + ticketType + linechar;
 
             // -------- Left Justification -----------------------
             retval = retval + "LEFT" + linechar;

@@ -112,9 +112,9 @@ namespace com.alvitra.SmartADMS.Views
                     QRCodeImageView.BarcodeFormat = BarcodeFormat.QR_CODE;
                     DeviceInfo info = App.GetDeviceInfo();
                     double devicewidth = info.ScreenWidth > info.ScreenHeight ? info.ScreenHeight : info.ScreenWidth;
-                    int temp = (int)(devicewidth / 1.1);
-                    QRCodeImageView.BarcodeOptions.Width = temp;
-                    QRCodeImageView.BarcodeOptions.Height = temp;
+                    int qrcodesize = (int)(devicewidth / 1.1);
+                    QRCodeImageView.BarcodeOptions.Width = qrcodesize;
+                    QRCodeImageView.BarcodeOptions.Height = qrcodesize;
                     QRCodeImageView.BarcodeOptions.Margin = 0;
                     QRCodeImageView.BarcodeValue = App.GetQRCodeString(admsticket);
                     QRCodeImageView.Aspect = Aspect.AspectFit;
@@ -259,17 +259,17 @@ namespace com.alvitra.SmartADMS.Views
 
                                 if (trk != null && trk.TruckKey > 0)
                                 {
-                                    TruckImageResponse tempimage = await PortalManager.GetTruckImage(
+                                    TruckImageResponse truckimageresponse = await PortalManager.GetTruckImage(
                                         Settings.TenantID, Settings.TenantPIN, Settings.OperatorID, Settings.OperatorPIN, trk.TruckKey);
-                                    if (tempimage.Response.Success)
+                                    if (truckimageresponse.Response.Success)
                                     {
-                                        trk.ImageFound = tempimage.ImageFound;
+                                        trk.ImageFound = truckimageresponse.ImageFound;
                                         DeviceInfo di = App.GetDeviceInfo();
 
                                         byte[] imagebytes;
-                                        if (tempimage.ImageFound)
+                                        if (truckimageresponse.ImageFound)
                                         {
-                                            imagebytes = tempimage.ImageData;
+                                            imagebytes = truckimageresponse.ImageData;
                                         }
                                         else
                                         {
@@ -310,7 +310,7 @@ namespace com.alvitra.SmartADMS.Views
                     }
                 }
 
-                int i = 0;
+                int roe = 0;
                 if (SelectedProjectRequireROE)
                 {
                     if (string.IsNullOrWhiteSpace(entryIDNum.Text))
@@ -327,7 +327,7 @@ namespace com.alvitra.SmartADMS.Views
 
  
 
-                    if (!int.TryParse(entryIDNum.Text, out i))
+                    if (!int.TryParse(entryIDNum.Text, out roe))
                     {
 
                         Device.BeginInvokeOnMainThread(async () =>
@@ -340,7 +340,7 @@ namespace com.alvitra.SmartADMS.Views
                     }
                 }
 
-                decimal q = 0;
+                decimal quantity = 0;
                 if (SelectedProjectLoadTicketType.Equals("Ticket"))
                 {
                     if (string.IsNullOrWhiteSpace(entryQuantity.Text))
@@ -356,7 +356,7 @@ namespace com.alvitra.SmartADMS.Views
                     }
 
 
-                    if (!decimal.TryParse(entryQuantity.Text, out q))
+                    if (!decimal.TryParse(entryQuantity.Text, out quantity))
                     {
 
                         Device.BeginInvokeOnMainThread(async () =>
@@ -384,8 +384,8 @@ namespace com.alvitra.SmartADMS.Views
                     }
                 }
 
-                decimal dla = Convert.ToDecimal(Latitude);
-                decimal dlo = Convert.ToDecimal(Longitude);
+                decimal lat = Convert.ToDecimal(Latitude);
+                decimal lon = Convert.ToDecimal(Longitude);
 
                 if (!ExistingTicket)
                 {
@@ -399,15 +399,15 @@ namespace com.alvitra.SmartADMS.Views
 
                     if (Settings.DeviceType.Equals("L"))
                     {
-                        admsticket.LoadLatitude = dla;
-                        admsticket.LoadLongitude = dlo;
+                        admsticket.LoadLatitude = lat;
+                        admsticket.LoadLongitude = lon;
                         admsticket.LoadDateTime = DateTime.Now.ToUniversalTime();
                         
                     }
                     else if (Settings.DeviceType.Equals("D"))
                     {
-                        admsticket.UnloadLatitude = dla;
-                        admsticket.UnloadLongitude = dlo;
+                        admsticket.UnloadLatitude = lat;
+                        admsticket.UnloadLongitude = lon;
                         admsticket.UnloadDateTime = DateTime.Now.ToUniversalTime();
                         admsticket.DisposalLocationKey = Settings.SelectedDisposalKey > 0 ? Settings.SelectedDisposalKey : (int?)null;
                     }
@@ -421,7 +421,7 @@ namespace com.alvitra.SmartADMS.Views
                 }
 
                 
-                admsticket.NetQuantity = q;
+                admsticket.NetQuantity = quantity;
                 admsticket.ProjectKey = SelectedProjectKey;
                 admsticket.ProjectName = SelectedProjectName;
                 admsticket.ProjectCustomer = SelectedProjectCustomer;
@@ -438,13 +438,13 @@ namespace com.alvitra.SmartADMS.Views
 
                 admsticket.TareWeight = null;
                 admsticket.GrossWeight = null;
-                if (i == 0)
+                if (roe == 0)
                 {
                     admsticket.ROE = null;
                 }
                 else
                 {
-                    admsticket.ROE = i;
+                    admsticket.ROE = roe;
                 }
 
                 admsticket.TruckID = entryTruckNum.Text;
@@ -467,9 +467,9 @@ namespace com.alvitra.SmartADMS.Views
 
                             if (Settings.PromptWhenPrinting)
                             {
-                                string message2 = LocalizeResources.SUREYOUWANTTOPRINTSPACE + Settings.NumberOfCopies.ToString() + LocalizeResources.SPACECOPIESOFTICKET;
+                                string message = LocalizeResources.SUREYOUWANTTOPRINTSPACE + Settings.NumberOfCopies.ToString() + LocalizeResources.SPACECOPIESOFTICKET;
 
-                                bool promptresp = await UserDialogs.Instance.ConfirmAsync(message2, LocalizeResources.PRINTTICKET, LocalizeResources.YES, LocalizeResources.NO);
+                                bool promptresp = await UserDialogs.Instance.ConfirmAsync(message, LocalizeResources.PRINTTICKET, LocalizeResources.YES, LocalizeResources.NO);
                                 if (promptresp)
                                 {
                                     BluetoothDevice selecteddevice = App.ReadBluetoothDeviceSettings();
@@ -525,8 +525,8 @@ namespace com.alvitra.SmartADMS.Views
                                     ADMSTicketManager.SaveADMSTicket(admsticket);
 
                                     //Only bring back fieldeventphotos for this batch
-                                    List<FieldEventPhoto> fieldeventphotos = FieldEventPhotoManager.GetUnSyncedFieldEventPhotoByFieldEventID(admsticket.FieldID).ToList();
-                                    foreach (var image in fieldeventphotos)
+                                    List<FieldEventPhoto> unsyncedphotos = FieldEventPhotoManager.GetUnSyncedFieldEventPhotoByFieldEventID(admsticket.FieldID).ToList();
+                                    foreach (var image in unsyncedphotos)
                                     {
                                         ServiceResponse imageresp = await PortalManager.UploadADMSTicketImage(Settings.TenantID, Settings.TenantPIN, Settings.OperatorID, Settings.OperatorPIN, admsticket.FieldID, image.ImageData);
                                         if (imageresp.Success)
@@ -669,16 +669,16 @@ namespace com.alvitra.SmartADMS.Views
 
                 if (GPSEnabled)
                 {
-                    if (location == null)
+                    if (locator == null)
                     {
-                        location = CrossGeolocator.Current;
-                        location.DesiredAccuracy = 1;
+                        locator = CrossGeolocator.Current;
+                        locator.DesiredAccuracy = 1;
                     }
-                    location.PositionChanged -= OnPositionChanged;
-                    location.PositionChanged += OnPositionChanged;
-                    if (!location.IsListening)
+                    locator.PositionChanged -= OnPositionChanged;
+                    locator.PositionChanged += OnPositionChanged;
+                    if (!locator.IsListening)
                     {
-                        await location.StartListeningAsync(TimeSpan.FromSeconds(2), 0, false, null);
+                        await locator.StartListeningAsync(TimeSpan.FromSeconds(2), 0, false, null);
                     }
 
                 }
@@ -715,12 +715,12 @@ namespace com.alvitra.SmartADMS.Views
 
                 if (GPSEnabled && (!SelectingItem))
                 {
-                    if (location != null)
+                    if (locator != null)
                     {
-                        location.PositionChanged -= OnPositionChanged;
-                        if (location.IsListening)
+                        locator.PositionChanged -= OnPositionChanged;
+                        if (locator.IsListening)
                         {
-                            await location.StopListeningAsync();
+                            await locator.StopListeningAsync();
                         }
                     }
                 }
@@ -734,7 +734,7 @@ namespace com.alvitra.SmartADMS.Views
 
         void OnPositionChanged(object sender, PositionEventArgs e)
         {
-            if (location != null)
+            if (locator != null)
             {
                 if (e.Position != null)
                 {

@@ -35,7 +35,7 @@ namespace com.alvitra.SmartADMS.Views
 		private bool SelectedProjectRequireROE;
 
 		// GPS; SelectingItem keeps it listening while a chooser or scanner page is on top
-		private IGeolocator location;
+		private IGeolocator locator;
 		private bool GPSEnabled;
 		private double Latitude, Longitude, Accuracy;
 		private bool SelectingItem;

@@ -215,9 +215,9 @@ namespace com.alvitra.SmartADMS.Views
                 }
                 else
                 {
-                    DateTime barttime = (stoptime ?? DateTime.Now.ToUniversalTime());
+                    DateTime endtime = (stoptime ?? DateTime.Now.ToUniversalTime());
                     FieldTime ft = Managers.FieldTimeManager.GetLastPersonnelFieldTimeByTimeType(personnel.PersonnelID, Helpers.Settings.ProjectKey, null, "P");
-                    var total = (barttime - ft.TimeStamp).TotalHours;
+                    var total = (endtime - ft.TimeStamp).TotalHours;
                     await App.SaveItemTracking(personnel.PersonnelID, null, "P", Helpers.Settings.ProjectKey, null, latitude, longitude, stoptime ?? devicetracking.TrackingTimestamp, (decimal)total);
                 }
 
@@ -241,9 +241,9 @@ namespace com.alvitra.SmartADMS.Views
                 }
                 else
                 {
-                    DateTime barttime = (stoptime ?? DateTime.Now.ToUniversalTime());
+                    DateTime endtime = (stoptime ?? DateTime.Now.ToUniversalTime());
                     FieldTime ft = Managers.FieldTimeManager.GetLastEquipmentFieldTimeByTimeType(equipment.EquipmentID, Helpers.Settings.ProjectKey, null, "E");
-                    var total = (barttime - ft.TimeStamp).TotalHours;
+                    var total = (endtime - ft.TimeStamp).TotalHours;
                     await App.SaveItemTracking(null, equipment.EquipmentID, "E", Helpers.Settings.ProjectKey, null, latitude, longitude, stoptime ?? devicetracking.TrackingTimestamp, (decimal)total);
                 }
 
@@ -261,24 +261,24 @@ namespace com.alvitra.SmartADMS.Views
         {
             var now = DateTime.Now.ToUniversalTime();
 
-            var foundc = Managers.DeviceTrackingManager.GetLastDeviceTrackingByTrackingType("C");
-            if (foundc == null || foundc.ID <= 0)
-                foundc = new DeviceTracking { TrackingTimestamp = now };
+            var lastclockin = Managers.DeviceTrackingManager.GetLastDeviceTrackingByTrackingType("C");
+            if (lastclockin == null || lastclockin.ID <= 0)
+                lastclockin = new DeviceTracking { TrackingTimestamp = now };
 
-            var foundo = Managers.DeviceTrackingManager.GetLastDeviceTrackingByTrackingType("O");
+            var lastclockout = Managers.DeviceTrackingManager.GetLastDeviceTrackingByTrackingType("O");
 
             var usetrack = new DeviceTracking { TrackingTimestamp = now };
-            if (foundo != null && foundo.ID > 0)
-                usetrack.TrackingTimestamp = foundo.TrackingTimestamp;
+            if (lastclockout != null && lastclockout.ID > 0)
+                usetrack.TrackingTimestamp = lastclockout.TrackingTimestamp;
 
-            if (foundc != null && foundc.ID > 0)
+            if (lastclockin != null && lastclockin.ID > 0)
             {
-                if (foundo != null && foundo.ID > 0)
+                if (lastclockout != null && lastclockout.ID > 0)
                 {
-                    if (foundc.TrackingTimestamp > foundo.TrackingTimestamp)
+                    if (lastclockin.TrackingTimestamp > lastclockout.TrackingTimestamp)
                     {
                         Helpers.Settings.CrewClockedIn = true;
-                        return foundc;
+                        return lastclockin;
                     }
                     else
                     {
@@ -289,7 +289,7 @@ namespace com.alvitra.SmartADMS.Views
                 else
                 {
                     Helpers.Settings.CrewClockedIn = true;
-                    return foundc;
+                    return lastclockin;
                 }
             }
             else
@@ -618,13 +618,13 @@ namespace com.alvitra.SmartADMS.Views
 
 
                             devicetracking = GetCurrentDeviceTracking();
-                            foreach (var tel in this.Personnel)
+                            foreach (var item in this.Personnel)
                             {
-                                await ClockInOutPersonnel(tel, true, latitude, longitude, devicetracking.TrackingTimestamp);
+                                await ClockInOutPersonnel(item, true, latitude, longitude, devicetracking.TrackingTimestamp);
                             }
-                            foreach (var tel in this.Equipment)
+                            foreach (var item in this.Equipment)
                             {
-                                await ClockInOutEquipment(tel, true, latitude, longitude, devicetracking.TrackingTimestamp);
+                                await ClockInOutEquipment(item, true, latitude, longitude, devicetracking.TrackingTimestamp);
                             }
                         }
                     }
@@ -638,13 +638,13 @@ namespace com.alvitra.SmartADMS.Views
                             await App.backgroundlocation.StopLogging();
 
                             devicetracking = GetCurrentDeviceTracking();
-                            foreach (var tel in this.Personnel)
+                            foreach (var item in this.Personnel)
                             {
-                                await ClockInOutPersonnel(tel, false, latitude, longitude);
+                                await ClockInOutPersonnel(item, false, latitude, longitude);
                             }
-                            foreach (var tel in this.Equipment)
+                            foreach (var item in this.Equipment)
                             {
-                                await ClockInOutEquipment(tel, false, latitude, longitude);
+                                await ClockInOutEquipment(item, false, latitude, longitude);
                             }
                         }
 

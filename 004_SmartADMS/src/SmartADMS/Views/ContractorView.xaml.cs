@@ -58,9 +58,9 @@ namespace com.alvitra.SmartADMS.Views
 
                         var separator = new BoxView { HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.End, Color = App.tacblue, BackgroundColor = App.tacblue, HeightRequest = 1 };
 
-                        var lblName = new StackLayout { Orientation = StackOrientation.Vertical, HorizontalOptions = LayoutOptions.FillAndExpand, Padding = new Thickness(0, 25, 0, 25) };
-                        lblName.Children.Add(mainLabel);
-                        rootGrid.Children.Add(lblName, 0, 0);
+                        var sloName = new StackLayout { Orientation = StackOrientation.Vertical, HorizontalOptions = LayoutOptions.FillAndExpand, Padding = new Thickness(0, 25, 0, 25) };
+                        sloName.Children.Add(mainLabel);
+                        rootGrid.Children.Add(sloName, 0, 0);
                         rootGrid.Children.Add(separator, 0, 1);
                         return new ViewCell { View = rootGrid };
                     });
@@ -99,14 +99,14 @@ namespace com.alvitra.SmartADMS.Views
                 try
                 {
                     dlg.Title = LocalizeResources.UPDATINGHAULERS;
-                    var list = await PortalManager.GetAllHaulers(Settings.TenantID, Settings.TenantPIN, Settings.OperatorID, Settings.OperatorPIN);
-                    if (list.Response.Success)
+                    var response = await PortalManager.GetAllHaulers(Settings.TenantID, Settings.TenantPIN, Settings.OperatorID, Settings.OperatorPIN);
+                    if (response.Response.Success)
                     {
                         HaulerManager.DeleteAllHaulers();
-                        HaulerManager.SaveHaulers(list.Contractors);
+                        HaulerManager.SaveHaulers(response.Contractors);
                     }
                     else { 
-                        errormessage = list.Response.Message;
+                        errormessage = response.Response.Message;
                     }
                     if (!string.IsNullOrEmpty(errormessage))
                     {

@@ -71,9 +71,9 @@ namespace com.alvitra.SmartADMS.Views
 
 			barcode.BarcodeFormat = BarcodeFormat.QR_CODE;
 
-			var devicefodimensions = App.GetDeviceInfo();
+			var deviceinfo = App.GetDeviceInfo();
 
-			Int32 imagedimension = (Int32)((devicefodimensions.ScreenWidth > devicefodimensions.ScreenHeight ? devicefodimensions.ScreenHeight : devicefodimensions.ScreenWidth) / 1.1);
+			Int32 imagedimension = (Int32)((deviceinfo.ScreenWidth > deviceinfo.ScreenHeight ? deviceinfo.ScreenHeight : deviceinfo.ScreenWidth) / 1.1);
 
 			barcode.BarcodeOptions.Width = imagedimension;
 			barcode.BarcodeOptions.Height = imagedimension;

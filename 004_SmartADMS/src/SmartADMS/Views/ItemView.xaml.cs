@@ -117,25 +117,25 @@ namespace com.alvitra.SmartADMS.Views
                 grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
                 grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
               
-                var lblName = new Label
+                var lblPersonnelID = new Label
                 {
                     VerticalOptions = LayoutOptions.Center,
                     Style = (Style)Application.Current.Resources["label_normal_Style"],
                     HorizontalTextAlignment = TextAlignment.Center,
                     VerticalTextAlignment = TextAlignment.Center,
                 };
-                lblName.SetBinding(Label.TextProperty, "PersonnelID");
+                lblPersonnelID.SetBinding(Label.TextProperty, "PersonnelID");
 
-                var lblDescription = new Label
+                var lblPersonnelName = new Label
                 {
                     VerticalOptions = LayoutOptions.Center,
                     Style = (Style)Application.Current.Resources["label_normal_Style"],
                     HorizontalTextAlignment = TextAlignment.Center,
                     VerticalTextAlignment = TextAlignment.Center,
                 };
-                lblDescription.SetBinding(Label.TextProperty, "Name");
+                lblPersonnelName.SetBinding(Label.TextProperty, "Name");
 
-                var imgAppIcon = new Image
+                var imageThumbnail = new Image
                 {
                     HorizontalOptions = LayoutOptions.Center,
                     VerticalOptions = LayoutOptions.Center,
@@ -144,16 +144,16 @@ namespace com.alvitra.SmartADMS.Views
                     WidthRequest = 80,
                     Source = "ic_launcher_personnel.png"
                 };
-                imgAppIcon.SetBinding(Image.SourceProperty, "ImageThumbnailData", BindingMode.Default, new App.PersonnelByteToImageFieldConverter());
+                imageThumbnail.SetBinding(Image.SourceProperty, "ImageThumbnailData", BindingMode.Default, new App.PersonnelByteToImageFieldConverter());
 
                 var boxView = new BoxView
                 {
                     Style = (Style)Application.Current.Resources["boxviewStyle"]
                 };
 
-                grid.Children.Add(imgAppIcon, 0, 1, 0, 2);
-                grid.Children.Add(lblName, 1, 2, 0, 1);
-                grid.Children.Add(lblDescription, 1, 2, 1, 2);            
+                grid.Children.Add(imageThumbnail, 0, 1, 0, 2);
+                grid.Children.Add(lblPersonnelID, 1, 2, 0, 1);
+                grid.Children.Add(lblPersonnelName, 1, 2, 1, 2);            
                 grid.Children.Add(boxView, 0, 2, 2, 3);
 
                 View = grid;
@@ -176,16 +176,16 @@ namespace com.alvitra.SmartADMS.Views
                 grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
 
                 
-                var lblName = new Label
+                var lblEquipmentID = new Label
                 {
                     VerticalOptions = LayoutOptions.Center,
                     Style = (Style)Application.Current.Resources["label_normal_Style"],
                     HorizontalTextAlignment = TextAlignment.Center,
                     VerticalTextAlignment = TextAlignment.Center,
                 };
-                lblName.SetBinding(Label.TextProperty, "EquipmentID");
+                lblEquipmentID.SetBinding(Label.TextProperty, "EquipmentID");
 
-                var imgAppIcon = new Image
+                var imageThumbnail = new Image
                 {
                     HorizontalOptions = LayoutOptions.Center,
                     VerticalOptions = LayoutOptions.Center,
@@ -194,15 +194,15 @@ namespace com.alvitra.SmartADMS.Views
                     WidthRequest = 80,
                     Source = "ic_launcher_trucklist.png"
                 };
-                imgAppIcon.SetBinding(Image.SourceProperty, "ImageThumbnailData", BindingMode.Default, new App.EquipmentByteToImageFieldConverter());
+                imageThumbnail.SetBinding(Image.SourceProperty, "ImageThumbnailData", BindingMode.Default, new App.EquipmentByteToImageFieldConverter());
 
                 var boxView = new BoxView
                 {
                     Style = (Style)Application.Current.Resources["boxviewStyle"]
                 };
 
-                grid.Children.Add(imgAppIcon, 0, 1, 0, 1);
-                grid.Children.Add(lblName, 1, 2, 0, 1);
+                grid.Children.Add(imageThumbnail, 0, 1, 0, 1);
+                grid.Children.Add(lblEquipmentID, 1, 2, 0, 1);
 
 
                 grid.Children.Add(boxView, 0, 2, 1, 2);

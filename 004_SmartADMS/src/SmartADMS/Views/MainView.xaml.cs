@@ -199,14 +199,14 @@ namespace com.alvitra.SmartADMS.Views
                                 {
                                     await App.SaveDeviceTracking("C", glatitude, glongitude);
                                     int? locationinterval = 900000;
-                                    int? firstupdateafter = 0;
+                                    int? mindistance = 0;
                                     if (Device.RuntimePlatform.Equals("iOS"))
                                     {
-                                        firstupdateafter = 1000;
+                                        mindistance = 1000;
                                     }
                                     if (App.backgroundlocation != null)
                                     {
-                                        await App.backgroundlocation.StartLogging(locationinterval, firstupdateafter);
+                                        await App.backgroundlocation.StartLogging(locationinterval, mindistance);
                                     }
                                 }
                                 else
@@ -392,16 +392,16 @@ namespace com.alvitra.SmartADMS.Views
                     }
 
                     int totalcount = 0;
-                    var unsentcountnonsynctkcnt = ADMSTicketManager.GetADMSTickets().Where(x => !x.Synced).ToList().Count;
+                    var unsentcountalltickets = ADMSTicketManager.GetADMSTickets().Where(x => !x.Synced).ToList().Count;
                     var unsentcount = ADMSTicketManager.GetADMSTickets().Where(x => !x.Synced && x.LoadTicketType.Equals("Ticket")).ToList().Count;
-                    var unsentcountwosyncwocnt = WorkOrderBaseManager.GetWorkOrderBases().Where(x => !x.Synced).ToList().Count;
+                    var unsentcountworkorders = WorkOrderBaseManager.GetWorkOrderBases().Where(x => !x.Synced).ToList().Count;
                     var unsentcountcrewstatus = DeviceTrackingManager.GetDeviceTrackings().Where(x => !x.Synced).ToList().Count > 0 ? 1 : 0;
                     var unsentcountphotos =
                         (from photos in FieldEventPhotoManager.GetFieldEventPhotos()
                          join tickets in ADMSTicketManager.GetADMSTickets() on photos.FieldID equals tickets.FieldID
                          select new { photos, tickets }).Where(e => !e.photos.Synced && e.tickets.LoadTicketType.Equals("Ticket")).Select(e => new { e.tickets, e.photos }).ToList().Count;
-                    totalcount = unsentcount + unsentcountwosyncwocnt + unsentcountphotos + unsentcountcrewstatus;
-                    if (unsentcountnonsynctkcnt > 0)
+                    totalcount = unsentcount + unsentcountworkorders + unsentcountphotos + unsentcountcrewstatus;
+                    if (unsentcountalltickets > 0)
                     {
                         tableCellTicketList.IsVisible = true;
                     }
@@ -469,14 +469,14 @@ namespace com.alvitra.SmartADMS.Views
                     if (Settings.CrewClockedIn)
                     {
                         int? locationinterval = 900000;
-                        int? firstupdateafter = 0;
+                        int? mindistance = 0;
                         if (Device.RuntimePlatform.Equals("iOS"))
                         {
-                            firstupdateafter = 1000;
+                            mindistance = 1000;
                         }
                         if (App.backgroundlocation != null)
                         {
-                            await App.backgroundlocation.StartLogging(locationinterval, firstupdateafter);
+                            await App.backgroundlocation.StartLogging(locationinterval, mindistance);
                         }
                     }
                 }

@@ -64,17 +64,17 @@ namespace com.alvitra.SmartADMS.Views
         {
             if (workorderbases != null)
             {
-                List<WorkOrderBase> temp = workorderbases.Where(x => x.Latitude != null && x.Longitude != null).ToList();
+                List<WorkOrderBase> locatedworkorders = workorderbases.Where(x => x.Latitude != null && x.Longitude != null).ToList();
 
                 Position center = new Position(0, 0);
                 double mileRadius = 0.25;
-                if (temp.Count > 0)
+                if (locatedworkorders.Count > 0)
                 {
-                    center = new Position(temp.Average(x => (double)x.Latitude), temp.Average(x => (double)x.Longitude));
-                    double minLongitude = temp.Min(x => (double)x.Longitude);
-                    double minLatitude = temp.Min(x => (double)x.Latitude);
-                    double maxLongitude = temp.Max(x => (double)x.Longitude);
-                    double maxLatitude = temp.Max(x => (double)x.Latitude);
+                    center = new Position(locatedworkorders.Average(x => (double)x.Latitude), locatedworkorders.Average(x => (double)x.Longitude));
+                    double minLongitude = locatedworkorders.Min(x => (double)x.Longitude);
+                    double minLatitude = locatedworkorders.Min(x => (double)x.Latitude);
+                    double maxLongitude = locatedworkorders.Max(x => (double)x.Longitude);
+                    double maxLatitude = locatedworkorders.Max(x => (double)x.Latitude);
 
                     mileRadius = CalculateDistance(minLatitude, minLongitude, maxLatitude, maxLongitude, 'M') / 2;
                     if (double.IsNaN(mileRadius) || mileRadius == 0)

@@ -99,12 +99,12 @@ namespace com.alvitra.SmartADMS.Views
 
 		public void OnItemSelected(object sender, ItemTappedEventArgs args) {
 			
-			var mnInfos = (MaterialInfo)args.Item;
-			if (mnInfos == null)
+			var info = (MaterialInfo)args.Item;
+			if (info == null)
 				return;
 
-			Helpers.Settings.SelectedMaterialKey = mnInfos.MaterialKey;
-			Helpers.Settings.SelectedMaterialName = mnInfos.MaterialName;
+			Helpers.Settings.SelectedMaterialKey = info.MaterialKey;
+			Helpers.Settings.SelectedMaterialName = info.MaterialName;
 			this.Navigation.PopAsync ();
 			listMainList.SelectedItem = null;
 		}

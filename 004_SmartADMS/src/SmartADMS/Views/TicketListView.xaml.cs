@@ -76,7 +76,7 @@ namespace com.alvitra.SmartADMS.Views
                 {
                     return new DataTemplate(() =>
                     {
-                        ADMSTicket data = (ADMSTicket)dataOb;
+                        ADMSTicket ticket = (ADMSTicket)dataOb;
                         Grid headerTable = new Grid()
                         {
                             HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -99,20 +99,20 @@ namespace com.alvitra.SmartADMS.Views
 
                         Label Label_Date = new Label { HorizontalOptions = LayoutOptions.FillAndExpand, Style = (Style)App.Current.Resources["label_normal_Style"] };
                         Label_Date.SetBinding(Label.TextProperty, "LoadDateTime", BindingMode.Default, new App.DateConverter(), null);
-                        Label Label_SignatureDate = new Label { Style = (Style)App.Current.Resources["label_normal_Style"] };
-                        Label_SignatureDate.SetBinding(Label.TextProperty, "FieldID");
+                        Label Label_FieldID = new Label { Style = (Style)App.Current.Resources["label_normal_Style"] };
+                        Label_FieldID.SetBinding(Label.TextProperty, "FieldID");
                         Label Label_MaterialDesc = new Label { Style = (Style)App.Current.Resources["label_normal_Style"] };
                         Label_MaterialDesc.SetBinding(Label.TextProperty, "Material");
                         Label Label_TruckID = new Label { Style = (Style)App.Current.Resources["label_normal_Style"] };
                         Label_TruckID.SetBinding(Label.TextProperty, "TruckID");
                         Label Label_ProjectName = new Label { Style = (Style)App.Current.Resources["label_normal_Style"] };
                         Label_ProjectName.SetBinding(Label.TextProperty, "ProjectName");
-                        Label Label_JobName = new Label { Style = (Style)App.Current.Resources["label_normal_Style"] };
-                        Label_JobName.SetBinding(Label.TextProperty, "NetQuantity");
+                        Label Label_Quantity = new Label { Style = (Style)App.Current.Resources["label_normal_Style"] };
+                        Label_Quantity.SetBinding(Label.TextProperty, "NetQuantity");
 
                         Image imageDOTS = new Image { HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Center, WidthRequest = 25, HeightRequest = 25, Source = "ic_stat_notify_plus.png" };
                         // Add Line Separator
-                        BoxView boxplines = new BoxView { Style = (Style)App.Current.Resources["boxviewStyle"] };
+                        BoxView lineSeparator = new BoxView { Style = (Style)App.Current.Resources["boxviewStyle"] };
                         // Add footer ticket pdf label
                         Label labelpdf = new Label { Text = "PDF", HorizontalOptions = LayoutOptions.End, TextColor = App.tacgreen, Style = (Style)App.Current.Resources["label_normal_Style"] };
                         labelpdf.GestureRecognizers.Add(new TapGestureRecognizer
@@ -120,16 +120,16 @@ namespace com.alvitra.SmartADMS.Views
                             Command = new Command(async () =>
                             {
                                 await DependencyService.Get<ISaveAndLoad>().CleanUpDocuments();
-                                await DependencyService.Get<ISaveAndLoad>().ExtractAndOpenDocument(data.PdfData, "application/pdf");
+                                await DependencyService.Get<ISaveAndLoad>().ExtractAndOpenDocument(ticket.PdfData, "application/pdf");
                                 listMainList.SelectedItem = null;
                             })
                         });
-                        Label labelviewQR = new Label { Text = data.Scanned ? "QR CODE SCANNED" : "VIEW QR CODE", HorizontalOptions = LayoutOptions.FillAndExpand, TextColor = data.Scanned ? App.tacgreen : App.tacgreydark, Style = (Style)App.Current.Resources["label_normal_Style"] };
+                        Label labelviewQR = new Label { Text = ticket.Scanned ? "QR CODE SCANNED" : "VIEW QR CODE", HorizontalOptions = LayoutOptions.FillAndExpand, TextColor = ticket.Scanned ? App.tacgreen : App.tacgreydark, Style = (Style)App.Current.Resources["label_normal_Style"] };
                         labelviewQR.GestureRecognizers.Add(new TapGestureRecognizer
                         {
                             Command = new Command(async () =>
                             {
-                                await Navigation.PushAsync(new ScanTicketView(data.FieldID));
+                                await Navigation.PushAsync(new ScanTicketView(ticket.FieldID));
                             })
                         });
                         Label labeldelete = new Label { Text = "X", HorizontalOptions = LayoutOptions.End, HorizontalTextAlignment = TextAlignment.End, VerticalTextAlignment = TextAlignment.Center, TextColor = App.tacorangedark, FontAttributes = FontAttributes.Bold, FontSize = App.MediumLargeLabel, LineBreakMode = LineBreakMode.TailTruncation };
@@ -141,8 +141,8 @@ namespace com.alvitra.SmartADMS.Views
                                 bool answer = await Acr.UserDialogs.UserDialogs.Instance.ConfirmAsync(question, "Are you sure?", "Yes", "No");
                                 if (answer)
                                 {
-                                    ADMSTicketManager.DeleteADMSTicketByFieldEventID(data.FieldID);
-                                    FieldEventPhotoManager.DeleteFieldEventPhotoByFieldEventID(data.FieldID);
+                                    ADMSTicketManager.DeleteADMSTicketByFieldEventID(ticket.FieldID);
+                                    FieldEventPhotoManager.DeleteFieldEventPhotoByFieldEventID(ticket.FieldID);
                                     UpdatePage();
                                 }
                             })
@@ -166,7 +166,7 @@ namespace com.alvitra.SmartADMS.Views
                         headerTable.Children.Add(new Label { HorizontalTextAlignment = TextAlignment.Start, VerticalTextAlignment = TextAlignment.Center, Text = "TCKT DATE:", TextColor = App.tacgrey, FontAttributes = FontAttributes.Bold, FontSize = App.SmallMediumLabel }, 0, 1);
                         headerTable.Children.Add(Label_Date, 1, 1);
                         headerTable.Children.Add(new Label { HorizontalTextAlignment = TextAlignment.Start, VerticalTextAlignment = TextAlignment.Center, Text = "FIELD ID:", TextColor = App.tacgrey, FontAttributes = FontAttributes.Bold, FontSize = App.SmallMediumLabel }, 0, 2);
-                        headerTable.Children.Add(Label_SignatureDate, 1, 2);
+                        headerTable.Children.Add(Label_FieldID, 1, 2);
                         headerTable.Children.Add(new Label { HorizontalTextAlignment = TextAlignment.Start, VerticalTextAlignment = TextAlignment.Center, Text = "MATERIAL:", TextColor = App.tacgrey, FontAttributes = FontAttributes.Bold, FontSize = App.SmallMediumLabel }, 0, 3);
                         headerTable.Children.Add(Label_MaterialDesc, 1, 3);
                         headerTable.Children.Add(new Label { HorizontalTextAlignment = TextAlignment.Start, VerticalTextAlignment = TextAlignment.Center, Text = "TRUCK:", TextColor = App.tacgrey, FontAttributes = FontAttributes.Bold, FontSize = App.SmallMediumLabel }, 0, 4);
@@ -175,31 +175,31 @@ namespace com.alvitra.SmartADMS.Views
                         headerTable.Children.Add(Label_ProjectName, 1, 5);
 
                         int index = 5;
-                        if (data.NetQuantity > 0.0M)
+                        if (ticket.NetQuantity > 0.0M)
                         {
                             headerTable.Children.Add(new Label { HorizontalTextAlignment = TextAlignment.Start, VerticalTextAlignment = TextAlignment.Center, Text = "QTY:", TextColor = App.tacgrey, FontAttributes = FontAttributes.Bold, FontSize = App.SmallMediumLabel }, 0, 6);
-                            headerTable.Children.Add(Label_JobName, 1, ++index);
+                            headerTable.Children.Add(Label_Quantity, 1, ++index);
                         }
 
-                        if(data.WorkOrderBaseKey > 0)
+                        if(ticket.WorkOrderBaseKey > 0)
                         {
                             Label labelref = new Label { Text = LocalizeResources.REFCOLON, HorizontalTextAlignment = TextAlignment.Start, VerticalTextAlignment = TextAlignment.Center, TextColor = App.tacgrey, FontAttributes = FontAttributes.Bold, FontSize = App.SmallMediumLabel };
                             Label labelrefvalue = new Label { HorizontalTextAlignment = TextAlignment.Start, FontAttributes = FontAttributes.Bold, FontSize = App.SmallMediumLabel, LineBreakMode = LineBreakMode.TailTruncation };
-                            labelrefvalue.Text = data.WorkOrderBaseKey.ToString();
+                            labelrefvalue.Text = ticket.WorkOrderBaseKey.ToString();
                             headerTable.Children.Add(labelref, 0, ++index);
                             headerTable.Children.Add(labelrefvalue, 1, index);
                         }
-                        else if(data.ROE.HasValue)
+                        else if(ticket.ROE.HasValue)
                         {
                             Label labelroe = new Label { Text = LocalizeResources.ROECOLON, HorizontalTextAlignment = TextAlignment.Start, VerticalTextAlignment = TextAlignment.Center, TextColor = App.tacgrey, FontAttributes = FontAttributes.Bold, FontSize = App.SmallMediumLabel };
                             Label labelroevalue = new Label { HorizontalTextAlignment = TextAlignment.Start, FontAttributes = FontAttributes.Bold, FontSize = App.SmallMediumLabel, LineBreakMode = LineBreakMode.TailTruncation };
-                            labelroevalue.Text = data.ROE.Value.ToString();
+                            labelroevalue.Text = ticket.ROE.Value.ToString();
                             headerTable.Children.Add(labelroe, 0, ++index);
                             headerTable.Children.Add(labelroevalue, 1, index);
                         }
 
                         headerTable.Children.Add(imageDOTS, 2, 3, 1, ++index);
-                        headerTable.Children.Add(boxplines, 0, 3, index, index + 1);
+                        headerTable.Children.Add(lineSeparator, 0, 3, index, index + 1);
 
                         var cell = new ViewCell { View = headerTable };
                         return cell;

@@ -121,7 +121,7 @@ namespace com.alvitra.SmartADMS.Views
                 {
                     DataTemplate temp = new DataTemplate(() =>
                     {
-                        var data = (Truck)dataOb;
+                        var truck = (Truck)dataOb;
                         var mainGrid = new Grid { HorizontalOptions = LayoutOptions.FillAndExpand, RowSpacing = 0, Padding = new Thickness(0, 0, 0, 0) };
                         mainGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
                         mainGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
@@ -134,32 +134,32 @@ namespace com.alvitra.SmartADMS.Views
                         var maximagesize = device.ScreenWidth > device.ScreenHeight ? device.ScreenHeight / 3 - 10 : device.ScreenWidth / 3 - 10;
                         image.WidthRequest = maximagesize;
 
-                        if (data.ImageData != null)
+                        if (truck.ImageData != null)
                         {
-                            if (data.ImageData.Length > 0)
+                            if (truck.ImageData.Length > 0)
                             {
                                 if (Device.RuntimePlatform.Equals("UWP"))
                                 {
-                                    image.Source = ImageSource.FromStream(() => { return new System.IO.MemoryStream(data.ImageThumbnailData); });
-                                    rotationangle = App.GetRotationForImageExif(data.ExifOrientation);
+                                    image.Source = ImageSource.FromStream(() => { return new System.IO.MemoryStream(truck.ImageThumbnailData); });
+                                    rotationangle = App.GetRotationForImageExif(truck.ExifOrientation);
                                 }
                                 else
                                 {
                                     var mobileImageUtils = DependencyService.Get<IMobileImageUtils>();
                                     if (mobileImageUtils != null)
                                     {
-                                        var imgsize = mobileImageUtils.GetImageSize(data.ImageData).Result;
+                                        var imgsize = mobileImageUtils.GetImageSize(truck.ImageData).Result;
                                         byte[] newimagebytes;
                                         if (imgsize.Width > maximagesize && imgsize.Height > maximagesize)
                                         {
-                                            newimagebytes = mobileImageUtils.ResizeImage(data.ImageData, maximagesize, maximagesize, 70).Result;
+                                            newimagebytes = mobileImageUtils.ResizeImage(truck.ImageData, maximagesize, maximagesize, 70).Result;
                                         }
                                         else
                                         {
-                                            newimagebytes = data.ImageData;
+                                            newimagebytes = truck.ImageData;
                                         }
                                         image.Source = ImageSource.FromStream(() => { return new System.IO.MemoryStream(newimagebytes); });
-                                        rotationangle = App.GetRotationForImageExif(data.ExifOrientation);
+                                        rotationangle = App.GetRotationForImageExif(truck.ExifOrientation);
                                     }
                                 }
                             }
@@ -193,8 +193,8 @@ namespace com.alvitra.SmartADMS.Views
 
             DataTemplate temp2 = new DataTemplate(() =>
             {
-                var result1 = new Label();
-                var viewcell = new ViewCell { View = result1 };
+                var label = new Label();
+                var viewcell = new ViewCell { View = label };
                 return viewcell;
             });
 

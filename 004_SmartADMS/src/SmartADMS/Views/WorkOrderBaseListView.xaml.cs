@@ -107,11 +107,11 @@ namespace com.alvitra.SmartADMS.Views
 
                         var statuscode = string.IsNullOrWhiteSpace(((WorkOrderBase)dataOb).Status) ? "" : ((WorkOrderBase)dataOb).Status.ToUpper().Trim();
                         var stacklayout = new StackLayout { Orientation = StackOrientation.Horizontal };
-                        var name1 = new Label { Text = LocalizeResources.STIDCOLON, HorizontalOptions = LayoutOptions.Start, HorizontalTextAlignment = TextAlignment.Start, TextColor = App.tacgrey, FontAttributes = FontAttributes.Bold, FontSize = App.MediumLargeLabel, LineBreakMode = LineBreakMode.TailTruncation };
-                        var name2 = new Label { HorizontalOptions = LayoutOptions.Start, HorizontalTextAlignment = TextAlignment.Start, FontAttributes = FontAttributes.Bold, FontSize = App.MediumLargeLabel, LineBreakMode = LineBreakMode.TailTruncation };
-                        name2.SetBinding(Label.TextProperty, "WorkOrderBaseKey");
-                        stacklayout.Children.Add(name1);
-                        stacklayout.Children.Add(name2);
+                        var stid1 = new Label { Text = LocalizeResources.STIDCOLON, HorizontalOptions = LayoutOptions.Start, HorizontalTextAlignment = TextAlignment.Start, TextColor = App.tacgrey, FontAttributes = FontAttributes.Bold, FontSize = App.MediumLargeLabel, LineBreakMode = LineBreakMode.TailTruncation };
+                        var stid2 = new Label { HorizontalOptions = LayoutOptions.Start, HorizontalTextAlignment = TextAlignment.Start, FontAttributes = FontAttributes.Bold, FontSize = App.MediumLargeLabel, LineBreakMode = LineBreakMode.TailTruncation };
+                        stid2.SetBinding(Label.TextProperty, "WorkOrderBaseKey");
+                        stacklayout.Children.Add(stid1);
+                        stacklayout.Children.Add(stid2);
                         var labelstatus = new Label
                         {
                             HorizontalOptions = LayoutOptions.EndAndExpand,

@@ -13,10 +13,10 @@ namespace com.alvitra.SmartADMS.Views {
         protected override async void OnDisappearing() {
             try {
                 base.OnDisappearing();
-                if (location != null) {
-                    location.PositionChanged -= this.OnPositionChanged;
-                    if (location.IsListening)
-                        await location.StopListeningAsync();
+                if (locator != null) {
+                    locator.PositionChanged -= this.OnPositionChanged;
+                    if (locator.IsListening)
+                        await locator.StopListeningAsync();
                 }
             } catch (Exception) {
 

@@ -23,7 +23,7 @@ namespace com.alvitra.SmartADMS.Views
     public partial class WorkOrderBaseStatusView : ContentPage
     {
         private WorkOrderBase workorderbase;
-        private IGeolocator location;
+        private IGeolocator locator;
         private double Latitude, Longitude, Accuracy;
 
         private List<FieldEventPhoto> fieldeventphotos = new List<FieldEventPhoto>();
@@ -98,16 +98,16 @@ namespace com.alvitra.SmartADMS.Views
             }
             try
             {
-                if (location == null)
+                if (locator == null)
                 {
-                    location = CrossGeolocator.Current;
-                    location.DesiredAccuracy = 1;
+                    locator = CrossGeolocator.Current;
+                    locator.DesiredAccuracy = 1;
                 }
-                location.PositionChanged -= OnPositionChanged;
-                location.PositionChanged += OnPositionChanged;
-                if (location.IsGeolocationAvailable && location.IsGeolocationEnabled && !location.IsListening)
+                locator.PositionChanged -= OnPositionChanged;
+                locator.PositionChanged += OnPositionChanged;
+                if (locator.IsGeolocationAvailable && locator.IsGeolocationEnabled && !locator.IsListening)
                 {
-                    await location.StartListeningAsync(TimeSpan.FromSeconds(2), 0, false, null);
+                    await locator.StartListeningAsync(TimeSpan.FromSeconds(2), 0, false, null);
                 }
             }
             catch (Exception)

@@ -12,14 +12,14 @@ namespace Plugin.Bluetooth
 	/// </summary>
 	public class MyScanCallback : ScanCallback
 	{
-		BluetoothImplementation _app;
+		BluetoothImplementation _implementation;
 		/// <summary>
 		/// Initializes a new instance of the <see cref="MyScanCallback"/> class.
 		/// </summary>
-		/// <param name="app">App.</param>
-		public MyScanCallback(BluetoothImplementation app)
+		/// <param name="implementation">App.</param>
+		public MyScanCallback(BluetoothImplementation implementation)
 		{
-			_app = app;
+			_implementation = implementation;
 
 		}
 
@@ -45,22 +45,22 @@ namespace Plugin.Bluetooth
 
 
 
-                var findDevice = _app.Devices.Where(x => (string.IsNullOrWhiteSpace(x.Address) == false) && x.Address.Equals(_device.Address) && (x.BeaconType == _device.BeaconType)).FirstOrDefault();
+                var findDevice = _implementation.Devices.Where(x => (string.IsNullOrWhiteSpace(x.Address) == false) && x.Address.Equals(_device.Address) && (x.BeaconType == _device.BeaconType)).FirstOrDefault();
 
-				var foundidx = _app.Devices.IndexOf(findDevice);
+				var foundidx = _implementation.Devices.IndexOf(findDevice);
 
 				if (foundidx < 0)
 				{
-					_app.Devices.Add(_device);
+					_implementation.Devices.Add(_device);
 				}
 				else
 				{
-					_app.Devices[foundidx].RAW = _device.RAW;
-                    _app.Devices[foundidx].BeaconType = _device.BeaconType;
-                    _app.Devices[foundidx].Rssi = _device.Rssi;
-                    _app.Devices[foundidx].TXPower = _device.TXPower;
-                    _app.Devices[foundidx].Distance = Plugin.Bluetooth.Abstractions.BluetoothHelpers.calculateAccuracy(_device.TXPower, _device.Rssi);
-                    _app.Devices[foundidx].LastRead = _device.LastRead;
+					_implementation.Devices[foundidx].RAW = _device.RAW;
+                    _implementation.Devices[foundidx].BeaconType = _device.BeaconType;
+                    _implementation.Devices[foundidx].Rssi = _device.Rssi;
+                    _implementation.Devices[foundidx].TXPower = _device.TXPower;
+                    _implementation.Devices[foundidx].Distance = Plugin.Bluetooth.Abstractions.BluetoothHelpers.calculateAccuracy(_device.TXPower, _device.Rssi);
+                    _implementation.Devices[foundidx].LastRead = _device.LastRead;
 				}
 
 			}

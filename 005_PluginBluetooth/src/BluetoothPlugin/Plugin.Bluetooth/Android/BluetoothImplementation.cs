@@ -269,12 +269,12 @@ namespace Plugin.Bluetooth
                 {
                     filterarray = new List<ScanFilter>();
 
-                    foreach (string offuuid in uuids)
+                    foreach (string uuid in uuids)
                     {
-                        if(string.IsNullOrWhiteSpace(offuuid) == false)
+                        if(string.IsNullOrWhiteSpace(uuid) == false)
                         {
                             var  filter = new ScanFilter.Builder();
-                            filter.SetServiceUuid(ParcelUuid.FromString(Guid.ParseExact(offuuid, "N").ToString()));
+                            filter.SetServiceUuid(ParcelUuid.FromString(Guid.ParseExact(uuid, "N").ToString()));
                             filterarray.Add(filter.Build());
 
                         }
