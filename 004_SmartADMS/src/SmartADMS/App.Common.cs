@@ -620,10 +620,10 @@ namespace com.alvitra.SmartADMS
 
                 byte[] chars = Encoding.UTF8.GetBytes(fieldid);
 
-                long c1 = (int)chars[0];
-                long c2 = (int)chars[1];
-                long c3 = (int)chars[2];
-                long c4 = (int)chars[3];
+                long c1 = chars[0];
+                long c2 = chars[1];
+                long c3 = chars[2];
+                long c4 = chars[3];
 
                 long p1p3 = (c1 * c2) + middle12;
                 long p2p4 = (c3 * c4) + last6;

@@ -21,8 +21,7 @@ namespace Plugin.QuameRia
             DeviceInfo info = new DeviceInfo();
             try
             {
-                string VersionNumber = Android.App.Application.Context.ApplicationContext.PackageManager.GetPackageInfo(Android.App.Application.Context.ApplicationContext.PackageName, 0).VersionName;
-                info.AppVersion = VersionNumber;
+                info.AppVersion = Android.App.Application.Context.ApplicationContext.PackageManager.GetPackageInfo(Android.App.Application.Context.ApplicationContext.PackageName, 0).VersionName;
 
                 info.IsFrontCameraAvailable = Android.App.Application.Context.ApplicationContext.PackageManager.HasSystemFeature(PackageManager.FeatureCameraFront);
                 info.IsRearCameraAvailable = Android.App.Application.Context.ApplicationContext.PackageManager.HasSystemFeature(PackageManager.FeatureCamera);

@@ -113,11 +113,11 @@ namespace com.alvitra.SmartADMS.Managers
             sRetVal += "MaterialKey: " + lt.MaterialKey.ToString() + Environment.NewLine;
             sRetVal += "Material: " + lt.Material + Environment.NewLine;
             sRetVal += "TruckID: " + lt.TruckID + Environment.NewLine;
-            sRetVal += "ROENumber: " + ((lt.ROE == null) ? "" : ((decimal)lt.ROE).ToString()) + Environment.NewLine;
+            sRetVal += "ROENumber: " + ((lt.ROE == null) ? "" : lt.ROE.ToString()) + Environment.NewLine;
             sRetVal += "LoadDateTime: " + ((lt.LoadDateTime == null) ? "" : ((DateTime)lt.LoadDateTime).ToLocalTime().ToString()) + Environment.NewLine;
             sRetVal += "Latitude: " + ((lt.LoadLatitude == null) ? "" : ((double)lt.LoadLatitude).ToString()) + Environment.NewLine;
             sRetVal += "Longitude: " + ((lt.LoadLongitude == null) ? "" : ((double)lt.LoadLongitude).ToString()) + Environment.NewLine;
-            sRetVal += "UTCOffset: " + ((lt.UTCOffset == null) ? "" : ((double)lt.UTCOffset).ToString()) + Environment.NewLine;
+            sRetVal += "UTCOffset: " + ((lt.UTCOffset == null) ? "" : lt.UTCOffset.ToString()) + Environment.NewLine;
             sRetVal += "Synced: " + lt.Synced.ToString() + Environment.NewLine;
 
             return sRetVal;

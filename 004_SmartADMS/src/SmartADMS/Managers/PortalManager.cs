@@ -123,7 +123,7 @@ namespace com.alvitra.SmartADMS.Managers
                 }
                 if (alvitraResponse.ServerResponse.ReturnCode == -8)
                 {
-                    response.Response = new ServiceResponse(true, 0, string.Empty);
+                    response.Response = new ServiceResponse(true, (int)ServiceResponse.ReturnCodes.SUCCESS, string.Empty);
                 }
                 else
                 {
@@ -210,7 +210,7 @@ namespace com.alvitra.SmartADMS.Managers
                 }
                 if (alvitraResponse.ServerResponse.ReturnCode == -8)
                 {
-                    response.Response = new ServiceResponse(true, 0, string.Empty);
+                    response.Response = new ServiceResponse(true, (int)ServiceResponse.ReturnCodes.SUCCESS, string.Empty);
                 }
                 else
                 {
@@ -483,8 +483,7 @@ namespace com.alvitra.SmartADMS.Managers
 
                 alvitraResponse = await AlviTra.smarttrackmobilerest.AdmsticketsFieldIDImagesPostAsync(parameters);
 
-                var response = new ServiceResponse();
-                response = new ServiceResponse(alvitraResponse.ServerResponse.Success,
+                var response = new ServiceResponse(alvitraResponse.ServerResponse.Success,
                                             alvitraResponse.ServerResponse.ReturnCode,
                                             alvitraResponse.ServerResponse.Message);
                 return response;
@@ -524,8 +523,7 @@ namespace com.alvitra.SmartADMS.Managers
 
 				alvitraResponse = await AlviTra.smarttrackmobilerest.AdmsticketsFieldIDImagesPostAsync(parameters);
 
-				var response = new ServiceResponse();
-				response = new ServiceResponse(alvitraResponse.ServerResponse.Success,
+				var response = new ServiceResponse(alvitraResponse.ServerResponse.Success,
 											alvitraResponse.ServerResponse.ReturnCode,
 											alvitraResponse.ServerResponse.Message);
 				return response;
@@ -562,8 +560,7 @@ namespace com.alvitra.SmartADMS.Managers
 
 				alvitraResponse = await AlviTra.smarttrackmobilerest.WorkordersWorkOrderBaseKeyImagePostAsync(parameters);
 
-				var response = new ServiceResponse();
-				response = new ServiceResponse(alvitraResponse.ServerResponse.Success,
+				var response = new ServiceResponse(alvitraResponse.ServerResponse.Success,
 											alvitraResponse.ServerResponse.ReturnCode,
 											alvitraResponse.ServerResponse.Message);
 				return response;
@@ -605,8 +602,7 @@ namespace com.alvitra.SmartADMS.Managers
 
 				alvitraResponse = await AlviTra.smarttrackmobilerest.WorkordersWorkOrderBaseKeyImagePostAsync(parameters);
 
-				var response = new ServiceResponse();
-				response = new ServiceResponse(alvitraResponse.ServerResponse.Success,
+				var response = new ServiceResponse(alvitraResponse.ServerResponse.Success,
 											alvitraResponse.ServerResponse.ReturnCode,
 											alvitraResponse.ServerResponse.Message);
 				return response;
@@ -713,7 +709,7 @@ namespace com.alvitra.SmartADMS.Managers
                 response.ImageFound = String.IsNullOrWhiteSpace(alvitraResponse.TrucksTruckKeyImageGetOKResponse) ? false : true;
                 if (alvitraResponse.ServerResponse.ReturnCode == -8)
                 {
-                    response.Response = new ServiceResponse(true, 0, string.Empty);
+                    response.Response = new ServiceResponse(true, (int)ServiceResponse.ReturnCodes.SUCCESS, string.Empty);
                 }
                 else
                 {

@@ -356,8 +356,7 @@ namespace com.alvitra.SmartADMS.Views
 
         private async Task<DateTime?> GetStartTime()
         {
-            var use = TimeToUse;
-            switch (use)
+            switch (TimeToUse)
             {
                 case App.TrackingTime.Unknown:
                     {

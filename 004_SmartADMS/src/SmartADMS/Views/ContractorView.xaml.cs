@@ -28,14 +28,12 @@ namespace com.alvitra.SmartADMS.Views
 
         Xamarin.Forms.DataTemplate OnSelectTemplate(object dataOb)
         {
-            var data = dataOb;
-            if (data is Contractor)
+            if (dataOb is Contractor)
             {
                 try
                 {
                     DataTemplate dataTemplate = new DataTemplate(() =>
                     {
-                        var item = (Contractor)data;
                         var rootGrid = new Grid
                         {
                             HorizontalOptions = LayoutOptions.FillAndExpand,

@@ -27,7 +27,6 @@ namespace com.alvitra.SmartADMS.Views
                 {
                     return new DataTemplate(() =>
                     {
-                        var disposal = (DisposalInfo)dataOb;
                         var cell = new Grid()
                         {
                             HorizontalOptions = LayoutOptions.FillAndExpand,

@@ -39,7 +39,7 @@ namespace com.alvitra.SmartADMS.Views
                 tbSettings.Icon = "ic_menu_settings.png";
                 tbSettings.Text = LocalizeResources.SETTINGS;
                 tbSettings.Command = new Command(async () => {
-                    var result = await ShowSettings();
+                    await ShowSettings();
                 });
                 this.ToolbarItems.Add(tbSettings);
 
@@ -344,7 +344,7 @@ namespace com.alvitra.SmartADMS.Views
                 }
                 if (Settings.HaulerMode)
                 {
-                    var deletecount = HaulerTicketManager.DeleteHaulerTicketByDays(7);
+                    HaulerTicketManager.DeleteHaulerTicketByDays(7);
                     sloMainHauleMode.IsVisible = true;
                     sloMainNonHauleMode.IsVisible = false;
 
@@ -493,7 +493,7 @@ namespace com.alvitra.SmartADMS.Views
             base.OnAppearing();
             try
             {
-                var permissionmessage = await CheckPermissions();
+                await CheckPermissions();
 
                 var projectscount = ProjectInfoManager.GetProjectInfos().Count;
                 if (string.IsNullOrEmpty(Settings.TenantID) ||
@@ -506,12 +506,12 @@ namespace com.alvitra.SmartADMS.Views
                     {
                         if (!UnsavedSettings.SettingAreDisplayed)
                         {
-                            var results = await ShowSettings();
+                            await ShowSettings();
                         }
                         return;
                     }
                 }
-                var updating = await UpdatePage();
+                await UpdatePage();
                 FormLoaded = true;
             }
             catch (Exception exc)

@@ -22,7 +22,6 @@ namespace com.alvitra.SmartADMS.Views
 					{
 						try{
 							return new DataTemplate(()=>{
-								var winfo = (MaterialInfo)dataOb;
 								var innerGrid = new Grid {
 									HorizontalOptions = LayoutOptions.FillAndExpand,
 									RowSpacing = 0,

@@ -32,7 +32,6 @@ namespace com.alvitra.SmartADMS.Views
                 {
                     return new DataTemplate(() =>
                     {
-                        var item = (ProjectInfo)dataOb;
                         Grid grid = new Grid() { HorizontalOptions = LayoutOptions.FillAndExpand, RowSpacing = 0, Padding = new Thickness(0,0,0,0) };
                         grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
                         grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });                        

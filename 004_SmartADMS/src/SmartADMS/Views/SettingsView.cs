@@ -194,37 +194,31 @@ namespace com.alvitra.SmartADMS.Views
 
             if (string.IsNullOrWhiteSpace(errormessage))
             {
-                var result = await App.SyncTickets();
-                errormessage = result;
+                errormessage = await App.SyncTickets();
             }
             if (string.IsNullOrWhiteSpace(errormessage))
             {
-                var result = await App.SyncDevice();
-                errormessage = result;
+                errormessage = await App.SyncDevice();
             }
 
             if (string.IsNullOrWhiteSpace(errormessage))
             {
-                var result = await App.SyncTrucks();
-                errormessage = result;
+                errormessage = await App.SyncTrucks();
             }
 
             if (string.IsNullOrWhiteSpace(errormessage))
             {
-                var result = await App.SyncHaulers();
-                errormessage = result;
+                errormessage = await App.SyncHaulers();
             }
             
             if (string.IsNullOrWhiteSpace(errormessage))
             {
-                var result = await App.SyncPersonnel();
-                errormessage = result;
+                errormessage = await App.SyncPersonnel();
             }
             
             if (string.IsNullOrWhiteSpace(errormessage))
             {
-                var result = await App.SyncEquipment();
-                errormessage = result;
+                errormessage = await App.SyncEquipment();
             }
 
             Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
@@ -242,8 +236,7 @@ namespace com.alvitra.SmartADMS.Views
 
         async void ButClearAppData_Clicked(object sender, EventArgs e)
         {
-            var clear = LocalizeResources.SURECLEARCONFIG;
-            bool answer = await UserDialogs.Instance.ConfirmAsync(clear, LocalizeResources.CONFIRM, LocalizeResources.YES, LocalizeResources.NO);
+            bool answer = await UserDialogs.Instance.ConfirmAsync(LocalizeResources.SURECLEARCONFIG, LocalizeResources.CONFIRM, LocalizeResources.YES, LocalizeResources.NO);
             if (answer)
             {
                 await ClearSettings();

@@ -119,7 +119,7 @@ namespace com.alvitra.SmartADMS.Views
             {
                 try
                 {
-                    DataTemplate temp = new DataTemplate(() =>
+                    return new DataTemplate(() =>
                     {
                         var truck = (Truck)dataOb;
                         var mainGrid = new Grid { HorizontalOptions = LayoutOptions.FillAndExpand, RowSpacing = 0, Padding = new Thickness(0, 0, 0, 0) };
@@ -182,8 +182,6 @@ namespace com.alvitra.SmartADMS.Views
                         var viewcell = new ViewCell { View = mainGrid };
                         return viewcell;
                     });
-
-                    return temp;
                 }
                 catch (Exception ex)
                 {
@@ -191,14 +189,12 @@ namespace com.alvitra.SmartADMS.Views
                 }
             }
 
-            DataTemplate temp2 = new DataTemplate(() =>
+            return new DataTemplate(() =>
             {
                 var label = new Label();
                 var viewcell = new ViewCell { View = label };
                 return viewcell;
             });
-
-            return temp2;
         }
 
         private void UpdatePage()

@@ -84,26 +84,25 @@ namespace com.alvitra.SmartADMS.Views
                 {
                     return new DataTemplate(() =>
                     {
-                        Grid blb = new Grid
+                        Grid grid = new Grid
                         {
                             HorizontalOptions = LayoutOptions.FillAndExpand,
                             RowSpacing = 0,
                             Padding = new Thickness(0, 0, 0, 0),
                         };
-                        blb.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
-                        blb.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
-                        blb.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
-                        blb.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
-                        blb.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
-                        blb.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
-                        blb.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
-                        blb.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
-                        blb.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
-                        blb.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
-                        blb.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
-                        blb.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
-                        blb.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(3, GridUnitType.Star) });
-                        var grid = blb;
+                        grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
+                        grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
+                        grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
+                        grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
+                        grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
+                        grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
+                        grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
+                        grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
+                        grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
+                        grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
+                        grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
+                        grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
+                        grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(3, GridUnitType.Star) });
 
                         var statuscode = string.IsNullOrWhiteSpace(((WorkOrderBase)dataOb).Status) ? "" : ((WorkOrderBase)dataOb).Status.ToUpper().Trim();
                         var stacklayout = new StackLayout { Orientation = StackOrientation.Horizontal };
@@ -270,8 +269,6 @@ namespace com.alvitra.SmartADMS.Views
 
                 if (!string.IsNullOrWhiteSpace(this.searchItem.Text))
                 {
-                    List<WorkOrderBase> fitems = new List<WorkOrderBase>();
-
                     var searchresults = from x in filteredworkorders
                                         where
                                         x.WorkOrderBaseKey.ToString().ToLower().Contains(this.searchItem.Text.ToString().ToLower()) ||
@@ -287,8 +284,7 @@ namespace com.alvitra.SmartADMS.Views
                                         (x.ContractorName == null ? "" : x.ContractorName).ToString().ToLower().Contains(this.searchItem.Text.ToString().ToLower()) ||
                                         (x.County == null ? "" : x.County).ToString().ToLower().Contains(this.searchItem.Text.ToString().ToLower())
                                         select x;
-                    fitems = searchresults.ToList<WorkOrderBase>();
-                    filteredworkorders = new List<WorkOrderBase>(fitems);
+                    filteredworkorders = searchresults.ToList();
                 }
 
                 listMainList.ItemsSource = filteredworkorders;
@@ -303,8 +299,7 @@ namespace com.alvitra.SmartADMS.Views
         {
             try
             {
-                var results = WorkOrderBaseManager.GetWorkOrderBases();
-                workorders = results.ToList();
+                workorders = WorkOrderBaseManager.GetWorkOrderBases().ToList();
                 listMainList.ItemsSource = workorders;
             }
             catch (Exception)

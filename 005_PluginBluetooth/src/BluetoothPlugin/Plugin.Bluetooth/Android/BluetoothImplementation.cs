@@ -159,8 +159,7 @@ namespace Plugin.Bluetooth
                             {
                                 foreach (ParcelUuid uuid in uuids.ToList())
                                 {
-                                    var suuid = uuid.ToString();
-                                    _device.UniqueIdentifiers.Add(Guid.Parse(suuid));
+                                    _device.UniqueIdentifiers.Add(Guid.Parse(uuid.ToString()));
                                 }
                             }
                         }
@@ -329,7 +328,7 @@ namespace Plugin.Bluetooth
 
             addata.SetIncludeDeviceName(true);
 
-            int manufacturerid = advertisementbytes.Length > 1 ? (int)((advertisementbytes[0] | advertisementbytes[1])) : (int)advertisementbytes[0];
+            int manufacturerid = advertisementbytes.Length > 1 ? advertisementbytes[0] | advertisementbytes[1] : advertisementbytes[0];
             if (beacon.BeaconType == BleDevice.TypeOfBeacon.iBeacon || beacon.BeaconType == BleDevice.TypeOfBeacon.AltBeacon)
                 manufacturerid = beacon.MfgID;
             if (beacon.BeaconType == BleDevice.TypeOfBeacon.iBeacon)
@@ -398,14 +397,14 @@ namespace Plugin.Bluetooth
                     case MESSAGE_STATE_CHANGE:
                         switch (msg.Arg1)
                         {
-                            case 3://BluetoothSerialService.STATE_CONNECTED:
+                            case BluetoothSerialService.STATE_CONNECTED:
                                 Implementation.OnSerialPortNotification(new SerialPortNotificationEventArgs() {Message = "STATE_CONNECTED" });
                                 break;
-                            case 2://BluetoothSerialService.STATE_CONNECTING:
+                            case BluetoothSerialService.STATE_CONNECTING:
                                 Implementation.OnSerialPortNotification(new SerialPortNotificationEventArgs() { Message = "STATE_CONNECTING" });
                                 break;
-                            case 0://BluetoothSerialService.STATE_NONE:
-                            case 1://BluetoothSerialService.STATE_LISTEN:
+                            case BluetoothSerialService.STATE_NONE:
+                            case BluetoothSerialService.STATE_LISTEN:
                                 Implementation.OnSerialPortNotification(new SerialPortNotificationEventArgs() { Message = "STATE_LISTEN" });
                                 break;
                             default:
