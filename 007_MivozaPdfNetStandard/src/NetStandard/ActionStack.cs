@@ -9,7 +9,7 @@ namespace Mivoza.Pdf.NetStandard
     /// <summary>
     /// LZW decoder (LZWDecode filter, TIFF compression 5): variable-width codes of 9 to 12 bits, most significant
     /// bit first, 256 clears the table, 257 ends the data, /EarlyChange (default 1) widens codes one entry early.
-    /// In streaming mode the decoder state carries over from one BuildIcon call to the next, so data can be fed in pieces.
+    /// In streaming mode the decoder state carries over from one Decode call to the next, so data can be fed in pieces.
     /// </summary>
     internal class ActionStack
     {
@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.NetStandard
         }
 
         /// <param name="decodeParameters">The filter's decode parameters, or null.</param>
-        /// <param name="streaming">true to keep the decoder state between calls of BuildIcon.</param>
+        /// <param name="streaming">true to keep the decoder state between calls of Decode.</param>
         internal ActionStack(PdfCosDictionary decodeParameters, bool streaming)
         {
             for (int i = 0; i < 256; i++)

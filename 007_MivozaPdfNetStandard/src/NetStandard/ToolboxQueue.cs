@@ -10,7 +10,7 @@ namespace Mivoza.Pdf.NetStandard
     /// zlib codec (RFC 1950) fed by pushes. StreamCollection.propStoreID compresses: the zlib header, the BCL's raw
     /// deflate and the Adler-32 trailer go to the target. StreamCollection.keywordsList decompresses to the target
     /// (a zlib stream, or raw deflate data when no zlib header is present).
-    /// ReplaceRegistry ends the data; the codec can then take the next, separate stream (TIFF strips).
+    /// Reset ends the data; the codec can then take the next, separate stream (TIFF strips).
     /// </summary>
     internal class ToolboxQueue
     {
@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.NetStandard
         }
 
         /// <summary>
-        /// Ends the data (see GenerateLine) and gets ready for another stream; the target stays open.
+        /// Ends the data (see Finish) and gets ready for another stream; the target stays open.
         /// </summary>
         internal void Reset()
         {
