@@ -15,24 +15,24 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Initializes a new instance of <see cref="ProjectInvoker"/> class.
         /// </summary>
-        /// <param name="propStoreID">The PDF document stream.</param>
-        internal ProjectInvoker(PdfStream propStoreID)
+        /// <param name="stream">The PDF document stream.</param>
+        internal ProjectInvoker(PdfStream stream)
         {
-            this.stream = propStoreID;
+            this.stream = stream;
         }
 
         /// <summary>
         /// Determines whether the specified character is HEX character.
         /// </summary>
-        /// <param name="propStoreID">The character code.</param>
+        /// <param name="c">The character code.</param>
         /// <returns>true if the character is valid HEX character; otherwise, false</returns>
-        internal static bool IsHexDigit(int propStoreID)
+        internal static bool IsHexDigit(int c)
         {
-            if (propStoreID < 48 || propStoreID > 57)
+            if (c < 48 || c > 57)
             {
-                if (propStoreID < 65 || propStoreID > 70)
+                if (c < 65 || c > 70)
                 {
-                    if (propStoreID < 97 || propStoreID > 102)
+                    if (c < 97 || c > 102)
                     {
                         return false;
                     }
@@ -45,26 +45,26 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Gets integer value from input character which is a valid HEX character.
         /// </summary>
-        /// <param name="propStoreID">The character</param>
+        /// <param name="c">The character</param>
         /// <returns>integer value</returns>
-        internal static int GetHexValue(int propStoreID)
+        internal static int GetHexValue(int c)
         {
-            if (propStoreID >= 48)
+            if (c >= 48)
             {
-                if (propStoreID <= 57)
+                if (c <= 57)
                 {
-                    return (propStoreID - 48);
+                    return (c - 48);
                 }
             }
 
-            if (propStoreID >= 65 && propStoreID <= 70)
+            if (c >= 65 && c <= 70)
             {
-                return (propStoreID - 65 + 10);
+                return (c - 65 + 10);
             }
 
-            if (propStoreID >= 97 && propStoreID <= 102)
+            if (c >= 97 && c <= 102)
             {
-                return (propStoreID - 97 + 10);
+                return (c - 97 + 10);
             }
 
             return 0;
@@ -73,78 +73,78 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Gets PDF reserved token from the buffer.
         /// </summary>
-        /// <param name="propStoreID">The buffer with token content.</param>
-        /// <param name="keywordsList">The buffer content length.</param>
+        /// <param name="buffer">The buffer with token content.</param>
+        /// <param name="length">The buffer content length.</param>
         /// <returns>PDF reserved token</returns>
-        internal static DatabaseTree GetKeyword(byte[] propStoreID, int keywordsList)
+        internal static DatabaseTree GetKeyword(byte[] buffer, int length)
         {
-            if (keywordsList > 0)
+            if (length > 0)
             {
-                switch (propStoreID[0])
+                switch (buffer[0])
                 {
                     case 82: // R
-                        if (keywordsList == 1)
+                        if (length == 1)
                         {
-                            if (propStoreID[0] == 82)
+                            if (buffer[0] == 82)
                             {
                                 return DatabaseTree.colorLength;
                             }
                         }
                         break;
                     case 116: // t
-                        if (keywordsList == 4)
+                        if (length == 4)
                         {
-                            if (propStoreID[0] == 116 && propStoreID[1] == 114 && propStoreID[2] == 117 && propStoreID[3] == 101)
+                            if (buffer[0] == 116 && buffer[1] == 114 && buffer[2] == 117 && buffer[3] == 101)
                             {
                                 return DatabaseTree.filterDisposed;
                             }
                         }
-                        else if (keywordsList == 7)
+                        else if (length == 7)
                         {
-                            if (propStoreID[0] == 116 && propStoreID[1] == 114 && propStoreID[2] == 97 && propStoreID[3] == 105 && propStoreID[4] == 108 && propStoreID[5] == 101 && propStoreID[6] == 114)
+                            if (buffer[0] == 116 && buffer[1] == 114 && buffer[2] == 97 && buffer[3] == 105 && buffer[4] == 108 && buffer[5] == 101 && buffer[6] == 114)
                             {
                                 return DatabaseTree.windowEnabled;
                             }
                         }
                         break;
                     case 102: // f
-                        if (keywordsList == 5)
+                        if (length == 5)
                         {
-                            if (propStoreID[0] == 102 && propStoreID[1] == 97 && propStoreID[2] == 108 && propStoreID[3] == 115 && propStoreID[4] == 101)
+                            if (buffer[0] == 102 && buffer[1] == 97 && buffer[2] == 108 && buffer[3] == 115 && buffer[4] == 101)
                             {
                                 return DatabaseTree.childData;
                             }
                         }
                         break;
                     case 110: // n
-                        if (keywordsList == 4)
+                        if (length == 4)
                         {
-                            if (propStoreID[0] == 110 && propStoreID[1] == 117 && propStoreID[2] == 108 && propStoreID[3] == 108)
+                            if (buffer[0] == 110 && buffer[1] == 117 && buffer[2] == 108 && buffer[3] == 108)
                             {
                                 return DatabaseTree.childAddress;
                             }
                         }
                         break;
                     case 111: // o
-                        if (keywordsList == 3)
+                        if (length == 3)
                         {
-                            if (propStoreID[0] == 111 && propStoreID[1] == 98 && propStoreID[2] == 106)
+                            if (buffer[0] == 111 && buffer[1] == 98 && buffer[2] == 106)
                             {
                                 return DatabaseTree.propStoreInitialized;
                             }
                         }
                         break;
                     case 101: // e
-                        if (keywordsList == 6)
+                        if (length == 6)
                         {
-                            if (propStoreID[0] == 101 && propStoreID[1] == 110 && propStoreID[2] == 100 && propStoreID[3] == 111 && propStoreID[4] == 98 && propStoreID[5] == 106)
+                            if (buffer[0] == 101 && buffer[1] == 110 && buffer[2] == 100 && buffer[3] == 111 && buffer[4] == 98 && buffer[5] == 106)
                             {
                                 return DatabaseTree.dataAvailable;
                             }
                         }
-                        else if (keywordsList == 9)
+                        else if (length == 9)
                         {
-                            if (propStoreID[0] == 101 && propStoreID[1] == 110 && propStoreID[2] == 100 && propStoreID[3] == 115 && propStoreID[4] == 116 && propStoreID[5] == 114 && propStoreID[6] == 101 && propStoreID[7] == 97 && propStoreID[8] == 109)
+                            if (buffer[0] == 101 && buffer[1] == 110 && buffer[2] == 100 && buffer[3] == 115 && buffer[4] == 116 && buffer[5] == 114 && buffer[6] == 101 && buffer[7] == 97 && buffer[8] == 109)
                             {
                                 return DatabaseTree.nextValues;
                             }
@@ -152,25 +152,25 @@ namespace Mivoza.Pdf.NetStandard
 
                         break;
                     case 115: // s
-                        if (keywordsList == 6)
+                        if (length == 6)
                         {
-                            if (propStoreID[0] == 115 && propStoreID[1] == 116 && propStoreID[2] == 114 && propStoreID[3] == 101 && propStoreID[4] == 97 && propStoreID[5] == 109)
+                            if (buffer[0] == 115 && buffer[1] == 116 && buffer[2] == 114 && buffer[3] == 101 && buffer[4] == 97 && buffer[5] == 109)
                             {
                                 return DatabaseTree.managerLength;
                             }
                         }
-                        else if (keywordsList == 9)
+                        else if (length == 9)
                         {
-                            if (propStoreID[0] == 115 && propStoreID[1] == 116 && propStoreID[2] == 97 && propStoreID[3] == 114 && propStoreID[4] == 116 && propStoreID[5] == 120 && propStoreID[6] == 114 && propStoreID[7] == 101 && propStoreID[8] == 102)
+                            if (buffer[0] == 115 && buffer[1] == 116 && buffer[2] == 97 && buffer[3] == 114 && buffer[4] == 116 && buffer[5] == 120 && buffer[6] == 114 && buffer[7] == 101 && buffer[8] == 102)
                             {
                                 return DatabaseTree.nextVersion;
                             }
                         }
                         break;
                     case 120: // x
-                        if (keywordsList == 4)
+                        if (length == 4)
                         {
-                            if (propStoreID[0] == 120 && propStoreID[1] == 114 && propStoreID[2] == 101 && propStoreID[3] == 102)
+                            if (buffer[0] == 120 && buffer[1] == 114 && buffer[2] == 101 && buffer[3] == 102)
                             {
                                 return DatabaseTree.containerCollection;
                             }
