@@ -36,7 +36,7 @@ namespace Mivoza.Pdf
 		/// </summary>
 		public PdfCosDictionary CosDictionary
 		{
-			get { return this.pdfFile.ClosePciture; }
+			get { return this.pdfFile.Catalog; }
 		}
 
 		/// <summary>
@@ -66,11 +66,11 @@ namespace Mivoza.Pdf
 				this.documentSecurityStore = value;
 				if (this.documentSecurityStore == null)
 				{
-					this.pdfFile.ClosePciture[PdfNames.DSS] = null;
+					this.pdfFile.Catalog[PdfNames.DSS] = null;
 				}
 				else
 				{
-					this.pdfFile.ClosePciture[PdfNames.DSS] = this.documentSecurityStore.ExtractAddin;
+					this.pdfFile.Catalog[PdfNames.DSS] = this.documentSecurityStore.Dictionary;
 				}
 			}
 		}
@@ -131,7 +131,7 @@ namespace Mivoza.Pdf
 		/// <exception cref="ArgumentNullException"><paramref name="stream"/> is null.</exception>
 		public virtual void Save(Stream stream, PdfSecurityHandler securityHandler, bool enableObjectCompression)
 		{
-			pdfFile.EnablePartition(stream, id, securityHandler, enableObjectCompression);
+			pdfFile.WriteFile(stream, id, securityHandler, enableObjectCompression);
 		}
 	}
 }

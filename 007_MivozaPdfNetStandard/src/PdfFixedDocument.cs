@@ -179,9 +179,9 @@ namespace Mivoza.Pdf
                 this.FileAttachments.Add(fileAttachments[i]);
             }
 
-            if ((this.optionalContentProperties != null) && (sourceFile.ReplaceRegistry.OCProperties != null))
+            if ((this.optionalContentProperties != null) && (sourceFile.ObjectStore.OCProperties != null))
             {
-                PdfCosDictionary srcOptionalPropeties = sourceFile.ReplaceRegistry.OCProperties[PdfNames.D] as PdfCosDictionary;
+                PdfCosDictionary srcOptionalPropeties = sourceFile.ObjectStore.OCProperties[PdfNames.D] as PdfCosDictionary;
 
                 if (srcOptionalPropeties != null)
                 {
@@ -272,9 +272,9 @@ namespace Mivoza.Pdf
                             {
                                 pnDest = ann.Destination as PdfPageNumberDestination;
                                 PdfCosArray dArray = new PdfCosArray();
-                                for (int k = 0; k < pnDest.LoadWindow.Length; ++k)
+                                for (int k = 0; k < pnDest.DestinationArray.Length; ++k)
                                 {
-                                    dArray.Add(pnDest.LoadWindow[k]);
+                                    dArray.Add(pnDest.DestinationArray[k]);
                                 }
 
                                 PdfPageDirectDestination dest = null;
@@ -304,9 +304,9 @@ namespace Mivoza.Pdf
                                 {
                                     pnDest = gotoAction.Destination as PdfPageNumberDestination;
                                     PdfCosArray dArray = new PdfCosArray();
-                                    for (int k = 0; k < pnDest.LoadWindow.Length; ++k)
+                                    for (int k = 0; k < pnDest.DestinationArray.Length; ++k)
                                     {
-                                        dArray.Add(pnDest.LoadWindow[k]);
+                                        dArray.Add(pnDest.DestinationArray[k]);
                                     }
 
                                     PdfPageDirectDestination dest = null;
@@ -344,9 +344,9 @@ namespace Mivoza.Pdf
                     {
                         PdfPageNumberDestination pnDest = outlineCache[i].Destination as PdfPageNumberDestination;
                         PdfCosArray dArray = new PdfCosArray();
-                        for (int k = 0; k < pnDest.LoadWindow.Length; ++k)
+                        for (int k = 0; k < pnDest.DestinationArray.Length; ++k)
                         {
-                            dArray.Add(pnDest.LoadWindow[k]);
+                            dArray.Add(pnDest.DestinationArray[k]);
                         }
 
                         PdfPageDirectDestination dest = new PdfPageDirectDestination(dArray);
@@ -373,9 +373,9 @@ namespace Mivoza.Pdf
                             {
                                 PdfPageNumberDestination pnDest = gotoAction.Destination as PdfPageNumberDestination;
                                 PdfCosArray dArray = new PdfCosArray();
-                                for (int k = 0; k < pnDest.LoadWindow.Length; ++k)
+                                for (int k = 0; k < pnDest.DestinationArray.Length; ++k)
                                 {
-                                    dArray.Add(pnDest.LoadWindow[k]);
+                                    dArray.Add(pnDest.DestinationArray[k]);
                                 }
 
                                 PdfPageDirectDestination dest = new PdfPageDirectDestination(dArray);
@@ -411,11 +411,11 @@ namespace Mivoza.Pdf
             {
                 PdfVersion result = PdfVersion.Unknown;
 
-                string version = this.SortFunction.ClosePciture.GetKeyValueAsString(PdfNames.Version, "");
+                string version = this.SortFunction.Catalog.GetKeyValueAsString(PdfNames.Version, "");
 
                 if (version == "")
                 {
-                    version = "/" + this.pdfFile.ReplaceRegistry.ShowControl;
+                    version = "/" + this.pdfFile.ObjectStore.ShowControl;
                 }
 
                 switch (version)
@@ -470,7 +470,7 @@ namespace Mivoza.Pdf
                         version = "/1.7"; break;
                 }
 
-                this.SortFunction.ClosePciture[PdfNames.Version] = new PdfCosName(version);
+                this.SortFunction.Catalog[PdfNames.Version] = new PdfCosName(version);
             }
         }
 
@@ -494,12 +494,12 @@ namespace Mivoza.Pdf
 
                     if (this.adbeExtension != null)
                     {
-                        PdfCosDictionary extensions = this.SortFunction.ClosePciture[PdfNames.Extensions] as PdfCosDictionary;
+                        PdfCosDictionary extensions = this.SortFunction.Catalog[PdfNames.Extensions] as PdfCosDictionary;
 
                         if (extensions == null)
                         {
                             extensions = new PdfCosDictionary();
-                            this.SortFunction.ClosePciture[PdfNames.Extensions] = extensions;
+                            this.SortFunction.Catalog[PdfNames.Extensions] = extensions;
                         }
 
                         PdfCosDictionary adbe = extensions[this.adbeExtension.ExtensionDeveloperID] as PdfCosDictionary;
@@ -516,7 +516,7 @@ namespace Mivoza.Pdf
                     }
                     else
                     {
-                        PdfCosDictionary extensions = this.SortFunction.ClosePciture[PdfNames.Extensions] as PdfCosDictionary;
+                        PdfCosDictionary extensions = this.SortFunction.Catalog[PdfNames.Extensions] as PdfCosDictionary;
 
                         if (extensions != null)
                         {
@@ -651,11 +651,11 @@ namespace Mivoza.Pdf
 
                 if (this.outputIntents != null)
                 {
-                    this.pdfFile.ClosePciture[PdfNames.OutputIntents] = this.outputIntents.EditStore;
+                    this.pdfFile.Catalog[PdfNames.OutputIntents] = this.outputIntents.EditStore;
                 }
                 else
                 {
-                    this.pdfFile.ClosePciture[PdfNames.OutputIntents] = null;
+                    this.pdfFile.Catalog[PdfNames.OutputIntents] = null;
                 }
             }
         }
@@ -696,11 +696,11 @@ namespace Mivoza.Pdf
 
                 if (this.optionalContentProperties != null)
                 {
-                    this.pdfFile.ClosePciture[PdfNames.OCProperties] = this.optionalContentProperties.ReduceGroup;
+                    this.pdfFile.Catalog[PdfNames.OCProperties] = this.optionalContentProperties.ReduceGroup;
                 }
                 else
                 {
-                    this.pdfFile.ClosePciture[PdfNames.OCProperties] = null;
+                    this.pdfFile.Catalog[PdfNames.OCProperties] = null;
                 }
             }
         }
@@ -725,11 +725,11 @@ namespace Mivoza.Pdf
 
                 if (this.xmpMetadata != null)
                 {
-                    this.pdfFile.ClosePciture[PdfNames.Metadata] = this.xmpMetadata.LoadWindow;
+                    this.pdfFile.Catalog[PdfNames.Metadata] = this.xmpMetadata.LoadWindow;
                 }
                 else
                 {
-                    this.pdfFile.ClosePciture[PdfNames.Metadata] = null;
+                    this.pdfFile.Catalog[PdfNames.Metadata] = null;
                 }
             }
         }
@@ -754,11 +754,11 @@ namespace Mivoza.Pdf
 
                 if (this.openAction != null)
                 {
-                    this.SortFunction.ClosePciture[PdfNames.OpenAction] = this.openAction.CosAction;
+                    this.SortFunction.Catalog[PdfNames.OpenAction] = this.openAction.CosAction;
                 }
                 else
                 {
-                    this.SortFunction.ClosePciture[PdfNames.OpenAction] = null;
+                    this.SortFunction.Catalog[PdfNames.OpenAction] = null;
                 }
             }
         }
@@ -884,12 +884,12 @@ namespace Mivoza.Pdf
 
                     if (this.documentInformation != null)
                     {
-                        this.SortFunction.DeleteDrive = this.documentInformation.SortMenuItem;
+                        this.SortFunction.DocumentInfo = this.documentInformation.SortMenuItem;
                     }
                     else
                     {
-                        this.SortFunction.DeleteDrive = null;
-                        this.SortFunction.ClosePciture[PdfNames.Metadata] = null;
+                        this.SortFunction.DocumentInfo = null;
+                        this.SortFunction.Catalog[PdfNames.Metadata] = null;
                     }
                 }
             }
@@ -922,11 +922,11 @@ namespace Mivoza.Pdf
 
                     if (this.viewerPreferences != null)
                     {
-                        this.SortFunction.ClosePciture[PdfNames.ViewerPreferences] = this.viewerPreferences.CosDictionary;
+                        this.SortFunction.Catalog[PdfNames.ViewerPreferences] = this.viewerPreferences.CosDictionary;
                     }
                     else
                     {
-                        this.SortFunction.ClosePciture[PdfNames.ViewerPreferences] = null;
+                        this.SortFunction.Catalog[PdfNames.ViewerPreferences] = null;
                     }
                 }
             }
@@ -945,7 +945,7 @@ namespace Mivoza.Pdf
             {
                 PdfDisplayMode result = PdfDisplayMode.UseNone;
 
-                string pageMode = this.SortFunction.ClosePciture.GetKeyValueAsString(PdfNames.PageMode, "/UseNone");
+                string pageMode = this.SortFunction.Catalog.GetKeyValueAsString(PdfNames.PageMode, "/UseNone");
 
                 if (pageMode == "/UseNone")
                 {
@@ -979,7 +979,7 @@ namespace Mivoza.Pdf
             {
                 if (this.DisplayMode != value)
                 {
-                    this.SortFunction.ClosePciture[PdfNames.PageMode] = new PdfCosName("/" + value.ToString());
+                    this.SortFunction.Catalog[PdfNames.PageMode] = new PdfCosName("/" + value.ToString());
                 }
             }
         }
@@ -997,7 +997,7 @@ namespace Mivoza.Pdf
             {
                 PdfPageLayout result = PdfPageLayout.SinglePage;
 
-                string pageLayout = this.SortFunction.ClosePciture.FreeView("/PageLayout", "/SinglePage");
+                string pageLayout = this.SortFunction.Catalog.FreeView("/PageLayout", "/SinglePage");
 
                 if (pageLayout == "/SinglePage")
                 {
@@ -1031,7 +1031,7 @@ namespace Mivoza.Pdf
             {
                 if (this.PageLayout != value)
                 {
-                    this.SortFunction.ClosePciture[PdfNames.PageLayout] = new PdfCosName("/" + value.ToString());
+                    this.SortFunction.Catalog[PdfNames.PageLayout] = new PdfCosName("/" + value.ToString());
                 }
             }
         }
@@ -1040,26 +1040,26 @@ namespace Mivoza.Pdf
         {
             if (action != null)
             {
-                PdfCosDictionary catalogAAction = this.SortFunction.ClosePciture[PdfNames.AA] as PdfCosDictionary;
+                PdfCosDictionary catalogAAction = this.SortFunction.Catalog[PdfNames.AA] as PdfCosDictionary;
 
                 if (catalogAAction == null)
                 {
                     catalogAAction = new PdfCosDictionary();
-                    this.SortFunction.ClosePciture[PdfNames.AA] = catalogAAction;
+                    this.SortFunction.Catalog[PdfNames.AA] = catalogAAction;
                 }
 
                 catalogAAction[key] = action.CosAction;
             }
             else
             {
-                PdfCosDictionary catalogAAction = this.SortFunction.ClosePciture[PdfNames.AA] as PdfCosDictionary;
+                PdfCosDictionary catalogAAction = this.SortFunction.Catalog[PdfNames.AA] as PdfCosDictionary;
 
                 if (catalogAAction != null)
                 {
                     catalogAAction[key] = null;
                     if (catalogAAction.Count == 0)
                     {
-                        this.SortFunction.ClosePciture[PdfNames.AA] = null;
+                        this.SortFunction.Catalog[PdfNames.AA] = null;
                     }
                 }
             }
@@ -1081,10 +1081,10 @@ namespace Mivoza.Pdf
         {
             if (this.Form != null)
             {
-                PdfCosDictionary mergedDefaultResources = this.Form.JoinQueue[PdfNames.DR] as PdfCosDictionary;
+                PdfCosDictionary mergedDefaultResources = this.Form.AcroForm[PdfNames.DR] as PdfCosDictionary;
                 if (this.Form != null)
                 {
-                    PdfCosArray fields = this.Form.JoinQueue[PdfNames.Fields] as PdfCosArray;
+                    PdfCosArray fields = this.Form.AcroForm[PdfNames.Fields] as PdfCosArray;
                     if (fields != null)
                     {
                         for (int i = 0; i < fields.Length; ++i)
@@ -1105,7 +1105,7 @@ namespace Mivoza.Pdf
                         }
                     }
 
-                    this.Form.JoinQueue[PdfNames.DR] = mergedDefaultResources;
+                    this.Form.AcroForm[PdfNames.DR] = mergedDefaultResources;
                 }
             }
         }
@@ -1116,12 +1116,12 @@ namespace Mivoza.Pdf
             {
                 if (this.javaScriptBlocks.Count > 0)
                 {
-                    PdfCosDictionary catalogNames = this.pdfFile.ClosePciture[PdfNames.Names] as PdfCosDictionary;
+                    PdfCosDictionary catalogNames = this.pdfFile.Catalog[PdfNames.Names] as PdfCosDictionary;
 
                     if (catalogNames == null)
                     {
                         catalogNames = new PdfCosDictionary();
-                        this.pdfFile.ClosePciture[PdfNames.Names] = catalogNames;
+                        this.pdfFile.Catalog[PdfNames.Names] = catalogNames;
                     }
 
                     PdfCosDictionary javaScript = catalogNames[PdfNames.JavaScript] as PdfCosDictionary;
@@ -1144,12 +1144,12 @@ namespace Mivoza.Pdf
             {
                 if (this.namedDestinations.Count > 0)
                 {
-                    PdfCosDictionary catalogNames = this.pdfFile.ClosePciture[PdfNames.Names] as PdfCosDictionary;
+                    PdfCosDictionary catalogNames = this.pdfFile.Catalog[PdfNames.Names] as PdfCosDictionary;
 
                     if (catalogNames == null)
                     {
                         catalogNames = new PdfCosDictionary();
-                        this.pdfFile.ClosePciture[PdfNames.Names] = catalogNames;
+                        this.pdfFile.Catalog[PdfNames.Names] = catalogNames;
                     }
 
                     PdfCosDictionary dests = catalogNames[PdfNames.Dests] as PdfCosDictionary;
@@ -1160,8 +1160,8 @@ namespace Mivoza.Pdf
                         catalogNames[PdfNames.Dests] = dests;
                     }
 
-                    this.namedDestinations.LoadWindow();
-                    dests[PdfNames.Names] = this.namedDestinations.EditStore;
+                    this.namedDestinations.SortByName();
+                    dests[PdfNames.Names] = this.namedDestinations.NamesArray;
                     dests[PdfNames.Kids] = null;
                 }
             }
@@ -1173,12 +1173,12 @@ namespace Mivoza.Pdf
             {
                 if (this.fileAttachments.Count > 0)
                 {
-                    PdfCosDictionary catalogNames = this.SortFunction.ClosePciture[PdfNames.Names] as PdfCosDictionary;
+                    PdfCosDictionary catalogNames = this.SortFunction.Catalog[PdfNames.Names] as PdfCosDictionary;
 
                     if (catalogNames == null)
                     {
                         catalogNames = new PdfCosDictionary();
-                        this.SortFunction.ClosePciture[PdfNames.Names] = catalogNames;
+                        this.SortFunction.Catalog[PdfNames.Names] = catalogNames;
                     }
 
                     PdfCosDictionary embeddedFiles = catalogNames[PdfNames.EmbeddedFiles] as PdfCosDictionary;
@@ -1197,20 +1197,20 @@ namespace Mivoza.Pdf
 
         private void RemoveOutlinesPlaceholder()
         {
-            PdfCosDictionary outln = this.pdfFile.ClosePciture[PdfNames.Outlines] as PdfCosDictionary;
+            PdfCosDictionary outln = this.pdfFile.Catalog[PdfNames.Outlines] as PdfCosDictionary;
             if (outln != null)
             {
                 if (outln["/Source:MIVOZA.Pdf"] != null)
                 {
-                    bool changed = this.pdfFile.ClosePciture.ChangeDrive;
+                    bool changed = this.pdfFile.Catalog.ChangeDrive;
 
                     if (this.Outline.Count == 0)
                     {
-                        this.pdfFile.ClosePciture[PdfNames.Outlines] = null;
+                        this.pdfFile.Catalog[PdfNames.Outlines] = null;
                     }
 
                     outln["/Source:MIVOZA.Pdf"] = null;
-                    this.pdfFile.ClosePciture.ChangeDrive = changed;
+                    this.pdfFile.Catalog.ChangeDrive = changed;
                 }
             }
         }
@@ -1219,9 +1219,9 @@ namespace Mivoza.Pdf
         {
             if (this.pageLabelingRanges.Count == 0)
             {
-                bool changed = this.pdfFile.ClosePciture.ChangeDrive;
-                this.SortFunction.ClosePciture[PdfNames.PageLabels] = null;
-                this.pdfFile.ClosePciture.ChangeDrive = changed;
+                bool changed = this.pdfFile.Catalog.ChangeDrive;
+                this.SortFunction.Catalog[PdfNames.PageLabels] = null;
+                this.pdfFile.Catalog.ChangeDrive = changed;
             }
         }
 
@@ -1238,7 +1238,7 @@ namespace Mivoza.Pdf
 
         private void WriteOptionalContentProperties()
         {
-            bool changed = this.pdfFile.ClosePciture.ChangeDrive;
+            bool changed = this.pdfFile.Catalog.ChangeDrive;
 
             if ((optionalContentProperties != null) && (optionalContentProperties.OrderQueue.Count > 0))
             {
@@ -1335,8 +1335,8 @@ namespace Mivoza.Pdf
             }
             else
             {
-                this.pdfFile.ClosePciture[PdfNames.OCProperties] = null;
-                this.pdfFile.ClosePciture.ChangeDrive = changed;
+                this.pdfFile.Catalog[PdfNames.OCProperties] = null;
+                this.pdfFile.Catalog.ChangeDrive = changed;
             }
         }
 
@@ -1361,13 +1361,13 @@ namespace Mivoza.Pdf
 
             if (securityHandler != null)
             {
-                securityHandler.GenerateDisk = this.id;
-                securityHandler.OpenPackage();
+                securityHandler.FileID = this.id;
+                securityHandler.PrepareEncryption();
             }
 
             if (this.documentFeatures == null)
             {
-                this.pdfFile.EnablePartition(stream, this.id, securityHandler, enableObjectCompression);
+                this.pdfFile.WriteFile(stream, this.id, securityHandler, enableObjectCompression);
             }
             else
             {
@@ -1401,11 +1401,11 @@ namespace Mivoza.Pdf
         {
             if (securityHandler != null)
             {
-                securityHandler.GenerateDisk = this.id;
-                securityHandler.OpenPackage();
+                securityHandler.FileID = this.id;
+                securityHandler.PrepareEncryption();
             }
 
-            this.context = this.pdfFile.RegisterTreeNode(stream, securityHandler, this.savesSinceModified);
+            this.context = this.pdfFile.BeginUpdate(stream, securityHandler, this.savesSinceModified);
         }
 
         /// <summary>
@@ -1418,7 +1418,7 @@ namespace Mivoza.Pdf
         /// </remarks>
         public void BeginSave(Stream stream, PdfStandardFormatter standardFormatter)
         {
-            this.context = this.pdfFile.RegisterTreeNode(stream, null, this.savesSinceModified);
+            this.context = this.pdfFile.BeginUpdate(stream, null, this.savesSinceModified);
             this.context.Formatter = standardFormatter;
         }
 
@@ -1503,8 +1503,8 @@ namespace Mivoza.Pdf
                     {
                         if (fld.Signature.Certificate != null || fld.Signature is PdfDocumentTimeStamp)
                         {
-                            fld.Signature.ShowSolution();
-                            fld.Signature.ClearContext();
+                            fld.Signature.PrepareDictionary();
+                            fld.Signature.ReserveSignatureSpace();
                         }
                     }
                 }
@@ -1530,11 +1530,11 @@ namespace Mivoza.Pdf
                     {
                         PdfDigitalSignature sig = sigfld.Signature;
 
-                        long byteRangePosition1 = sig.ShowControl;
-                        long byteRangePosition2 = sig.GenerateDisk;
+                        long byteRangePosition1 = sig.ContentsOffset;
+                        long byteRangePosition2 = sig.ContentsEndOffset;
                         long byteRangePosition3 = endPosition - byteRangePosition2;
 
-                        long positionInStream = sig.ConnectDatabase;
+                        long positionInStream = sig.ByteRangeOffset;
 
                         if (byteRangePosition1 > 0)
                         {
@@ -1553,13 +1553,13 @@ namespace Mivoza.Pdf
                         if (sigfld.Signature.Certificate != null && sigfld.Signature.Certificate.HasPrivateKey == true || sigfld.Signature is PdfDocumentTimeStamp)
                         {
                             ClientTree tree = new ClientTree(stream, new long[] { 0, byteRangePosition1, byteRangePosition2, byteRangePosition3 });
-                            byte[] sigBytes = sigfld.Signature.AllocateClient(tree);
+                            byte[] sigBytes = sigfld.Signature.Sign(tree);
 
                             if (sigBytes != null)
                             {
-                                if (sigBytes.Length < sigfld.Signature.SortFunction)
+                                if (sigBytes.Length < sigfld.Signature.SignatureSize)
                                 {
-                                    byte[] tmp = new byte[sigfld.Signature.SortFunction];
+                                    byte[] tmp = new byte[sigfld.Signature.SignatureSize];
                                     Array.Copy(sigBytes, tmp, sigBytes.Length);
                                     sigBytes = tmp;
                                 }
@@ -1588,17 +1588,17 @@ namespace Mivoza.Pdf
                 throw new ArgumentException("The signature field does not include a valid signature.");
             }
 
-            signatureField.Signature.UpdateFile(allowedChanges);
+            signatureField.Signature.AddDocMdpReference(allowedChanges);
 
-            PdfCosDictionary permissions = this.pdfFile.ClosePciture[PdfNames.Perms] as PdfCosDictionary;
+            PdfCosDictionary permissions = this.pdfFile.Catalog[PdfNames.Perms] as PdfCosDictionary;
 
             if (permissions == null)
             {
                 permissions = new PdfCosDictionary();
-                this.pdfFile.ClosePciture[PdfNames.Perms] = permissions;
+                this.pdfFile.Catalog[PdfNames.Perms] = permissions;
             }
 
-            permissions[PdfNames.DocMDP] = signatureField.Signature.CleanSolution;
+            permissions[PdfNames.DocMDP] = signatureField.Signature.SignatureDictionary;
         }
     
         protected override void InitDocument(PdfFile file)
@@ -1608,7 +1608,7 @@ namespace Mivoza.Pdf
 
             PdfDocumentFeatures features = this.documentFeatures != null ? this.documentFeatures : new PdfDocumentFeatures(true);
 
-            file.ClosePciture[PdfNames.Perms] = null;
+            file.Catalog[PdfNames.Perms] = null;
 
             if (features.EnablePages)
             {
@@ -1627,7 +1627,7 @@ namespace Mivoza.Pdf
             {
                 if (features.EnableDocumentFormFields)
                 {
-                    this.ReadForm(file.ClosePciture);
+                    this.ReadForm(file.Catalog);
                 }
             }
 
@@ -1664,30 +1664,30 @@ namespace Mivoza.Pdf
             this.ReadViewerPreferences();
             this.ReadMetadata();
 
-            PdfCosDictionary documentSecurityStoreCosDictionary = this.pdfFile.ClosePciture[PdfNames.DSS] as PdfCosDictionary;
+            PdfCosDictionary documentSecurityStoreCosDictionary = this.pdfFile.Catalog[PdfNames.DSS] as PdfCosDictionary;
 
             if (documentSecurityStoreCosDictionary != null)
             {
                 this.documentSecurityStore = new PdfDocumentSecurityStore(documentSecurityStoreCosDictionary);
             }
 
-            this.pdfFile.ClosePciture.ChangeDrive = false;
+            this.pdfFile.Catalog.ChangeDrive = false;
             this.savesSinceModified = 1;
 
             if (this.documentFeatures != null)
             {
-                this.savesSinceModified = this.pdfFile.ReplaceRegistry.ProcessImage;
+                this.savesSinceModified = this.pdfFile.ObjectStore.ProcessImage;
             }
 
-            if (this.pdfFile.ReplaceRegistry != null)
+            if (this.pdfFile.ObjectStore != null)
             {
-                this.objects = new PdfCosObject[this.pdfFile.ReplaceRegistry.ObjectsTable.Length];
+                this.objects = new PdfCosObject[this.pdfFile.ObjectStore.ObjectsTable.Length];
 
                 for (int i = 0; i < this.objects.Length; ++i)
                 {
-                    if (this.pdfFile.ReplaceRegistry.ObjectsTable[i] != null)
+                    if (this.pdfFile.ObjectStore.ObjectsTable[i] != null)
                     {
-                        this.objects[i] = this.pdfFile.ReplaceRegistry.ObjectsTable[i].CosObject;
+                        this.objects[i] = this.pdfFile.ObjectStore.ObjectsTable[i].CosObject;
                     }
                 }
             }
@@ -1698,7 +1698,7 @@ namespace Mivoza.Pdf
         /// </summary>
         private void ReadVersionExtension()
         {
-            PdfCosDictionary extensions = this.SortFunction.ClosePciture[PdfNames.Extensions] as PdfCosDictionary;
+            PdfCosDictionary extensions = this.SortFunction.Catalog[PdfNames.Extensions] as PdfCosDictionary;
 
             if (extensions != null)
             {
@@ -1731,7 +1731,7 @@ namespace Mivoza.Pdf
 
                         if (goToAction != null && goToAction.Destination != null && goToAction.Destination.Type != PdfDestinationType.NamedDestination)
                         {
-                            PdfCosDictionary dict = goToAction.Destination.LoadWindow[0] as PdfCosDictionary;
+                            PdfCosDictionary dict = goToAction.Destination.DestinationArray[0] as PdfCosDictionary;
 
                             if (dict == null)
                             {
@@ -1751,7 +1751,7 @@ namespace Mivoza.Pdf
 
                             if (pdd != null)
                             {
-                                PdfCosDictionary dict = pdd.LoadWindow[0] as PdfCosDictionary;
+                                PdfCosDictionary dict = pdd.DestinationArray[0] as PdfCosDictionary;
 
                                 if (dict != null)
                                 {
@@ -1779,7 +1779,7 @@ namespace Mivoza.Pdf
         {
             this.outline = new PdfOutlineItemCollection(null);
             this.outline.ExtractAddin = this;
-            PdfCosDictionary outlines = this.SortFunction.ClosePciture[PdfNames.Outlines] as PdfCosDictionary;
+            PdfCosDictionary outlines = this.SortFunction.Catalog[PdfNames.Outlines] as PdfCosDictionary;
 
             if (outlines != null)
             {
@@ -1799,7 +1799,7 @@ namespace Mivoza.Pdf
                 // custom defined key, it is added here so we can track and remove it if needed
                 outlines["/Source:MIVOZA.Pdf"] = new PdfCosBoolean(true);
                 outlines.ChangeDrive = false;
-                this.SortFunction.ClosePciture[PdfNames.Outlines] = outlines;
+                this.SortFunction.Catalog[PdfNames.Outlines] = outlines;
             }
         }
 
@@ -1852,7 +1852,7 @@ namespace Mivoza.Pdf
         {
             if (pageDest != null)
             {
-                PdfCosDictionary page = pageDest.LoadWindow[0] as PdfCosDictionary;
+                PdfCosDictionary page = pageDest.DestinationArray[0] as PdfCosDictionary;
                 if (page != null)
                 {
                     for (int i = 0; i < this.Pages.Count; ++i)
@@ -1874,7 +1874,7 @@ namespace Mivoza.Pdf
         private void ReadForm(PdfCosDictionary document)
         {
             this.form = new PdfForm(this, document);
-            this.form.DeleteDrive();
+            this.form.LoadFields();
         }
 
         /// <summary>
@@ -1882,7 +1882,7 @@ namespace Mivoza.Pdf
         /// </summary>
         private void ReadDocumentActions()
         {
-            PdfCosDictionary oAction = this.SortFunction.ClosePciture[PdfNames.OpenAction] as PdfCosDictionary;
+            PdfCosDictionary oAction = this.SortFunction.Catalog[PdfNames.OpenAction] as PdfCosDictionary;
 
             if (oAction != null)
             {
@@ -1890,7 +1890,7 @@ namespace Mivoza.Pdf
                 this.FindDestinationPage(this.openAction as PdfGoToAction);
             }
 
-            PdfCosDictionary aaNode = this.SortFunction.ClosePciture[PdfNames.AA] as PdfCosDictionary;
+            PdfCosDictionary aaNode = this.SortFunction.Catalog[PdfNames.AA] as PdfCosDictionary;
 
             if (aaNode != null)
             {
@@ -1931,9 +1931,9 @@ namespace Mivoza.Pdf
         /// </summary>
         private void ReadDocumentInformation()
         {
-            if (this.SortFunction.DeleteDrive != null)
+            if (this.SortFunction.DocumentInfo != null)
             {
-                this.documentInformation = new PdfDocumentInformation(this.SortFunction.DeleteDrive);
+                this.documentInformation = new PdfDocumentInformation(this.SortFunction.DocumentInfo);
             }
         }
 
@@ -1942,7 +1942,7 @@ namespace Mivoza.Pdf
         /// </summary>
         private void ReadViewerPreferences()
         {
-            PdfCosDictionary viewerPreferencesDictionary = this.SortFunction.ClosePciture[PdfNames.ViewerPreferences] as PdfCosDictionary;
+            PdfCosDictionary viewerPreferencesDictionary = this.SortFunction.Catalog[PdfNames.ViewerPreferences] as PdfCosDictionary;
             if (viewerPreferencesDictionary != null)
             {
                 this.viewerPreferences = new PdfViewerPreferences(viewerPreferencesDictionary);
@@ -1954,7 +1954,7 @@ namespace Mivoza.Pdf
         /// </summary>
         private void ReadMetadata()
         {
-            PdfCosStream xmpDictionary = this.SortFunction.ClosePciture[PdfNames.Metadata] as PdfCosStream;
+            PdfCosStream xmpDictionary = this.SortFunction.Catalog[PdfNames.Metadata] as PdfCosStream;
 
             if (xmpDictionary != null)
             {
@@ -1967,7 +1967,7 @@ namespace Mivoza.Pdf
         /// </summary>
         private void ReadJavaScriptFragments()
         {
-            this.javaScriptBlocks = new PdfJavaScriptBlockCollection(this.pdfFile.ClosePciture);
+            this.javaScriptBlocks = new PdfJavaScriptBlockCollection(this.pdfFile.Catalog);
         }
 
         /// <summary>
@@ -1975,17 +1975,17 @@ namespace Mivoza.Pdf
         /// </summary>
         private void ReadNamedDestinations()
         {
-            this.namedDestinations = new PdfNamedDestinationCollection(this.pdfFile.ClosePciture, false);
+            this.namedDestinations = new PdfNamedDestinationCollection(this.pdfFile.Catalog, false);
 
             for (int i = 0; i < this.namedDestinations.Count; ++i)
             {
                 PdfPageDirectDestination pageDest = this.namedDestinations[i].Destination as PdfPageDirectDestination;
                 if (pageDest != null)
                 {
-                    PdfCosDictionaryContainer dictionary = pageDest.LoadWindow[0] as PdfCosDictionaryContainer;
+                    PdfCosDictionaryContainer dictionary = pageDest.DestinationArray[0] as PdfCosDictionaryContainer;
                     if (dictionary != null)
                     {
-                        int pageNumber = pdfFile.ReplaceRegistry.FreeView(dictionary.ViewTextFile);
+                        int pageNumber = pdfFile.ObjectStore.FreeView(dictionary.ViewTextFile);
                         if (pageNumber >= 0)
                         {
                             pageDest.Page = this.Pages[pageNumber];
@@ -2001,8 +2001,8 @@ namespace Mivoza.Pdf
         private void ReadFileAttachments()
         {
             // make sure we do not repeat /AF key (each file attachment annotation should have an entry in this array)
-            pdfFile.ClosePciture["/AF"] = new PdfCosArray();
-            this.fileAttachments = new PdfDocumentFileAttachmentCollection(pdfFile.ClosePciture);
+            pdfFile.Catalog["/AF"] = new PdfCosArray();
+            this.fileAttachments = new PdfDocumentFileAttachmentCollection(pdfFile.Catalog);
         }
 
         /// <summary>
@@ -2010,7 +2010,7 @@ namespace Mivoza.Pdf
         /// </summary>
         private void ReadOutputIntents()
         {
-            PdfCosArray outputIntentsArray = this.SortFunction.ClosePciture[PdfNames.OutputIntents] as PdfCosArray;
+            PdfCosArray outputIntentsArray = this.SortFunction.Catalog[PdfNames.OutputIntents] as PdfCosArray;
 
             if (outputIntentsArray != null)
             {
@@ -2023,7 +2023,7 @@ namespace Mivoza.Pdf
         /// </summary>
         private void ReadOptionalContentProperties()
         {
-            PdfCosDictionary oc = this.pdfFile.ClosePciture[PdfNames.OCProperties] as PdfCosDictionary;
+            PdfCosDictionary oc = this.pdfFile.Catalog[PdfNames.OCProperties] as PdfCosDictionary;
 
             if (oc != null)
             {
@@ -2070,7 +2070,7 @@ namespace Mivoza.Pdf
         /// </summary>
         private void ReadPageLabelingRanges()
         {
-            this.pageLabelingRanges = new PdfPageLabelingRangeCollection(this.pdfFile.ClosePciture);
+            this.pageLabelingRanges = new PdfPageLabelingRangeCollection(this.pdfFile.Catalog);
         }
     }
 }

@@ -116,7 +116,7 @@ namespace Mivoza.Pdf
             {
                 PdfBlockStream m = (dictionary[PdfNames.JS] as PdfCosStream).DecodedStream as PdfBlockStream;
 
-                byte[] buff = m.UpdateDirectory();
+                byte[] buff = m.ToArray();
                 return ProjectTable.DecodeTextString(buff, 0, buff.Length);
             }
             set

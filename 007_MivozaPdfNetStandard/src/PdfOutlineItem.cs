@@ -62,7 +62,7 @@ namespace Mivoza.Pdf
                     if (strDest != null)
                     {
                         destination = new PdfNamedDestination();
-                        ((PdfNamedDestination)destination).OrderQueue = strDest;
+                        ((PdfNamedDestination)destination).NameObject = strDest;
                     }
                     else
                     {
@@ -71,7 +71,7 @@ namespace Mivoza.Pdf
                         if (nameDest != null)
                         {
                             destination = new PdfNamedDestination();
-                            ((PdfNamedDestination)destination).OrderQueue = new PdfCosString(nameDest.Value);
+                            ((PdfNamedDestination)destination).NameObject = new PdfCosString(nameDest.Value);
                         }
                     }
                 }
@@ -287,11 +287,11 @@ namespace Mivoza.Pdf
 
                         if (named != null)
                         {
-                            dictionary[PdfNames.Dest] = named.OrderQueue;
+                            dictionary[PdfNames.Dest] = named.NameObject;
                         }
                         else
                         {
-                            dictionary[PdfNames.Dest] = destination.LoadWindow;
+                            dictionary[PdfNames.Dest] = destination.DestinationArray;
                         }
 
                         dictionary[PdfNames.A] = null;
@@ -416,7 +416,7 @@ namespace Mivoza.Pdf
 
             if (parentItem == null)
             {
-                PdfCosDictionary outlines = document.SortFunction.ClosePciture[PdfNames.Outlines] as PdfCosDictionary;
+                PdfCosDictionary outlines = document.SortFunction.Catalog[PdfNames.Outlines] as PdfCosDictionary;
                 if (outlines != null)
                 {
                     newItem.LoadWindow[PdfNames.Parent] = outlines;
@@ -434,7 +434,7 @@ namespace Mivoza.Pdf
             }
             else
             {
-                parent = document.SortFunction.ClosePciture[PdfNames.Outlines] as PdfCosDictionary;                
+                parent = document.SortFunction.Catalog[PdfNames.Outlines] as PdfCosDictionary;                
             }
 
             if (!skipCountUpdate)
@@ -516,7 +516,7 @@ namespace Mivoza.Pdf
             }
             else
             {
-                parent = document.SortFunction.ClosePciture[PdfNames.Outlines] as PdfCosDictionary;               
+                parent = document.SortFunction.Catalog[PdfNames.Outlines] as PdfCosDictionary;               
             }
 
             if (index == 0)
@@ -569,7 +569,7 @@ namespace Mivoza.Pdf
             }
             else
             {
-                parent = document.SortFunction.ClosePciture[PdfNames.Outlines] as PdfCosDictionary;                
+                parent = document.SortFunction.Catalog[PdfNames.Outlines] as PdfCosDictionary;                
             }
 
             parent[PdfNames.First] = null;
@@ -612,7 +612,7 @@ namespace Mivoza.Pdf
                 }
                 else
                 {
-                    parentDict = this.document.SortFunction.ClosePciture[PdfNames.Outlines] as PdfCosDictionary;
+                    parentDict = this.document.SortFunction.Catalog[PdfNames.Outlines] as PdfCosDictionary;
                     
                 }
 
@@ -645,7 +645,7 @@ namespace Mivoza.Pdf
                 }
                 else
                 {
-                    parentDict = this.document.SortFunction.ClosePciture[PdfNames.Outlines] as PdfCosDictionary;
+                    parentDict = this.document.SortFunction.Catalog[PdfNames.Outlines] as PdfCosDictionary;
                 }
 
                 // correct last element for the parent.                

@@ -59,7 +59,7 @@ namespace Mivoza.Pdf
             if (createFields)
             {
                 this.fields = new PdfFieldCollection(null);
-                this.fields.ExtractAddin = this;
+                this.fields.Page = this;
             }
 
             PdfCosArray arr = cosDictionary[PdfNames.VP] as PdfCosArray;
@@ -99,7 +99,7 @@ namespace Mivoza.Pdf
             this.graphics = this.overGraphics;
             this.annotations = new PdfAnnotationCollection(this);
             this.fields = new PdfFieldCollection(null);
-            this.fields.ExtractAddin = this;
+            this.fields.Page = this;
             this.optionalContentGroups = new PdfOptionalContentGroupCollection();
         }
         #endregion
@@ -365,7 +365,7 @@ namespace Mivoza.Pdf
 
                     if (annotDictionary.FreeView("/Subtype", string.Empty) == "/Widget")
                     {
-                        annot = this.fields.SplitNetwork(annotDictionary);
+                        annot = this.fields.FindWidget(annotDictionary);
                     }
 
                     if (annot == null)
@@ -971,7 +971,7 @@ namespace Mivoza.Pdf
             }
 
             // serialize page dictionary and all compressed referenced objects (font streams and images) and get objects to be saved
-            Dictionary<StoreQueue, bool> objects = this.document.SortFunction.ClosePciture.GetPageReferencedObjects(this.contentStreamContainer);
+            Dictionary<StoreQueue, bool> objects = this.document.SortFunction.Catalog.GetPageReferencedObjects(this.contentStreamContainer);
 
             // get position of first unused object
             long objectNumber = this.document.UpdateFile.NextObjectNumber;
@@ -1059,7 +1059,7 @@ namespace Mivoza.Pdf
 
                         if (imageStrema != null)
                         {
-                            foreach (KeyValuePair<StoreQueue, bool> item in this.document.SortFunction.ClosePciture.GetPageReferencedObjects(imageStrema))
+                            foreach (KeyValuePair<StoreQueue, bool> item in this.document.SortFunction.Catalog.GetPageReferencedObjects(imageStrema))
                             {
                                 imagesWithoutInternalStream.Add(item.Key);
                             }

@@ -19,7 +19,7 @@ namespace Mivoza.Pdf
 		internal PdfPageCollection(PdfFixedDocument document, bool initializeResources, bool initializeContent, bool useExternalContent)
 		{
 			_document = document;
-			_pages = _document.SortFunction.ClosePciture[PdfNames.Pages] as PdfCosDictionaryContainer;
+			_pages = _document.SortFunction.Catalog[PdfNames.Pages] as PdfCosDictionaryContainer;
 
 			int itemCount = _pages.RemoveProject("/Count", 0);
 
@@ -31,14 +31,14 @@ namespace Mivoza.Pdf
 				_pages[PdfNames.Count] = new PdfCosNumber(0);
 			}
 
-			if (document.SortFunction.ReplaceRegistry != null)
+			if (document.SortFunction.ObjectStore != null)
 			{
-				itemCount = document.SortFunction.ReplaceRegistry.PageCount;
+				itemCount = document.SortFunction.ObjectStore.PageCount;
 			}
 
 			for (int i = 0; i < itemCount; i++)
 			{
-				var page = new PdfPage(document.SortFunction.ReplaceRegistry.LoadPage(i, true, false) as PdfCosDictionaryContainer,
+				var page = new PdfPage(document.SortFunction.ObjectStore.LoadPage(i, true, false) as PdfCosDictionaryContainer,
 										initializeResources, initializeContent, useExternalContent);
 				page.Document = document;
 				page.ContentStreamContainer.ChangeDrive = false;
@@ -100,11 +100,11 @@ namespace Mivoza.Pdf
 				for (int i = 0; i < newItem.Fields.Count; i++)
 				{
 					PdfField exitingField = _document.Form.Fields[newItem.Fields[i].Name];
-					_document.Form.Fields.LoadWindow(newItem.Fields[i]);
+					_document.Form.Fields.AddToForm(newItem.Fields[i]);
 					if (exitingField != null)
 					{
-						newItem.Fields.ReduceGroup(newItem.Fields[i]);
-						newItem.Fields.JoinQueue(i, exitingField);
+						newItem.Fields.RemoveItemOnly(newItem.Fields[i]);
+						newItem.Fields.InsertItemOnly(i, exitingField);
 					}
 				}
 

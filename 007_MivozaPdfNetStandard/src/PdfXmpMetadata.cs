@@ -173,7 +173,7 @@ namespace Mivoza.Pdf
             get
             {
                 PdfBlockStream stream = metadataStream.DecodedStream as PdfBlockStream;
-                byte[] content = stream.UpdateDirectory();
+                byte[] content = stream.ToArray();
                 string result = System.Text.Encoding.UTF8.GetString(content, 0, content.Length);
                 return result;
             }

@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Actions
 				PdfCosString pdfCosString = cosAction [PdfNames.D] as PdfCosString;
 				if (pdfCosString != null) {
 					this.destination = new PdfNamedDestination();
-					(this.destination as PdfNamedDestination).OrderQueue = pdfCosString;
+					(this.destination as PdfNamedDestination).NameObject = pdfCosString;
 				}
 				return;
 			}
@@ -48,10 +48,10 @@ namespace Mivoza.Pdf.Actions
 					}
 					PdfNamedDestination pdfNamedDestination = this.destination as PdfNamedDestination;
 					if (pdfNamedDestination != null) {
-						base.CosAction [PdfNames.D] = pdfNamedDestination.OrderQueue;
+						base.CosAction [PdfNames.D] = pdfNamedDestination.NameObject;
 						return;
 					}
-					base.CosAction [PdfNames.D] = this.destination.LoadWindow;
+					base.CosAction [PdfNames.D] = this.destination.DestinationArray;
 				}
 			}
 		}

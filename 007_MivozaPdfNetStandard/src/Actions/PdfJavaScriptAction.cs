@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Actions
 
 				PdfBlockStream blockStream = stream.DecodedStream as PdfBlockStream;
 
-				byte[] bytes = blockStream.UpdateDirectory();
+				byte[] bytes = blockStream.ToArray();
 
 				return ProjectTable.DecodeTextString(bytes, 0, bytes.Length);
 			}

@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Actions
 					}
 					else
 					{
-						this.CosAction[PdfNames.D] = this.directDestination.LoadWindow;
+						this.CosAction[PdfNames.D] = this.directDestination.DestinationArray;
 					}
 				}
 			}

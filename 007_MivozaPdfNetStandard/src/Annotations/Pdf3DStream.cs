@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Annotations
 
         public byte[] Content
         {
-            get { return (((PdfCosStream)_map).DecodedStream as PdfBlockStream).UpdateDirectory(); }
+            get { return (((PdfCosStream)_map).DecodedStream as PdfBlockStream).ToArray(); }
             set
             {
                 if (value == null)

@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Annotations
                 if (pdfCosString != null)
                 {
                     destination = new PdfNamedDestination();
-                    (destination as PdfNamedDestination).OrderQueue = pdfCosString;
+                    (destination as PdfNamedDestination).NameObject = pdfCosString;
                 }
                 else
                 {
@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Annotations
                     if (pdfCosName != null)
                     {
                         destination = new PdfNamedDestination();
-                        (destination as PdfNamedDestination).OrderQueue = pdfCosName;
+                        (destination as PdfNamedDestination).NameObject = pdfCosName;
                     }
                 }
             }
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Annotations
                         ViewProcess[Core.PdfNames.Dest] = null;
                     else
                     {
-                        ViewProcess[Core.PdfNames.Dest] = destination.LoadWindow;
+                        ViewProcess[Core.PdfNames.Dest] = destination.DestinationArray;
                         ViewProcess[Core.PdfNames.A] = null;
                         action = null;
                     }

@@ -315,7 +315,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return ((PdfBlockStream)this.soundStream.DecodedStream).UpdateDirectory();
+                return ((PdfBlockStream)this.soundStream.DecodedStream).ToArray();
             }
             set
             {

@@ -284,7 +284,7 @@ namespace Mivoza.Pdf.Core
             return new PdfBlockStream() { blocks = this.blocks, length = this.length, position = 0 };
         }
 
-        internal byte[] UpdateDirectory()
+        internal byte[] ToArray()
         {
             byte[] cloneBlock = new byte[this.length];
             int o = 0;
@@ -304,7 +304,7 @@ namespace Mivoza.Pdf.Core
             return cloneBlock;
         }
 
-        internal void SortServer(byte[] bytes)
+        internal void CopyTo(byte[] bytes)
         {
             int o = 0;
 
@@ -321,7 +321,7 @@ namespace Mivoza.Pdf.Core
             }
         }
 
-        internal int RebuildGroup(byte[] bytes)
+        internal int ReadLine(byte[] bytes)
         {
             int c = 0;
 

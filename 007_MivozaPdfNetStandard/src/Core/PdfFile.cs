@@ -451,14 +451,14 @@ namespace Mivoza.Pdf.Core {
                     PdfPageDirectDestination pageDestination = link.Destination as PdfPageDirectDestination;
                     if (pageDestination != null)
                     {
-                        ProjectAttribute pageBookmark = pageDestination.LoadWindow[0] as ProjectAttribute;
+                        ProjectAttribute pageBookmark = pageDestination.DestinationArray[0] as ProjectAttribute;
                         if (pageBookmark != null)
                         {
                             int pageIndex = m_objectStore.FreeView(pageBookmark.ObjectNumber);
                             if (pageIndex >= 0)
                             {
-                                pageDestination.LoadWindow[0] = new PdfCosNumber(pageIndex);
-                                PdfPageNumberDestination newDestination = new PdfPageNumberDestination(pageDestination.LoadWindow);
+                                pageDestination.DestinationArray[0] = new PdfCosNumber(pageIndex);
+                                PdfPageNumberDestination newDestination = new PdfPageNumberDestination(pageDestination.DestinationArray);
                                 link.Destination = newDestination;
 
                                 // prevent handling below
@@ -474,14 +474,14 @@ namespace Mivoza.Pdf.Core {
                             pageDestination = pageAction.Destination as PdfPageDirectDestination;
                             if (pageDestination != null)
                             {
-                                ProjectAttribute pageBookmark = pageDestination.LoadWindow[0] as ProjectAttribute;
+                                ProjectAttribute pageBookmark = pageDestination.DestinationArray[0] as ProjectAttribute;
                                 if (pageBookmark != null)
                                 {
                                     int pageIndex = m_objectStore.FreeView(pageBookmark.ObjectNumber);
                                     if (pageIndex >= 0)
                                     {
-                                        pageDestination.LoadWindow[0] = new PdfCosNumber(pageIndex);
-                                        PdfPageNumberDestination newDestination = new PdfPageNumberDestination(pageDestination.LoadWindow);
+                                        pageDestination.DestinationArray[0] = new PdfCosNumber(pageIndex);
+                                        PdfPageNumberDestination newDestination = new PdfPageNumberDestination(pageDestination.DestinationArray);
                                         pageAction.Destination = newDestination;
 
                                         // prevent handling below
@@ -528,14 +528,14 @@ namespace Mivoza.Pdf.Core {
                 PdfPageDirectDestination pageDestination = destinations[i].Destination as PdfPageDirectDestination;
                 if (pageDestination != null)
                 {
-                    ProjectAttribute pageBookmark = pageDestination.LoadWindow[0] as ProjectAttribute;
+                    ProjectAttribute pageBookmark = pageDestination.DestinationArray[0] as ProjectAttribute;
                     if (pageBookmark != null)
                     {
                         int pageIndex = m_objectStore.FreeView(pageBookmark.ObjectNumber);
                         if (pageIndex >= 0)
                         {
-                            pageDestination.LoadWindow[0] = new PdfCosNumber(pageIndex);
-                            PdfPageNumberDestination newDestination = new PdfPageNumberDestination(pageDestination.LoadWindow);
+                            pageDestination.DestinationArray[0] = new PdfCosNumber(pageIndex);
+                            PdfPageNumberDestination newDestination = new PdfPageNumberDestination(pageDestination.DestinationArray);
                             destinations[i].Destination = newDestination;
 
                             // prevent handling below
@@ -600,14 +600,14 @@ namespace Mivoza.Pdf.Core {
                 PdfPageDirectDestination pageDestination = outline.Destination as PdfPageDirectDestination;
                 if (pageDestination != null)
                 {
-                    ProjectAttribute pageBookmark = pageDestination.LoadWindow[0] as ProjectAttribute;
+                    ProjectAttribute pageBookmark = pageDestination.DestinationArray[0] as ProjectAttribute;
                     if (pageBookmark != null)
                     {
                         int pageIndex = m_objectStore.FreeView(pageBookmark.ObjectNumber);
                         if (pageIndex >= 0)
                         {
-                            pageDestination.LoadWindow[0] = new PdfCosNumber(pageIndex);
-                            PdfPageNumberDestination newDestination = new PdfPageNumberDestination(pageDestination.LoadWindow);
+                            pageDestination.DestinationArray[0] = new PdfCosNumber(pageIndex);
+                            PdfPageNumberDestination newDestination = new PdfPageNumberDestination(pageDestination.DestinationArray);
                             outline.Destination = newDestination;
                             // prevent handling below
                             pageDestination = null;
@@ -622,14 +622,14 @@ namespace Mivoza.Pdf.Core {
                         pageDestination = pageAction.Destination as PdfPageDirectDestination;
                         if (pageDestination != null)
                         {
-                            ProjectAttribute pageBookmark = pageDestination.LoadWindow[0] as ProjectAttribute;
+                            ProjectAttribute pageBookmark = pageDestination.DestinationArray[0] as ProjectAttribute;
                             if (pageBookmark != null)
                             {
                                 int pageIndex = m_objectStore.FreeView(pageBookmark.ObjectNumber);
                                 if (pageIndex >= 0)
                                 {
-                                    pageDestination.LoadWindow[0] = new PdfCosNumber(pageIndex);
-                                    PdfPageNumberDestination newDestination = new PdfPageNumberDestination(pageDestination.LoadWindow);
+                                    pageDestination.DestinationArray[0] = new PdfCosNumber(pageIndex);
+                                    PdfPageNumberDestination newDestination = new PdfPageNumberDestination(pageDestination.DestinationArray);
                                     pageAction.Destination = newDestination;
                                     // prevent handling below
                                     pageDestination = null;
@@ -687,7 +687,7 @@ namespace Mivoza.Pdf.Core {
         /// <summary>
         /// Gets the catalog.
         /// </summary>
-        internal PluginManager ClosePciture
+        internal PluginManager Catalog
         {
             get { return m_catalog; }
         }
@@ -695,7 +695,7 @@ namespace Mivoza.Pdf.Core {
         /// <summary>
         /// Gets and sets document information.
         /// </summary>
-        internal PdfCosDictionaryContainer DeleteDrive
+        internal PdfCosDictionaryContainer DocumentInfo
         {
             get { return m_info; }
             set { m_info = value; }
@@ -721,7 +721,7 @@ namespace Mivoza.Pdf.Core {
         /// <summary>
         /// Gets and sets the object store.
         /// </summary>
-        internal ReferenceAttribute ReplaceRegistry
+        internal ReferenceAttribute ObjectStore
         {
             get
             {
@@ -922,7 +922,7 @@ namespace Mivoza.Pdf.Core {
         /// <param name="fileId">The file identifier data.</param>
         /// <param name="securityHandler">The security handler.</param>
         /// <param name="useObjectStreams">If true, objects are written in object streams with an XREF stream, otherwise with an XREF table.</param>
-        internal void EnablePartition(Stream stream, byte[] fileId, PdfSecurityHandler securityHandler, bool useObjectStreams)
+        internal void WriteFile(Stream stream, byte[] fileId, PdfSecurityHandler securityHandler, bool useObjectStreams)
         {
             WriteFileHeader(stream);
 
@@ -978,7 +978,7 @@ namespace Mivoza.Pdf.Core {
 
             if (securityHandler != null)
             {
-                m_encrypt = securityHandler.RegisterToolbar();
+                m_encrypt = securityHandler.CreateEncryptDictionary();
                 nextObjectNumber = m_encrypt != null ? m_encrypt.BuildBookmark(writerStream, nextObjectNumber) : nextObjectNumber;
             }
 
@@ -1177,7 +1177,7 @@ namespace Mivoza.Pdf.Core {
         /// <param name="securityHandler">The securityHandler.</param>
         /// <param name="nextObjectNumber">The first object number to use; 1 starts a new file.</param>
         /// <returns>The writer stream.</returns>
-        internal ControlResolver RegisterTreeNode(Stream stream, PdfSecurityHandler securityHandler, long nextObjectNumber)
+        internal ControlResolver BeginUpdate(Stream stream, PdfSecurityHandler securityHandler, long nextObjectNumber)
         {
             bool hasUpdate = true;
             if (nextObjectNumber == 1)
@@ -1188,7 +1188,7 @@ namespace Mivoza.Pdf.Core {
 
             if (securityHandler != null)
             {
-                m_encrypt = securityHandler.RegisterToolbar();
+                m_encrypt = securityHandler.CreateEncryptDictionary();
             }
 
             Random storeID = new Random();

@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Destinations
 		/// <summary>
 		/// Gets or sets the destination array: [page /Mode parameters...].
 		/// </summary>
-		internal virtual PdfCosArray LoadWindow
+		internal virtual PdfCosArray DestinationArray
 		{
 			get { return destinationArray; }
 			set { destinationArray = value; }

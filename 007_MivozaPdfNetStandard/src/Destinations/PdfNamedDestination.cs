@@ -81,14 +81,14 @@ namespace Mivoza.Pdf.Destinations
 			set
 			{
 				destination = value;
-				destinationDictionary[PdfNames.D] = value == null ? null : value.LoadWindow;
+				destinationDictionary[PdfNames.D] = value == null ? null : value.DestinationArray;
 			}
 		}
 
 		/// <summary>
 		/// Gets or sets the Cos name object (string or name) written where the destination is referenced.
 		/// </summary>
-		internal PdfCosObject OrderQueue
+		internal PdfCosObject NameObject
 		{
 			get { return nameObject; }
 			set { nameObject = value; }
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Destinations
 		/// <summary>
 		/// Gets the value stored in the /Dests name tree: a dictionary whose /D entry is the destination array.
 		/// </summary>
-		internal PdfCosDictionary ReduceGroup
+		internal PdfCosDictionary DestinationDictionary
 		{
 			get { return destinationDictionary; }
 		}
@@ -106,11 +106,11 @@ namespace Mivoza.Pdf.Destinations
 		/// Gets the destination array of the target page destination, or null when it is not known.
 		/// Setting it replaces the target with a page destination over the given array.
 		/// </summary>
-		internal override PdfCosArray LoadWindow
+		internal override PdfCosArray DestinationArray
 		{
 			get
 			{
-				return destination == null ? null : destination.LoadWindow;
+				return destination == null ? null : destination.DestinationArray;
 			}
 			set
 			{

@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Destinations
 				if (namedDestinationDictionary != null)
 				{
 					PdfNamedDestination namedDestination = new PdfNamedDestination(namedDestinationDictionary);
-					namedDestination.OrderQueue = m_namedDestinations[i] as PdfCosString;
+					namedDestination.NameObject = m_namedDestinations[i] as PdfCosString;
 					base.InsertItem(namedDestinationIndex, namedDestination);
 					namedDestinationIndex++;
 				}
@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Destinations
 			}
 		}
 
-		internal PdfCosArray EditStore { get { return m_namedDestinations; } }
+		internal PdfCosArray NamesArray { get { return m_namedDestinations; } }
 
 
 		private PdfCosArray BuildNamesArray(PdfCosDictionary catalogDictionary)
@@ -129,9 +129,9 @@ namespace Mivoza.Pdf.Destinations
 				}
 				else
 				{
-					m_namedDestinations.Insert(index * 2, newItem.OrderQueue);
+					m_namedDestinations.Insert(index * 2, newItem.NameObject);
 				}
-				m_namedDestinations.Insert(index * 2 + 1, newItem.ReduceGroup);
+				m_namedDestinations.Insert(index * 2 + 1, newItem.DestinationDictionary);
 			}
 		}
 
@@ -144,8 +144,8 @@ namespace Mivoza.Pdf.Destinations
 			{
 				m_namedDestinationsDictionary[newItem.Name] = newItem;
 			}
-			m_namedDestinations[index * 2] = newItem.OrderQueue;
-			m_namedDestinations[index * 2 + 1] = newItem.ReduceGroup;
+			m_namedDestinations[index * 2] = newItem.NameObject;
+			m_namedDestinations[index * 2 + 1] = newItem.DestinationDictionary;
 		}
 
 		protected override void RemoveItem(int index)
@@ -177,7 +177,7 @@ namespace Mivoza.Pdf.Destinations
 			}
 		}
 
-		internal void LoadWindow()
+		internal void SortByName()
 		{
 			bool sorted = false;
 			while (!sorted)

@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Destinations
 			get
 			{
 				PdfDestinationZoomMode zoomMode = PdfDestinationZoomMode.XYZ;
-				PdfCosName nameObject = LoadWindow[1] as PdfCosName;
+				PdfCosName nameObject = DestinationArray[1] as PdfCosName;
 				if (nameObject != null)
 				{
 					string name = nameObject.Value;
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Destinations
 			{
 				if (value != ZoomMode)
 				{
-					(LoadWindow[1] as PdfCosName).Value = "/" + value.ToString();
+					(DestinationArray[1] as PdfCosName).Value = "/" + value.ToString();
 					rebuildArray();
 				}
 			}
@@ -84,14 +84,14 @@ namespace Mivoza.Pdf.Destinations
 				switch (ZoomMode)
 				{
 					case PdfDestinationZoomMode.XYZ:
-						top = LoadWindow.GetElementAsNumber(3);
+						top = DestinationArray.GetElementAsNumber(3);
 						break;
 					case PdfDestinationZoomMode.FitH:
 					case PdfDestinationZoomMode.FitBH:
-						top = LoadWindow.GetElementAsNumber(2);
+						top = DestinationArray.GetElementAsNumber(2);
 						break;
 					case PdfDestinationZoomMode.FitR:
-						top = LoadWindow.GetElementAsNumber(5);
+						top = DestinationArray.GetElementAsNumber(5);
 						break;
 				}
 				return top;
@@ -101,14 +101,14 @@ namespace Mivoza.Pdf.Destinations
 				switch (ZoomMode)
 				{
 					case PdfDestinationZoomMode.XYZ:
-						LoadWindow[3] = new PdfCosNumber(value);
+						DestinationArray[3] = new PdfCosNumber(value);
 						break;
 					case PdfDestinationZoomMode.FitH:
 					case PdfDestinationZoomMode.FitBH:
-						LoadWindow[2] = new PdfCosNumber(value);
+						DestinationArray[2] = new PdfCosNumber(value);
 						break;
 					case PdfDestinationZoomMode.FitR:
-						LoadWindow[5] = new PdfCosNumber(value);
+						DestinationArray[5] = new PdfCosNumber(value);
 						break;
 				}
 			}
@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Destinations
 					case PdfDestinationZoomMode.FitV:
 					case PdfDestinationZoomMode.FitBV:
 					case PdfDestinationZoomMode.FitR:
-						left = LoadWindow.GetElementAsNumber(2);
+						left = DestinationArray.GetElementAsNumber(2);
 						break;
 				}
 				return left;
@@ -141,7 +141,7 @@ namespace Mivoza.Pdf.Destinations
 					case PdfDestinationZoomMode.FitV:
 					case PdfDestinationZoomMode.FitBV:
 					case PdfDestinationZoomMode.FitR:
-						LoadWindow[2] = new PdfCosNumber(value);
+						DestinationArray[2] = new PdfCosNumber(value);
 						break;
 				}
 			}
@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.Destinations
 				switch (ZoomMode)
 				{
 					case PdfDestinationZoomMode.FitR:
-						bottom = LoadWindow.GetElementAsNumber(3);
+						bottom = DestinationArray.GetElementAsNumber(3);
 						break;
 				}
 				return bottom;
@@ -168,7 +168,7 @@ namespace Mivoza.Pdf.Destinations
 				switch (ZoomMode)
 				{
 					case PdfDestinationZoomMode.FitR:
-						LoadWindow[3] = new PdfCosNumber(value);
+						DestinationArray[3] = new PdfCosNumber(value);
 						break;
 				}
 			}
@@ -185,7 +185,7 @@ namespace Mivoza.Pdf.Destinations
 				switch (ZoomMode)
 				{
 					case PdfDestinationZoomMode.FitR:
-						right = LoadWindow.GetElementAsNumber(4);
+						right = DestinationArray.GetElementAsNumber(4);
 						break;
 				}
 				return right;
@@ -195,7 +195,7 @@ namespace Mivoza.Pdf.Destinations
 				switch (ZoomMode)
 				{
 					case PdfDestinationZoomMode.FitR:
-						LoadWindow[4] = new PdfCosNumber(value);
+						DestinationArray[4] = new PdfCosNumber(value);
 						break;
 				}
 			}
@@ -212,7 +212,7 @@ namespace Mivoza.Pdf.Destinations
 				switch (ZoomMode)
 				{
 					case PdfDestinationZoomMode.XYZ:
-						zoom = LoadWindow.GetElementAsNumber(4);
+						zoom = DestinationArray.GetElementAsNumber(4);
 						break;
 				}
 				return zoom * 100;
@@ -227,7 +227,7 @@ namespace Mivoza.Pdf.Destinations
 				switch (ZoomMode)
 				{
 					case PdfDestinationZoomMode.XYZ:
-						LoadWindow[4] = new PdfCosNumber(value / 100);
+						DestinationArray[4] = new PdfCosNumber(value / 100);
 						break;
 				}
 			}
@@ -238,39 +238,39 @@ namespace Mivoza.Pdf.Destinations
 			switch (ZoomMode)
 			{
 				case PdfDestinationZoomMode.XYZ:
-					while (LoadWindow.Length > 5)
+					while (DestinationArray.Length > 5)
 					{
-						LoadWindow.RemoveAt(LoadWindow.Length - 1);
+						DestinationArray.RemoveAt(DestinationArray.Length - 1);
 					}
-					while (LoadWindow.Length < 5)
+					while (DestinationArray.Length < 5)
 					{
-						LoadWindow.Add(new PdfCosNumber(0));
+						DestinationArray.Add(new PdfCosNumber(0));
 					}
 					break;
 				case PdfDestinationZoomMode.Fit:
 				case PdfDestinationZoomMode.FitB:
-					while (LoadWindow.Length > 2)
+					while (DestinationArray.Length > 2)
 					{
-						LoadWindow.RemoveAt(LoadWindow.Length - 1);
+						DestinationArray.RemoveAt(DestinationArray.Length - 1);
 					}
 					break;
 				case PdfDestinationZoomMode.FitH:
 				case PdfDestinationZoomMode.FitV:
 				case PdfDestinationZoomMode.FitBH:
 				case PdfDestinationZoomMode.FitBV:
-					while (LoadWindow.Length > 3)
+					while (DestinationArray.Length > 3)
 					{
-						LoadWindow.RemoveAt(LoadWindow.Length - 1);
+						DestinationArray.RemoveAt(DestinationArray.Length - 1);
 					}
-					while (LoadWindow.Length < 3)
+					while (DestinationArray.Length < 3)
 					{
-						LoadWindow.Add(new PdfCosNumber(0));
+						DestinationArray.Add(new PdfCosNumber(0));
 					}
 					break;
 				case PdfDestinationZoomMode.FitR:
-					while (LoadWindow.Length < 6)
+					while (DestinationArray.Length < 6)
 					{
-						LoadWindow.Add(new PdfCosNumber(0));
+						DestinationArray.Add(new PdfCosNumber(0));
 					}
 					break;
 			}

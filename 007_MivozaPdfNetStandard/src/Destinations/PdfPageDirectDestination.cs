@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Destinations
 		internal PdfPageDirectDestination(PdfCosArray destinationArray)
 			: base()
 		{
-			LoadWindow = destinationArray;
+			DestinationArray = destinationArray;
 			type = PdfDestinationType.PageDestination;
 		}
 
@@ -41,11 +41,11 @@ namespace Mivoza.Pdf.Destinations
 					m_page = value;
 					if (m_page == null)
 					{
-						LoadWindow[0] = new PdfCosNull();
+						DestinationArray[0] = new PdfCosNull();
 					}
 					else
 					{
-						LoadWindow[0] = m_page.ContentStreamContainer;
+						DestinationArray[0] = m_page.ContentStreamContainer;
 					}
 				}
 			}

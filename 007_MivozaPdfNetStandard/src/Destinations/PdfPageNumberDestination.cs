@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Destinations
 		internal PdfPageNumberDestination(PdfCosArray destinationArray)
 			: base()
 		{
-			LoadWindow = destinationArray;
+			DestinationArray = destinationArray;
 			type = PdfDestinationType.PageNumberDestination;
 		}
 
@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Destinations
 		{
 			get
 			{
-				return (int)((LoadWindow[0] as PdfCosNumber).Value);
+				return (int)((DestinationArray[0] as PdfCosNumber).Value);
 			}
 			set
 			{
@@ -39,11 +39,11 @@ namespace Mivoza.Pdf.Destinations
 				{
 					throw new ArgumentOutOfRangeException("PageNumber", "PageNumber cannot be less than 0.");
 				}
-				PdfCosNumber pageNumber = LoadWindow[0] as PdfCosNumber;
+				PdfCosNumber pageNumber = DestinationArray[0] as PdfCosNumber;
 				if (pageNumber == null)
 				{
 					pageNumber = new PdfCosNumber();
-					LoadWindow[0] = pageNumber;
+					DestinationArray[0] = pageNumber;
 				}
 				pageNumber.Value = value;
 			}

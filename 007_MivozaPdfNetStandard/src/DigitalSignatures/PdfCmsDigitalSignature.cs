@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.DigitalSignatures
         public PdfCmsDigitalSignature()
             : base()
         {
-            this.CleanSolution["/SubFilter"] = new PdfCosName("/adbe.pkcs7.detached");
+            this.SignatureDictionary["/SubFilter"] = new PdfCosName("/adbe.pkcs7.detached");
         }
 
         /// <summary>
@@ -135,7 +135,7 @@ namespace Mivoza.Pdf.DigitalSignatures
         /// <summary>
         /// Builds the CMS SignedData over the signed byte ranges.
         /// </summary>
-        internal override byte[] AllocateClient(ClientTree signedData)
+        internal override byte[] Sign(ClientTree signedData)
         {
             if (this.Certificate == null)
             {

@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.DigitalSignatures
         /// <summary>
         /// Gets the signature dictionary.
         /// </summary>
-        internal PdfCosDictionary CleanSolution
+        internal PdfCosDictionary SignatureDictionary
         {
             get { return this.signatureDictionary; }
         }
@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.DigitalSignatures
         /// <summary>
         /// Gets the number of bytes reserved in /Contents for the signature.
         /// </summary>
-        internal int SortFunction
+        internal int SignatureSize
         {
             get { return this.signatureSize; }
         }
@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.DigitalSignatures
         /// <summary>
         /// Gets the file offset of /Contents (its '&lt;'), known once the dictionary is written; 0 otherwise.
         /// </summary>
-        internal long ShowControl
+        internal long ContentsOffset
         {
             get
             {
@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.DigitalSignatures
         /// <summary>
         /// Gets the file offset just after the /Contents value.
         /// </summary>
-        internal long GenerateDisk
+        internal long ContentsEndOffset
         {
             get
             {
@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.DigitalSignatures
         /// <summary>
         /// Gets the file offset of the /ByteRange placeholder.
         /// </summary>
-        internal long ConnectDatabase
+        internal long ByteRangeOffset
         {
             get
             {
@@ -138,7 +138,7 @@ namespace Mivoza.Pdf.DigitalSignatures
         /// <summary>
         /// Gets the number of bytes to reserve in /Contents (used when the dictionary is written).
         /// </summary>
-        internal int RegisterToolbar()
+        internal int GetSignatureSize()
         {
             return this.signatureSize;
         }
@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.DigitalSignatures
         /// <summary>
         /// Fills the dictionary entries known before the document is written: signing time and signer name.
         /// </summary>
-        internal virtual void ShowSolution()
+        internal virtual void PrepareDictionary()
         {
             this.signatureDictionary[PdfNames.M] = new PdfCosString(ProjectTable.FormatPdfDate(DateTime.Now));
             if (this.certificate != null && this.signatureDictionary["/Name"] == null)
@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.DigitalSignatures
         /// <summary>
         /// Reserves the space for the signature in /Contents.
         /// </summary>
-        internal void ClearContext()
+        internal void ReserveSignatureSpace()
         {
             this.signatureSize = this.EstimateSignatureSize();
         }
@@ -178,7 +178,7 @@ namespace Mivoza.Pdf.DigitalSignatures
         /// <summary>
         /// Computes the signature of the signed byte ranges; null when this signature cannot sign.
         /// </summary>
-        internal virtual byte[] AllocateClient(ClientTree signedData)
+        internal virtual byte[] Sign(ClientTree signedData)
         {
             return null;
         }
@@ -186,7 +186,7 @@ namespace Mivoza.Pdf.DigitalSignatures
         /// <summary>
         /// Makes this a certification signature (DocMDP) allowing the given changes.
         /// </summary>
-        internal void UpdateFile(PdfDigitalSignatureAllowedChanges allowedChanges)
+        internal void AddDocMdpReference(PdfDigitalSignatureAllowedChanges allowedChanges)
         {
             PdfCosDictionary transformParams = new PdfCosDictionary();
             transformParams[PdfNames.Type] = new PdfCosName("/TransformParams");

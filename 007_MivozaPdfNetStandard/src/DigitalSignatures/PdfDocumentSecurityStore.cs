@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.DigitalSignatures
         /// <summary>
         /// Gets the /DSS dictionary.
         /// </summary>
-        internal PdfCosDictionary ExtractAddin
+        internal PdfCosDictionary Dictionary
         {
             get { return this.dictionary; }
         }

@@ -18,8 +18,8 @@ namespace Mivoza.Pdf.DigitalSignatures
         public PdfDocumentTimeStamp()
             : base()
         {
-            this.CleanSolution[PdfNames.Type] = new PdfCosName("/DocTimeStamp");
-            this.CleanSolution["/SubFilter"] = new PdfCosName("/ETSI.RFC3161");
+            this.SignatureDictionary[PdfNames.Type] = new PdfCosName("/DocTimeStamp");
+            this.SignatureDictionary["/SubFilter"] = new PdfCosName("/ETSI.RFC3161");
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.DigitalSignatures
         /// <summary>
         /// Returns the time-stamp token, or null when no time-stamp was obtained.
         /// </summary>
-        internal override byte[] AllocateClient(ClientTree signedData)
+        internal override byte[] Sign(ClientTree signedData)
         {
             ConditionManager cms = new ConditionManager(signedData);
             return cms.BuildIcon(this.timestampDigestAlgorithm, this.OnSignatureTimestampNeeded);

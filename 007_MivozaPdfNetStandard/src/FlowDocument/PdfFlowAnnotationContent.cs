@@ -172,9 +172,9 @@ namespace Mivoza.Pdf.FlowDocument
                     new PdfVisualRectangle()
                 };
 
-                ShowSolution();
+                BeginLayout();
 
-                int r = FindProcess(0, 0, width, 999999999, rects, ref length);
+                int r = Layout(0, 0, width, 999999999, rects, ref length);
 
                 layoutPass = 0;
 
@@ -183,7 +183,7 @@ namespace Mivoza.Pdf.FlowDocument
 
             return contentHeight;
         }
-        internal override PdfFlowContent[] UpdateFile(double availableWidth, double availableHeight)
+        internal override PdfFlowContent[] Split(double availableWidth, double availableHeight)
         {
             PdfFlowContent[] result = new PdfFlowContent[2];
 
@@ -196,9 +196,9 @@ namespace Mivoza.Pdf.FlowDocument
                     new PdfVisualRectangle()
             };
 
-            ShowSolution();
+            BeginLayout();
 
-            int ret = FindProcess(0, 0, availableWidth, availableHeight, rects, ref lenThis);           
+            int ret = Layout(0, 0, availableWidth, availableHeight, rects, ref lenThis);           
 
             layoutPass = 0;
 
@@ -217,11 +217,11 @@ namespace Mivoza.Pdf.FlowDocument
 
             return result;
         }
-        internal override void ShowSolution()
+        internal override void BeginLayout()
         {
             layoutPass = 0;
         }
-        internal override int FindProcess(double availableX, double availableY, double availableWidth, double availableHeight, PdfVisualRectangle[] rects, ref double lengthThis)
+        internal override int Layout(double availableX, double availableY, double availableWidth, double availableHeight, PdfVisualRectangle[] rects, ref double lengthThis)
         {
             PdfPoint dstPoint = new PdfPoint();
 
@@ -352,7 +352,7 @@ namespace Mivoza.Pdf.FlowDocument
 
             return this.layoutResult;
         }
-        internal override void ClearContext(PdfGraphics graphics, double availableX, double availableY, double availableWidth, double availableHeight, PdfVisualRectangle[] rects)
+        internal override void Draw(PdfGraphics graphics, double availableX, double availableY, double availableWidth, double availableHeight, PdfVisualRectangle[] rects)
         {
             if (Background != null)
             {

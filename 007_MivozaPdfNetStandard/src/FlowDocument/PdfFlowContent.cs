@@ -67,22 +67,22 @@ namespace Mivoza.Pdf.FlowDocument
 
 
 
-		internal virtual PdfGraphicAlign InsertCondition()
+		internal virtual PdfGraphicAlign GetHorizontalAlign()
 		{
 			return PdfGraphicAlign.Near;
 		}
 
-		internal virtual void ShowSolution()
+		internal virtual void BeginLayout()
 		{
 
 		}
 
-		internal virtual int FindProcess(double left, double top, double availableWidth, double availableHeight, PdfVisualRectangle[] contentBounds, ref double usedHeight)
+		internal virtual int Layout(double left, double top, double availableWidth, double availableHeight, PdfVisualRectangle[] contentBounds, ref double usedHeight)
 		{
 			return 1;
 		}
 
-		internal virtual void ClearContext(PdfGraphics graphics, double left, double top, double availableWidth, double availableHeight, PdfVisualRectangle[] contentBounds)
+		internal virtual void Draw(PdfGraphics graphics, double left, double top, double availableWidth, double availableHeight, PdfVisualRectangle[] contentBounds)
 		{
 
 		}
@@ -97,13 +97,13 @@ namespace Mivoza.Pdf.FlowDocument
 			throw new System.NotSupportedException();
 		}
 
-		internal double SortControl(double width)
+		internal double RecalculateContentHeight(double width)
 		{
 			widthForContentHeight = 0;
 			return GetContentHeight(width);
 		}
 
-		internal virtual PdfFlowContent[] UpdateFile(double availableWidth, double availableHeight)
+		internal virtual PdfFlowContent[] Split(double availableWidth, double availableHeight)
 		{
 			throw new System.NotSupportedException();
 		}

@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.FlowDocument
 		/// <summary>
 		/// Gets or sets the value that determines whether top border will be drawn.
 		/// </summary>
-		internal bool JoinQueue { get => hasBorderTop; set => hasBorderTop = value; }
+		internal bool HasBorderTop { get => hasBorderTop; set => hasBorderTop = value; }
 		/// <summary>
 		/// Gets or sets the right border.
 		/// </summary>
@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.FlowDocument
 		/// <summary>
 		/// Gets or sets the value that determines whether right border will be drawn.
 		/// </summary>
-		internal bool SplitNetwork { get => hasBorderRight; set => hasBorderRight = value; }
+		internal bool HasBorderRight { get => hasBorderRight; set => hasBorderRight = value; }
 		/// <summary>
 		/// Gets or sets the bottom border.
 		/// </summary>
@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.FlowDocument
 		/// <summary>
 		/// Gets or sets the value that determines whether bottom border will be drawn.
 		/// </summary>
-		internal bool BuildIcon { get => hasBorderBottom; set => hasBorderBottom = value; }
+		internal bool HasBorderBottom { get => hasBorderBottom; set => hasBorderBottom = value; }
 		/// <summary>
 		/// Gets or sets the left border.
 		/// </summary>
@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.FlowDocument
 		/// <summary>
 		/// Gets or sets the value that determines whether left border will be drawn.
 		/// </summary>
-		internal bool ClosePciture { get => hasBorderLeft; set => hasBorderLeft = value; }
+		internal bool HasBorderLeft { get => hasBorderLeft; set => hasBorderLeft = value; }
 	}
 
 }

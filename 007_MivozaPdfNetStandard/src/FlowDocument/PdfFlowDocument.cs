@@ -388,7 +388,7 @@ namespace Mivoza.Pdf.FlowDocument
 
                         PdfFillerTextBlock pageNumberBlock = new PdfFillerTextBlock(pageNumberText, tocSettings.ContentsTextFont);
                         pageNumberBlock.TextColor = tocSettings.ContentsTextColor;
-                        pageNumberBlock.EnablePartition = tocSettings.ContentsEntryFiller;
+                        pageNumberBlock.FillerCharacter = tocSettings.ContentsEntryFiller;
 
                         PdfFormattedParagraph paragraph = new PdfFormattedParagraph();
                         paragraph.Blocks.Add(headingText);
@@ -461,7 +461,7 @@ namespace Mivoza.Pdf.FlowDocument
 
                         PdfFillerTextBlock pageNumberBlock = new PdfFillerTextBlock(pageNumberText, tocSettings.ContentsTextFont);
                         pageNumberBlock.TextColor = tocSettings.ContentsTextColor;
-                        pageNumberBlock.EnablePartition = tocSettings.ContentsEntryFiller;
+                        pageNumberBlock.FillerCharacter = tocSettings.ContentsEntryFiller;
                         pageNumberBlock.Action = goToAction;
 
                         PdfFormattedParagraph paragraph = new PdfFormattedParagraph();
@@ -550,10 +550,10 @@ namespace Mivoza.Pdf.FlowDocument
 
             PdfVisualRectangle[] contentBounds = new PdfVisualRectangle[] { new PdfVisualRectangle(), new PdfVisualRectangle(), new PdfVisualRectangle() };
 
-            flowContent.ShowSolution();
+            flowContent.BeginLayout();
             do
             {
-                outCode = flowContent.FindProcess(pageDefaults.Margins.Left, currentPositionY, AvailableWidth,
+                outCode = flowContent.Layout(pageDefaults.Margins.Left, currentPositionY, AvailableWidth,
                     AvailableHeight, contentBounds, ref shiftY);
 
                 if (outCode == 0 || outCode == 1)
@@ -608,7 +608,7 @@ namespace Mivoza.Pdf.FlowDocument
                         BeforeContentDraw(this, args);
                     }
 
-                    flowContent.ClearContext(pdfPage.Graphics, pageDefaults.Margins.Left, currentPositionY, AvailableWidth, AvailableHeight,
+                    flowContent.Draw(pdfPage.Graphics, pageDefaults.Margins.Left, currentPositionY, AvailableWidth, AvailableHeight,
                             contentBounds);
 
                     if (AfterContentDraw != null)

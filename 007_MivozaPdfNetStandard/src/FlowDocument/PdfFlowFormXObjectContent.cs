@@ -142,15 +142,15 @@ namespace Mivoza.Pdf.FlowDocument
 				double ignoreYoffset = 0;
 				PdfVisualRectangle[] contentBounds = new PdfVisualRectangle[]{
 					new PdfVisualRectangle(), new PdfVisualRectangle(), new PdfVisualRectangle()};
-				ShowSolution();
-				FindProcess(0, 0, width, 999999999, contentBounds, ref ignoreYoffset);
+				BeginLayout();
+				Layout(0, 0, width, 999999999, contentBounds, ref ignoreYoffset);
 				layoutCount = 0;
 				contentHeight = contentBounds[2].Height;
 			}
 			return contentHeight;
 		}
 
-		internal override PdfFlowContent[] UpdateFile(double availableWidth, double availableHeight)
+		internal override PdfFlowContent[] Split(double availableWidth, double availableHeight)
 		{
 			PdfFlowContent[] splitedContent = new PdfFlowContent[2];
 
@@ -158,8 +158,8 @@ namespace Mivoza.Pdf.FlowDocument
 			PdfVisualRectangle[] contentBounds = new PdfVisualRectangle[]{
 					new PdfVisualRectangle(), new PdfVisualRectangle(), new PdfVisualRectangle()};
 
-			ShowSolution();
-			int result = FindProcess(0, 0, availableWidth, availableHeight, contentBounds, ref ignoreYoffset);
+			BeginLayout();
+			int result = Layout(0, 0, availableWidth, availableHeight, contentBounds, ref ignoreYoffset);
 			layoutCount = 0;
 
 			if (result == 1)
@@ -178,12 +178,12 @@ namespace Mivoza.Pdf.FlowDocument
 		/// <summary>
 		/// Invoked when flow layout is re-set
 		/// </summary>
-		internal override void ShowSolution()
+		internal override void BeginLayout()
 		{
 			this.layoutCount = 0;
 		}
 
-		internal override int FindProcess(double left, double top, double availableWidth, double availableHeight, PdfVisualRectangle[] contentBounds, ref double usedHeight)
+		internal override int Layout(double left, double top, double availableWidth, double availableHeight, PdfVisualRectangle[] contentBounds, ref double usedHeight)
 		{
 			PdfPoint contentPoint = new PdfPoint();
 			PdfSize contentSize = new PdfSize();
@@ -297,7 +297,7 @@ namespace Mivoza.Pdf.FlowDocument
 			return this.splitResult;
 		}
 
-		internal override void ClearContext(PdfGraphics graphics, double left, double top, double availableWidth, double availableHeight, PdfVisualRectangle[] contentBounds)
+		internal override void Draw(PdfGraphics graphics, double left, double top, double availableWidth, double availableHeight, PdfVisualRectangle[] contentBounds)
 		{
 			if (Background != null)
 			{

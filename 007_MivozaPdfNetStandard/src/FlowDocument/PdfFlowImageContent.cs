@@ -129,8 +129,8 @@ namespace Mivoza.Pdf.FlowDocument
 
                 PdfVisualRectangle[] visualRect = new PdfVisualRectangle[3] { new PdfVisualRectangle(), new PdfVisualRectangle(), new PdfVisualRectangle() };
 
-				ShowSolution();
-                int processResult = FindProcess(0, 0, width, 999999999, visualRect, ref time);
+				BeginLayout();
+                int processResult = Layout(0, 0, width, 999999999, visualRect, ref time);
 
                 keepTime = 0;
 
@@ -139,12 +139,12 @@ namespace Mivoza.Pdf.FlowDocument
             return contentHeight;
         }
 
-		internal override PdfGraphicAlign InsertCondition()
+		internal override PdfGraphicAlign GetHorizontalAlign()
         {
             return horizontalAlign;
         }
 
-		internal override PdfFlowContent[] UpdateFile(double width, double height)
+		internal override PdfFlowContent[] Split(double width, double height)
         {
             PdfFlowContent[] splitResult = new PdfFlowContent[2];
 
@@ -152,8 +152,8 @@ namespace Mivoza.Pdf.FlowDocument
 
             PdfVisualRectangle[] visualRect = new PdfVisualRectangle[3] { new PdfVisualRectangle(), new PdfVisualRectangle(), new PdfVisualRectangle() };
 
-			ShowSolution();
-            int processResult = FindProcess(0, 0, width, height, visualRect, ref time);
+			BeginLayout();
+            int processResult = Layout(0, 0, width, height, visualRect, ref time);
 
 			keepTime = 0;
 
@@ -171,12 +171,12 @@ namespace Mivoza.Pdf.FlowDocument
             return splitResult;
         }
 
-		internal override void ShowSolution()
+		internal override void BeginLayout()
         {
 			keepTime = 0;
         }
 
-		internal override int FindProcess(double left, double top, double width, double height, PdfVisualRectangle[] visualRect, ref double keepBottomMargin)
+		internal override int Layout(double left, double top, double width, double height, PdfVisualRectangle[] visualRect, ref double keepBottomMargin)
         {
             PdfPoint contentOffsetAdjustment = new PdfPoint();
             PdfSize contentSize = new PdfSize();
@@ -323,7 +323,7 @@ namespace Mivoza.Pdf.FlowDocument
             return layoutResult;
         }
 
-		internal override void ClearContext(PdfGraphics graphics, double left, double top, double width, double height, PdfVisualRectangle[] visualRect)
+		internal override void Draw(PdfGraphics graphics, double left, double top, double width, double height, PdfVisualRectangle[] visualRect)
         {
             PdfImage image = this.image;
 

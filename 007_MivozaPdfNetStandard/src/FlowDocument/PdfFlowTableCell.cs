@@ -266,7 +266,7 @@ namespace Mivoza.Pdf.FlowDocument
 
 		internal int GetColIndex()
 		{
-			return row.Table.RemoveProject(this);
+			return row.Table.GetCellColumnIndex(this);
 		}
 
 		internal PdfPen BorderTop { get
@@ -280,7 +280,7 @@ namespace Mivoza.Pdf.FlowDocument
 				}
 			}
 
-			if (borders == null && !bordersSpecified || borders != null && borders.Top == null && !borders.JoinQueue)
+			if (borders == null && !bordersSpecified || borders != null && borders.Top == null && !borders.HasBorderTop)
 			{
 				if (row != null)
 				{
@@ -305,7 +305,7 @@ namespace Mivoza.Pdf.FlowDocument
 				}
 			}
 
-			if (borders == null && !bordersSpecified || borders != null && borders.Right == null && !borders.SplitNetwork)
+			if (borders == null && !bordersSpecified || borders != null && borders.Right == null && !borders.HasBorderRight)
 			{
 				if (row != null)
 				{
@@ -330,7 +330,7 @@ namespace Mivoza.Pdf.FlowDocument
 				}
 			}
 
-			if (borders == null && !bordersSpecified || borders != null && borders.Bottom == null && !borders.BuildIcon)
+			if (borders == null && !bordersSpecified || borders != null && borders.Bottom == null && !borders.HasBorderBottom)
 			{
 				if (row != null)
 				{
@@ -355,7 +355,7 @@ namespace Mivoza.Pdf.FlowDocument
 				}
 			}
 
-			if (borders == null && !bordersSpecified || borders != null && borders.Left == null && !borders.ClosePciture)
+			if (borders == null && !bordersSpecified || borders != null && borders.Left == null && !borders.HasBorderLeft)
 			{
 				if (row != null)
 				{

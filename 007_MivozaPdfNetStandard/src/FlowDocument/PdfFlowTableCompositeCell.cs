@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.FlowDocument
 
 				for (int i = 0; i < containerCollection.Count; i++)
 				{
-					containerCollection[i].ShowSolution();
+					containerCollection[i].BeginLayout();
 					cellHeight += containerCollection[i].GetContentHeight(contentWidth);
 				}
 			}
@@ -151,7 +151,7 @@ namespace Mivoza.Pdf.FlowDocument
 			}
 			else if (availableContentIndex < containerCollection.Count)
 			{
-				PdfFlowContent[] splittedFlowContent = containerCollection[availableContentIndex].UpdateFile(contentWidth, availableHeight - fulfilledHeight);
+				PdfFlowContent[] splittedFlowContent = containerCollection[availableContentIndex].Split(contentWidth, availableHeight - fulfilledHeight);
 
 				if (splittedFlowContent[0] == null && availableContentIndex == 0)
 				{
@@ -242,8 +242,8 @@ namespace Mivoza.Pdf.FlowDocument
 			{
 				contentLeftOffset = colorLength + InnerMargins.Left + bottomBorderWidth;
 
-				containerCollection[i].ShowSolution();
-				int result = containerCollection[i].FindProcess(contentLeftOffset, contentTop, width, height, 
+				containerCollection[i].BeginLayout();
+				int result = containerCollection[i].Layout(contentLeftOffset, contentTop, width, height, 
 					layoutInfoWidth, ref x);
 
 				if (containerCollection[i] is PdfFlowImageContent)
@@ -265,7 +265,7 @@ namespace Mivoza.Pdf.FlowDocument
 					layoutInfoWidth[2].Left = contentLeftOffset;
 				}
 
-				containerCollection[i].ClearContext(propStoreID, contentLeftOffset, contentTop, width,
+				containerCollection[i].Draw(propStoreID, contentLeftOffset, contentTop, width,
 							height, layoutInfoWidth);
 
 				contentTop += x;

@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.FlowDocument
             internal set { columns = value; }
         }
 
-        internal double[] TestQueue
+        internal double[] ColumnWidths
         {
             get { return colXs; }
         }
@@ -191,13 +191,13 @@ namespace Mivoza.Pdf.FlowDocument
             {
                 newCell.Borders = new PdfFlowContentBorders();
                 newCell.Borders.Top = defaultCell.Borders.Top;
-                newCell.Borders.JoinQueue = defaultCell.Borders.JoinQueue;
+                newCell.Borders.HasBorderTop = defaultCell.Borders.HasBorderTop;
                 newCell.Borders.Bottom = defaultCell.Borders.Bottom;
-                newCell.Borders.BuildIcon = defaultCell.Borders.BuildIcon;
+                newCell.Borders.HasBorderBottom = defaultCell.Borders.HasBorderBottom;
                 newCell.Borders.Left = defaultCell.Borders.Left;
-                newCell.Borders.ClosePciture = defaultCell.Borders.ClosePciture;
+                newCell.Borders.HasBorderLeft = defaultCell.Borders.HasBorderLeft;
                 newCell.Borders.Right = defaultCell.Borders.Right;
-                newCell.Borders.SplitNetwork = defaultCell.Borders.SplitNetwork;
+                newCell.Borders.HasBorderRight = defaultCell.Borders.HasBorderRight;
             }
 
             return newCell;
@@ -211,21 +211,21 @@ namespace Mivoza.Pdf.FlowDocument
 
                 double width0 = 0;
                 PdfVisualRectangle[] layoutRectangles = new PdfVisualRectangle[] { new PdfVisualRectangle(), new PdfVisualRectangle(), new PdfVisualRectangle() };
-                ShowSolution();
-                FindProcess(0, 0, width, 999999999, layoutRectangles, ref width0);
+                BeginLayout();
+                Layout(0, 0, width, 999999999, layoutRectangles, ref width0);
                 this.contentHeight = layoutRectangles[2].Height;
             }
             return this.contentHeight;
         }
 
-        internal override PdfFlowContent[] UpdateFile(double availableWidth, double availableHeight)
+        internal override PdfFlowContent[] Split(double availableWidth, double availableHeight)
         {
             PdfFlowContent[] result = new PdfFlowContent[2];
 
             double w = 0;
             PdfVisualRectangle[] layoutRectangles = new PdfVisualRectangle[] { new PdfVisualRectangle(), new PdfVisualRectangle(), new PdfVisualRectangle() };
-            ShowSolution();
-            int res = FindProcess(0, 0, availableWidth, availableHeight, layoutRectangles, ref w);
+            BeginLayout();
+            int res = Layout(0, 0, availableWidth, availableHeight, layoutRectangles, ref w);
             if (res == -1)
             {
                 result[0] = null;
@@ -256,7 +256,7 @@ namespace Mivoza.Pdf.FlowDocument
 
                 for (int i = 0; i <= this.lastRowIndex; i++)
                 {
-                    firstTableContent.Rows.Add(this.rowMap[i].LoadWindow());
+                    firstTableContent.Rows.Add(this.rowMap[i].Clone());
                 }
 
                 // second
@@ -279,7 +279,7 @@ namespace Mivoza.Pdf.FlowDocument
 
                 for (int i = this.lastRowIndex + 1; i < this.rowMap.Count; i++)
                 {
-                    secondTableContent.Rows.Add(this.rowMap[i].LoadWindow());
+                    secondTableContent.Rows.Add(this.rowMap[i].Clone());
                 }
 
                 result[0] = firstTableContent;
@@ -293,7 +293,7 @@ namespace Mivoza.Pdf.FlowDocument
             return result;
         }
 
-        internal override void ShowSolution()
+        internal override void BeginLayout()
         {
             if (headerRows != null)
             {
@@ -301,7 +301,7 @@ namespace Mivoza.Pdf.FlowDocument
                 {
                     this.headerRows.Background = this.Background;
                     this.headerRows.Border = border;
-                    this.headerRows.ShowSolution();
+                    this.headerRows.BeginLayout();
                 }
             }
 
@@ -326,7 +326,7 @@ namespace Mivoza.Pdf.FlowDocument
 
         #region Internal Methods
 
-        internal override int FindProcess(double x, double y, double layoutWidth, double layoutHeight, PdfVisualRectangle[] controlData, ref double lastLayoutedControlHeight)
+        internal override int Layout(double x, double y, double layoutWidth, double layoutHeight, PdfVisualRectangle[] controlData, ref double lastLayoutedControlHeight)
         {
             double layoutedHeight = 0;
             double maxLayoutedHeight = layoutHeight;
@@ -335,7 +335,7 @@ namespace Mivoza.Pdf.FlowDocument
             {
                 if (headerRows.Rows.Count > 0)
                 {
-                    headerRows.ShowSolution();
+                    headerRows.BeginLayout();
                     headerRows.OuterMargins = new PdfFlowContentMargins(this.OuterMargins);
                     headerRows.OuterMargins.Bottom = 0;
                     headerRows.InnerMargins = new PdfFlowContentMargins(this.InnerMargins);
@@ -347,7 +347,7 @@ namespace Mivoza.Pdf.FlowDocument
                         headerRows.InnerMargins.Top = 0;
                     }
 
-                    int res = headerRows.FindProcess(x, y, layoutWidth, layoutHeight, controlData, ref lastLayoutedControlHeight);
+                    int res = headerRows.Layout(x, y, layoutWidth, layoutHeight, controlData, ref lastLayoutedControlHeight);
                     maxLayoutedHeight -= controlData[2].Height;
                     layoutedHeight = controlData[2].Height;
                 }
@@ -387,7 +387,7 @@ namespace Mivoza.Pdf.FlowDocument
                     {
                         if (rowMap[j].EnableRowSplit)
                         {
-                            PdfFlowTableRow[] splittedRows = FreeView(rowMap[j], remainingHeight);
+                            PdfFlowTableRow[] splittedRows = SplitRow(rowMap[j], remainingHeight);
                             if (splittedRows[0] != null)
                             {
                                 rowYs[j] = remainingHeight;
@@ -464,7 +464,7 @@ namespace Mivoza.Pdf.FlowDocument
             return 1;
         }
 
-        internal override void ClearContext(PdfGraphics graphics, double x, double y, double layoutWidth, double layoutHeight, PdfVisualRectangle[] controlData)
+        internal override void Draw(PdfGraphics graphics, double x, double y, double layoutWidth, double layoutHeight, PdfVisualRectangle[] controlData)
         {
             if (Background != null)
                 graphics.DrawRectangle(Background, controlData[1].Left, controlData[1].Top, controlData[1].Width, controlData[1].Height);
@@ -475,9 +475,9 @@ namespace Mivoza.Pdf.FlowDocument
             {
                 if (headerRows.Rows.Count > 0)
                 {
-                    headerRows.ClearContext(graphics, x, y, layoutWidth, layoutHeight, controlData);
+                    headerRows.Draw(graphics, x, y, layoutWidth, layoutHeight, controlData);
 
-                    headerOffset = headerRows.SortControl(layoutWidth);
+                    headerOffset = headerRows.RecalculateContentHeight(layoutWidth);
                     headerOffset = headerOffset - headerRows.OuterMargins.Top - headerRows.OuterMargins.Bottom - headerRows.InnerMargins.Top - headerRows.InnerMargins.Bottom;
                 }
             }
@@ -905,7 +905,7 @@ namespace Mivoza.Pdf.FlowDocument
                     else
                     {
                         PdfFlowTableRow row = rowMap[cellData.rowIndex];
-                        row = row.LoadWindow();
+                        row = row.Clone();
                         int index = rowMap[cellData.rowIndex].Cells.IndexOf(cellData.cell);
                         rowMap[cellData.rowIndex] = row;
                         row.Cells[index] = cell1Data.cell;
@@ -963,7 +963,7 @@ namespace Mivoza.Pdf.FlowDocument
             return tableCell;
         }
 
-        internal int RemoveProject(PdfFlowTableCell cell)
+        internal int GetCellColumnIndex(PdfFlowTableCell cell)
         {
             int cellIndex = -1;
             int rowIndex = rowMap.IndexOf(cell.Row);
@@ -986,7 +986,7 @@ namespace Mivoza.Pdf.FlowDocument
             return cellIndex;
         }
 
-        internal PdfFlowTableRow[] FreeView(PdfFlowTableRow row, double availableHeight)
+        internal PdfFlowTableRow[] SplitRow(PdfFlowTableRow row, double availableHeight)
         {
             PdfFlowTableRow newRow1 = new PdfFlowTableRow();
             PdfFlowTableRow newRow2 = new PdfFlowTableRow();
@@ -1022,7 +1022,7 @@ namespace Mivoza.Pdf.FlowDocument
                             if (cells[0].Borders.Bottom != null)
                             {
                                 cells[0].Borders.Bottom = null;
-                                cells[0].Borders.BuildIcon = false;
+                                cells[0].Borders.HasBorderBottom = false;
                             }
                         }
                     }
@@ -1034,7 +1034,7 @@ namespace Mivoza.Pdf.FlowDocument
                             if (cells[1].Borders.Top != null)
                             {
                                 cells[1].Borders.Top = null;
-                                cells[1].Borders.JoinQueue = false;
+                                cells[1].Borders.HasBorderTop = false;
                             }
                         }
                     }

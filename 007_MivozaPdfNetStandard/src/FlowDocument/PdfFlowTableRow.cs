@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.FlowDocument
 			}
 		}
 
-		internal virtual PdfFlowTableRow LoadWindow()
+		internal virtual PdfFlowTableRow Clone()
 		{
 			PdfFlowTableRow row = new PdfFlowTableRow();
 			row.EnableRowSplit = _enableSplit;

@@ -53,10 +53,10 @@ namespace Mivoza.Pdf.FlowDocument
                 double dummyHeightAvailable = 0;
                 PdfVisualRectangle[] dummyBounds = new PdfVisualRectangle[] { new PdfVisualRectangle(), new PdfVisualRectangle(), new PdfVisualRectangle() };
 
-                ShowSolution();
+                BeginLayout();
 
                 //calculate bounds that will fit all content in the specified width
-                int found = FindProcess(0.0, 0.0, width, 999999999.0, dummyBounds, ref dummyHeightAvailable);
+                int found = Layout(0.0, 0.0, width, 999999999.0, dummyBounds, ref dummyHeightAvailable);
 
                 _widthUsedCountForGetContentHeight = 0;
 
@@ -66,7 +66,7 @@ namespace Mivoza.Pdf.FlowDocument
             return contentHeight;
         }
 
-        internal override PdfFlowContent[] UpdateFile(double outerWidth, double outerHeight)
+        internal override PdfFlowContent[] Split(double outerWidth, double outerHeight)
         {
             
             PdfFlowContent[] fitContent = new PdfFlowContent[2];
@@ -75,10 +75,10 @@ namespace Mivoza.Pdf.FlowDocument
             double dummyHeightAvailable = 0;
             PdfVisualRectangle[] dummyBounds = new PdfVisualRectangle[] { new PdfVisualRectangle(), new PdfVisualRectangle(), new PdfVisualRectangle() };
 
-            ShowSolution();
+            BeginLayout();
 
             
-            int found = FindProcess(0.0, 0.0, outerWidth, outerHeight, dummyBounds, ref dummyHeightAvailable);
+            int found = Layout(0.0, 0.0, outerWidth, outerHeight, dummyBounds, ref dummyHeightAvailable);
 
             _widthUsedCountForGetContentHeight = 0;
 
@@ -135,12 +135,12 @@ namespace Mivoza.Pdf.FlowDocument
 
 
 
-        internal override void ShowSolution()
+        internal override void BeginLayout()
         {
             _widthUsedCountForGetContentHeight = 0;
         }
 
-        internal override int FindProcess(double left, double top, double width, double height, PdfVisualRectangle[] childData, ref double heightAvailable)
+        internal override int Layout(double left, double top, double width, double height, PdfVisualRectangle[] childData, ref double heightAvailable)
         {
             _widthUsedCountForGetContentHeight++;
             heightAvailable = 0.0;
@@ -259,7 +259,7 @@ namespace Mivoza.Pdf.FlowDocument
 
         }
 
-        internal override void ClearContext(PdfGraphics graphics, double left, double top, double width, double height, PdfVisualRectangle[] childData)
+        internal override void Draw(PdfGraphics graphics, double left, double top, double width, double height, PdfVisualRectangle[] childData)
         {
             PdfFormattedContent formattedContentFitted = null;
 

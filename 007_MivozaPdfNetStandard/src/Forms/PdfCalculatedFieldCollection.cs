@@ -19,12 +19,12 @@ namespace Mivoza.Pdf.Forms
 
             if (form != null)
             {
-                PdfCosArray array = form.JoinQueue[PdfNames.CO] as PdfCosArray;
+                PdfCosArray array = form.AcroForm[PdfNames.CO] as PdfCosArray;
 
                 if (array == null)
                 {
                     array = new PdfCosArray();
-                    form.JoinQueue[PdfNames.CO] = array;
+                    form.AcroForm[PdfNames.CO] = array;
                 }
             }
         }
@@ -33,16 +33,16 @@ namespace Mivoza.Pdf.Forms
         {
             if (this.IndexOf(newItem) == -1)
             {
-                PdfCosArray array = form.JoinQueue[PdfNames.CO] as PdfCosArray;
+                PdfCosArray array = form.AcroForm[PdfNames.CO] as PdfCosArray;
 
                 if (array == null)
                 {
                     array = new PdfCosArray();
-                    form.JoinQueue[PdfNames.CO] = array;
+                    form.AcroForm[PdfNames.CO] = array;
                 }
 
                 base.InsertItem(index, newItem);
-                array.Insert(index, newItem.NavigateImage);
+                array.Insert(index, newItem.FieldDictionary);
             }
         }
 
@@ -50,26 +50,26 @@ namespace Mivoza.Pdf.Forms
         {
             base.SetItem(index, newItem);
 
-            PdfCosArray array = form.JoinQueue[PdfNames.CO] as PdfCosArray;
+            PdfCosArray array = form.AcroForm[PdfNames.CO] as PdfCosArray;
 
             if (array == null)
             {
                 array = new PdfCosArray();
-                form.JoinQueue[PdfNames.CO] = array;
+                form.AcroForm[PdfNames.CO] = array;
             }
 
-            array[index] = newItem.NavigateImage;
+            array[index] = newItem.FieldDictionary;
         }
 
         protected override void RemoveItem(int index)
         {
             base.RemoveItem(index);
-            (form.JoinQueue[PdfNames.CO] as PdfCosArray).RemoveAt(index);
+            (form.AcroForm[PdfNames.CO] as PdfCosArray).RemoveAt(index);
         }
 
         protected override void ClearItems()
         {
-            form.JoinQueue[PdfNames.CO] = null;
+            form.AcroForm[PdfNames.CO] = null;
             base.ClearItems();
         }
     }
@@ -79,24 +79,24 @@ namespace Mivoza.Pdf.Forms
         public PdfCheckBoxField(string name)
             : base(name)
         {
-            HideStore(name);
+            ValidateName(name);
 
             this.Type = PdfFieldType.CheckBox;
-            this.NavigateImage[PdfNames.FT] = PdfNames.Btn;
-            this.NavigateImage[PdfNames.Type] = PdfNames.Annot;
-            this.NavigateImage[PdfNames.Subtype] = PdfNames.Widget;
-            this.NavigateImage[PdfNames.H] = PdfNames.I;
-            this.NavigateImage[PdfNames.AS] = PdfNames.Off;
-            this.NavigateImage[PdfNames.V] = PdfNames.Off;
-            this.NavigateImage[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
-            this.NavigateImage[PdfNames.F] = new PdfCosNumber(4);
-            this.NavigateImage[PdfNames.T] = new PdfCosString(name);
+            this.FieldDictionary[PdfNames.FT] = PdfNames.Btn;
+            this.FieldDictionary[PdfNames.Type] = PdfNames.Annot;
+            this.FieldDictionary[PdfNames.Subtype] = PdfNames.Widget;
+            this.FieldDictionary[PdfNames.H] = PdfNames.I;
+            this.FieldDictionary[PdfNames.AS] = PdfNames.Off;
+            this.FieldDictionary[PdfNames.V] = PdfNames.Off;
+            this.FieldDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
+            this.FieldDictionary[PdfNames.F] = new PdfCosNumber(4);
+            this.FieldDictionary[PdfNames.T] = new PdfCosString(name);
 
             PdfCosDictionary bs = new PdfCosDictionary();
             bs[PdfNames.S] = PdfNames.S;
             bs[PdfNames.W] = new PdfCosNumber(1.0);
 
-            this.NavigateImage[PdfNames.BS] = bs;
+            this.FieldDictionary[PdfNames.BS] = bs;
 
             var npCosDictionary = new PdfCosDictionary();
             npCosDictionary[PdfNames.Yes] = PdfCosNull.OpenActivity;
@@ -104,11 +104,11 @@ namespace Mivoza.Pdf.Forms
             var apCosDictionary = new PdfCosDictionary();
             apCosDictionary[PdfNames.N] = npCosDictionary;
 
-            this.NavigateImage[PdfNames.AP] = apCosDictionary;
+            this.FieldDictionary[PdfNames.AP] = apCosDictionary;
 
-            this.fieldDictionary = IndirectObjectHelper.RegisterIndirectObject(this.NavigateImage);
+            this.fieldDictionary = IndirectObjectHelper.RegisterIndirectObject(this.FieldDictionary);
 
-            this.CheckPartition();
+            this.CreateWidgets();
 
             this.Widgets[0].Font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10);
             this.Widgets[0].TextColor = new PdfRgbColor(0, 0, 0);
@@ -121,15 +121,15 @@ namespace Mivoza.Pdf.Forms
             : base(name)
         {
             this.Type = PdfFieldType.CheckBox;
-            this.NavigateImage = dictionary;
+            this.FieldDictionary = dictionary;
 
             if (inheritName)
             {
                 this.name = name;
-                this.fieldDictionary = IndirectObjectHelper.RegisterIndirectObject(this.NavigateImage);
+                this.fieldDictionary = IndirectObjectHelper.RegisterIndirectObject(this.FieldDictionary);
             }
 
-            this.CheckPartition();
+            this.CreateWidgets();
         }
         
         public bool Checked
@@ -202,10 +202,10 @@ namespace Mivoza.Pdf.Forms
                 return;
 
             string exportValue = value != null ? value.ToString() : "";
-            this.NavigateImage[PdfNames.DV] = new PdfCosName(exportValue);
+            this.FieldDictionary[PdfNames.DV] = new PdfCosName(exportValue);
         }
 
-        internal override void DeleteDrive(EmulatorSet formData)
+        internal override void ImportFdfField(EmulatorSet formData)
         {
             bool isReadOnly = ReadOnly;
 
@@ -219,10 +219,10 @@ namespace Mivoza.Pdf.Forms
 
             ReadOnly = isReadOnly;
 
-            base.DeleteDrive(formData);
+            base.ImportFdfField(formData);
         }
 
-        internal override void GenerateLine(IconInfo xfaData)
+        internal override void ImportXfdfField(IconInfo xfaData)
         {
             bool oldReadOnly = ReadOnly;
             ReadOnly = false;

@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Forms
       }
     }
 
-    internal string AttachMenuItem
+    internal string OnStateName
     {
       get
       {
@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Forms
       }
     }
 
-    internal string UncheckFunction
+    internal string AppearanceState
     {
       get
       {
@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.Forms
       }
       set
       {
-        if (!(value != this.UncheckFunction))
+        if (!(value != this.AppearanceState))
           return;
         this.ViewProcess[PdfNames.AS] = (PdfCosObject) new PdfCosName(value);
         if (!(this.ViewProcess.FreeView("/V", "") != ""))
@@ -187,12 +187,12 @@ namespace Mivoza.Pdf.Forms
       get
       {
         if (this.optionIndex == -1)
-          return this.UncheckFunction == "/" + this.ExportValue;
-        return this.UncheckFunction == "/" + this.optionIndex;
+          return this.AppearanceState == "/" + this.ExportValue;
+        return this.AppearanceState == "/" + this.optionIndex;
       }
       set
       {
-        PdfCosDictionary @field = this.Field.NavigateImage;
+        PdfCosDictionary @field = this.Field.FieldDictionary;
         if (@field.FreeView("/T", "") == "")
           @field = @field[PdfNames.Parent] as PdfCosDictionary;
         if (value)
@@ -203,11 +203,11 @@ namespace Mivoza.Pdf.Forms
             PdfCheckWidget pdfCheckWidget = this.Field.Widgets[index] as PdfCheckWidget;
             if (pdfCheckWidget.ExportValue == this.ExportValue)
             {
-              pdfCheckWidget.UncheckFunction = StubType.UnescapeName(pdfCheckWidget.AttachMenuItem);
-              @field[PdfNames.V] = (PdfCosObject) new PdfCosName(pdfCheckWidget.UncheckFunction);
+              pdfCheckWidget.AppearanceState = StubType.UnescapeName(pdfCheckWidget.OnStateName);
+              @field[PdfNames.V] = (PdfCosObject) new PdfCosName(pdfCheckWidget.AppearanceState);
             }
             else
-              pdfCheckWidget.UncheckFunction = "/Off";
+              pdfCheckWidget.AppearanceState = "/Off";
           }
         }
         else
@@ -217,9 +217,9 @@ namespace Mivoza.Pdf.Forms
             PdfCheckWidget pdfCheckWidget = this.Field.Widgets[index] as PdfCheckWidget;
             if (pdfCheckWidget.ExportValue == this.ExportValue)
             {
-              if (@field.FreeView("/V", "") == pdfCheckWidget.UncheckFunction)
+              if (@field.FreeView("/V", "") == pdfCheckWidget.AppearanceState)
                 @field[PdfNames.V] = (PdfCosObject) PdfNames.Off;
-              pdfCheckWidget.UncheckFunction = "/Off";
+              pdfCheckWidget.AppearanceState = "/Off";
             }
           }
         }
@@ -237,7 +237,7 @@ namespace Mivoza.Pdf.Forms
         if (this.appearance == value)
           return;
         this.appearance = value;
-        this.SetStateAppearance("/N", this.AttachMenuItem, this.appearance);
+        this.SetStateAppearance("/N", this.OnStateName, this.appearance);
       }
     }
 
@@ -267,7 +267,7 @@ namespace Mivoza.Pdf.Forms
         if (this.checkedRolloverAppearance == value)
           return;
         this.checkedRolloverAppearance = value;
-        this.SetStateAppearance("/R", this.AttachMenuItem, this.checkedRolloverAppearance);
+        this.SetStateAppearance("/R", this.OnStateName, this.checkedRolloverAppearance);
       }
     }
 
@@ -297,7 +297,7 @@ namespace Mivoza.Pdf.Forms
         if (this.checkedDownAppearance == value)
           return;
         this.checkedDownAppearance = value;
-        this.SetStateAppearance("/D", this.AttachMenuItem, this.checkedDownAppearance);
+        this.SetStateAppearance("/D", this.OnStateName, this.checkedDownAppearance);
       }
     }
 
@@ -445,8 +445,8 @@ namespace Mivoza.Pdf.Forms
 
     private void BuildStream(PdfAnnotationAppearance stateAppearance, string appearanceKey, bool drawMark)
     {
-      this.FreeView(stateAppearance);
-      double[] numArray = this.ClearImage(stateAppearance, appearanceKey == "/D");
+      this.DrawBackground(stateAppearance);
+      double[] numArray = this.DrawBorder(stateAppearance, appearanceKey == "/D");
       if (drawMark)
         this.DrawCheckMark(stateAppearance, numArray);
       stateAppearance.Graphics.CompressAndClose();
@@ -507,9 +507,9 @@ namespace Mivoza.Pdf.Forms
       }
     }
 
-    internal override string SortPath(PdfFont font, PdfColor color)
+    internal override string BuildDefaultAppearance(PdfFont font, PdfColor color)
     {
-      string str = base.SortPath(font, color);
+      string str = base.BuildDefaultAppearance(font, color);
       if (font == null)
         str = "/ZapfDingbats 0 Tf " + str;
       return str;

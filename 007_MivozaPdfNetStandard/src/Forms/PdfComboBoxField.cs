@@ -15,32 +15,32 @@ namespace Mivoza.Pdf.Forms
         /// <param name="name">Uniquely identifies the field in the document.</param>
         public PdfComboBoxField(string name) : base(name)
         {
-            HideStore(name);
+            ValidateName(name);
 
             Type = PdfFieldType.ComboBox;
 
-            HideStore(name);
+            ValidateName(name);
 
             Type = PdfFieldType.ComboBox;
 
-            NavigateImage[PdfNames.FT] = PdfNames.Ch;
-            NavigateImage[PdfNames.Ff] = new PdfCosNumber(131072);
-            NavigateImage[PdfNames.Type] = PdfNames.Annot;
-            NavigateImage[PdfNames.Subtype] = PdfNames.Widget;
-            NavigateImage[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
-            NavigateImage[PdfNames.F] = new PdfCosNumber(4);
-            NavigateImage[PdfNames.T] = new PdfCosString(name);
-            NavigateImage[PdfNames.Opt] = new PdfCosArray();
+            FieldDictionary[PdfNames.FT] = PdfNames.Ch;
+            FieldDictionary[PdfNames.Ff] = new PdfCosNumber(131072);
+            FieldDictionary[PdfNames.Type] = PdfNames.Annot;
+            FieldDictionary[PdfNames.Subtype] = PdfNames.Widget;
+            FieldDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
+            FieldDictionary[PdfNames.F] = new PdfCosNumber(4);
+            FieldDictionary[PdfNames.T] = new PdfCosString(name);
+            FieldDictionary[PdfNames.Opt] = new PdfCosArray();
 
             PdfCosDictionary dict = new PdfCosDictionary();
             dict[PdfNames.S] = PdfNames.S;
             dict[PdfNames.W] = new PdfCosNumber(1);
 
-            NavigateImage[PdfNames.BS] = dict;
+            FieldDictionary[PdfNames.BS] = dict;
 
-            UpdateDirectory = Mivoza.Pdf.NetStandard.MethodAttribute.BuildFieldHierarchy(NavigateImage);
+            HierarchyRoot = Mivoza.Pdf.NetStandard.MethodAttribute.BuildFieldHierarchy(FieldDictionary);
 
-            CheckPartition();
+            CreateWidgets();
 
             Widgets[0].Font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10);
             Widgets[0].TextColor = new PdfRgbColor(0, 0, 0);
@@ -58,15 +58,15 @@ namespace Mivoza.Pdf.Forms
                 dictionary[PdfNames.Opt] = options;
             }
 
-            NavigateImage = dictionary;
+            FieldDictionary = dictionary;
 
             if (updateName == true)
             {
                 name = fieldName;
-                UpdateDirectory = Mivoza.Pdf.NetStandard.MethodAttribute.BuildFieldHierarchy(NavigateImage);
+                HierarchyRoot = Mivoza.Pdf.NetStandard.MethodAttribute.BuildFieldHierarchy(FieldDictionary);
             }
 
-            CheckPartition();
+            CreateWidgets();
 
             PopulateField();
         }
@@ -80,11 +80,11 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                return ((RebuildGroup & (1 << 18)) == (1 << 18));
+                return ((FieldFlags & (1 << 18)) == (1 << 18));
             }
             set
             {
-                int flags = RebuildGroup;
+                int flags = FieldFlags;
 
                 if (value == true)
                 {
@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.Forms
                     flags &= ~(1 << 18);
                 }
 
-                RebuildGroup = flags;
+                FieldFlags = flags;
                 edit = Editable;
             }
         }
@@ -107,12 +107,12 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                return ((RebuildGroup & (1 << 22)) != (1 << 22));
+                return ((FieldFlags & (1 << 22)) != (1 << 22));
             }
 
             set
             {
-                int flags = RebuildGroup;
+                int flags = FieldFlags;
 
                 if (value == true)
                 {
@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Forms
                     flags |= (1 << 22);
                 }
 
-                RebuildGroup = flags;
+                FieldFlags = flags;
             }
         }
 
@@ -131,17 +131,17 @@ namespace Mivoza.Pdf.Forms
 
         #region Internal methods
 
-        internal override void DeleteDrive(Mivoza.Pdf.NetStandard.EmulatorSet settings)
+        internal override void ImportFdfField(Mivoza.Pdf.NetStandard.EmulatorSet settings)
         {
             bool ro = ReadOnly;
 
             ReadOnly = false;
 
-            OrderPartition = settings.Value;
+            SelectedValue = settings.Value;
 
             ReadOnly = ro;
 
-            base.DeleteDrive(settings);
+            base.ImportFdfField(settings);
 
             if (settings.FieldFlags != long.MaxValue)
             {

@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Forms
         internal PdfComboBoxWidget(PdfCosDictionary dictionary) : base(dictionary)
         { }
 
-        internal PdfComboBoxField ConnectToolbox
+        internal PdfComboBoxField ComboBoxField
         {
             get
             {
@@ -65,9 +65,9 @@ namespace Mivoza.Pdf.Forms
 
             appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
 
-            FreeView(appearance);
+            DrawBackground(appearance);
 
-            double[] borderThickness = ClearImage(appearance, false);
+            double[] borderThickness = DrawBorder(appearance, false);
 
             ActionSet.AddRectangle(appearance.Graphics.ReduceGroup.InternalStream, borderThickness[0], borderThickness[1], innerRectWidth - borderThickness[0] - borderThickness[2], innerRectHeight - borderThickness[1] - borderThickness[3], 0);
 
@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.Forms
                 return;
             }
 
-            if (ConnectToolbox.SelectedIndex == -1)
+            if (ComboBoxField.SelectedIndex == -1)
             {
                 return;
             }
@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Forms
             }
             fontDictionary[Font.OpenPackage] = Font.RegisterToolbar;
 
-            string formAppearanceOperators = SortPath(Font, TextColor);
+            string formAppearanceOperators = BuildDefaultAppearance(Font, TextColor);
 
             ViewProcess[PdfNames.DA] = new PdfCosString(formAppearanceOperators);
 
@@ -134,12 +134,12 @@ namespace Mivoza.Pdf.Forms
 
             Mivoza.Pdf.NetStandard.PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "/Tx BMC\nBT\n");
 
-            string appearanceAppearanceOperators = SortPath(Font, TextColor);
+            string appearanceAppearanceOperators = BuildDefaultAppearance(Font, TextColor);
 
             if (Font.Size == 0)
             {
                 Font.Size = 10;
-                appearanceAppearanceOperators = SortPath(Font, TextColor);
+                appearanceAppearanceOperators = BuildDefaultAppearance(Font, TextColor);
                 Font.Size = 0;
             }
 
@@ -164,7 +164,7 @@ namespace Mivoza.Pdf.Forms
 
             // Add Text
 
-            byte[] text = Font.HideStore(ConnectToolbox.SelectedItem.Name);
+            byte[] text = Font.HideStore(ComboBoxField.SelectedItem.Name);
 
             appearance.Graphics.ReduceGroup.InternalStream.Write(text, 0, text.Length);
 

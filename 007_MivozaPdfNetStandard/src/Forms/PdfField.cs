@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.Forms
             fieldDictionary = new PdfCosDictionaryContainer();
         }
 
-        internal PdfCosDictionary NavigateImage
+        internal PdfCosDictionary FieldDictionary
         {
             get
             {
@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal PdfCosDictionary UpdateDirectory
+        internal PdfCosDictionary HierarchyRoot
         {
             get
             {
@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal List<PdfCosDictionary> SortServer
+        internal List<PdfCosDictionary> FieldPath
         {
             get
             {
@@ -139,7 +139,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal int RebuildGroup
+        internal int FieldFlags
         {
             get
             {
@@ -151,7 +151,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal bool EnablePartition
+        internal bool UpdateInProgress
         {
             get
             {
@@ -217,7 +217,7 @@ namespace Mivoza.Pdf.Forms
             }
             set
             {
-                HideStore(value);
+                ValidateName(value);
 
                 if (Form != null)
                 {
@@ -225,24 +225,24 @@ namespace Mivoza.Pdf.Forms
 
                     if (existingField != null)
                     {
-                        Form.Fields.ReduceGroup(this);
+                        Form.Fields.RemoveItemOnly(this);
 
-                        for (int pageIndex = 0; pageIndex < Form.SplitNetwork.Pages.Count; pageIndex++)
+                        for (int pageIndex = 0; pageIndex < Form.Document.Pages.Count; pageIndex++)
                         {
-                            Form.SplitNetwork.Pages[pageIndex].Fields.ReduceGroup(this);
+                            Form.Document.Pages[pageIndex].Fields.RemoveItemOnly(this);
                         }
                     }
 
-                    Form.ClosePciture(this);
+                    Form.RemoveFromFieldTree(this);
                 }
 
-                NavigateImage[PdfNames.T] = new PdfCosString(value);
+                FieldDictionary[PdfNames.T] = new PdfCosString(value);
 
                 originalDictionary = MethodAttribute.BuildFieldHierarchy(fieldDictionary);
 
                 if (Form != null)
                 {
-                    Form.BuildIcon(this, value);
+                    Form.AddToFieldTree(this, value);
                 }
 
                 name = value;
@@ -336,11 +336,11 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                return (RebuildGroup & (1 << 0)) == (1 << 0);
+                return (FieldFlags & (1 << 0)) == (1 << 0);
             }
             set
             {
-                int flags = RebuildGroup;
+                int flags = FieldFlags;
 
                 if (value == true)
                 {
@@ -351,7 +351,7 @@ namespace Mivoza.Pdf.Forms
                     flags &= ~(1 << 0);
                 }
 
-                RebuildGroup = flags;
+                FieldFlags = flags;
             }
         }
 
@@ -362,11 +362,11 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                return (RebuildGroup & (1 << 1)) == (1 << 1);
+                return (FieldFlags & (1 << 1)) == (1 << 1);
             }
             set
             {
-                int flags = RebuildGroup;
+                int flags = FieldFlags;
 
                 if (value == true)
                 {
@@ -377,7 +377,7 @@ namespace Mivoza.Pdf.Forms
                     flags &= ~(1 << 1);
                 }
 
-                RebuildGroup = flags;
+                FieldFlags = flags;
             }
         }
 
@@ -388,11 +388,11 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                return !((RebuildGroup & (1 << 2)) == (1 << 2));
+                return !((FieldFlags & (1 << 2)) == (1 << 2));
             }
             set
             {
-                int flags = RebuildGroup;
+                int flags = FieldFlags;
 
                 if (value == false)
                 {
@@ -403,7 +403,7 @@ namespace Mivoza.Pdf.Forms
                     flags &= ~(1 << 2);
                 }
 
-                RebuildGroup = flags;
+                FieldFlags = flags;
             }
         }
 
@@ -514,7 +514,7 @@ namespace Mivoza.Pdf.Forms
         protected internal virtual void CreateAppearance()
         { }
 
-        internal void LoadEmulator()
+        internal void SeparateWidget()
         {
             if (fieldDictionary.FreeView("/Subtype", "") == "/Widget")
             {
@@ -542,7 +542,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal void HideStore(string fieldName)
+        internal void ValidateName(string fieldName)
         {
             if (string.IsNullOrEmpty(fieldName))
             {
@@ -560,7 +560,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal void CheckPartition()
+        internal void CreateWidgets()
         {
             if (fieldDictionary.FreeView("/Subtype", "") == "/Widget")
             {
@@ -629,7 +629,7 @@ namespace Mivoza.Pdf.Forms
 
         private void LoadActions()
         {
-            PdfCosDictionary actions = NavigateImage[PdfNames.AA] as PdfCosDictionary;
+            PdfCosDictionary actions = FieldDictionary[PdfNames.AA] as PdfCosDictionary;
 
             if (actions != null)
             {
@@ -669,19 +669,19 @@ namespace Mivoza.Pdf.Forms
 
             if (action != null)
             {
-                actions = NavigateImage[PdfNames.AA] as PdfCosDictionary;
+                actions = FieldDictionary[PdfNames.AA] as PdfCosDictionary;
 
                 if (actions == null)
                 {
                     actions = new PdfCosDictionary();
-                    NavigateImage[PdfNames.AA] = actions;
+                    FieldDictionary[PdfNames.AA] = actions;
                 }
 
                 actions[key] = action.CosAction;
             }
             else
             {
-                actions = NavigateImage[PdfNames.AA] as PdfCosDictionary;
+                actions = FieldDictionary[PdfNames.AA] as PdfCosDictionary;
 
                 if (actions != null)
                 {
@@ -690,7 +690,7 @@ namespace Mivoza.Pdf.Forms
 
                     if (actions.Count == 0)
                     {
-                        NavigateImage[PdfNames.AA] = null;
+                        FieldDictionary[PdfNames.AA] = null;
                     }
                 }
             }
@@ -701,7 +701,7 @@ namespace Mivoza.Pdf.Forms
         /// <summary>
         /// <see cref="PdfField"/>: ApplyConfiguration.
         /// </summary>
-        internal virtual void DeleteDrive(Mivoza.Pdf.NetStandard.EmulatorSet settings)
+        internal virtual void ImportFdfField(Mivoza.Pdf.NetStandard.EmulatorSet settings)
         {
             if (settings.FieldFlags != long.MaxValue)
             {
@@ -728,7 +728,7 @@ namespace Mivoza.Pdf.Forms
         /// <summary>
         /// <see cref="PdfField"/>: Open from data structure.
         /// </summary>
-        internal virtual void GenerateLine(Mivoza.Pdf.NetStandard.IconInfo data)
+        internal virtual void ImportXfdfField(Mivoza.Pdf.NetStandard.IconInfo data)
         {
             Value = data.Value;
         }
@@ -736,7 +736,7 @@ namespace Mivoza.Pdf.Forms
         /// <summary>
         /// <see cref="PdfField"/>: Open from data structure.
         /// </summary>
-        internal virtual void ReplaceRegistry(string[] values)
+        internal virtual void ImportXmlValues(string[] values)
         {
             Value = values[0];
         }

@@ -21,16 +21,16 @@ namespace Mivoza.Pdf.Forms
             this.m_Form = form;
             if (form != null)
             {
-                PdfCosArray dictionary = form.JoinQueue[PdfNames.Fields] as PdfCosArray;
+                PdfCosArray dictionary = form.AcroForm[PdfNames.Fields] as PdfCosArray;
                 if (dictionary == null)
                 {
                     dictionary = new PdfCosArray();
-                    form.JoinQueue[PdfNames.Fields] = dictionary;
+                    form.AcroForm[PdfNames.Fields] = dictionary;
                 }
             }
         }
 
-        internal void ReduceGroup(PdfField propStoreID)
+        internal void RemoveItemOnly(PdfField propStoreID)
         {
             int index = this.IndexOf(propStoreID);
             if (index != -1)
@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal PdfFieldWidget SplitNetwork(PdfCosDictionary dictionary)
+        internal PdfFieldWidget FindWidget(PdfCosDictionary dictionary)
         {
             for (int i = 0; i < this.Count; i++)
             {
@@ -55,21 +55,21 @@ namespace Mivoza.Pdf.Forms
             return null;
         }
 
-        internal void LoadWindow(PdfField field)
+        internal void AddToForm(PdfField field)
         {
             if (this.m_Page != null)
             {
                 throw new InvalidOperationException("This method can be called only for document Fields.");
             }
             field.Form = this.m_Form;
-            this.m_Form.BuildIcon(field, field.Name);
+            this.m_Form.AddToFieldTree(field, field.Name);
             if (this[field.Name] == null)
             {
                 base.InsertItem(this.Count, field);
             }
         }
 
-        internal void OrderQueue(PdfField field)
+        internal void AddItemOnly(PdfField field)
         {
             if (this.IndexOf(field) == -1)
             {
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal void JoinQueue(int index, PdfField field)
+        internal void InsertItemOnly(int index, PdfField field)
         {
             if (this.IndexOf(field) == -1)
             {
@@ -102,8 +102,8 @@ namespace Mivoza.Pdf.Forms
             bool flag = false;
             if (this[newItem.Name] != null)
             {
-                newItem.LoadEmulator();
-                this[newItem.Name].LoadEmulator();
+                newItem.SeparateWidget();
+                this[newItem.Name].SeparateWidget();
                 for (int j = 0; j < newItem.Widgets.Count; j++)
                 {
                     newItem.Widgets[j].Field = null;
@@ -116,8 +116,8 @@ namespace Mivoza.Pdf.Forms
                 PdfField field = this.m_Page.Document.Form.Fields[newItem.Name];
                 if (field != null)
                 {
-                    newItem.LoadEmulator();
-                    field.LoadEmulator();
+                    newItem.SeparateWidget();
+                    field.SeparateWidget();
                     for (int k = 0; k < newItem.Widgets.Count; k++)
                     {
                         newItem.Widgets[k].Field = null;
@@ -127,7 +127,7 @@ namespace Mivoza.Pdf.Forms
                 }
                 else
                 {
-                    this.m_Page.Document.Form.Fields.LoadWindow(newItem);
+                    this.m_Page.Document.Form.Fields.AddToForm(newItem);
                 }
             }
             if (!flag && (this.IndexOf(newItem) == -1))
@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Forms
                 {
                     bool flag3 = field.Widgets[j].Page.Annotations.Remove(field.Widgets[j]);
                 }
-                this.m_Form.ClosePciture(field);
+                this.m_Form.RemoveFromFieldTree(field);
             }
             base.RemoveItem(index);
         }
@@ -179,11 +179,11 @@ namespace Mivoza.Pdf.Forms
             }
             else
             {
-                for (int j = 0; j < this.m_Form.SplitNetwork.Pages.Count; j++)
+                for (int j = 0; j < this.m_Form.Document.Pages.Count; j++)
                 {
-                    if (this.m_Form.SplitNetwork.Pages[j].Fields != null)
+                    if (this.m_Form.Document.Pages[j].Fields != null)
                     {
-                        this.m_Form.SplitNetwork.Pages[j].Fields.Clear();
+                        this.m_Form.Document.Pages[j].Fields.Clear();
                     }
                 }
             }
@@ -226,7 +226,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal PdfPage ExtractAddin
+        internal PdfPage Page
         {
             get
             {

@@ -474,7 +474,7 @@ namespace Mivoza.Pdf.Forms
 			}
 		}
 
-		internal int IncreaseMemory
+		internal int ZOrder
 		{
 			get
 			{
@@ -506,9 +506,9 @@ namespace Mivoza.Pdf.Forms
 					value = 0;
 				}
 
-				if (this.IncreaseMemory != value && page != null)
+				if (this.ZOrder != value && page != null)
 				{
-					int currentZOrder = this.IncreaseMemory;
+					int currentZOrder = this.ZOrder;
 					int moveSteps = (value - currentZOrder);
 					int steps = 0;
 					int zOrder = page.Annotations.IndexOf(this);
@@ -622,7 +622,7 @@ namespace Mivoza.Pdf.Forms
 			}
 		}
 
-		internal virtual string SortPath(PdfFont font, PdfColor color)
+		internal virtual string BuildDefaultAppearance(PdfFont font, PdfColor color)
 		{
 			string daFont = "";
 
@@ -649,7 +649,7 @@ namespace Mivoza.Pdf.Forms
 
 		internal void OpenActivity(PdfFont font, PdfColor color)
 		{
-			string contents = this.SortPath(font, color);
+			string contents = this.BuildDefaultAppearance(font, color);
 			ViewProcess[PdfNames.DA] = new PdfCosString(contents);
 
 			if (font != null)
@@ -667,7 +667,7 @@ namespace Mivoza.Pdf.Forms
 			}
 		}
 
-		internal virtual void FreeView(PdfAnnotationAppearance appearance)
+		internal virtual void DrawBackground(PdfAnnotationAppearance appearance)
 		{
 			PdfColor backgroundColor = this.BackgroundColor;
 
@@ -688,7 +688,7 @@ namespace Mivoza.Pdf.Forms
 			}
 		}
 
-		internal virtual double[] ClearImage(PdfAnnotationAppearance appearance, bool state)
+		internal virtual double[] DrawBorder(PdfAnnotationAppearance appearance, bool state)
 		{
 			PdfColor borderColor = this.BorderColor;
 			double borderWidth = this.BorderWidth;

@@ -66,14 +66,14 @@ namespace Mivoza.Pdf.Forms
 				}
 				else
 				{
-					PdfCosArray kids = field.NavigateImage[PdfNames.Kids] as PdfCosArray;
+					PdfCosArray kids = field.FieldDictionary[PdfNames.Kids] as PdfCosArray;
 
 					if (kids != null)
 					{
 						if (kids.IndexOf(newItem.ViewProcess) == -1)
 						{
 							kids.Add(newItem.ViewProcess);
-							newItem.ViewProcess[PdfNames.Parent] = field.NavigateImage;
+							newItem.ViewProcess[PdfNames.Parent] = field.FieldDictionary;
 						}
 					}
 				}
@@ -81,15 +81,15 @@ namespace Mivoza.Pdf.Forms
 
 			if (this.IndexOf(newItem) == -1)
 			{
-				if (newItem.ViewProcess != field.NavigateImage)
+				if (newItem.ViewProcess != field.FieldDictionary)
 				{
-					field.LoadEmulator();
-					PdfCosArray kids = field.NavigateImage[PdfNames.Kids] as PdfCosArray;
+					field.SeparateWidget();
+					PdfCosArray kids = field.FieldDictionary[PdfNames.Kids] as PdfCosArray;
 
 					if (kids.IndexOf(newItem.ViewProcess) == -1)
 					{
 						kids.Add(newItem.ViewProcess);
-						newItem.ViewProcess[PdfNames.Parent] = field.NavigateImage;
+						newItem.ViewProcess[PdfNames.Parent] = field.FieldDictionary;
 					}
 				}
 
@@ -114,10 +114,10 @@ namespace Mivoza.Pdf.Forms
 		{
 			PdfFieldWidget widget = this.Items[index];
 
-			widget.Field.LoadEmulator();
+			widget.Field.SeparateWidget();
 			widget.Field = null;
 
-			(this.field.NavigateImage[PdfNames.Kids] as PdfCosArray).Remove(widget.ViewProcess);
+			(this.field.FieldDictionary[PdfNames.Kids] as PdfCosArray).Remove(widget.ViewProcess);
 			widget.ViewProcess[PdfNames.Parent] = null;
 
 			if (widget.Page != null)

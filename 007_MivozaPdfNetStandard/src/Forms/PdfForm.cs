@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal Dictionary<string, object> OrderQueue
+        internal Dictionary<string, object> Properties
         {
             get
             {
@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal PdfCosDictionary JoinQueue
+        internal PdfCosDictionary AcroForm
         {
             get
             {
@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal PdfFixedDocument SplitNetwork
+        internal PdfFixedDocument Document
         {
             get
             {
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal void BuildIcon(PdfField newField, string fieldName)
+        internal void AddToFieldTree(PdfField newField, string fieldName)
         {
             PdfField insertPoint;
             int i;
@@ -119,10 +119,10 @@ namespace Mivoza.Pdf.Forms
             {
                 insertPoint = this.fields[fieldName];
 
-                insertPoint.LoadEmulator();
+                insertPoint.SeparateWidget();
 
                 // copy widget. note that radio buttons groups are merged into 1 field
-                newField.LoadEmulator();
+                newField.SeparateWidget();
                 for (i = 0; i < newField.Widgets.Count; i++)
                 {
                     newField.Widgets[i].Field = null;
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Forms
 
             PdfCosDictionary currentParent = null;
             PdfCosArray parentKids = this.acroForm[PdfNames.Fields] as PdfCosArray;
-            List<PdfCosDictionary> fieldsList = newField.SortServer;
+            List<PdfCosDictionary> fieldsList = newField.FieldPath;
 
             if (parentKids.IndexOf(fieldsList[0]) != -1)
             {
@@ -202,9 +202,9 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal void ClosePciture(PdfField field)
+        internal void RemoveFromFieldTree(PdfField field)
         {
-            PdfCosDictionary removeField = field.NavigateImage;
+            PdfCosDictionary removeField = field.FieldDictionary;
             PdfCosDictionary parent = removeField[PdfNames.Parent] as PdfCosDictionary;
 
             while (parent != null)
@@ -229,11 +229,11 @@ namespace Mivoza.Pdf.Forms
 
             if (removeField != null)
             {
-                (this.JoinQueue[PdfNames.Fields] as PdfCosArray).Remove(removeField);
+                (this.AcroForm[PdfNames.Fields] as PdfCosArray).Remove(removeField);
             }
         }
 
-        internal void DeleteDrive()
+        internal void LoadFields()
         {
             if (this.acroForm == null)
             {
@@ -286,7 +286,7 @@ namespace Mivoza.Pdf.Forms
 
                     if (pageIndex >= 0)
                     {
-                        this.document.Pages[pageIndex].Fields.OrderQueue(field);
+                        this.document.Pages[pageIndex].Fields.AddItemOnly(field);
                         field.Widgets[j].Page = this.document.Pages[pageIndex];
                     }
                 }
@@ -296,7 +296,7 @@ namespace Mivoza.Pdf.Forms
             Dictionary<PdfCosDictionary, bool> writtenIndirectObjects = new Dictionary<PdfCosDictionary, bool>();
             if (mergeStreams != null)
             {
-                ReplaceRegistry(mergeStreams, false, writtenIndirectObjects);
+                SetFieldsModified(mergeStreams, false, writtenIndirectObjects);
             }
         }
 
@@ -315,16 +315,16 @@ namespace Mivoza.Pdf.Forms
             return false;
         }
 
-        internal void GenerateLine()
+        internal void ResetAcroForm()
         {
             this.fields.Clear();
 
             this.acroForm = new PdfCosDictionaryContainer();
             this.acroForm[PdfNames.Fields] = new PdfCosArray();
-            this.document.SortFunction.ClosePciture[PdfNames.AcroForm] = this.acroForm;
+            this.document.SortFunction.Catalog[PdfNames.AcroForm] = this.acroForm;
         }
 
-        internal void ReplaceRegistry(PdfCosArray fieldsArray, bool value, Dictionary<PdfCosDictionary, bool> visited)
+        internal void SetFieldsModified(PdfCosArray fieldsArray, bool value, Dictionary<PdfCosDictionary, bool> visited)
         {
             for (int i = 0; i < fieldsArray.Length; i++)
             {
@@ -339,7 +339,7 @@ namespace Mivoza.Pdf.Forms
                         PdfCosArray kids = field[PdfNames.Kids] as PdfCosArray;
                         if (kids != null)
                         {
-                            this.ReplaceRegistry(kids, value, visited);
+                            this.SetFieldsModified(kids, value, visited);
                         }
 
                         PdfCosDictionary apForm = field[PdfNames.AP] as PdfCosDictionary;
@@ -363,13 +363,13 @@ namespace Mivoza.Pdf.Forms
             if (dataFormat == PdfFormDataFormat.FDF)
             {
                 FdfDocument fdf = FdfDocument.Parse(stream);
-                this.NavigateImage(fdf);
+                this.ImportFields(fdf);
             }
 
             if (dataFormat == PdfFormDataFormat.XFDF)
             {
                 StoreScope xFdf = StoreScope.Parse(stream);
-                this.NavigateImage(xFdf);
+                this.ImportFields(xFdf);
             }
 
             if (dataFormat == PdfFormDataFormat.XML)
@@ -378,7 +378,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal void NavigateImage(FdfDocument fdf)
+        internal void ImportFields(FdfDocument fdf)
         {
             for (int i = 0; i < fdf.Fields.Count; i++)
             {
@@ -389,7 +389,7 @@ namespace Mivoza.Pdf.Forms
                 {
                     try
                     {
-                        pdfField.DeleteDrive(field);
+                        pdfField.ImportFdfField(field);
                     }
                     catch
                     {
@@ -398,7 +398,7 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal void NavigateImage(StoreScope xfdf)
+        internal void ImportFields(StoreScope xfdf)
         {
             AddinSettings xFdfFields = xfdf.Fields;
 
@@ -412,7 +412,7 @@ namespace Mivoza.Pdf.Forms
                     {
                         try
                         {
-                            pdfField.GenerateLine(xFdfFields[i]);
+                            pdfField.ImportXfdfField(xFdfFields[i]);
                         }
                         catch
                         {
@@ -491,7 +491,7 @@ namespace Mivoza.Pdf.Forms
                 {
                     try
                     {
-                        pdfField.ReplaceRegistry(fieldData);
+                        pdfField.ImportXmlValues(fieldData);
                     }
                     catch
                     {
@@ -619,7 +619,7 @@ namespace Mivoza.Pdf.Forms
 
             writer.WriteStartElement("fields");
 
-            PdfCosArray fieldsArray = this.JoinQueue[PdfNames.Fields] as PdfCosArray;
+            PdfCosArray fieldsArray = this.AcroForm[PdfNames.Fields] as PdfCosArray;
             if (fieldsArray != null)
             {
                 for (int i = 0; i < fieldsArray.Length; i++)
@@ -697,7 +697,7 @@ namespace Mivoza.Pdf.Forms
             writer.WriteStartDocument();
             writer.WriteStartElement("fields");
 
-            PdfCosArray fieldsArray = this.JoinQueue[PdfNames.Fields] as PdfCosArray;
+            PdfCosArray fieldsArray = this.AcroForm[PdfNames.Fields] as PdfCosArray;
             if (fieldsArray != null)
             {
                 for (int i = 0; i < fieldsArray.Length; i++)
@@ -774,7 +774,7 @@ namespace Mivoza.Pdf.Forms
                 this.document.Pages[i].InsertCondition();
             }
 
-            this.GenerateLine();
+            this.ResetAcroForm();
         }
 
         public void FlattenField(PdfField field)

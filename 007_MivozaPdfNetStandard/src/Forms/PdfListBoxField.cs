@@ -11,29 +11,29 @@ namespace Mivoza.Pdf.Forms
         public PdfListBoxField(string name)
             : base(name)
         {
-            HideStore(name);
+            ValidateName(name);
 
             this.Type = PdfFieldType.ListBox;
 
-            this.NavigateImage[PdfNames.FT] = PdfNames.Ch;
-            this.NavigateImage[PdfNames.Type] = PdfNames.Annot;
-            this.NavigateImage[PdfNames.Subtype] = PdfNames.Widget;
-            this.NavigateImage[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
+            this.FieldDictionary[PdfNames.FT] = PdfNames.Ch;
+            this.FieldDictionary[PdfNames.Type] = PdfNames.Annot;
+            this.FieldDictionary[PdfNames.Subtype] = PdfNames.Widget;
+            this.FieldDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
 
-            this.NavigateImage[PdfNames.F] = new PdfCosNumber(4);
+            this.FieldDictionary[PdfNames.F] = new PdfCosNumber(4);
 
-            this.NavigateImage[PdfNames.T] = new PdfCosString(name);
+            this.FieldDictionary[PdfNames.T] = new PdfCosString(name);
 
-            this.NavigateImage[PdfNames.Opt] = new PdfCosArray();
+            this.FieldDictionary[PdfNames.Opt] = new PdfCosArray();
 
             PdfCosDictionary bs = new PdfCosDictionary();
             bs[PdfNames.S] = PdfNames.S;
             bs[PdfNames.W] = new PdfCosNumber(1);
-            this.NavigateImage[PdfNames.BS] = bs;
+            this.FieldDictionary[PdfNames.BS] = bs;
             
-            UpdateDirectory = MethodAttribute.BuildFieldHierarchy(this.NavigateImage);
+            HierarchyRoot = MethodAttribute.BuildFieldHierarchy(this.FieldDictionary);
 
-            CheckPartition();
+            CreateWidgets();
 
             this.Widgets[0].Font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10);
             this.Widgets[0].TextColor = new PdfRgbColor(0, 0, 0);
@@ -52,15 +52,15 @@ namespace Mivoza.Pdf.Forms
                 fieldDictionary[PdfNames.Opt] = opt;
             }
 
-            this.NavigateImage = fieldDictionary;
+            this.FieldDictionary = fieldDictionary;
 
             if (setName)
             {
                 this.name = fieldName;
-                UpdateDirectory = MethodAttribute.BuildFieldHierarchy(this.NavigateImage);
+                HierarchyRoot = MethodAttribute.BuildFieldHierarchy(this.FieldDictionary);
             }
 
-            CheckPartition();
+            CreateWidgets();
 
             this.PopulateField();
         }
@@ -69,11 +69,11 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                return(RebuildGroup & 2097152) == 2097152;
+                return(FieldFlags & 2097152) == 2097152;
             }
             set
             {
-                int newFlags = RebuildGroup;
+                int newFlags = FieldFlags;
 
                 if (value)
                 {
@@ -84,18 +84,18 @@ namespace Mivoza.Pdf.Forms
                     newFlags &= ~2097152;
                 }
 
-                RebuildGroup = newFlags;
+                FieldFlags = newFlags;
             }
         }
 
-        internal override void DeleteDrive(EmulatorSet fdfField)
+        internal override void ImportFdfField(EmulatorSet fdfField)
         {
             bool readOnly = ReadOnly;
             ReadOnly = false;
 
             if (fdfField.Values == null)
             {
-                OrderPartition = fdfField.Value;
+                SelectedValue = fdfField.Value;
             }
             else
             {
@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Forms
                 int selectedIndex = -1;
                 for (int i = 0; i < fdfField.Values.Length; i++)
                 {
-                    selectedIndex = managerLength.BatchBuildAction(fdfField.Values[i]);
+                    selectedIndex = managerLength.IndexOfValue(fdfField.Values[i]);
                     if (selectedIndex != -1)
                     {
                         sel.Add(selectedIndex);
@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.Forms
             }
             ReadOnly = readOnly;
 
-            base.DeleteDrive(fdfField);
+            base.ImportFdfField(fdfField);
 
             if (fdfField.FieldFlags != long.MaxValue)
             {

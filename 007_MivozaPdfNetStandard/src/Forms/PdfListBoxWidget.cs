@@ -80,9 +80,9 @@ namespace Mivoza.Pdf.Forms
 
             appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
 
-            FreeView(appearance);
+            DrawBackground(appearance);
 
-            double[] borderSize = ClearImage(appearance, false);
+            double[] borderSize = DrawBorder(appearance, false);
 
             ActionSet.AddRectangle(appearance.Graphics.ReduceGroup.InternalStream, borderSize[0], borderSize[1], width - borderSize[0] - borderSize[2], height - borderSize[1] - borderSize[3], 0);
 
@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Forms
 
             fontDictionary[Font.OpenPackage] = Font.RegisterToolbar;
 
-            string daValue = SortPath(Font, TextColor);
+            string daValue = BuildDefaultAppearance(Font, TextColor);
             ViewProcess[PdfNames.DA] = new PdfCosString(daValue);
 
             //fill appearance normal.
@@ -199,7 +199,7 @@ namespace Mivoza.Pdf.Forms
 
             PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "BT\n");
 
-            string daFill = SortPath(Font, TextColor);
+            string daFill = BuildDefaultAppearance(Font, TextColor);
             PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, daFill);
             PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "\n");
 

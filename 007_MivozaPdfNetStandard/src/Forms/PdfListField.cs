@@ -47,18 +47,18 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                return (this.RebuildGroup & (1 << 19)) == (1 << 19);
+                return (this.FieldFlags & (1 << 19)) == (1 << 19);
             }
             set
             {
-                int ff = this.RebuildGroup;
+                int ff = this.FieldFlags;
 
                 if (value)
                     ff |= (1 << 19);
                 else
                     ff &= ~(1 << 19);
 
-                this.RebuildGroup = ff;
+                this.FieldFlags = ff;
             }
         }
 
@@ -70,22 +70,22 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                return (this.RebuildGroup & (1 << 26)) == (1 << 26);
+                return (this.FieldFlags & (1 << 26)) == (1 << 26);
             }
             set
             {
-                int ff = this.RebuildGroup;
+                int ff = this.FieldFlags;
 
                 if (value)
                     ff |= (1 << 26);
                 else
                     ff &= ~(1 << 26);
 
-                this.RebuildGroup = ff;
+                this.FieldFlags = ff;
             }
         }
 
-        private int ClearDirectory
+        private int SelectedIndexCore
         {
             get
             {
@@ -124,12 +124,12 @@ namespace Mivoza.Pdf.Forms
                 }
 
                 this.isUnlistedValue = false;
-                this.ClearDirectory = value;
+                this.SelectedIndexCore = value;
 
                 PdfCosArray iArray = null;
                 if (this.selectedIndex >= 0)
                     iArray = new PdfCosArray(new double[] { this.selectedIndex });
-                this.NavigateImage[PdfNames.I] = iArray;
+                this.FieldDictionary[PdfNames.I] = iArray;
             }
         }
 
@@ -192,8 +192,8 @@ namespace Mivoza.Pdf.Forms
                     this.selectedIndexes = null;
                 }
 
-                this.NavigateImage[PdfNames.I] = selIndexArray;
-                this.NavigateImage[PdfNames.V] = selValues;
+                this.FieldDictionary[PdfNames.I] = selIndexArray;
+                this.FieldDictionary[PdfNames.V] = selValues;
 
                 for (int i = 0; i < this.Widgets.Count; i++)
                     this.Widgets[i].ReplaceBuilder();
@@ -228,7 +228,7 @@ namespace Mivoza.Pdf.Forms
         /// <summary>
         /// If list is Combo and Combo is edit the selected value in edit box can be not equal to item.value.
         /// </summary>
-        internal string OrderPartition
+        internal string SelectedValue
         {
             get
             {
@@ -252,7 +252,7 @@ namespace Mivoza.Pdf.Forms
                     if (null == value)
                     {
                         this.isUnlistedValue = false;
-                        this.ClearDirectory = -1;
+                        this.SelectedIndexCore = -1;
                         return;
                     }
 
@@ -274,7 +274,7 @@ namespace Mivoza.Pdf.Forms
                             this.isUnlistedValue = true;
                             base.SetFieldValue(value);
                         }
-                        this.ClearDirectory = -1;
+                        this.SelectedIndexCore = -1;
                     }
                 }
             }
@@ -295,7 +295,7 @@ namespace Mivoza.Pdf.Forms
 
             List<int> embededIndexes = new List<int>();
 
-            PdfCosString selectedValue = this.NavigateImage[PdfNames.V] as PdfCosString;
+            PdfCosString selectedValue = this.FieldDictionary[PdfNames.V] as PdfCosString;
             if (selectedValue != null)
             {
                 val = selectedValue.Value;
@@ -303,7 +303,7 @@ namespace Mivoza.Pdf.Forms
                 listValues.Add(val);
             }
 
-            PdfCosArray valueArray = this.NavigateImage[PdfNames.V] as PdfCosArray;
+            PdfCosArray valueArray = this.FieldDictionary[PdfNames.V] as PdfCosArray;
 
             if (valueArray != null)
             {
@@ -318,7 +318,7 @@ namespace Mivoza.Pdf.Forms
                 }
             }
 
-            PdfCosArray indexArray = this.NavigateImage[PdfNames.I] as PdfCosArray;
+            PdfCosArray indexArray = this.FieldDictionary[PdfNames.I] as PdfCosArray;
 
             if (indexArray != null)
             {
@@ -332,10 +332,10 @@ namespace Mivoza.Pdf.Forms
                 listIndexes.Clear();
             }
 
-            this.edit = (this.RebuildGroup & (1 << 18)) == (1 << 18);
-            this.managerLength.EditStore = true;
+            this.edit = (this.FieldFlags & (1 << 18)) == (1 << 18);
+            this.managerLength.IsLoading = true;
 
-            PdfCosArray opt = this.NavigateImage[PdfNames.Opt] as PdfCosArray;
+            PdfCosArray opt = this.FieldDictionary[PdfNames.Opt] as PdfCosArray;
             if (null != opt)
             {
                 for (int i = 0; i < opt.Length; i++)
@@ -413,21 +413,21 @@ namespace Mivoza.Pdf.Forms
                 this.selectedIndexes = embededIndexes.ToArray();
             }
 
-            this.managerLength.EditStore = false;
+            this.managerLength.IsLoading = false;
         }
 
         protected override void SetFieldValue(object value)
         {
             if (null == value)
             {
-                this.ClearDirectory = -1;
+                this.SelectedIndexCore = -1;
                 this.selectedIndexes = null;
                 return;
             }
 
             if (value is int)
             {
-                this.ClearDirectory = (int)value;
+                this.SelectedIndexCore = (int)value;
                 return;
             }
 
@@ -437,17 +437,17 @@ namespace Mivoza.Pdf.Forms
                 return;
             }
 
-            this.OrderPartition = value.ToString();
+            this.SelectedValue = value.ToString();
         }
 
-        internal override void GenerateLine(IconInfo iconInfo)
+        internal override void ImportXfdfField(IconInfo iconInfo)
         {
             bool oldRO = this.ReadOnly;
             this.ReadOnly = false;
 
             if (iconInfo.Values == null)
             {
-                this.OrderPartition = iconInfo.Value;
+                this.SelectedValue = iconInfo.Value;
             }
             else
             {
@@ -456,7 +456,7 @@ namespace Mivoza.Pdf.Forms
                 int index = -1;
                 for (int i = 0; i < iconInfo.Values.Length; i++)
                 {
-                    index = this.managerLength.BatchBuildAction(iconInfo.Values[i]);
+                    index = this.managerLength.IndexOfValue(iconInfo.Values[i]);
                     if (index != -1)
                         indexes.Add(index);
                 }
@@ -469,7 +469,7 @@ namespace Mivoza.Pdf.Forms
             this.ReadOnly = oldRO;
         }
 
-        internal override void ReplaceRegistry(string[] values)
+        internal override void ImportXmlValues(string[] values)
         {
             bool oldRO = this.ReadOnly;
             this.ReadOnly = false;
@@ -478,7 +478,7 @@ namespace Mivoza.Pdf.Forms
             int index = -1;
             for (int i = 0; i < values.Length; i++)
             {
-                index = this.managerLength.BatchBuildAction(values[i]);
+                index = this.managerLength.IndexOfValue(values[i]);
                 if (index != -1)
                     indexes.Add(index);
             }

@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Forms
 
         #region Internal  properties
 
-        internal bool EditStore
+        internal bool IsLoading
         {
             get
             {
@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Forms
         {
             if (!this.changeable)
             {
-                PdfCosArray opt = this.owner.NavigateImage[PdfNames.Opt] as PdfCosArray;
+                PdfCosArray opt = this.owner.FieldDictionary[PdfNames.Opt] as PdfCosArray;
                 PdfCosArray values = new PdfCosArray();
 
                 values.Add(new PdfCosString(newItem.Value));
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Forms
         {
             if (!this.changeable)
             {
-                PdfCosArray opt = this.owner.NavigateImage[PdfNames.Opt] as PdfCosArray;
+                PdfCosArray opt = this.owner.FieldDictionary[PdfNames.Opt] as PdfCosArray;
                 PdfCosArray values = new PdfCosArray();
                 values.Add(new PdfCosString(newItem.Value));
                 values.Add(new PdfCosString(newItem.Name));
@@ -70,18 +70,18 @@ namespace Mivoza.Pdf.Forms
         {
             if (!this.changeable)
             {
-                (this.owner.NavigateImage[PdfNames.Opt] as PdfCosArray).RemoveAt(index);
+                (this.owner.FieldDictionary[PdfNames.Opt] as PdfCosArray).RemoveAt(index);
             }
             base.RemoveItem(index);
         }
 
         protected override void ClearItems()
         {
-            (this.owner.NavigateImage[PdfNames.Opt] as PdfCosArray).Clear();
+            (this.owner.FieldDictionary[PdfNames.Opt] as PdfCosArray).Clear();
             base.ClearItems();
         }
 
-        internal int BatchBuildAction(string val)
+        internal int IndexOfValue(string val)
         {
             for (int i = 0; i < this.Count; i++)
             {

@@ -21,27 +21,27 @@ namespace Mivoza.Pdf.Forms
         /// <param name="name">Name of PdfPushButtonField.</param>
         public PdfPushButtonField(string name) : base(name)
         {
-            this.HideStore(name);
+            this.ValidateName(name);
             this.Type = PdfFieldType.PushButton;
 
-            this.NavigateImage[PdfNames.FT] = PdfNames.Btn; //push button
-            this.NavigateImage[PdfNames.Ff] = new PdfCosNumber(65536); //pushbutton.
+            this.FieldDictionary[PdfNames.FT] = PdfNames.Btn; //push button
+            this.FieldDictionary[PdfNames.Ff] = new PdfCosNumber(65536); //pushbutton.
 
-            this.NavigateImage[PdfNames.Type] = PdfNames.Annot;
-            this.NavigateImage[PdfNames.Subtype] = PdfNames.Widget;
-            this.NavigateImage[PdfNames.H] = PdfNames.I;
-            this.NavigateImage[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
-            this.NavigateImage[PdfNames.F] = new PdfCosNumber(4);
-            this.NavigateImage[PdfNames.T] = new PdfCosString(name);
+            this.FieldDictionary[PdfNames.Type] = PdfNames.Annot;
+            this.FieldDictionary[PdfNames.Subtype] = PdfNames.Widget;
+            this.FieldDictionary[PdfNames.H] = PdfNames.I;
+            this.FieldDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
+            this.FieldDictionary[PdfNames.F] = new PdfCosNumber(4);
+            this.FieldDictionary[PdfNames.T] = new PdfCosString(name);
             
             PdfCosDictionary bs = new PdfCosDictionary();
             bs[PdfNames.S] = PdfNames.S;
             bs[PdfNames.W] = new PdfCosNumber(1);
-            this.NavigateImage[PdfNames.BS] = bs;
+            this.FieldDictionary[PdfNames.BS] = bs;
 
-            this.UpdateDirectory = MethodAttribute.BuildFieldHierarchy(this.NavigateImage);
+            this.HierarchyRoot = MethodAttribute.BuildFieldHierarchy(this.FieldDictionary);
 
-            this.CheckPartition();
+            this.CreateWidgets();
 
             this.Widgets[0].Font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10);
             this.Widgets[0].TextColor = new PdfRgbColor(0, 0, 0);
@@ -53,14 +53,14 @@ namespace Mivoza.Pdf.Forms
             : base(name)
          {
             this.Type = PdfFieldType.PushButton;
-            this.NavigateImage = pdfCosField;
+            this.FieldDictionary = pdfCosField;
             
             if (initName)
             {
                 this.name = name;
-                this.UpdateDirectory = MethodAttribute.BuildFieldHierarchy(this.NavigateImage);
+                this.HierarchyRoot = MethodAttribute.BuildFieldHierarchy(this.FieldDictionary);
             }
-            this.CheckPartition();
+            this.CreateWidgets();
         }
 
         #endregion

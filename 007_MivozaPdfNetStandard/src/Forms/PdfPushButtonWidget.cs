@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Forms
         /// <summary>
         /// Gets the push button field for this widget.
         /// </summary>
-        internal PdfPushButtonField SplitEmulator
+        internal PdfPushButtonField PushButtonField
         {
             get
             {
@@ -418,8 +418,8 @@ namespace Mivoza.Pdf.Forms
         {
             double width = targetAppearance.Width;
             double height = targetAppearance.Height;
-            FreeView(targetAppearance);
-            double[] insets = ClearImage(targetAppearance, appearanceState == "/D");
+            DrawBackground(targetAppearance);
+            double[] insets = DrawBorder(targetAppearance, appearanceState == "/D");
             ActionSet.AddRectangle(targetAppearance.Graphics.ReduceGroup.InternalStream, insets[0], insets[1], width - insets[0] - insets[2], height - insets[1] - insets[3], 0.0);
             ActionSet.ClipNonZero(targetAppearance.Graphics.ReduceGroup.InternalStream);
 
@@ -466,12 +466,12 @@ namespace Mivoza.Pdf.Forms
             array.Add(PdfNames.ImageI);
             resourcesDictionary[PdfNames.ProcSet] = array;
 
-            string fontCommand = SortPath(textFont, TextColor);
+            string fontCommand = BuildDefaultAppearance(textFont, TextColor);
 
             if (textFont.Size == 0)
             {
                 textFont.Size = 10;
-                fontCommand = SortPath(textFont, TextColor);
+                fontCommand = BuildDefaultAppearance(textFont, TextColor);
             }
 
             double textY = (height - Font.RebuildGroup) / 2.0;

@@ -21,19 +21,19 @@ namespace Mivoza.Pdf.Forms
         /// </summary>
         public PdfRadioButtonField(string name) : base(name)
         {
-            HideStore(name);
+            ValidateName(name);
 
             Type = PdfFieldType.RadioButton;
 
-            NavigateImage[PdfNames.FT] = PdfNames.Btn;
-            NavigateImage[PdfNames.T] = new PdfCosString(name);
-            NavigateImage[PdfNames.V] = PdfNames.Off;
-            NavigateImage[PdfNames.Kids] = new PdfCosArray();
+            FieldDictionary[PdfNames.FT] = PdfNames.Btn;
+            FieldDictionary[PdfNames.T] = new PdfCosString(name);
+            FieldDictionary[PdfNames.V] = PdfNames.Off;
+            FieldDictionary[PdfNames.Kids] = new PdfCosArray();
 
             // Standard configuration for radio buttons
-            NavigateImage[PdfNames.Ff] = new PdfCosNumber(RadioFlag);
+            FieldDictionary[PdfNames.Ff] = new PdfCosNumber(RadioFlag);
 
-            UpdateDirectory = MethodAttribute.BuildFieldHierarchy(NavigateImage);
+            HierarchyRoot = MethodAttribute.BuildFieldHierarchy(FieldDictionary);
         }
 
         /// <summary>
@@ -46,17 +46,17 @@ namespace Mivoza.Pdf.Forms
         internal PdfRadioButtonField(string fieldName, PdfCosDictionary fieldDictionary, bool assignName)
             : base(fieldName)
         {
-            HideStore(fieldName);
+            ValidateName(fieldName);
             Type = PdfFieldType.RadioButton;
-            NavigateImage = fieldDictionary;
+            FieldDictionary = fieldDictionary;
 
             if (assignName)
             {
                 name = fieldName;
-                UpdateDirectory = MethodAttribute.BuildFieldHierarchy(NavigateImage);
+                HierarchyRoot = MethodAttribute.BuildFieldHierarchy(FieldDictionary);
             }
 
-            CheckPartition();
+            CreateWidgets();
         }
 
         /// <summary>
@@ -68,11 +68,11 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                return (RebuildGroup & NoToggleToOffFlag) == NoToggleToOffFlag;
+                return (FieldFlags & NoToggleToOffFlag) == NoToggleToOffFlag;
             }
             set
             {
-                int flags = RebuildGroup;
+                int flags = FieldFlags;
 
                 if (value)
                 {
@@ -83,7 +83,7 @@ namespace Mivoza.Pdf.Forms
                     flags = flags & ~NoToggleToOffFlag;
                 }
 
-                RebuildGroup = flags;
+                FieldFlags = flags;
             }
         }
 
@@ -97,11 +97,11 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                return (RebuildGroup & RadiosInUnisonFlag) == RadiosInUnisonFlag;
+                return (FieldFlags & RadiosInUnisonFlag) == RadiosInUnisonFlag;
             }
             set
             {
-                int flags = RebuildGroup;
+                int flags = FieldFlags;
 
                 if (value)
                 {
@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Forms
                     flags = flags & ~RadiosInUnisonFlag;
                 }
 
-                RebuildGroup = flags;
+                FieldFlags = flags;
             }
         }
 
@@ -159,7 +159,7 @@ namespace Mivoza.Pdf.Forms
         /// <summary>
         /// Gets or sets the selected value of radio button field.
         /// </summary>
-        internal string OrderPartition
+        internal string SelectedValue
         {
             get
             {
@@ -289,7 +289,7 @@ namespace Mivoza.Pdf.Forms
             {
                 string stringValue = value != null ? value.ToString() : "";
 
-                NavigateImage[PdfNames.DV] = new PdfCosName(stringValue);
+                FieldDictionary[PdfNames.DV] = new PdfCosName(stringValue);
             }
         }
 
@@ -297,7 +297,7 @@ namespace Mivoza.Pdf.Forms
         /// Updates the value of the field using export value.
         /// </summary>
         /// <param name="fieldData">The imported data for the field.</param>
-        internal override void DeleteDrive(EmulatorSet fieldData)
+        internal override void ImportFdfField(EmulatorSet fieldData)
         {
             bool valueReadOnly = ReadOnly;
             ReadOnly = false;
@@ -305,14 +305,14 @@ namespace Mivoza.Pdf.Forms
             if (fieldData.Value.Length > 0)
             {
                 int start = fieldData.Value.StartsWith(@"/") ? 1 : 0;
-                OrderPartition = fieldData.Value.Substring(start);
+                SelectedValue = fieldData.Value.Substring(start);
             }
 
             ReadOnly = valueReadOnly;
 
             // Call the base class before changing the field to
             // RadiosInUnison and NoToggleToOff
-            base.DeleteDrive(fieldData);
+            base.ImportFdfField(fieldData);
 
             if (fieldData.FieldFlags != long.MaxValue)
             {
@@ -333,11 +333,11 @@ namespace Mivoza.Pdf.Forms
         /// <summary>
         /// Loads the value (radio button's export value) of the field from XFA data.
         /// </summary>
-        internal override void GenerateLine(IconInfo xfaData)
+        internal override void ImportXfdfField(IconInfo xfaData)
         {
             bool valueReadOnly = ReadOnly;
             ReadOnly = false;
-            OrderPartition = xfaData.Value;
+            SelectedValue = xfaData.Value;
             ReadOnly = valueReadOnly;
         }
     }

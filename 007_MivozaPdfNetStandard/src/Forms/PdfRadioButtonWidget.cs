@@ -44,7 +44,7 @@ public class PdfRadioButtonWidget : PdfCheckWidget
 	{
 	}
 
-	internal override void FreeView(PdfAnnotationAppearance widgetAppearance)
+	internal override void DrawBackground(PdfAnnotationAppearance widgetAppearance)
 	{
 		var backgroundColor = BackgroundColor;
 
@@ -62,7 +62,7 @@ public class PdfRadioButtonWidget : PdfCheckWidget
 		}
 	}
 
-	internal override double[] ClearImage(PdfAnnotationAppearance widgetAppearance, bool checkedState)
+	internal override double[] DrawBorder(PdfAnnotationAppearance widgetAppearance, bool checkedState)
 	{
 		var borderColor = BorderColor;
 		double borderWidth = BorderWidth;

@@ -18,30 +18,30 @@ public class PdfSignatureField : PdfField
 	/// <param name="name">The name.</param>
 	public PdfSignatureField(string name) : base(name)
 	{
-		HideStore(name);
+		ValidateName(name);
 		Type = PdfFieldType.Signature;
-		NavigateImage[PdfNames.FT] = PdfNames.Sig;
-		NavigateImage[PdfNames.T] = new PdfCosString(name);
-		NavigateImage[PdfNames.Type] = PdfNames.Annot;
-		NavigateImage[PdfNames.Subtype] = PdfNames.Widget;
-		NavigateImage[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
-		NavigateImage[PdfNames.F] = new PdfCosNumber(4);
+		FieldDictionary[PdfNames.FT] = PdfNames.Sig;
+		FieldDictionary[PdfNames.T] = new PdfCosString(name);
+		FieldDictionary[PdfNames.Type] = PdfNames.Annot;
+		FieldDictionary[PdfNames.Subtype] = PdfNames.Widget;
+		FieldDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
+		FieldDictionary[PdfNames.F] = new PdfCosNumber(4);
 
 		PdfCosDictionary borderStyle = new PdfCosDictionary();
 		borderStyle[PdfNames.S] = PdfNames.S;
 		borderStyle[PdfNames.W] = new PdfCosNumber(1);
-		NavigateImage[PdfNames.BS] = borderStyle;
+		FieldDictionary[PdfNames.BS] = borderStyle;
 
-		UpdateDirectory = MethodAttribute.BuildFieldHierarchy(NavigateImage);
-		CheckPartition();
+		HierarchyRoot = MethodAttribute.BuildFieldHierarchy(FieldDictionary);
+		CreateWidgets();
 	}
 
 	internal PdfSignatureField(string fieldName, PdfCosDictionary fieldDictionary, bool initialize) : base(fieldName)
 	{
 		Type = PdfFieldType.Signature;
-		NavigateImage = fieldDictionary;
+		FieldDictionary = fieldDictionary;
 
-		PdfCosDictionary lockActionDictionary = NavigateImage[PdfNames.Lock] as PdfCosDictionary;
+		PdfCosDictionary lockActionDictionary = FieldDictionary[PdfNames.Lock] as PdfCosDictionary;
 
 		if (lockActionDictionary != null)
 		{
@@ -50,17 +50,17 @@ public class PdfSignatureField : PdfField
 
 		if (initialize)
 		{
-			UpdateDirectory = MethodAttribute.BuildFieldHierarchy(NavigateImage);
+			HierarchyRoot = MethodAttribute.BuildFieldHierarchy(FieldDictionary);
 		}
 
-		PdfCosDictionary signDictionary = NavigateImage[PdfNames.V] as PdfCosDictionary;
+		PdfCosDictionary signDictionary = FieldDictionary[PdfNames.V] as PdfCosDictionary;
 
 		if (signDictionary != null)
 		{
 			signature = new PdfDigitalSignature(signDictionary);
 		}
 
-		CheckPartition();
+		CreateWidgets();
 	}
 
 	/// <summary>
@@ -77,11 +77,11 @@ public class PdfSignatureField : PdfField
 			signature = value;
 			if (signature == null)
 			{
-				NavigateImage[PdfNames.V] = null;
+				FieldDictionary[PdfNames.V] = null;
 			}
 			else
 			{
-				NavigateImage[PdfNames.V] = signature.CleanSolution;
+				FieldDictionary[PdfNames.V] = signature.SignatureDictionary;
 			}
 
 			CreateAppearance();
@@ -102,11 +102,11 @@ public class PdfSignatureField : PdfField
 			lockFieldAction = value;
 			if (lockFieldAction == null)
 			{
-				NavigateImage[PdfNames.Lock] = null;
+				FieldDictionary[PdfNames.Lock] = null;
 			}
 			else
 			{
-				NavigateImage[PdfNames.Lock] = lockFieldAction.SortMenuItem;
+				FieldDictionary[PdfNames.Lock] = lockFieldAction.Dictionary;
 			}
 		}
 	}

@@ -22,7 +22,7 @@ public class PdfSignatureLockFieldAction
 		dictionary = actionDictionary;
 	}
 
-	internal PdfCosDictionary SortMenuItem
+	internal PdfCosDictionary Dictionary
 	{
 		get
 		{

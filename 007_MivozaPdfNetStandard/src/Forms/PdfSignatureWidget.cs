@@ -21,7 +21,7 @@ public class PdfSignatureWidget : PdfFieldWidget
 
 	internal PdfSignatureWidget(PdfCosDictionary widgetDictionary) : base(widgetDictionary) { }
 
-	internal PdfSignatureField Disconnect
+	internal PdfSignatureField SignatureField
 	{
 		get
 		{
@@ -31,7 +31,7 @@ public class PdfSignatureWidget : PdfFieldWidget
 
 	internal override void ReplaceBuilder()
 	{
-		if (Disconnect.Signature == null)
+		if (SignatureField.Signature == null)
 		{
 			return;
 		}
@@ -63,12 +63,12 @@ public class PdfSignatureWidget : PdfFieldWidget
 		PdfStandardFont referenceFont = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10);
 		PdfBrush referenceFontBrush = new PdfBrush(TextColor != null ? TextColor : new PdfRgbColor(0, 0, 0));
 
-		string signatureLine1 = string.IsNullOrEmpty(Disconnect.Signature.ContactInfo) ? "" : ("Digitally signed by " + Disconnect.Signature.ContactInfo);
-		string signatureLine2 = string.IsNullOrEmpty(Disconnect.Signature.Reason) ? "" : ("Reason: " + Disconnect.Signature.Reason);
-		string signatureLine3 = string.IsNullOrEmpty(Disconnect.Signature.Location) ? "" : ("Location: " + Disconnect.Signature.Location);
+		string signatureLine1 = string.IsNullOrEmpty(SignatureField.Signature.ContactInfo) ? "" : ("Digitally signed by " + SignatureField.Signature.ContactInfo);
+		string signatureLine2 = string.IsNullOrEmpty(SignatureField.Signature.Reason) ? "" : ("Reason: " + SignatureField.Signature.Reason);
+		string signatureLine3 = string.IsNullOrEmpty(SignatureField.Signature.Location) ? "" : ("Location: " + SignatureField.Signature.Location);
 		string signatureLine4 = "";
 
-		PdfCosString signDate = Disconnect.Signature.CleanSolution[PdfNames.M] as PdfCosString;
+		PdfCosString signDate = SignatureField.Signature.SignatureDictionary[PdfNames.M] as PdfCosString;
 		if (signDate != null)
 		{
 			signatureLine4 = string.Format(CultureInfo.InvariantCulture, "{0}", ProjectTable.ParsePdfDate(signDate.Value));

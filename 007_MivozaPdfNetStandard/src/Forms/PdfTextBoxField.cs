@@ -13,25 +13,25 @@ public class PdfTextBoxField : PdfField
 {
 	public PdfTextBoxField(string name) : base(name)
 	{
-		HideStore(name);
+		ValidateName(name);
 		Type = PdfFieldType.TextBox;
-		NavigateImage[PdfNames.FT] = PdfNames.Tx;
-		NavigateImage[PdfNames.Type] = PdfNames.Annot;
-		NavigateImage[PdfNames.Subtype] = PdfNames.Widget;
-		NavigateImage[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
-		NavigateImage[PdfNames.F] = new PdfCosNumber(4);
-		NavigateImage[PdfNames.T] = new PdfCosString(name);
+		FieldDictionary[PdfNames.FT] = PdfNames.Tx;
+		FieldDictionary[PdfNames.Type] = PdfNames.Annot;
+		FieldDictionary[PdfNames.Subtype] = PdfNames.Widget;
+		FieldDictionary[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
+		FieldDictionary[PdfNames.F] = new PdfCosNumber(4);
+		FieldDictionary[PdfNames.T] = new PdfCosString(name);
 
 		PdfCosDictionary borderStyle = new PdfCosDictionary();
 		borderStyle[PdfNames.S] = PdfNames.S;
 		borderStyle[PdfNames.W] = new PdfCosNumber(1);
-		NavigateImage[PdfNames.BS] = borderStyle;
+		FieldDictionary[PdfNames.BS] = borderStyle;
 
 		this.Scroll = true;
 		this.ReadOnly = false;
 
-		UpdateDirectory = MethodAttribute.BuildFieldHierarchy(NavigateImage);
-		CheckPartition();
+		HierarchyRoot = MethodAttribute.BuildFieldHierarchy(FieldDictionary);
+		CreateWidgets();
 
 		Widgets[0].Font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10);
 		Widgets[0].TextColor = new PdfRgbColor(0, 0, 0);
@@ -40,15 +40,15 @@ public class PdfTextBoxField : PdfField
 	internal PdfTextBoxField(string fieldName, PdfCosDictionary fieldDictionary, bool initialize) : base(fieldName)
 	{
 		Type = PdfFieldType.TextBox;
-		NavigateImage = fieldDictionary;
+		FieldDictionary = fieldDictionary;
 
 		if (initialize)
 		{
 			name = fieldName;
-			UpdateDirectory = MethodAttribute.BuildFieldHierarchy(NavigateImage);
+			HierarchyRoot = MethodAttribute.BuildFieldHierarchy(FieldDictionary);
 		}
 
-		CheckPartition();
+		CreateWidgets();
 	}
 
 	// FIELD VALUE
@@ -60,7 +60,7 @@ public class PdfTextBoxField : PdfField
 	{
 		get
 		{
-			return NavigateImage.FreeView("/V", null);
+			return FieldDictionary.FreeView("/V", null);
 		}
 		set
 		{
@@ -78,11 +78,11 @@ public class PdfTextBoxField : PdfField
 	{
 		get
 		{
-			return (RebuildGroup & 4096) == 4096;
+			return (FieldFlags & 4096) == 4096;
 		}
 		set
 		{
-			int currentFlags = RebuildGroup;
+			int currentFlags = FieldFlags;
 			if (value)
 			{
 				currentFlags |= 4096;
@@ -92,7 +92,7 @@ public class PdfTextBoxField : PdfField
 				currentFlags &= ~4096;
 			}
 
-			RebuildGroup = currentFlags;
+			FieldFlags = currentFlags;
 
 			if (Multiline)
 			{
@@ -111,11 +111,11 @@ public class PdfTextBoxField : PdfField
 	{
 		get
 		{
-			return !((RebuildGroup & 8388608) == 8388608);
+			return !((FieldFlags & 8388608) == 8388608);
 		}
 		set
 		{
-			int currentFlags = RebuildGroup;
+			int currentFlags = FieldFlags;
 			if (value)
 			{
 				currentFlags &= ~8388608;
@@ -125,7 +125,7 @@ public class PdfTextBoxField : PdfField
 				currentFlags |= 8388608;
 			}
 
-			RebuildGroup = currentFlags;
+			FieldFlags = currentFlags;
 
 		}
 	}
@@ -139,11 +139,11 @@ public class PdfTextBoxField : PdfField
 	{
 		get
 		{
-			return !((RebuildGroup & 4194304) == 4194304);
+			return !((FieldFlags & 4194304) == 4194304);
 		}
 		set
 		{
-			int currentFlags = RebuildGroup;
+			int currentFlags = FieldFlags;
 			if (value)
 			{
 				currentFlags &= ~4194304;
@@ -153,7 +153,7 @@ public class PdfTextBoxField : PdfField
 				currentFlags |= 4194304;
 			}
 
-			RebuildGroup = currentFlags;
+			FieldFlags = currentFlags;
 		}
 	}
 
@@ -166,11 +166,11 @@ public class PdfTextBoxField : PdfField
 	{
 		get
 		{
-			return (RebuildGroup & 8192) == 8192;
+			return (FieldFlags & 8192) == 8192;
 		}
 		set
 		{
-			int currentFlags = RebuildGroup;
+			int currentFlags = FieldFlags;
 			if (value)
 			{
 				currentFlags |= 8192;
@@ -180,7 +180,7 @@ public class PdfTextBoxField : PdfField
 				currentFlags &= ~8192;
 			}
 
-			RebuildGroup = currentFlags;
+			FieldFlags = currentFlags;
 
 			if (Password)
 			{
@@ -198,11 +198,11 @@ public class PdfTextBoxField : PdfField
 	{
 		get
 		{
-			return (RebuildGroup & 16777216) == 16777216;
+			return (FieldFlags & 16777216) == 16777216;
 		}
 		set
 		{
-			int currentFlags = RebuildGroup;
+			int currentFlags = FieldFlags;
 			if (value)
 			{
 				currentFlags |= 16777216;
@@ -212,7 +212,7 @@ public class PdfTextBoxField : PdfField
 				currentFlags &= ~16777216;
 			}
 
-			RebuildGroup = currentFlags;
+			FieldFlags = currentFlags;
 
 			if (value)
 			{
@@ -231,11 +231,11 @@ public class PdfTextBoxField : PdfField
 	{
 		get
 		{
-			return (RebuildGroup & 1048576) == 1048576;
+			return (FieldFlags & 1048576) == 1048576;
 		}
 		set
 		{
-			int currentFlags = RebuildGroup;
+			int currentFlags = FieldFlags;
 			if (value)
 			{
 				currentFlags |= 1048576;
@@ -245,7 +245,7 @@ public class PdfTextBoxField : PdfField
 				currentFlags &= ~1048576;
 			}
 
-			RebuildGroup = currentFlags;
+			FieldFlags = currentFlags;
 
 			if (FileSelect)
 			{
@@ -265,30 +265,30 @@ public class PdfTextBoxField : PdfField
 	{
 		get
 		{
-			return NavigateImage.FreeView("/DV", null);
+			return FieldDictionary.FreeView("/DV", null);
 		}
 		set
 		{
 			if (value == null)
 			{
-				NavigateImage[PdfNames.DV] = null;
+				FieldDictionary[PdfNames.DV] = null;
 			}
 			else
 			{
-				NavigateImage[PdfNames.DV] = new PdfCosString(value);
+				FieldDictionary[PdfNames.DV] = new PdfCosString(value);
 			}
 		}
 	}
 
-	internal bool AddPackage
+	internal bool RichText
 	{
 		get
 		{
-			return (RebuildGroup & 33554432) == 33554432;
+			return (FieldFlags & 33554432) == 33554432;
 		}
 		set
 		{
-			int currentFlags = RebuildGroup;
+			int currentFlags = FieldFlags;
 			if (value)
 			{
 				currentFlags |= 33554432;
@@ -298,7 +298,7 @@ public class PdfTextBoxField : PdfField
 				currentFlags &= ~33554432;
 			}
 
-			RebuildGroup = currentFlags;
+			FieldFlags = currentFlags;
 		}
 	}
 
@@ -312,13 +312,13 @@ public class PdfTextBoxField : PdfField
 	{
 		get
 		{
-			return NavigateImage.RemoveProject("/MaxLen", 0);
+			return FieldDictionary.RemoveProject("/MaxLen", 0);
 		}
 		set
 		{
 			if (MaxLength != value)
 			{
-				NavigateImage[PdfNames.MaxLen] = new PdfCosNumber(value);
+				FieldDictionary[PdfNames.MaxLen] = new PdfCosNumber(value);
 			}
 		}
 	}
@@ -329,11 +329,11 @@ public class PdfTextBoxField : PdfField
 		{
 			if (value != null)
 			{
-				NavigateImage[PdfNames.V] = new PdfCosString(value.ToString());
+				FieldDictionary[PdfNames.V] = new PdfCosString(value.ToString());
 			}
 			else
 			{
-				NavigateImage[PdfNames.V] = null;
+				FieldDictionary[PdfNames.V] = null;
 			}
 
 			for (int i = 0; i < Widgets.Count; i++)
@@ -343,7 +343,7 @@ public class PdfTextBoxField : PdfField
 		}
 	}
 
-	internal override void DeleteDrive(EmulatorSet importData)
+	internal override void ImportFdfField(EmulatorSet importData)
 	{
 		bool wasReadOnly = ReadOnly;
 		ReadOnly = false;
@@ -351,7 +351,7 @@ public class PdfTextBoxField : PdfField
 		Text = importData.Value;
 		ReadOnly = wasReadOnly;
 
-		base.DeleteDrive(importData);
+		base.ImportFdfField(importData);
 
 		if (importData.FieldFlags != long.MaxValue)
 		{
@@ -382,7 +382,7 @@ public class PdfTextBoxField : PdfField
 		}
 	}
 
-	internal override void GenerateLine(IconInfo importValue)
+	internal override void ImportXfdfField(IconInfo importValue)
 	{
 		bool wasReadOnly = ReadOnly;
 		ReadOnly = false;

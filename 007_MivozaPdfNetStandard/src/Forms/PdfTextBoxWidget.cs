@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Forms
 		{
 		}
 
-		internal PdfTextBoxField QuotePciture
+		internal PdfTextBoxField TextBoxField
 		{
 			get
 			{
@@ -89,9 +89,9 @@ namespace Mivoza.Pdf.Forms
 
 			appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
 
-			FreeView(appearance);
+			DrawBackground(appearance);
 
-			double[] borderWidth = ClearImage(appearance, false);
+			double[] borderWidth = DrawBorder(appearance, false);
 
 			ActionSet.AddRectangle(appearance.Graphics.ReduceGroup.InternalStream, borderWidth[0], borderWidth[1], width - borderWidth[0] - borderWidth[2], height - borderWidth[1] - borderWidth[3], 0);
 
@@ -101,15 +101,15 @@ namespace Mivoza.Pdf.Forms
 
 			double cellWidth = 0;
 
-			if (QuotePciture.Comb)
+			if (TextBoxField.Comb)
 			{
-				cellWidth = width / QuotePciture.MaxLength;
+				cellWidth = width / TextBoxField.MaxLength;
 
-				if ((QuotePciture.NavigateImage["/XFld"] != null) && (borderWidth[0] > 0))
+				if ((TextBoxField.FieldDictionary["/XFld"] != null) && (borderWidth[0] > 0))
 				{
 					PdfPen borderPen = new PdfPen(BorderColor, 1);
 
-					for (int i = 1; i < QuotePciture.MaxLength; i++)
+					for (int i = 1; i < TextBoxField.MaxLength; i++)
 					{
 						appearance.Graphics.DrawLine(borderPen, i * cellWidth, 0, i * cellWidth, height);
 					}
@@ -140,14 +140,14 @@ namespace Mivoza.Pdf.Forms
 
 			fonts[Font.OpenPackage] = Font.RegisterToolbar;
 
-			string fontInfo = SortPath(Font, TextColor);
+			string fontInfo = BuildDefaultAppearance(Font, TextColor);
 
 			ViewProcess[PdfNames.DA] = new PdfCosString(fontInfo);
 
 			#endregion
 			#region Appearance Font
 
-			string text = (QuotePciture.Text ?? "");
+			string text = (TextBoxField.Text ?? "");
 
 			PdfFont appFont = appearanceFont;
 
@@ -216,7 +216,7 @@ namespace Mivoza.Pdf.Forms
 
 			PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "/Tx BMC\nBT\n");				
 
-			string apperanceFontInfo = SortPath(appFont, TextColor);
+			string apperanceFontInfo = BuildDefaultAppearance(appFont, TextColor);
 
 			#region Font AutoSize
 
@@ -226,7 +226,7 @@ namespace Mivoza.Pdf.Forms
 			{
 				appFont.Size = 10;				
 
-				if (!QuotePciture.Multiline)
+				if (!TextBoxField.Multiline)
 				{
 					if (text != "")
 					{
@@ -250,7 +250,7 @@ namespace Mivoza.Pdf.Forms
 					}
 				}								
 
-				apperanceFontInfo = SortPath(appFont, TextColor);
+				apperanceFontInfo = BuildDefaultAppearance(appFont, TextColor);
 			}
 			
 			#endregion
@@ -259,7 +259,7 @@ namespace Mivoza.Pdf.Forms
 				
 			PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "\n");
 
-			bool acroformXfa = (Field.Form != null) ? (Field.Form.JoinQueue[PdfNames.XFA] != null) : false;
+			bool acroformXfa = (Field.Form != null) ? (Field.Form.AcroForm[PdfNames.XFA] != null) : false;
 
 			List<string> lines = null;
 
@@ -267,7 +267,7 @@ namespace Mivoza.Pdf.Forms
 
 			double linespace = 1.2f;
 			
-			if (QuotePciture.Multiline)
+			if (TextBoxField.Multiline)
 			{
 				PdfStringLayoutOptions opts = new PdfStringLayoutOptions();
 
@@ -306,7 +306,7 @@ namespace Mivoza.Pdf.Forms
 
 			double offsetY = 0;
 
-			if (!QuotePciture.Comb)
+			if (!TextBoxField.Comb)
 			{				
 				for (int i = 0; i < lines.Count; i++)
 				{
@@ -348,7 +348,7 @@ namespace Mivoza.Pdf.Forms
 						insertPos = 0;
 						break;
 					case PdfStringHorizontalAlign.Right:
-						insertPos = QuotePciture.MaxLength - text.Length;
+						insertPos = TextBoxField.MaxLength - text.Length;
 						break;
 				}
 
@@ -356,7 +356,7 @@ namespace Mivoza.Pdf.Forms
 
 				for (int i = 0; i < text.Length; i++)
 				{
-					string chars = QuotePciture.Text.Substring(i, 1);
+					string chars = TextBoxField.Text.Substring(i, 1);
 
 					double charWidth = appFont.PrintActivity(chars);
 

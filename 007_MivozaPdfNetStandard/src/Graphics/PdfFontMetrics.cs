@@ -221,7 +221,7 @@ namespace Mivoza.Pdf.Graphics
                                 Dictionary<char, int> charWidths = Mivoza.Pdf.NetStandard.DomainCollection.CleanSolution(fontIndex);
                                 for (int code = 0; code < 256; code++)
                                 {
-                                    char[] chars = encoding.ReduceGroup(code);
+                                    char[] chars = encoding.GetCharacters(code);
                                     if (chars != null && chars.Length != 0 && charWidths.ContainsKey(chars[0]))
                                     {
                                         standardMetrics.Widths[code] = charWidths[chars[0]];

@@ -1234,8 +1234,8 @@ namespace Mivoza.Pdf.Graphics
                 {
                     textBlock = (PdfFormattedTextBlock)textBlocks[textBlocksCount];
 
-                    double adjustedWidth = lines[k].SourceParagraph.HorizontalAlign == PdfStringHorizontalAlign.Justified && lines[k].IsParagraphEnd == false && lines[k].IsLineEnd == false ? textBlock.GenerateLine : textBlock.DeleteDrive;
-                    double adjustedOffset = Math.Max(textBlock.LoadEmulator, textBlock.CheckPartition);
+                    double adjustedWidth = lines[k].SourceParagraph.HorizontalAlign == PdfStringHorizontalAlign.Justified && lines[k].IsParagraphEnd == false && lines[k].IsLineEnd == false ? textBlock.JustifiedWidth : textBlock.BlockWidth;
+                    double adjustedOffset = Math.Max(textBlock.SubscriptWidth, textBlock.SuperscriptWidth);
 
                     adjustedWidth -= adjustedOffset;
 
@@ -1266,12 +1266,12 @@ namespace Mivoza.Pdf.Graphics
                         if (p == 0)
                         {
                             textBlockAdditional = textBlock.Superscript;
-                            baselineOffsetMod = textBlock.HideStore;
+                            baselineOffsetMod = textBlock.SuperscriptBaselineOffset;
                         }
                         else
                         {
                             textBlockAdditional = textBlock.Subscript;
-                            baselineOffsetMod = textBlock.ClearIcon;
+                            baselineOffsetMod = textBlock.SubscriptBaselineOffset;
                         }
 
                         double lastLocationX = columnLocationX;
@@ -1280,7 +1280,7 @@ namespace Mivoza.Pdf.Graphics
                         {
                             PdfFormattedTextBlock textBlockAdditionalItem = textBlockAdditional[i];
 
-                            double width = textBlockAdditionalItem.DeleteDrive;
+                            double width = textBlockAdditionalItem.BlockWidth;
 
                             if (textBlockAdditionalItem.BackgroundColor != null)
                             {
@@ -1288,7 +1288,7 @@ namespace Mivoza.Pdf.Graphics
                                 {
                                     this.OrderQueue.FindProcess(this.contentStream.InternalStream, textBlockAdditionalItem.BackgroundColor, this.graphicsContainer);
 
-                                    ActionSet.AddRectangle(this.contentStream.InternalStream, lastLocationX, -baselineOffsetMod + locationY, width, -textBlockAdditionalItem.ClosePciture, 0);
+                                    ActionSet.AddRectangle(this.contentStream.InternalStream, lastLocationX, -baselineOffsetMod + locationY, width, -textBlockAdditionalItem.BlockHeight, 0);
                                     ActionSet.FillNonZero(this.contentStream.InternalStream);
                                 }
                             }
@@ -1408,24 +1408,24 @@ namespace Mivoza.Pdf.Graphics
 
                     double blockWidth = 0;
 
-                    double adjustedOffset = Math.Max(textBlock.CheckPartition, textBlock.LoadEmulator);
+                    double adjustedOffset = Math.Max(textBlock.SuperscriptWidth, textBlock.SubscriptWidth);
 
                     if (lines[k].SourceParagraph.HorizontalAlign == PdfStringHorizontalAlign.Justified)
                     {
                         if (lines[k].IsParagraphEnd == false && lines[k].IsLineEnd == false)
                         {
-                            blockWidth = textBlock.GenerateLine;
+                            blockWidth = textBlock.JustifiedWidth;
                             encodedText = textBlock.Font.CheckPartition(textToRender, blockWidth);
                         }
                         else
                         {
-                            blockWidth = textBlock.DeleteDrive;
+                            blockWidth = textBlock.BlockWidth;
                             encodedText = textBlock.Font.HideStore(textToRender);
                         }
                     }
                     else
                     {
-                        blockWidth = textBlock.DeleteDrive;
+                        blockWidth = textBlock.BlockWidth;
                         encodedText = textBlock.Font.HideStore(textToRender);
                     }
 
@@ -1529,12 +1529,12 @@ namespace Mivoza.Pdf.Graphics
                 if (k == 0)
                 {
                     textBlockAdditional = textBlock.Superscript;
-                    baselineOffsetMod = textBlock.HideStore;
+                    baselineOffsetMod = textBlock.SuperscriptBaselineOffset;
                 }
                 else
                 {
                     textBlockAdditional = textBlock.Subscript;
-                    baselineOffsetMod = textBlock.ClearIcon;
+                    baselineOffsetMod = textBlock.SubscriptBaselineOffset;
                 }
 
                 usedWidth = 0;
@@ -1584,10 +1584,10 @@ namespace Mivoza.Pdf.Graphics
 
                     byte[] encodedText = null;
                     double blockWidth = 0;
-                    double adjustedOffset = Math.Max(textBlockAdditionalItem.CheckPartition, textBlockAdditionalItem.LoadEmulator);
+                    double adjustedOffset = Math.Max(textBlockAdditionalItem.SuperscriptWidth, textBlockAdditionalItem.SubscriptWidth);
 
 
-                    blockWidth = textBlockAdditionalItem.DeleteDrive;
+                    blockWidth = textBlockAdditionalItem.BlockWidth;
                     encodedText = textBlockAdditionalItem.Font.HideStore(textBlockAdditionalItem.Text);
 
 
@@ -1632,8 +1632,8 @@ namespace Mivoza.Pdf.Graphics
                 {
                     textBlock = (PdfFormattedTextBlock)textBlocks[textBlocksCount];
 
-                    double adjustedWidth = lines[k].SourceParagraph.HorizontalAlign == PdfStringHorizontalAlign.Justified && (lines[k].IsParagraphEnd == false && lines[k].IsLineEnd == false) ? textBlock.GenerateLine : textBlock.DeleteDrive;
-                    double adjustedOffset = Math.Max(textBlock.LoadEmulator, textBlock.CheckPartition);
+                    double adjustedWidth = lines[k].SourceParagraph.HorizontalAlign == PdfStringHorizontalAlign.Justified && (lines[k].IsParagraphEnd == false && lines[k].IsLineEnd == false) ? textBlock.JustifiedWidth : textBlock.BlockWidth;
+                    double adjustedOffset = Math.Max(textBlock.SubscriptWidth, textBlock.SuperscriptWidth);
 
                     adjustedWidth -= adjustedOffset;
 
@@ -1689,12 +1689,12 @@ namespace Mivoza.Pdf.Graphics
                         if (p == 0)
                         {
                             textBlockAdditional = textBlock.Superscript;
-                            baselineOffsetMod = textBlock.HideStore;
+                            baselineOffsetMod = textBlock.SuperscriptBaselineOffset;
                         }
                         else
                         {
                             textBlockAdditional = textBlock.Subscript;
-                            baselineOffsetMod = textBlock.ClearIcon;
+                            baselineOffsetMod = textBlock.SubscriptBaselineOffset;
                         }
 
                         double lastLocationX = columnLocationX;
@@ -1703,7 +1703,7 @@ namespace Mivoza.Pdf.Graphics
                         {
                             PdfFormattedTextBlock textBlockAdditionalItem = textBlockAdditional[i];
 
-                            double width = textBlockAdditionalItem.DeleteDrive;
+                            double width = textBlockAdditionalItem.BlockWidth;
 
                             if (textBlockAdditionalItem.TextColor != null)
                             {
@@ -1802,8 +1802,8 @@ namespace Mivoza.Pdf.Graphics
                 {
                     textBlock = (PdfFormattedTextBlock)textBlocks[textBlocksCount];
 
-                    double adjustedWidth = lines[k].SourceParagraph.HorizontalAlign == PdfStringHorizontalAlign.Justified && (lines[k].IsParagraphEnd == false && lines[k].IsLineEnd == false) ? textBlock.GenerateLine : textBlock.DeleteDrive;
-                    double adjustedOffset = Math.Max(textBlock.LoadEmulator, textBlock.CheckPartition);
+                    double adjustedWidth = lines[k].SourceParagraph.HorizontalAlign == PdfStringHorizontalAlign.Justified && (lines[k].IsParagraphEnd == false && lines[k].IsLineEnd == false) ? textBlock.JustifiedWidth : textBlock.BlockWidth;
+                    double adjustedOffset = Math.Max(textBlock.SubscriptWidth, textBlock.SuperscriptWidth);
 
                     adjustedWidth -= adjustedOffset;
 
@@ -1843,12 +1843,12 @@ namespace Mivoza.Pdf.Graphics
                         if (p == 0)
                         {
                             textBlockAdditional = textBlock.Superscript;
-                            baselineOffsetMod = textBlock.HideStore;
+                            baselineOffsetMod = textBlock.SuperscriptBaselineOffset;
                         }
                         else
                         {
                             textBlockAdditional = textBlock.Subscript;
-                            baselineOffsetMod = textBlock.ClearIcon;
+                            baselineOffsetMod = textBlock.SubscriptBaselineOffset;
                         }
 
                         double lastLocationX = columnLocationX;
@@ -1857,7 +1857,7 @@ namespace Mivoza.Pdf.Graphics
                         {
                             PdfFormattedTextBlock textBlockAdditionalItem = textBlockAdditional[i];
 
-                            double width = textBlockAdditionalItem.DeleteDrive;
+                            double width = textBlockAdditionalItem.BlockWidth;
 
                             if (textBlockAdditionalItem.Action != null)
                             {
@@ -1870,7 +1870,7 @@ namespace Mivoza.Pdf.Graphics
                                     link.BorderColor = null;
                                     link.Action = textBlockAdditionalItem.Action;
                                     link.HighlightStyle = Annotations.PdfLinkAnnotationHighlightStyle.None;
-                                    link.VisualRectangle = new PdfVisualRectangle(x + lastLocationX, -baselineOffsetMod + y + locationY - textBlockAdditionalItem.ClosePciture, width, textBlockAdditionalItem.ClosePciture);
+                                    link.VisualRectangle = new PdfVisualRectangle(x + lastLocationX, -baselineOffsetMod + y + locationY - textBlockAdditionalItem.BlockHeight, width, textBlockAdditionalItem.BlockHeight);
                                 }
                             }
 

@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (cosTable != null)
                 {
-                    colorTable = (cosTable.DecodedStream as PdfBlockStream).UpdateDirectory();
+                    colorTable = (cosTable.DecodedStream as PdfBlockStream).ToArray();
                 }
 
                 else

@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Graphics
 
         private void CopyImageData(Stream stream, ControlResolver blockStream, long position)
         {
-            blockStream.SecurityHandler.OrderMethod(stream, blockStream.OutputStream, (int)position, 0);            
+            blockStream.SecurityHandler.EncryptStream(stream, blockStream.OutputStream, (int)position, 0);            
         }
         
     }

@@ -180,18 +180,18 @@ namespace Mivoza.Pdf.Imaging
             if (decodedStream != null)
             {
                 bool useBuffer = context != null && context.UseBuffer;
-                byte[] data = useBuffer ? context.Buffer : decodedStream.UpdateDirectory();
+                byte[] data = useBuffer ? context.Buffer : decodedStream.ToArray();
                 // large stream
                 if (data.Length < decodedStream.Length)
                 {
-                    data = decodedStream.UpdateDirectory();
+                    data = decodedStream.ToArray();
 
                     context.Buffer = data;
                 }
                 else if (useBuffer)
                 {
                     // small stream, use the buffer
-                    decodedStream.SortServer(data);
+                    decodedStream.CopyTo(data);
                 }
                 result.ImageStream = new PdfMemoryStream(data);
             }

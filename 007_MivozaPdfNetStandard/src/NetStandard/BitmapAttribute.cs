@@ -135,7 +135,7 @@ namespace Mivoza.Pdf.NetStandard
                     case DatabaseTree.versionSet:
                         byte[] encrypted = new byte[length];
                         Array.Copy(buffer, encrypted, length);
-                        byte[] decrypted = this.securityHandler.ClearDirectory(encrypted, (int)objectNumber, generation);
+                        byte[] decrypted = this.securityHandler.DecryptObjectData(encrypted, (int)objectNumber, generation);
                         if (decrypted == null)
                             decrypted = new byte[0];
                         PdfCosString pdfCosString = new PdfCosString(ProjectTable.DecodeTextString(decrypted, 0, decrypted.Length));
@@ -212,7 +212,7 @@ namespace Mivoza.Pdf.NetStandard
                         case DatabaseTree.versionSet:
                             byte[] encrypted = new byte[length];
                             Array.Copy(buffer, encrypted, length);
-                            byte[] decrypted = this.securityHandler.ClearDirectory(encrypted, (int)objectNumber, generation);
+                            byte[] decrypted = this.securityHandler.DecryptObjectData(encrypted, (int)objectNumber, generation);
                             if (decrypted != null)
                             {
                                 PdfCosString pdfCosString = new PdfCosString(ProjectTable.DecodeTextString(decrypted, 0, decrypted.Length));
@@ -370,7 +370,7 @@ namespace Mivoza.Pdf.NetStandard
                 case DatabaseTree.versionSet:
                     byte[] encrypted = new byte[length];
                     Array.Copy(buffer, encrypted, length);
-                    byte[] decrypted = this.securityHandler.ClearDirectory(encrypted, (int)objectNumber, generation);
+                    byte[] decrypted = this.securityHandler.DecryptObjectData(encrypted, (int)objectNumber, generation);
                     pdfCosObject = decrypted == null ? (PdfCosObject)PdfCosNull.OpenActivity : new PdfCosString(ProjectTable.DecodeTextString(decrypted, 0, decrypted.Length));
                     break;
                 case DatabaseTree.filterDisposed:
@@ -477,7 +477,7 @@ namespace Mivoza.Pdf.NetStandard
             }
             while (length > 0 && requested == count);
             pdfBlockStream.Position = 0L;
-            pdfBlockStream = handler.ClearDirectory((System.IO.Stream)pdfBlockStream, objectNumber, generation) as Mivoza.Pdf.Core.PdfBlockStream;
+            pdfBlockStream = handler.DecryptObjectData((System.IO.Stream)pdfBlockStream, objectNumber, generation) as Mivoza.Pdf.Core.PdfBlockStream;
             return pdfBlockStream;
         }
   }

@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.NetStandard
 				{
 					var atum = new PdfTextGlyph();
 					atum.CharCode = text[i];
-					atum.Text = new string(mDecodingEncoding.ReduceGroup(text[i]));
+					atum.Text = new string(mDecodingEncoding.GetCharacters(text[i]));
 					textGlyphs.Add(atum);
 				}
 			}
@@ -44,13 +44,13 @@ namespace Mivoza.Pdf.NetStandard
 					if (text[i] < 128 || i + 1 >= text.Length)
 					{
 						atum.CharCode = text[i];
-						atum.Text = new string(mDecodingEncoding.ReduceGroup(text[i]));
+						atum.Text = new string(mDecodingEncoding.GetCharacters(text[i]));
 					}
 					else
 					{
 						atum.CharCode = text[i] * 256 + text[i + 1];
 						atum.LoadWindow = 2;
-						atum.Text = new string(mDecodingEncoding.ReduceGroup(atum.CharCode));
+						atum.Text = new string(mDecodingEncoding.GetCharacters(atum.CharCode));
 						i++;
 					}
 					textGlyphs.Add(atum);
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.NetStandard
 							glyph.LoadWindow = 2;
 						}
 					}
-					var charValue = mDecodingEncoding.ReduceGroup(glyph.CharCode);
+					var charValue = mDecodingEncoding.GetCharacters(glyph.CharCode);
 					if (charValue != null)
 					{
 						glyph.Text = new string(charValue);
@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.NetStandard
 					var atum = new PdfTextGlyph();
 					atum.LoadWindow = 2;
 					atum.CharCode = text[2 * i] * 256 + text[2 * i + 1];
-					atum.Text = new string(mDecodingEncoding.ReduceGroup(atum.CharCode));
+					atum.Text = new string(mDecodingEncoding.GetCharacters(atum.CharCode));
 					textGlyphs.Add(atum);
 				}
 			}

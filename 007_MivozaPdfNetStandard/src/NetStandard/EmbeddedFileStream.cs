@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.NetStandard
         {
             get
             {
-                PdfBlockStream stream = cosStream.DecodedStream as PdfBlockStream; return stream.UpdateDirectory();
+                PdfBlockStream stream = cosStream.DecodedStream as PdfBlockStream; return stream.ToArray();
             }
             set
             {

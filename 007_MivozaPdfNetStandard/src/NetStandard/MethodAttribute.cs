@@ -314,7 +314,7 @@ namespace Mivoza.Pdf.NetStandard
                     else
                     {
                         PdfField field = CreateField(propertiesDictionary , false);
-                        keywordsList.OrderQueue(field);
+                        keywordsList.AddItemOnly(field);
                     }
                 }
             }

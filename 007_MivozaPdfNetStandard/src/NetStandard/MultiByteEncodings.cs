@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.NetStandard
             get { return shared; }
         }
 
-        internal override char[] ReduceGroup(int code)
+        internal override char[] GetCharacters(int code)
         {
             string text = this.GetText(code);
             if (text != null)
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.NetStandard
             StringBuilder sb = new StringBuilder(count / 2);
             for (int i = offset; i + 1 < offset + count; i += 2)
             {
-                char[] chars = this.ReduceGroup((bytes[i] << 8) | bytes[i + 1]);
+                char[] chars = this.GetCharacters((bytes[i] << 8) | bytes[i + 1]);
                 if (chars != null)
                 {
                     sb.Append(chars);

@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.NetStandard
         {
             if (this.propDigSignature != null)
             {
-                byte[] dummy = new byte[this.propDigSignature.RegisterToolbar()]; // signature placeholder
+                byte[] dummy = new byte[this.propDigSignature.GetSignatureSize()]; // signature placeholder
                 string dummyStr = ProjectTable.ToHexString(dummy);
                 this[PdfNames.Contents] = new PdfCosRawString(dummyStr);
             }

@@ -762,7 +762,7 @@ namespace Mivoza.Pdf.NetStandard
 			switch (this.compressionScheme)
 			{
 				case NodeSet.propStoreID:
-					colorMode.SecurityHandler.OrderPartition((int)height, 0);
+					colorMode.SecurityHandler.BeginEncryptedStream((int)height, 0);
 
 					for (int j = 0; j < this.stripOffsets.Length; j++)
 					{
@@ -785,14 +785,14 @@ namespace Mivoza.Pdf.NetStandard
 								maskStream.Position = 0;
 								int encodedByteCount = maskEncoder.Push(pixelBuffer, 0, count);
 
-								colorMode.SecurityHandler.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
+								colorMode.SecurityHandler.WriteEncryptedStreamPart(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
 							}
 							else
 							{
 								maskStream.Position = 0;
 								int encodedByteCount = maskEncoder.Push(buffer, 0, bytesRead);
 
-								colorMode.SecurityHandler.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
+								colorMode.SecurityHandler.WriteEncryptedStreamPart(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
 							}
 
 							bytesRead = dataStream.Read(buffer, 0, buffer.Length);
@@ -803,8 +803,8 @@ namespace Mivoza.Pdf.NetStandard
 					maskEncoder.Finish();
 					maskEncoder.Reset();
 
-					colorMode.SecurityHandler.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
-					colorMode.SecurityHandler.AllocateClient(colorMode.OutputStream);
+					colorMode.SecurityHandler.WriteEncryptedStreamPart(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
+					colorMode.SecurityHandler.EndEncryptedStream(colorMode.OutputStream);
 					break;
 
 				case NodeSet.dataAvailable:
@@ -813,7 +813,7 @@ namespace Mivoza.Pdf.NetStandard
 					long bufferLength = 0;
 					PdfMemoryStream nativeStream = new PdfMemoryStream(8388608);
 					ToolboxQueue nativeEncoder = new ToolboxQueue(nativeStream, StreamCollection.keywordsList, ReferenceProvider.childAddress);
-					colorMode.SecurityHandler.OrderPartition((int)height, 0);
+					colorMode.SecurityHandler.BeginEncryptedStream((int)height, 0);
 
 					for (int j = 0; j < this.stripOffsets.Length; j++)
 					{
@@ -851,14 +851,14 @@ namespace Mivoza.Pdf.NetStandard
 								maskStream.Position = 0;
 								encodedByteCount = maskEncoder.Push(pixelBuffer, 0, count);
 
-								colorMode.SecurityHandler.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
+								colorMode.SecurityHandler.WriteEncryptedStreamPart(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
 							}
 							else
 							{
 								maskStream.Position = 0;
 								encodedByteCount = maskEncoder.Push(bufferTemp, 0, (int)bufferLength);
 
-								colorMode.SecurityHandler.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
+								colorMode.SecurityHandler.WriteEncryptedStreamPart(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
 							}
 
 							bytesRead = dataStream.Read(buffer, 0, buffer.Length);
@@ -891,14 +891,14 @@ namespace Mivoza.Pdf.NetStandard
 								maskStream.Position = 0;
 								maskEncoder.Push(pixelBuffer, 0, count);
 
-								colorMode.SecurityHandler.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
+								colorMode.SecurityHandler.WriteEncryptedStreamPart(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
 							}
 							else
 							{
 								maskStream.Position = 0;
 								maskEncoder.Push(bufferTemp, 0, (int)bufferLength);
 
-								colorMode.SecurityHandler.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
+								colorMode.SecurityHandler.WriteEncryptedStreamPart(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
 							}
 						}
 					}
@@ -907,8 +907,8 @@ namespace Mivoza.Pdf.NetStandard
 					maskEncoder.Finish();
 					maskEncoder.Reset();
 
-					colorMode.SecurityHandler.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
-					colorMode.SecurityHandler.AllocateClient(colorMode.OutputStream);
+					colorMode.SecurityHandler.WriteEncryptedStreamPart(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
+					colorMode.SecurityHandler.EndEncryptedStream(colorMode.OutputStream);
 					break;
 
 				case NodeSet.childData:
@@ -932,7 +932,7 @@ namespace Mivoza.Pdf.NetStandard
 						colorComponentCount += 1;
 					}
 					int width = this.Width;
-					colorMode.SecurityHandler.OrderPartition((int)height, 0);
+					colorMode.SecurityHandler.BeginEncryptedStream((int)height, 0);
 					for (int j = 0; j < this.stripOffsets.Length; j++)
 					{
 						Array.Clear(previousPixel, 0, previousPixel.Length);
@@ -991,14 +991,14 @@ namespace Mivoza.Pdf.NetStandard
 								maskStream.Position = 0;
 								int encodedByteCount = maskEncoder.Push(pixelBuffer, 0, count);
 
-								colorMode.SecurityHandler.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
+								colorMode.SecurityHandler.WriteEncryptedStreamPart(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
 							}
 							else
 							{
 								maskStream.Position = 0;
 								int encodedByteCount = maskEncoder.Push(bufferTemp, 0, (int)bufferLength);
 
-								colorMode.SecurityHandler.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
+								colorMode.SecurityHandler.WriteEncryptedStreamPart(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
 							}
 
 							bytesRead = dataStream.Read(buffer, 0, buffer.Length);
@@ -1009,8 +1009,8 @@ namespace Mivoza.Pdf.NetStandard
 					maskEncoder.Finish();
 					maskEncoder.Reset();
 
-					colorMode.SecurityHandler.AddPackage(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
-					colorMode.SecurityHandler.AllocateClient(colorMode.OutputStream);
+					colorMode.SecurityHandler.WriteEncryptedStreamPart(maskBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
+					colorMode.SecurityHandler.EndEncryptedStream(colorMode.OutputStream);
 					break;
 				case NodeSet.keywordsList:
 				case NodeSet.colorLength:
@@ -1046,7 +1046,7 @@ namespace Mivoza.Pdf.NetStandard
 			switch (this.compressionScheme)
 			{
 				case NodeSet.propStoreID:
-					colorMode.SecurityHandler.OrderPartition((int)height, 0);
+					colorMode.SecurityHandler.BeginEncryptedStream((int)height, 0);
 
 					for (int j = 0; j < this.stripOffsets.Length; j++)
 					{
@@ -1065,7 +1065,7 @@ namespace Mivoza.Pdf.NetStandard
 							maskStream.Position = 0;
 							int encodedByteCount = maskEncoder.Push(maskBuffer, 0, count);
 
-							colorMode.SecurityHandler.AddPackage(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
+							colorMode.SecurityHandler.WriteEncryptedStreamPart(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
 
 							bytesRead = dataStream.Read(buffer, 0, buffer.Length);
 						}
@@ -1075,8 +1075,8 @@ namespace Mivoza.Pdf.NetStandard
 					maskEncoder.Finish();
 					maskEncoder.Reset();
 
-					colorMode.SecurityHandler.AddPackage(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
-					colorMode.SecurityHandler.AllocateClient(colorMode.OutputStream);
+					colorMode.SecurityHandler.WriteEncryptedStreamPart(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
+					colorMode.SecurityHandler.EndEncryptedStream(colorMode.OutputStream);
 					break;
 
 				case NodeSet.dataAvailable:
@@ -1085,7 +1085,7 @@ namespace Mivoza.Pdf.NetStandard
 					long bufferLength = 0;
 					PdfMemoryStream nativeStream = new PdfMemoryStream(8388608);
 					ToolboxQueue nativeEncoder = new ToolboxQueue(nativeStream, StreamCollection.keywordsList, ReferenceProvider.childAddress);
-					colorMode.SecurityHandler.OrderPartition((int)height, 0);
+					colorMode.SecurityHandler.BeginEncryptedStream((int)height, 0);
 
 					for (int j = 0; j < this.stripOffsets.Length; j++)
 					{
@@ -1116,7 +1116,7 @@ namespace Mivoza.Pdf.NetStandard
 							maskStream.Position = 0;
 							encodedByteCount = maskEncoder.Push(maskBuffer, 0, count);
 
-							colorMode.SecurityHandler.AddPackage(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
+							colorMode.SecurityHandler.WriteEncryptedStreamPart(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
 
 							bytesRead = dataStream.Read(buffer, 0, buffer.Length);
 						}
@@ -1142,7 +1142,7 @@ namespace Mivoza.Pdf.NetStandard
 							maskStream.Position = 0;
 							maskEncoder.Push(maskBuffer, 0, count);
 
-							colorMode.SecurityHandler.AddPackage(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
+							colorMode.SecurityHandler.WriteEncryptedStreamPart(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
 						}
 					}
 
@@ -1150,8 +1150,8 @@ namespace Mivoza.Pdf.NetStandard
 					maskEncoder.Finish();
 					maskEncoder.Reset();
 
-					colorMode.SecurityHandler.AddPackage(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
-					colorMode.SecurityHandler.AllocateClient(colorMode.OutputStream);
+					colorMode.SecurityHandler.WriteEncryptedStreamPart(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
+					colorMode.SecurityHandler.EndEncryptedStream(colorMode.OutputStream);
 					break;
 
 				case NodeSet.childData:
@@ -1167,7 +1167,7 @@ namespace Mivoza.Pdf.NetStandard
 					}
 
 					int width = this.Width;
-					colorMode.SecurityHandler.OrderPartition((int)height, 0);
+					colorMode.SecurityHandler.BeginEncryptedStream((int)height, 0);
 					for (int j = 0; j < this.stripOffsets.Length; j++)
 					{
 						previousPixel[0] = previousPixel[1] = previousPixel[2] = previousPixel[3] = 0;
@@ -1218,7 +1218,7 @@ namespace Mivoza.Pdf.NetStandard
 							maskStream.Position = 0;
 							int encodedByteCount = maskEncoder.Push(maskBuffer, 0, count);
 
-							colorMode.SecurityHandler.AddPackage(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
+							colorMode.SecurityHandler.WriteEncryptedStreamPart(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
 
 							bytesRead = dataStream.Read(buffer, 0, buffer.Length);
 						}
@@ -1228,8 +1228,8 @@ namespace Mivoza.Pdf.NetStandard
 					maskEncoder.Finish();
 					maskEncoder.Reset();
 
-					colorMode.SecurityHandler.AddPackage(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
-					colorMode.SecurityHandler.AllocateClient(colorMode.OutputStream);
+					colorMode.SecurityHandler.WriteEncryptedStreamPart(maskStreamBuffer, 0, (int)maskStream.Position, colorMode.OutputStream);
+					colorMode.SecurityHandler.EndEncryptedStream(colorMode.OutputStream);
 					break;
 				case NodeSet.keywordsList:
 				case NodeSet.colorLength:

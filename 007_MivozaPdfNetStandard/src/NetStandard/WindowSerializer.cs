@@ -35,36 +35,36 @@ namespace Mivoza.Pdf.NetStandard
 			return null;
 		}
 
-		internal override Stream PrintActivity(Stream stream, int number, int generation)
+		internal override Stream EncryptObjectData(Stream stream, int number, int generation)
 		{
 			return stream;
 		}
 
-		internal override Stream ClearDirectory(Stream stream, int number, int generation)
+		internal override Stream DecryptObjectData(Stream stream, int number, int generation)
 		{
 			return stream;
 		}
 
-		internal override void OrderPartition(int number, int generation)
+		internal override void BeginEncryptedStream(int number, int generation)
 		{
 		}
 
 		/// <summary>
 		/// Writes the piece of stream data as it is.
 		/// </summary>
-		internal override void AddPackage(byte[] buffer, int offset, int count, Stream output)
+		internal override void WriteEncryptedStreamPart(byte[] buffer, int offset, int count, Stream output)
 		{
 			output.Write(buffer, offset, count);
 		}
 
-		internal override void AllocateClient(Stream output)
+		internal override void EndEncryptedStream(Stream output)
 		{
 		}
 
 		/// <summary>
 		/// Copies input, from its current position, to output.
 		/// </summary>
-		internal override void OrderMethod(Stream input, Stream output, int number, int generation)
+		internal override void EncryptStream(Stream input, Stream output, int number, int generation)
 		{
 			input.CopyTo(output);
 		}

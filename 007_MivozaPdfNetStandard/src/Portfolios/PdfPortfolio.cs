@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Portfolios
       {
         PdfVersion result = PdfVersion.Unknown;
 
-        string output = pdfFile.ClosePciture.FreeView("/Version", string.Empty);
+        string output = pdfFile.Catalog.FreeView("/Version", string.Empty);
         switch (output)
         {
           case "/1.0":
@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Portfolios
             break;
         }
 
-        pdfFile.ClosePciture[PdfNames.Version] = new PdfCosName(output);
+        pdfFile.Catalog[PdfNames.Version] = new PdfCosName(output);
       }
     }
 
@@ -146,11 +146,11 @@ namespace Mivoza.Pdf.Portfolios
           if (extension != null)
           {
             // Extensions dictionary
-            PdfCosDictionary extensionsDictionary = pdfFile.ClosePciture[PdfNames.Extensions] as PdfCosDictionary;
+            PdfCosDictionary extensionsDictionary = pdfFile.Catalog[PdfNames.Extensions] as PdfCosDictionary;
             if (extensionsDictionary == null)
             {
               extensionsDictionary = new PdfCosDictionary();
-              pdfFile.ClosePciture[PdfNames.Extensions] = extensionsDictionary;
+              pdfFile.Catalog[PdfNames.Extensions] = extensionsDictionary;
             }
 
             // ADBE Dictionary
@@ -168,7 +168,7 @@ namespace Mivoza.Pdf.Portfolios
           else
           {
             // Extensions dictionary
-            PdfCosDictionary extensionsDictionary = pdfFile.ClosePciture[PdfNames.Extensions] as PdfCosDictionary;
+            PdfCosDictionary extensionsDictionary = pdfFile.Catalog[PdfNames.Extensions] as PdfCosDictionary;
             if (extensionsDictionary != null)
             {
               // ADBE Dictionary
@@ -291,11 +291,11 @@ namespace Mivoza.Pdf.Portfolios
       {
         if (sortedList.Count > 0)
         {
-          PdfCosDictionary namesDictionary = pdfFile.ClosePciture[PdfNames.Names] as PdfCosDictionary;
+          PdfCosDictionary namesDictionary = pdfFile.Catalog[PdfNames.Names] as PdfCosDictionary;
           if (namesDictionary == null)
           {
             namesDictionary = new PdfCosDictionary();
-            pdfFile.ClosePciture[PdfNames.Names] = namesDictionary;
+            pdfFile.Catalog[PdfNames.Names] = namesDictionary;
           }
 
           PdfCosDictionary embeddedFilesNode = namesDictionary[PdfNames.EmbeddedFiles] as PdfCosDictionary;
@@ -348,7 +348,7 @@ namespace Mivoza.Pdf.Portfolios
     public override void Save(Stream stream, PdfSecurityHandler securityHandler, bool enableObjectCompression)
     {
       UpdateFileAttachments();
-      pdfFile.EnablePartition(stream, id, securityHandler, enableObjectCompression);
+      pdfFile.WriteFile(stream, id, securityHandler, enableObjectCompression);
     }
 
     /// <summary>
@@ -367,15 +367,15 @@ namespace Mivoza.Pdf.Portfolios
 
       VersionExtension = new PdfVersionExtension { Level = 3, PdfVersion = PdfVersion.Version17 };
 
-      file.ClosePciture[PdfNames.PageMode] = PdfNames.UseAttachments;
-      file.ClosePciture[PdfNames.Perms] = null;
+      file.Catalog[PdfNames.PageMode] = PdfNames.UseAttachments;
+      file.Catalog[PdfNames.Perms] = null;
 
       EnsurePageTree();
 
       // Collection Dictionary
       LoadCollection();
 
-      pdfFile.ReplaceRegistry = null;
+      pdfFile.ObjectStore = null;
     }
 
     /// <summary>
@@ -384,12 +384,12 @@ namespace Mivoza.Pdf.Portfolios
     private void EnsurePageTree()
     {
       // Pages Dictionary
-      PdfCosDictionary pages = pdfFile.ClosePciture[PdfNames.Pages] as PdfCosDictionary;
+      PdfCosDictionary pages = pdfFile.Catalog[PdfNames.Pages] as PdfCosDictionary;
       if (pages == null)
       {
         pages = new PdfCosDictionaryContainer();
         pages[PdfNames.Type] = PdfNames.Pages;
-        pdfFile.ClosePciture[PdfNames.Pages] = pages;
+        pdfFile.Catalog[PdfNames.Pages] = pages;
       }
 
       if (pages.RemoveProject("/Count", 0) == 0)
@@ -412,8 +412,8 @@ namespace Mivoza.Pdf.Portfolios
     /// </summary>
     private void LoadCollection()
     {
-      sortedList = new PdfPortfolioItemCollection(pdfFile.ClosePciture);
-      PdfCosDictionary collectionDictionary = pdfFile.ClosePciture[PdfNames.Collection] as PdfCosDictionary;
+      sortedList = new PdfPortfolioItemCollection(pdfFile.Catalog);
+      PdfCosDictionary collectionDictionary = pdfFile.Catalog[PdfNames.Collection] as PdfCosDictionary;
       if (collectionDictionary != null)
       {
         collContainer = new PortfolioCollectionDictionary(collectionDictionary);
@@ -467,7 +467,7 @@ namespace Mivoza.Pdf.Portfolios
       {
         collContainer = new PortfolioCollectionDictionary();
         collContainer.DisplayMode = PdfPortfolioDisplayMode.Details;
-        pdfFile.ClosePciture[PdfNames.Collection] = collContainer.DataStore;
+        pdfFile.Catalog[PdfNames.Collection] = collContainer.DataStore;
       }
     }
   }

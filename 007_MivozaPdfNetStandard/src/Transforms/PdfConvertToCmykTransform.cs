@@ -304,7 +304,7 @@ namespace Mivoza.Pdf.Transforms
                         thisImage.InternalStream.Write(op.ImageData, 0, op.ImageData.Length);
 
                         PdfCosStream image = ConvertImage(thisImage, colorSpace, false);
-                        op.ImageData = (image.DecodedStream as PdfBlockStream).UpdateDirectory();
+                        op.ImageData = (image.DecodedStream as PdfBlockStream).ToArray();
                         op.ImageDictionary[PdfNames.ColorSpace] = image[PdfNames.ColorSpace];
                         op.ImageDictionary[PdfNames.Filter] = null;
                     }

@@ -284,7 +284,7 @@ namespace Mivoza.Pdf.Transforms
 
                             PdfCosStream grayScaleStream = ConvertImageToGray(stream, colorSpace, false);
 
-                            pdfBeginImageDataOperator.ImageData = (grayScaleStream.DecodedStream as PdfBlockStream).UpdateDirectory();
+                            pdfBeginImageDataOperator.ImageData = (grayScaleStream.DecodedStream as PdfBlockStream).ToArray();
                             pdfBeginImageDataOperator.ImageDictionary[PdfNames.ColorSpace] = grayScaleStream[PdfNames.ColorSpace];
                             pdfBeginImageDataOperator.ImageDictionary[PdfNames.Filter] = null;
                         }

@@ -260,7 +260,7 @@ namespace Mivoza.Pdf.Transforms
 							imageStream.InternalStream.Write(imageBegin.ImageData, 0, imageBegin.ImageData.Length);
 
 							PdfCosStream converted = this.ConvertImageColorSpace(imageStream, colorSpace, false);
-							imageBegin.ImageData = (converted.DecodedStream as PdfBlockStream).UpdateDirectory();
+							imageBegin.ImageData = (converted.DecodedStream as PdfBlockStream).ToArray();
 
 							imageBegin.ImageDictionary[PdfNames.ColorSpace] = converted[PdfNames.ColorSpace];
 						}

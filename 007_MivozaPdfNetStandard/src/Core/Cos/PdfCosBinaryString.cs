@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Core.Cos
         {
             string alpha = "0123456789ABCDEF";
             int tmp = 0;
-            byte[] buf = saveContext.SecurityHandler.PrintActivity(this.propValue, (int)objectNumber, 0);
+            byte[] buf = saveContext.SecurityHandler.EncryptObjectData(this.propValue, (int)objectNumber, 0);
             saveContext.OutputStream.WriteByte(0x3C);
             if (buf != null)
             {

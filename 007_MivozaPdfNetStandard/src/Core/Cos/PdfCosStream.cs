@@ -141,7 +141,7 @@ namespace Mivoza.Pdf.Core.Cos
             get
             {
                 if (this.internalStream == null) return null;
-                return (this.internalStream as PdfBlockStream).UpdateDirectory();
+                return (this.internalStream as PdfBlockStream).ToArray();
             }
             set
             {
@@ -180,7 +180,7 @@ namespace Mivoza.Pdf.Core.Cos
                     if (stream != null)
                     {
                         stream.Position = 0;
-                        stream = Mivoza.Pdf.Core.Security.PdfStandardSecurityHandler.ForStream(saveContext.SecurityHandler, this).PrintActivity(stream, (int)this.SortControl, 0) as PdfStream;
+                        stream = Mivoza.Pdf.Core.Security.PdfStandardSecurityHandler.ForStream(saveContext.SecurityHandler, this).EncryptObjectData(stream, (int)this.SortControl, 0) as PdfStream;
                         this["/Length"] = new PdfCosNumber(stream.Length);
                     }
 

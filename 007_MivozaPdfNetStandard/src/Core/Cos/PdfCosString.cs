@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Core.Cos
 
             if (capacity != null)
             {
-                capacity = saveContext.SecurityHandler.PrintActivity(capacity, (int)objectNumber, 0);
+                capacity = saveContext.SecurityHandler.EncryptObjectData(capacity, (int)objectNumber, 0);
             }
 
             this.QuotePciture(saveContext.OutputStream, capacity);

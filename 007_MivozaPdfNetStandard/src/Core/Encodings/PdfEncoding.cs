@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Core.Encodings
         /// <summary>
         /// Returns the characters a code stands for, or null when the code is not used.
         /// </summary>
-        internal virtual char[] ReduceGroup(int code)
+        internal virtual char[] GetCharacters(int code)
         {
             string text = this.GetText(code);
             return text == null ? null : text.ToCharArray();

@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// <summary>
 		/// Gets or sets the document file identifier (name used by the document save code).
 		/// </summary>
-		internal byte[] GenerateDisk
+		internal byte[] FileID
 		{
 			get { return documentID; }
 			set { documentID = value; }
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// <summary>
 		/// Prepares the encryption keys (called by the document before writing).
 		/// </summary>
-		internal void OpenPackage()
+		internal void PrepareEncryption()
 		{
 			Initialize();
 		}
@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// <summary>
 		/// Gets the /Encrypt dictionary for the file trailer.
 		/// </summary>
-		internal PdfCosDictionaryContainer RegisterToolbar()
+		internal PdfCosDictionaryContainer CreateEncryptDictionary()
 		{
 			return GetEncryptionDictionary();
 		}
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// <summary>
 		/// Encrypts string data while the document is written.
 		/// </summary>
-		internal byte[] PrintActivity(byte[] bytes, int number, int generation)
+		internal byte[] EncryptObjectData(byte[] bytes, int number, int generation)
 		{
 			if (bytes == null)
 			{
@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// <summary>
 		/// Encrypts stream data while the document is written. The data is read from the current position.
 		/// </summary>
-		internal virtual Stream PrintActivity(Stream stream, int number, int generation)
+		internal virtual Stream EncryptObjectData(Stream stream, int number, int generation)
 		{
 			if (stream == null)
 			{
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// <summary>
 		/// Decrypts string data read from a document.
 		/// </summary>
-		internal byte[] ClearDirectory(byte[] bytes, int number, int generation)
+		internal byte[] DecryptObjectData(byte[] bytes, int number, int generation)
 		{
 			if (bytes == null)
 			{
@@ -133,7 +133,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// <summary>
 		/// Decrypts stream data read from a document. The data is read from the current position.
 		/// </summary>
-		internal virtual Stream ClearDirectory(Stream stream, int number, int generation)
+		internal virtual Stream DecryptObjectData(Stream stream, int number, int generation)
 		{
 			if (stream == null)
 			{
@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// <summary>
 		/// Begins the encryption of stream data written in pieces (AddPackage) for the given object.
 		/// </summary>
-		internal virtual void OrderPartition(int number, int generation)
+		internal virtual void BeginEncryptedStream(int number, int generation)
 		{
 			pendingData = new MemoryStream();
 			pendingNumber = number;
@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// Adds a piece of the stream data begun with OrderPartition. The encrypted data is written to output
 		/// by AllocateClient, since the encryption of the whole stream depends on all of it.
 		/// </summary>
-		internal virtual void AddPackage(byte[] buffer, int offset, int count, Stream output)
+		internal virtual void WriteEncryptedStreamPart(byte[] buffer, int offset, int count, Stream output)
 		{
 			if (pendingData == null)
 			{
@@ -168,7 +168,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// <summary>
 		/// Ends the stream data begun with OrderPartition: writes its encryption to output.
 		/// </summary>
-		internal virtual void AllocateClient(Stream output)
+		internal virtual void EndEncryptedStream(Stream output)
 		{
 			if (pendingData == null)
 			{
@@ -185,7 +185,7 @@ namespace Mivoza.Pdf.Core.Security
 		/// <summary>
 		/// Encrypts the data of input, from its current position, and writes it to output.
 		/// </summary>
-		internal virtual void OrderMethod(Stream input, Stream output, int number, int generation)
+		internal virtual void EncryptStream(Stream input, Stream output, int number, int generation)
 		{
 			byte[] encrypted = Encrypt(ReadToEnd(input), number, generation);
 			if (encrypted != null)

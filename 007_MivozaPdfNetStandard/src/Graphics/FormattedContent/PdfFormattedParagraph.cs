@@ -266,7 +266,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
         /// <summary>
         /// Gets or sets the filler character; '\0' fills with empty space.
         /// </summary>
-        internal char EnablePartition
+        internal char FillerCharacter
         {
             get { return this.PrefixSequence; }
             set { this.PrefixSequence = value; }

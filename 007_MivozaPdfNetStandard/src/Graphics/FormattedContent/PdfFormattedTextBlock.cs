@@ -157,7 +157,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
         /// <summary>
         /// Gets the total width of the superscript blocks.
         /// </summary>
-        internal double CheckPartition
+        internal double SuperscriptWidth
         {
             get { return ScriptWidth(this.superscript); }
         }
@@ -165,7 +165,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
         /// <summary>
         /// Gets the total width of the subscript blocks.
         /// </summary>
-        internal double LoadEmulator
+        internal double SubscriptWidth
         {
             get { return ScriptWidth(this.subscript); }
         }
@@ -173,7 +173,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
         /// <summary>
         /// Gets how far the superscript baseline is raised (a third of the font size).
         /// </summary>
-        internal double HideStore
+        internal double SuperscriptBaselineOffset
         {
             get { return this.font.Size / 3; }
         }
@@ -181,7 +181,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
         /// <summary>
         /// Gets how far the subscript baseline is moved, downwards (negative, 15% of the font size).
         /// </summary>
-        internal double ClearIcon
+        internal double SubscriptBaselineOffset
         {
             get { return -this.font.Size * 0.15; }
         }
@@ -189,7 +189,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
         /// <summary>
         /// Gets the block width: the text followed by the wider of the superscript and subscript runs (same as Width).
         /// </summary>
-        internal double DeleteDrive
+        internal double BlockWidth
         {
             get { return this.Width; }
         }
@@ -197,7 +197,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
         /// <summary>
         /// Gets the width given to the block when its line is justified (same as ComputedWidth).
         /// </summary>
-        internal double GenerateLine
+        internal double JustifiedWidth
         {
             get { return this.ComputedWidth; }
         }
@@ -205,14 +205,14 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
         /// <summary>
         /// Gets the block height (same as Height).
         /// </summary>
-        internal double ClosePciture
+        internal double BlockHeight
         {
             get { return this.Height; }
         }
 
         internal override double Width
         {
-            get { return this.TextWidth + System.Math.Max(this.CheckPartition, this.LoadEmulator); }
+            get { return this.TextWidth + System.Math.Max(this.SuperscriptWidth, this.SubscriptWidth); }
         }
 
         /// <summary>

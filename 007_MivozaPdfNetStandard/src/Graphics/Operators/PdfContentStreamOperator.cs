@@ -131,7 +131,7 @@ namespace Mivoza.Pdf.Graphics.Operators
             PluginSite.WriteString(output, opCodes[operatorType]);
         }
 
-        internal static PdfContentStreamOperatorType IncreaseMemory(string opCode)
+        internal static PdfContentStreamOperatorType GetOperatorType(string opCode)
         {
             int value = 0;
             int multiplier = 1;
