@@ -55,7 +55,7 @@ namespace Mivoza.Pdf
 			}
 
 			string resourceName = "";
-			foreach (var entry in xObjects.UncheckFunction)
+			foreach (var entry in xObjects.Items)
 			{
 				if (entry.Value == xObject)
 				{
@@ -102,7 +102,7 @@ namespace Mivoza.Pdf
 			}
 
 			string resourceName = "";
-			foreach (var entry in colorSpaces.UncheckFunction)
+			foreach (var entry in colorSpaces.Items)
 			{
 				if (entry.Value == colorSpace.HideStore)
 				{
@@ -144,7 +144,7 @@ namespace Mivoza.Pdf
 			}
 
 			string resourceName = "";
-			foreach (var entry in fonts.UncheckFunction)
+			foreach (var entry in fonts.Items)
 			{
 				if (entry.Value == font.RegisterToolbar)
 				{
@@ -186,7 +186,7 @@ namespace Mivoza.Pdf
 			}
 
 			string resourceName = "";
-			foreach (var entry in graphicStates.UncheckFunction)
+			foreach (var entry in graphicStates.Items)
 			{
 				if (entry.Value == graphicState.SortMenuItem)
 				{
@@ -228,7 +228,7 @@ namespace Mivoza.Pdf
 			}
 
 			string resourceName = "";
-			foreach (var entry in patterns.UncheckFunction)
+			foreach (var entry in patterns.Items)
 			{
 				if (entry.Value == pattern.EditStore)
 				{
@@ -277,7 +277,7 @@ namespace Mivoza.Pdf
 			}
 
 			string resourceName = "";
-			foreach (var entry in shadings.UncheckFunction)
+			foreach (var entry in shadings.Items)
 			{
 				if (entry.Value == shading.LoadWindow)
 				{

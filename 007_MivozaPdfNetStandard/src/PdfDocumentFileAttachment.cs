@@ -24,7 +24,7 @@ namespace Mivoza.Pdf
 			embeddedFiles.File = embeddedFile;
 
 			fileSpecification = new NetStandard.ComponentContext();
-			fileSpecification.LoadWindow = embeddedFiles;
+			fileSpecification.EmbeddedFiles = embeddedFiles;
 
 			this.RelationshipToOwner = PdfFileAttachmentRelationship.Unspecified;
 			embeddedName = new PdfCosString();
@@ -68,7 +68,7 @@ namespace Mivoza.Pdf
 			get
 			{
 				PdfFileAttachmentRelationship relationship = PdfFileAttachmentRelationship.Unspecified;
-				string relationshipName = fileSpecification.EditStore.FreeView("/AFRelationship", "/" + "Unspecified");
+				string relationshipName = fileSpecification.Dictionary.GetKeyValueAsString("/AFRelationship", "/" + "Unspecified");
 				if (relationshipName == "/" + "Source")
 				{
 					relationship = PdfFileAttachmentRelationship.Source;
@@ -89,7 +89,7 @@ namespace Mivoza.Pdf
 			}
 			set
 			{
-				fileSpecification.EditStore["/AFRelationship"] = new PdfCosName("/"+value.ToString());
+				fileSpecification.Dictionary["/AFRelationship"] = new PdfCosName("/"+value.ToString());
 			}
 		}
 
@@ -105,11 +105,11 @@ namespace Mivoza.Pdf
 				
 				if (fileSpecification != null)
 				{
-					if (fileSpecification.LoadWindow != null)
+					if (fileSpecification.EmbeddedFiles != null)
 					{
-						if (fileSpecification.LoadWindow.File != null)
+						if (fileSpecification.EmbeddedFiles.File != null)
 						{
-							data = fileSpecification.LoadWindow.File.Data;
+							data = fileSpecification.EmbeddedFiles.File.Data;
 						}
 					}
 				}
@@ -124,15 +124,15 @@ namespace Mivoza.Pdf
 				if (fileSpecification == null)
 					fileSpecification = new NetStandard.ComponentContext();
 				
-				if (fileSpecification.LoadWindow == null)
-					fileSpecification.LoadWindow = new NetStandard.EmbeddedFilesDictionary();
+				if (fileSpecification.EmbeddedFiles == null)
+					fileSpecification.EmbeddedFiles = new NetStandard.EmbeddedFilesDictionary();
 				
-				if (fileSpecification.LoadWindow.File == null)
-					fileSpecification.LoadWindow.File = new NetStandard.EmbeddedFileStream();
+				if (fileSpecification.EmbeddedFiles.File == null)
+					fileSpecification.EmbeddedFiles.File = new NetStandard.EmbeddedFileStream();
 				
-				fileSpecification.LoadWindow.File.Data = value;
-				fileSpecification.LoadWindow.File.CreationDate = DateTime.Now;
-				fileSpecification.LoadWindow.File.ModifyDate = DateTime.Now;
+				fileSpecification.EmbeddedFiles.File.Data = value;
+				fileSpecification.EmbeddedFiles.File.CreationDate = DateTime.Now;
+				fileSpecification.EmbeddedFiles.File.ModifyDate = DateTime.Now;
 			}
 		}
 
@@ -141,12 +141,12 @@ namespace Mivoza.Pdf
 		/// </summary>
 		public string FileName
 		{
-			get { return fileSpecification.BatchBuildAction; }
+			get { return fileSpecification.FileName; }
 			set
 			{
 				if (value != this.FileName)
 				{
-					fileSpecification.BatchBuildAction = value;
+					fileSpecification.FileName = value;
 					embeddedName.Value = value;
 				}
 			}
@@ -163,11 +163,11 @@ namespace Mivoza.Pdf
 				
 				if (fileSpecification != null)
 				{
-					if (fileSpecification.LoadWindow != null)
+					if (fileSpecification.EmbeddedFiles != null)
 					{
-						if (fileSpecification.LoadWindow.File != null)
+						if (fileSpecification.EmbeddedFiles.File != null)
 						{
-							mimeType = fileSpecification.LoadWindow.File.MimeType;
+							mimeType = fileSpecification.EmbeddedFiles.File.MimeType;
 						}
 					}
 				}
@@ -179,14 +179,14 @@ namespace Mivoza.Pdf
 				if (fileSpecification == null)
 					fileSpecification = new NetStandard.ComponentContext();
 				
-				if (fileSpecification.LoadWindow == null)
-					fileSpecification.LoadWindow = new NetStandard.EmbeddedFilesDictionary();
+				if (fileSpecification.EmbeddedFiles == null)
+					fileSpecification.EmbeddedFiles = new NetStandard.EmbeddedFilesDictionary();
 				
-				if (fileSpecification.LoadWindow.File == null)
-					fileSpecification.LoadWindow.File = new NetStandard.EmbeddedFileStream();
+				if (fileSpecification.EmbeddedFiles.File == null)
+					fileSpecification.EmbeddedFiles.File = new NetStandard.EmbeddedFileStream();
 				
-				fileSpecification.LoadWindow.File.MimeType = value;
-				fileSpecification.LoadWindow.File.ModifyDate = DateTime.Now;
+				fileSpecification.EmbeddedFiles.File.MimeType = value;
+				fileSpecification.EmbeddedFiles.File.ModifyDate = DateTime.Now;
 			}
 		}
 
@@ -195,10 +195,10 @@ namespace Mivoza.Pdf
 		/// </summary>
 		public string Description
 		{
-			get { return fileSpecification.ExtractAddin; }
+			get { return fileSpecification.Description; }
 			set
 			{
-				fileSpecification.ExtractAddin = value;
+				fileSpecification.Description = value;
 				this.ModifyDate = DateTime.Now;
 			}
 		}
@@ -213,11 +213,11 @@ namespace Mivoza.Pdf
 				DateTime date = DateTime.MinValue;
 				if (fileSpecification != null)
 				{
-					if (fileSpecification.LoadWindow != null)
+					if (fileSpecification.EmbeddedFiles != null)
 					{
-						if (fileSpecification.LoadWindow.File != null)
+						if (fileSpecification.EmbeddedFiles.File != null)
 						{
-							date = fileSpecification.LoadWindow.File.CreationDate;
+							date = fileSpecification.EmbeddedFiles.File.CreationDate;
 						}
 					}
 				}
@@ -228,13 +228,13 @@ namespace Mivoza.Pdf
 				if (fileSpecification == null)
 					fileSpecification = new NetStandard.ComponentContext();
 				
-				if (fileSpecification.LoadWindow == null)
-					fileSpecification.LoadWindow = new NetStandard.EmbeddedFilesDictionary();
+				if (fileSpecification.EmbeddedFiles == null)
+					fileSpecification.EmbeddedFiles = new NetStandard.EmbeddedFilesDictionary();
 				
-				if (fileSpecification.LoadWindow.File == null)
-					fileSpecification.LoadWindow.File = new NetStandard.EmbeddedFileStream();
+				if (fileSpecification.EmbeddedFiles.File == null)
+					fileSpecification.EmbeddedFiles.File = new NetStandard.EmbeddedFileStream();
 				
-				fileSpecification.LoadWindow.File.CreationDate = value;
+				fileSpecification.EmbeddedFiles.File.CreationDate = value;
 			}
 		}
 
@@ -249,11 +249,11 @@ namespace Mivoza.Pdf
 				
 				if (fileSpecification != null)
 				{
-					if (fileSpecification.LoadWindow != null)
+					if (fileSpecification.EmbeddedFiles != null)
 					{
-						if (fileSpecification.LoadWindow.File != null)
+						if (fileSpecification.EmbeddedFiles.File != null)
 						{
-							date = fileSpecification.LoadWindow.File.ModifyDate;
+							date = fileSpecification.EmbeddedFiles.File.ModifyDate;
 						}
 					}
 				}
@@ -265,13 +265,13 @@ namespace Mivoza.Pdf
 				if (fileSpecification == null)
 					fileSpecification = new NetStandard.ComponentContext();
 				
-				if (fileSpecification.LoadWindow == null)
-					fileSpecification.LoadWindow = new NetStandard.EmbeddedFilesDictionary();
+				if (fileSpecification.EmbeddedFiles == null)
+					fileSpecification.EmbeddedFiles = new NetStandard.EmbeddedFilesDictionary();
 				
-				if (fileSpecification.LoadWindow.File == null)
-					fileSpecification.LoadWindow.File = new NetStandard.EmbeddedFileStream();
+				if (fileSpecification.EmbeddedFiles.File == null)
+					fileSpecification.EmbeddedFiles.File = new NetStandard.EmbeddedFileStream();
 				
-				fileSpecification.LoadWindow.File.ModifyDate = value;
+				fileSpecification.EmbeddedFiles.File.ModifyDate = value;
 			}
 		}
 	}

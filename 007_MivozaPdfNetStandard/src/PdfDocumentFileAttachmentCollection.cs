@@ -89,12 +89,12 @@ namespace Mivoza.Pdf
 				}
 				
 				embeddedFiles.Insert(index * 2, newItem.EmbeddedName);
-				embeddedFiles.Insert(index * 2 + 1, newItem.FileSpecification.EditStore);
+				embeddedFiles.Insert(index * 2 + 1, newItem.FileSpecification.Dictionary);
 				if (associatedFiles != null)
 				{
-					if (associatedFiles.IndexOf(newItem.FileSpecification.EditStore) == -1)
+					if (associatedFiles.IndexOf(newItem.FileSpecification.Dictionary) == -1)
 					{
-						associatedFiles.Add(newItem.FileSpecification.EditStore);
+						associatedFiles.Add(newItem.FileSpecification.Dictionary);
 					}
 				}
 			}
@@ -106,16 +106,16 @@ namespace Mivoza.Pdf
 			base.SetItem(index, newItem);
 			
 			embeddedFiles[index * 2] = newItem.EmbeddedName;
-			embeddedFiles[index * 2 + 1] = newItem.FileSpecification.EditStore;
+			embeddedFiles[index * 2 + 1] = newItem.FileSpecification.Dictionary;
 			if (associatedFiles != null)
 			{
-				if (IndexOf(oldItem) == -1 && associatedFiles.IndexOf(oldItem.FileSpecification.EditStore) != -1)
+				if (IndexOf(oldItem) == -1 && associatedFiles.IndexOf(oldItem.FileSpecification.Dictionary) != -1)
 				{
-					associatedFiles.Remove(oldItem.FileSpecification.EditStore);
+					associatedFiles.Remove(oldItem.FileSpecification.Dictionary);
 				}
-				if (associatedFiles.IndexOf(newItem.FileSpecification.EditStore) == -1)
+				if (associatedFiles.IndexOf(newItem.FileSpecification.Dictionary) == -1)
 				{
-					associatedFiles.Add(newItem.FileSpecification.EditStore);
+					associatedFiles.Add(newItem.FileSpecification.Dictionary);
 				}
 			}
 		}
@@ -129,9 +129,9 @@ namespace Mivoza.Pdf
 			embeddedFiles.RemoveAt(index * 2);
 			if (associatedFiles != null)
 			{
-				if (associatedFiles.IndexOf(removedItem.FileSpecification.EditStore) != -1)
+				if (associatedFiles.IndexOf(removedItem.FileSpecification.Dictionary) != -1)
 				{
-					associatedFiles.Remove(removedItem.FileSpecification.EditStore);
+					associatedFiles.Remove(removedItem.FileSpecification.Dictionary);
 				}
 			}
 		}
@@ -154,7 +154,7 @@ namespace Mivoza.Pdf
 
 			for (int i = 0; i < this.Count; ++i)
 			{
-				this[i].EmbeddedName.Value = converter.JoinQueue(converter.OrderQueue(this[i].EmbeddedName.Value));
+				this[i].EmbeddedName.Value = converter.Decode(converter.Encode(this[i].EmbeddedName.Value));
 			}
 
 			while (sorted == false)

@@ -48,7 +48,7 @@ namespace Mivoza.Pdf
 		{
 			get
 			{
-				return this.infoDictionary.FreeView("/Title", "");
+				return this.infoDictionary.GetKeyValueAsString("/Title", "");
 			}
 			set
 			{
@@ -63,7 +63,7 @@ namespace Mivoza.Pdf
 		{
 			get
 			{
-				return this.infoDictionary.FreeView("/Author", "");
+				return this.infoDictionary.GetKeyValueAsString("/Author", "");
 			}
 			set
 			{
@@ -78,7 +78,7 @@ namespace Mivoza.Pdf
 		{
 			get
 			{
-				return this.infoDictionary.FreeView("/Subject", "");
+				return this.infoDictionary.GetKeyValueAsString("/Subject", "");
 			}
 			set
 			{
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf
 		{
 			get
 			{
-				return infoDictionary.FreeView("/Keywords", "");
+				return infoDictionary.GetKeyValueAsString("/Keywords", "");
 			}
 			set
 			{
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf
 		{
 			get
 			{
-				return this.infoDictionary.FreeView("/Creator", "");
+				return this.infoDictionary.GetKeyValueAsString("/Creator", "");
 			}
 			set
 			{
@@ -123,7 +123,7 @@ namespace Mivoza.Pdf
 		{
 			get
 			{
-				return this.infoDictionary.FreeView("/Producer", "");
+				return this.infoDictionary.GetKeyValueAsString("/Producer", "");
 			}
 			set
 			{
@@ -138,7 +138,7 @@ namespace Mivoza.Pdf
 		{
 			get
 			{
-				string dateText = this.infoDictionary.FreeView("/CreationDate", "");
+				string dateText = this.infoDictionary.GetKeyValueAsString("/CreationDate", "");
 				if (dateText.Length == 0)
 				{
 					return DateTime.MinValue;
@@ -162,7 +162,7 @@ namespace Mivoza.Pdf
 		{
 			get
 			{
-				string dateText = this.infoDictionary.FreeView("/ModDate", "");
+				string dateText = this.infoDictionary.GetKeyValueAsString("/ModDate", "");
 				if (dateText.Length == 0)
 				{
 					return DateTime.MinValue;

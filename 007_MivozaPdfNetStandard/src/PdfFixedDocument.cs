@@ -997,7 +997,7 @@ namespace Mivoza.Pdf
             {
                 PdfPageLayout result = PdfPageLayout.SinglePage;
 
-                string pageLayout = this.SortFunction.Catalog.FreeView("/PageLayout", "/SinglePage");
+                string pageLayout = this.SortFunction.Catalog.GetKeyValueAsString("/PageLayout", "/SinglePage");
 
                 if (pageLayout == "/SinglePage")
                 {
@@ -1092,9 +1092,9 @@ namespace Mivoza.Pdf
                             PdfCosDictionary field = fields[i] as PdfCosDictionary;
                             if (field != null)
                             {
-                                bool changed = field.ChangeDrive;
+                                bool changed = field.IsModified;
                                 field[PdfNames.Parent] = null;
-                                field.ChangeDrive = changed;
+                                field.IsModified = changed;
 
                                 PdfCosDictionary fieldDefaultResources = field[PdfNames.DR] as PdfCosDictionary;
                                 if (fieldDefaultResources != null)
@@ -1202,7 +1202,7 @@ namespace Mivoza.Pdf
             {
                 if (outln["/Source:MIVOZA.Pdf"] != null)
                 {
-                    bool changed = this.pdfFile.Catalog.ChangeDrive;
+                    bool changed = this.pdfFile.Catalog.IsModified;
 
                     if (this.Outline.Count == 0)
                     {
@@ -1210,7 +1210,7 @@ namespace Mivoza.Pdf
                     }
 
                     outln["/Source:MIVOZA.Pdf"] = null;
-                    this.pdfFile.Catalog.ChangeDrive = changed;
+                    this.pdfFile.Catalog.IsModified = changed;
                 }
             }
         }
@@ -1219,9 +1219,9 @@ namespace Mivoza.Pdf
         {
             if (this.pageLabelingRanges.Count == 0)
             {
-                bool changed = this.pdfFile.Catalog.ChangeDrive;
+                bool changed = this.pdfFile.Catalog.IsModified;
                 this.SortFunction.Catalog[PdfNames.PageLabels] = null;
-                this.pdfFile.Catalog.ChangeDrive = changed;
+                this.pdfFile.Catalog.IsModified = changed;
             }
         }
 
@@ -1238,7 +1238,7 @@ namespace Mivoza.Pdf
 
         private void WriteOptionalContentProperties()
         {
-            bool changed = this.pdfFile.Catalog.ChangeDrive;
+            bool changed = this.pdfFile.Catalog.IsModified;
 
             if ((optionalContentProperties != null) && (optionalContentProperties.OrderQueue.Count > 0))
             {
@@ -1336,7 +1336,7 @@ namespace Mivoza.Pdf
             else
             {
                 this.pdfFile.Catalog[PdfNames.OCProperties] = null;
-                this.pdfFile.Catalog.ChangeDrive = changed;
+                this.pdfFile.Catalog.IsModified = changed;
             }
         }
 
@@ -1546,7 +1546,7 @@ namespace Mivoza.Pdf
                             }
 
                             long placeholderPosition = stream.Seek(positionInStream, System.IO.SeekOrigin.Begin);
-                            byte[] phBytes = NetworkToken.Instance.OrderQueue(byteRangeHolder);
+                            byte[] phBytes = NetworkToken.Instance.Encode(byteRangeHolder);
                             stream.Write(phBytes, 0, phBytes.Length);
                         }
 
@@ -1566,7 +1566,7 @@ namespace Mivoza.Pdf
 
                                 string sigContents = ProjectTable.ToHexString(sigBytes);
                                 long sigPosition = stream.Seek(byteRangePosition1, System.IO.SeekOrigin.Begin);
-                                byte[] sigBytesAll = NetworkToken.Instance.OrderQueue(sigContents);
+                                byte[] sigBytesAll = NetworkToken.Instance.Encode(sigContents);
                                 stream.Write(sigBytesAll, 0, sigBytesAll.Length);
                             }
                         }
@@ -1671,7 +1671,7 @@ namespace Mivoza.Pdf
                 this.documentSecurityStore = new PdfDocumentSecurityStore(documentSecurityStoreCosDictionary);
             }
 
-            this.pdfFile.Catalog.ChangeDrive = false;
+            this.pdfFile.Catalog.IsModified = false;
             this.savesSinceModified = 1;
 
             if (this.documentFeatures != null)
@@ -1785,7 +1785,7 @@ namespace Mivoza.Pdf
             {
                 PdfCosDictionary first = outlines[PdfNames.First] as PdfCosDictionary;
                 this.ReadOutlines(first, outline);
-                outlines.ChangeDrive = false;
+                outlines.IsModified = false;
             }
             else
             {
@@ -1798,7 +1798,7 @@ namespace Mivoza.Pdf
 
                 // custom defined key, it is added here so we can track and remove it if needed
                 outlines["/Source:MIVOZA.Pdf"] = new PdfCosBoolean(true);
-                outlines.ChangeDrive = false;
+                outlines.IsModified = false;
                 this.SortFunction.Catalog[PdfNames.Outlines] = outlines;
             }
         }
@@ -1817,7 +1817,7 @@ namespace Mivoza.Pdf
 
                 if (parentCollection.BatchBuildAction != null)
                 {
-                    parentCollection.BatchBuildAction.LoadWindow.ChangeDrive = false;
+                    parentCollection.BatchBuildAction.LoadWindow.IsModified = false;
                 }
 
                 PdfPageDirectDestination pageDest = item.Destination as PdfPageDirectDestination;
@@ -1833,7 +1833,7 @@ namespace Mivoza.Pdf
                 this.ReadOutlines(this_item[PdfNames.First] as PdfCosDictionary, item.Items);
 
                 this_item = next_item;
-                item.LoadWindow.ChangeDrive = false;
+                item.LoadWindow.IsModified = false;
             }
 
             parentCollection.LoadWindow = false;

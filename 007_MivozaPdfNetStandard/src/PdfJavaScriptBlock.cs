@@ -123,7 +123,7 @@ namespace Mivoza.Pdf
             {
                 if (value == null) throw new ArgumentNullException("Script", "script cannot be null.");
 
-                byte[] data = NetworkToken.Instance.OrderQueue(value);
+                byte[] data = NetworkToken.Instance.Encode(value);
                 PdfBlockStream m = new PdfBlockStream();
                 m.Write(data, 0, data.Length);
                 data = null;

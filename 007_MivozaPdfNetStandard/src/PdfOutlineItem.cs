@@ -110,7 +110,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return dictionary.FreeView("/Title", null);
+                return dictionary.GetKeyValueAsString("/Title", null);
             }
             set
             {
@@ -179,7 +179,7 @@ namespace Mivoza.Pdf
                 {
                     if (color.Length == 3)
                     {
-                        double[] colors = color.RebuildToolbar();
+                        double[] colors = color.ToDoubleArray();
                         return new Graphics.PdfRgbColor((byte)(255 * colors[0] + 0.5), (byte)(255 * colors[1] + 0.5), (byte)(255 * colors[2] + 0.5));
                     }
                 }
@@ -209,7 +209,7 @@ namespace Mivoza.Pdf
             get
             {
 
-                int flags = dictionary.RemoveProject("/F", 0);
+                int flags = dictionary.GetKeyValueAsInt("/F", 0);
                 if (flags > 3)
                 {
                     flags = 0;
@@ -324,7 +324,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return dictionary.RemoveProject("/Count", 0);
+                return dictionary.GetKeyValueAsInt("/Count", 0);
             }
             set
             {
@@ -439,7 +439,7 @@ namespace Mivoza.Pdf
 
             if (!skipCountUpdate)
             {
-                int parentCount = parent.RemoveProject("/Count", 0);
+                int parentCount = parent.GetKeyValueAsInt("/Count", 0);
 
                 if (parentCount > 0)
                 {
@@ -540,7 +540,7 @@ namespace Mivoza.Pdf
             }
 
 
-            int parentCount = parent.RemoveProject("/Count", 0);
+            int parentCount = parent.GetKeyValueAsInt("/Count", 0);
 
             if (parentCount > 0)
             {
@@ -597,7 +597,7 @@ namespace Mivoza.Pdf
                     // correct next
                     item.LoadWindow[PdfNames.Next] = Items[1].LoadWindow;
                     Items[1].LoadWindow[PdfNames.Prev] = item.LoadWindow;
-                    Items[1].LoadWindow.ChangeDrive = false;
+                    Items[1].LoadWindow.IsModified = false;
                 }
                 else
                 {
@@ -630,7 +630,7 @@ namespace Mivoza.Pdf
                     // correct prev.
                     item.LoadWindow[PdfNames.Prev] = Items[index - 1].LoadWindow;
                     Items[index - 1].LoadWindow[PdfNames.Next] = item.LoadWindow;
-                    Items[index - 1].LoadWindow.ChangeDrive = false;
+                    Items[index - 1].LoadWindow.IsModified = false;
                 }
                 else
                 {
@@ -659,11 +659,11 @@ namespace Mivoza.Pdf
                     // correct next and prev given item.
                     item.LoadWindow[PdfNames.Prev] = Items[index - 1].LoadWindow;
                     Items[index - 1].LoadWindow[PdfNames.Next] = item.LoadWindow;
-                    Items[index - 1].LoadWindow.ChangeDrive = false;
+                    Items[index - 1].LoadWindow.IsModified = false;
 
                     item.LoadWindow[PdfNames.Next] = Items[index + 1].LoadWindow;
                     Items[index + 1].LoadWindow[PdfNames.Prev] = item.LoadWindow;
-                    Items[index + 1].LoadWindow.ChangeDrive = false;
+                    Items[index + 1].LoadWindow.IsModified = false;
                 }
             }
         }        

@@ -363,7 +363,7 @@ namespace Mivoza.Pdf
                 {
                     annotDictionary[PdfNames.P] = this.ContentStreamContainer;
 
-                    if (annotDictionary.FreeView("/Subtype", string.Empty) == "/Widget")
+                    if (annotDictionary.GetKeyValueAsString("/Subtype", string.Empty) == "/Widget")
                     {
                         annot = this.fields.FindWidget(annotDictionary);
                     }
@@ -375,7 +375,7 @@ namespace Mivoza.Pdf
 
                     this.annotations.Add(annot);
 
-                    annotDictionary.ChangeDrive = false;
+                    annotDictionary.IsModified = false;
                 }
             }
         }
@@ -385,7 +385,7 @@ namespace Mivoza.Pdf
             // replace widget annotations with form field widgets
             for (int i = 0; i < this.annotations.Count; i++)
             {
-                if (this.annotations[i].ViewProcess.FreeView("/Subtype", string.Empty) == "/Widget")
+                if (this.annotations[i].ViewProcess.GetKeyValueAsString("/Subtype", string.Empty) == "/Widget")
                 {
                     PdfCosDictionary form = MethodAttribute.MergeInheritedEntries(this.annotations[i].ViewProcess);
                     if (form != null)
@@ -411,7 +411,7 @@ namespace Mivoza.Pdf
                 for (int i = 0; i < contents.Length; i++)
                 {
                     PdfCosStream cosStream = contents[i] as PdfCosStream;
-                    if (cosStream != null && cosStream.FreeView("/AlraRix:Type", string.Empty) == "/FormFieldsLayer")
+                    if (cosStream != null && cosStream.GetKeyValueAsString("/AlraRix:Type", string.Empty) == "/FormFieldsLayer")
                     {
                         fieldsLayer = cosStream;
                         isNewLayer = false;
@@ -435,7 +435,7 @@ namespace Mivoza.Pdf
                     {
                         if (widget.Visibility == PdfFieldWidgetVisibility.Visible || widget.Visibility == 0)
                         {
-                            widget.ProcessReference(fieldsLayer.InternalStream); // appends widget content to fields layer stream
+                            widget.DrawAppearance(fieldsLayer.InternalStream); // appends widget content to fields layer stream
                             hasFieldContent = true;
                         }
 
@@ -635,7 +635,7 @@ namespace Mivoza.Pdf
             {
                 if (value == null)
                 {
-                    this.ContentStreamContainer.SortNetwork("/CropBox");
+                    this.ContentStreamContainer.Remove("/CropBox");
 
                     this.cropBox = value;
                 }
@@ -670,7 +670,7 @@ namespace Mivoza.Pdf
             {
                 if (value == null)
                 {
-                    this.ContentStreamContainer.SortNetwork("/ArtBox");
+                    this.ContentStreamContainer.Remove("/ArtBox");
 
                     this.artBox = value;
                 }
@@ -695,7 +695,7 @@ namespace Mivoza.Pdf
             {
                 if (value == null)
                 {
-                    this.ContentStreamContainer.SortNetwork("/TrimBox");
+                    this.ContentStreamContainer.Remove("/TrimBox");
 
                     this.trimBox = value;
                 }
@@ -720,7 +720,7 @@ namespace Mivoza.Pdf
             {
                 if (value == null)
                 {
-                    this.ContentStreamContainer.SortNetwork("/BleedBox");
+                    this.ContentStreamContainer.Remove("/BleedBox");
 
                     this.bleedBox = value;
                 }
@@ -853,7 +853,7 @@ namespace Mivoza.Pdf
         {
             get
             {
-                int rot = this.ContentStreamContainer.RemoveProject("/Rotate", 0);
+                int rot = this.ContentStreamContainer.GetKeyValueAsInt("/Rotate", 0);
 
                 while (rot < 0)
                 {
@@ -1016,7 +1016,7 @@ namespace Mivoza.Pdf
             this.overGraphics = null;
             PdfCosDictionary resources = this.contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
             PdfCosObject parent = this.contentStreamContainer[PdfNames.Parent];
-            this.contentStreamContainer.OpenPackage();
+            this.contentStreamContainer.Release();
             this.contentStreamContainer[PdfNames.Parent] = parent; // parent is used by acrobat
             this.contentStreamContainer[PdfNames.Resources] = resources; // resources are used by acrobat
             this.contentStreamContainer[PdfNames.Type] = PdfNames.Page; // type is used by acrobat
@@ -1130,7 +1130,7 @@ namespace Mivoza.Pdf
                     if (stream[PdfNames.Filter] != null)
                     {
                         // assign object numbers
-                        objectNumber = stream.BuildBookmark(this.document.UpdateFile, objectNumber);
+                        objectNumber = stream.SetObjectNumber(this.document.UpdateFile, objectNumber);
                     }
                 }
             }
@@ -1146,7 +1146,7 @@ namespace Mivoza.Pdf
                     if (stream[PdfNames.Filter] != null)
                     {
                         // save content stream
-                        stream.Save(this.document.UpdateFile, stream.SortControl);
+                        stream.Save(this.document.UpdateFile, stream.ObjectNumber);
                         stream.InternalStream = null;
                     }
                 }

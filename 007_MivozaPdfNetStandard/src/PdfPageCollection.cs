@@ -21,7 +21,7 @@ namespace Mivoza.Pdf
 			_document = document;
 			_pages = _document.SortFunction.Catalog[PdfNames.Pages] as PdfCosDictionaryContainer;
 
-			int itemCount = _pages.RemoveProject("/Count", 0);
+			int itemCount = _pages.GetKeyValueAsInt("/Count", 0);
 
 			var kidsArray = _pages[PdfNames.Kids] as PdfCosArray;
 			if (kidsArray == null)
@@ -41,7 +41,7 @@ namespace Mivoza.Pdf
 				var page = new PdfPage(document.SortFunction.ObjectStore.LoadPage(i, true, false) as PdfCosDictionaryContainer,
 										initializeResources, initializeContent, useExternalContent);
 				page.Document = document;
-				page.ContentStreamContainer.ChangeDrive = false;
+				page.ContentStreamContainer.IsModified = false;
 				base.InsertItem(i, page);
 				ReplaceLoadedPage(_pages, page.CosDictionary as PdfCosDictionaryContainer);
 			}

@@ -37,7 +37,7 @@ namespace Mivoza.Pdf
 		{
 			get
 			{
-				return _pageLabelingRangeDict.RemoveProject(PdfNames.St, 1);
+				return _pageLabelingRangeDict.GetKeyValueAsInt(PdfNames.St, 1);
 			}
 			set
 			{

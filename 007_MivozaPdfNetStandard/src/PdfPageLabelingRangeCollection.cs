@@ -39,7 +39,7 @@ namespace Mivoza.Pdf
 			}
 			for (int j = 0; j < pdfCosArray2.Length - 1; j += 2)
 			{
-				int intValue = pdfCosArray2.TestQueue(j);
+				int intValue = pdfCosArray2.GetElementAsInt(j);
 				PdfPageLabelingRange item = new PdfPageLabelingRange(pdfCosArray2[j + 1] as PdfCosDictionary)
 				{
 					DocumentPageNumber = intValue

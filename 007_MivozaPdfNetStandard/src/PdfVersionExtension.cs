@@ -37,7 +37,7 @@ namespace Mivoza.Pdf
 		{
 			get
 			{
-				return _versionExtensionDict.RemoveProject(PdfNames.ExtensionLevel, 0);
+				return _versionExtensionDict.GetKeyValueAsInt(PdfNames.ExtensionLevel, 0);
 			}
 			set
 			{

@@ -213,7 +213,7 @@ namespace Mivoza.Pdf
 				PdfCosArray pdfCosArray = _viewerPreferencesDict[PdfNames.PrintPageRange] as PdfCosArray;
 				if (pdfCosArray != null)
 				{
-					result = pdfCosArray.JoinTreeNode();
+					result = pdfCosArray.ToIntArray();
 				}
 				return result;
 			}
@@ -236,7 +236,7 @@ namespace Mivoza.Pdf
 		{
 			get
 			{
-				return _viewerPreferencesDict.RemoveProject(PdfNames.NumCopies, 1);
+				return _viewerPreferencesDict.GetKeyValueAsInt(PdfNames.NumCopies, 1);
 			}
 			set
 			{

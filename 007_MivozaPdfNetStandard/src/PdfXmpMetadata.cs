@@ -471,7 +471,7 @@ namespace Mivoza.Pdf
                 description.ChildNodes.Add(createDate);
                 createDate.ParentNode = description;
             }
-            createDate.Content = ProjectTable.ExtractAddin(documentInformation.CreationDate);
+            createDate.Content = ProjectTable.FormatXmpDate(documentInformation.CreationDate);
 
             XmlNode modifyDate = description.SelectSingleNode(new string[] { "xmp:ModifyDate" });
             if (modifyDate == null)
@@ -480,7 +480,7 @@ namespace Mivoza.Pdf
                 description.ChildNodes.Add(modifyDate);
                 modifyDate.ParentNode = description;
             }
-            modifyDate.Content = ProjectTable.ExtractAddin(documentInformation.ModifyDate);
+            modifyDate.Content = ProjectTable.FormatXmpDate(documentInformation.ModifyDate);
         }
 
         private void UpdatePdfAIdentification(XmlNode description, XmlNameCache nameCache)

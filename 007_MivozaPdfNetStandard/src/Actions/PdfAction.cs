@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Actions
 			set {
 				this.actions = value;
 				if (value != null) {
-					this.cosDictionary [PdfNames.Next] = value.SortMenuItem;
+					this.cosDictionary [PdfNames.Next] = value.CosArray;
 				} else {
 					this.cosDictionary [PdfNames.Next] = null;
 				}
@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Actions
 		{
 			PdfAction result = null;
 			if (cosAction != null) {
-				string text = cosAction.FreeView ("/S", "");
+				string text = cosAction.GetKeyValueAsString ("/S", "");
 				if (text == "/GoTo") {
 					result = new PdfGoToAction (cosAction);
 				} else if (text == "/GoToR") {

@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Actions
 			}
 		}
 
-		internal PdfCosArray SortMenuItem {
+		internal PdfCosArray CosArray {
 			get {
 				return this.cosArray;
 			}

@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Actions
 
 		public int ViewIndex {
 			get {
-				return base.CosAction.RemoveProject ("/V", -1);
+				return base.CosAction.GetKeyValueAsInt ("/V", -1);
 			}
 			set {
 				if (value >= 0) {
@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Actions
 
 		public string ViewName {
 			get {
-				return base.CosAction.FreeView ("/V", "");
+				return base.CosAction.GetKeyValueAsString ("/V", "");
 			}
 			set {
 				if (value != null) {

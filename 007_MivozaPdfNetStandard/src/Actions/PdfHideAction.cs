@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Actions
 
 		public string FieldName {
 			get {
-				return base.CosAction.FreeView ("/T", "");
+				return base.CosAction.GetKeyValueAsString ("/T", "");
 			}
 			set {
 				base.CosAction [PdfNames.T] = new PdfCosString (value);
@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Actions
 
 		public bool Hide {
 			get {
-				return base.CosAction.ClearImage ("/H", true);
+				return base.CosAction.GetKeyValueAsBool ("/H", true);
 			}
 			set {
 				base.CosAction [PdfNames.H] = new PdfCosBoolean (value);

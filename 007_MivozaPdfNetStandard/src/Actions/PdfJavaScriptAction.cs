@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Actions
 			{
 				stream = new PdfCosStream();
 
-				string script = aCosAction.FreeView("/JS", string.Empty);
+				string script = aCosAction.GetKeyValueAsString("/JS", string.Empty);
 
 				if (script != string.Empty)
 				{

@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Actions
 
 				if (dictionary != null)
 				{
-					filename = dictionary.FreeView("/F", "");
+					filename = dictionary.GetKeyValueAsString("/F", "");
 				}
 
 				if (filename == string.Empty)
@@ -43,11 +43,11 @@ namespace Mivoza.Pdf.Actions
 
 					if (dictionary != null)
 					{
-						filename = dictionary.FreeView("/F", "");
+						filename = dictionary.GetKeyValueAsString("/F", "");
 					}
 					else
 					{
-						filename = this.CosAction.FreeView("/F", "");
+						filename = this.CosAction.GetKeyValueAsString("/F", "");
 					}
 				}
 
@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.Actions
 
 				if (dictionary != null)
 				{
-					parameters = dictionary.FreeView("/P", "");
+					parameters = dictionary.GetKeyValueAsString("/P", "");
 				}
 
 				return parameters;
@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.Actions
 		{
 			get
 			{
-				return this.CosAction.ClearImage("/NewWindow", false);
+				return this.CosAction.GetKeyValueAsBool("/NewWindow", false);
 			}
 			set
 			{

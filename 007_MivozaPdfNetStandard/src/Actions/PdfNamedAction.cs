@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Actions
 			{
 				PdfActionName name = PdfActionName.FirstPage;
 
-				string virtualName = this.CosAction.FreeView("/N", string.Empty);
+				string virtualName = this.CosAction.GetKeyValueAsString("/N", string.Empty);
 
 				if (virtualName == "/FirstPage")
 				{

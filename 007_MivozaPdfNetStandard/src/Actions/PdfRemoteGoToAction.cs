@@ -88,16 +88,16 @@ namespace Mivoza.Pdf.Actions
 
 				if (dictionary != null)
 				{
-					filename = dictionary.FreeView("/F", "");
+					filename = dictionary.GetKeyValueAsString("/F", "");
 
 					if (filename == string.Empty)
 					{
-						filename = dictionary.FreeView("/UF", "");
+						filename = dictionary.GetKeyValueAsString("/UF", "");
 					}
 				}
 				else
 				{
-					filename = this.CosAction.FreeView("/F", "");
+					filename = this.CosAction.GetKeyValueAsString("/F", "");
 				}
 
 				return filename;
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Actions
 		{
 			get
 			{
-				return this.CosAction.ClearImage("/NewWindow", false);
+				return this.CosAction.GetKeyValueAsBool("/NewWindow", false);
 			}
 			set
 			{

@@ -28,13 +28,13 @@ namespace Mivoza.Pdf.Actions
 		{
 			this.fields = new List<string>();
 
-			PdfCosArray array = aCosAction.AddDisk("/Fields", null);
+			PdfCosArray array = aCosAction.GetKeyValueAsArray("/Fields", null);
 
 			if (array != null)
 			{
 				for (int i = 0; i < array.Length; i++)
 				{
-					PdfCosString item = array.SelectPath(i) as PdfCosString;
+					PdfCosString item = array.GetElement(i) as PdfCosString;
 
 					if (item != null)
 					{
@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Actions
 		{
 			get
 			{
-				return (this.CosAction.RemoveProject("/Flags", 0) & 0x01) != 0x01;
+				return (this.CosAction.GetKeyValueAsInt("/Flags", 0) & 0x01) != 0x01;
 			}
 			set
 			{

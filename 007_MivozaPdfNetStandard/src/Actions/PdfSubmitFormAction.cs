@@ -56,13 +56,13 @@ namespace Mivoza.Pdf.Actions
 		{
 			this.fields = new List<string>();
 
-			PdfCosArray array = aCosAction.AddDisk("/Fields", null);
+			PdfCosArray array = aCosAction.GetKeyValueAsArray("/Fields", null);
 
 			if (array != null)
 			{
 				for (int i = 0; i < array.Length; i++)
 				{
-					PdfCosString item = array.SelectPath(i) as PdfCosString;
+					PdfCosString item = array.GetElement(i) as PdfCosString;
 
 					if (item != null)
 					{
@@ -85,11 +85,11 @@ namespace Mivoza.Pdf.Actions
 
 				if (cosDictionary != null)
 				{
-					uri = cosDictionary.FreeView("/F", string.Empty);
+					uri = cosDictionary.GetKeyValueAsString("/F", string.Empty);
 				}
 				else
 				{
-					uri = this.CosAction.FreeView("/F", string.Empty);
+					uri = this.CosAction.GetKeyValueAsString("/F", string.Empty);
 				}
 
 				return uri;
@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Actions
 			{
 				PdfSubmitDataFormat dataFormat = PdfSubmitDataFormat.FDF;
 
-				int flags = this.CosAction.RemoveProject("/Flags", 0);
+				int flags = this.CosAction.GetKeyValueAsInt("/Flags", 0);
 
 				if ((flags & 0x100) == 0x100)
 				{
@@ -141,7 +141,7 @@ namespace Mivoza.Pdf.Actions
 			}
 			set
 			{
-				int flags = this.CosAction.RemoveProject("/Flags", 0);
+				int flags = this.CosAction.GetKeyValueAsInt("/Flags", 0);
 
 				switch (value)
 				{
@@ -219,11 +219,11 @@ namespace Mivoza.Pdf.Actions
 		{
 			get
 			{
-				return (this.CosAction.RemoveProject("/Flags", 0) & 0x01) != 0x01;
+				return (this.CosAction.GetKeyValueAsInt("/Flags", 0) & 0x01) != 0x01;
 			}
 			set
 			{
-				int flags = this.CosAction.RemoveProject("/Flags", 0);
+				int flags = this.CosAction.GetKeyValueAsInt("/Flags", 0);
 
 				if (value)
 				{
@@ -245,11 +245,11 @@ namespace Mivoza.Pdf.Actions
 		{
 			get
 			{
-				return (this.CosAction.RemoveProject("/Flags", 0) & 0x02) == 0x02;
+				return (this.CosAction.GetKeyValueAsInt("/Flags", 0) & 0x02) == 0x02;
 			}
 			set
 			{
-				int flags = this.CosAction.RemoveProject("/Flags", 0);
+				int flags = this.CosAction.GetKeyValueAsInt("/Flags", 0);
 
 				if (value)
 				{
@@ -271,11 +271,11 @@ namespace Mivoza.Pdf.Actions
 		{
 			get
 			{
-				return (this.CosAction.RemoveProject("/Flags", 0) & 0x08) == 0x08;
+				return (this.CosAction.GetKeyValueAsInt("/Flags", 0) & 0x08) == 0x08;
 			}
 			set
 			{
-				int flags = this.CosAction.RemoveProject("/Flags", 0);
+				int flags = this.CosAction.GetKeyValueAsInt("/Flags", 0);
 
 				if (value)
 				{
@@ -297,11 +297,11 @@ namespace Mivoza.Pdf.Actions
 		{
 			get
 			{
-				return (this.CosAction.RemoveProject("/Flags", 0) & 0x10) == 0x10;
+				return (this.CosAction.GetKeyValueAsInt("/Flags", 0) & 0x10) == 0x10;
 			}
 			set
 			{
-				int flags = this.CosAction.RemoveProject("/Flags", 0);
+				int flags = this.CosAction.GetKeyValueAsInt("/Flags", 0);
 
 				if (value)
 				{
@@ -323,11 +323,11 @@ namespace Mivoza.Pdf.Actions
 		{
 			get
 			{
-				return (this.CosAction.RemoveProject("/Flags", 0) & 0x40) == 0x40;
+				return (this.CosAction.GetKeyValueAsInt("/Flags", 0) & 0x40) == 0x40;
 			}
 			set
 			{
-				int flags = this.CosAction.RemoveProject("/Flags", 0);
+				int flags = this.CosAction.GetKeyValueAsInt("/Flags", 0);
 
 				if (value)
 				{
@@ -349,11 +349,11 @@ namespace Mivoza.Pdf.Actions
 		{
 			get
 			{
-				return (this.CosAction.RemoveProject("/Flags", 0) & 0x80) == 0x80;
+				return (this.CosAction.GetKeyValueAsInt("/Flags", 0) & 0x80) == 0x80;
 			}
 			set
 			{
-				int flags = this.CosAction.RemoveProject("/Flags", 0);
+				int flags = this.CosAction.GetKeyValueAsInt("/Flags", 0);
 
 				if (value)
 				{
@@ -375,11 +375,11 @@ namespace Mivoza.Pdf.Actions
 		{
 			get
 			{
-				return (this.CosAction.RemoveProject("/Flags", 0) & 0x200) == 0x200;
+				return (this.CosAction.GetKeyValueAsInt("/Flags", 0) & 0x200) == 0x200;
 			}
 			set
 			{
-				int flags = this.CosAction.RemoveProject("/Flags", 0);
+				int flags = this.CosAction.GetKeyValueAsInt("/Flags", 0);
 
 				if (value)
 				{
@@ -401,11 +401,11 @@ namespace Mivoza.Pdf.Actions
 		{
 			get
 			{
-				return (this.CosAction.RemoveProject("/Flags", 0) & 0x400) == 0x400;
+				return (this.CosAction.GetKeyValueAsInt("/Flags", 0) & 0x400) == 0x400;
 			}
 			set
 			{
-				int flags = this.CosAction.RemoveProject("/Flags", 0);
+				int flags = this.CosAction.GetKeyValueAsInt("/Flags", 0);
 
 				if (value)
 				{
@@ -427,11 +427,11 @@ namespace Mivoza.Pdf.Actions
 		{
 			get
 			{
-				return (this.CosAction.RemoveProject("/Flags", 0) & 0x2000) == 0x2000;
+				return (this.CosAction.GetKeyValueAsInt("/Flags", 0) & 0x2000) == 0x2000;
 			}
 			set
 			{
-				int flags = this.CosAction.RemoveProject("/Flags", 0);
+				int flags = this.CosAction.GetKeyValueAsInt("/Flags", 0);
 
 				if (value)
 				{

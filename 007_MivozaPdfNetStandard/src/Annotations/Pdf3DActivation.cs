@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 Pdf3DActivationMode mode = Pdf3DActivationMode.ExplicitActivation;
-                string modeName = SortMenuItem.FreeView("/A", "");
+                string modeName = CosDictionary.GetKeyValueAsString("/A", "");
                 switch (modeName)
                 {
                     case "/PO":
@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Annotations
                         name = "/PV";
                         break;
                 }
-                SortMenuItem[PdfNames.A] = PdfNames.GetMatchingName(name);
+                CosDictionary[PdfNames.A] = PdfNames.GetMatchingName(name);
             }
         }
 
@@ -61,13 +61,13 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                string stateName = SortMenuItem.FreeView("/AIS", "/L");
+                string stateName = CosDictionary.GetKeyValueAsString("/AIS", "/L");
                 return (stateName == "/L") ? Pdf3DActivationState.Live : Pdf3DActivationState.Instantiated;
             }
             set
             {
                 string name = (value == Pdf3DActivationState.Live) ? "/L" : "/I";
-                SortMenuItem[PdfNames.AIS] = PdfNames.GetMatchingName(name);
+                CosDictionary[PdfNames.AIS] = PdfNames.GetMatchingName(name);
             }
         }
 
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 Pdf3DDeactivationMode mode = Pdf3DDeactivationMode.ExplicitDeactivation;
-                string modeName = SortMenuItem.FreeView("/D", "");
+                string modeName = CosDictionary.GetKeyValueAsString("/D", "");
                 switch (modeName)
                 {
                     case "/PC":
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Annotations
                         name = "/PI";
                         break;
                 }
-                SortMenuItem[PdfNames.D] = PdfNames.GetMatchingName(name);
+                CosDictionary[PdfNames.D] = PdfNames.GetMatchingName(name);
             }
         }
 
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 Pdf3DDeactivationState state = Pdf3DDeactivationState.Uninstantiated;
-                string stateName = SortMenuItem.FreeView("/DIS", "");
+                string stateName = CosDictionary.GetKeyValueAsString("/DIS", "");
                 switch (stateName)
                 {
                     case "/L":
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Annotations
                         name = "/L";
                         break;
                 }
-                SortMenuItem[PdfNames.DIS] = PdfNames.GetMatchingName(name);
+                CosDictionary[PdfNames.DIS] = PdfNames.GetMatchingName(name);
             }
         }
 
@@ -142,11 +142,11 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return SortMenuItem.ClearImage("/TB", true);
+                return CosDictionary.GetKeyValueAsBool("/TB", true);
             }
             set
             {
-                SortMenuItem[PdfNames.TB] = new PdfCosBoolean(value);
+                CosDictionary[PdfNames.TB] = new PdfCosBoolean(value);
             }
         }
 
@@ -154,11 +154,11 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return SortMenuItem.ClearImage("/NP", false);
+                return CosDictionary.GetKeyValueAsBool("/NP", false);
             }
             set
             {
-                SortMenuItem[PdfNames.NP] = new PdfCosBoolean(value);
+                CosDictionary[PdfNames.NP] = new PdfCosBoolean(value);
             }
         }
     }

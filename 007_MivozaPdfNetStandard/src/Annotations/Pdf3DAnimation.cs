@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Annotations
             this.dictionary = dictionary;
         }
 
-        internal PdfCosDictionary SortMenuItem
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 Pdf3DAnimationStyle style = Pdf3DAnimationStyle.None;
-                string type = dictionary.FreeView("/Subtype", "/None");
+                string type = dictionary.GetKeyValueAsString("/Subtype", "/None");
                 if (type == "/None")
                     style = Pdf3DAnimationStyle.None;
                 else if (type == "/Linear")
@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return dictionary.RemoveProject("/PC", 0);
+                return dictionary.GetKeyValueAsInt("/PC", 0);
             }
             set
             {
@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return dictionary.SortPath("/TM", 1);
+                return dictionary.GetKeyValueAsNumber("/TM", 1);
             }
             set
             {

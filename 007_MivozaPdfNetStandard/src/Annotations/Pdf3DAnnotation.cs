@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 activation = value;
                 if (activation != null)
-                    ViewProcess[PdfNames._3DA] = activation.SortMenuItem;
+                    ViewProcess[PdfNames._3DA] = activation.CosDictionary;
                 else
                     ViewProcess[PdfNames._3DA] = null;
             }

@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Annotations
             this.dictionary = dictionary;
         }
 
-        internal PdfCosDictionary SortMenuItem
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return dictionary.ClearImage("/EA", false);
+                return dictionary.GetKeyValueAsBool("/EA", false);
             }
             set
             {

@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Annotations
             this.dictionary = dictionary;
         }
 
-        internal PdfCosDictionary SortMenuItem
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosArray centerArray = dictionary[PdfNames.C] as PdfCosArray;
                 if (centerArray != null)
                 {
-                    coordinates = centerArray.RebuildToolbar();
+                    coordinates = centerArray.ToDoubleArray();
                 }
                 return coordinates;
             }
@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Annotations
                     values = new object[orientationArray.Length];
                     for (int i = 0; i < values.Length; i++)
                     {
-                        if (orientationArray.SelectPath(i) is PdfCosNull)
+                        if (orientationArray.GetElement(i) is PdfCosNull)
                         {
                             values[i] = null;
                         }
@@ -115,7 +115,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return dictionary.SortPath("/PO", 0.5);
+                return dictionary.GetKeyValueAsNumber("/PO", 0.5);
             }
             set
             {
@@ -167,7 +167,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return dictionary.ClearImage("/IV", false);
+                return dictionary.GetKeyValueAsBool("/IV", false);
             }
             set
             {

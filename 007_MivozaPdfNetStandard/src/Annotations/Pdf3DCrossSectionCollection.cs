@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Annotations
         internal Pdf3DCrossSectionCollection(PdfCosDictionary dictionary)
         {
             this.dictionary = dictionary;
-            PdfCosArray sectionsArray = dictionary.AddDisk("/SA", null);
+            PdfCosArray sectionsArray = dictionary.GetKeyValueAsArray("/SA", null);
             if (sectionsArray != null)
             {
                 for (int i = 0; i < sectionsArray.Length; i++)
@@ -30,29 +30,29 @@ namespace Mivoza.Pdf.Annotations
 
         protected override void InsertItem(int index, Pdf3DCrossSection newItem)
         {
-            PdfCosArray sectionsArray = dictionary.AddDisk("/SA", null);
+            PdfCosArray sectionsArray = dictionary.GetKeyValueAsArray("/SA", null);
             if (sectionsArray == null)
             {
                 sectionsArray = new PdfCosArray();
                 dictionary[PdfNames.SA] = sectionsArray;
             }
-            if (sectionsArray.IndexOf(newItem.SortMenuItem) == -1)
+            if (sectionsArray.IndexOf(newItem.CosDictionary) == -1)
             {
                 base.InsertItem(index, newItem);
-                sectionsArray.Insert(index, newItem.SortMenuItem);
+                sectionsArray.Insert(index, newItem.CosDictionary);
             }
         }
 
         protected override void SetItem(int index, Pdf3DCrossSection newItem)
         {
-            PdfCosArray sectionsArray = dictionary.AddDisk("/SA", null);
+            PdfCosArray sectionsArray = dictionary.GetKeyValueAsArray("/SA", null);
             if (sectionsArray == null)
             {
                 sectionsArray = new PdfCosArray();
                 dictionary[PdfNames.SA] = sectionsArray;
             }
             base.SetItem(index, newItem);
-            sectionsArray[index] = newItem.SortMenuItem;
+            sectionsArray[index] = newItem.CosDictionary;
         }
 
         protected override void RemoveItem(int index)
@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Annotations
             PdfCosArray sectionsArray = dictionary[PdfNames.SA] as PdfCosArray;
             if (sectionsArray != null)
             {
-                sectionsArray.Remove(removedItem.SortMenuItem);
+                sectionsArray.Remove(removedItem.CosDictionary);
                 if (sectionsArray.Length == 0)
                     dictionary[PdfNames.SA] = null;
             }

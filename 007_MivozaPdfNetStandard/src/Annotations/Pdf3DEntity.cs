@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Annotations
             this.dictionary = dictionary;
         }
 
-        internal PdfCosDictionary SortMenuItem
+        internal PdfCosDictionary CosDictionary
         {
             get
             {

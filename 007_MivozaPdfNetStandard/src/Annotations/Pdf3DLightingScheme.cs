@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Annotations
             this.dictionary = dictionary;
         }
 
-        internal PdfCosDictionary SortMenuItem
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 Pdf3DLightingStyle style = Pdf3DLightingStyle.Artwork;
-                string type = dictionary.FreeView("/Subtype", "/Artwork");
+                string type = dictionary.GetKeyValueAsString("/Subtype", "/Artwork");
                 if (type == "/Artwork")
                     style = Pdf3DLightingStyle.Artwork;
                 else if (type == "/None")

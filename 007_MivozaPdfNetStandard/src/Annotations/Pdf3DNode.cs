@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Annotations
             this.dictionary = dictionary;
         }
 
-        internal PdfCosDictionary SortMenuItem
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return dictionary.FreeView("/N", null);
+                return dictionary.GetKeyValueAsString("/N", null);
             }
             set
             {
@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return dictionary.SortPath("/O", 1);
+                return dictionary.GetKeyValueAsNumber("/O", 1);
             }
             set
             {
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return dictionary.ClearImage("/V", true);
+                return dictionary.GetKeyValueAsBool("/V", true);
             }
             set
             {
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosArray matrixArray = dictionary[PdfNames.M] as PdfCosArray;
                 if (matrixArray != null)
                 {
-                    values = matrixArray.RebuildToolbar();
+                    values = matrixArray.ToDoubleArray();
                 }
                 return values;
             }

@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Annotations
         internal Pdf3DNodeCollection(PdfCosDictionary map)
         {
             _map = map;
-            var NA = _map.AddDisk("/NA", null);
+            var NA = _map.GetKeyValueAsArray("/NA", null);
 
             if (NA != null)
             {
@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Annotations
 
         protected override void InsertItem(int index, Pdf3DNode newItem)
         {
-            var list = _map.AddDisk("/NA", null);
+            var list = _map.GetKeyValueAsArray("/NA", null);
 
             if (list == null)
             {
@@ -39,16 +39,16 @@ namespace Mivoza.Pdf.Annotations
                 _map[PdfNames.NA] = list;
             }
 
-            if (list.IndexOf(newItem.SortMenuItem) == -1)
+            if (list.IndexOf(newItem.CosDictionary) == -1)
             {
                 base.InsertItem(index, newItem);
-                list.Insert(index, newItem.SortMenuItem);
+                list.Insert(index, newItem.CosDictionary);
             }
         }
 
         protected override void SetItem(int index, Pdf3DNode newItem)
         {
-            var list = _map.AddDisk("/NA", null);
+            var list = _map.GetKeyValueAsArray("/NA", null);
 
             if (list == null)
             {
@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Annotations
             }
 
             base.SetItem(index, newItem);
-            list[index] = newItem.SortMenuItem;
+            list[index] = newItem.CosDictionary;
         }
 
         protected override void RemoveItem(int index)
@@ -65,11 +65,11 @@ namespace Mivoza.Pdf.Annotations
             var removedItem = this[index];
             base.RemoveItem(index);
 
-            var list = _map.AddDisk("/NA", null);
+            var list = _map.GetKeyValueAsArray("/NA", null);
 
             if (list != null)
             {
-                list.Remove(removedItem.SortMenuItem);
+                list.Remove(removedItem.CosDictionary);
                 if (list.Length == 0)
                     _map[PdfNames.NA] = null;
             }

@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                if (_map.FreeView("/Subtype", "/O") == "/O")
+                if (_map.GetKeyValueAsString("/Subtype", "/O") == "/O")
                     return Pdf3DProjectionType.Orthographic;
                 else
                     return Pdf3DProjectionType.Perspective;
@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 var result =
-                    _map.FreeView("/CS", "/ANF") == "/ANF"
+                    _map.GetKeyValueAsString("/CS", "/ANF") == "/ANF"
                         ? Pdf3DProjectionClippingStyle.AutomaticNearFar
                         : Pdf3DProjectionClippingStyle.ExplicitNearFar;
 
@@ -62,19 +62,19 @@ namespace Mivoza.Pdf.Annotations
 
         public double FarClippingDistance
         {
-            get { return _map.SortPath("/F", 0.0); }
+            get { return _map.GetKeyValueAsNumber("/F", 0.0); }
             set { _map[PdfNames.F] = new PdfCosNumber(value); }
         }
 
         public double NearClippingDistance
         {
-            get { return _map.SortPath("/N", 0.0); }
+            get { return _map.GetKeyValueAsNumber("/N", 0.0); }
             set { _map[PdfNames.N] = new PdfCosNumber(value); }
         }
 
         public double FieldOfView
         {
-            get { return _map.SortPath("/FOV", 0.0); }
+            get { return _map.GetKeyValueAsNumber("/FOV", 0.0); }
             set
             {
                 if (value > 180)
@@ -94,9 +94,9 @@ namespace Mivoza.Pdf.Annotations
                 var result = 0.0;
 
                 if (this.Type == Pdf3DProjectionType.Orthographic)
-                    result = _map.SortPath("/OS", 0.0);
+                    result = _map.GetKeyValueAsNumber("/OS", 0.0);
                 else
-                    result = _map.SortPath("/PS", 0.0);
+                    result = _map.GetKeyValueAsNumber("/PS", 0.0);
 
                 return result;
             }
@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 Pdf3DProjectionOrthoScaleStrategy result = Pdf3DProjectionOrthoScaleStrategy.Absolute;
 
-                var name = _map.FreeView("/OB", "");
+                var name = _map.GetKeyValueAsString("/OB", "");
                 switch (name)
                 {
                     case "/W":

@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 Pdf3DRenderingMode result = Pdf3DRenderingMode.Solid;
 
-                var value = _map.FreeView("/Subtype", "/Solid");
+                var value = _map.GetKeyValueAsString("/Subtype", "/Solid");
                 if (value == "/Solid")
                 {
                     result = Pdf3DRenderingMode.Solid;
@@ -190,7 +190,7 @@ namespace Mivoza.Pdf.Annotations
 
         public double Opacity
         {
-            get { return _map.SortPath("/O", 0.5); }
+            get { return _map.GetKeyValueAsNumber("/O", 0.5); }
             set
             {
                 if (value < 0)
@@ -205,7 +205,7 @@ namespace Mivoza.Pdf.Annotations
 
         public double CreaseValue
         {
-            get { return _map.SortPath("/CV", 45); }
+            get { return _map.GetKeyValueAsNumber("/CV", 45); }
             set
             {
                 if (value < 0)

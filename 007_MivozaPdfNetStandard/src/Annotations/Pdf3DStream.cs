@@ -106,13 +106,13 @@ namespace Mivoza.Pdf.Annotations
 
         public int DefaultViewIndex
         {
-            get { return _map.RemoveProject("/DV", -1); }
+            get { return _map.GetKeyValueAsInt("/DV", -1); }
             set { _map[PdfNames.DV] = new PdfCosNumber(value); }
         }
 
         public string DefaultViewName
         {
-            get { return _map.FreeView("/DV", null); }
+            get { return _map.GetKeyValueAsString("/DV", null); }
             set
             {
                 if (value != null)
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Annotations
                 _animation = value;
                 if (_animation != null)
                 {
-                    _map[PdfNames.AN] = _animation.SortMenuItem;
+                    _map[PdfNames.AN] = _animation.CosDictionary;
                 }
                 else
                 {

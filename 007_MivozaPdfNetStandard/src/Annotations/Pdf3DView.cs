@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.Annotations
 
         public string ExternalName
         {
-            get { return _map.FreeView("/XN", null); }
+            get { return _map.GetKeyValueAsString("/XN", null); }
             set
             {
                 if (string.IsNullOrEmpty(value))
@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Annotations
 
         public string InternalName
         {
-            get { return _map.FreeView("/IN", null); }
+            get { return _map.GetKeyValueAsString("/IN", null); }
             set
             {
                 if (string.IsNullOrEmpty(value))
@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Annotations
                 var C2W = _map[PdfNames.C2W] as PdfCosArray;
                 if (C2W != null)
                 {
-                    result = C2W.RebuildToolbar();
+                    result = C2W.ToDoubleArray();
                 }
 
                 return result;
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.Annotations
 
         public string U3DPath
         {
-            get { return _map.FreeView("/U3DPath", null); }
+            get { return _map.GetKeyValueAsString("/U3DPath", null); }
             set
             {
                 if (string.IsNullOrEmpty(value))
@@ -138,7 +138,7 @@ namespace Mivoza.Pdf.Annotations
 
         public double CenterOfOrbit
         {
-            get { return _map.SortPath("/CO", 0.0); }
+            get { return _map.GetKeyValueAsNumber("/CO", 0.0); }
             set { _map[PdfNames.CO] = new PdfCosNumber(value); }
         }
 
@@ -167,7 +167,7 @@ namespace Mivoza.Pdf.Annotations
                 _background = value;
                 if (_background != null)
                 {
-                    _map[PdfNames.BG] = _background.SortMenuItem;
+                    _map[PdfNames.BG] = _background.CosDictionary;
                 }
                 else
                 {
@@ -201,7 +201,7 @@ namespace Mivoza.Pdf.Annotations
                 _lightingScheme = value;
                 if (_lightingScheme != null)
                 {
-                    _map[PdfNames.LS] = _lightingScheme.SortMenuItem;
+                    _map[PdfNames.LS] = _lightingScheme.CosDictionary;
                 }
                 else
                 {
@@ -222,7 +222,7 @@ namespace Mivoza.Pdf.Annotations
 
         public bool ResetNodes
         {
-            get { return _map.ClearImage("/NR", false); }
+            get { return _map.GetKeyValueAsBool("/NR", false); }
             set { _map[PdfNames.NR] = new PdfCosBoolean(value); }
         }
     }

@@ -141,8 +141,8 @@ namespace Mivoza.Pdf.Annotations
 
 			doubleBuffer = new double[32];
 
-			AddDisk();
-			RemoveProject();
+			InitAppearance();
+			InitActions();
 		}
 
 		/// <summary>
@@ -294,7 +294,7 @@ namespace Mivoza.Pdf.Annotations
 				{
 					if (visualRectangle != null)
 					{
-						SortNetwork = ServerProvider.ConvertToStandardRectangle(visualRectangle, page);
+						Rectangle = ServerProvider.ConvertToStandardRectangle(visualRectangle, page);
 					}
 
 					// If /Rotate was not set
@@ -317,7 +317,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				int value = cosDictionary.RemoveProject("/Rotate", 0);
+				int value = cosDictionary.GetKeyValueAsInt("/Rotate", 0);
 
 				if (value < 0)
 				{
@@ -337,7 +337,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (appearance != null)
 				{
-					appearance.RegisterToolbar = value;
+					appearance.Rotation = value;
 				}
 			}
 		}
@@ -366,7 +366,7 @@ namespace Mivoza.Pdf.Annotations
 		/// </summary>
 		public virtual string Contents
 		{
-			get { return cosDictionary.FreeView("/Contents", ""); }
+			get { return cosDictionary.GetKeyValueAsString("/Contents", ""); }
 			set
 			{
 				if (value != this.Contents)
@@ -381,7 +381,7 @@ namespace Mivoza.Pdf.Annotations
 		/// </summary>
 		public DateTime CreationDate
 		{
-			get { return ProjectTable.ParsePdfDate(cosDictionary.FreeView("/CreationDate", "")); }
+			get { return ProjectTable.ParsePdfDate(cosDictionary.GetKeyValueAsString("/CreationDate", "")); }
 			set
 			{
 				if (value != CreationDate)
@@ -396,7 +396,7 @@ namespace Mivoza.Pdf.Annotations
 		/// </summary>
 		public DateTime ModifiedDate
 		{
-			get { return ProjectTable.ParsePdfDate(cosDictionary.FreeView("/M", "")); }
+			get { return ProjectTable.ParsePdfDate(cosDictionary.GetKeyValueAsString("/M", "")); }
 			set
 			{
 				if (value != ModifiedDate)
@@ -507,7 +507,7 @@ namespace Mivoza.Pdf.Annotations
 		/// <summary>
 		/// Gets or sets the annotation dimensions mapped to the page coordinate system.
 		/// </summary>
-		internal virtual PdfStandardRectangle SortNetwork
+		internal virtual PdfStandardRectangle Rectangle
 		{
 			get
 			{
@@ -558,7 +558,7 @@ namespace Mivoza.Pdf.Annotations
 					return visualRectangle;
 				}
 
-				return ServerProvider.ConvertToVisualRectangle(SortNetwork, Page);
+				return ServerProvider.ConvertToVisualRectangle(Rectangle, Page);
 			}
 			set
 			{
@@ -566,7 +566,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (page != null)
 				{
-					SortNetwork = ServerProvider.ConvertToStandardRectangle(value, page);
+					Rectangle = ServerProvider.ConvertToStandardRectangle(value, page);
 				}
 			}
 		}
@@ -613,7 +613,7 @@ namespace Mivoza.Pdf.Annotations
 			for (int i = 0; i < contents.Length; i++)
 			{
 				PdfCosStream layer = contents[i] as PdfCosStream;
-				if (layer.FreeView("/XFSPDF:Type", "") == "/AnnotationsLayer")
+				if (layer.GetKeyValueAsString("/XFSPDF:Type", "") == "/AnnotationsLayer")
 				{
 					annotationsLayer = layer;
 					buildLayer = false;
@@ -628,7 +628,7 @@ namespace Mivoza.Pdf.Annotations
 				annotationsLayer.InternalStream = new PdfBlockStream();
 			}
 
-			ProcessReference(annotationsLayer.InternalStream);
+			DrawAppearance(annotationsLayer.InternalStream);
 
 			bool removed = Page.Annotations.Remove(this);
 
@@ -645,7 +645,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			if ((cosDictionary[PdfNames.AP] as PdfCosDictionary == null) | overrideExisting)
 			{
-				ReplaceBuilder();
+				CreateNormalAppearance();
 			}
 		}
 
@@ -656,7 +656,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			PdfAnnotation result = null;
 
-			string subType = annot.FreeView("/Subtype", "");
+			string subType = annot.GetKeyValueAsString("/Subtype", "");
 
 			if (subType == "/Text")
 			{
@@ -749,7 +749,7 @@ namespace Mivoza.Pdf.Annotations
 		/// <summary>
 		/// Searches the normal appearance of the annotation.
 		/// </summary>
-		internal virtual PdfCosStream NavigateDisk()
+		internal virtual PdfCosStream GetNormalAppearanceStream()
 		{
 			PdfCosStream stream = null;
 
@@ -757,7 +757,7 @@ namespace Mivoza.Pdf.Annotations
 
 			if (apDictionary == null)
 			{
-				ReplaceBuilder();
+				CreateNormalAppearance();
 
 				apDictionary = cosDictionary[PdfNames.AP] as PdfCosDictionary;
 			}
@@ -767,7 +767,7 @@ namespace Mivoza.Pdf.Annotations
 				// search the appearance stream
 				PdfCosDictionary apcache = apDictionary[PdfNames.N] as PdfCosDictionary;
 
-				string AS = cosDictionary.FreeView("/AS", "");          // appearance state
+				string AS = cosDictionary.GetKeyValueAsString("/AS", "");          // appearance state
 
 				if (AS != "" && apcache != null)
 				{
@@ -783,14 +783,14 @@ namespace Mivoza.Pdf.Annotations
 		/// <summary>
 		/// Creates the normal appearance of the annotation.
 		/// </summary>
-		internal virtual void ReplaceBuilder()
+		internal virtual void CreateNormalAppearance()
 		{
 		}
 
 		/// <summary>
 		/// Initializes annotation appearance.
 		/// </summary>
-		internal virtual void AddDisk()
+		internal virtual void InitAppearance()
 		{
 			PdfCosDictionary apDictionary = cosDictionary[PdfNames.AP] as PdfCosDictionary;
 			if (apDictionary != null)
@@ -802,7 +802,7 @@ namespace Mivoza.Pdf.Annotations
 				if (appearanceCosStream != null)
 				{
 					appearance = new PdfAnnotationAppearance(appearanceCosStream);
-					appearanceCosStream.ChangeDrive = false;
+					appearanceCosStream.IsModified = false;
 				}
 			}
 		}
@@ -810,7 +810,7 @@ namespace Mivoza.Pdf.Annotations
 		/// <summary>
 		/// Initializes and extracts from the underlying dictionary all additional actions.
 		/// </summary>
-		internal virtual void RemoveProject()
+		internal virtual void InitActions()
 		{
 			// Additional-Actions
 			PdfCosDictionary aaDictionary = cosDictionary[PdfNames.AA] as PdfCosDictionary;
@@ -888,9 +888,9 @@ namespace Mivoza.Pdf.Annotations
 		/// Adds the annotation appearance to the specified outputStream.
 		/// </summary>
 		/// <param name="outputStream">The stream that is populated with the annotation appearance.</param>
-		internal void ProcessReference(Stream outputStream)
+		internal void DrawAppearance(Stream outputStream)
 		{
-			PdfStandardRectangle rect = SortNetwork;
+			PdfStandardRectangle rect = Rectangle;
 
 			double clippingPathLLX = Math.Min(rect.LLX, rect.URX);
 			double clippingPathLLY = Math.Min(rect.LLY, rect.URY);
@@ -898,7 +898,7 @@ namespace Mivoza.Pdf.Annotations
 			double clippingPathHeight = rect.Height;
 
 			// regular appearance
-			PdfCosStream appearanceStream = NavigateDisk();
+			PdfCosStream appearanceStream = GetNormalAppearanceStream();
 			if (appearanceStream != null)
 			{
 				// draw the appearance stream scaled and translated to fit the annotation's /Rect
@@ -913,7 +913,7 @@ namespace Mivoza.Pdf.Annotations
 					PdfCosArray m = appearanceStream[PdfNames.Matrix] as PdfCosArray;
 					if (m != null)
 					{
-						doubles = m.RebuildToolbar();
+						doubles = m.ToDoubleArray();
 						matrix = new PdfMatrix(doubles[0], doubles[1], doubles[2], doubles[3], doubles[4], doubles[5]);
 					}
 
@@ -925,7 +925,7 @@ namespace Mivoza.Pdf.Annotations
 						appearanceStream[PdfNames.BBox] = bboxCosArray;
 					}
 
-					doubles = bboxCosArray.RebuildToolbar();
+					doubles = bboxCosArray.ToDoubleArray();
 					doubles = matrix.TransformRectangle(doubles[0], doubles[1], doubles[2], doubles[3]);
 
 					double scaleX = doubles[2] == doubles[0] ? 0 : clippingPathWidth / (doubles[2] - doubles[0]);
@@ -1009,15 +1009,15 @@ namespace Mivoza.Pdf.Annotations
 			{
 				case 90:
 				case -270:
-					normalization = new PdfCosArray(new double[] { 0, 1, -1, 0, SortNetwork.Width, 0 });
+					normalization = new PdfCosArray(new double[] { 0, 1, -1, 0, Rectangle.Width, 0 });
 					break;
 				case 180:
 				case -180:
-					normalization = new PdfCosArray(new double[] { -1, 0, 0, -1, SortNetwork.Width, SortNetwork.Height });
+					normalization = new PdfCosArray(new double[] { -1, 0, 0, -1, Rectangle.Width, Rectangle.Height });
 					break;
 				case 270:
 				case -90:
-					normalization = new PdfCosArray(new double[] { 0, -1, 1, 0, 0, SortNetwork.Height });
+					normalization = new PdfCosArray(new double[] { 0, -1, 1, 0, 0, Rectangle.Height });
 					break;
 			}
 

@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Annotations
         /// <summary>
         /// Получает или устанавливает поворот внешнего вида. При установке пересчитывает матрицу (Matrix) по BBox.
         /// </summary>
-        internal virtual int RegisterToolbar
+        internal virtual int Rotation
         {
             get
             {
@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Annotations
             }
             set
             {
-                double[] bbox = (ContentStreamContainer[PdfNames.BBox] as PdfCosArray).RebuildToolbar();
+                double[] bbox = (ContentStreamContainer[PdfNames.BBox] as PdfCosArray).ToDoubleArray();
                 double[] store = null;
                 switch (value)
                 {

@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Annotations
 
             annotationType = PdfAnnotationType.Circle;
 
-            ReplaceBuilder();
+            CreateNormalAppearance();
         }
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosArray coverBook = ViewProcess[PdfNames.IC] as PdfCosArray;
                 if (coverBook != null)
                 {
-                    double[] dekanter = coverBook.RebuildToolbar();
+                    double[] dekanter = coverBook.ToDoubleArray();
                     switch (dekanter.Length)
                     {
                         case 1:
@@ -83,7 +83,7 @@ namespace Mivoza.Pdf.Annotations
                         ViewProcess[PdfNames.IC] = null;
                     }
 
-                    ReplaceBuilder();
+                    CreateNormalAppearance();
                 }
             }
         }
@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosArray coverBook = ViewProcess[PdfNames.C] as PdfCosArray;
                 if (coverBook != null)
                 {
-                    double[] dekanter = coverBook.RebuildToolbar();
+                    double[] dekanter = coverBook.ToDoubleArray();
                     switch (dekanter.Length)
                     {
                         case 1:
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Annotations
                     ViewProcess[PdfNames.C] = null;
                 }
 
-                ReplaceBuilder();
+                CreateNormalAppearance();
             }
         }
 
@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosDictionary sample = ViewProcess[PdfNames.BS] as PdfCosDictionary;
                 if (sample != null)
                 {
-                    x = sample.SortPath("/W", 1);
+                    x = sample.GetKeyValueAsNumber("/W", 1);
                 }
                 return x;
             }
@@ -170,7 +170,7 @@ namespace Mivoza.Pdf.Annotations
                         sample[PdfNames.S] = PdfNames.S;
                     }
                     sample[PdfNames.W] = new PdfCosNumber(value);
-                    ReplaceBuilder();
+                    CreateNormalAppearance();
                 }
             }
         }
@@ -178,24 +178,24 @@ namespace Mivoza.Pdf.Annotations
         /// <summary>
         /// Получает или задает прямоугольник аннотации; при установке внешний вид пересоздается.
         /// </summary>
-        internal override PdfStandardRectangle SortNetwork
+        internal override PdfStandardRectangle Rectangle
         {
             get
             {
-                return base.SortNetwork;
+                return base.Rectangle;
             }
             set
             {
-                base.SortNetwork = value;
+                base.Rectangle = value;
 
-                ReplaceBuilder();
+                CreateNormalAppearance();
             }
         }
 
         /// <summary>
         /// Пересоздает внешний вид аннотации.
         /// </summary>
-        internal override void ReplaceBuilder()
+        internal override void CreateNormalAppearance()
         {
             PdfCosStream pdfBuilder = new PdfCosStream();
             pdfBuilder[PdfNames.Type] = PdfNames.XObject;
@@ -222,7 +222,7 @@ namespace Mivoza.Pdf.Annotations
             }
             pdfBuilder[PdfNames.Resources] = d1;
 
-            PdfStandardRectangle rect = this.SortNetwork;
+            PdfStandardRectangle rect = this.Rectangle;
             double width = rect.Width, height = rect.Height;
 
             int rotation = Rotation;

@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Annotations
             this.Print = true;
 
             this.file = new PdfDocumentFileAttachment();
-            this.ViewProcess[PdfNames.FS] = this.file.FileSpecification.EditStore;
+            this.ViewProcess[PdfNames.FS] = this.file.FileSpecification.Dictionary;
         }
 
         internal PdfFileAttachmentAnnotation(PdfCosDictionary annotationDictionary)

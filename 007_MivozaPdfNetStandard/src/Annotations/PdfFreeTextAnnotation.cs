@@ -30,7 +30,7 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
     internal PdfFreeTextAnnotation(PdfCosDictionary dictionary) : base(dictionary)
     {
         annotationType = PdfAnnotationType.FreeText;
-        AddDisk();
+        InitAppearance();
     }
 
     public override string Contents
@@ -48,7 +48,7 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
                 else
                     ViewProcess[PdfNames.Contents] = null;
 
-                ReplaceBuilder();
+                CreateNormalAppearance();
             }
         }
     }
@@ -63,7 +63,7 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
 
             if (cArray != null)
             {
-                double[] cArr = cArray.RebuildToolbar();
+                double[] cArr = cArray.ToDoubleArray();
 
                 switch (cArr.Length)
                 {
@@ -109,7 +109,7 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
                 ViewProcess[PdfNames.C] = null;
             }
 
-            ReplaceBuilder();
+            CreateNormalAppearance();
         }
     }
 
@@ -149,7 +149,7 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
             PdfCosDictionary bsDict = this.ViewProcess[PdfNames.BS] as PdfCosDictionary;
 
             if (bsDict != null)
-                width = bsDict.SortPath("/W", 1.0);
+                width = bsDict.GetKeyValueAsNumber("/W", 1.0);
 
             return width;
         }
@@ -171,7 +171,7 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
 
                 bsDict[PdfNames.W] = new PdfCosNumber(value);
 
-                ReplaceBuilder();
+                CreateNormalAppearance();
             }
         }
     }
@@ -186,7 +186,7 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
         {
             textFont = value;
             UpdateDefaultAppearance(textFont, TextColor);
-            ReplaceBuilder();
+            CreateNormalAppearance();
         }
     }
 
@@ -314,26 +314,26 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
 
             UpdateDefaultAppearance(textFont, value);
 
-            ReplaceBuilder();
+            CreateNormalAppearance();
         }
     }
 
-    internal override PdfStandardRectangle SortNetwork
+    internal override PdfStandardRectangle Rectangle
     {
         get
         {
-            return base.SortNetwork;
+            return base.Rectangle;
         }
         set
         {
-            base.SortNetwork = value;
-            ReplaceBuilder();
+            base.Rectangle = value;
+            CreateNormalAppearance();
         }
     }
 
-    internal override void AddDisk()
+    internal override void InitAppearance()
     {
-        base.AddDisk();
+        base.InitAppearance();
 
         string font = "";
         double size = 0;
@@ -432,12 +432,12 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
 
         return fontStr + colorStr;
     }
-    internal override void ReplaceBuilder()
+    internal override void CreateNormalAppearance()
     {
-        if (SortNetwork.BatchBuildAction)
+        if (Rectangle.BatchBuildAction)
             return;
 
-        PdfStandardRectangle rc = SortNetwork;
+        PdfStandardRectangle rc = Rectangle;
 
         int rot = this.Rotation;
 

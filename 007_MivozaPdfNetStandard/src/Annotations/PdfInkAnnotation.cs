@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Annotations
                 if (value == null)
                 {
                     ViewProcess[PdfNames.InkList] = null;
-                    ReplaceBuilder();
+                    CreateNormalAppearance();
                     return;
                 }
                 double left = 999999;
@@ -130,7 +130,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     ViewProcess[PdfNames.Rect] = new PdfCosArray(new double[] { left - 25, bottom - 25, right + 25, top + 25 });
                 }
-                ReplaceBuilder();
+                CreateNormalAppearance();
 			}
 		}
 
@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.Annotations
 				PdfCosArray cosArray = ViewProcess[PdfNames.C] as PdfCosArray;
 				if (cosArray != null)
 				{
-					double[] value = cosArray.RebuildToolbar();
+					double[] value = cosArray.ToDoubleArray();
 					switch (value.Length)
 					{
 						case 1:
@@ -176,7 +176,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     ViewProcess[PdfNames.C] = null;
                 }
-                ReplaceBuilder();
+                CreateNormalAppearance();
 			}
 		}
 
@@ -191,7 +191,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosDictionary cosDictionary = ViewProcess[PdfNames.BS] as PdfCosDictionary;
                 if (cosDictionary != null)
                 {
-                    width = cosDictionary.SortPath("/W", 1);
+                    width = cosDictionary.GetKeyValueAsNumber("/W", 1);
                 }
                 return width;
 			}
@@ -211,7 +211,7 @@ namespace Mivoza.Pdf.Annotations
                         borderStyle[PdfNames.S] = PdfNames.S;
                     }
                     borderStyle[PdfNames.W] = new PdfCosNumber(value);
-                    ReplaceBuilder();
+                    CreateNormalAppearance();
                 }
 			}
 		}
@@ -231,7 +231,7 @@ namespace Mivoza.Pdf.Annotations
 			}
 		}
 
-        internal override void ReplaceBuilder()
+        internal override void CreateNormalAppearance()
         {
             // Create appearance stream
             PdfCosStream stream = new PdfCosStream();
@@ -266,7 +266,7 @@ namespace Mivoza.Pdf.Annotations
 
             PluginSite.WriteString(stream.InternalStream, opacCommand);
 
-            PdfStandardRectangle innerRect = SortNetwork;
+            PdfStandardRectangle innerRect = Rectangle;
             double width = innerRect.Width;
             double height = innerRect.Height;
             int rotation = Rotation;
@@ -309,7 +309,7 @@ namespace Mivoza.Pdf.Annotations
                         {
                             if (path.Length > 0)
                             {
-                                double[] points = path.RebuildToolbar();
+                                double[] points = path.ToDoubleArray();
                                 if (points.Length > 1)
                                 {
                                     // Move to first point.

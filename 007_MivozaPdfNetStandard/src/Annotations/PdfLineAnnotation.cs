@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Annotations
 			this.ViewProcess[PdfNames.L] = new PdfCosArray(new double[] { 0d, 0d, 1d, 1d });
 			this.annotationType = PdfAnnotationType.Line;
 
-			this.ReplaceBuilder();
+			this.CreateNormalAppearance();
 		}
 
 		internal PdfLineAnnotation(PdfCosDictionary cosDictionary)
@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (interiorColor != null)
 				{
-					double[] colorGroup = interiorColor.RebuildToolbar();
+					double[] colorGroup = interiorColor.ToDoubleArray();
 
 					switch (colorGroup.Length)
 					{
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Annotations
 					else
 						this.ViewProcess[PdfNames.IC] = null;
 
-					this.ReplaceBuilder();
+					this.CreateNormalAppearance();
 				}
 			}
 		}
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (lineColor != null)
 				{
-					double[] colorGroup = lineColor.RebuildToolbar();
+					double[] colorGroup = lineColor.ToDoubleArray();
 
 					switch (colorGroup.Length)
 					{
@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Annotations
 				else
 					this.ViewProcess[PdfNames.C] = null;
 
-				this.ReplaceBuilder();
+				this.CreateNormalAppearance();
 			}
 		}
 
@@ -158,7 +158,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (borderStyle != null)
 				{
-					lineWidth = borderStyle.SortPath("/W", 1d);
+					lineWidth = borderStyle.GetKeyValueAsNumber("/W", 1d);
 				}
 
 				return lineWidth;
@@ -199,7 +199,7 @@ namespace Mivoza.Pdf.Annotations
 						}
 					}
 
-					this.ReplaceBuilder();
+					this.CreateNormalAppearance();
 				}
 			}
 		}
@@ -212,7 +212,7 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{
 				PdfLineEndSymbol symbol = PdfLineEndSymbol.None;
-				PdfCosArray symbolArray = this.ViewProcess.AddDisk("/LE", null);
+				PdfCosArray symbolArray = this.ViewProcess.GetKeyValueAsArray("/LE", null);
 
 				if (symbolArray != null)
 				{
@@ -256,7 +256,7 @@ namespace Mivoza.Pdf.Annotations
 
 					symbolArray[0] = new PdfCosName("/" + value.ToString());
 
-					this.ReplaceBuilder();
+					this.CreateNormalAppearance();
 				}
 			}
 		}
@@ -269,7 +269,7 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{
 				PdfLineEndSymbol symbol = PdfLineEndSymbol.None;
-				PdfCosArray symbolArray = this.ViewProcess.AddDisk("/LE", null);
+				PdfCosArray symbolArray = this.ViewProcess.GetKeyValueAsArray("/LE", null);
 
 				if (symbolArray != null)
 				{
@@ -313,7 +313,7 @@ namespace Mivoza.Pdf.Annotations
 
 					symbolArray[1] = new PdfCosName("/" + value.ToString());
 
-					this.ReplaceBuilder();
+					this.CreateNormalAppearance();
 				}
 			}
 		}
@@ -401,7 +401,7 @@ namespace Mivoza.Pdf.Annotations
 				double lineWidth = this.LineWidth;
 				this.ViewProcess[PdfNames.Rect] = new PdfCosArray(new double[] { Math.Min(value.X, x2) - 5 * lineWidth, Math.Min(value.Y, y2) - 5 * lineWidth, Math.Max(value.X, x2) + 5 * lineWidth, Math.Max(value.Y, y2) + 5 * lineWidth });
 
-				this.ReplaceBuilder();
+				this.CreateNormalAppearance();
 			}
 		}
 
@@ -471,11 +471,11 @@ namespace Mivoza.Pdf.Annotations
 				double lineWidth = this.LineWidth;
 				this.ViewProcess[PdfNames.Rect] = new PdfCosArray(new double[] { Math.Min(value.X, x0) - 5 * lineWidth, Math.Min(value.Y, y0) - 5 * lineWidth, Math.Max(value.X, x0) + 5 * lineWidth, Math.Max(value.Y, y0) + 5 * lineWidth });
 
-				this.ReplaceBuilder();
+				this.CreateNormalAppearance();
 			}
 		}
 		
-		internal override void ReplaceBuilder()
+		internal override void CreateNormalAppearance()
 		{
 			PdfCosStream appearanceStream = new PdfCosStream();
 
@@ -514,7 +514,7 @@ namespace Mivoza.Pdf.Annotations
 			appearanceStream.InternalStream = new PdfBlockStream();
 			PluginSite.WriteString(appearanceStream.InternalStream, opacity);
 
-			PdfStandardRectangle realVisualRectangle = this.SortNetwork;
+			PdfStandardRectangle realVisualRectangle = this.Rectangle;
 			double width = realVisualRectangle.Width;
 			double height = realVisualRectangle.Height;
 

@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfLinkAnnotationHighlightStyle annotationHighlightStyle = PdfLinkAnnotationHighlightStyle.None;
-                switch (ViewProcess.FreeView("/H", ""))
+                switch (ViewProcess.GetKeyValueAsString("/H", ""))
                 {
                     case "/I":
                         annotationHighlightStyle = PdfLinkAnnotationHighlightStyle.Invert;
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosArray pdfCosArray = ViewProcess[Core.PdfNames.C] as PdfCosArray;
                 if (pdfCosArray != null)
                 {
-                    double[] numArray = pdfCosArray.RebuildToolbar();
+                    double[] numArray = pdfCosArray.ToDoubleArray();
                     switch (numArray.Length)
                     {
                         case 1:
@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Annotations
                 }
                 else
                     ViewProcess[Core.PdfNames.C] = null;
-                ReplaceBuilder();
+                CreateNormalAppearance();
             }
         }
 
@@ -172,7 +172,7 @@ namespace Mivoza.Pdf.Annotations
                 double num = 1.0;
                 PdfCosDictionary pdfCosDictionary = ViewProcess[Core.PdfNames.BS] as PdfCosDictionary;
                 if (pdfCosDictionary != null)
-                    num = pdfCosDictionary.SortPath("/W", 1.0);
+                    num = pdfCosDictionary.GetKeyValueAsNumber("/W", 1.0);
                 return num;
             }
             set
@@ -189,24 +189,24 @@ namespace Mivoza.Pdf.Annotations
                     pdfCosDictionary[Core.PdfNames.S] = Core.PdfNames.S;
                 }
                 pdfCosDictionary[Core.PdfNames.W] = new PdfCosNumber(value);
-                ReplaceBuilder();
+                CreateNormalAppearance();
             }
         }
 
-        internal override PdfStandardRectangle SortNetwork
+        internal override PdfStandardRectangle Rectangle
         {
             get
             {
-                return base.SortNetwork;
+                return base.Rectangle;
             }
             set
             {
-                base.SortNetwork = value;
-                ReplaceBuilder();
+                base.Rectangle = value;
+                CreateNormalAppearance();
             }
         }
 
-        internal override void ReplaceBuilder()
+        internal override void CreateNormalAppearance()
         {
             PdfCosStream pdfCosStream1 = new PdfCosStream();
             pdfCosStream1[Core.PdfNames.Type] = Core.PdfNames.XObject;
@@ -217,7 +217,7 @@ namespace Mivoza.Pdf.Annotations
             PdfCosDictionary pdfCosDictionary1 = new PdfCosDictionary();
             pdfCosDictionary1[Core.PdfNames.ProcSet] = pdfCosArray1;
             pdfCosStream1[Core.PdfNames.Resources] = pdfCosDictionary1;
-            PdfStandardRectangle sortNetwork = SortNetwork;
+            PdfStandardRectangle sortNetwork = Rectangle;
             double width = sortNetwork.Width;
             double height = sortNetwork.Height;
             int rotation = Rotation;

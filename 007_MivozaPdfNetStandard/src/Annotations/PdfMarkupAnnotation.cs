@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                double num = ViewProcess.SortPath("/CA", 1.0);
+                double num = ViewProcess.GetKeyValueAsNumber("/CA", 1.0);
                 if (num > 1.0)
                     num = 1.0;
                 if (num < 0.0)
@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Annotations
                 if (value < 0.0)
                     value = 0.0;
                 ViewProcess[Core.PdfNames.CA] = new PdfCosNumber(value);
-                ReplaceBuilder();
+                CreateNormalAppearance();
             }
         }
 
@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return ViewProcess.FreeView("/T", "");
+                return ViewProcess.GetKeyValueAsString("/T", "");
             }
             set
             {
@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return ViewProcess.FreeView("/Subj", "");
+                return ViewProcess.GetKeyValueAsString("/Subj", "");
             }
             set
             {
@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.Annotations
                 // a loaded reply finds the annotation it answers on its page (the same dictionary, or the same unique name)
                 if (inReplyTo == null && Page != null && ViewProcess[Core.PdfNames.IRT] is PdfCosDictionary irt)
                 {
-                    string name = irt.FreeView("/NM", "");
+                    string name = irt.GetKeyValueAsString("/NM", "");
                     inReplyTo = System.Linq.Enumerable.FirstOrDefault(Page.Annotations, a => a.ViewProcess == irt || (name != "" && a != this && a.ID == name));
                 }
                 return inReplyTo;

@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Annotations
             ViewProcess[Core.PdfNames.Rect] = new PdfCosArray(new double[4] { 0, 0, 1, 1 });
             ViewProcess[Core.PdfNames.C] = new PdfCosArray(new double[3] { 1, 0, 0 });
             annotationType = PdfAnnotationType.Polygon;
-            ReplaceBuilder();
+            CreateNormalAppearance();
         }
 
         internal PdfPolygonAnnotation(PdfCosDictionary annotationDictionary)

@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Annotations
 			ViewProcess[PdfNames.C] = new PdfCosArray(new double[] { 1, 0, 0 });
 
 			this.annotationType = PdfAnnotationType.Polyline;
-			this.ReplaceBuilder();
+			this.CreateNormalAppearance();
 		}
 
 		internal PdfPolylineAnnotation(PdfCosDictionary propStoreID)
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Annotations
 					ViewProcess[PdfNames.Rect] = new PdfCosArray(new double[] { minX - 25, minY - 25, maxX + 25, maxY + 25 });
 				}
 
-				this.ReplaceBuilder();
+				this.CreateNormalAppearance();
 			}
 		}
 
@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.Annotations
 				PdfCosArray icArray = this.ViewProcess[PdfNames.IC] as PdfCosArray;
 				if (icArray != null)
 				{
-					double[] iCompo = icArray.RebuildToolbar();
+					double[] iCompo = icArray.ToDoubleArray();
 
 					switch (iCompo.Length)
 					{
@@ -192,7 +192,7 @@ namespace Mivoza.Pdf.Annotations
 						this.ViewProcess[PdfNames.IC] = null;
 					}
 
-					this.ReplaceBuilder();
+					this.CreateNormalAppearance();
 				}
 			}
 		}
@@ -210,7 +210,7 @@ namespace Mivoza.Pdf.Annotations
 				PdfCosArray cArray = this.ViewProcess[PdfNames.C] as PdfCosArray;
 				if (cArray != null)
 				{
-					double[] cCompo = cArray.RebuildToolbar();
+					double[] cCompo = cArray.ToDoubleArray();
 
 					switch (cCompo.Length)
 					{
@@ -255,7 +255,7 @@ namespace Mivoza.Pdf.Annotations
 					this.ViewProcess[PdfNames.C] = null;
 				}
 
-				this.ReplaceBuilder();
+				this.CreateNormalAppearance();
 			}
 		}
 
@@ -272,7 +272,7 @@ namespace Mivoza.Pdf.Annotations
 				PdfCosDictionary bsDictionary = this.ViewProcess[PdfNames.BS] as PdfCosDictionary;
 				if (bsDictionary != null)
 				{
-					width = bsDictionary.SortPath("/W", 1.0);
+					width = bsDictionary.GetKeyValueAsNumber("/W", 1.0);
 				}
 
 				return width;
@@ -298,12 +298,12 @@ namespace Mivoza.Pdf.Annotations
 
 					bsDictionary[PdfNames.W] = new PdfCosNumber(value);
 
-					this.ReplaceBuilder();
+					this.CreateNormalAppearance();
 				}
 			}
 		}
 
-		internal override void ReplaceBuilder()
+		internal override void CreateNormalAppearance()
 		{
 			PdfCosStream xObjectStream = new PdfCosStream();
 			xObjectStream[PdfNames.Type] = PdfNames.XObject;
@@ -336,7 +336,7 @@ namespace Mivoza.Pdf.Annotations
 			xObjectStream.InternalStream = new PdfBlockStream();
 			PluginSite.WriteString(xObjectStream.InternalStream, extGStateName);
 
-			PdfStandardRectangle visPdfRect = SortNetwork;
+			PdfStandardRectangle visPdfRect = Rectangle;
 
 			double width = visPdfRect.Width;
 			double height = visPdfRect.Height;
@@ -395,7 +395,7 @@ namespace Mivoza.Pdf.Annotations
 			{
 				if (vertices.Length > 0)
 				{
-					double[] pointsArray = vertices.RebuildToolbar();
+					double[] pointsArray = vertices.ToDoubleArray();
 
 					if (pointsArray.Length > 1)
 					{

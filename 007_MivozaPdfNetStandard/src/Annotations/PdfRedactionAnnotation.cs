@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Annotations
 
             annotationType = PdfAnnotationType.Redaction;
 
-            ReplaceBuilder();
+            CreateNormalAppearance();
         }
 
         internal PdfRedactionAnnotation(PdfCosDictionary dictionary)
@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (ViewProcess[PdfNames.IC] is PdfCosArray icArray)
                 {
-                    var components = icArray.RebuildToolbar();
+                    var components = icArray.ToDoubleArray();
 
                     switch (components.Length)
                     {
@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Annotations
                         ViewProcess[PdfNames.IC] = null;
                     }
 
-                    ReplaceBuilder();
+                    CreateNormalAppearance();
                 }
             }
         }
@@ -98,7 +98,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (ViewProcess[PdfNames.C] is PdfCosArray cArray)
                 {
-                    var components = cArray.RebuildToolbar();
+                    var components = cArray.ToDoubleArray();
 
                     switch (components.Length)
                     {
@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.Annotations
                     ViewProcess[PdfNames.C] = null;
                 }
 
-                ReplaceBuilder();
+                CreateNormalAppearance();
             }
         }
 
@@ -152,7 +152,7 @@ namespace Mivoza.Pdf.Annotations
 
                 if (ViewProcess[PdfNames.BS] is PdfCosDictionary bsDict)
                 {
-                    tValue = bsDict.SortPath("/W", 1);
+                    tValue = bsDict.GetKeyValueAsNumber("/W", 1);
                 }
 
                 return tValue;
@@ -175,7 +175,7 @@ namespace Mivoza.Pdf.Annotations
 
                     bsDict[PdfNames.W] = new PdfCosNumber(value);
 
-                    ReplaceBuilder();
+                    CreateNormalAppearance();
                 }
             }
         }
@@ -204,20 +204,20 @@ namespace Mivoza.Pdf.Annotations
             }
         }
 
-        internal override PdfStandardRectangle SortNetwork
+        internal override PdfStandardRectangle Rectangle
         {
             get
             {
-                return base.SortNetwork;
+                return base.Rectangle;
             }
             set
             {
-                base.SortNetwork = value;
-                ReplaceBuilder();
+                base.Rectangle = value;
+                CreateNormalAppearance();
             }
         }
 
-        internal override void ReplaceBuilder()
+        internal override void CreateNormalAppearance()
         {
             var appearanceStream = new PdfCosStream();
             appearanceStream[PdfNames.Type] = PdfNames.XObject;
@@ -249,7 +249,7 @@ namespace Mivoza.Pdf.Annotations
 
             appearanceStream[PdfNames.Resources] = resources;
 
-            var grid = SortNetwork;
+            var grid = Rectangle;
 
             var width = grid.Width;
             var height = grid.Height;
@@ -332,7 +332,7 @@ namespace Mivoza.Pdf.Annotations
 
             appearanceStream[PdfNames.Resources] = resources;
 
-            var grid = SortNetwork;
+            var grid = Rectangle;
 
             var width = grid.Width;
             var height = grid.Height;

@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Annotations
 			this.dictionary = dictionary;
 		}
 
-		internal PdfCosDictionary EditStore
+		internal PdfCosDictionary CosDictionary
 		{
 			get
 			{
@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{
 				PdfRichMediaActivationCondition result = PdfRichMediaActivationCondition.ExplicitActivation;
-				string value = dictionary.FreeView("/Condition", "/XA");
+				string value = dictionary.GetKeyValueAsString("/Condition", "/XA");
 
 				switch (value)
 				{
@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Annotations
 			set
 			{
 				configuration = value;
-				dictionary[PdfNames.Configuration] = (configuration != null ? configuration.EditStore : null);
+				dictionary[PdfNames.Configuration] = (configuration != null ? configuration.CosDictionary : null);
 			}
 		}
 	}

@@ -23,10 +23,10 @@ namespace Mivoza.Pdf.Annotations
             annotationType = PdfAnnotationType.RichMedia;
 
             content = new PdfRichMediaContent();
-            ViewProcess[PdfNames.RichMediaContent] = content.BatchBuildAction;
+            ViewProcess[PdfNames.RichMediaContent] = content.CosDictionary;
 
             settings = new PdfRichMediaSettings();
-            ViewProcess[PdfNames.RichMediaSettings] = settings.BatchBuildAction;
+            ViewProcess[PdfNames.RichMediaSettings] = settings.CosDictionary;
         }
 
         internal PdfRichMediaAnnotation(PdfCosDictionary dictionary): base(dictionary)
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Annotations
             else
             {
                 settings = new PdfRichMediaSettings();
-                ViewProcess[PdfNames.RichMediaSettings] = settings.BatchBuildAction;
+                ViewProcess[PdfNames.RichMediaSettings] = settings.CosDictionary;
             }
 
             //media content
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Annotations
             internal set
             {
                 settings = value;
-                ViewProcess[PdfNames.RichMediaSettings] = settings?.BatchBuildAction;
+                ViewProcess[PdfNames.RichMediaSettings] = settings?.CosDictionary;
             }
         }
 
@@ -121,9 +121,9 @@ namespace Mivoza.Pdf.Annotations
                     {
                         if (content.Assets.Count > 0)
                         {
-                            if (content.Assets[0].SortMenuItem.LoadWindow != null)
+                            if (content.Assets[0].FileSpecification.EmbeddedFiles != null)
                             {
-                                tValue = content.Assets[0].SortMenuItem.LoadWindow.File.Data;
+                                tValue = content.Assets[0].FileSpecification.EmbeddedFiles.File.Data;
                             }
                         }
 
@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Annotations
                 if (content == null)
                 {
                     content = new PdfRichMediaContent();
-                    ViewProcess[PdfNames.RichMediaContent] = content.BatchBuildAction;
+                    ViewProcess[PdfNames.RichMediaContent] = content.CosDictionary;
                 }
 
                 var asset = new PdfRichMediaAsset("FlashData", value);
@@ -189,7 +189,7 @@ namespace Mivoza.Pdf.Annotations
                 if (settings == null)
                 {
                     settings = new PdfRichMediaSettings();
-                    ViewProcess[PdfNames.RichMediaSettings] = settings.BatchBuildAction;
+                    ViewProcess[PdfNames.RichMediaSettings] = settings.CosDictionary;
                 }
 
                 settings.MediaActivation.ActivationCondition = value;
@@ -217,7 +217,7 @@ namespace Mivoza.Pdf.Annotations
                 if (settings == null)
                 {
                     settings = new PdfRichMediaSettings();
-                    ViewProcess[PdfNames.RichMediaSettings] = settings.BatchBuildAction;
+                    ViewProcess[PdfNames.RichMediaSettings] = settings.CosDictionary;
                 }
 
                 settings.MediaDeactivation.DeactivationCondition = value;
@@ -265,13 +265,13 @@ namespace Mivoza.Pdf.Annotations
                     }
 
                     isStandardAppearance = true;
-                    ReplaceBuilder();
+                    CreateNormalAppearance();
                 }
             }
         }
 
 
-        internal override void ReplaceBuilder()
+        internal override void CreateNormalAppearance()
         {
             if (isStandardAppearance)
             {
@@ -280,7 +280,7 @@ namespace Mivoza.Pdf.Annotations
                     var width = 0.0;
                     var height = 0.0;
 
-                    var tRectangle = SortNetwork;
+                    var tRectangle = Rectangle;
 
                     if (tRectangle != null)
                     {
@@ -332,11 +332,11 @@ namespace Mivoza.Pdf.Annotations
                     {
                         if (content.Assets.Count > 0)
                         {
-                            if (content.Assets[0].SortMenuItem != null)
+                            if (content.Assets[0].FileSpecification != null)
                             {
-                                if (content.Assets[0].SortMenuItem.LoadWindow != null)
+                                if (content.Assets[0].FileSpecification.EmbeddedFiles != null)
                                 {
-                                    tValue = content.Assets[0].SortMenuItem.BatchBuildAction;
+                                    tValue = content.Assets[0].FileSpecification.FileName;
                                 }
                             }
                         }
@@ -355,7 +355,7 @@ namespace Mivoza.Pdf.Annotations
                 if (content == null)
                 {
                     content = new PdfRichMediaContent();
-                    ViewProcess[PdfNames.RichMediaContent] = content.BatchBuildAction;
+                    ViewProcess[PdfNames.RichMediaContent] = content.CosDictionary;
                 }
 
                 if (content.Assets == null || content.Assets.Count == 0)
@@ -364,7 +364,7 @@ namespace Mivoza.Pdf.Annotations
                     content.Assets.Add(new PdfRichMediaAsset(value, new byte[0]));
                 }
 
-                content.Assets[0].SortMenuItem.BatchBuildAction = value;
+                content.Assets[0].FileSpecification.FileName = value;
                 content.Assets[0].AssetName = value;
             }
         }

@@ -18,8 +18,8 @@ namespace Mivoza.Pdf.Annotations
 		public PdfRichMediaAsset()
 		{
 			assetContext = new ComponentContext();
-			assetContext.LoadWindow = new EmbeddedFilesDictionary();
-			assetContext.LoadWindow.File = new EmbeddedFileStream();
+			assetContext.EmbeddedFiles = new EmbeddedFilesDictionary();
+			assetContext.EmbeddedFiles.File = new EmbeddedFileStream();
 		}
 
 		/// <summary>
@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Annotations
 			AssetName = assetName;
 		}
 
-		internal ComponentContext SortMenuItem
+		internal ComponentContext FileSpecification
 		{
 			get
 			{
@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return assetContext.BatchBuildAction;
+				return assetContext.FileName;
 			}
 			set
 			{
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Annotations
 					throw new ArgumentNullException("AssetName cannot be empty.");
 				}
 
-				assetContext.BatchBuildAction = value;
+				assetContext.FileName = value;
 			}
 		}
 
@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return assetContext.LoadWindow.File.Data;
+				return assetContext.EmbeddedFiles.File.Data;
 			}
 			set
 			{
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Annotations
 					throw new ArgumentNullException();
 				}
 
-				assetContext.LoadWindow.File.Data = value;
+				assetContext.EmbeddedFiles.File.Data = value;
 			}
 		}
 
@@ -98,7 +98,7 @@ namespace Mivoza.Pdf.Annotations
 		{
 			get
 			{
-				return assetContext.LoadWindow.File.MimeType;
+				return assetContext.EmbeddedFiles.File.MimeType;
 			}
 			set
 			{
@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Annotations
 				{
 					throw new ArgumentNullException("MimeType", "MimeType cannot be null or empty.");
 				}
-				assetContext.LoadWindow.File.MimeType = value;
+				assetContext.EmbeddedFiles.File.MimeType = value;
 			}
 		}
 	}

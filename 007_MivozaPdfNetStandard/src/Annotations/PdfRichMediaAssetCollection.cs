@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Annotations
 			}
 		}
 
-		internal PdfCosDictionary SortMenuItem {
+		internal PdfCosDictionary CosDictionary {
 			get {
 				return this.cosDictionary;
 			}
@@ -45,9 +45,9 @@ namespace Mivoza.Pdf.Annotations
 		protected override void InsertItem (int index, PdfRichMediaAsset newItem)
 		{
 			PdfCosArray pdfCosArray = this.cosDictionary [PdfNames.Names] as PdfCosArray;
-			if (pdfCosArray.IndexOf (newItem.SortMenuItem.EditStore) == -1) {
+			if (pdfCosArray.IndexOf (newItem.FileSpecification.Dictionary) == -1) {
 				pdfCosArray.Insert (2 * index, new PdfCosString (newItem.AssetName));
-				pdfCosArray.Insert (2 * index + 1, newItem.SortMenuItem.EditStore);
+				pdfCosArray.Insert (2 * index + 1, newItem.FileSpecification.Dictionary);
 				base.InsertItem (index, newItem);
 			}
 		}
@@ -55,9 +55,9 @@ namespace Mivoza.Pdf.Annotations
 		protected override void SetItem (int index, PdfRichMediaAsset newItem)
 		{
 			PdfCosArray pdfCosArray = this.cosDictionary [PdfNames.Names] as PdfCosArray;
-			if (pdfCosArray.IndexOf (newItem.SortMenuItem.EditStore) == -1) {
+			if (pdfCosArray.IndexOf (newItem.FileSpecification.Dictionary) == -1) {
 				pdfCosArray [2 * index] = new PdfCosString (newItem.AssetName);
-				pdfCosArray [2 * index + 1] = newItem.SortMenuItem.EditStore;
+				pdfCosArray [2 * index + 1] = newItem.FileSpecification.Dictionary;
 				base.SetItem (index, newItem);
 			}
 		}

@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Annotations
 			this.instances = new PdfRichMediaInstanceCollection (this, assets);
 		}
 
-		internal PdfCosDictionary EditStore {
+		internal PdfCosDictionary CosDictionary {
 			get {
 				return this.cosDictionary;
 			}

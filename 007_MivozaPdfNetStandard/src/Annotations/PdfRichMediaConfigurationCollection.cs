@@ -14,12 +14,12 @@ namespace Mivoza.Pdf.Annotations
 		internal PdfRichMediaConfigurationCollection(PdfRichMediaContent content, PdfRichMediaAssetCollection assets)
 		{
 			this.content = content;
-			PdfCosArray configurationsDictionary = content.BatchBuildAction[PdfNames.Configurations] as PdfCosArray;
+			PdfCosArray configurationsDictionary = content.CosDictionary[PdfNames.Configurations] as PdfCosArray;
 
 			if (configurationsDictionary == null)
 			{
 				configurationsDictionary = new PdfCosArray();
-				content.BatchBuildAction[PdfNames.Configurations] = configurationsDictionary;
+				content.CosDictionary[PdfNames.Configurations] = configurationsDictionary;
 			}
 
 			int insertionIndex = 0;
@@ -46,16 +46,16 @@ namespace Mivoza.Pdf.Annotations
 		{
 			if (IndexOf(newItem) == -1)
 			{
-				PdfCosArray configurationsDictionary = content.BatchBuildAction[PdfNames.Configurations] as PdfCosArray;
+				PdfCosArray configurationsDictionary = content.CosDictionary[PdfNames.Configurations] as PdfCosArray;
 
 				if (configurationsDictionary == null)
 				{
 					configurationsDictionary = new PdfCosArray();
-					content.BatchBuildAction[PdfNames.Configurations] = configurationsDictionary;
+					content.CosDictionary[PdfNames.Configurations] = configurationsDictionary;
 				}
 
 				base.InsertItem(index, newItem);
-				configurationsDictionary.Insert(index, newItem.EditStore);
+				configurationsDictionary.Insert(index, newItem.CosDictionary);
 			}
 		}
 
@@ -70,15 +70,15 @@ namespace Mivoza.Pdf.Annotations
 
 			base.SetItem(index, newItem);
 
-			PdfCosArray configurationsDictionary = content.BatchBuildAction[PdfNames.Configurations] as PdfCosArray;
+			PdfCosArray configurationsDictionary = content.CosDictionary[PdfNames.Configurations] as PdfCosArray;
 
 			if (configurationsDictionary == null)
 			{
 				configurationsDictionary = new PdfCosArray();
-				content.BatchBuildAction[PdfNames.Configurations] = configurationsDictionary;
+				content.CosDictionary[PdfNames.Configurations] = configurationsDictionary;
 			}
 
-			configurationsDictionary[index] = newItem.EditStore;
+			configurationsDictionary[index] = newItem.CosDictionary;
 		}
 
 		/// <summary>
@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.Annotations
 
 			base.RemoveItem(index);
 
-			(content.BatchBuildAction[PdfNames.Configurations] as PdfCosArray).RemoveAt(index);
+			(content.CosDictionary[PdfNames.Configurations] as PdfCosArray).RemoveAt(index);
 		}
 
 		/// <summary>
@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Annotations
 		/// </summary>
 		protected override void ClearItems()
 		{
-			content.BatchBuildAction[PdfNames.Configurations] = null;
+			content.CosDictionary[PdfNames.Configurations] = null;
 			base.ClearItems();
 		}
 	}

@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Annotations
 			this.configurations = new PdfRichMediaConfigurationCollection (this, this.assets);
 		}
 
-		internal PdfCosDictionary BatchBuildAction {
+		internal PdfCosDictionary CosDictionary {
 			get {
 				return this.cosDictionary;
 			}
@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Annotations
 			internal set {
 				this.assets = value;
 				if (this.assets != null) {
-					this.cosDictionary [PdfNames.Assets] = this.assets.SortMenuItem;
+					this.cosDictionary [PdfNames.Assets] = this.assets.CosDictionary;
 				} else {
 					this.cosDictionary [PdfNames.Assets] = null;
 				}

@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Annotations
 			this.dictionary = dictionary;
 		}
 
-		internal PdfCosDictionary SortMenuItem
+		internal PdfCosDictionary CosDictionary
 		{
 			get
 			{
@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{
 				PdfRichMediaDeactivationCondition result = PdfRichMediaDeactivationCondition.ExplicitDeactivation;
-				string value = dictionary.FreeView("/Condition", "/XD");
+				string value = dictionary.GetKeyValueAsString("/Condition", "/XD");
 
 				switch (value)
 				{

@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Annotations
 			int i = 0;
 			PdfCosDictionary pdfCosDictionary2 = this.cosDictionary [PdfNames.Asset] as PdfCosDictionary;
 			while (i < assets.Count) {
-				if (assets [i].SortMenuItem.EditStore == pdfCosDictionary2) {
+				if (assets [i].FileSpecification.Dictionary == pdfCosDictionary2) {
 					this.asset = assets [i];
 				}
 				i++;
@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Annotations
 			}
 		}
 
-		internal PdfCosDictionary BatchBuildAction {
+		internal PdfCosDictionary CosDictionary {
 			get {
 				return this.cosDictionary;
 			}
@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Annotations
 			set {
 				this.parameters = value;
 				if (this.parameters != null) {
-					this.cosDictionary [PdfNames.Params] = this.parameters.SortMenuItem;
+					this.cosDictionary [PdfNames.Params] = this.parameters.CosDictionary;
 				} else {
 					this.cosDictionary [PdfNames.Params] = null;
 				}
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Annotations
 			set {
 				this.asset = value;
 				if (this.asset != null) {
-					this.cosDictionary [PdfNames.Asset] = this.asset.SortMenuItem.EditStore;
+					this.cosDictionary [PdfNames.Asset] = this.asset.FileSpecification.Dictionary;
 				} else {
 					this.cosDictionary [PdfNames.Asset] = null;
 				}

@@ -14,12 +14,12 @@ namespace Mivoza.Pdf.Annotations
 		internal PdfRichMediaInstanceCollection(PdfRichMediaConfiguration configuration, PdfRichMediaAssetCollection assets)
 		{
 			this.configuration = configuration;
-			PdfCosArray instanceArray = configuration.EditStore[PdfNames.Instances] as PdfCosArray;
+			PdfCosArray instanceArray = configuration.CosDictionary[PdfNames.Instances] as PdfCosArray;
 
 			if (instanceArray == null)
 			{
 				instanceArray = new PdfCosArray();
-				configuration.EditStore[PdfNames.Instances] = instanceArray;
+				configuration.CosDictionary[PdfNames.Instances] = instanceArray;
 			}
 
 			int insertionIndex = 0;
@@ -46,16 +46,16 @@ namespace Mivoza.Pdf.Annotations
 		{
 			if (IndexOf(newItem) == -1)
 			{
-				PdfCosArray instanceArray = configuration.EditStore[PdfNames.Instances] as PdfCosArray;
+				PdfCosArray instanceArray = configuration.CosDictionary[PdfNames.Instances] as PdfCosArray;
 
 				if (instanceArray == null)
 				{
 					instanceArray = new PdfCosArray();
-					configuration.EditStore[PdfNames.Instances] = instanceArray;
+					configuration.CosDictionary[PdfNames.Instances] = instanceArray;
 				}
 
 				base.InsertItem(index, newItem);
-				instanceArray.Insert(index, newItem.BatchBuildAction);
+				instanceArray.Insert(index, newItem.CosDictionary);
 			}
 		}
 
@@ -70,15 +70,15 @@ namespace Mivoza.Pdf.Annotations
 
 			base.SetItem(index, newItem);
 
-			PdfCosArray instanceArray = configuration.EditStore[PdfNames.Instances] as PdfCosArray;
+			PdfCosArray instanceArray = configuration.CosDictionary[PdfNames.Instances] as PdfCosArray;
 
 			if (instanceArray == null)
 			{
 				instanceArray = new PdfCosArray();
-				configuration.EditStore[PdfNames.Instances] = instanceArray;
+				configuration.CosDictionary[PdfNames.Instances] = instanceArray;
 			}
 
-			instanceArray[index] = newItem.BatchBuildAction;
+			instanceArray[index] = newItem.CosDictionary;
 		}
 
 		/// <summary>
@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Annotations
 			PdfRichMediaInstance previous = Items[index];
 
 			base.RemoveItem(index);
-			(configuration.EditStore[PdfNames.Instances] as PdfCosArray).RemoveAt(index);
+			(configuration.CosDictionary[PdfNames.Instances] as PdfCosArray).RemoveAt(index);
 		}
 
 		/// <summary>
@@ -98,7 +98,7 @@ namespace Mivoza.Pdf.Annotations
 		/// </summary>
 		protected override void ClearItems()
 		{
-			configuration.EditStore[PdfNames.Instances] = null;
+			configuration.CosDictionary[PdfNames.Instances] = null;
 			base.ClearItems();
 		}
 	}

@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Annotations
 			this.cosDictionary = cosDictionary;
 		}
 
-		internal PdfCosDictionary SortMenuItem {
+		internal PdfCosDictionary CosDictionary {
 			get {
 				return this.cosDictionary;
 			}
@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Annotations
 
 		public string Variables {
 			get {
-				return this.cosDictionary.FreeView ("/FlashVars", "");
+				return this.cosDictionary.GetKeyValueAsString ("/FlashVars", "");
 			}
 			set {
 				this.cosDictionary [PdfNames.FlashVars] = new PdfCosString (value ?? "");

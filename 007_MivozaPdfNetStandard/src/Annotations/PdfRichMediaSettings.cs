@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Annotations
 			this.MediaDeactivation = new PdfRichMediaDeactivation();
 		}
 
-		internal PdfCosDictionary BatchBuildAction {
+		internal PdfCosDictionary CosDictionary {
 			get {
 				return this.cosDictionary;
 			}
@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Annotations
 			}
 			internal set {
 				this.activation = value;
-				this.cosDictionary [PdfNames.Activation] = (this.activation != null) ? this.activation.EditStore : null;
+				this.cosDictionary [PdfNames.Activation] = (this.activation != null) ? this.activation.CosDictionary : null;
 			}
 		}
 
@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Annotations
 			}
 			internal set {
 				this.deactivation = value;
-				this.cosDictionary [PdfNames.Deactivation] = (this.deactivation != null) ? this.deactivation.SortMenuItem : null;
+				this.cosDictionary [PdfNames.Deactivation] = (this.deactivation != null) ? this.deactivation.CosDictionary : null;
 			}
 		}
 	}

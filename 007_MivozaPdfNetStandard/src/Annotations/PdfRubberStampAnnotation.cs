@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                string name = this.ViewProcess.FreeView("/Name", "/");
+                string name = this.ViewProcess.GetKeyValueAsString("/Name", "/");
                 string unescaped = StubType.UnescapeName(name.Substring(1));
                 return unescaped;
             }
@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.Annotations
                     if (PdfRubberStampAnnotationName.IsStandardStampName(value))
                     {
                         this.ViewProcess[PdfNames.Name] = PdfNames.GetMatchingName("/" + value);
-                        this.ReplaceBuilder();
+                        this.CreateNormalAppearance();
                     }
                     else
                     {
@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Annotations
                     base.Opacity = value;
                     if (PdfRubberStampAnnotationName.IsStandardStampName(StampName)) // hn19668 dynamic stamps do not have matching appearance stream. Do not rebuild appearance data.
                     {
-                        ReplaceBuilder();
+                        CreateNormalAppearance();
                     }
                 }
             }
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosArray colorArr = this.ViewProcess[PdfNames.C] as PdfCosArray;
                 if (colorArr != null) /* [optional] */
                 {
-                    double[] rgbVal = colorArr.RebuildToolbar();
+                    double[] rgbVal = colorArr.ToDoubleArray();
                     if (rgbVal.Length == 1)
                     {
                         clr = new PdfGrayColor(rgbVal[0]);
@@ -142,20 +142,20 @@ namespace Mivoza.Pdf.Annotations
                 {
                     this.ViewProcess[PdfNames.C] = null;
                 }
-                ReplaceBuilder();
+                CreateNormalAppearance();
             }
         }
 
-        internal override PdfStandardRectangle SortNetwork
+        internal override PdfStandardRectangle Rectangle
         {
             get
             {
-                return base.SortNetwork;
+                return base.Rectangle;
             }
             set
             {
-                base.SortNetwork = value;
-                ReplaceBuilder();
+                base.Rectangle = value;
+                CreateNormalAppearance();
             }
         }
 
@@ -163,7 +163,7 @@ namespace Mivoza.Pdf.Annotations
 
         #region Internal Methods
 
-        internal override void ReplaceBuilder()
+        internal override void CreateNormalAppearance()
         {
             string stName = this.StampName ?? " ";
             string upperText = stName.ToUpper();
@@ -214,7 +214,7 @@ namespace Mivoza.Pdf.Annotations
 
             PluginSite.WriteString(stamp.InternalStream, opacityData);
 
-            double[] side = this.SortNetwork.EditStore();
+            double[] side = this.Rectangle.EditStore();
 
             double[] bbox =
             {

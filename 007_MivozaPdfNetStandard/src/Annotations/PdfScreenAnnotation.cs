@@ -25,12 +25,12 @@ namespace Mivoza.Pdf.Annotations
             ViewProcess[PdfNames.Subtype] = PdfNames.Screen;
             annotationType = PdfAnnotationType.Screen;
             action = new BitmapType();
-            action.SplitNetwork = this;
-            action.JoinQueue = new ActivatorQueue();
-            action.JoinQueue.ExtractAddin = new PathManager();
-            action.JoinQueue.ExtractAddin.FileSpecification = new ComponentContext();
-            action.JoinQueue.ExtractAddin.FileSpecification.LoadWindow = new EmbeddedFilesDictionary();
-            action.JoinQueue.ExtractAddin.FileSpecification.LoadWindow.File = new EmbeddedFileStream();
+            action.Annotation = this;
+            action.Rendition = new ActivatorQueue();
+            action.Rendition.MediaClip = new PathManager();
+            action.Rendition.MediaClip.FileSpecification = new ComponentContext();
+            action.Rendition.MediaClip.FileSpecification.EmbeddedFiles = new EmbeddedFilesDictionary();
+            action.Rendition.MediaClip.FileSpecification.EmbeddedFiles.File = new EmbeddedFileStream();
             ViewProcess[PdfNames.A] = action.CosAction;
         }
 
@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Annotations
             if (aNode != null)
             {
                 action = new BitmapType(aNode);
-                action.SplitNetwork = this;
+                action.Annotation = this;
             }
             var mkNode = cosDictionary[PdfNames.MK] as PdfCosDictionary;
             if (mkNode != null)
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return this.ViewProcess.FreeView("/T", "");
+                return this.ViewProcess.GetKeyValueAsString("/T", "");
             }
             set
             {
@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Annotations
                 byte[] payload = null;
                 if (action != null)
                 {
-                    payload = action.JoinQueue.ExtractAddin.FileSpecification.LoadWindow.File.Data;
+                    payload = action.Rendition.MediaClip.FileSpecification.EmbeddedFiles.File.Data;
                 }
                 return payload;
             }
@@ -115,7 +115,7 @@ namespace Mivoza.Pdf.Annotations
                 }
                 if (action != null)
                 {
-                    action.JoinQueue.ExtractAddin.FileSpecification.LoadWindow.File.Data = value;
+                    action.Rendition.MediaClip.FileSpecification.EmbeddedFiles.File.Data = value;
                 }
             }
         }
@@ -130,7 +130,7 @@ namespace Mivoza.Pdf.Annotations
                 string mimeType = null;
                 if (action != null)
                 {
-                    mimeType = action.JoinQueue.ExtractAddin.FileSpecification.LoadWindow.File.MimeType;
+                    mimeType = action.Rendition.MediaClip.FileSpecification.EmbeddedFiles.File.MimeType;
                 }
                 return mimeType;
             }
@@ -142,8 +142,8 @@ namespace Mivoza.Pdf.Annotations
                 }
                 if (action != null)
                 {
-                    action.JoinQueue.ExtractAddin.ContentType = value;
-                    action.JoinQueue.ExtractAddin.FileSpecification.LoadWindow.File.MimeType = value;
+                    action.Rendition.MediaClip.ContentType = value;
+                    action.Rendition.MediaClip.FileSpecification.EmbeddedFiles.File.MimeType = value;
                 }
             }
         }
@@ -187,7 +187,7 @@ namespace Mivoza.Pdf.Annotations
                     }
 
                     this.isStandardAppearance = true;
-                    ReplaceBuilder();
+                    CreateNormalAppearance();
                 }
             }
         }
@@ -202,7 +202,7 @@ namespace Mivoza.Pdf.Annotations
                 bool showUi = false;
                 if (action != null)
                 {
-                    showUi = action.JoinQueue.LoadWindow;
+                    showUi = action.Rendition.ShowController;
                 }
                 return showUi;
             }
@@ -210,7 +210,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 if (action != null)
                 {
-                    action.JoinQueue.LoadWindow = value;
+                    action.Rendition.ShowController = value;
                 }
             }
         }
@@ -225,7 +225,7 @@ namespace Mivoza.Pdf.Annotations
                 double duration = -1;
                 if (action != null)
                 {
-                    duration = action.JoinQueue.ReduceGroup;
+                    duration = action.Rendition.Duration;
                 }
                 return duration;
             }
@@ -233,7 +233,7 @@ namespace Mivoza.Pdf.Annotations
             {
                 if (action != null)
                 {
-                    action.JoinQueue.ReduceGroup = value;
+                    action.Rendition.Duration = value;
                 }
             }
         }
@@ -242,7 +242,7 @@ namespace Mivoza.Pdf.Annotations
 
         #region Internal Methods
 
-        internal override void ReplaceBuilder()
+        internal override void CreateNormalAppearance()
         {
             if (isStandardAppearance == true)
             {
@@ -250,10 +250,10 @@ namespace Mivoza.Pdf.Annotations
                 {
                     double width = 0;
                     double height = 0;
-                    if (SortNetwork != null)
+                    if (Rectangle != null)
                     {
-                        width = SortNetwork.Width;
-                        height = SortNetwork.Height;
+                        width = Rectangle.Width;
+                        height = Rectangle.Height;
                     }
                     else if (VisualRectangle != null)
                     {
@@ -292,7 +292,7 @@ namespace Mivoza.Pdf.Annotations
                 string filePath = "";
                 if (action != null)
                 {
-                    filePath = action.JoinQueue.ExtractAddin.FileSpecification.BatchBuildAction;
+                    filePath = action.Rendition.MediaClip.FileSpecification.FileName;
                 }
                 return filePath;
             }
@@ -305,9 +305,9 @@ namespace Mivoza.Pdf.Annotations
                 if (action != null)
                 {
                     string filePath = value;
-                    action.JoinQueue.ExtractAddin.FileSpecification.BatchBuildAction = filePath;
-                    action.JoinQueue.BatchBuildAction = filePath;
-                    action.JoinQueue.ExtractAddin.Name = filePath;
+                    action.Rendition.MediaClip.FileSpecification.FileName = filePath;
+                    action.Rendition.Name = filePath;
+                    action.Rendition.MediaClip.Name = filePath;
                 }
             }
         }

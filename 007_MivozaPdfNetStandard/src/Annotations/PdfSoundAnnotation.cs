@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Annotations
             this.NoZoom = true;
             this.NoRotate = true;
             this.Print = true;
-            this.ReplaceBuilder();
+            this.CreateNormalAppearance();
         }
 
         internal PdfSoundAnnotation(PdfCosDictionary annotationDictionary)
@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return StubType.UnescapeName(this.ViewProcess.FreeView("/Name", "/").Substring(1));
+                return StubType.UnescapeName(this.ViewProcess.GetKeyValueAsString("/Name", "/").Substring(1));
             }
             set
             {
@@ -64,10 +64,10 @@ namespace Mivoza.Pdf.Annotations
                 }
                 if (value != this.IconName)
                 {
-                    if (PdfTextAnnotationName.UncheckDeployment(value))
+                    if (PdfTextAnnotationName.IsPredefined(value))
                     {
                         this.ViewProcess[PdfNames.Name] = new PdfCosName("/" + value);
-                        this.ReplaceBuilder();
+                        this.CreateNormalAppearance();
                     }
                     else
                     {
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosArray colorArray = this.ViewProcess[PdfNames.C] as PdfCosArray;
                 if (colorArray != null)
                 {
-                    double[] components = colorArray.RebuildToolbar();
+                    double[] components = colorArray.ToDoubleArray();
                     switch (components.Length)
                     {
                         case 1:
@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     this.ViewProcess[PdfNames.C] = null;
                 }
-                this.ReplaceBuilder();
+                this.CreateNormalAppearance();
             }
         }
 
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Annotations
                 PdfCosArray colorArray = this.ViewProcess["/XFPDF:OC"] as PdfCosArray;
                 if (colorArray != null)
                 {
-                    double[] components = colorArray.RebuildToolbar();
+                    double[] components = colorArray.ToDoubleArray();
                     switch (components.Length)
                     {
                         case 1:
@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Annotations
                 }
                 double[] components = value.RebuildGroup;
                 this.ViewProcess["/XFPDF:OC"] = new PdfCosArray(components);
-                this.ReplaceBuilder();
+                this.CreateNormalAppearance();
             }
         }
 
@@ -213,7 +213,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return this.soundStream.SortPath("/R", 0.0);
+                return this.soundStream.GetKeyValueAsNumber("/R", 0.0);
             }
             set
             {
@@ -232,7 +232,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return this.soundStream.RemoveProject("/C", 0);
+                return this.soundStream.GetKeyValueAsInt("/C", 0);
             }
             set
             {
@@ -251,7 +251,7 @@ namespace Mivoza.Pdf.Annotations
         {
             get
             {
-                return this.soundStream.RemoveProject("/B", 0);
+                return this.soundStream.GetKeyValueAsInt("/B", 0);
             }
             set
             {
@@ -271,7 +271,7 @@ namespace Mivoza.Pdf.Annotations
             get
             {
                 PdfSoundAnnotationDataEncoding result = PdfSoundAnnotationDataEncoding.Raw;
-                string encodingName = this.soundStream.FreeView("/E", "");
+                string encodingName = this.soundStream.GetKeyValueAsString("/E", "");
                 switch (encodingName)
                 {
                     case "/Raw":

@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.Annotations
 		/// </summary>
 		public const string Microphone = "Microphone";
 
-		internal static bool UncheckDeployment(string name)
+		internal static bool IsPredefined(string name)
 		{
 			return name == Speaker || name == Microphone;
 		}

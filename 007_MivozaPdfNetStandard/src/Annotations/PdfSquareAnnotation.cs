@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Annotations
 			this.ViewProcess[PdfNames.Rect] = new PdfCosArray(new double[] { 0, 0, 1, 1 });
 			this.ViewProcess[PdfNames.C] = new PdfCosArray(new double[] { 1, 0, 0 });
 			this.annotationType = PdfAnnotationType.Square;
-			this.ReplaceBuilder();
+			this.CreateNormalAppearance();
 		}
 
 		internal PdfSquareAnnotation(PdfCosDictionary annotationDictionary) : base(annotationDictionary)
@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.Annotations
 				PdfCosArray colorArray = this.ViewProcess[PdfNames.IC] as PdfCosArray;
 				if (colorArray != null)
 				{
-					double[] components = colorArray.RebuildToolbar();
+					double[] components = colorArray.ToDoubleArray();
 					switch (components.Length)
 					{
 					case 1:
@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Annotations
 					{
 						this.ViewProcess[PdfNames.IC] = null;
 					}
-					this.ReplaceBuilder();
+					this.CreateNormalAppearance();
 				}
 			}
 		}
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.Annotations
 				PdfCosArray colorArray = this.ViewProcess[PdfNames.C] as PdfCosArray;
 				if (colorArray != null)
 				{
-					double[] components = colorArray.RebuildToolbar();
+					double[] components = colorArray.ToDoubleArray();
 					switch (components.Length)
 					{
 					case 1:
@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.Annotations
 				{
 					this.ViewProcess[PdfNames.C] = null;
 				}
-				this.ReplaceBuilder();
+				this.CreateNormalAppearance();
 			}
 		}
 
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Annotations
 				PdfCosDictionary borderStyle = this.ViewProcess[PdfNames.BS] as PdfCosDictionary;
 				if (borderStyle != null)
 				{
-					result = borderStyle.SortPath("/W", 1.0);
+					result = borderStyle.GetKeyValueAsNumber("/W", 1.0);
 				}
 				return result;
 			}
@@ -154,25 +154,25 @@ namespace Mivoza.Pdf.Annotations
 						borderStyle[PdfNames.S] = PdfNames.S;
 					}
 					borderStyle[PdfNames.W] = new PdfCosNumber(value);
-					this.ReplaceBuilder();
+					this.CreateNormalAppearance();
 				}
 			}
 		}
 
-		internal override PdfStandardRectangle SortNetwork
+		internal override PdfStandardRectangle Rectangle
 		{
 			get
 			{
-				return base.SortNetwork;
+				return base.Rectangle;
 			}
 			set
 			{
-				base.SortNetwork = value;
-				this.ReplaceBuilder();
+				base.Rectangle = value;
+				this.CreateNormalAppearance();
 			}
 		}
 
-		internal override void ReplaceBuilder()
+		internal override void CreateNormalAppearance()
 		{
 			PdfCosStream appearanceStream = new PdfCosStream();
 			appearanceStream[PdfNames.Type] = PdfNames.XObject;
@@ -195,7 +195,7 @@ namespace Mivoza.Pdf.Annotations
 				data = "/Opacity gs\r\n";
 			}
 			appearanceStream[PdfNames.Resources] = resources;
-			PdfStandardRectangle sortNetwork = this.SortNetwork;
+			PdfStandardRectangle sortNetwork = this.Rectangle;
 			double width = sortNetwork.Width;
 			double height = sortNetwork.Height;
 			int rotation = this.Rotation;

@@ -133,7 +133,7 @@ namespace Mivoza.Pdf.Annotations
 		/// Determines whether the specified PDF ICON name is pre-defined. 
 		/// </summary>
 		/// <param name="iconName">PDF ICON name.</param>
-		internal static bool UncheckDeployment(string iconName)
+		internal static bool IsPredefined(string iconName)
 		{
 			if (iconName != Comment)
 			{

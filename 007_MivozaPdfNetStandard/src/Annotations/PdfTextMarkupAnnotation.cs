@@ -21,7 +21,7 @@ namespace Mivoza.Pdf.Annotations
 
 			annotationType = PdfAnnotationType.TextMarkup;
 
-			ReplaceBuilder();
+			CreateNormalAppearance();
 		}
 
 		internal PdfTextMarkupAnnotation(PdfCosDictionary annotationDictionary) : base(annotationDictionary)
@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Annotations
 			get
 			{
 				PdfTextMarkupAnnotationType result = PdfTextMarkupAnnotationType.Highlight;
-				string type = ViewProcess.FreeView("/Subtype", "");
+				string type = ViewProcess.GetKeyValueAsString("/Subtype", "");
 
 				if (type == "/Highlight")
 				{
@@ -63,22 +63,22 @@ namespace Mivoza.Pdf.Annotations
 				if (value != TextMarkupType)
 				{
 					ViewProcess[PdfNames.Subtype] = new PdfCosName("/" + value.ToString());
-					ReplaceBuilder();
+					CreateNormalAppearance();
 				}
 			}
 		}
 
-		internal override PdfStandardRectangle SortNetwork
+		internal override PdfStandardRectangle Rectangle
 		{
 			get
 			{
-				return base.SortNetwork;
+				return base.Rectangle;
 			}
 			set
 			{
-				base.SortNetwork = value;
+				base.Rectangle = value;
 				ViewProcess[PdfNames.QuadPoints] = new PdfCosArray(new double[] { value.LLX, value.URY, value.URX, value.URY, value.LLX, value.LLY, value.URX, value.LLY });
-				ReplaceBuilder();
+				CreateNormalAppearance();
 			}
 		}
 
@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (colorList != null)
 				{
-					double[] doubleArray = colorList.RebuildToolbar();
+					double[] doubleArray = colorList.ToDoubleArray();
 
 					switch (doubleArray.Length)
 					{
@@ -133,11 +133,11 @@ namespace Mivoza.Pdf.Annotations
 					ViewProcess[PdfNames.C] = null;
 				}
 
-				ReplaceBuilder();
+				CreateNormalAppearance();
 			}
 		}
 
-		internal override void ReplaceBuilder()
+		internal override void CreateNormalAppearance()
 		{
 			PdfCosStream formDictionary = new PdfCosStream();
 			formDictionary[PdfNames.Type] = PdfNames.XObject;
@@ -182,7 +182,7 @@ namespace Mivoza.Pdf.Annotations
 
 			formDictionary[PdfNames.Resources] = resources;
 
-			PdfStandardRectangle netRect = SortNetwork;
+			PdfStandardRectangle netRect = Rectangle;
 
 			double width = netRect.Width;
 			double height = netRect.Height;

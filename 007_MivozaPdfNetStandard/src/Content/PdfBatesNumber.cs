@@ -242,7 +242,7 @@ namespace Mivoza.Pdf.Content
                     PdfCosDictionary gimpProps = props[key] as PdfCosDictionary;
                     if (gimpProps != null)
                     {
-                        if (gimpProps.FreeView("/Private", "") == "/BatesN")
+                        if (gimpProps.GetKeyValueAsString("/Private", "") == "/BatesN")
                         {
                             props[key] = null;
                         }
@@ -261,7 +261,7 @@ namespace Mivoza.Pdf.Content
                     foreach (var key in xObjects.Keys)
                     {
                         PdfCosDictionary obj = xObjects[key] as PdfCosDictionary;
-                        if (obj != null && obj.FreeView("/Subtype", "") == "/Form")
+                        if (obj != null && obj.GetKeyValueAsString("/Subtype", "") == "/Form")
                         {
                             RemoveBatesNumberPieceInfo(obj, visited);
                         }

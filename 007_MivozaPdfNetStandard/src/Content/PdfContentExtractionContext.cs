@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Content
             _textExtractionState = new NetworkSettings(null);
         }        
 
-        internal ViewOptions EditStore
+        internal ViewOptions TextExtractionContext
         {
             get
             {
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Content
             }
         }
 
-        internal NetworkSettings BatchBuildAction
+        internal NetworkSettings VisualObjectExtractionContext
         {
             get
             {

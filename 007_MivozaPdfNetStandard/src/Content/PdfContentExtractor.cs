@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Content
         public PdfEncodingCollection Encodings
         { get; }
 
-        internal void ExtractAddin()
+        internal void ParseContents()
         {
             PdfCosArray contents = Page.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
 
@@ -110,11 +110,11 @@ namespace Mivoza.Pdf.Content
             if (contents != null)
             {
                 PartitionService p = new PartitionService();
-                context.BatchBuildAction.Resources = Page.ContentStreamContainer;
-                context.BatchBuildAction.Encodings = Encodings;
-                context.BatchBuildAction.IncludeImageData = includeImageData;
-                context.BatchBuildAction.KeepGraphicContainers = keepGraphicContainers;
-                p.Context = context.BatchBuildAction;
+                context.VisualObjectExtractionContext.Resources = Page.ContentStreamContainer;
+                context.VisualObjectExtractionContext.Encodings = Encodings;
+                context.VisualObjectExtractionContext.IncludeImageData = includeImageData;
+                context.VisualObjectExtractionContext.KeepGraphicContainers = keepGraphicContainers;
+                p.Context = context.VisualObjectExtractionContext;
 
                 PdfBlockStream stream = new PdfBlockStream();
 
@@ -344,18 +344,18 @@ namespace Mivoza.Pdf.Content
 
             if (contents != null)
             {
-                if (context.EditStore.ExtractionOptions != null)
+                if (context.TextExtractionContext.ExtractionOptions != null)
                 {
-                    if (context.EditStore.ExtractionOptions.VisualExtractionBounds != null)
+                    if (context.TextExtractionContext.ExtractionOptions.VisualExtractionBounds != null)
                     {
-                        context.EditStore.ExtractionOptions.BatchBuildAction = ServerProvider.ConvertToStandardRectangle(context.EditStore.ExtractionOptions.VisualExtractionBounds, Page);
+                        context.TextExtractionContext.ExtractionOptions.ExtractionBounds = ServerProvider.ConvertToStandardRectangle(context.TextExtractionContext.ExtractionOptions.VisualExtractionBounds, Page);
                     }
                 }
 
                 T processor = new T();
-                context.EditStore.Resources = Page.ContentStreamContainer;
-                context.EditStore.Encodings = Encodings;
-                processor.Context = context.EditStore;
+                context.TextExtractionContext.Resources = Page.ContentStreamContainer;
+                context.TextExtractionContext.Encodings = Encodings;
+                processor.Context = context.TextExtractionContext;
 
                 PdfBlockStream stream = new PdfBlockStream();
 
@@ -375,9 +375,9 @@ namespace Mivoza.Pdf.Content
 
                 processor.ParseContent(stream, true, true);
 
-                if (context.EditStore.ExtractionOptions != null)
+                if (context.TextExtractionContext.ExtractionOptions != null)
                 {
-                    if (context.EditStore.ExtractionOptions.VisualExtractionBounds != null)
+                    if (context.TextExtractionContext.ExtractionOptions.VisualExtractionBounds != null)
                     {
                         for (int i = processor.Fragments.Count - 1; i >= 0; i--)
                         {
@@ -696,7 +696,7 @@ namespace Mivoza.Pdf.Content
 
                     if (compositaPos >= tfrags[fragIndex].Glyphs.Count)
                     {
-                        PdfTextFragment tf = tfrags[fragIndex].BuildIcon(toIndexPos, compositaPos - toIndexPos);
+                        PdfTextFragment tf = tfrags[fragIndex].GetSubFragment(toIndexPos, compositaPos - toIndexPos);
                         positions.Add(tf);
 
                         fragIndex++;
@@ -708,7 +708,7 @@ namespace Mivoza.Pdf.Content
 
                 if (toIndexPos != compositaPos)
                 {
-                    PdfTextFragment tf = tfrags[fragIndex].BuildIcon(toIndexPos, compositaPos - toIndexPos);
+                    PdfTextFragment tf = tfrags[fragIndex].GetSubFragment(toIndexPos, compositaPos - toIndexPos);
                     positions.Add(tf);
                 }
 

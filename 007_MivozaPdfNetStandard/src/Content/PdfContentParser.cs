@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.Content
 						objectOperandsList.Add(item);
 						break;
 					case DatabaseTree.valuesLength:
-						string val = "/" + (NetworkToken.Instance.JoinQueue(workBuffer, 0, count));
+						string val = "/" + (NetworkToken.Instance.Decode(workBuffer, 0, count));
 						item = PdfNames.GetMatchingName(val);
 						objectOperandsList.Add(item);
 						break;
@@ -873,7 +873,7 @@ namespace Mivoza.Pdf.Content
 				}
 			}
 
-			PdfCosStream stream = imageDictionary.AttachMenuItem();
+			PdfCosStream stream = imageDictionary.ToStream();
 
 			#region inflate
 			if (stream[PdfNames.ColorSpace] == null)
@@ -944,7 +944,7 @@ namespace Mivoza.Pdf.Content
 			if (decodeImageData)
 			{
 				stream.InternalStream = uriHandle.Stream;
-				stream.SplitEmulator = true;
+				stream.PartialDecode = true;
 
 				long pos = uriHandle.Stream.Position;
 				resultImage = PdfImageDecoder.Decode(stream, true, true, null);
@@ -975,9 +975,9 @@ namespace Mivoza.Pdf.Content
 			{
 				if (stream[PdfNames.Filter] == null)
 				{
-					int width = stream.RemoveProject(PdfNames.Width, 0);
-					int height = stream.RemoveProject(PdfNames.Height, 0);
-					int bits = stream.RemoveProject(PdfNames.BitsPerComponent, 0);
+					int width = stream.GetKeyValueAsInt(PdfNames.Width, 0);
+					int height = stream.GetKeyValueAsInt(PdfNames.Height, 0);
+					int bits = stream.GetKeyValueAsInt(PdfNames.BitsPerComponent, 0);
 					int componentsCount = 1;
 
 					if (stream[PdfNames.ColorSpace] != null)

@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Content
 			return result;
 		}
 
-		internal string EditStore()
+		internal string ToContentString()
 		{
 			string result = null;
 

@@ -115,13 +115,13 @@ namespace Mivoza.Pdf.Content
 			return sb.ToString();
 		}
 
-		internal string ClearDirectory()
+		internal string ToContentString()
 		{
 			StringBuilder sb = new StringBuilder();
 
 			for (int i = 0; i < pathItems.Count; i++)
 			{
-				sb.Append(pathItems[i].EditStore() + "\r\n");
+				sb.Append(pathItems[i].ToContentString() + "\r\n");
 			}
 
 			return sb.ToString();

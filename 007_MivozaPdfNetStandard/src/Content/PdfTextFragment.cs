@@ -196,7 +196,7 @@ namespace Mivoza.Pdf.Content
 			internal set { mBrush = value; }
         }
 
-		internal PdfCosDictionary SplitNetwork
+		internal PdfCosDictionary FontDictionary
         {
             get { return mTextFont; }
             set { mTextFont = value; }
@@ -255,7 +255,7 @@ namespace Mivoza.Pdf.Content
 
         #region Private methods
 
-        internal PdfTextFragment BuildIcon(int startIndex, int count)
+        internal PdfTextFragment GetSubFragment(int startIndex, int count)
         {
             if (startIndex < 0)
             {
@@ -276,7 +276,7 @@ namespace Mivoza.Pdf.Content
 			textFragment.PostScriptFontName = mPSFontName;
 			textFragment.FontSize = mFontSize;
 			textFragment.TransformedFontSize = mScaledFontSize;
-			textFragment.SplitNetwork = mTextFont;
+			textFragment.FontDictionary = mTextFont;
 			textFragment.Pen = mPen;
 			textFragment.Brush = mBrush;
             var glyphList = new List<PdfTextGlyph>();

@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Content
             set { mCharCode = value; }
         }
 
-        internal int LoadWindow
+        internal int CharCodeLength
         {
             get { return mCharCodeLength; }
             set { mCharCodeLength = value; }
@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.Content
             Items.Insert(index, item);
         }
 
-        internal void SortMenuItem(int index)
+        internal void RemoveGlyphAt(int index)
         {
             Items.RemoveAt(index);
         }

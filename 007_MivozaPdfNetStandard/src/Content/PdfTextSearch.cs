@@ -41,7 +41,7 @@ namespace Mivoza.Pdf.Content
             set { mVisualExtractionBounds = value; }
         }
 
-        internal PdfStandardRectangle BatchBuildAction
+        internal PdfStandardRectangle ExtractionBounds
         {
             get { return mExtractionBounds; }
             set { mExtractionBounds = value; }

@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.Content
 			}
 		}
 
-		internal string OrderPartition
+		internal string FontDictionaryID
 		{
 			get
 			{
@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.Content
 				orderPartition = value;
 			}
 		}
-		internal Core.Cos.PdfCosDictionary AddPackage
+		internal Core.Cos.PdfCosDictionary FontDictionary
 		{
 			get
 			{

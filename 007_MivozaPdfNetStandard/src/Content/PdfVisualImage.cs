@@ -386,11 +386,11 @@ namespace Mivoza.Pdf.Content
           short photometricInterpretation = 1;
           if (_dictionary[PdfNames.ImageMask] != null)
           {
-            photometricInterpretation = (short)(_dictionary.ClearImage("/ImageMask", false) ? 0 : 1);
+            photometricInterpretation = (short)(_dictionary.GetKeyValueAsBool("/ImageMask", false) ? 0 : 1);
           }
           else if (_dictionary[PdfNames.DecodeParms] is PdfCosDictionary decodeParamsDictionary)
           {
-            photometricInterpretation = (short)(decodeParamsDictionary.ClearImage("/BlackIs1", false) ? 0 : 1);
+            photometricInterpretation = (short)(decodeParamsDictionary.GetKeyValueAsBool("/BlackIs1", false) ? 0 : 1);
           }
 
           TiffEncoder tiffEncoder =
@@ -595,21 +595,21 @@ namespace Mivoza.Pdf.Content
       }
     }          
 
-    internal void EnablePartition()
+    internal void Clear()
     {
       PdfMemoryStream pdfMemoryStream = imageStream as PdfMemoryStream;
       Array.Clear(pdfMemoryStream.Buffer, 0, pdfMemoryStream.Buffer.Length);
     }
 
-    internal void LoadEmulator(int startColumn, int firstRow, int endColumn, int lastRow)
+    internal void ClearArea(int startColumn, int firstRow, int endColumn, int lastRow)
     {
       for (int i = firstRow; i <= lastRow; i++)
       {
-        HideStore(startColumn, endColumn, i);
+        ClearRow(startColumn, endColumn, i);
       }
     }
 
-    internal void HideStore(int startColumn, int endColumn, int row)
+    internal void ClearRow(int startColumn, int endColumn, int row)
     {
       // selection is not set
       if (endColumn == -1)

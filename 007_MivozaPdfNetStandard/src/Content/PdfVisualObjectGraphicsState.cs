@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Content
             }
         }
 
-        internal string ExtractAddin
+        internal string ExtGStateName
         {
             get
             {

@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Core
             get { return !(this.bitOffset == 0) && !(this.currentByte == -1); }
         }
 
-        internal virtual void BatchBuildAction(Stream stream)
+        internal virtual void SetStream(Stream stream)
         {
             this.stream = stream;
         }

@@ -251,7 +251,7 @@ namespace Mivoza.Pdf.Core {
         /// <returns>The extracted page content.</returns>
         public PdfPageContent ExtractPageContent(int pageNumber, PdfVisualRectangle clipRectangle)
         {
-            PdfCosDictionary destinationPage = m_objectStore.BuildBookmark(pageNumber);
+            PdfCosDictionary destinationPage = m_objectStore.LoadPageContent(pageNumber);
 
             if (clipRectangle != null)
             {
@@ -266,7 +266,7 @@ namespace Mivoza.Pdf.Core {
                 double x2 = cropBox.GetElementAsNumber(2);
                 double y2 = cropBox.GetElementAsNumber(3);
 
-                int rotate = destinationPage.RemoveProject(PdfNames.Rotate, 0);
+                int rotate = destinationPage.GetKeyValueAsInt(PdfNames.Rotate, 0);
 
                 PdfPoint pt1 = ServerProvider.ConvertVisualPointToStandardPoint(new PdfPoint(clipRectangle.Left, clipRectangle.Top), x1, y1, x2, y2, rotate);
                 PdfPoint pt2 = ServerProvider.ConvertVisualPointToStandardPoint(new PdfPoint(clipRectangle.Left + clipRectangle.Width, clipRectangle.Top + clipRectangle.Height), x1, y1, x2, y2, rotate);
@@ -319,7 +319,7 @@ namespace Mivoza.Pdf.Core {
         {
             PdfPageOptionalContent oc = null;
 
-            PdfCosDictionary pageDictionary = m_objectStore.BuildBookmark(pageNumber);
+            PdfCosDictionary pageDictionary = m_objectStore.LoadPageContent(pageNumber);
 
             PdfCosArray contentReferenceArray = pageDictionary[PdfNames.Contents] as PdfCosArray;
 
@@ -908,7 +908,7 @@ namespace Mivoza.Pdf.Core {
                     }
                 }
 
-                m_objectStore.Catalog.ChangeDrive = false;
+                m_objectStore.Catalog.IsModified = false;
 
             }
 
@@ -948,7 +948,7 @@ namespace Mivoza.Pdf.Core {
             // use substring to get rid of '/'
             version = version.Substring(1);
 
-            PluginSite.UncheckDeployment(stream, version);
+            PluginSite.WriteHeader(stream, version);
         }
 
         /// <summary>
@@ -973,13 +973,13 @@ namespace Mivoza.Pdf.Core {
 
             if (m_info != null)
             {
-                nextObjectNumber = m_info.BuildBookmark(writerStream, nextObjectNumber);
+                nextObjectNumber = m_info.SetObjectNumber(writerStream, nextObjectNumber);
             }
 
             if (securityHandler != null)
             {
                 m_encrypt = securityHandler.CreateEncryptDictionary();
-                nextObjectNumber = m_encrypt != null ? m_encrypt.BuildBookmark(writerStream, nextObjectNumber) : nextObjectNumber;
+                nextObjectNumber = m_encrypt != null ? m_encrypt.SetObjectNumber(writerStream, nextObjectNumber) : nextObjectNumber;
             }
 
             Dictionary<StoreQueue, bool> dict = m_catalog.GetReferencedObjects();
@@ -994,14 +994,14 @@ namespace Mivoza.Pdf.Core {
 
             if (m_info != null)
             {
-                m_info.Save(writerStream, m_info.SortControl);
+                m_info.Save(writerStream, m_info.ObjectNumber);
             }
 
             if (m_encrypt != null)
             {
                 securityToUse = writerStream.SecurityHandler;
                 writerStream.SecurityHandler = new WindowSerializer();
-                m_encrypt.Save(writerStream, m_encrypt.SortControl);
+                m_encrypt.Save(writerStream, m_encrypt.ObjectNumber);
                 writerStream.SecurityHandler = securityToUse;
             }
 
@@ -1196,7 +1196,7 @@ namespace Mivoza.Pdf.Core {
             securityHandler = securityHandler ?? new WindowSerializer();
             ControlResolver writerStream = new ControlResolver(storeID.Next(), stream, securityHandler, hasUpdate);
 
-            nextObjectNumber = (m_catalog[PdfNames.Pages] as PdfCosDictionaryContainer).BuildBookmark(writerStream, nextObjectNumber);
+            nextObjectNumber = (m_catalog[PdfNames.Pages] as PdfCosDictionaryContainer).SetObjectNumber(writerStream, nextObjectNumber);
             writerStream.NextObjectNumber = nextObjectNumber;
 
             return writerStream;
@@ -1213,12 +1213,12 @@ namespace Mivoza.Pdf.Core {
 
             if (m_info != null)
             {
-                nextObjectNumber = m_info.BuildBookmark(writerStream, nextObjectNumber);
+                nextObjectNumber = m_info.SetObjectNumber(writerStream, nextObjectNumber);
             }
 
             if (m_encrypt != null)
             {
-                nextObjectNumber = m_encrypt.BuildBookmark(writerStream, nextObjectNumber);
+                nextObjectNumber = m_encrypt.SetObjectNumber(writerStream, nextObjectNumber);
             }
 
             Dictionary<StoreQueue, bool> dict = m_catalog.GetReferencedObjects();
@@ -1239,14 +1239,14 @@ namespace Mivoza.Pdf.Core {
 
             if (m_info != null)
             {
-                m_info.Save(writerStream, m_info.SortControl);
+                m_info.Save(writerStream, m_info.ObjectNumber);
             }
 
             if (m_encrypt != null)
             {
                 PdfSecurityHandler securityToUse = writerStream.SecurityHandler;
                 writerStream.SecurityHandler = new WindowSerializer();
-                m_encrypt.Save(writerStream, m_encrypt.SortControl);
+                m_encrypt.Save(writerStream, m_encrypt.ObjectNumber);
                 writerStream.SecurityHandler = securityToUse;
             }
 
@@ -1316,7 +1316,7 @@ namespace Mivoza.Pdf.Core {
 
             if (m_info != null)
             {
-                nextObjectNumber = m_info.BuildBookmark(writerStream, nextObjectNumber);
+                nextObjectNumber = m_info.SetObjectNumber(writerStream, nextObjectNumber);
             }
 
             Dictionary<StoreQueue, bool> catalogDictionary = m_catalog.GetReferencedObjects();
@@ -1338,7 +1338,7 @@ namespace Mivoza.Pdf.Core {
 
             if (m_info != null)
             {
-                m_info.Save(writerStream, m_info.SortControl);
+                m_info.Save(writerStream, m_info.ObjectNumber);
             }
 
             foreach (var pair in catalogDictionary)
@@ -1465,7 +1465,7 @@ namespace Mivoza.Pdf.Core {
 
             // Create Trailer
             PdfCosStream xrefStream = new PdfCosStream();
-            writerStream.NextObjectNumber = xrefStream.BuildBookmark(writerStream, writerStream.NextObjectNumber);
+            writerStream.NextObjectNumber = xrefStream.SetObjectNumber(writerStream, writerStream.NextObjectNumber);
             xrefStream.InternalStream = LineType.FlateEncode(memStream);
 
             xrefStream[PdfNames.Filter] = PdfNames.FlateDecode;
@@ -1537,7 +1537,7 @@ namespace Mivoza.Pdf.Core {
             }
 
             PdfCosStream xrefStream = new PdfCosStream();
-            writerStream.NextObjectNumber = xrefStream.BuildBookmark(writerStream, writerStream.NextObjectNumber);
+            writerStream.NextObjectNumber = xrefStream.SetObjectNumber(writerStream, writerStream.NextObjectNumber);
             xrefStream.InternalStream = LineType.FlateEncode(memStream);
 
             xrefStream[PdfNames.Filter] = PdfNames.FlateDecode;
@@ -1575,7 +1575,7 @@ namespace Mivoza.Pdf.Core {
             for (int i = 0; i < sortedList.Count; i++)
             {
                 tempString.AppendFormat("{0} {1} ", sortedList[i].Number, objStm.Position);
-                (sortedList[i] as PdfCosDictionaryContainer).DeployPath(memWriter, 0);
+                (sortedList[i] as PdfCosDictionaryContainer).WriteDictionary(memWriter, 0);
                 writerStream.XrefOffsets[sortedList[i].Number] = -((nextObjectNumber << 8) + objStmElementCount);
                 objStmElementCount++;
 
@@ -1584,14 +1584,14 @@ namespace Mivoza.Pdf.Core {
                     PdfCosStream objStmContent = new PdfCosStream();
 
                     // precede objects in stream with text header containing object numbers and offsets in stream for every object
-                    byte[] headerBytes = NetworkToken.Instance.OrderQueue(tempString.ToString());
+                    byte[] headerBytes = NetworkToken.Instance.Encode(tempString.ToString());
                     PdfBlockStream headerStream = new PdfBlockStream();
 
                     Bookmark stmWriter = new Bookmark(headerStream);
-                    stmWriter.BatchBuildAction(new System.IO.MemoryStream(headerBytes));
+                    stmWriter.Compress(new System.IO.MemoryStream(headerBytes));
                     objStm.Position = 0;
-                    stmWriter.BatchBuildAction(objStm);
-                    stmWriter.ExtractAddin();
+                    stmWriter.Compress(objStm);
+                    stmWriter.Finish();
 
                     objStmContent.InternalStream = headerStream;
                     objStmContent[PdfNames.Filter] = PdfNames.FlateDecode;

@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Destinations
 			if (destsDictionary != null)
 			{
 				m_namedDestinations = new PdfCosArray();
-				foreach (var pair in destsDictionary.UncheckFunction)
+				foreach (var pair in destsDictionary.Items)
 				{
 					m_namedDestinations.Add(new PdfCosString(pair.Key.Value));
 					m_namedDestinations.Add(pair.Value);

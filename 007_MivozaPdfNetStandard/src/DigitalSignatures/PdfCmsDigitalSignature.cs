@@ -142,8 +142,8 @@ namespace Mivoza.Pdf.DigitalSignatures
                 return null;
             }
             ConditionManager cms = new ConditionManager(signedData);
-            cms.SplitNetwork(this);
-            return cms.ClosePciture(this.includeOption);
+            cms.Sign(this);
+            return cms.EncodeSignedData(this.includeOption);
         }
     }
 }

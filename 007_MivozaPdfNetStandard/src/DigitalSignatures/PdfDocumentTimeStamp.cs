@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.DigitalSignatures
         internal override byte[] Sign(ClientTree signedData)
         {
             ConditionManager cms = new ConditionManager(signedData);
-            return cms.BuildIcon(this.timestampDigestAlgorithm, this.OnSignatureTimestampNeeded);
+            return cms.GetTimeStampToken(this.timestampDigestAlgorithm, this.OnSignatureTimestampNeeded);
         }
     }
 }

@@ -74,14 +74,14 @@ namespace Mivoza.Pdf.Forms
     {
       get
       {
-        return this.ViewProcess.FreeView("/AS", "/Off");
+        return this.ViewProcess.GetKeyValueAsString("/AS", "/Off");
       }
       set
       {
         if (!(value != this.AppearanceState))
           return;
         this.ViewProcess[PdfNames.AS] = (PdfCosObject) new PdfCosName(value);
-        if (!(this.ViewProcess.FreeView("/V", "") != ""))
+        if (!(this.ViewProcess.GetKeyValueAsString("/V", "") != ""))
           return;
         this.ViewProcess[PdfNames.V] = (PdfCosObject) new PdfCosName(value);
       }
@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.Forms
         PdfCosDictionary viewProcess = this.ViewProcess[PdfNames.MK] as PdfCosDictionary;
         if (viewProcess != null)
         {
-          string str = viewProcess.FreeView("/CA", "");
+          string str = viewProcess.GetKeyValueAsString("/CA", "");
           if (str == "4")
             pdfCheckStyle = PdfCheckStyle.Check;
           else if (str == "l")
@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.Forms
               this.ViewProcess[PdfNames.MK] = (PdfCosObject) null;
           }
         }
-        this.ReplaceBuilder();
+        this.CreateNormalAppearance();
       }
     }
 
@@ -171,7 +171,7 @@ namespace Mivoza.Pdf.Forms
           if (pdfCosDictionary == null)
             return;
           PdfCosObject pdfCosObject = pdfCosDictionary[key];
-          pdfCosDictionary.SortNetwork(key);
+          pdfCosDictionary.Remove(key);
           pdfCosDictionary["/" + StubType.EscapeName(this.exportValue)] = pdfCosObject;
         }
         else
@@ -193,7 +193,7 @@ namespace Mivoza.Pdf.Forms
       set
       {
         PdfCosDictionary @field = this.Field.FieldDictionary;
-        if (@field.FreeView("/T", "") == "")
+        if (@field.GetKeyValueAsString("/T", "") == "")
           @field = @field[PdfNames.Parent] as PdfCosDictionary;
         if (value)
         {
@@ -217,7 +217,7 @@ namespace Mivoza.Pdf.Forms
             PdfCheckWidget pdfCheckWidget = this.Field.Widgets[index] as PdfCheckWidget;
             if (pdfCheckWidget.ExportValue == this.ExportValue)
             {
-              if (@field.FreeView("/V", "") == pdfCheckWidget.AppearanceState)
+              if (@field.GetKeyValueAsString("/V", "") == pdfCheckWidget.AppearanceState)
                 @field[PdfNames.V] = (PdfCosObject) PdfNames.Off;
               pdfCheckWidget.AppearanceState = "/Off";
             }
@@ -345,14 +345,14 @@ namespace Mivoza.Pdf.Forms
         PdfCosDictionary pdfCosDictionary = viewProcess[appearanceKey] as PdfCosDictionary;
         if (pdfCosDictionary == null)
           return;
-        pdfCosDictionary.SortNetwork(stateName);
+        pdfCosDictionary.Remove(stateName);
         if (pdfCosDictionary.Count != 0)
           return;
-        viewProcess.SortNetwork(appearanceKey);
+        viewProcess.Remove(appearanceKey);
       }
     }
 
-    internal override void AddDisk()
+    internal override void InitAppearance()
     {
       PdfCosDictionary viewProcess = this.ViewProcess[PdfNames.AP] as PdfCosDictionary;
       if (viewProcess == null)
@@ -367,13 +367,13 @@ namespace Mivoza.Pdf.Forms
             if (pdfCosDictionary1[key] is PdfCosStream pdfCosStream)
             {
               this.uncheckedNormalAppearance = new PdfAnnotationAppearance(pdfCosStream);
-              this.uncheckedNormalAppearance.ContentStreamContainer.ChangeDrive = false;
+              this.uncheckedNormalAppearance.ContentStreamContainer.IsModified = false;
             }
           }
           else if (pdfCosDictionary1[key] is PdfCosStream pdfCosStream)
           {
             this.appearance = new PdfAnnotationAppearance(pdfCosStream);
-            this.appearance.ContentStreamContainer.ChangeDrive = false;
+            this.appearance.ContentStreamContainer.IsModified = false;
           }
         }
       }
@@ -387,13 +387,13 @@ namespace Mivoza.Pdf.Forms
             if (pdfCosDictionary2[key] is PdfCosStream pdfCosStream)
             {
               this.uncheckedRolloverAppearance = new PdfAnnotationAppearance(pdfCosStream);
-              this.uncheckedRolloverAppearance.ContentStreamContainer.ChangeDrive = false;
+              this.uncheckedRolloverAppearance.ContentStreamContainer.IsModified = false;
             }
           }
           else if (pdfCosDictionary2[key] is PdfCosStream pdfCosStream)
           {
             this.checkedRolloverAppearance = new PdfAnnotationAppearance(pdfCosStream);
-            this.checkedRolloverAppearance.ContentStreamContainer.ChangeDrive = false;
+            this.checkedRolloverAppearance.ContentStreamContainer.IsModified = false;
           }
         }
       }
@@ -407,22 +407,22 @@ namespace Mivoza.Pdf.Forms
           if (pdfCosDictionary3[key] is PdfCosStream pdfCosStream)
           {
             this.uncheckedDownAppearance = new PdfAnnotationAppearance(pdfCosStream);
-            this.uncheckedDownAppearance.ContentStreamContainer.ChangeDrive = false;
+            this.uncheckedDownAppearance.ContentStreamContainer.IsModified = false;
           }
         }
         else if (pdfCosDictionary3[key] is PdfCosStream pdfCosStream)
         {
           this.checkedDownAppearance = new PdfAnnotationAppearance(pdfCosStream);
-          this.checkedDownAppearance.ContentStreamContainer.ChangeDrive = false;
+          this.checkedDownAppearance.ContentStreamContainer.IsModified = false;
         }
       }
     }
 
-    internal override void ReplaceBuilder()
+    internal override void CreateNormalAppearance()
     {
-      if (this.SortNetwork.BatchBuildAction)
+      if (this.Rectangle.BatchBuildAction)
         return;
-      PdfStandardRectangle rectangle = this.SortNetwork;
+      PdfStandardRectangle rectangle = this.Rectangle;
       int rotation = this.Rotation;
       double width = rectangle.Width;
       double height = rectangle.Height;

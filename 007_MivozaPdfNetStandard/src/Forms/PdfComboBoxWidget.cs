@@ -32,14 +32,14 @@ namespace Mivoza.Pdf.Forms
             }
         }
         
-        internal override void ReplaceBuilder()
+        internal override void CreateNormalAppearance()
         {
-            if (SortNetwork.BatchBuildAction == true)
+            if (Rectangle.BatchBuildAction == true)
             {
                 return;
             }
 
-            PdfStandardRectangle innerRect = SortNetwork;
+            PdfStandardRectangle innerRect = Rectangle;
 
             int rotation = Rotation;
 

@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Forms
 
                 while (true)
                 {
-                    string name = temp.FreeView("/T", "");
+                    string name = temp.GetKeyValueAsString("/T", "");
 
                     if (name == "" && first == false)
                     {
@@ -143,7 +143,7 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                return fieldDictionary.RemoveProject("/Ff", 0);
+                return fieldDictionary.GetKeyValueAsInt("/Ff", 0);
             }
             set
             {
@@ -286,7 +286,7 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                return fieldDictionary.FreeView("/TU", null);
+                return fieldDictionary.GetKeyValueAsString("/TU", null);
             }
             set
             {
@@ -311,7 +311,7 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                return fieldDictionary.FreeView("/TM", null);
+                return fieldDictionary.GetKeyValueAsString("/TM", null);
             }
             set
             {
@@ -481,7 +481,7 @@ namespace Mivoza.Pdf.Forms
 
         protected virtual object GetFieldValue()
         {
-            return fieldDictionary.FreeView("/V", "");
+            return fieldDictionary.GetKeyValueAsString("/V", "");
         }
 
         protected virtual void SetFieldValue(object value)
@@ -495,7 +495,7 @@ namespace Mivoza.Pdf.Forms
 
         protected virtual object GetFieldDefaultValue()
         {
-            return fieldDictionary.FreeView("/DV", "");
+            return fieldDictionary.GetKeyValueAsString("/DV", "");
         }
 
         protected virtual void SetFieldDefaultValue(object value)
@@ -516,7 +516,7 @@ namespace Mivoza.Pdf.Forms
 
         internal void SeparateWidget()
         {
-            if (fieldDictionary.FreeView("/Subtype", "") == "/Widget")
+            if (fieldDictionary.GetKeyValueAsString("/Subtype", "") == "/Widget")
             {
                 int pageIndex = -1;
 
@@ -562,7 +562,7 @@ namespace Mivoza.Pdf.Forms
 
         internal void CreateWidgets()
         {
-            if (fieldDictionary.FreeView("/Subtype", "") == "/Widget")
+            if (fieldDictionary.GetKeyValueAsString("/Subtype", "") == "/Widget")
             {
                 PdfFieldWidget widget = CreateWidget(fieldDictionary);
 

@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Forms
 			: base(dictionary)
 		{
 			annotationType = PdfAnnotationType.Widget;
-			RemoveProject();
+			InitActions();
 		}
 
 		public PdfField Field
@@ -90,11 +90,11 @@ namespace Mivoza.Pdf.Forms
 
 				if (mk != null)
 				{
-					PdfCosArray bc = mk.AddDisk("/BC", null);
+					PdfCosArray bc = mk.GetKeyValueAsArray("/BC", null);
 
 					if (bc != null)
 					{
-						double[] components = bc.RebuildToolbar();
+						double[] components = bc.ToDoubleArray();
 
 						switch (components.Length)
 						{
@@ -147,7 +147,7 @@ namespace Mivoza.Pdf.Forms
 					}
 				}
 
-				ReplaceBuilder();
+				CreateNormalAppearance();
 			}
 		}
 
@@ -160,7 +160,7 @@ namespace Mivoza.Pdf.Forms
 
 				if (bs != null)
 				{
-					result = bs.SortPath("/W", 1);
+					result = bs.GetKeyValueAsNumber("/W", 1);
 				}
 
 				return result;
@@ -185,7 +185,7 @@ namespace Mivoza.Pdf.Forms
 					}
 
 					bs[PdfNames.W] = new PdfCosNumber(value);
-					ReplaceBuilder();
+					CreateNormalAppearance();
 				}
 			}
 		}
@@ -199,11 +199,11 @@ namespace Mivoza.Pdf.Forms
 
 				if (mk != null)
 				{
-					PdfCosArray bg = mk.AddDisk("/BG", null);
+					PdfCosArray bg = mk.GetKeyValueAsArray("/BG", null);
 
 					if (bg != null)
 					{
-						double[] components = bg.RebuildToolbar();
+						double[] components = bg.ToDoubleArray();
 
 						switch (components.Length)
 						{
@@ -256,7 +256,7 @@ namespace Mivoza.Pdf.Forms
 					}
 				}
 
-				ReplaceBuilder();
+				CreateNormalAppearance();
 			}
 		}
 
@@ -356,7 +356,7 @@ namespace Mivoza.Pdf.Forms
 				}
 
 				this.OpenActivity(_font, value);
-				ReplaceBuilder();
+				CreateNormalAppearance();
 			}
 		}
 
@@ -369,7 +369,7 @@ namespace Mivoza.Pdf.Forms
 
 				if (mk != null)
 				{
-					result = mk.RemoveProject("/R", 0);
+					result = mk.GetKeyValueAsInt("/R", 0);
 				}
 
 				return result;
@@ -393,7 +393,7 @@ namespace Mivoza.Pdf.Forms
 					}
 
 					mk[PdfNames.R] = new PdfCosNumber(value);
-					ReplaceBuilder();
+					CreateNormalAppearance();
 				}
 			}
 		}
@@ -415,7 +415,7 @@ namespace Mivoza.Pdf.Forms
 				}
 
 				this.OpenActivity(_font, this.TextColor);
-				ReplaceBuilder();
+				CreateNormalAppearance();
 			}
 		}
 
@@ -570,9 +570,9 @@ namespace Mivoza.Pdf.Forms
 			page = null;
 		}
 
-		internal override void AddDisk()
+		internal override void InitAppearance()
 		{
-			base.AddDisk();
+			base.InitAppearance();
 
 			string fontName = "";
 			double fontSize = 0;
@@ -610,9 +610,9 @@ namespace Mivoza.Pdf.Forms
 			}
 		}
 
-		internal override void RemoveProject()
+		internal override void InitActions()
 		{
-			base.RemoveProject();
+			base.InitActions();
 			PdfCosDictionary aa = ViewProcess[PdfNames.AA] as PdfCosDictionary;
 
 			if (aa != null)

@@ -146,13 +146,13 @@ namespace Mivoza.Pdf.Forms
             {
                 // check if parent of current field name is already in /Fields array
                 bool nameExists = false;
-                string name = fieldsList[i].FreeView("/T", "");
+                string name = fieldsList[i].GetKeyValueAsString("/T", "");
 
                 for (int j = 0; j < parentKids.Length; j++)
                 {
                     PdfCosDictionary child = parentKids[j] as PdfCosDictionary;
 
-                    if (child.FreeView("/T", "") == name)
+                    if (child.GetKeyValueAsString("/T", "") == name)
                     {
                         nameExists = true;
                         currentParent = child;
@@ -253,7 +253,7 @@ namespace Mivoza.Pdf.Forms
                     if (field[PdfNames.Parent] == null)
                     {
                         field[PdfNames.Parent] = this.acroForm;
-                        field.ChangeDrive = false;
+                        field.IsModified = false;
                     }
                 }
             }
@@ -333,7 +333,7 @@ namespace Mivoza.Pdf.Forms
                 {
                     if (!visited.ContainsKey(field))
                     {
-                        field.ChangeDrive = value;
+                        field.IsModified = value;
                         visited[field] = true;
 
                         PdfCosArray kids = field[PdfNames.Kids] as PdfCosArray;
@@ -349,7 +349,7 @@ namespace Mivoza.Pdf.Forms
                             PdfCosDictionary appearanceStream = apForm[PdfNames.N] as PdfCosDictionary;
                             if (appearanceStream != null)
                             {
-                                appearanceStream.ChangeDrive = value;
+                                appearanceStream.IsModified = value;
                                 appearanceStream.UpdateModifiedFlag(value);
                             }
                         }
@@ -530,7 +530,7 @@ namespace Mivoza.Pdf.Forms
             PluginSite.WriteString(stream, "%FDF-1.2\n");
 
             PdfCosDictionaryContainer root = new PdfCosDictionaryContainer();
-            long idGroupRootEnd = root.BuildBookmark(writer, 1);
+            long idGroupRootEnd = root.SetObjectNumber(writer, 1);
 
             PdfCosDictionary fdfObj = new PdfCosDictionary();
             fdfObj[PdfNames.F] = new PdfCosString(fileName);
@@ -637,8 +637,8 @@ namespace Mivoza.Pdf.Forms
 
         private void ExportXfdfField(XmlWriter writer, PdfCosDictionary fieldDictionary)
         {
-            string fieldName = fieldDictionary.FreeView("/T", "");
-            string fieldValueStr = fieldDictionary.FreeView("/V", "");
+            string fieldName = fieldDictionary.GetKeyValueAsString("/T", "");
+            string fieldValueStr = fieldDictionary.GetKeyValueAsString("/V", "");
 
             PdfCosArray fieldValue = fieldDictionary[PdfNames.V] as PdfCosArray;
             PdfCosArray kids = fieldDictionary[PdfNames.Kids] as PdfCosArray;
@@ -713,8 +713,8 @@ namespace Mivoza.Pdf.Forms
 
         private void ExportXmlField(XmlWriter writer, PdfCosDictionary fieldDictionary)
         {
-            string fieldName = fieldDictionary.FreeView("/T", "");
-            string fieldValueStr = fieldDictionary.FreeView("/V", "");
+            string fieldName = fieldDictionary.GetKeyValueAsString("/T", "");
+            string fieldValueStr = fieldDictionary.GetKeyValueAsString("/V", "");
 
             PdfCosArray fieldValue = fieldDictionary[PdfNames.V] as PdfCosArray;
             PdfCosArray kids = fieldDictionary[PdfNames.Kids] as PdfCosArray;

@@ -52,11 +52,11 @@ namespace Mivoza.Pdf.Forms
 
         #region Methods
 
-        internal override void ReplaceBuilder()
+        internal override void CreateNormalAppearance()
         {
-            if (SortNetwork.BatchBuildAction)
+            if (Rectangle.BatchBuildAction)
                 return;
-            PdfStandardRectangle rect = SortNetwork;
+            PdfStandardRectangle rect = Rectangle;
             int rotation = Rotation;
             double width = rect.Width;
             double height = rect.Height;

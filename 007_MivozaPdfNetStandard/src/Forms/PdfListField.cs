@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Forms
                     this.selectedIndexes = value == -1 ? null : new int[] { value };
                     base.SetFieldValue(this.selectedIndex != -1 ? this.SelectedItem.Value : null);
                     for (int i = 0; i < this.Widgets.Count; i++)
-                        this.Widgets[i].ReplaceBuilder();
+                        this.Widgets[i].CreateNormalAppearance();
                 }
             }
         }
@@ -196,7 +196,7 @@ namespace Mivoza.Pdf.Forms
                 this.FieldDictionary[PdfNames.V] = selValues;
 
                 for (int i = 0; i < this.Widgets.Count; i++)
-                    this.Widgets[i].ReplaceBuilder();
+                    this.Widgets[i].CreateNormalAppearance();
             }
         }
 
@@ -323,7 +323,7 @@ namespace Mivoza.Pdf.Forms
             if (indexArray != null)
             {
                 singleSelection = false;
-                listIndexes.AddRange(indexArray.JoinTreeNode());
+                listIndexes.AddRange(indexArray.ToIntArray());
             }
 
             if (listIndexes.Count != listValues.Count)
@@ -343,19 +343,19 @@ namespace Mivoza.Pdf.Forms
 
                     PdfListItem item = null;
 
-                    PdfCosArray subArray = opt.SelectPath(i) as PdfCosArray;
+                    PdfCosArray subArray = opt.GetElement(i) as PdfCosArray;
                     if (subArray != null)
                     {
                         string optName = null;
                         string optValue = null;
                         
-                        PdfCosString elem = subArray.SelectPath(0) as PdfCosString;
+                        PdfCosString elem = subArray.GetElement(0) as PdfCosString;
                         if (elem != null)
                         {
                             optName = elem.Value;
                         }                        
                         
-                        elem = subArray.SelectPath(1) as PdfCosString;
+                        elem = subArray.GetElement(1) as PdfCosString;
                         if (elem != null)
                         {
                             optValue = elem.Value;
@@ -371,7 +371,7 @@ namespace Mivoza.Pdf.Forms
                     }
                     else
                     {
-                        PdfCosString exportName = opt.SelectPath(i) as PdfCosString;
+                        PdfCosString exportName = opt.GetElement(i) as PdfCosString;
                         if (exportName != null)
                         {
                             item = new PdfListItem(exportName.Value, exportName.Value);

@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.Forms
             {
                 PdfPushButtonHighlightMode highlightMode = PdfPushButtonHighlightMode.None;
 
-                switch (ViewProcess.FreeView("/H", ""))
+                switch (ViewProcess.GetKeyValueAsString("/H", ""))
                 {
                     case "/I":
                         highlightMode = PdfPushButtonHighlightMode.Invert;
@@ -181,7 +181,7 @@ namespace Mivoza.Pdf.Forms
 
                 if (backgroundDictionary != null)
                 {
-                    caption = backgroundDictionary.FreeView("/CA", "");
+                    caption = backgroundDictionary.GetKeyValueAsString("/CA", "");
                 }
 
                 return caption;
@@ -215,7 +215,7 @@ namespace Mivoza.Pdf.Forms
                     }
                 }
 
-                ReplaceBuilder();
+                CreateNormalAppearance();
             }
         }
 
@@ -266,7 +266,7 @@ namespace Mivoza.Pdf.Forms
                         }
                     }
 
-                    ReplaceBuilder();
+                    CreateNormalAppearance();
                 }
             }
         }
@@ -282,7 +282,7 @@ namespace Mivoza.Pdf.Forms
                 if (iconSize != value)
                 {
                     iconSize = value;
-                    ReplaceBuilder();
+                    CreateNormalAppearance();
                 }
             }
         }
@@ -296,7 +296,7 @@ namespace Mivoza.Pdf.Forms
 
                 if (backgroundDictionary != null)
                 {
-                    iconLayout = (PdfPushButtonIconLayout)backgroundDictionary.RemoveProject("/TP", 0);
+                    iconLayout = (PdfPushButtonIconLayout)backgroundDictionary.GetKeyValueAsInt("/TP", 0);
                 }
 
                 return iconLayout;
@@ -314,7 +314,7 @@ namespace Mivoza.Pdf.Forms
                     }
 
                     backgroundDictionary[PdfNames.TP] = new PdfCosNumber((int)value);
-                    ReplaceBuilder();
+                    CreateNormalAppearance();
                 }
             }
         }
@@ -323,21 +323,21 @@ namespace Mivoza.Pdf.Forms
         {
             get
             {
-                return (PdfStringHorizontalAlign)ViewProcess.RemoveProject("/Q", 1);
+                return (PdfStringHorizontalAlign)ViewProcess.GetKeyValueAsInt("/Q", 1);
             }
             set
             {
                 if (value != Align)
                 {
                     ViewProcess[PdfNames.Q] = new PdfCosNumber((int)value);
-                    ReplaceBuilder();
+                    CreateNormalAppearance();
                 }
             }
         }
 
-        internal override void AddDisk()
+        internal override void InitAppearance()
         {
-            base.AddDisk();
+            base.InitAppearance();
 
             PdfCosDictionary appearanceDictionary = ViewProcess[PdfNames.AP] as PdfCosDictionary;
 
@@ -378,14 +378,14 @@ namespace Mivoza.Pdf.Forms
             }
         }
 
-        internal override void ReplaceBuilder()
+        internal override void CreateNormalAppearance()
         {
-            if (SortNetwork.BatchBuildAction)
+            if (Rectangle.BatchBuildAction)
             {
                 return;
             }
 
-            PdfStandardRectangle bounds = SortNetwork;
+            PdfStandardRectangle bounds = Rectangle;
 
             int rotation = Rotation;
             double width = bounds.Width;

@@ -121,7 +121,7 @@ public class PdfSignatureField : PdfField
 		}
 		else
 		{
-			widget.ReplaceBuilder();
+			widget.CreateNormalAppearance();
 		}
 	}
 

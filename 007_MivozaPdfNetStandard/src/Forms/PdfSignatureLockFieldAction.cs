@@ -39,7 +39,7 @@ public class PdfSignatureLockFieldAction
 		get
 		{
 			PdfSignatureLockType result = PdfSignatureLockType.All;
-			string actionString = dictionary.FreeView("/Action", "/All");
+			string actionString = dictionary.GetKeyValueAsString("/Action", "/All");
 
 			if (actionString == "/All") result = PdfSignatureLockType.All;
 			else if (actionString == "/Exclude") result = PdfSignatureLockType.Exclude;

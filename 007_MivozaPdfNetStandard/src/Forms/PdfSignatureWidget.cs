@@ -29,14 +29,14 @@ public class PdfSignatureWidget : PdfFieldWidget
 		}
 	}
 
-	internal override void ReplaceBuilder()
+	internal override void CreateNormalAppearance()
 	{
 		if (SignatureField.Signature == null)
 		{
 			return;
 		}
 
-		PdfStandardRectangle fieldRectangle = SortNetwork; // updated widget rectangle
+		PdfStandardRectangle fieldRectangle = Rectangle; // updated widget rectangle
 		int rotation = Rotation;
 		double apperanceWidth = fieldRectangle.Width;
 		double appearanceHeight = fieldRectangle.Height;

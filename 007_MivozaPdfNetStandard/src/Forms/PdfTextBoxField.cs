@@ -60,7 +60,7 @@ public class PdfTextBoxField : PdfField
 	{
 		get
 		{
-			return FieldDictionary.FreeView("/V", null);
+			return FieldDictionary.GetKeyValueAsString("/V", null);
 		}
 		set
 		{
@@ -265,7 +265,7 @@ public class PdfTextBoxField : PdfField
 	{
 		get
 		{
-			return FieldDictionary.FreeView("/DV", null);
+			return FieldDictionary.GetKeyValueAsString("/DV", null);
 		}
 		set
 		{
@@ -312,7 +312,7 @@ public class PdfTextBoxField : PdfField
 	{
 		get
 		{
-			return FieldDictionary.RemoveProject("/MaxLen", 0);
+			return FieldDictionary.GetKeyValueAsInt("/MaxLen", 0);
 		}
 		set
 		{
@@ -338,7 +338,7 @@ public class PdfTextBoxField : PdfField
 
 			for (int i = 0; i < Widgets.Count; i++)
 			{
-				Widgets[i].ReplaceBuilder();
+				Widgets[i].CreateNormalAppearance();
 			}
 		}
 	}

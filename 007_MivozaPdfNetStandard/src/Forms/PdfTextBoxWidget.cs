@@ -33,11 +33,11 @@ namespace Mivoza.Pdf.Forms
 			{
 				PdfCosDictionary parent = ViewProcess[PdfNames.Parent] as PdfCosDictionary;
 
-				int align = ViewProcess.RemoveProject(PdfNames.Q, -1);
+				int align = ViewProcess.GetKeyValueAsInt(PdfNames.Q, -1);
 
 				while ((align == -1 && (parent != null)))
 				{
-					align = parent.RemoveProject(PdfNames.Q, -1);
+					align = parent.GetKeyValueAsInt(PdfNames.Q, -1);
 
 					parent = parent[PdfNames.Parent] as PdfCosDictionary;
 				}
@@ -55,19 +55,19 @@ namespace Mivoza.Pdf.Forms
 				if (value != Align)
 				{
 					ViewProcess[PdfNames.Q] = new PdfCosNumber((int)value);
-					ReplaceBuilder();
+					CreateNormalAppearance();
 				}
 			}
 		}
 
-		internal override void ReplaceBuilder()
+		internal override void CreateNormalAppearance()
 		{
-			if (SortNetwork.BatchBuildAction)
+			if (Rectangle.BatchBuildAction)
 			{
 				return;
 			}
 
-			PdfStandardRectangle rect = SortNetwork;
+			PdfStandardRectangle rect = Rectangle;
 
 			int rotation = Rotation;
 
@@ -171,7 +171,7 @@ namespace Mivoza.Pdf.Forms
 						}
 					}
 
-					if ((differentSymbolSets) || (!tfont.OrderMethod.BuildIcon(text)))
+					if ((differentSymbolSets) || (!tfont.OrderMethod.CanEncode(text)))
 					{
 						appFont = tfont.GenerateDisk();
 

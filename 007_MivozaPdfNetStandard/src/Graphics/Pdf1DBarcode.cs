@@ -318,7 +318,7 @@ namespace Mivoza.Pdf.Graphics {
             }
 
             if (backgroundColor != null) {
-                outputAvailable.BatchBuildAction(left, previousHandler, effectiveWidth, effectiveHeight, backgroundColor);
+                outputAvailable.FillRectangle(left, previousHandler, effectiveWidth, effectiveHeight, backgroundColor);
             }
 
             effectiveHeight -= (EnableLine + ViewBookmark) * xDimension;
@@ -351,7 +351,7 @@ namespace Mivoza.Pdf.Graphics {
             PdfStringVerticalAlign vertivalAlign = (barcodeTextPosition == PdfBarcodeTextPosition.Top || barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded ?
                 PdfStringVerticalAlign.Top : PdfStringVerticalAlign.Bottom);
 
-            outputAvailable.ExtractAddin(text, font, left, previousHandler + EnableLine * xDimension, barcodeWidth, effectiveHeight, textWidth, vertivalAlign, textColor, backgroundColor);
+            outputAvailable.DrawText(text, font, left, previousHandler + EnableLine * xDimension, barcodeWidth, effectiveHeight, textWidth, vertivalAlign, textColor, backgroundColor);
         }
 
         /// <summary>
@@ -375,7 +375,7 @@ namespace Mivoza.Pdf.Graphics {
                 for (int index = 0; index < character.Bars.Length; index++) {
                     if (index % 2 == 0) { //draw bars
                         if (character.Bars[index] * barWidth - barWidthReduction > 0) {
-                            outputAvailable.BatchBuildAction(offset + barWidthReduction / 2, barTop, character.Bars[index] * barWidth - barWidthReduction, barHeight, barColor);
+                            outputAvailable.FillRectangle(offset + barWidthReduction / 2, barTop, character.Bars[index] * barWidth - barWidthReduction, barHeight, barColor);
                         }
                     }
 

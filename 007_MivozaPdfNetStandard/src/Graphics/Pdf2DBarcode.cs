@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 			if (this.data != null)
 			{
-				return NetworkToken.Instance.OrderQueue(this.data);
+				return NetworkToken.Instance.Encode(this.data);
 			}
 			return null;
 		}

@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Graphics
 
 				if (coord != null)
 				{
-					double[] cVals = coord.RebuildToolbar();
+					double[] cVals = coord.ToDoubleArray();
 					startPoint = new PdfPoint(cVals[0], cVals[1]);
 				}
 
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Graphics
 
 				if (coord != null)
 				{
-					double[] cVals = coord.RebuildToolbar();
+					double[] cVals = coord.ToDoubleArray();
 					endPoint = new PdfPoint(cVals[2], cVals[3]);
 				}
 
@@ -135,7 +135,7 @@ namespace Mivoza.Pdf.Graphics
 
 				if (dom != null)
 				{
-					domain = dom.RebuildToolbar();
+					domain = dom.ToDoubleArray();
 				}
 
 				return domain;
@@ -218,7 +218,7 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				var extendStart = false;
-				var ext = this.LoadWindow.AddDisk("/Extend", null);
+				var ext = this.LoadWindow.GetKeyValueAsArray("/Extend", null);
 
 				if (ext != null && ext.Length >= 2)
 				{

@@ -86,10 +86,10 @@ namespace Mivoza.Pdf.Graphics {
         /// </summary>
         internal PdfGraphics DisconnectEditor {
             get {
-                return outputAvailable.SortMenuItem;
+                return outputAvailable.Graphics;
             }
             set {
-                outputAvailable.SortMenuItem = value;
+                outputAvailable.Graphics = value;
             }
         }
 
@@ -341,7 +341,7 @@ namespace Mivoza.Pdf.Graphics {
 
             for (int index = 0; index < bars.Length; index++) {
                 if (_evenIsBar) {
-                    outputAvailable.BatchBuildAction(left, top, bars[index] * barWidth, barHeight, barColor);
+                    outputAvailable.FillRectangle(left, top, bars[index] * barWidth, barHeight, barColor);
                 }
 
                 left += bars[index] * barWidth;

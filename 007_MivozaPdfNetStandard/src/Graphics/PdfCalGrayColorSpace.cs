@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Graphics
                 PdfCosArray pdfCosArray = (this.ColorSpaceArray[1] as PdfCosDictionary)[PdfNames.WhitePoint] as PdfCosArray;
                 if (pdfCosArray != null)
                 {
-                    result = pdfCosArray.RebuildToolbar();
+                    result = pdfCosArray.ToDoubleArray();
                 }
                 return result;
             }
@@ -83,7 +83,7 @@ namespace Mivoza.Pdf.Graphics
                 PdfCosArray pdfCosArray = (this.ColorSpaceArray[1] as PdfCosDictionary)[PdfNames.BlackPoint] as PdfCosArray;
                 if (pdfCosArray != null)
                 {
-                    result = pdfCosArray.RebuildToolbar();
+                    result = pdfCosArray.ToDoubleArray();
                 }
                 return result;
             }
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return (this.ColorSpaceArray[1] as PdfCosDictionary).SortPath("/Gamma", 1.0);
+                return (this.ColorSpaceArray[1] as PdfCosDictionary).GetKeyValueAsNumber("/Gamma", 1.0);
             }
             set
             {

@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Graphics
                 PdfCosArray pdfCosArray = (this.ColorSpaceArray[1] as PdfCosDictionary)[PdfNames.WhitePoint] as PdfCosArray;
                 if (pdfCosArray != null)
                 {
-                    result = pdfCosArray.RebuildToolbar();
+                    result = pdfCosArray.ToDoubleArray();
                 }
                 return result;
             }
@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.Graphics
                 PdfCosArray pdfCosArray = (this.ColorSpaceArray[1] as PdfCosDictionary)[PdfNames.BlackPoint] as PdfCosArray;
                 if (pdfCosArray != null)
                 {
-                    result = pdfCosArray.RebuildToolbar();
+                    result = pdfCosArray.ToDoubleArray();
                 }
                 return result;
             }
@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Graphics
                 PdfCosArray pdfCosArray = (this.ColorSpaceArray[1] as PdfCosDictionary)[PdfNames.Gamma] as PdfCosArray;
                 if (pdfCosArray != null)
                 {
-                    result = pdfCosArray.RebuildToolbar();
+                    result = pdfCosArray.ToDoubleArray();
                 }
                 return result;
             }
@@ -151,7 +151,7 @@ namespace Mivoza.Pdf.Graphics
                 PdfCosArray pdfCosArray = (this.ColorSpaceArray[1] as PdfCosDictionary)[PdfNames.Matrix] as PdfCosArray;
                 if (pdfCosArray != null)
                 {
-                    result = pdfCosArray.RebuildToolbar();
+                    result = pdfCosArray.ToDoubleArray();
                 }
                 return result;
             }

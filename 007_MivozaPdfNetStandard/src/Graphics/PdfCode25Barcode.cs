@@ -144,14 +144,14 @@ namespace Mivoza.Pdf.Graphics
                         // wide bar
                         if (fileCollection.Bars[i] > 1)
                         {
-                            this.outputAvailable.BatchBuildAction(x + (this.barWidthReduction / 2), y, (barWidth * wideToNarrowRatio) - this.barWidthReduction, barHeight, this.barColor);
+                            this.outputAvailable.FillRectangle(x + (this.barWidthReduction / 2), y, (barWidth * wideToNarrowRatio) - this.barWidthReduction, barHeight, this.barColor);
                             x += barWidth * wideToNarrowRatio;
                         }
 
                         // narrow bar
                         else
                         {
-                            this.outputAvailable.BatchBuildAction(x + (this.barWidthReduction / 2), y, barWidth - this.barWidthReduction, barHeight, this.barColor);
+                            this.outputAvailable.FillRectangle(x + (this.barWidthReduction / 2), y, barWidth - this.barWidthReduction, barHeight, this.barColor);
                             x += barWidth;
                         }
                     }

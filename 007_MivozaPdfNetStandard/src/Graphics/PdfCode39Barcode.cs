@@ -138,7 +138,7 @@ namespace Mivoza.Pdf.Graphics
                     double elementWidth = (character.Bars[index] > 1 ? wideToNarrowRatio : 1) * barWidth;
                     if (index % 2 == 0 && elementWidth - barWidthReduction > 0)
                     {
-                        outputAvailable.BatchBuildAction(offset + barWidthReduction / 2, barTop, elementWidth - barWidthReduction, barHeight, barColor);
+                        outputAvailable.FillRectangle(offset + barWidthReduction / 2, barTop, elementWidth - barWidthReduction, barHeight, barColor);
                     }
 
                     offset += elementWidth;

@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.Graphics
         {
             var namesArray = cosArray[1] as PdfCosArray;
             namedColorantNames = new PdfDeviceNColorantNameCollection(namesArray);
-            PdfCosObject altColorSpace = cosArray.SelectPath(2);
+            PdfCosObject altColorSpace = cosArray.GetElement(2);
             alternateColorSpace = PdfColorSpace.CreateFromCosColorSpace(altColorSpace);
 
             var tintTransform = cosArray[3] as PdfCosDictionary;

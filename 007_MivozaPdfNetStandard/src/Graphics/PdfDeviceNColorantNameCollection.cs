@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Graphics
             int index = 0;
             for (int i = 0; i < cosArray.Length; i++)
             {
-                var name = cosArray.SelectPath(i) as PdfCosName;
+                var name = cosArray.GetElement(i) as PdfCosName;
                 if (name != null)
                 {
                     string colorantName = Mivoza.Pdf.NetStandard.StubType.UnescapeName(name.Value.Substring(1));

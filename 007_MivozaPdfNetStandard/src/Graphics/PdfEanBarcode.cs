@@ -552,7 +552,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (backgroundColor != null)
             {
-                outputAvailable.BatchBuildAction(left, previousHandler, width, actualHeight,
+                outputAvailable.FillRectangle(left, previousHandler, width, actualHeight,
                     backgroundColor);
             }
 
@@ -608,7 +608,7 @@ namespace Mivoza.Pdf.Graphics
                 double textTop = FirstDigitOnSameBaseline ? top : top + (fontHeight / 2);
                 double textHeight = FirstDigitOnSameBaseline ? actualHeight : actualHeight - fontHeight;
                 // Draw first digit
-                outputAvailable.ExtractAddin(GetFirstDigit(), this.font,
+                outputAvailable.DrawText(GetFirstDigit(), this.font,
                            left + AllocateQueue * xDim, textTop,
                            firstDigitWidth, textHeight,
                            firstDigitWidth,
@@ -625,7 +625,7 @@ namespace Mivoza.Pdf.Graphics
                 keywords = this.font.PrintActivity(value1);
 
                 // Draw left grouped datastring
-                outputAvailable.ExtractAddin(value1, this.font,
+                outputAvailable.DrawText(value1, this.font,
                     left + AllocateQueue * xDim + firstDigitWidth + a3, top,
                     groupTextWidth, actualHeight,
                     keywords,
@@ -640,7 +640,7 @@ namespace Mivoza.Pdf.Graphics
                 keywords = this.font.PrintActivity(value2);
 
                 // Draw right grouped datastring
-                outputAvailable.ExtractAddin(value2, this.font,
+                outputAvailable.DrawText(value2, this.font,
                     left + AllocateQueue * xDim + firstDigitWidth + a3 + groupTextWidth +
                     a3 + xDim, top,
                     groupTextWidth, actualHeight,
@@ -661,7 +661,7 @@ namespace Mivoza.Pdf.Graphics
                     text = text.Substring(0, text.Length - 1);
                 }
                 // Draw datastring
-                outputAvailable.ExtractAddin(text, this.font,
+                outputAvailable.DrawText(text, this.font,
                     left + AllocateQueue * xDim + firstDigitWidth + 1 + a3,
                     top, keywords,
                     actualHeight, keywords,
@@ -678,7 +678,7 @@ namespace Mivoza.Pdf.Graphics
                 string checkDigits = value.Substring(value.Length - 1);
 
                 // Draw check digit
-                outputAvailable.ExtractAddin(checkDigits, this.font,
+                outputAvailable.DrawText(checkDigits, this.font,
                     left + AllocateQueue * xDim + firstDigitWidth + checkDigitLeft,
                     top + fontHeight / 2, checkSummWidth,
                     actualHeight - fontHeight, checkSummWidth,
@@ -777,7 +777,7 @@ namespace Mivoza.Pdf.Graphics
                         double barWidth = xDimension * item.Bars[i] - this.barWidthReduction;
                         if (barWidth > 0)
                         {
-                            outputAvailable.BatchBuildAction(left + (this.barWidthReduction / 2), top, barWidth - adjustment,
+                            outputAvailable.FillRectangle(left + (this.barWidthReduction / 2), top, barWidth - adjustment,
                                 height, barColor);
                         }
                     }
@@ -843,7 +843,7 @@ namespace Mivoza.Pdf.Graphics
                     double supplementSize = this.font.PrintActivity(supplement);
 
                     // Draw supplement text
-                    outputAvailable.ExtractAddin(supplement, this.font, left + Width - supplementWidth,
+                    outputAvailable.DrawText(supplement, this.font, left + Width - supplementWidth,
                         supplementTop, supplementWidth, supplementHeight, supplementSize,
                         alignment, textColor, null);
                 }

@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public bool StrokeOverprint
         {
-            get { return m_cosDictionaryContainer.ClearImage("/OP", false); }
+            get { return m_cosDictionaryContainer.GetKeyValueAsBool("/OP", false); }
             set { m_cosDictionaryContainer[PdfNames.OP] = new PdfCosBoolean(value); }
         }
 
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public bool FillOverprint
         {
-            get { return m_cosDictionaryContainer.ClearImage("/op", false); }
+            get { return m_cosDictionaryContainer.GetKeyValueAsBool("/op", false); }
             set { m_cosDictionaryContainer[PdfNames.op] = new PdfCosBoolean(value); }
         }
 
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public int OverprintMode
         {
-            get { return m_cosDictionaryContainer.RemoveProject("/OPM", 0); }
+            get { return m_cosDictionaryContainer.GetKeyValueAsInt("/OPM", 0); }
             set { m_cosDictionaryContainer[PdfNames.OPM] = new PdfCosNumber((double)value); }
         }
 
@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 PdfBlendMode result = PdfBlendMode.None;
 
-                string blendModeName = m_cosDictionaryContainer.FreeView("/BM", "/None");
+                string blendModeName = m_cosDictionaryContainer.GetKeyValueAsString("/BM", "/None");
 
                 if (blendModeName == "/Normal")
                 {
@@ -168,7 +168,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public double StrokeAlpha
         {
-            get { return m_cosDictionaryContainer.SortPath("/CA", 1); }
+            get { return m_cosDictionaryContainer.GetKeyValueAsNumber("/CA", 1); }
             set 
             {
                 if (value == -1)
@@ -189,7 +189,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public double FillAlpha
         {
-            get { return m_cosDictionaryContainer.SortPath("/ca", 1); }
+            get { return m_cosDictionaryContainer.GetKeyValueAsNumber("/ca", 1); }
             set 
             {
                 if (value == -1)

@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.Graphics {
         /// </summary>
         internal string DeployEditor {
             get {
-                return this.fontDictionary.FreeView("/BaseFont", "");
+                return this.fontDictionary.GetKeyValueAsString("/BaseFont", "");
             }
         }
 
@@ -229,7 +229,7 @@ namespace Mivoza.Pdf.Graphics {
 
             text = "(" + text + ")";
 
-            return NetworkToken.Instance.OrderQueue(text);
+            return NetworkToken.Instance.Encode(text);
         }
 
         internal virtual string ClearIcon(string text) {
@@ -493,8 +493,8 @@ namespace Mivoza.Pdf.Graphics {
         internal static PdfFont DisposeEditor(PdfCosDictionary fontDictionary) {
             PdfFont returnFont = null;
 
-            string subtype = fontDictionary.FreeView("/Subtype", "");
-            string fontName = fontDictionary.FreeView("/BaseFont", "");
+            string subtype = fontDictionary.GetKeyValueAsString("/Subtype", "");
+            string fontName = fontDictionary.GetKeyValueAsString("/BaseFont", "");
 
             switch (subtype) {
                 case "/Type1":
@@ -522,10 +522,10 @@ namespace Mivoza.Pdf.Graphics {
                     if (Array.IndexOf(NetworkResolver.fontNames, fontName) > 0) {
                         returnFont = new BookmarkToken(fontDictionary);
                     } else {
-                        PdfCosArray cosFonts = fontDictionary.AddDisk("/DescendantFonts", null);
+                        PdfCosArray cosFonts = fontDictionary.GetKeyValueAsArray("/DescendantFonts", null);
 
                         if (cosFonts != null) {
-                            subtype = (cosFonts[0] as PdfCosDictionary).FreeView("/Subtype", "");
+                            subtype = (cosFonts[0] as PdfCosDictionary).GetKeyValueAsString("/Subtype", "");
 
                             // descendant fonts
                             if (subtype == "/CIDFontType2") {

@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.Graphics
         internal static PdfFontMetrics ReplaceRegistry(PdfCosDictionary fontDictionary, PdfEncoding encoding)
         {
             PdfFontMetrics metrics = null;
-            string baseFont = fontDictionary.FreeView("/BaseFont", "");
+            string baseFont = fontDictionary.GetKeyValueAsString("/BaseFont", "");
             if (fontDictionary.GetKeyValueAsString(Mivoza.Pdf.Core.PdfNames.Subtype, "") == "/Type3")
             {
                 double ascent = 750;
@@ -155,7 +155,7 @@ namespace Mivoza.Pdf.Graphics
                 PdfCosArray fontBBox = fontDictionary[Mivoza.Pdf.Core.PdfNames.FontBBox] as PdfCosArray;
                 if (fontBBox != null && fontBBox.Length == 4)
                 {
-                    double[] bbox = fontBBox.RebuildToolbar();
+                    double[] bbox = fontBBox.ToDoubleArray();
                     ascent = Math.Abs(bbox[3] - bbox[1]);
                     capHeight = ascent;
                 }
@@ -165,10 +165,10 @@ namespace Mivoza.Pdf.Graphics
                 PdfCosArray widthsArray = fontDictionary[Mivoza.Pdf.Core.PdfNames.Widths] as PdfCosArray;
                 if (widthsArray != null)
                 {
-                    widths = widthsArray.JoinTreeNode();
+                    widths = widthsArray.ToIntArray();
                 }
-                int firstChar = fontDictionary.RemoveProject("/FirstChar", 0);
-                int lastChar = fontDictionary.RemoveProject("/LastChar", 255);
+                int firstChar = fontDictionary.GetKeyValueAsInt("/FirstChar", 0);
+                int lastChar = fontDictionary.GetKeyValueAsInt("/LastChar", 255);
                 for (int code = 0; code < type3Metrics.Widths.Length; code++)
                 {
                     if (code < firstChar || code > lastChar)
@@ -218,7 +218,7 @@ namespace Mivoza.Pdf.Graphics
                             standardMetrics.Widths = (int[])Mivoza.Pdf.NetStandard.DomainCollection.codeWidths[fontIndex].Clone();
                             if (fontIndex >= 0 && fontIndex < 8)
                             {
-                                Dictionary<char, int> charWidths = Mivoza.Pdf.NetStandard.DomainCollection.CleanSolution(fontIndex);
+                                Dictionary<char, int> charWidths = Mivoza.Pdf.NetStandard.DomainCollection.GetCharWidths(fontIndex);
                                 for (int code = 0; code < 256; code++)
                                 {
                                     char[] chars = encoding.GetCharacters(code);
@@ -234,19 +234,19 @@ namespace Mivoza.Pdf.Graphics
                     }
                     else
                     {
-                        double ascent = fontDescriptor.SortPath("/Ascent", 750);
-                        double descent = fontDescriptor.SortPath("/Descent", -250);
-                        double capHeight = fontDescriptor.SortPath("/CapHeight", 750);
+                        double ascent = fontDescriptor.GetKeyValueAsNumber("/Ascent", 750);
+                        double descent = fontDescriptor.GetKeyValueAsNumber("/Descent", -250);
+                        double capHeight = fontDescriptor.GetKeyValueAsNumber("/CapHeight", 750);
                         NetStandard.PcitureHelper simpleMetrics = new Mivoza.Pdf.NetStandard.PcitureHelper(baseFont, ascent, descent, 0, capHeight, 0, 0, 0, 0, 0, new double[4]);
                         simpleMetrics.Widths = new int[256];
                         int[] widths = Mivoza.Pdf.NetStandard.DomainCollection.codeWidths[0];
                         PdfCosArray widthsArray = fontDictionary[Mivoza.Pdf.Core.PdfNames.Widths] as PdfCosArray;
                         if (widthsArray != null)
                         {
-                            widths = widthsArray.JoinTreeNode();
+                            widths = widthsArray.ToIntArray();
                         }
-                        int firstChar = fontDictionary.RemoveProject("/FirstChar", 0);
-                        int lastChar = fontDictionary.RemoveProject("/LastChar", 255);
+                        int firstChar = fontDictionary.GetKeyValueAsInt("/FirstChar", 0);
+                        int lastChar = fontDictionary.GetKeyValueAsInt("/LastChar", 255);
                         for (int code = 0; code < simpleMetrics.Widths.Length; code++)
                         {
                             if (code < firstChar || code > lastChar)
@@ -266,11 +266,11 @@ namespace Mivoza.Pdf.Graphics
                 {
                     fontDictionary = descendantFonts[0] as PdfCosDictionary;
                     fontDescriptor = fontDictionary[Mivoza.Pdf.Core.PdfNames.FontDescriptor] as PdfCosDictionary;
-                    double ascent = fontDescriptor.SortPath("/Ascent", 750);
-                    double descent = fontDescriptor.SortPath("/Descent", -250);
-                    double capHeight = fontDescriptor.SortPath("/CapHeight", 750);
+                    double ascent = fontDescriptor.GetKeyValueAsNumber("/Ascent", 750);
+                    double descent = fontDescriptor.GetKeyValueAsNumber("/Descent", -250);
+                    double capHeight = fontDescriptor.GetKeyValueAsNumber("/CapHeight", 750);
                     NetStandard.ConfigEditor cidMetrics = new Mivoza.Pdf.NetStandard.ConfigEditor(baseFont, ascent, descent, 0, capHeight, 0, 0, 0, 0, 0, new double[4]);
-                    cidMetrics.UpdateDirectory = fontDictionary.SortPath("/DW", 1000);
+                    cidMetrics.DefaultWidth = fontDictionary.GetKeyValueAsNumber("/DW", 1000);
                     PdfCosArray widthsArray = fontDictionary[Mivoza.Pdf.Core.PdfNames.W] as PdfCosArray;
                     if (widthsArray != null)
                     {
@@ -285,10 +285,10 @@ namespace Mivoza.Pdf.Graphics
                                     PdfCosArray widthList = widthsArray[index + 1] as PdfCosArray;
                                     if (widthList != null)
                                     {
-                                        double[] widthValues = widthList.RebuildToolbar();
+                                        double[] widthValues = widthList.ToDoubleArray();
                                         for (int offset = 0; offset < widthValues.Length; offset++)
                                         {
-                                            cidMetrics.NavigateImage[firstCode + offset] = widthValues[offset];
+                                            cidMetrics.Widths[firstCode + offset] = widthValues[offset];
                                         }
 
                                         index++;
@@ -307,7 +307,7 @@ namespace Mivoza.Pdf.Graphics
                                                     double width = widthEntry.Value;
                                                     for (int code = firstCode; code <= lastCode; code++)
                                                     {
-                                                        cidMetrics.NavigateImage[code] = width;
+                                                        cidMetrics.Widths[code] = width;
                                                     }
 
                                                     index += 2;

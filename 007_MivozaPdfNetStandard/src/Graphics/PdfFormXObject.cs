@@ -266,7 +266,7 @@ namespace Mivoza.Pdf.Graphics
 				{
 					if (arrayMatrix.Length == 6)
 					{
-						matrix = new PdfMatrix(arrayMatrix.RebuildToolbar());
+						matrix = new PdfMatrix(arrayMatrix.ToDoubleArray());
 					}
 				}
 

@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Graphics
 
 				if (dom != null)
 				{
-					domain = dom.RebuildToolbar();
+					domain = dom.ToDoubleArray();
 				}
 
 				return domain;
@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Graphics
 
 				if (m != null)
 				{
-					matrix = m.RebuildToolbar();
+					matrix = m.ToDoubleArray();
 				}
 
 				return matrix;

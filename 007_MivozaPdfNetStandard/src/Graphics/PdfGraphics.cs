@@ -509,7 +509,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 this.OrderQueue.FindProcess(this.contentStream.InternalStream, pen, this.graphicsContainer);
 
-                ActionSet.TestQueue(this.contentStream.InternalStream, x1, y1, x2, y2, x3, y3, x4, y4);
+                ActionSet.AddBezier(this.contentStream.InternalStream, x1, y1, x2, y2, x3, y3, x4, y4);
 
                 ActionSet.Stroke(this.contentStream.InternalStream);
             }
@@ -627,12 +627,12 @@ namespace Mivoza.Pdf.Graphics
                 throw new System.ArgumentOutOfRangeException("Stencil mask width and stencil mask heigt cannot be both zero");
             }
 
-            PdfCosStream stencilStencilMaskStream = stencilMask.EditStore() as PdfCosStream;
+            PdfCosStream stencilStencilMaskStream = stencilMask.GetMaskObject() as PdfCosStream;
 
             string imageResourceName = this.graphicsContainer.OpenPackage(stencilStencilMaskStream);
 
-            double imageWidth = stencilStencilMaskStream.SortPath("/Width", 0);
-            double imageHeight = stencilStencilMaskStream.SortPath("/Height", 0);
+            double imageWidth = stencilStencilMaskStream.GetKeyValueAsNumber("/Width", 0);
+            double imageHeight = stencilStencilMaskStream.GetKeyValueAsNumber("/Height", 0);
 
             PdfSize size = new PdfSize(width, height);
 
@@ -2120,7 +2120,7 @@ namespace Mivoza.Pdf.Graphics
 
         public void EndMarkedContent()
         {
-            ActionSet.UncheckFunction(this.contentStream.InternalStream);
+            ActionSet.EndMarkedContent(this.contentStream.InternalStream);
         }
 
         #endregion

@@ -536,12 +536,12 @@ namespace Mivoza.Pdf.Graphics
             if (pen.LineCap != m_lineCap)
             {
                 m_lineCap = pen.LineCap;
-                ActionSet.UpdateDirectory(pageContentStream, (int)m_lineCap);
+                ActionSet.SetLineCap(pageContentStream, (int)m_lineCap);
             }
             if (pen.LineJoin != m_lineJoin)
             {
                 m_lineJoin = pen.LineJoin;
-                ActionSet.SortServer(pageContentStream, (int)m_lineJoin);
+                ActionSet.SetLineJoin(pageContentStream, (int)m_lineJoin);
             }
             if (pen.DashOffset != m_dashPhase || pen.DashPattern != m_dashPattern)
             {
@@ -635,7 +635,7 @@ namespace Mivoza.Pdf.Graphics
             string fontName = "";
             if (m_fontDictionary != null)
             {
-                fontName = m_fontDictionary.FreeView("/BaseFont", "");
+                fontName = m_fontDictionary.GetKeyValueAsString("/BaseFont", "");
                 int indexOf = fontName.IndexOf("+");
                 if (indexOf >= 0)
                 {

@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (this.alternateColorSpace == null)
             {
-                switch (stream.RemoveProject("/N", 0))
+                switch (stream.GetKeyValueAsInt("/N", 0))
                 {
                     case (1):
                         this.alternateColorSpace = new PdfGrayColorSpace();
@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.Graphics
 
         public int ColorComponents
         {
-            get { return (this.ClearIcon[1] as PdfCosStream).RemoveProject("/N", 0); }
+            get { return (this.ClearIcon[1] as PdfCosStream).GetKeyValueAsInt("/N", 0); }
             set
             {
                 switch (value)
@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (cosrng != null)
                 {
-                    rng = cosrng.RebuildToolbar();
+                    rng = cosrng.ToDoubleArray();
                 }
 
                 return (rng);

@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Graphics
 
         internal PdfIndexedColorSpace(PdfCosArray cosArray) : base(cosArray)
         {
-            PdfCosObject pdfCosObject = this.RegisterTreeNode.SelectPath(1);
+            PdfCosObject pdfCosObject = this.RegisterTreeNode.GetElement(1);
 
             this.baseColorSpace = PdfColorSpace.CreateFromCosColorSpace(pdfCosObject);
 
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Graphics
 
         public int ColorCount
         {
-            get { return (this.RegisterTreeNode.TestQueue(2) + 1); }
+            get { return (this.RegisterTreeNode.GetElementAsInt(2) + 1); }
             set
             {
                 if (value <= 0)
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Graphics
 
                 else
                 {
-                    PdfCosString cosString = this.RegisterTreeNode.SelectPath(3) as PdfCosString;
+                    PdfCosString cosString = this.RegisterTreeNode.GetElement(3) as PdfCosString;
 
                     if (cosString != null)
                     {

@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Graphics
             ImageStream[PdfNames.Filter] = PdfNames.DCTDecode;
 
             GroupQueue jpegInfo = new GroupQueue(ImageStream.InternalStream);
-            jpegInfo.IncreaseMemory();
+            jpegInfo.ReadHeader();
 
             PdfCosArray decode = new PdfCosArray();
             int start = 0;
@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.Graphics
         /// <inheritdoc />
         public override int Width
         {
-            get { return ImageStream.RemoveProject("/Width", 0); }
+            get { return ImageStream.GetKeyValueAsInt("/Width", 0); }
             set
             {
                 if (value <= 0)
@@ -111,7 +111,7 @@ namespace Mivoza.Pdf.Graphics
         /// <inheritdoc />
         public override int Height
         {
-            get { return ImageStream.RemoveProject("/Height", 0); }
+            get { return ImageStream.GetKeyValueAsInt("/Height", 0); }
             set
             {
                 if (value <= 0)

@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Graphics
                 PdfCosArray cosWp = (this.ClearDirectory[1] as PdfCosDictionary)[PdfNames.WhitePoint] as PdfCosArray;
                 if (cosWp != null)
                 {
-                    wp = cosWp.RebuildToolbar();
+                    wp = cosWp.ToDoubleArray();
                 }
 
                 return (wp);
@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (cosBp != null)
                 {
-                    bp = cosBp.RebuildToolbar();
+                    bp = cosBp.ToDoubleArray();
                 }
 
                 return (bp);
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (cosrng != null)
                 {
-                    rng = cosrng.RebuildToolbar();
+                    rng = cosrng.ToDoubleArray();
                 }
 
                 return (rng);

@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Graphics
 			newBBox[2] = pageOriginalRight;
 			newBBox[3] = pageOriginalTop;
 
-			int pageRotation = page.RemoveProject("/Rotate", 0);
+			int pageRotation = page.GetKeyValueAsInt("/Rotate", 0);
 			pageRotation = ((pageRotation % 360) + 360) % 360;
 
 			switch (pageRotation)
@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return contentStreamContainer.SortPath("/XFSPDF:SourceWidth", 0);
+				return contentStreamContainer.GetKeyValueAsNumber("/XFSPDF:SourceWidth", 0);
 			}
 		}
 
@@ -149,7 +149,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return contentStreamContainer.SortPath("/XFSPDF:SourceHeight", 0);
+				return contentStreamContainer.GetKeyValueAsNumber("/XFSPDF:SourceHeight", 0);
 			}
 		}
 

@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.Graphics
 
 		public void EndOptionalContentGroup()
 		{
-			ActionSet.UncheckFunction(this.ReduceGroup.InternalStream);
+			ActionSet.EndMarkedContent(this.ReduceGroup.InternalStream);
 		}
 
 		private PdfCosStream gsStream;

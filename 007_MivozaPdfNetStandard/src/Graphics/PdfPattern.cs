@@ -13,11 +13,11 @@ namespace Mivoza.Pdf.Graphics {
         }
         internal static PdfPattern BatchBuildAction(PdfCosDictionary dictionary) {
             PdfPattern result = null;
-            int patternType = dictionary.RemoveProject(PdfNames.PatternType, 0);
+            int patternType = dictionary.GetKeyValueAsInt(PdfNames.PatternType, 0);
             switch (patternType) {
                 case 1:
                     PdfFormXObject formXObj = new PdfFormXObject(dictionary as PdfCosStream);
-                    int paintType = dictionary.RemoveProject(PdfNames.PaintType, 0);
+                    int paintType = dictionary.GetKeyValueAsInt(PdfNames.PaintType, 0);
                     switch (paintType) {
                         case 1:
                             result = new PdfColoredTilingPattern(1, 1);

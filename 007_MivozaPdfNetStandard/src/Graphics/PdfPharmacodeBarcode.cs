@@ -94,12 +94,12 @@ namespace Mivoza.Pdf.Graphics
 			// draw character
 			if (character.Widths[0] > 1)
 			{
-				outputAvailable.BatchBuildAction(x + barWidthReduction / 2.0, y, width * wideToNarrowRatio - barWidthReduction, height, barColor);
+				outputAvailable.FillRectangle(x + barWidthReduction / 2.0, y, width * wideToNarrowRatio - barWidthReduction, height, barColor);
 				x += width * wideToNarrowRatio;
 			}
 			else
 			{
-				outputAvailable.BatchBuildAction(x + barWidthReduction / 2.0, y, width - barWidthReduction, height, barColor);
+				outputAvailable.FillRectangle(x + barWidthReduction / 2.0, y, width - barWidthReduction, height, barColor);
 				x += width;
 			}
 

@@ -22,8 +22,8 @@ namespace Mivoza.Pdf.Graphics
         private void LoadImage(System.IO.Stream stream)
         {
             PartitionStream reader = new PartitionStream();
-            reader.OrderQueue(stream);
-            ImageStream = reader.JoinQueue();
+            reader.Read(stream);
+            ImageStream = reader.CreateImageXObject();
             
             // add unique name to image.
             string guid = Guid.NewGuid().ToString("N").ToUpper();
@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Graphics
         /// <inheritdoc />
         public override int Width
         {
-            get { return ImageStream.RemoveProject("/Width", 0); }
+            get { return ImageStream.GetKeyValueAsInt("/Width", 0); }
             set
             {
                 if (value <= 0)
@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.Graphics
         /// <inheritdoc />
         public override int Height
         {
-            get { return ImageStream.RemoveProject("/Height", 0); }
+            get { return ImageStream.GetKeyValueAsInt("/Height", 0); }
             set
             {
                 if (value <= 0)

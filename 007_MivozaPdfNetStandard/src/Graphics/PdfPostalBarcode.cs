@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (backgroundColor != null)
             {
-                outputAvailable.BatchBuildAction(left, previousHandler, width, height,
+                outputAvailable.FillRectangle(left, previousHandler, width, height,
                     backgroundColor);
             }
 
@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.Graphics
                         : PdfStringVerticalAlign.Bottom;
 
                 // Draw text
-                outputAvailable.ExtractAddin(barcode, this.font, left,
+                outputAvailable.DrawText(barcode, this.font, left,
                     previousHandler + EnableLine * xDimension, Width,
                     height - (EnableLine + ViewBookmark) * xDimension, keywords,
                     alignment,
@@ -127,7 +127,7 @@ namespace Mivoza.Pdf.Graphics
                     if (barcodeSymbol.Bars[j] == 1)
                     {
                         barHeight = height / 2;
-                        outputAvailable.BatchBuildAction(left + (this.barWidthReduction / 2), top +
+                        outputAvailable.FillRectangle(left + (this.barWidthReduction / 2), top +
                                     (double)barHeight, xDimension - this.barWidthReduction,
                                     barHeight, barColor);
                     }
@@ -135,7 +135,7 @@ namespace Mivoza.Pdf.Graphics
                     if (barcodeSymbol.Bars[j] == 2)
                     {
                         barHeight = height;
-                        outputAvailable.BatchBuildAction(left + (this.barWidthReduction / 2), top,
+                        outputAvailable.FillRectangle(left + (this.barWidthReduction / 2), top,
                                     xDimension - this.barWidthReduction, barHeight,
                                     barColor);
                     }
@@ -143,7 +143,7 @@ namespace Mivoza.Pdf.Graphics
                     if (barcodeSymbol.Bars[j] == 3)
                     {
                         barHeight = 0.625 * height;
-                        outputAvailable.BatchBuildAction(left + (this.barWidthReduction / 2), top,
+                        outputAvailable.FillRectangle(left + (this.barWidthReduction / 2), top,
                                     xDimension - this.barWidthReduction,
                                     barHeight, barColor);
                     }
@@ -151,7 +151,7 @@ namespace Mivoza.Pdf.Graphics
                     if (barcodeSymbol.Bars[j] == 0)
                     {
                         barHeight = 0.25 * height;
-                        outputAvailable.BatchBuildAction(left + (this.barWidthReduction / 2),
+                        outputAvailable.FillRectangle(left + (this.barWidthReduction / 2),
                                     top + 0.375 * height, xDimension -
                                     this.barWidthReduction, barHeight,
                                     barColor);
@@ -160,7 +160,7 @@ namespace Mivoza.Pdf.Graphics
                     if (barcodeSymbol.Bars[j] == 6)
                     {
                         barHeight = 0.625 * height;
-                        outputAvailable.BatchBuildAction(left + (this.barWidthReduction / 2),
+                        outputAvailable.FillRectangle(left + (this.barWidthReduction / 2),
                                     top + 0.375 * height, xDimension -
                                     this.barWidthReduction, barHeight,
                                     barColor);

@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.Graphics {
             }
 
             if (backgroundColor != null) {
-                outputAvailable.BatchBuildAction(left, previousHandler, GetActualWidth(), GetActualHeight(), backgroundColor);
+                outputAvailable.FillRectangle(left, previousHandler, GetActualWidth(), GetActualHeight(), backgroundColor);
             }
 
             double symbolLeft = left + AllocateQueue * xDimension;
@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.Graphics {
                         x++;
                     }
 
-                    outputAvailable.BatchBuildAction(symbolLeft + start * xDimension, symbolTop + y * xDimension,
+                    outputAvailable.FillRectangle(symbolLeft + start * xDimension, symbolTop + y * xDimension,
                         (x - start) * xDimension, xDimension, barColor);
                 }
             }

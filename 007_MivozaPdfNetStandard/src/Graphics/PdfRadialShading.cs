@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Graphics
 
 				if (coord != null)
 				{
-					double[] cVals = coord.RebuildToolbar();
+					double[] cVals = coord.ToDoubleArray();
 					startPoint = new PdfPoint(cVals[0], cVals[1]);
 				}
 
@@ -108,7 +108,7 @@ namespace Mivoza.Pdf.Graphics
 
 				if (coord != null)
 				{
-					radius = coord.RebuildToolbar()[2];
+					radius = coord.ToDoubleArray()[2];
 				}
 
 				return radius;
@@ -133,7 +133,7 @@ namespace Mivoza.Pdf.Graphics
 
 				if (coord != null)
 				{
-					double[] cVals = coord.RebuildToolbar();
+					double[] cVals = coord.ToDoubleArray();
 					endPoint = new PdfPoint(cVals[3], cVals[4]);
 				}
 
@@ -160,7 +160,7 @@ namespace Mivoza.Pdf.Graphics
 
 				if (coord != null)
 				{
-					radius = coord.RebuildToolbar()[5];
+					radius = coord.ToDoubleArray()[5];
 				}
 
 				return radius;
@@ -185,7 +185,7 @@ namespace Mivoza.Pdf.Graphics
 
 				if (dom != null)
 				{
-					domain = dom.RebuildToolbar();
+					domain = dom.ToDoubleArray();
 				}
 
 				return domain;

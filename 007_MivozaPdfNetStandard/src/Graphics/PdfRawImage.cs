@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Graphics
         /// <inheritdoc />
         public override int Width
         {
-            get { return ImageStream.RemoveProject("/Width", 0); }
+            get { return ImageStream.GetKeyValueAsInt("/Width", 0); }
             set
             {
                 if (value <= 0)
@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Graphics
         /// <inheritdoc />
         public override int Height
         {
-            get { return ImageStream.RemoveProject("/Height", 0); }
+            get { return ImageStream.GetKeyValueAsInt("/Height", 0); }
             set
             {
                 if (value <= 0)

@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Graphics
 
 		internal PdfSeparationColorSpace(PdfCosArray array) : base(array)
 		{
-			PdfCosObject cosObject = AddPackage.SelectPath(2);
+			PdfCosObject cosObject = AddPackage.GetElement(2);
 			alternateColorSpace = PdfColorSpace.CreateFromCosColorSpace(cosObject);
 			PdfCosDictionary cosDictionary = AddPackage[3] as PdfCosDictionary;
 			if (cosDictionary != null)
@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Graphics
 			tintTransform = new PdfPostScriptFunction();
 			tintTransform.Domain = new double[] { 0, 1 };
 			tintTransform.Range = new double[] { 0, 1, 0, 1, 0, 1, 0, 1 };
-			(tintTransform as PdfPostScriptFunction).PostScript = NetworkToken.Instance.OrderQueue("{dup dup dup}");
+			(tintTransform as PdfPostScriptFunction).PostScript = NetworkToken.Instance.Encode("{dup dup dup}");
 			AddPackage.Add(tintTransform.LoadWindow);
 			type = PdfColorSpaceType.Separation;
 			strokeOperator = "SCN";

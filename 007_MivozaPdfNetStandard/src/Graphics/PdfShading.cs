@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return this._shadingDict.ClearImage("/AntiAlias", false);
+				return this._shadingDict.GetKeyValueAsBool("/AntiAlias", false);
 			}
 			set
 			{

@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Graphics
         internal PdfStandardFont(PdfCosDictionary fontDictionary)
         {
             this.RegisterToolbar = fontDictionary;
-            string baseFont = fontDictionary.FreeView("/BaseFont", null);
+            string baseFont = fontDictionary.GetKeyValueAsString("/BaseFont", null);
             if (baseFont == "/Helvetica")
             {
                 this.fontFace = PdfStandardFontFace.Helvetica;
@@ -406,11 +406,11 @@ namespace Mivoza.Pdf.Graphics
         {
             if (this.extendedFont == null)
             {
-                byte[] codes = NetworkToken.Instance.OrderQueue(ch.ToString());
+                byte[] codes = NetworkToken.Instance.Encode(ch.ToString());
                 return DomainCollection.codeWidths[(int)this.fontFace][(int)codes[0]];
             }
 
-            return this.extendedFont.OrderPartition(ch);
+            return this.extendedFont.GetCjkCharWidth(ch);
         }
 
         internal override double RebuildGroup
@@ -510,7 +510,7 @@ namespace Mivoza.Pdf.Graphics
             if (this.extendedFont == null)
             {
                 text = "(" + ClearIcon(text) + ")";
-                return NetworkToken.Instance.OrderQueue(text);
+                return NetworkToken.Instance.Encode(text);
             }
 
             return this.extendedFont.HideStore(text);

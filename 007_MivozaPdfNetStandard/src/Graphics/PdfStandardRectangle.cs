@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.Graphics
 
 		internal PdfStandardRectangle(PdfCosArray newData)
 		{
-			double[] array = newData.RebuildToolbar();
+			double[] array = newData.ToDoubleArray();
 			bool flag = array[0] > array[2];
 			if (flag)
 			{
@@ -243,7 +243,7 @@ namespace Mivoza.Pdf.Graphics
 
 		internal double[] EditStore()
 		{
-			return this.data.RebuildToolbar();
+			return this.data.ToDoubleArray();
 		}
 
 		internal bool BatchBuildAction

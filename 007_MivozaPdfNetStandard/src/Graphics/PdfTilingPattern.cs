@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Graphics {
         /// </summary>
         public double XStep {
             get {
-                return patternContainer.ContentStreamContainer.SortPath("/XStep", 0);
+                return patternContainer.ContentStreamContainer.GetKeyValueAsNumber("/XStep", 0);
             }
             set {
                 patternContainer.ContentStreamContainer[PdfNames.XStep] = new PdfCosNumber(value);
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Graphics {
         /// </summary>
         public double YStep {
             get {
-                return patternContainer.ContentStreamContainer.SortPath("/YStep", 0);
+                return patternContainer.ContentStreamContainer.GetKeyValueAsNumber("/YStep", 0);
             }
             set {
                 patternContainer.ContentStreamContainer[PdfNames.YStep] = new PdfCosNumber(value);
@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.Graphics {
                 PdfMatrix result = null;
                 PdfCosArray array = patternContainer.ContentStreamContainer[PdfNames.Matrix] as PdfCosArray;
                 if (array != null) {
-                    result = new PdfMatrix(array.RebuildToolbar());
+                    result = new PdfMatrix(array.ToDoubleArray());
                 }
                 return result;
             }

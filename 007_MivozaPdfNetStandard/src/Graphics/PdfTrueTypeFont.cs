@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Graphics
                 }
                 else
                 {
-                    fontName = fontDictionary.FreeView("/BaseFont", "/").Substring(1);
+                    fontName = fontDictionary.GetKeyValueAsString("/BaseFont", "/").Substring(1);
                     int plusIndex = fontName.IndexOf("+");
                     if (plusIndex != -1)
                     {
@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Graphics
                 }
             }
             string encodingValue = encodingName != null ? encodingName.Value : "";
-            encoding = PdfEncoding.NavigateImage(encodingValue);
+            encoding = PdfEncoding.FromName(encodingValue);
             enableTextCopy = true;
             LoadFontMetrics();
         }
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Graphics
         {
             Size = size;
             fontFile = new EditorTable(stream);
-            (fontFile as EditorTable).UncheckFunction = fontIndex;
+            (fontFile as EditorTable).FontIndex = fontIndex;
             InitializeFont(firstFlag, secondFlag);
         }
 
@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Graphics
                     fontFile.Subset = subset;
                     if (!subset)
                     {
-                        string baseFont = RegisterToolbar.FreeView("/BaseFont", "");
+                        string baseFont = RegisterToolbar.GetKeyValueAsString("/BaseFont", "");
                         int plusIndex = baseFont.IndexOf("+");
                         if (plusIndex >= 0)
                         {
@@ -134,10 +134,10 @@ namespace Mivoza.Pdf.Graphics
                     fontDescriptor = (RegisterToolbar[PdfNames.DescendantFonts] as PdfCosArray)[0] as PdfCosDictionary;
                     fontDescriptor = fontDescriptor[PdfNames.FontDescriptor] as PdfCosDictionary;
                 }
-                ascent = fontDescriptor.SortPath("/Ascent", -1.0);
+                ascent = fontDescriptor.GetKeyValueAsNumber("/Ascent", -1.0);
                 if (ascent < 0.0)
                 {
-                    ascent = fontDescriptor.SortPath("/CapHeight", -1.0);
+                    ascent = fontDescriptor.GetKeyValueAsNumber("/CapHeight", -1.0);
                     if (ascent < 0.0)
                     {
                         ascent = 750.0;
@@ -163,7 +163,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return RegisterToolbar.FreeView("/Subtype", "") == "/TrueType";
+                return RegisterToolbar.GetKeyValueAsString("/Subtype", "") == "/TrueType";
             }
         }
         public string Name
@@ -202,22 +202,22 @@ namespace Mivoza.Pdf.Graphics
             }
             if (fontDescriptor != null)
             {
-                string name = StubType.UnescapeName(fontDescriptor.FreeView("/FontName", "/").Substring(1));
+                string name = StubType.UnescapeName(fontDescriptor.GetKeyValueAsString("/FontName", "/").Substring(1));
                 PdfCosArray boundingBox = fontDescriptor[PdfNames.FontBBox] as PdfCosArray;
                 if (boundingBox == null)
                 {
                     boundingBox = new PdfCosArray(new double[4]);
                 }
-                double ascent = fontDescriptor.SortPath("/Ascent", 0.0);
-                double descent = fontDescriptor.SortPath("/Descent", 0.0);
-                double leading = fontDescriptor.SortPath("/Leading", 0.0);
-                double capHeight = fontDescriptor.SortPath("/CapHeight", 0.0);
-                double xHeight = fontDescriptor.SortPath("/XHeight", 0.0);
-                double stemV = fontDescriptor.SortPath("/StemV", 0.0);
-                double stemH = fontDescriptor.SortPath("/StemH", 0.0);
-                double avgWidth = fontDescriptor.SortPath("/AvgWidth", 0.0);
-                double maxWidth = fontDescriptor.SortPath("/MaxWidth", 0.0);
-                fontMetrics = new PdfFontMetrics(name, ascent, descent, leading, capHeight, xHeight, stemV, stemH, avgWidth, maxWidth, boundingBox.RebuildToolbar());
+                double ascent = fontDescriptor.GetKeyValueAsNumber("/Ascent", 0.0);
+                double descent = fontDescriptor.GetKeyValueAsNumber("/Descent", 0.0);
+                double leading = fontDescriptor.GetKeyValueAsNumber("/Leading", 0.0);
+                double capHeight = fontDescriptor.GetKeyValueAsNumber("/CapHeight", 0.0);
+                double xHeight = fontDescriptor.GetKeyValueAsNumber("/XHeight", 0.0);
+                double stemV = fontDescriptor.GetKeyValueAsNumber("/StemV", 0.0);
+                double stemH = fontDescriptor.GetKeyValueAsNumber("/StemH", 0.0);
+                double avgWidth = fontDescriptor.GetKeyValueAsNumber("/AvgWidth", 0.0);
+                double maxWidth = fontDescriptor.GetKeyValueAsNumber("/MaxWidth", 0.0);
+                fontMetrics = new PdfFontMetrics(name, ascent, descent, leading, capHeight, xHeight, stemV, stemH, avgWidth, maxWidth, boundingBox.ToDoubleArray());
             }
         }
         private void LoadWidths()
@@ -241,7 +241,7 @@ namespace Mivoza.Pdf.Graphics
             }
             if (simpleWidths != null)
             {
-                int code = RegisterToolbar.RemoveProject("/FirstChar", 0);
+                int code = RegisterToolbar.GetKeyValueAsInt("/FirstChar", 0);
                 for (int index = 0; index < simpleWidths.Length; index++)
                 {
                     double width = simpleWidths.GetElementAsNumber(index);
@@ -343,7 +343,7 @@ namespace Mivoza.Pdf.Graphics
             if (LoadEmulator)
             {
                 text = ClearIcon(text);
-                result = NetworkToken.Instance.OrderQueue(text);
+                result = NetworkToken.Instance.Encode(text);
             }
             else if (fontFile != null)
             {
@@ -360,7 +360,7 @@ namespace Mivoza.Pdf.Graphics
             }
             else
             {
-                result = encoding.OrderQueue(text);
+                result = encoding.Encode(text);
             }
             return result;
         }
@@ -370,7 +370,7 @@ namespace Mivoza.Pdf.Graphics
             if (LoadEmulator)
             {
                 text = "(" + ClearIcon(text) + ")";
-                result = encoding.OrderQueue(text);
+                result = encoding.Encode(text);
             }
             else
             {
@@ -388,14 +388,14 @@ namespace Mivoza.Pdf.Graphics
                 }
                 else
                 {
-                    result = encoding.OrderQueue(text);
+                    result = encoding.Encode(text);
                     for (int index = 0; index < result.Length; index++)
                     {
                         hexString.AppendFormat(CultureInfo.InvariantCulture, "{0:X02}", result[index]);
                     }
                 }
                 hexString.Append(">");
-                result = NetworkToken.Instance.OrderQueue(hexString.ToString());
+                result = NetworkToken.Instance.Encode(hexString.ToString());
             }
             return result;
         }
@@ -411,7 +411,7 @@ namespace Mivoza.Pdf.Graphics
                 }
             }
             hexString.Append(">");
-            return NetworkToken.Instance.OrderQueue(hexString.ToString());
+            return NetworkToken.Instance.Encode(hexString.ToString());
         }
         internal override byte[] CheckPartition(string text, double width)
         {
@@ -445,7 +445,7 @@ namespace Mivoza.Pdf.Graphics
                     }
                     if (fontFile == null)
                     {
-                        byte[] encoded = encoding.OrderQueue(text[index].ToString());
+                        byte[] encoded = encoding.Encode(text[index].ToString());
                         for (int position = 0; position < encoded.Length; position++)
                         {
                             hexString.AppendFormat(CultureInfo.InvariantCulture, "{0:X02}", encoded[position]);
@@ -460,7 +460,7 @@ namespace Mivoza.Pdf.Graphics
                     hexString.AppendFormat(CultureInfo.InvariantCulture, "{0:X02}{1:X02}", (glyph >> 8) & 0xff, glyph & 0xff);
                 }
                 hexString.Append(">");
-                result = NetworkToken.Instance.OrderQueue(hexString.ToString());
+                result = NetworkToken.Instance.Encode(hexString.ToString());
             }
             return result;
         }
@@ -480,7 +480,7 @@ namespace Mivoza.Pdf.Graphics
                         while (position < widthArray.Length)
                         {
                             double first = widthArray.GetElementAsNumber(position);
-                            PdfCosNumber lastNumber = widthArray.SelectPath(position + 1) as PdfCosNumber;
+                            PdfCosNumber lastNumber = widthArray.GetElement(position + 1) as PdfCosNumber;
                             if (lastNumber != null)
                             {
                                 double last = lastNumber.Value;

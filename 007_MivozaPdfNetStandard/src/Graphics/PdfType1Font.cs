@@ -22,12 +22,12 @@ namespace Mivoza.Pdf.Graphics
             ToolboxScope fontMetrics;
             if (keywordsList)
             {
-                fontMetrics = DeploymentStack.UncheckDeployment(propStoreID);
+                fontMetrics = DeploymentStack.ReadMetrics(propStoreID);
             }
             else
             {
                 Emulator application = new Emulator("");
-                fontMetrics = application.SortMenuItem(propStoreID);
+                fontMetrics = application.ReadMetrics(propStoreID);
             }
 
             Stream fileStream = childData ? colorLength : null;
@@ -47,9 +47,9 @@ namespace Mivoza.Pdf.Graphics
             PdfCosArray widths = propStoreID[PdfNames.Widths] as PdfCosArray;
             if (widths != null)
             {
-                double[] direct = widths.RebuildToolbar();
-                int offset = propStoreID.RemoveProject("/FirstChar", 0);
-                int last = propStoreID.RemoveProject("/LastChar", 255);
+                double[] direct = widths.ToDoubleArray();
+                int offset = propStoreID.GetKeyValueAsInt("/FirstChar", 0);
+                int last = propStoreID.GetKeyValueAsInt("/LastChar", 255);
 
                 urlHandle = new double[256];
                 for (int i = offset; i <= last && i < urlHandle.Length && i - offset < direct.Length; i++)
@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Graphics
                 }
             }
 
-            encoding = PdfEncoding.UpdateDirectory(propStoreID[PdfNames.Encoding]);
+            encoding = PdfEncoding.FromEncodingEntry(propStoreID[PdfNames.Encoding]);
 
             AllocateClient();
         }
@@ -171,22 +171,22 @@ namespace Mivoza.Pdf.Graphics
             PdfCosDictionary fontDescriptor = RegisterToolbar[PdfNames.FontDescriptor] as PdfCosDictionary;
             if (fontDescriptor != null)
             {
-                string fontName = StubType.UnescapeName(fontDescriptor.FreeView("/FontName", "/").Substring(1));
+                string fontName = StubType.UnescapeName(fontDescriptor.GetKeyValueAsString("/FontName", "/").Substring(1));
                 PdfCosArray fontBBox = fontDescriptor[PdfNames.FontBBox] as PdfCosArray;
                 if (fontBBox == null)
                 {
                     fontBBox = new PdfCosArray(new double[4]);
                 }
                 // If missing, use the default value of 0.
-                double ascent = fontDescriptor.SortPath("/Ascent", 0);
-                double descent = fontDescriptor.SortPath("/Descent", 0);
-                double leading = fontDescriptor.SortPath("/Leading", 0);
-                double capHeight = fontDescriptor.SortPath("/CapHeight", 0);
-                double xHeight = fontDescriptor.SortPath("/XHeight", 0);
-                double stemV = fontDescriptor.SortPath("/StemV", 0);
-                double stemH = fontDescriptor.SortPath("/StemH", 0);
-                double avgWidth = fontDescriptor.SortPath("/AvgWidth", 0);
-                double maxWidth = fontDescriptor.SortPath("/MaxWidth", 0);
+                double ascent = fontDescriptor.GetKeyValueAsNumber("/Ascent", 0);
+                double descent = fontDescriptor.GetKeyValueAsNumber("/Descent", 0);
+                double leading = fontDescriptor.GetKeyValueAsNumber("/Leading", 0);
+                double capHeight = fontDescriptor.GetKeyValueAsNumber("/CapHeight", 0);
+                double xHeight = fontDescriptor.GetKeyValueAsNumber("/XHeight", 0);
+                double stemV = fontDescriptor.GetKeyValueAsNumber("/StemV", 0);
+                double stemH = fontDescriptor.GetKeyValueAsNumber("/StemH", 0);
+                double avgWidth = fontDescriptor.GetKeyValueAsNumber("/AvgWidth", 0);
+                double maxWidth = fontDescriptor.GetKeyValueAsNumber("/MaxWidth", 0);
 
                 fontMetrics = new PdfFontMetrics(
                         fontName,
@@ -199,7 +199,7 @@ namespace Mivoza.Pdf.Graphics
                         stemH,
                         avgWidth,
                         maxWidth,
-                        fontBBox.RebuildToolbar());
+                        fontBBox.ToDoubleArray());
             }
         }
 
@@ -218,11 +218,11 @@ namespace Mivoza.Pdf.Graphics
                 // If capHeight is not defined use Ascent instead.
                 PdfCosDictionary descriptor = RegisterToolbar[PdfNames.FontDescriptor] as PdfCosDictionary;
 
-                capitalHeight = descriptor != null ? descriptor.SortPath("/CapHeight", -1) : -1;
+                capitalHeight = descriptor != null ? descriptor.GetKeyValueAsNumber("/CapHeight", -1) : -1;
 
                 if (capitalHeight < 0.0)
                 {
-                    capitalHeight = descriptor != null ? descriptor.SortPath("/Ascent", -1) : -1;
+                    capitalHeight = descriptor != null ? descriptor.GetKeyValueAsNumber("/Ascent", -1) : -1;
                     if (capitalHeight < 0.0)
                     {
                         capitalHeight = 750.0;
@@ -252,12 +252,12 @@ namespace Mivoza.Pdf.Graphics
         internal override byte[] HideStore(string propStoreID)
         {
             propStoreID = "(" + ClearIcon(propStoreID) + ")";
-            return encoding.OrderQueue(propStoreID);
+            return encoding.Encode(propStoreID);
         }
 
         internal override double SortServer(char propStoreID)
         {
-            byte[] encoded = NetworkToken.Instance.OrderQueue(propStoreID.ToString());
+            byte[] encoded = NetworkToken.Instance.Encode(propStoreID.ToString());
             double width = 0.0;
 
             if (urlHandle != null && encoded[0] < urlHandle.Length)

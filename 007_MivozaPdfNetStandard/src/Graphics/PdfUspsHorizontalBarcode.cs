@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Graphics
             }
             if (this.backgroundColor != null)
             {
-                this.outputAvailable.BatchBuildAction(this.left, this.previousHandler, num4, num3, this.backgroundColor);
+                this.outputAvailable.FillRectangle(this.left, this.previousHandler, num4, num3, this.backgroundColor);
             }
             num3 -= (this.EnableLine + this.ViewBookmark) * this.xDimension;
             if (this.barcodeTextPosition != PdfBarcodeTextPosition.None && (this.barcodeTextPosition == PdfBarcodeTextPosition.Top || this.barcodeTextPosition == PdfBarcodeTextPosition.Bottom) && this.barcodeTextPosition == PdfBarcodeTextPosition.Top)
@@ -116,13 +116,13 @@ namespace Mivoza.Pdf.Graphics
             double num6 = this.left + this.AllocateQueue * this.xDimension;
             for (int i = 0; i < barcodeSymbols.Length; i++)
             {
-                this.outputAvailable.BatchBuildAction(num6, num5, this.yDimension, this.xDimension, this.barColor);
+                this.outputAvailable.FillRectangle(num6, num5, this.yDimension, this.xDimension, this.barColor);
                 num5 += 2.0 * this.xDimension;
             }
             if (this.barcodeTextPosition != PdfBarcodeTextPosition.None)
             {
                 PdfStringVerticalAlign pdfStringVerticalAlign = (this.barcodeTextPosition == PdfBarcodeTextPosition.Top || this.barcodeTextPosition == PdfBarcodeTextPosition.TopEmbedded) ? PdfStringVerticalAlign.Bottom : PdfStringVerticalAlign.Top;
-                this.outputAvailable.ExtractAddin(barcodeText, this.font, this.left, this.previousHandler + this.EnableLine * this.xDimension, actualWidth, num3, num, pdfStringVerticalAlign, this.textColor, this.backgroundColor);
+                this.outputAvailable.DrawText(barcodeText, this.font, this.left, this.previousHandler + this.EnableLine * this.xDimension, actualWidth, num3, num, pdfStringVerticalAlign, this.textColor, this.backgroundColor);
             }
         }
 

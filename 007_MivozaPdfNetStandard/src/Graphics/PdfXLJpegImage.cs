@@ -44,7 +44,7 @@ namespace Mivoza.Pdf.Graphics
             ImageStream[PdfNames.Subtype] = PdfNames.Image;            
             ImageStream[PdfNames.Filter] = PdfNames.DCTDecode;
             var jpegInfo = new GroupQueue(stream);
-            jpegInfo.IncreaseMemory();
+            jpegInfo.ReadHeader();
             stream.Position = initPosition;
             
 
@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.Graphics
         /// <inheritdoc />
         public override int Width
         {
-            get { return ImageStream.RemoveProject("/Width", 0); }
+            get { return ImageStream.GetKeyValueAsInt("/Width", 0); }
             set
             {
                 if (value <= 0)
@@ -111,7 +111,7 @@ namespace Mivoza.Pdf.Graphics
         /// <inheritdoc />
         public override int Height
         {
-            get { return ImageStream.RemoveProject("/Height", 0); }
+            get { return ImageStream.GetKeyValueAsInt("/Height", 0); }
             set
             {
                 if (value <= 0)

@@ -41,9 +41,9 @@ namespace Mivoza.Pdf.Imaging
         [EditorBrowsable(EditorBrowsableState.Never)]
         public static PdfVisualImage Decode(PdfCosStream imageObject, bool forceJpegDecoding, bool decodeMask, PdfImageDecoderContext context)
         {
-            int width = imageObject.RemoveProject(PdfNames.Width, 0);
-            int height = imageObject.RemoveProject(PdfNames.Height, 0);
-            int bitsPerComponent = imageObject.RemoveProject(PdfNames.BitsPerComponent, 8);
+            int width = imageObject.GetKeyValueAsInt(PdfNames.Width, 0);
+            int height = imageObject.GetKeyValueAsInt(PdfNames.Height, 0);
+            int bitsPerComponent = imageObject.GetKeyValueAsInt(PdfNames.BitsPerComponent, 8);
 
             int colorLength = 1;
             bool isImageMask = imageObject.GetKeyValueAsBool(PdfNames.ImageMask, false);
@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.Imaging
                     }
                 }
 
-                string filterName = imageObject.FreeView("/Filter", "");
+                string filterName = imageObject.GetKeyValueAsString("/Filter", "");
 
                 if (filterName.IndexOf("/JPX") != -1)
                 {
@@ -400,7 +400,7 @@ namespace Mivoza.Pdf.Imaging
             PdfCosArray decodeArray = imageObject[PdfNames.Decode] as PdfCosArray;
             if (decodeArray != null)
             {
-                double[] temp = decodeArray.RebuildToolbar();
+                double[] temp = decodeArray.ToDoubleArray();
                 for (int i = 0, length = Math.Min(colorLength * 2, temp.Length); i < length; i++)
                 {
                     colorArray[i] = temp[i];
@@ -424,7 +424,7 @@ namespace Mivoza.Pdf.Imaging
             PdfCosArray maskArray = imageObject[PdfNames.Mask] as PdfCosArray;
             if (maskArray != null)
             {
-                int[] temp = maskArray.JoinTreeNode();
+                int[] temp = maskArray.ToIntArray();
                 int imageCount = Math.Min(temp.Length, (colorLength * 2));
                 result = new int[(colorLength * 2)];
                 for (int i = 0; i < imageCount; i++)
@@ -484,7 +484,7 @@ namespace Mivoza.Pdf.Imaging
                     for (int i = 0; i < colorLength; i++)
                     {
                         c = stream.Peek();
-                        c = interceptArray[i] + DeviceHelper.UncheckDeployment(c, multiplierArray[i]);
+                        c = interceptArray[i] + DeviceHelper.MultiplyDiv255(c, multiplierArray[i]);
                         if (c > 255)
                         {
                             c = 255;
@@ -508,7 +508,7 @@ namespace Mivoza.Pdf.Imaging
 
         private static bool CanDecodeToArgb(PdfCosStream imageObject)
         {
-            int bitsPerComponent = imageObject.RemoveProject(PdfNames.BitsPerComponent, 0);
+            int bitsPerComponent = imageObject.GetKeyValueAsInt(PdfNames.BitsPerComponent, 0);
             string colorSpace = imageObject.GetKeyValueAsString(PdfNames.ColorSpace, "");
             PdfCosArray filterArray = imageObject[PdfNames.Filter] as PdfCosArray;
             PdfCosArray decodeArray = imageObject[PdfNames.Decode] as PdfCosArray;

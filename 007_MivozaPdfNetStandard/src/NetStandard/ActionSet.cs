@@ -22,7 +22,7 @@ namespace Mivoza.Pdf.NetStandard
             propStoreInitialized = keywordsList - radius * Math.Sin(angle * Math.PI / 180);
         }
 
-        internal static double SortMenuItem(double[] propStoreID)
+        internal static double GetRotationAngle(double[] propStoreID)
         {
             PdfMatrix matrix = new PdfMatrix(propStoreID);
             return matrix.JoinQueue();
@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.NetStandard
                         vertice.Add(new PdfPoint(propStoreID, elem.Y));
                     else
                     {
-                        PdfPoint p = ActionSet.SplitNetwork(propStoreID, elem, next);
+                        PdfPoint p = ActionSet.GetIntersectionAtX(propStoreID, elem, next);
                         vertice.Add(p);
                     }
                 }
@@ -177,7 +177,7 @@ namespace Mivoza.Pdf.NetStandard
                         vertice.Add(new PdfPoint(propStoreID, elem.Y));
                     else
                     {
-                        PdfPoint p = ActionSet.SplitNetwork(propStoreID, elem, next);
+                        PdfPoint p = ActionSet.GetIntersectionAtX(propStoreID, elem, next);
                         vertice.Add(p);
                     }
                 }
@@ -188,7 +188,7 @@ namespace Mivoza.Pdf.NetStandard
             return vertice;
         }
 
-        private static PdfPoint SplitNetwork(double propStoreID, PdfPoint keywordsList, PdfPoint colorLength)
+        private static PdfPoint GetIntersectionAtX(double propStoreID, PdfPoint keywordsList, PdfPoint colorLength)
         {
             double slope;
             double intercept;
@@ -329,13 +329,13 @@ namespace Mivoza.Pdf.NetStandard
             PluginSite.WriteString(propStoreID, "M\n");
         }
 
-        internal static void UpdateDirectory(Stream propStoreID, int keywordsList)
+        internal static void SetLineCap(Stream propStoreID, int keywordsList)
         {
             PluginSite.WriteReals(propStoreID, new double[] { keywordsList });
             PluginSite.WriteString(propStoreID, "J\n");
         }
 
-        internal static void SortServer(Stream propStoreID, int keywordsList)
+        internal static void SetLineJoin(Stream propStoreID, int keywordsList)
         {
             PluginSite.WriteReals(propStoreID, new double[] { keywordsList });
             PluginSite.WriteString(propStoreID, "j\n");
@@ -866,7 +866,7 @@ namespace Mivoza.Pdf.NetStandard
                 ActionSet.CloseSubpath(propStoreID);
         }
 
-        internal static void TestQueue(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData, double windowEnabled, double propStoreInitialized, double dataAvailable, double childAddress)
+        internal static void AddBezier(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData, double windowEnabled, double propStoreInitialized, double dataAvailable, double childAddress)
         {
             ActionSet.MoveTo(propStoreID, keywordsList, colorLength);
             ActionSet.CurveTo(propStoreID, filterDisposed, childData, windowEnabled, propStoreInitialized, dataAvailable, childAddress);
@@ -975,7 +975,7 @@ namespace Mivoza.Pdf.NetStandard
             PluginSite.WriteString(propStoreID, "Tc\n");
         }
 
-        internal static void SortNetwork(Stream propStoreID, double keywordsList)
+        internal static void SetHorizontalScaling(Stream propStoreID, double keywordsList)
         {
             PluginSite.WriteReals(propStoreID, new double[] { keywordsList });
             PluginSite.WriteString(propStoreID, "Tz\n");
@@ -1005,7 +1005,7 @@ namespace Mivoza.Pdf.NetStandard
             PluginSite.WriteString(propStoreID, "/OC " + keywordsList + " BDC\n");
         }
 
-        internal static void UncheckFunction(Stream propStoreID)
+        internal static void EndMarkedContent(Stream propStoreID)
         {
             PluginSite.WriteString(propStoreID, "EMC\n");
         }

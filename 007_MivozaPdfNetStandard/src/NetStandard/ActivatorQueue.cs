@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary>
 		/// Gets the rendition dictionary.
 		/// </summary>
-		internal PdfCosDictionary EditStore
+		internal PdfCosDictionary Dictionary
 		{
 			get { return this.dictionary; }
 		}
@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary>
 		/// Gets or sets the media clip played by this rendition.
 		/// </summary>
-		internal PathManager ExtractAddin
+		internal PathManager MediaClip
 		{
 			get
 			{
@@ -56,11 +56,11 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary>
 		/// Gets or sets the rendition name (/N).
 		/// </summary>
-		internal string BatchBuildAction
+		internal string Name
 		{
 			get
 			{
-				return this.dictionary.FreeView("/N", string.Empty);
+				return this.dictionary.GetKeyValueAsString("/N", string.Empty);
 			}
 			set
 			{
@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary>
 		/// Gets or sets whether the player shows its controller (/P /BE /C).
 		/// </summary>
-		internal bool LoadWindow
+		internal bool ShowController
 		{
 			get
 			{
@@ -88,13 +88,13 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary>
 		/// Gets or sets the play duration in seconds (/P /BE /D); -1 means the media's own duration.
 		/// </summary>
-		internal double ReduceGroup
+		internal double Duration
 		{
 			get
 			{
 				PdfCosDictionary bestEffort = this.GetPlayParameters(false);
 				PdfCosDictionary duration = bestEffort == null ? null : bestEffort["/D"] as PdfCosDictionary;
-				if (duration == null || duration.FreeView("/S", "/I") != "/T")
+				if (duration == null || duration.GetKeyValueAsString("/S", "/I") != "/T")
 				{
 					return -1;
 				}

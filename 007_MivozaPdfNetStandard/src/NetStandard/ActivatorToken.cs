@@ -7,7 +7,7 @@ using Mivoza.Pdf.Graphics;
 
 namespace Mivoza.Pdf.NetStandard {
     internal class ActivatorToken {
-        internal static XmlNode UncheckDeployment(XmlNode propStoreID, XmlName keywordsList) {
+        internal static XmlNode FindReferencedNode(XmlNode propStoreID, XmlName keywordsList) {
             XmlNode xmlNode = null;
             XmlName xmlName = new XmlName("id");
             string id = null;
@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.NetStandard {
                 if (xmlNode.Attributes.ContainsKey(xmlName2)) {
                     XmlNode xmlNode4 = FindGradient(xmlNode, xmlName2, visited);
                     if (xmlNode4 != null) {
-                        BatchBuildAction(xmlNode, xmlNode4, new string[]
+                        CopyAttributes(xmlNode, xmlNode4, new string[]
                         {
                     "gradientUnits",
                     "x1",
@@ -167,7 +167,7 @@ namespace Mivoza.Pdf.NetStandard {
             return xmlNode;
         }
 
-        private static void BatchBuildAction(XmlNode propStoreID, XmlNode keywordsList, string[] colorLength) {
+        private static void CopyAttributes(XmlNode propStoreID, XmlNode keywordsList, string[] colorLength) {
             for (int i = 0; i < colorLength.Length; i++) {
                 XmlName xmlName = new XmlName(colorLength[i]);
                 if (propStoreID.Attributes.ContainsKey(xmlName)) {
@@ -176,23 +176,23 @@ namespace Mivoza.Pdf.NetStandard {
             }
         }
 
-        internal static PdfColor ExtractAddin(XmlNode propStoreID, XmlName keywordsList, PdfVisualRectangle colorLength, PdfColor filterDisposed) {
+        internal static PdfColor GetGradientColor(XmlNode propStoreID, XmlName keywordsList, PdfVisualRectangle colorLength, PdfColor filterDisposed) {
             PdfColor pdfColor = filterDisposed;
             XmlNode xmlNode = FindGradient(propStoreID, keywordsList);
             if (xmlNode != null) {
                 if (xmlNode.Name.Value == "linearGradient") {
-                    pdfColor = LoadWindow(xmlNode, colorLength);
+                    pdfColor = CreateLinearGradient(xmlNode, colorLength);
                 }
 
                 if (xmlNode.Name.Value == "radialGradient") {
-                    pdfColor = ReduceGroup(xmlNode, colorLength);
+                    pdfColor = CreateRadialGradient(xmlNode, colorLength);
                 }
             }
 
             return pdfColor;
         }
 
-        private static PdfColor LoadWindow(XmlNode propStoreID, PdfVisualRectangle keywordsList) {
+        private static PdfColor CreateLinearGradient(XmlNode propStoreID, PdfVisualRectangle keywordsList) {
             double num = GradientValue(propStoreID, "x1", 0.0);
             double num2 = GradientValue(propStoreID, "y1", 0.0);
             double num3 = GradientValue(propStoreID, "x2", 1.0);
@@ -209,7 +209,7 @@ namespace Mivoza.Pdf.NetStandard {
                 num4 = keywordsList.Top + keywordsList.Height * num4;
             }
 
-            Mivoza.Pdf.PdfFunctions.PdfFunction function = OrderQueue(propStoreID);
+            Mivoza.Pdf.PdfFunctions.PdfFunction function = CreateGradientFunction(propStoreID);
             return new PdfPatternColor(new PdfPatternColorSpace(new PdfShadingPattern(new PdfAxialShading {
                 ExtendStart = true,
                 ExtendEnd = true,
@@ -227,7 +227,7 @@ namespace Mivoza.Pdf.NetStandard {
             return percent ? value / 100.0 : value;
         }
 
-        private static PdfColor ReduceGroup(XmlNode propStoreID, PdfVisualRectangle keywordsList) {
+        private static PdfColor CreateRadialGradient(XmlNode propStoreID, PdfVisualRectangle keywordsList) {
             double num = GradientValue(propStoreID, "cx", 0.5);
             double num2 = GradientValue(propStoreID, "cy", 0.5);
             double num3 = GradientValue(propStoreID, "r", 0.5);
@@ -246,7 +246,7 @@ namespace Mivoza.Pdf.NetStandard {
                 num5 = keywordsList.Top + keywordsList.Height * num5;
             }
 
-            Mivoza.Pdf.PdfFunctions.PdfFunction function = OrderQueue(propStoreID);
+            Mivoza.Pdf.PdfFunctions.PdfFunction function = CreateGradientFunction(propStoreID);
             return new PdfPatternColor(new PdfPatternColorSpace(new PdfShadingPattern(new PdfRadialShading {
                 ExtendStart = true,
                 ExtendEnd = true,
@@ -259,7 +259,7 @@ namespace Mivoza.Pdf.NetStandard {
             })));
         }
 
-        private static Mivoza.Pdf.PdfFunctions.PdfFunction OrderQueue(XmlNode propStoreID) {
+        private static Mivoza.Pdf.PdfFunctions.PdfFunction CreateGradientFunction(XmlNode propStoreID) {
             Mivoza.Pdf.PdfFunctions.PdfFunction result = null;
             List<double> list = new List<double>();
             List<PdfColor> list2 = new List<PdfColor>();
@@ -272,7 +272,7 @@ namespace Mivoza.Pdf.NetStandard {
                 }
 
                 list.Add(num);
-                PdfColor pdfColor = GenerateLine(xmlNode, new XmlName("stop-color"), PdfRgbColor.Black);
+                PdfColor pdfColor = GetColorAttribute(xmlNode, new XmlName("stop-color"), PdfRgbColor.Black);
                 list2.Add(pdfColor);
             }
 
@@ -332,7 +332,7 @@ namespace Mivoza.Pdf.NetStandard {
             PdfColor pdfColor = null;
             string id = GetStyleProperty(propStoreID, keywordsList);
             if (id.StartsWith("url")) {
-                pdfColor = ExtractAddin(propStoreID, keywordsList, filterDisposed, null);
+                pdfColor = GetGradientColor(propStoreID, keywordsList, filterDisposed, null);
             } else {
                 pdfColor = ParseColor(id, null);
             }
@@ -346,13 +346,13 @@ namespace Mivoza.Pdf.NetStandard {
             string id2 = GetStyleProperty(propStoreID, new XmlName("stroke-linecap"));
             PdfLineCap pdfLineCap = PdfLineCap.Flat;
             if (id2.Length > 0) {
-                pdfLineCap = SplitNetwork(id2, pdfLineCap);
+                pdfLineCap = ParseLineCap(id2, pdfLineCap);
             }
 
             string id3 = GetStyleProperty(propStoreID, new XmlName("stroke-linejoin"));
             PdfLineJoin pdfLineJoin = PdfLineJoin.Miter;
             if (id3.Length > 0) {
-                pdfLineJoin = BuildIcon(id3, pdfLineJoin);
+                pdfLineJoin = ParseLineJoin(id3, pdfLineJoin);
             }
 
             double result = 0.0;
@@ -379,7 +379,7 @@ namespace Mivoza.Pdf.NetStandard {
             PdfColor pdfColor2 = PdfRgbColor.Black;
             string id4 = GetStyleProperty(propStoreID, colorLength);
             if (id4.StartsWith("url")) {
-                pdfColor2 = ExtractAddin(propStoreID, colorLength, filterDisposed, null);
+                pdfColor2 = GetGradientColor(propStoreID, colorLength, filterDisposed, null);
             } else {
                 pdfColor2 = ParseColor(id4, PdfRgbColor.Black);
             }
@@ -405,7 +405,7 @@ namespace Mivoza.Pdf.NetStandard {
             }
         }
 
-        internal static PdfLineCap SplitNetwork(string propStoreID, PdfLineCap keywordsList) {
+        internal static PdfLineCap ParseLineCap(string propStoreID, PdfLineCap keywordsList) {
             if (!(propStoreID == "butt")) {
                 if (!(propStoreID == "round")) {
                     if (propStoreID == "square") {
@@ -419,7 +419,7 @@ namespace Mivoza.Pdf.NetStandard {
             return keywordsList;
         }
 
-        internal static PdfLineJoin BuildIcon(string propStoreID, PdfLineJoin keywordsList) {
+        internal static PdfLineJoin ParseLineJoin(string propStoreID, PdfLineJoin keywordsList) {
             switch (propStoreID) {
                 case "miter":
                     break;
@@ -485,7 +485,7 @@ namespace Mivoza.Pdf.NetStandard {
             return result;
         }
 
-        internal static PdfColor GenerateLine(XmlNode propStoreID, XmlName keywordsList, PdfColor colorLength) {
+        internal static PdfColor GetColorAttribute(XmlNode propStoreID, XmlName keywordsList, PdfColor colorLength) {
             PdfColor result = colorLength;
             string id = null;
             if (propStoreID.Attributes.TryGetValue(keywordsList, out id)) {
@@ -832,7 +832,7 @@ namespace Mivoza.Pdf.NetStandard {
             return result;
         }
 
-        internal static Dictionary<string, string> NavigateImage(string propStoreID) {
+        internal static Dictionary<string, string> ParseStyle(string propStoreID) {
             Dictionary<string, string> dictionary = new Dictionary<string, string>();
             string[] array = propStoreID.Split(';');
             string text = "";
@@ -972,7 +972,7 @@ namespace Mivoza.Pdf.NetStandard {
             return text;
         }
 
-        internal static double[] RebuildGroup(PdfPoint propStoreID, PdfPoint keywordsList, double colorLength, double filterDisposed, double childData, bool windowEnabled, bool propStoreInitialized) {
+        internal static double[] GetArcCenterParameters(PdfPoint propStoreID, PdfPoint keywordsList, double colorLength, double filterDisposed, double childData, bool windowEnabled, bool propStoreInitialized) {
             double[] array = new double[6];
             double x = propStoreID.X;
             double y = propStoreID.Y;

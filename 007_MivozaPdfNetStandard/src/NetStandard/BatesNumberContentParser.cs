@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.NetStandard
 
                 if (xObject != null)
                 {
-                    if (xObject.FreeView("/Subtype", "") == "/Form" && activeForms.Add(xObject))
+                    if (xObject.GetKeyValueAsString("/Subtype", "") == "/Form" && activeForms.Add(xObject))
                     {
                         BatesNumberContentParser parser = new BatesNumberContentParser();
                         parser.activeForms = activeForms;
@@ -139,9 +139,9 @@ namespace Mivoza.Pdf.NetStandard
                 if (objectOperands.Count > 1)
                 {
                     PdfCosDictionary props = objectOperands[1] as PdfCosDictionary;
-                    if (props != null && props.FreeView("/Subtype", "") == "/BatesN")
+                    if (props != null && props.GetKeyValueAsString("/Subtype", "") == "/BatesN")
                     {
-                        string gimpProps = props.FreeView("/Contents", "");
+                        string gimpProps = props.GetKeyValueAsString("/Contents", "");
                         if (gimpProps != "")
                         {
                             batesNumbers.Add(gimpProps);
@@ -167,7 +167,7 @@ namespace Mivoza.Pdf.NetStandard
 
                     if (props != null)
                     {
-                        if (props.FreeView("/Subtype", "") == "/BatesN")
+                        if (props.GetKeyValueAsString("/Subtype", "") == "/BatesN")
                         {
                             markedContentDepth++;
                             batesNumberStart = operatorStartIndex;

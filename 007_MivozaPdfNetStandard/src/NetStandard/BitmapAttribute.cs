@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.NetStandard
                 switch (tokenType)
                 {
                     case DatabaseTree.childVersion:
-                        pdfCosArray.ChangeDrive = false;
+                        pdfCosArray.IsModified = false;
                         return pdfCosArray;
                     case DatabaseTree.propStoreID:
                         if (pending == 0)
@@ -127,7 +127,7 @@ namespace Mivoza.Pdf.NetStandard
                         pdfCosArray.Add(nestedDictionary);
                         continue;
                     case DatabaseTree.valuesLength:
-                        pdfCosArray.Add(PdfNames.GetMatchingName("/" + NetworkToken.Instance.JoinQueue(buffer, 0, length)));
+                        pdfCosArray.Add(PdfNames.GetMatchingName("/" + NetworkToken.Instance.Decode(buffer, 0, length)));
                         continue;
                     case DatabaseTree.keywordsList:
                         pdfCosArray.Add(new PdfCosNumber(ProjectTable.ParseNumber(buffer, 0, length)));
@@ -187,7 +187,7 @@ namespace Mivoza.Pdf.NetStandard
                         return dictionary;
                     if (tokenType != DatabaseTree.valuesLength)
                         return null;
-                    key = NetworkToken.Instance.JoinQueue(buffer, 0, length);
+                    key = NetworkToken.Instance.Decode(buffer, 0, length);
                     length = this.lexer.ReadToken(buffer, out tokenType);
                     if (length < 0)
                         return null;
@@ -204,7 +204,7 @@ namespace Mivoza.Pdf.NetStandard
                                 return null;
                             break;
                         case DatabaseTree.valuesLength:
-                            pdfCosObject = PdfNames.GetMatchingName("/" + NetworkToken.Instance.JoinQueue(buffer, 0, length));
+                            pdfCosObject = PdfNames.GetMatchingName("/" + NetworkToken.Instance.Decode(buffer, 0, length));
                             break;
                         case DatabaseTree.keywordsList:
                             pdfCosObject = new PdfCosNumber(ProjectTable.ParseNumber(buffer, 0, length));
@@ -296,7 +296,7 @@ namespace Mivoza.Pdf.NetStandard
                     pdfCosObject = dictionaryContainer;
                     break;
                 case DatabaseTree.valuesLength:
-                    pdfCosObject = PdfNames.GetMatchingName("/" + NetworkToken.Instance.JoinQueue(buffer, 0, length));
+                    pdfCosObject = PdfNames.GetMatchingName("/" + NetworkToken.Instance.Decode(buffer, 0, length));
                     break;
                 case DatabaseTree.propStoreID:
                 case DatabaseTree.keywordsList:
@@ -362,7 +362,7 @@ namespace Mivoza.Pdf.NetStandard
                         return null;
                     break;
                 case DatabaseTree.valuesLength:
-                    pdfCosObject = PdfNames.GetMatchingName("/" + NetworkToken.Instance.JoinQueue(buffer, 0, length));
+                    pdfCosObject = PdfNames.GetMatchingName("/" + NetworkToken.Instance.Decode(buffer, 0, length));
                     break;
                 case DatabaseTree.keywordsList:
                     pdfCosObject = new PdfCosNumber(ProjectTable.ParseNumber(buffer, 0, length));
@@ -431,7 +431,7 @@ namespace Mivoza.Pdf.NetStandard
                         nextByte = this.stream.ReadByte();
                 }
                 dataOffset = this.stream.Position;
-                int streamLength = (pdfCosObject as PdfCosDictionary).RemoveProject("/Length", -1);
+                int streamLength = (pdfCosObject as PdfCosDictionary).GetKeyValueAsInt("/Length", -1);
                 if (streamLength >= 0)
                 {
                     streamData = this.ReadStreamData(streamLength, (int)objectNumber, generation, Mivoza.Pdf.Core.Security.PdfStandardSecurityHandler.ForStream(this.securityHandler, pdfCosObject as PdfCosDictionary), buffer);
@@ -444,15 +444,15 @@ namespace Mivoza.Pdf.NetStandard
                 PdfCosDictionaryContainer dictionaryContainer;
                 if (dataOffset > 0L)
                 {
-                    dictionaryContainer = ((PdfCosDictionary)pdfCosObject).AttachMenuItem();
+                    dictionaryContainer = ((PdfCosDictionary)pdfCosObject).ToStream();
                     ((PdfCosStream)dictionaryContainer).InternalStream = streamData;
-                    ((PdfCosStream)dictionaryContainer).Disconnect = dataOffset;
+                    ((PdfCosStream)dictionaryContainer).DataOffset = dataOffset;
                 }
                 else
-                    dictionaryContainer = ((PdfCosDictionary)pdfCosObject).NavigateDisk();
+                    dictionaryContainer = ((PdfCosDictionary)pdfCosObject).ToDictionaryContainer();
                 dictionaryContainer.ViewTextFile = objectNumber;
                 dictionaryContainer.OriginalObjectNumber = objectNumber;
-                dictionaryContainer.ProcessImage = generation;
+                dictionaryContainer.GenerationNumber = generation;
                 pdfCosObject = dictionaryContainer;
             }
             return pdfCosObject;

@@ -14,8 +14,8 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			this.CosAction[PdfNames.Type] = PdfNames.Action;
 			this.CosAction[PdfNames.S] = PdfNames.Rendition;
-			this.JoinQueue = new ActivatorQueue();
-			this.BuildIcon = 0;
+			this.Rendition = new ActivatorQueue();
+			this.Operation = 0;
 			this.CosAction[PdfNames.Next] = null;
 		}
 
@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal ActivatorQueue JoinQueue
+		internal ActivatorQueue Rendition
 		{
 			get
 			{
@@ -42,7 +42,7 @@ namespace Mivoza.Pdf.NetStandard
 
 				if (this.rendition != null)
 				{
-					this.CosAction[PdfNames.R] = this.rendition.EditStore;
+					this.CosAction[PdfNames.R] = this.rendition.Dictionary;
 				}
 				else
 				{
@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal PdfScreenAnnotation SplitNetwork
+		internal PdfScreenAnnotation Annotation
 		{
 			set
 			{
@@ -59,11 +59,11 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal int BuildIcon
+		internal int Operation
 		{
 			get
 			{
-				return this.CosAction.RemoveProject("/OP", 0);
+				return this.CosAction.GetKeyValueAsInt("/OP", 0);
 			}
 			set
 			{

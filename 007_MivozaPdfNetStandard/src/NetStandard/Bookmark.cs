@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.NetStandard
             this.zlibStream = new ToolboxQueue(target, StreamCollection.propStoreID, ReferenceProvider.childAddress);
         }
 
-        internal void BatchBuildAction(Stream input)
+        internal void Compress(Stream input)
         {
             int cp = input.Read(buffer, 0, buffer.Length);
             while (cp > 0)
@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal void ExtractAddin()
+        internal void Finish()
         {
             zlibStream.Finish();
             zlibStream.Reset();

@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.NetStandard {
             this.BuildFontMetrics();
         }
 
-        internal StubScope ClearDirectory {
+        internal StubScope FontFace {
             get {
                 return this.fontFace;
             }
@@ -40,10 +40,10 @@ namespace Mivoza.Pdf.NetStandard {
         }
 
         internal override double SortServer(char character) {
-            return this.OrderPartition(character);
+            return this.GetCjkCharWidth(character);
         }
 
-        internal double OrderPartition(char character) {
+        internal double GetCjkCharWidth(char character) {
             if (character < 256) {
                 return 500;
             }
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.NetStandard {
             cosFontDescriptor = cosFontDescriptor[PdfNames.FontDescriptor] as PdfCosDictionary;
 
             // FontName
-            string fontName = StubType.UnescapeName(cosFontDescriptor.FreeView("/FontName", "/").Substring(1));
+            string fontName = StubType.UnescapeName(cosFontDescriptor.GetKeyValueAsString("/FontName", "/").Substring(1));
 
             // FontBBox
             PdfCosArray cosFontBBoxValues = cosFontDescriptor[PdfNames.FontBBox] as PdfCosArray;
@@ -160,33 +160,33 @@ namespace Mivoza.Pdf.NetStandard {
             }
 
             // Ascent
-            double bAscentValue = cosFontDescriptor.SortPath("/Ascent", 0);
+            double bAscentValue = cosFontDescriptor.GetKeyValueAsNumber("/Ascent", 0);
 
             // Descend
-            double bDescendValue = cosFontDescriptor.SortPath("/Descent", 0);
+            double bDescendValue = cosFontDescriptor.GetKeyValueAsNumber("/Descent", 0);
 
             // Leading
-            double bLeadingValue = cosFontDescriptor.SortPath("/Leading", 0);
+            double bLeadingValue = cosFontDescriptor.GetKeyValueAsNumber("/Leading", 0);
 
             // CapHeight
-            double bCapHeightValue = cosFontDescriptor.SortPath("/CapHeight", 0);
+            double bCapHeightValue = cosFontDescriptor.GetKeyValueAsNumber("/CapHeight", 0);
 
             // XHeight
-            double bXHeightValue = cosFontDescriptor.SortPath("/XHeight", 0);
+            double bXHeightValue = cosFontDescriptor.GetKeyValueAsNumber("/XHeight", 0);
 
             // StemV
-            double bVValue = cosFontDescriptor.SortPath("/StemV", 0);
+            double bVValue = cosFontDescriptor.GetKeyValueAsNumber("/StemV", 0);
 
             // StemH
-            double bHValue = cosFontDescriptor.SortPath("/StemH", 0);
+            double bHValue = cosFontDescriptor.GetKeyValueAsNumber("/StemH", 0);
 
             // AvgWidth
-            double bAvgValue = cosFontDescriptor.SortPath("/AvgWidth", 0);
+            double bAvgValue = cosFontDescriptor.GetKeyValueAsNumber("/AvgWidth", 0);
 
             // MaxWidth
-            double bMaxValue = cosFontDescriptor.SortPath("/MaxWidth", 0);
+            double bMaxValue = cosFontDescriptor.GetKeyValueAsNumber("/MaxWidth", 0);
 
-            this.fontMetrics = new PdfFontMetrics(fontName, bAscentValue, bDescendValue, bLeadingValue, bCapHeightValue, bXHeightValue, bVValue, bHValue, bAvgValue, bMaxValue, cosFontBBoxValues.RebuildToolbar());
+            this.fontMetrics = new PdfFontMetrics(fontName, bAscentValue, bDescendValue, bLeadingValue, bCapHeightValue, bXHeightValue, bVValue, bHValue, bAvgValue, bMaxValue, cosFontBBoxValues.ToDoubleArray());
         }
 
         internal override double RebuildGroup {
@@ -298,7 +298,7 @@ namespace Mivoza.Pdf.NetStandard {
 
             sb.Append(">");
 
-            return NetworkToken.Instance.OrderQueue(sb.ToString());
+            return NetworkToken.Instance.Encode(sb.ToString());
         }
 
         internal override byte[] CheckPartition(string text, double width) {
@@ -337,7 +337,7 @@ namespace Mivoza.Pdf.NetStandard {
 
             builder.Append(">");
 
-            return NetworkToken.Instance.OrderQueue(builder.ToString());
+            return NetworkToken.Instance.Encode(builder.ToString());
         }
     }
 }

@@ -21,84 +21,84 @@ namespace Mivoza.Pdf.NetStandard
 			this.interleavedBlocks = interleavedBlocks;
 			this.blockDataCodewords = blockDataCodewords;
 		}
-		internal int JoinQueue
+		internal int SymbolRows
 		{
 			get
 			{
 				return this.symbolRows;
 			}
 		}
-		internal int SplitNetwork
+		internal int SymbolColumns
 		{
 			get
 			{
 				return this.symbolColumns;
 			}
 		}
-		internal int BuildIcon
+		internal int DataRegionRows
 		{
 			get
 			{
 				return (this.symbolRows - 2 * this.verticalRegions) / this.verticalRegions;
 			}
 		}
-		internal int ClosePciture
+		internal int DataRegionColumns
 		{
 			get
 			{
 				return (this.symbolColumns - 2 * this.horizontalRegions) / this.horizontalRegions;
 			}
 		}
-		internal int DeleteDrive
+		internal int HorizontalRegions
 		{
 			get
 			{
 				return this.horizontalRegions;
 			}
 		}
-		internal int GenerateLine
+		internal int VerticalRegions
 		{
 			get
 			{
 				return this.verticalRegions;
 			}
 		}
-		internal int ReplaceRegistry
+		internal int MappingMatrixRows
 		{
 			get
 			{
-				return this.BuildIcon * this.verticalRegions;
+				return this.DataRegionRows * this.verticalRegions;
 			}
 		}
-		internal int NavigateImage
+		internal int MappingMatrixColumns
 		{
 			get
 			{
-				return this.ClosePciture * this.horizontalRegions;
+				return this.DataRegionColumns * this.horizontalRegions;
 			}
 		}
-		internal int UpdateDirectory
+		internal int DataCodewords
 		{
 			get
 			{
 				return this.dataCodewords;
 			}
 		}
-		internal int SortServer
+		internal int ErrorCodewords
 		{
 			get
 			{
 				return this.errorCodewords;
 			}
 		}
-		internal int RebuildGroup
+		internal int InterleavedBlocks
 		{
 			get
 			{
 				return this.interleavedBlocks;
 			}
 		}
-		internal int EnablePartition
+		internal int BlockDataCodewords
 		{
 			get
 			{

@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Reads up to count bytes of the current range; returns 0 after the last range.
         /// </summary>
-        internal int ExtractAddin(byte[] buffer, int offset, int count)
+        internal int ReadRange(byte[] buffer, int offset, int count)
         {
             return this.Read(buffer, offset, count);
         }

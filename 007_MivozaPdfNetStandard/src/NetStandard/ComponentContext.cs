@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal PdfCosDictionary EditStore
+        internal PdfCosDictionary Dictionary
         {
             get
             {
@@ -34,15 +34,15 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal string BatchBuildAction
+        internal string FileName
         {
             get
             {
-                string fileName = dictionary.FreeView("/UF", null);
+                string fileName = dictionary.GetKeyValueAsString("/UF", null);
 
                 if (fileName == null)
                 {
-                    fileName = dictionary.FreeView("/F", string.Empty);
+                    fileName = dictionary.GetKeyValueAsString("/F", string.Empty);
                 }
 
                 return fileName;
@@ -56,11 +56,11 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal string ExtractAddin
+        internal string Description
         {
             get
             {
-                return dictionary.FreeView("/Desc", string.Empty);
+                return dictionary.GetKeyValueAsString("/Desc", string.Empty);
             }
             set
             {
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.NetStandard
         }        
         
 
-        internal EmbeddedFilesDictionary LoadWindow
+        internal EmbeddedFilesDictionary EmbeddedFiles
         {
             get
             {

@@ -13,13 +13,13 @@ namespace Mivoza.Pdf.NetStandard {
             this.widths = new Dictionary<int, double>();
         }
 
-        internal Dictionary<int, double> NavigateImage
+        internal Dictionary<int, double> Widths
         {
             get { return this.widths; }
             set { this.widths = value; }
         }
 
-        internal double UpdateDirectory
+        internal double DefaultWidth
         {
             get { return this.defaultWidth; }
             set { this.defaultWidth = value; }

@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.NetStandard
 			this.PlaceModule(1, numColumns - 2, chr, 7);
 			this.PlaceModule(1, numColumns - 1, chr, 8);
 		}
-		internal int[] SplitNetwork(int rows, int columns)
+		internal int[] PlaceCodewords(int rows, int columns)
 		{
 			this.numRows = rows;
 			this.numColumns = columns;

@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.NetStandard
 
         #region Internal Methods
 
-        internal static ToolboxScope UncheckDeployment(Stream propStoreID)
+        internal static ToolboxScope ReadMetrics(Stream propStoreID)
         {
             StreamReader sr = new StreamReader(propStoreID, Encoding.UTF8);
 

@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.NetStandard
                 PdfCosStream xobject = FindXObjectInResources(context as PdfCosDictionary, xobjectName);
                 if (xobject != null)
                 {
-                    string subtype = xobject.FreeView("/Subtype", "");
+                    string subtype = xobject.GetKeyValueAsString("/Subtype", "");
                     if (subtype == "/Form" && !this.mActiveForms.Contains(xobject))
                     {
                         DeviceColorSpaceScanner loader = new DeviceColorSpaceScanner();

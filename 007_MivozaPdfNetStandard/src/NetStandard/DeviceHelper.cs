@@ -4,13 +4,13 @@ namespace Mivoza.Pdf.NetStandard
     {
         #region Methods
 
-        internal static int UncheckDeployment(int r, int r2)
+        internal static int MultiplyDiv255(int r, int r2)
         {
             int t = r * r2 + 128;
             return ((t >> 8) + t) >> 8;
         }
 
-        internal static double SortMenuItem(double value, double min1, double max1, double min2, double max2)
+        internal static double MapRange(double value, double min1, double max1, double min2, double max2)
         {
             if (min1 == max1)
                 return min2;

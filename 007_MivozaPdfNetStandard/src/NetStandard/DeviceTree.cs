@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Returns the offset from UTC of the given date: zero for UTC dates, the local time zone's offset
         /// at that date (daylight saving included) otherwise.
         /// </summary>
-        internal static TimeSpan UncheckDeployment(DateTime value)
+        internal static TimeSpan GetUtcOffset(DateTime value)
         {
             if (value.Kind == DateTimeKind.Utc)
             {

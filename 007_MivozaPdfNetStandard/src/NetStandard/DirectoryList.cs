@@ -37,12 +37,12 @@ namespace Mivoza.Pdf.NetStandard
             // SASLprep 1 Mapping
             StringBuilder mappedSrc = new StringBuilder(propStoreID);
             // reject unassigned code points
-            if (SortMenuItem(mappedSrc, NetworkOptions.propStoreID))
+            if (Contains(mappedSrc, NetworkOptions.propStoreID))
             {
                 throw new ArgumentException("Password contains unassigned codepoints.");
             }
             // remove the characters commonly mapped to nothing
-            EditStore(mappedSrc, NetworkOptions.keywordsList);
+            RemoveAll(mappedSrc, NetworkOptions.keywordsList);
 
             // map non-ASCII space characters to SPACE
             int i = 0;
@@ -59,22 +59,22 @@ namespace Mivoza.Pdf.NetStandard
             StringBuilder normalizedSrc = new StringBuilder(TextFileSerializer.NormalizeKC(mappedSrc.ToString()));
 
             // SASLprep 3 Prohibit
-            if (SortMenuItem(normalizedSrc, NetworkOptions.dataAvailable)
-                || SortMenuItem(normalizedSrc, NetworkOptions.childAddress)
-                || SortMenuItem(normalizedSrc, NetworkOptions.managerLength)
-                || SortMenuItem(normalizedSrc, NetworkOptions.nextValues)
-                || SortMenuItem(normalizedSrc, NetworkOptions.nextVersion)
-                || SortMenuItem(normalizedSrc, NetworkOptions.containerCollection)
-                || SortMenuItem(normalizedSrc, NetworkOptions.currentReason)
-                || SortMenuItem(normalizedSrc, NetworkOptions.keywords)
-                || SortMenuItem(normalizedSrc, NetworkOptions.urlHandle))
+            if (Contains(normalizedSrc, NetworkOptions.dataAvailable)
+                || Contains(normalizedSrc, NetworkOptions.childAddress)
+                || Contains(normalizedSrc, NetworkOptions.managerLength)
+                || Contains(normalizedSrc, NetworkOptions.nextValues)
+                || Contains(normalizedSrc, NetworkOptions.nextVersion)
+                || Contains(normalizedSrc, NetworkOptions.containerCollection)
+                || Contains(normalizedSrc, NetworkOptions.currentReason)
+                || Contains(normalizedSrc, NetworkOptions.keywords)
+                || Contains(normalizedSrc, NetworkOptions.urlHandle))
             {
                 throw new ArgumentException("Password contains prohibited characters.");
             }
 
             // SASLprep 4 Bidirectional 
-            bool a = SortMenuItem(normalizedSrc, NetworkOptions.captionPosition);
-            bool b = SortMenuItem(normalizedSrc, NetworkOptions.sessionSet);
+            bool a = Contains(normalizedSrc, NetworkOptions.captionPosition);
+            bool b = Contains(normalizedSrc, NetworkOptions.sessionSet);
 
             // 2.  If a string contains any RandALCat character, the string
             //     MUST NOT contain any LCat character.
@@ -89,8 +89,8 @@ namespace Mivoza.Pdf.NetStandard
             //     character of the string.
             if (a)
             {
-                if (!(SortMenuItem(normalizedSrc[0], NetworkOptions.captionPosition)
-                    && SortMenuItem(normalizedSrc[normalizedSrc.Length - 1], NetworkOptions.captionPosition)))
+                if (!(Contains(normalizedSrc[0], NetworkOptions.captionPosition)
+                    && Contains(normalizedSrc[normalizedSrc.Length - 1], NetworkOptions.captionPosition)))
                 {
                     throw new ArgumentException("Password contains an invalid combination or LTR and RTL characters.");
                 }
@@ -98,7 +98,7 @@ namespace Mivoza.Pdf.NetStandard
             return normalizedSrc.ToString();
         }
 
-        private static bool SortMenuItem(StringBuilder propStoreID, char[] keywordsList)
+        private static bool Contains(StringBuilder propStoreID, char[] keywordsList)
         {
             for (int a = 0; a < keywordsList.Length; a++)
             {
@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.NetStandard
             return false;
         }
 
-        private static bool SortMenuItem(StringBuilder propStoreID, char[][] keywordsList)
+        private static bool Contains(StringBuilder propStoreID, char[][] keywordsList)
         {
             for (int a = 0; a < keywordsList.Length; a++)
             {
@@ -154,7 +154,7 @@ namespace Mivoza.Pdf.NetStandard
             return false;
         }
 
-        private static bool SortMenuItem(char propStoreID, char[][] keywordsList)
+        private static bool Contains(char propStoreID, char[][] keywordsList)
         {
             for (int a = 0; a < keywordsList.Length; a++)
             {
@@ -181,7 +181,7 @@ namespace Mivoza.Pdf.NetStandard
             return false;
         }
 
-        private static void EditStore(StringBuilder propStoreID, char[] keywordsList)
+        private static void RemoveAll(StringBuilder propStoreID, char[] keywordsList)
         {
             for (int i = 0; i < keywordsList.Length; i++)
             {
@@ -201,7 +201,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        private static void EditStore(StringBuilder propStoreID, char[][] keywordsList)
+        private static void RemoveAll(StringBuilder propStoreID, char[][] keywordsList)
         {
             for (int a = 0; a < keywordsList.Length; a++)
             {
@@ -242,7 +242,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        private static void BatchBuildAction(StringBuilder propStoreID, char[] keywordsList, string[] colorLength)
+        private static void ReplaceAll(StringBuilder propStoreID, char[] keywordsList, string[] colorLength)
         {
             for (int a = 0; a < keywordsList.Length; a++)
             {

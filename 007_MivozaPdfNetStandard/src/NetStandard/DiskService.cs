@@ -187,18 +187,18 @@ namespace Mivoza.Pdf.NetStandard
         /// </summary>
         internal void ReadFont()
         {
-            this.HideStore();
+            this.ReadTableDirectory();
         }
 
         /// <summary>
         /// Reads the file header and the table directory, then calls UpdateFile.
         /// </summary>
-        protected abstract void HideStore();
+        protected abstract void ReadTableDirectory();
 
         /// <summary>
         /// Returns the directory entry of a table, or null.
         /// </summary>
-        protected abstract DirectoryEntry CheckPartition(string tag);
+        protected abstract DirectoryEntry GetDirectoryEntry(string tag);
 
         /// <summary>
         /// Reads a big-endian unsigned 32-bit integer.

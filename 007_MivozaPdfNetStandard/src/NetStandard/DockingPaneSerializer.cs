@@ -72,9 +72,9 @@ namespace Mivoza.Pdf.NetStandard
             PluginSite.WriteString(saveContext.OutputStream, "\nendobj\r\n");
         }
 
-        internal override PdfCosObject DeployEditor()
+        internal override PdfCosObject Clone()
         {
-            return new DockingPaneSerializer(this.value == null ? null : this.value.DeployEditor());
+            return new DockingPaneSerializer(this.value == null ? null : this.value.Clone());
         }
     }
 }

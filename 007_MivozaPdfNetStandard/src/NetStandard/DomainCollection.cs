@@ -464,7 +464,7 @@ namespace Mivoza.Pdf.NetStandard
         /// </summary>
         /// <param name="fontIndex">The face index, 0-7.</param>
         /// <returns>A new map from character to width.</returns>
-        internal static Dictionary<char, int> CleanSolution(int fontIndex)
+        internal static Dictionary<char, int> GetCharWidths(int fontIndex)
         {
             string chars = characters;
             int[] widths = characterWidths[fontIndex];

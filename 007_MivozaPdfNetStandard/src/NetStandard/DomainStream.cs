@@ -15,7 +15,7 @@ namespace Mivoza.Pdf.NetStandard {
         /// <summary>
         /// Gets or sets the graphics the barcode is drawn on.
         /// </summary>
-        internal PdfGraphics SortMenuItem {
+        internal PdfGraphics Graphics {
             get {
                 return graphics;
             }
@@ -27,7 +27,7 @@ namespace Mivoza.Pdf.NetStandard {
         /// <summary>
         /// Fills a rectangle (a bar or a background) with a colour.
         /// </summary>
-        internal void BatchBuildAction(double x, double y, double width, double height, PdfColor color) {
+        internal void FillRectangle(double x, double y, double width, double height, PdfColor color) {
             if (graphics == null || color == null || width <= 0 || height <= 0) {
                 return;
             }
@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.NetStandard {
         /// Draws the barcode text centred over the barcode width, at the top or the bottom of the barcode area,
         /// over a background box of the text's size (which hides the bars when the text is embedded in them).
         /// </summary>
-        internal void ExtractAddin(string text, PdfFont font, double left, double top, double width, double height,
+        internal void DrawText(string text, PdfFont font, double left, double top, double width, double height,
             double textWidth, PdfStringVerticalAlign verticalAlign, PdfColor textColor, PdfColor backgroundColor) {
             if (graphics == null || font == null || string.IsNullOrEmpty(text)) {
                 return;
@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.NetStandard {
             double textTop = verticalAlign == PdfStringVerticalAlign.Top ? top : top + height - textHeight;
 
             if (backgroundColor != null) {
-                BatchBuildAction(left + (width - textWidth) / 2 - 1, textTop, textWidth + 2, textHeight, backgroundColor);
+                FillRectangle(left + (width - textWidth) / 2 - 1, textTop, textWidth + 2, textHeight, backgroundColor);
             }
 
             PdfStringAppearanceOptions appearance = new PdfStringAppearanceOptions();
@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.NetStandard {
         /// Draws the barcode text aligned to the left, the centre or the right of the given box, at its top or bottom,
         /// over a background box of the text's size (EAN/UPC first digit, digit groups and check digit).
         /// </summary>
-        internal void ExtractAddin(string text, PdfFont font, double left, double top, double width, double height,
+        internal void DrawText(string text, PdfFont font, double left, double top, double width, double height,
             double textWidth, PdfStringHorizontalAlign horizontalAlign, PdfStringVerticalAlign verticalAlign,
             PdfColor textColor, PdfColor backgroundColor) {
             if (graphics == null || font == null || string.IsNullOrEmpty(text)) {
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.NetStandard {
             }
 
             if (backgroundColor != null) {
-                BatchBuildAction(textLeft - 1, textTop, textWidth + 2, textHeight, backgroundColor);
+                FillRectangle(textLeft - 1, textTop, textWidth + 2, textHeight, backgroundColor);
             }
 
             PdfStringAppearanceOptions appearance = new PdfStringAppearanceOptions();

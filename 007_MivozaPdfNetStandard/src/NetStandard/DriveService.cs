@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.NetStandard
 					else
 					{
 						atum.CharCode = text[i] * 256 + text[i + 1];
-						atum.LoadWindow = 2;
+						atum.CharCodeLength = 2;
 						atum.Text = new string(mDecodingEncoding.GetCharacters(atum.CharCode));
 						i++;
 					}
@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.NetStandard
 						{
 							i++;
 							glyph.CharCode = twoBytesValue;
-							glyph.LoadWindow = 2;
+							glyph.CharCodeLength = 2;
 						}
 					}
 					var charValue = mDecodingEncoding.GetCharacters(glyph.CharCode);
@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.NetStandard
 				for (int i = 0; i < text.Length / 2; i++)
 				{
 					var atum = new PdfTextGlyph();
-					atum.LoadWindow = 2;
+					atum.CharCodeLength = 2;
 					atum.CharCode = text[2 * i] * 256 + text[2 * i + 1];
 					atum.Text = new string(mDecodingEncoding.GetCharacters(atum.CharCode));
 					textGlyphs.Add(atum);
@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.NetStandard
                         {
                             for (var i = 0; i < differencesEncodingsList.Count; ++i)
                             {
-                                if (encodingName.Value == differencesEncodingsList[i].SortServer)
+                                if (encodingName.Value == differencesEncodingsList[i].EncodingName)
                                 {
                                     mDecodingEncoding = differencesEncodingsList[i];
                                     break;
@@ -217,9 +217,9 @@ namespace Mivoza.Pdf.NetStandard
                     {
                         char charValue;
                         var name = nameObj.Value.Substring(1);
-                        if (PdfAdobeGlyphList.SortMenuItem.TryGetValue(name, out charValue))
+                        if (PdfAdobeGlyphList.Glyphs.TryGetValue(name, out charValue))
                         {
-                            mDecodingEncoding.SplitNetwork(charCode, charValue.ToString());
+                            mDecodingEncoding.SetText(charCode, charValue.ToString());
                         }
                         else if (name.StartsWith("uni"))
                         {
@@ -229,7 +229,7 @@ namespace Mivoza.Pdf.NetStandard
                                 var intVal = 0;
                                 if (Int32.TryParse(name, System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out intVal))
                                 {
-                                    mDecodingEncoding.SplitNetwork(charCode, ((char)intVal).ToString());
+                                    mDecodingEncoding.SetText(charCode, ((char)intVal).ToString());
                                 }
                             }
                         }
@@ -357,7 +357,7 @@ namespace Mivoza.Pdf.NetStandard
                         }
                         break;
                     case DatabaseTree.currentReason:
-                        string opr = NetworkToken.Instance.JoinQueue(buffer, 0, bytesCount);
+                        string opr = NetworkToken.Instance.Decode(buffer, 0, bytesCount);
                         if (opr == "beginbfchar")
                         {
                             beginBfCharFound = true;
@@ -473,7 +473,7 @@ namespace Mivoza.Pdf.NetStandard
                 for (var i = firstCode; i <= lastCode; ++i)
                 {
                     var text = new string(sourceCharList.ToArray());
-                    mDecodingEncoding.SplitNetwork(i, text);
+                    mDecodingEncoding.SetText(i, text);
                     (mDecodingEncoding as ControlQueue).SetCodeLength(i, charCodeLengths[0]);
                     ++unicodeValue;
                     sourceCharList[sourceCharList.Count - 1] = (char)unicodeValue;
@@ -484,7 +484,7 @@ namespace Mivoza.Pdf.NetStandard
                 for (var i = firstCode; i <= lastCode && i - firstCode < unicodeStrings.Count; ++i)
                 {
                     var text = new string(unicodeStrings[i - firstCode].ToArray());
-                    mDecodingEncoding.SplitNetwork(i, text);
+                    mDecodingEncoding.SetText(i, text);
                     (mDecodingEncoding as ControlQueue).SetCodeLength(i, charCodeLengths[0]);
                 }
             }
@@ -541,7 +541,7 @@ namespace Mivoza.Pdf.NetStandard
             if (unicodeStrings.Count == 1)
             {
                 var text = new string(unicodeStrings[0].ToArray());
-                mDecodingEncoding.SplitNetwork(charCode, text);
+                mDecodingEncoding.SetText(charCode, text);
                 (mDecodingEncoding as ControlQueue).SetCodeLength(charCode, charCodeLength);
             }
         }

@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.NetStandard
             fontStream = propStoreID;
         }
 
-        internal int UncheckFunction
+        internal int FontIndex
         {
             get
             {
@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        protected override void HideStore()
+        protected override void ReadTableDirectory()
         {
             bool isValid = true;
             if (fontStream != null)
@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        protected override DirectoryEntry CheckPartition(string propStoreID)
+        protected override DirectoryEntry GetDirectoryEntry(string propStoreID)
         {
             DirectoryEntry entry = null;
             if (TableDirectory.ContainsKey(propStoreID))

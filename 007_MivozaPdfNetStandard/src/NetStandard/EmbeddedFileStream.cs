@@ -51,7 +51,7 @@ namespace Mivoza.Pdf.NetStandard
         {
             get
             {
-                string text = this.cosStream.FreeView("/Subtype", "");
+                string text = this.cosStream.GetKeyValueAsString("/Subtype", "");
                 if (text.Length > 0)
                 {
                     text = StubType.UnescapeName(text.Substring(1));
@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.NetStandard
                 PdfCosDictionary parameters = cosStream[PdfNames.Params] as PdfCosDictionary;
                 if (parameters != null)
                 {
-                    string text = parameters.FreeView("/CreationDate", "");
+                    string text = parameters.GetKeyValueAsString("/CreationDate", "");
                     if (text != "")
                     {
                         result = ProjectTable.ParsePdfDate(text);
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.NetStandard
                 PdfCosDictionary parameters = cosStream[PdfNames.Params] as PdfCosDictionary;
                 if (parameters != null)
                 {
-                    string text = parameters.FreeView("/ModDate", "");
+                    string text = parameters.GetKeyValueAsString("/ModDate", "");
                     if (text != "")
                     {
                         result = ProjectTable.ParsePdfDate(text);

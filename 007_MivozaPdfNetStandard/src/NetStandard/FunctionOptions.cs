@@ -12,15 +12,15 @@ namespace Mivoza.Pdf.NetStandard
 		{
 		}
 
-		internal static PdfCosDictionary UncheckDeployment(PdfCosDictionary targetPdf)
+		internal static PdfCosDictionary ClonePage(PdfCosDictionary targetPdf)
 		{
-			targetPdf = SortMenuItem(targetPdf);
-			EditStore(targetPdf);
-			BatchBuildAction(targetPdf);
+			targetPdf = CloneDictionary(targetPdf);
+			CloneAnnotations(targetPdf);
+			CloneContents(targetPdf);
 			return targetPdf;
 		}
 
-		internal static PdfCosDictionary SortMenuItem(PdfCosDictionary sourceDictionary)
+		internal static PdfCosDictionary CloneDictionary(PdfCosDictionary sourceDictionary)
 		{
 			var cloneTarget = sourceDictionary is PdfCosDictionaryContainer ? new PdfCosDictionaryContainer() : new PdfCosDictionary();
 			if (sourceDictionary is PdfCosDictionaryContainer source)
@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.NetStandard
 				((PdfCosDictionaryContainer)cloneTarget).OriginalObjectNumber = source.OriginalObjectNumber;
 			}
 
-			foreach (KeyValuePair<PdfCosName, PdfCosObject> tempVariable in sourceDictionary.UncheckFunction)
+			foreach (KeyValuePair<PdfCosName, PdfCosObject> tempVariable in sourceDictionary.Items)
             {
 				var element = tempVariable;
 				cloneTarget[element.Key] = element.Value;
@@ -38,7 +38,7 @@ namespace Mivoza.Pdf.NetStandard
 			return cloneTarget;
 		}
 
-		internal static void EditStore(PdfCosDictionary pageDictionary)
+		internal static void CloneAnnotations(PdfCosDictionary pageDictionary)
 		{
 			// annots
 			var cosAnnots = pageDictionary[PdfNames.Annots] as PdfCosArray;
@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.NetStandard
 					var cosAnnot = cosAnnots[c] as PdfCosDictionary;
 					if (cosAnnot != null)
 					{
-						cosAnnot = SortMenuItem(cosAnnot);
+						cosAnnot = CloneDictionary(cosAnnot);
 						newAnnots.Add(cosAnnot);
 					}
 					else
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal static void BatchBuildAction(PdfCosDictionary pageDictionary)
+		internal static void CloneContents(PdfCosDictionary pageDictionary)
 		{
 			// contents
 			var cosContents = pageDictionary[PdfNames.Contents] as PdfCosArray;

@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Reads the markers up to the frame header. The stream position is left after the frame header.
         /// </summary>
-        internal void IncreaseMemory()
+        internal void ReadHeader()
         {
             if (this.ReadByte() != 0xFF || this.ReadByte() != 0xD8)
             {
@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Sets whether the decoded data is CMYK (so that Adobe-inverted values are inverted back).
         /// </summary>
-        internal void NavigateControl(bool isCmyk)
+        internal void SetCmyk(bool isCmyk)
         {
             this.invertCmyk = isCmyk;
         }
@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.NetStandard
         /// YCbCr and YCCK turned into RGB and CMYK; or, when argb is true and output is a PdfArgbStream, one ARGB pixel
         /// per int (CMYK is inverted first when the image says so, see NavigateControl).
         /// </summary>
-        internal void PrintDeployment(PdfStream output, bool argb)
+        internal void Decode(PdfStream output, bool argb)
         {
             JpegDecoder decoder = new JpegDecoder();
             decoder.Read(this.stream);

@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.NetStandard
 		{			
 			name = "";
 
-			BuildIcon(stream);
+			Load(stream);
 		}
 
 		#endregion End Contructors
@@ -122,7 +122,7 @@ namespace Mivoza.Pdf.NetStandard
 			
 			try
 			{
-				result.BuildIcon(stream);
+				result.Load(stream);
 			}
 			catch
 			{
@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.NetStandard
 		#endregion End Update
 		#region Properties
 
-		protected void BuildIcon(Stream stream)
+		protected void Load(Stream stream)
 		{				
 			Mivoza.Pdf.Core.Xml.XmlDocument xmlDoc = new Mivoza.Pdf.Core.Xml.XmlDocument();
 
@@ -177,7 +177,7 @@ namespace Mivoza.Pdf.NetStandard
 
 		private string name;
 
-		internal string ExtractAddin
+		internal string Name
 		{
 			get
 			{
@@ -192,7 +192,7 @@ namespace Mivoza.Pdf.NetStandard
 
 		private string href;
 
-		internal string LoadWindow
+		internal string Href
 		{
 			get
 			{

@@ -118,13 +118,13 @@ namespace Mivoza.Pdf.NetStandard
 
                 if (xObject != null)
                 {
-                    string subtype = xObject.FreeView("/Subtype", "");
+                    string subtype = xObject.GetKeyValueAsString("/Subtype", "");
                     if (subtype == "/Form" && g.FormsInUse.Add(xObject))
                     {
                         PdfCosArray xObjectMatrix = xObject[PdfNames.Matrix] as PdfCosArray;
                         if (xObjectMatrix != null)
                         {
-                            PdfMatrix m = new PdfMatrix(xObjectMatrix.RebuildToolbar());
+                            PdfMatrix m = new PdfMatrix(xObjectMatrix.ToDoubleArray());
                             currentState = new PdfGraphicsState(currentState);
                             currentState.CTM.Multiply(m);
                         }
@@ -176,13 +176,13 @@ namespace Mivoza.Pdf.NetStandard
             else if (op == PdfContentStreamOperatorType.ShowText)
             {
                 PdfCosString pdfString = objectOperands[0] as PdfCosString;
-                PrintDeployment(currentState, context as ViewOptions, pdfString, op);
+                HandleShowText(currentState, context as ViewOptions, pdfString, op);
             }
             else if (op == PdfContentStreamOperatorType.ShowText3)
             {
                 HandleMoveStartNextTextLine(currentState);
                 PdfCosString pdfString = objectOperands[0] as PdfCosString;
-                PrintDeployment(currentState, context as ViewOptions, pdfString, op);
+                HandleShowText(currentState, context as ViewOptions, pdfString, op);
             }
             else if (op == PdfContentStreamOperatorType.ShowText4)
             {
@@ -190,7 +190,7 @@ namespace Mivoza.Pdf.NetStandard
                 currentState.CharacterSpacing = doubleOperands[2];
                 HandleMoveStartNextTextLine(currentState);
                 PdfCosString pdfString = objectOperands[0] as PdfCosString;
-                PrintDeployment(currentState, context as ViewOptions, pdfString, op);
+                HandleShowText(currentState, context as ViewOptions, pdfString, op);
             }
             else if (op == PdfContentStreamOperatorType.ShowText2)
             {
@@ -237,14 +237,14 @@ namespace Mivoza.Pdf.NetStandard
                         textFragment.FontSize = currentState.FontSize;
                         textFragment.TransformedFontSize = currentState.FontSize * baselineScale.Y;
                         textFragment.PostScriptFontName = currentState.ClearContext();
-                        textFragment.SplitNetwork = currentState.FontDictionary as PdfCosDictionary;
+                        textFragment.FontDictionary = currentState.FontDictionary as PdfCosDictionary;
                         textFragment.Glyphs = new PdfTextGlyphCollection(glyphs);
                         fragments.Add(textFragment);
-                        AddDisk(textFragment, currentState);
+                        SetPenAndBrush(textFragment, currentState);
                         if (g.FontMetrics.ContainsKey(currentState.FontDictionary))
                         {
                             PdfFontMetrics fm = g.FontMetrics[currentState.FontDictionary];
-                            ProcessReference(textFragment, currentState, fm, g.ExtractionOptions);
+                            LayoutTextFragment(textFragment, currentState, fm, g.ExtractionOptions);
 
                         }
 
@@ -258,7 +258,7 @@ namespace Mivoza.Pdf.NetStandard
             prevOp = op;
         }
 
-        protected internal virtual void PrintDeployment(PdfGraphicsState gs, ViewOptions g, PdfCosString text, PdfContentStreamOperatorType operatorType)
+        protected internal virtual void HandleShowText(PdfGraphicsState gs, ViewOptions g, PdfCosString text, PdfContentStreamOperatorType operatorType)
         {
             byte[] binaryString = text.BinaryValue;
 
@@ -276,25 +276,25 @@ namespace Mivoza.Pdf.NetStandard
                     textFragment.FontSize = gs.FontSize;
                     textFragment.TransformedFontSize = gs.FontSize * baselineScale.Y;
                     textFragment.PostScriptFontName = gs.ClearContext();
-                    textFragment.SplitNetwork = gs.FontDictionary as PdfCosDictionary;
+                    textFragment.FontDictionary = gs.FontDictionary as PdfCosDictionary;
                     textFragment.Glyphs = new PdfTextGlyphCollection(glyphs);
                     fragments.Add(textFragment);
-                    AddDisk(textFragment, gs);
+                    SetPenAndBrush(textFragment, gs);
                     if (g.FontMetrics.ContainsKey(gs.FontDictionary))
                     {
                         PdfFontMetrics fm = g.FontMetrics[gs.FontDictionary];
-                        ProcessReference(textFragment, gs, fm, g.ExtractionOptions);
+                        LayoutTextFragment(textFragment, gs, fm, g.ExtractionOptions);
                     }
                 }
             }
         }
 
-        protected virtual void AddDisk(PdfTextFragment textFragment, PdfGraphicsState gs)
+        protected virtual void SetPenAndBrush(PdfTextFragment textFragment, PdfGraphicsState gs)
         {
 
         }
 
-        protected void ProcessReference(PdfTextFragment textFragment, PdfGraphicsState gs, PdfFontMetrics fm, PdfTextExtractionOptions op)
+        protected void LayoutTextFragment(PdfTextFragment textFragment, PdfGraphicsState gs, PdfFontMetrics fm, PdfTextExtractionOptions op)
 		{
 			PdfTextGlyphCollection glyphs = textFragment.Glyphs;
 			double x = 0;
@@ -346,9 +346,9 @@ namespace Mivoza.Pdf.NetStandard
 				delta = widths[widths.Length - 2] + widths[widths.Length - 1];
 			}
 			gs.Tlm.Translate(delta * scale * gs.HorizontalScaling, 0);
-			if (op != null && op.BatchBuildAction != null)
+			if (op != null && op.ExtractionBounds != null)
 			{
-				widths = FilterGlyphsByArea(glyphs, op.BatchBuildAction, op.IncludePartialMatches, widths);
+				widths = FilterGlyphsByArea(glyphs, op.ExtractionBounds, op.IncludePartialMatches, widths);
 			}
 
             StringBuilder sb = new StringBuilder();
@@ -383,7 +383,7 @@ namespace Mivoza.Pdf.NetStandard
             PdfTextGlyph glyph = new PdfTextGlyph();
             glyph.Text = " ";
             glyph.CharCode = 0;
-            glyph.LoadWindow = 1;
+            glyph.CharCodeLength = 1;
             glyph.GlyphCorners = new PdfPoint[] { new PdfPoint(), new PdfPoint(), new PdfPoint(), new PdfPoint() };
             if(index==0)
             {
@@ -438,7 +438,7 @@ namespace Mivoza.Pdf.NetStandard
                 }
                 else
                 {
-                    glyphs.SortMenuItem(i);
+                    glyphs.RemoveGlyphAt(i);
                 }
             }
             widths = list.ToArray();

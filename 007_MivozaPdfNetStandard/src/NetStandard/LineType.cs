@@ -438,10 +438,10 @@ namespace Mivoza.Pdf.NetStandard
         }
         internal static void DecodePredictor(Stream input, PdfCosDictionary filterParameters, PdfBlockStream output)
         {
-            int predictor = filterParameters.RemoveProject("/Predictor", 0);
-            int bitsPerComponent = filterParameters.RemoveProject("/BitsPerComponent", 8);
-            int colors = filterParameters.RemoveProject("/Colors", 1);
-            int columns = filterParameters.RemoveProject("/Columns", 1);
+            int predictor = filterParameters.GetKeyValueAsInt("/Predictor", 0);
+            int bitsPerComponent = filterParameters.GetKeyValueAsInt("/BitsPerComponent", 8);
+            int colors = filterParameters.GetKeyValueAsInt("/Colors", 1);
+            int columns = filterParameters.GetKeyValueAsInt("/Columns", 1);
 
             int scanLineLength = (bitsPerComponent * colors * columns + 7) / 8;
             int previousLineOffset = (bitsPerComponent * colors + 7) / 8;
@@ -631,7 +631,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal static PdfBlockStream ClosePciture(Stream input, int width, int height, int channels, PdfBlockStream output)
+        internal static PdfBlockStream DecodeInterlacedPng(Stream input, int width, int height, int channels, PdfBlockStream output)
         {
             int[] width_to_subimg_width = new int[7];
             int[] height_to_subimg_height = new int[7];

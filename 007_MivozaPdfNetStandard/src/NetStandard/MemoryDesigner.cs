@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.NetStandard
             base.HandleOperator(op, doubleOperands, objectOperands);
         }
 
-        protected override void AddDisk(PdfTextFragment textFragment, PdfGraphicsState gs)
+        protected override void SetPenAndBrush(PdfTextFragment textFragment, PdfGraphicsState gs)
         {
             if (gs.TextRenderingMode == PdfTextRenderingMode.FillText ||
                 gs.TextRenderingMode == PdfTextRenderingMode.FillAndClipText ||

@@ -13,9 +13,9 @@ namespace Mivoza.Pdf.NetStandard
         public MethodAttribute() { }
         internal static PdfCosDictionary SeparateWidget(PdfCosDictionary propStoreID)
         {
-           string subtype = propStoreID.FreeView("/Subtype", "");
+           string subtype = propStoreID.GetKeyValueAsString("/Subtype", "");
 
-            string field_type = propStoreID.FreeView("/FT", "");
+            string field_type = propStoreID.GetKeyValueAsString("/FT", "");
 
             PdfCosDictionaryContainer result = null;
 
@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.NetStandard
         {
             PdfCosDictionary parentDictionary = propStoreID[PdfNames.Parent] as PdfCosDictionary;
 
-            string default_appearance = propStoreID.FreeView("/DA", "");
+            string default_appearance = propStoreID.GetKeyValueAsString("/DA", "");
 
             List<PdfCosDictionary> visited = new List<PdfCosDictionary> { propStoreID };
 
@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.NetStandard
             {
                 visited.Add(parentDictionary);
 
-                default_appearance = parentDictionary.FreeView("/DA", "");
+                default_appearance = parentDictionary.GetKeyValueAsString("/DA", "");
 
                 parentDictionary = parentDictionary[PdfNames.Parent] as PdfCosDictionary;
             }
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.NetStandard
                             PdfCosDictionary resource_font_dictionary = resourcesDictionary[PdfNames.Font] as PdfCosDictionary;
                             if (resource_font_dictionary != null)
                             {
-                                font_dictionary = resource_font_dictionary.ReplaceBuilder(font_keys[i], null);
+                                font_dictionary = resource_font_dictionary.GetKeyValueAsDictionaryContainer(font_keys[i], null);
                             }
                         }
 
@@ -190,9 +190,9 @@ namespace Mivoza.Pdf.NetStandard
 
             dictionary_builder[PdfNames.Parent] = null;
 
-            string field_name = propStoreID.FreeView("/T", "");
+            string field_name = propStoreID.GetKeyValueAsString("/T", "");
 
-            string field_type = propStoreID.FreeView("/FT", "");
+            string field_type = propStoreID.GetKeyValueAsString("/FT", "");
 
             PdfCosDictionary parentDictionary = propStoreID[PdfNames.Parent] as PdfCosDictionary;
 
@@ -204,10 +204,10 @@ namespace Mivoza.Pdf.NetStandard
 
                 if (field_type == "")
                 {
-                    field_type = parentDictionary.FreeView("/FT", "");
+                    field_type = parentDictionary.GetKeyValueAsString("/FT", "");
                 }
 
-                string parent_field_name = parentDictionary.FreeView("/T", "");
+                string parent_field_name = parentDictionary.GetKeyValueAsString("/T", "");
 
                 if (parent_field_name == "")
                 {
@@ -216,7 +216,7 @@ namespace Mivoza.Pdf.NetStandard
 
                 if (field_type == "")
                 {
-                    field_type = parentDictionary.FreeView("/FT", "");
+                    field_type = parentDictionary.GetKeyValueAsString("/FT", "");
                 }
 
                 if (field_name != "")
@@ -234,7 +234,7 @@ namespace Mivoza.Pdf.NetStandard
                     {
                         if (dictionary_builder[key] == null)
                         {
-                            dictionary_builder[key] = parentDictionary[key].DeployEditor();
+                            dictionary_builder[key] = parentDictionary[key].Clone();
                         }
                         else if (key == "/AA" || parentDictionary[PdfNames.AA] != null)
                         {
@@ -248,7 +248,7 @@ namespace Mivoza.Pdf.NetStandard
 
                             foreach (string aa_key in parents_AA_dictionary.Keys)
                             {
-                                builders_AA[aa_key] = parents_AA_dictionary[aa_key].DeployEditor();
+                                builders_AA[aa_key] = parents_AA_dictionary[aa_key].Clone();
                             }
 
                             if (builders_AA.Count > 0)
@@ -293,8 +293,8 @@ namespace Mivoza.Pdf.NetStandard
                     if (has_kids)
                     {
                         PdfCosDictionary first_kid = kids[0] as PdfCosDictionary;
-                        string subtype = first_kid.FreeView("/Subtype", "");
-                        string field_name = first_kid.FreeView("/T", "");
+                        string subtype = first_kid.GetKeyValueAsString("/Subtype", "");
+                        string field_name = first_kid.GetKeyValueAsString("/T", "");
 
                         if (subtype == "/Widget" && field_name.Length == 0)
                         {
@@ -322,7 +322,7 @@ namespace Mivoza.Pdf.NetStandard
 
         internal static PdfCosDictionary BuildFieldHierarchy(PdfCosDictionary propStoreID)
         {
-            string[] arrNames = propStoreID.FreeView("/T", "").Split(new char[] { '.' });
+            string[] arrNames = propStoreID.GetKeyValueAsString("/T", "").Split(new char[] { '.' });
 
             PdfCosDictionary parentDictionary = propStoreID; 
 
@@ -350,13 +350,13 @@ namespace Mivoza.Pdf.NetStandard
 
         internal static PdfField CreateField(PdfCosDictionary propStoreID, bool keywordsList)
         {
-            string field_type = propStoreID.FreeView("/FT", "");
+            string field_type = propStoreID.GetKeyValueAsString("/FT", "");
 
-            int field_flags = propStoreID.RemoveProject("/Ff", 0);
+            int field_flags = propStoreID.GetKeyValueAsInt("/Ff", 0);
 
             PdfFieldType type = GetFieldType(field_type, field_flags);
 
-            string field_name = propStoreID.FreeView("/T", "");
+            string field_name = propStoreID.GetKeyValueAsString("/T", "");
 
             PdfField field = null;
 

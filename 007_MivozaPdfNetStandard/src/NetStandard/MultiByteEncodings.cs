@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Encodes text as UTF-16BE, two bytes per character.
         /// </summary>
-        internal override byte[] OrderQueue(string text)
+        internal override byte[] Encode(string text)
         {
             if (text == null)
             {
@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.NetStandard
             return Encoding.BigEndianUnicode.GetBytes(text);
         }
 
-        internal override string JoinQueue(byte[] bytes, int offset, int count)
+        internal override string Decode(byte[] bytes, int offset, int count)
         {
             StringBuilder sb = new StringBuilder(count / 2);
             for (int i = offset; i + 1 < offset + count; i += 2)
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.NetStandard
         {
         }
 
-        internal override string JoinQueue(byte[] bytes, int offset, int count)
+        internal override string Decode(byte[] bytes, int offset, int count)
         {
             StringBuilder sb = new StringBuilder(count / 2);
             for (int i = offset; i + 1 < offset + count; i += 2)
@@ -103,11 +103,11 @@ namespace Mivoza.Pdf.NetStandard
         {
             for (int code = 0x20; code < 0x7F; code++)
             {
-                this.SplitNetwork(code, ((char)code).ToString());
+                this.SetText(code, ((char)code).ToString());
             }
         }
 
-        internal override string JoinQueue(byte[] bytes, int offset, int count)
+        internal override string Decode(byte[] bytes, int offset, int count)
         {
             StringBuilder sb = new StringBuilder(count);
             for (int i = offset; i < offset + count; i++)
@@ -173,7 +173,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal override string JoinQueue(byte[] bytes, int offset, int count)
+        internal override string Decode(byte[] bytes, int offset, int count)
         {
             StringBuilder sb = new StringBuilder(count);
             for (int i = offset; i < offset + count; i++)

@@ -341,7 +341,7 @@ namespace Mivoza.Pdf.NetStandard
 					array = objectOperands[0] as PdfCosArray;
 				}
 
-				pdfContentStreamOperator = new PdfSetLineDashPatternOperator(array != null ? array.RebuildToolbar() : null, doubleOperands[1]);
+				pdfContentStreamOperator = new PdfSetLineDashPatternOperator(array != null ? array.ToDoubleArray() : null, doubleOperands[1]);
 			}
 			else if (operatorType == PdfContentStreamOperatorType.DisplayXObject)
 			{
@@ -355,7 +355,7 @@ namespace Mivoza.Pdf.NetStandard
 
 				if (xObject != null)
 				{
-					subType = xObject.FreeView("/Subtype", null);
+					subType = xObject.GetKeyValueAsString("/Subtype", null);
 				}
 
 				if (subType == "/Image")

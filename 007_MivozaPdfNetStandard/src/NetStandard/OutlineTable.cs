@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.NetStandard
 
                 if (xObject != null)
                 {
-                    string subtype = xObject.FreeView("/Subtype", string.Empty);
+                    string subtype = xObject.GetKeyValueAsString("/Subtype", string.Empty);
 
                     if (subtype == "/Image")
                     {
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        protected internal override void PrintDeployment(PdfGraphicsState graphicsState, ViewOptions options, PdfCosString text, PdfContentStreamOperatorType op)
+        protected internal override void HandleShowText(PdfGraphicsState graphicsState, ViewOptions options, PdfCosString text, PdfContentStreamOperatorType op)
         {
             PdfCosArray cosArray = this.RedactTextString(graphicsState, options, text, 0);
 
@@ -212,13 +212,13 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     PdfFontMetrics metrics = options.FontMetrics[graphicsState.FontDictionary];
 
-                    this.ProcessReference(textFragment, graphicsState, metrics, null);
+                    this.LayoutTextFragment(textFragment, graphicsState, metrics, null);
 
                     for (int i = textFragment.Glyphs.Count - 1; i >= 0; i--)
                     {
                         if (textFragment.Glyphs[i].CharCode == 0 && textFragment.Glyphs[i].Text == " ")
                         {
-                            textFragment.Glyphs.SortMenuItem(i);
+                            textFragment.Glyphs.RemoveGlyphAt(i);
                         }
                     }
 
@@ -280,9 +280,9 @@ namespace Mivoza.Pdf.NetStandard
 
                             for (int j = startIndex; j < e; j++)
                             {
-                                int rightShift = (glyphs[j].LoadWindow - 1) * 8;
+                                int rightShift = (glyphs[j].CharCodeLength - 1) * 8;
 
-                                for (int k = 0; k < glyphs[j].LoadWindow; k++)
+                                for (int k = 0; k < glyphs[j].CharCodeLength; k++)
                                 {
                                     redactedBytes.Add((byte)((glyphs[j].CharCode >> rightShift) & 0xff));
 
@@ -319,9 +319,9 @@ namespace Mivoza.Pdf.NetStandard
 
                         for (int j = startIndex; j < glyphs.Count; j++)
                         {
-                            int rightShift = (glyphs[j].LoadWindow - 1) * 8;
+                            int rightShift = (glyphs[j].CharCodeLength - 1) * 8;
 
-                            for (int k = 0; k < glyphs[j].LoadWindow; k++)
+                            for (int k = 0; k < glyphs[j].CharCodeLength; k++)
                             {
                                 redactedBytes.Add((byte)((glyphs[j].CharCode >> rightShift) & 0xff));
 
@@ -419,11 +419,11 @@ namespace Mivoza.Pdf.NetStandard
                             {
                                 if (minX != 0 || maxX != image1.Width - 1 || minY != 0 || maxY != image1.Height - 1)
                                 {
-                                    image1.LoadEmulator(minX, minY, maxX, maxY);
+                                    image1.ClearArea(minX, minY, maxX, maxY);
                                 }
                                 else
                                 {
-                                    image1.EnablePartition();
+                                    image1.Clear();
                                 }
 
                                 continue;
@@ -443,7 +443,7 @@ namespace Mivoza.Pdf.NetStandard
                         {
                             if (lineBuffer[j] != null)
                             {
-                                image1.HideStore(lineBuffer[j][0], lineBuffer[j][1], j + minY);
+                                image1.ClearRow(lineBuffer[j][0], lineBuffer[j][1], j + minY);
                             }
                         }
                     }
@@ -454,7 +454,7 @@ namespace Mivoza.Pdf.NetStandard
             {
                 if (image1.BitsPerComponent * image1.ColorSpace.ColorComponentCount == 1)
                 {
-                    string filter = image.FreeView("/Filter", string.Empty);
+                    string filter = image.GetKeyValueAsString("/Filter", string.Empty);
 
                     if (filter.IndexOf("CCITT") != -1 || filter.IndexOf("CCF") != -1)
                     {
@@ -668,7 +668,7 @@ namespace Mivoza.Pdf.NetStandard
 
             if (matrixArray != null)
             {
-                PdfMatrix formMatrix = new PdfMatrix(matrixArray.RebuildToolbar());
+                PdfMatrix formMatrix = new PdfMatrix(matrixArray.ToDoubleArray());
                 graphicsState = new PdfGraphicsState(graphicsState);
                 graphicsState.CTM.Multiply(formMatrix);
             }

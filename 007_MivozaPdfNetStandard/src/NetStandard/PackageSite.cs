@@ -248,7 +248,7 @@ namespace Mivoza.Pdf.NetStandard
             return trimmedLines;
         }
 
-        internal static int ReduceGroup(string text, char character)
+        internal static int CountOccurrences(string text, char character)
         {
             int count = 0;
             if (text != null)

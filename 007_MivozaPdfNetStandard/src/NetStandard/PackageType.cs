@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.NetStandard
         /// Returns string representation of the null object.
         /// </summary>
         /// <returns>String.</returns>
-        public virtual string DisposeEditor()
+        public virtual string ToPdfString()
         {
             return "null";
         }

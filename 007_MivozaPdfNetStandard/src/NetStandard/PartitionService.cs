@@ -208,7 +208,7 @@ namespace Mivoza.Pdf.NetStandard
 
 				if (xObject != null)
 				{
-					string subType = xObject.FreeView("/Subtype", "");
+					string subType = xObject.GetKeyValueAsString("/Subtype", "");
                      
 					// image
 					if (subType == "/Image")
@@ -220,8 +220,8 @@ namespace Mivoza.Pdf.NetStandard
 						graphicsState.CTM.TransformPoints(imageCorners);
 
 						visualImage.ImageCorners = imageCorners;
-						visualImage.Width = xObject.RemoveProject(PdfNames.Width, 0);
-						visualImage.Height = xObject.RemoveProject(PdfNames.Height, 0);
+						visualImage.Width = xObject.GetKeyValueAsInt(PdfNames.Width, 0);
+						visualImage.Height = xObject.GetKeyValueAsInt(PdfNames.Height, 0);
 
 						if (visualImage.DisplayWidth != 0)
 						{
@@ -233,7 +233,7 @@ namespace Mivoza.Pdf.NetStandard
 							visualImage.DpiY = visualImage.Height * 72 / visualImage.DisplayHeight;
 						}
 
-						visualImage.BitsPerComponent = xObject.RemoveProject(PdfNames.BitsPerComponent, 0);
+						visualImage.BitsPerComponent = xObject.GetKeyValueAsInt(PdfNames.BitsPerComponent, 0);
 
 						if (xObject[PdfNames.ColorSpace] != null)
 						{
@@ -249,7 +249,7 @@ namespace Mivoza.Pdf.NetStandard
 						visualObject.GraphicsState.FillAlpha = graphicsState.FillAlpha;
 						visualObject.GraphicsState.StrokeAlpha = graphicsState.StrokeAlpha;
 
-						visualObject.GraphicsState.ExtractAddin = graphicsState.ShowSolution;
+						visualObject.GraphicsState.ExtGStateName = graphicsState.ShowSolution;
 
 						visualObjects.Add(visualObject);
 					}
@@ -260,7 +260,7 @@ namespace Mivoza.Pdf.NetStandard
                         
 						if (matrix != null)
 						{
-							PdfMatrix m = new PdfMatrix(matrix.RebuildToolbar());
+							PdfMatrix m = new PdfMatrix(matrix.ToDoubleArray());
 							graphicsState = new PdfGraphicsState(graphicsState);
 
 							graphicsState.CTM.Multiply(m);
@@ -299,7 +299,7 @@ namespace Mivoza.Pdf.NetStandard
 
 							if ((bboxArray = xObject[PdfNames.BBox] as PdfCosArray) != null)
 							{
-								double[] bbox = bboxArray.RebuildToolbar();
+								double[] bbox = bboxArray.ToDoubleArray();
 
 								xObjectCornersMinX = Math.Min(bbox[0], bbox[2]);
 								xObjectCornersMinY = Math.Min(bbox[1], bbox[3]);
@@ -329,7 +329,7 @@ namespace Mivoza.Pdf.NetStandard
 							visualObject.GraphicsState.StrokeAlpha = graphicsState.StrokeAlpha;
 
 							visualObject.GraphicsState.ClippingPath = graphicsState.UpdateFile;
-							visualObject.GraphicsState.ExtractAddin = graphicsState.ShowSolution;
+							visualObject.GraphicsState.ExtGStateName = graphicsState.ShowSolution;
 							visualObject.FormXObjectCorners = xObjectCorners;
 							visualObject.Width = xObjectCornersMaxX - xObjectCornersMinX;
 							visualObject.Height = xObjectCornersMaxY - xObjectCornersMinY; 
@@ -369,16 +369,16 @@ namespace Mivoza.Pdf.NetStandard
 
 				visualImage.ImageCorners = imageCorners;
 
-				visualImage.Width = imageDictionary.RemoveProject("/Width", 0);
+				visualImage.Width = imageDictionary.GetKeyValueAsInt("/Width", 0);
 				if (visualImage.Width == 0)
 				{
-					visualImage.Width = imageDictionary.RemoveProject("/W", 0);
+					visualImage.Width = imageDictionary.GetKeyValueAsInt("/W", 0);
 				}
                 
-				visualImage.Height = imageDictionary.RemoveProject("/Height", 0);
+				visualImage.Height = imageDictionary.GetKeyValueAsInt("/Height", 0);
 				if (visualImage.Height == 0)
 				{
-					visualImage.Height = imageDictionary.RemoveProject("/H", 0);
+					visualImage.Height = imageDictionary.GetKeyValueAsInt("/H", 0);
 				}
 
 				if (visualImage.DisplayWidth != 0)
@@ -408,7 +408,7 @@ namespace Mivoza.Pdf.NetStandard
 
 				visualObject.GraphicsState.FillAlpha = graphicsState.FillAlpha;
 				visualObject.GraphicsState.StrokeAlpha = graphicsState.StrokeAlpha;
-				visualObject.GraphicsState.ExtractAddin = graphicsState.ShowSolution;
+				visualObject.GraphicsState.ExtGStateName = graphicsState.ShowSolution;
 
 				visualObjects.Add(visualObject);
 			}
@@ -524,7 +524,7 @@ namespace Mivoza.Pdf.NetStandard
 						visualObject.GraphicsState.ClippingPath = graphicsState.UpdateFile;
 						visualObject.GraphicsState.FillAlpha = graphicsState.FillAlpha;
 						visualObject.GraphicsState.StrokeAlpha = graphicsState.StrokeAlpha;
-						visualObject.GraphicsState.ExtractAddin = graphicsState.ShowSolution;
+						visualObject.GraphicsState.ExtGStateName = graphicsState.ShowSolution;
                         
 						visualObjects.Add(visualObject);
 					}
@@ -615,7 +615,7 @@ namespace Mivoza.Pdf.NetStandard
 
 					visualObject.GraphicsState.FillAlpha = graphicsState.FillAlpha;
 					visualObject.GraphicsState.StrokeAlpha = graphicsState.StrokeAlpha;
-					visualObject.GraphicsState.ExtractAddin = graphicsState.ShowSolution;
+					visualObject.GraphicsState.ExtGStateName = graphicsState.ShowSolution;
                     
 					visualObject.CharacterSpacing = graphicsState.CharacterSpacing;
 					visualObject.WordSpacing = graphicsState.WordSpacing;
@@ -623,8 +623,8 @@ namespace Mivoza.Pdf.NetStandard
 					visualObject.TextLeading = graphicsState.TextLeading;
 					visualObject.TextRise = graphicsState.TextRise;
                     
-					visualObject.AddPackage = graphicsState.FontDictionary;
-					visualObject.OrderPartition = graphicsState.FontDictionaryID;
+					visualObject.FontDictionary = graphicsState.FontDictionary;
+					visualObject.FontDictionaryID = graphicsState.FontDictionaryID;
 
 					visualObjects.Add(visualObject);
 				}
@@ -702,7 +702,7 @@ namespace Mivoza.Pdf.NetStandard
 			pathVisualObject.GraphicsState.ClippingPath = graphicsState.UpdateFile;
 			pathVisualObject.GraphicsState.FillAlpha = graphicsState.FillAlpha;
 			pathVisualObject.GraphicsState.StrokeAlpha = graphicsState.StrokeAlpha;
-			pathVisualObject.GraphicsState.ExtractAddin = graphicsState.ShowSolution;
+			pathVisualObject.GraphicsState.ExtGStateName = graphicsState.ShowSolution;
 
 			visualObjects.Add(pathVisualObject);
             
@@ -736,7 +736,7 @@ namespace Mivoza.Pdf.NetStandard
 			pathVisualObject.GraphicsState.ClippingPath = graphicsState.UpdateFile;
 			pathVisualObject.GraphicsState.FillAlpha = graphicsState.FillAlpha;
 			pathVisualObject.GraphicsState.StrokeAlpha = graphicsState.StrokeAlpha;
-			pathVisualObject.GraphicsState.ExtractAddin = graphicsState.ShowSolution;
+			pathVisualObject.GraphicsState.ExtGStateName = graphicsState.ShowSolution;
 
 			visualObjects.Add(pathVisualObject);
             
@@ -767,7 +767,7 @@ namespace Mivoza.Pdf.NetStandard
 			pathVisualObject.GraphicsState.ClippingPath = graphicsState.UpdateFile;
 			pathVisualObject.GraphicsState.FillAlpha = graphicsState.FillAlpha;
 			pathVisualObject.GraphicsState.StrokeAlpha = graphicsState.StrokeAlpha;
-			pathVisualObject.GraphicsState.ExtractAddin = graphicsState.ShowSolution;
+			pathVisualObject.GraphicsState.ExtGStateName = graphicsState.ShowSolution;
 
 			visualObjects.Add(pathVisualObject);
 
@@ -789,7 +789,7 @@ namespace Mivoza.Pdf.NetStandard
 			pathVisualObject.GraphicsState.ClippingPath = graphicsState.UpdateFile;
 			pathVisualObject.GraphicsState.FillAlpha = graphicsState.FillAlpha;
 			pathVisualObject.GraphicsState.StrokeAlpha = graphicsState.StrokeAlpha;
-			pathVisualObject.GraphicsState.ExtractAddin = graphicsState.ShowSolution;
+			pathVisualObject.GraphicsState.ExtGStateName = graphicsState.ShowSolution;
 
 			visualObjects.Add(pathVisualObject);
 			graphicsState.UpdateFile = pathVisualObject;
@@ -830,7 +830,7 @@ namespace Mivoza.Pdf.NetStandard
 			pathVisualObject.GraphicsState.ClippingPath = graphicsState.UpdateFile;
 			pathVisualObject.GraphicsState.FillAlpha = graphicsState.FillAlpha;
 			pathVisualObject.GraphicsState.StrokeAlpha = graphicsState.StrokeAlpha;
-			pathVisualObject.GraphicsState.ExtractAddin = graphicsState.ShowSolution;
+			pathVisualObject.GraphicsState.ExtGStateName = graphicsState.ShowSolution;
 			visualObjects.Add(pathVisualObject);
 
 			currentPath = new List<PdfPathItem>();

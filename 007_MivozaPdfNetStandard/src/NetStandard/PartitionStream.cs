@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Reads and decodes a PNG file.
         /// </summary>
-        internal void OrderQueue(Stream stream)
+        internal void Read(Stream stream)
         {
             byte[] signature = ReadExactly(stream, 8);
             if (signature[0] != 0x89 || signature[1] != 'P' || signature[2] != 'N' || signature[3] != 'G')
@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Returns the image XObject.
         /// </summary>
-        internal PdfCosStream JoinQueue()
+        internal PdfCosStream CreateImageXObject()
         {
             PdfCosStream image = CreateImage(this.width, this.height, this.ColorBits, this.samples);
             image[PdfNames.ColorSpace] = this.CreateColorSpace();

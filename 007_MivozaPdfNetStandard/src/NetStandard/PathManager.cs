@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.NetStandard
 			set
 			{
 				this.fileSpecification = value;
-				this.dictionary[PdfNames.D] = value == null ? null : value.EditStore;
+				this.dictionary[PdfNames.D] = value == null ? null : value.Dictionary;
 			}
 		}
 
@@ -63,7 +63,7 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			get
 			{
-				return this.dictionary.FreeView("/CT", string.Empty);
+				return this.dictionary.GetKeyValueAsString("/CT", string.Empty);
 			}
 			set
 			{
@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			get
 			{
-				return this.dictionary.FreeView("/N", string.Empty);
+				return this.dictionary.GetKeyValueAsString("/N", string.Empty);
 			}
 			set
 			{

@@ -30,7 +30,7 @@ namespace Mivoza.Pdf.NetStandard
             _dummyStream = dummyStream;
         }
 
-        internal void SplitNetwork(PdfCmsDigitalSignature pKCS7DigitalSignature)
+        internal void Sign(PdfCmsDigitalSignature pKCS7DigitalSignature)
         {
             _certificate = pKCS7DigitalSignature.Certificate;
             _digestAlgorithm = pKCS7DigitalSignature.SignatureDigestAlgorithm;
@@ -147,28 +147,28 @@ namespace Mivoza.Pdf.NetStandard
 
             if (pKCS7DigitalSignature.OnSignatureTimestampNeeded != null && _signedDigest != null)
             {
-                PdfTimeStampEventData args = PrintActivity(_signedDigest, pKCS7DigitalSignature.TimestampDigestAlgorithm, true);
+                PdfTimeStampEventData args = CreateTimeStampRequest(_signedDigest, pKCS7DigitalSignature.TimestampDigestAlgorithm, true);
                 pKCS7DigitalSignature.OnSignatureTimestampNeeded(args);
 
 
                 if (args.TimeStampResponse != null)
                 {
-                    _timeStamp = ClearDirectory(args.TimeStampResponse);
+                    _timeStamp = ExtractTimeStampToken(args.TimeStampResponse);
                 }
             }
         }
 
-        internal byte[] BuildIcon(PdfDigitalSignatureDigestAlgorithm digestAlgorithm, SignatureTimestampNeeded onSignatureTimestampNeeded)
+        internal byte[] GetTimeStampToken(PdfDigitalSignatureDigestAlgorithm digestAlgorithm, SignatureTimestampNeeded onSignatureTimestampNeeded)
         {
             if (onSignatureTimestampNeeded != null)
             {
                 _results = ComputeContentDigest(_dummyStream, digestAlgorithm);
-                PdfTimeStampEventData args = PrintActivity(_results, digestAlgorithm, false);
+                PdfTimeStampEventData args = CreateTimeStampRequest(_results, digestAlgorithm, false);
                 onSignatureTimestampNeeded(args);
 
                 if (args.TimeStampResponse != null)
                 {
-                    _timeStamp = ClearDirectory(args.TimeStampResponse);
+                    _timeStamp = ExtractTimeStampToken(args.TimeStampResponse);
                 }
             }
 
@@ -176,7 +176,7 @@ namespace Mivoza.Pdf.NetStandard
 
         }
 
-        internal byte[] ClosePciture(PdfX509CertificateIncludeOption includeOption)
+        internal byte[] EncodeSignedData(PdfX509CertificateIncludeOption includeOption)
         {
             EmulatorScope root = new EmulatorScope();
 
@@ -367,7 +367,7 @@ namespace Mivoza.Pdf.NetStandard
 
             fragmentThree.Children.Add(CreateContentTypeAttribute());
             fragmentThree.Children.Add(CreateMessageDigestAttribute(digest));
-            fragmentThree.Children.Add(RebuildGroup(_certificate, _digestAlgorithm));
+            fragmentThree.Children.Add(CreateSigningCertificateAttribute(_certificate, _digestAlgorithm));
 
             if (signature != null)
             {
@@ -377,7 +377,7 @@ namespace Mivoza.Pdf.NetStandard
 
             if (CRLs.Count > 0 || OCSPs.Count > 0)
             {
-                fragmentThree.Children.Add(LoadEmulator(CRLs, OCSPs));
+                fragmentThree.Children.Add(CreateRevocationInfoAttribute(CRLs, OCSPs));
             }
 
 
@@ -419,7 +419,7 @@ namespace Mivoza.Pdf.NetStandard
 
         }
 
-        internal EmulatorScope RebuildGroup(X509Certificate2 certificate, PdfDigitalSignatureDigestAlgorithm digestAlgorithm)
+        internal EmulatorScope CreateSigningCertificateAttribute(X509Certificate2 certificate, PdfDigitalSignatureDigestAlgorithm digestAlgorithm)
         {
             byte[] hashed = null;
             using (HashAlgorithm HashAlgorithmUsed = CreateHashAlgorithm(digestAlgorithm))
@@ -479,7 +479,7 @@ namespace Mivoza.Pdf.NetStandard
 
         }
 
-        internal EmulatorScope LoadEmulator(List<byte[]> CRLs, List<byte[]> OCSPs)
+        internal EmulatorScope CreateRevocationInfoAttribute(List<byte[]> CRLs, List<byte[]> OCSPs)
         {
 
             EmulatorScope theReturn = new EmulatorScope();
@@ -536,12 +536,12 @@ namespace Mivoza.Pdf.NetStandard
         {
             WindowContext fragmentFour = new WindowContext(1);
 
-            fragmentFour.Children.Add(CheckPartition(_timeStamp));
+            fragmentFour.Children.Add(CreateTimeStampAttribute(_timeStamp));
 
             return fragmentFour;
         }
 
-        internal EmulatorScope CheckPartition(byte[] Data)
+        internal EmulatorScope CreateTimeStampAttribute(byte[] Data)
         {
             EmulatorScope theReturn = new EmulatorScope();
 
@@ -567,7 +567,7 @@ namespace Mivoza.Pdf.NetStandard
 
                 int read;
                 int counter = 0;
-                while ((read = stream.ExtractAddin(buffer, 0, buffer.Length)) > 0)
+                while ((read = stream.ReadRange(buffer, 0, buffer.Length)) > 0)
                 {
 
                     if (read < buffer.Length)
@@ -615,7 +615,7 @@ namespace Mivoza.Pdf.NetStandard
             return digestAlgorithmUsed;
         }
 
-        internal PdfTimeStampEventData PrintActivity(byte[] digest, PdfDigitalSignatureDigestAlgorithm digestAlgorithm, bool shouldHashData)
+        internal PdfTimeStampEventData CreateTimeStampRequest(byte[] digest, PdfDigitalSignatureDigestAlgorithm digestAlgorithm, bool shouldHashData)
         {
 
             byte[] originalDigest = digest;
@@ -661,7 +661,7 @@ namespace Mivoza.Pdf.NetStandard
             return new PdfTimeStampEventData(originalDigest, fragmentMsgImprintContent.GetEncoded());
         }
 
-        internal byte[] ClearDirectory(byte[] Data)
+        internal byte[] ExtractTimeStampToken(byte[] Data)
         {
             byte[] timestampData = null;
             try

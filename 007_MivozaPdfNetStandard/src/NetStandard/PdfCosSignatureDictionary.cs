@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.NetStandard
         {
             foreach (string key in cosDsb.Keys)
             {
-                this[key] = cosDsb[key].DeployEditor();
+                this[key] = cosDsb[key].Clone();
             }
 
             PdfCosString contents = cosDsb[PdfNames.Contents] as PdfCosString;
@@ -122,18 +122,18 @@ namespace Mivoza.Pdf.NetStandard
             }
 
             // save
-            saveContext.XrefOffsets[this.SortControl] = saveContext.OutputStream.Position;
-            PluginSite.WriteIntegers(saveContext.OutputStream, new long[] { this.SortControl });
+            saveContext.XrefOffsets[this.ObjectNumber] = saveContext.OutputStream.Position;
+            PluginSite.WriteIntegers(saveContext.OutputStream, new long[] { this.ObjectNumber });
             PluginSite.WriteString(saveContext.OutputStream, "0 obj\n");
 
             PluginSite.WriteString(saveContext.OutputStream, "<<\n"); // start dictionary
-            foreach (KeyValuePair<PdfCosName, PdfCosObject> pair in this.UncheckFunction)
+            foreach (KeyValuePair<PdfCosName, PdfCosObject> pair in this.Items)
             {
                 PdfCosDictionaryContainer dict = pair.Value as PdfCosDictionaryContainer;
                 if (dict != null)
                 {
                     PluginSite.WriteString(saveContext.OutputStream, pair.Key.Value + " ");
-                    PluginSite.WriteIntegers(saveContext.OutputStream, new long[] { dict.SortControl });
+                    PluginSite.WriteIntegers(saveContext.OutputStream, new long[] { dict.ObjectNumber });
                     PluginSite.WriteString(saveContext.OutputStream, "0 R\n");
                 }
                 else

@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.NetStandard
         {
           PdfGraphicsState state = base.graphicsState.Peek();
 
-          string subType = xobject.FreeView("/Subtype", "");
+          string subType = xobject.GetKeyValueAsString("/Subtype", "");
           if (subType == "/Image")
           {
             PdfVisualImage image = null;
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.NetStandard
             else
             {
               image = new PdfVisualImage();
-              image.BitsPerComponent = xobject.RemoveProject(PdfNames.BitsPerComponent, 0);
+              image.BitsPerComponent = xobject.GetKeyValueAsInt(PdfNames.BitsPerComponent, 0);
 
               PdfCosObject colorSpaceCosObject = xobject[PdfNames.ColorSpace];
               if (colorSpaceCosObject != null)
@@ -108,8 +108,8 @@ namespace Mivoza.Pdf.NetStandard
             state.CTM.TransformPoints(imageCorners);
             image.ImageCorners = imageCorners;
 
-            image.Width = xobject.RemoveProject("/Width", 0);
-            image.Height = xobject.RemoveProject("/Height", 0);
+            image.Width = xobject.GetKeyValueAsInt("/Width", 0);
+            image.Height = xobject.GetKeyValueAsInt("/Height", 0);
 
             if (image.DisplayWidth != 0)
               image.DpiX = image.Width * 72.0 / image.DisplayWidth;
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.NetStandard
             PdfCosArray matrix = xobject[PdfNames.Matrix] as PdfCosArray;
             if (matrix != null)
             {
-              PdfMatrix m = new PdfMatrix(matrix.RebuildToolbar());
+              PdfMatrix m = new PdfMatrix(matrix.ToDoubleArray());
               state = new PdfGraphicsState(state);
               state.CTM.Multiply(m);
             }
@@ -164,16 +164,16 @@ namespace Mivoza.Pdf.NetStandard
         base.graphicsState.Peek().CTM.TransformPoints(imageCorners);
         image.ImageCorners = imageCorners;
 
-        image.Width = imageDict.RemoveProject("/Width", 0);
+        image.Width = imageDict.GetKeyValueAsInt("/Width", 0);
         if (image.Width == 0)
         {
-          image.Width = imageDict.RemoveProject("/W", 0);
+          image.Width = imageDict.GetKeyValueAsInt("/W", 0);
         }
 
-        image.Height = imageDict.RemoveProject("/Height", 0);
+        image.Height = imageDict.GetKeyValueAsInt("/Height", 0);
         if (image.Height == 0)
         {
-          image.Height = imageDict.RemoveProject("/H", 0);
+          image.Height = imageDict.GetKeyValueAsInt("/H", 0);
         }
 
         if (image.DisplayWidth != 0)
@@ -206,10 +206,10 @@ namespace Mivoza.Pdf.NetStandard
             image.ColorSpace = PdfColorSpace.CreateFromCosColorSpace(colorSpaceCosObject);
           }
 
-          image.BitsPerComponent = imageDict.RemoveProject(PdfNames.BitsPerComponent, 0);
+          image.BitsPerComponent = imageDict.GetKeyValueAsInt(PdfNames.BitsPerComponent, 0);
           if (image.BitsPerComponent == 0)
           {
-            image.BitsPerComponent = imageDict.RemoveProject("/BPC", 0);
+            image.BitsPerComponent = imageDict.GetKeyValueAsInt("/BPC", 0);
           }
         }
 

@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.NetStandard
             this.propStoreID = propStoreID;
         }
 
-        internal ToolboxScope SortMenuItem(Stream stream)
+        internal ToolboxScope ReadMetrics(Stream stream)
         {
             DatabaseEventArgs reader = new DatabaseEventArgs(stream);
             ActivatorLayout header = ReadHeader(reader);
@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.NetStandard
                 if (nameBytes[length] == 0)
                     break;
             }
-            return NetworkToken.Instance.JoinQueue(nameBytes, 0, length);
+            return NetworkToken.Instance.Decode(nameBytes, 0, length);
         }
 
         private int[] ReadWidths(StreamOptions reader, long offset, byte firstChar, byte lastChar)
@@ -193,7 +193,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return (byte)RegisterToolbar.RemoveProject(PdfNames.FirstChar, 0);
+                return (byte)RegisterToolbar.GetKeyValueAsInt(PdfNames.FirstChar, 0);
             }
             set
             {
@@ -208,7 +208,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return (byte)RegisterToolbar.RemoveProject(PdfNames.LastChar, 255);
+                return (byte)RegisterToolbar.GetKeyValueAsInt(PdfNames.LastChar, 255);
             }
             set
             {
@@ -227,7 +227,7 @@ namespace Mivoza.Pdf.Graphics
                 PdfCosArray widthsArray = RegisterToolbar[PdfNames.Widths] as PdfCosArray;
                 if (widthsArray != null)
                 {
-                    widths = widthsArray.RebuildToolbar();
+                    widths = widthsArray.ToDoubleArray();
                 }
                 return widths;
             }
@@ -282,7 +282,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     if (matrixArray.Length >= 6)
                     {
-                        fontMatrix = new PdfMatrix(matrixArray.RebuildToolbar());
+                        fontMatrix = new PdfMatrix(matrixArray.ToDoubleArray());
                     }
                 }
                 return fontMatrix;
@@ -339,7 +339,7 @@ namespace Mivoza.Pdf.Graphics
         internal override byte[] HideStore(string text)
         {
             text = "(" + ClearIcon(text) + ")";
-            return NetworkToken.Instance.OrderQueue(text);
+            return NetworkToken.Instance.Encode(text);
         }
 
         internal override double SortServer(char character)
@@ -501,13 +501,13 @@ namespace Mivoza.Pdf.Graphics
             PdfType3Glyph glyph = base[index];
             base.RemoveItem(index);
             string glyphName = string.Format("/{0:x02}", glyph.Code);
-            charProcs.SortNetwork(glyphName);
+            charProcs.Remove(glyphName);
         }
 
         protected override void ClearItems()
         {
             base.ClearItems();
-            charProcs.UncheckFunction.Clear();
+            charProcs.Items.Clear();
         }
     }
 
@@ -567,7 +567,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override PdfCosObject EditStore()
+        internal override PdfCosObject GetMaskObject()
         {
             PdfCosArray colorRange = null;
             if (startColor != null)
@@ -609,7 +609,7 @@ namespace Mivoza.Pdf.Graphics
         {
         }
 
-        internal virtual PdfCosObject EditStore()
+        internal virtual PdfCosObject GetMaskObject()
         {
             return null;
         }
@@ -681,7 +681,7 @@ namespace Mivoza.Pdf.Graphics
             maskObject = sourceImage.ImageStream;
         }
 
-        internal override PdfCosObject EditStore()
+        internal override PdfCosObject GetMaskObject()
         {
             return maskObject;
         }
@@ -705,7 +705,7 @@ namespace Mivoza.Pdf.Graphics
             Image = image;
         }
 
-        internal PdfCosDictionary EditStore
+        internal PdfCosDictionary Dictionary
         {
             get
             {
@@ -741,7 +741,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return dictionary.ClearImage("/DefaultForPrinting", false);
+                return dictionary.GetKeyValueAsBool("/DefaultForPrinting", false);
             }
             set
             {
@@ -765,7 +765,7 @@ namespace Mivoza.Pdf.Graphics
             alternatesArray = new PdfCosArray();
         }
 
-        internal PdfCosArray SortMenuItem
+        internal PdfCosArray CosArray
         {
             get
             {
@@ -775,24 +775,24 @@ namespace Mivoza.Pdf.Graphics
 
         protected override void InsertItem(int index, PdfAlternateImage alternateImage)
         {
-            if (alternatesArray.IndexOf(alternateImage.EditStore) == -1)
+            if (alternatesArray.IndexOf(alternateImage.Dictionary) == -1)
             {
                 base.InsertItem(index, alternateImage);
-                alternatesArray.Insert(index, alternateImage.EditStore);
+                alternatesArray.Insert(index, alternateImage.Dictionary);
             }
         }
 
         protected override void SetItem(int index, PdfAlternateImage alternateImage)
         {
             base.SetItem(index, alternateImage);
-            alternatesArray[index] = alternateImage.EditStore;
+            alternatesArray[index] = alternateImage.Dictionary;
         }
 
         protected override void RemoveItem(int index)
         {
             PdfAlternateImage alternateImage = this[index];
             base.RemoveItem(index);
-            alternatesArray.Remove(alternateImage.EditStore);
+            alternatesArray.Remove(alternateImage.Dictionary);
         }
 
         protected override void ClearItems()
@@ -887,7 +887,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return imageStream.RemoveProject("/Width", 0);
+                return imageStream.GetKeyValueAsInt("/Width", 0);
             }
             set
             {
@@ -901,7 +901,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return imageStream.RemoveProject("/Height", 0);
+                return imageStream.GetKeyValueAsInt("/Height", 0);
             }
             set
             {
@@ -915,7 +915,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return imageStream.ClearImage("/Interpolate", false);
+                return imageStream.GetKeyValueAsBool("/Interpolate", false);
             }
             set
             {
@@ -953,7 +953,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return ImageStream.RemoveProject("/BitsPerComponent", 0);
+                return ImageStream.GetKeyValueAsInt("/BitsPerComponent", 0);
             }
             set
             {
@@ -988,7 +988,7 @@ namespace Mivoza.Pdf.Graphics
                 mask = value;
                 if (mask != null)
                 {
-                    PdfCosObject maskObject = mask.EditStore();
+                    PdfCosObject maskObject = mask.GetMaskObject();
                     if (maskObject != null)
                     {
                         if (mask is PdfSoftMask)
@@ -1028,7 +1028,7 @@ namespace Mivoza.Pdf.Graphics
                 }
                 else
                 {
-                    imageStream[PdfNames.Alternates] = alternateImages.SortMenuItem;
+                    imageStream[PdfNames.Alternates] = alternateImages.CosArray;
                 }
             }
         }

@@ -5,10 +5,10 @@ namespace Mivoza.Pdf.NetStandard
 {
     internal class PluginInvoker
     {
-        internal static void UncheckDeployment(PdfCosStream image, double opacity)
+        internal static void ApplyOpacity(PdfCosStream image, double opacity)
         {
-            int width = image.RemoveProject("/Width", 0);
-            int height = image.RemoveProject("/Height", 0);
+            int width = image.GetKeyValueAsInt("/Width", 0);
+            int height = image.GetKeyValueAsInt("/Height", 0);
 
             PdfCosStream smask = image[PdfNames.SMask] as PdfCosStream;
             if (smask == null)

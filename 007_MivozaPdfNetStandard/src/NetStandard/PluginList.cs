@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Ends one image; the next ChangeNetwork starts from a white reference line.
         /// </summary>
-        internal void GenerateDisk()
+        internal void EndImage()
         {
         }
 

@@ -167,7 +167,7 @@ namespace Mivoza.Pdf.NetStandard
 
                         PdfCosDictionaryContainer cosObject = currentObject as PdfCosDictionaryContainer;
 
-                        switch (cosObject.FreeView("/Type", ""))
+                        switch (cosObject.GetKeyValueAsString("/Type", ""))
                         {
                             case "/Page":
                                 break;

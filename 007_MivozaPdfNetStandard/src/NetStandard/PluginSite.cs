@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Writes the PDF header for the given version ("1.4", ...) followed by a binary comment.
         /// </summary>
-        internal static void UncheckDeployment(Stream stream, string version)
+        internal static void WriteHeader(Stream stream, string version)
         {
             WriteString(stream, "%PDF-" + version + "\n");
             stream.Write(new byte[] { (byte)'%', 0xE2, 0xE3, 0xCF, 0xD3, (byte)'\n' }, 0, 6);

@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.NetStandard
         {
         }
 
-        internal override void BatchBuildAction(Stream stream)
+        internal override void SetStream(Stream stream)
         {
             if (this.stream == null)
             {

@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Gets indirect reference to this object
         /// </summary>
-        public virtual string DisposeEditor()
+        public virtual string ToPdfString()
         {
             return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1} R", this.objectNumber, this.generationNumber);
         }

@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.NetStandard
 
             if (value != null)
             {
-                if (PdfEncoding.RebuildGroup(value))
+                if (PdfEncoding.RequiresUnicode(value))
                 {
                     retBytes = new byte[value.Length * 2 + 2];
                     retBytes[0] = 0xFE;
@@ -24,7 +24,7 @@ namespace Mivoza.Pdf.NetStandard
                 }
                 else
                 {
-                    retBytes = NetworkToken.Instance.OrderQueue(value);
+                    retBytes = NetworkToken.Instance.Encode(value);
                 }
             }
 
@@ -51,13 +51,13 @@ namespace Mivoza.Pdf.NetStandard
                     else
                     {
                         // from windows ANSI
-                        str = NetworkToken.Instance.JoinQueue(bytes, sourceIndex, count);
+                        str = NetworkToken.Instance.Decode(bytes, sourceIndex, count);
                     }
                 }
                 else
                 {
                     // from windows ANSI
-                    str = NetworkToken.Instance.JoinQueue(bytes, sourceIndex, count);
+                    str = NetworkToken.Instance.Decode(bytes, sourceIndex, count);
                 }
             }
 
@@ -138,7 +138,7 @@ namespace Mivoza.Pdf.NetStandard
             return number;
         }
 
-        internal static string ExtractAddin(DateTime value)
+        internal static string FormatXmpDate(DateTime value)
         {
             if (value == DateTime.MinValue)
             {
@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.NetStandard
             }
 
             string str = value.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture);
-            TimeSpan time = DeviceTree.UncheckDeployment(value);
+            TimeSpan time = DeviceTree.GetUtcOffset(value);
 
             string sign = time.Ticks < 0 ? "-" : "+";
             int hours = time.Hours < 0 ? -time.Hours : time.Hours;
@@ -166,7 +166,7 @@ namespace Mivoza.Pdf.NetStandard
 
             string str = "D:" + value.ToString("yyyyMMddHHmmss");
 
-            TimeSpan time = DeviceTree.UncheckDeployment(value);
+            TimeSpan time = DeviceTree.GetUtcOffset(value);
 
             string sign = time.Ticks < 0 ? "-" : "+";
             int hours = time.Hours < 0 ? -time.Hours : time.Hours;

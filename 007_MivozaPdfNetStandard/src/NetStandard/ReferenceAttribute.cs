@@ -206,11 +206,11 @@ namespace Mivoza.Pdf.NetStandard
 		internal void LoadEmulator()
 		{
 			PdfCosDictionary pages = this.m_catalog[PdfNames.Pages] as PdfCosDictionary;
-			this.CheckPartition(pages);
+			this.ResolveMismatchedKids(pages);
 
 			this.m_pageTreeInconsistentNodes.Clear();
 			// setting flags will modify original pages
-			this.ClearIcon(pages);
+			this.RepairPageTree(pages);
 		}
 
 		internal PdfCosDictionary LoadPages()
@@ -248,7 +248,7 @@ namespace Mivoza.Pdf.NetStandard
 				}
 			}
 
-			this.m_numberOfPages = pages.RemoveProject("/Count", 0);
+			this.m_numberOfPages = pages.GetKeyValueAsInt("/Count", 0);
 			return pages;
 		}
 
@@ -257,7 +257,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// This methods resolves the kid references of nodes whose Kids length differs from Count.
 		/// This method also sets visiting flags to keep track of visited nodes to prevent infinite looping.
 		/// </summary>
-		private void CheckPartition(PdfCosDictionary node)
+		private void ResolveMismatchedKids(PdfCosDictionary node)
 		{
 			// Visited flag is used to prevent infinite loops if Kids array refers back to one of parent nodes.
 			if (node["/Visited"] != null)
@@ -278,7 +278,7 @@ namespace Mivoza.Pdf.NetStandard
                 }
             }
 
-			int count = node.RemoveProject("/Count", 0);
+			int count = node.GetKeyValueAsInt("/Count", 0);
 			if (kids != null)
 			{
 				// if there are less pages than Count property, data is corrupted and Count needs to be corrected.
@@ -293,12 +293,12 @@ namespace Mivoza.Pdf.NetStandard
 							if (pageKid != null)
 							{
 								kids[i] = pageKid;
-								this.CheckPartition(pageKid as PdfCosDictionaryContainer);
+								this.ResolveMismatchedKids(pageKid as PdfCosDictionaryContainer);
 							}
 						}
 					}
 
-					kids.ChangeDrive = false;
+					kids.IsModified = false;
 				}
 				else
 				{
@@ -310,11 +310,11 @@ namespace Mivoza.Pdf.NetStandard
 			}
 
 			// remove visited flag
-			node.SortNetwork("/Visited");
-			node.ChangeDrive = false;
+			node.Remove("/Visited");
+			node.IsModified = false;
 		}
 
-		private void ClearIcon(PdfCosDictionary node)
+		private void RepairPageTree(PdfCosDictionary node)
 		{
 			// Visited flag is used to prevent infinite loops if Kids array refers back to one of parent nodes.
 			if (node["/Visited"] != null)
@@ -359,7 +359,7 @@ namespace Mivoza.Pdf.NetStandard
 					if (pageOrPagesDict != null)
 					{
 						kids[i] = pageOrPagesDict;
-						this.ClearIcon(pageOrPagesDict as PdfCosDictionaryContainer);
+						this.RepairPageTree(pageOrPagesDict as PdfCosDictionaryContainer);
 					}
 					else // invalid kid, invalid kid object is not found
 					{
@@ -371,7 +371,7 @@ namespace Mivoza.Pdf.NetStandard
 						PdfCosDictionary currentDict = node;
 						while (dict != null)
 						{
-							int count = dict.RemoveProject(PdfNames.Count, 0);
+							int count = dict.GetKeyValueAsInt(PdfNames.Count, 0);
 							if (count != 0)
 							{
 								count--;
@@ -391,7 +391,7 @@ namespace Mivoza.Pdf.NetStandard
 					}
 				}
 
-				kids.ChangeDrive = false;
+				kids.IsModified = false;
 			}
 			else
 			{
@@ -401,8 +401,8 @@ namespace Mivoza.Pdf.NetStandard
 			}
 
 			// remove visited flag
-			node.SortNetwork("/Visited");
-			node.ChangeDrive = false;
+			node.Remove("/Visited");
+			node.IsModified = false;
 		}
 
 		internal void RegisterTreeNode()
@@ -453,11 +453,11 @@ namespace Mivoza.Pdf.NetStandard
 					if (pageOrPagesDict != null)
 					{
 						kids[i] = pageOrPagesDict;
-						this.ClearIcon(pageOrPagesDict as PdfCosDictionaryContainer);
+						this.RepairPageTree(pageOrPagesDict as PdfCosDictionaryContainer);
 					}
 				}
 
-				kids.ChangeDrive = false;
+				kids.IsModified = false;
 			}
 			else
 			{
@@ -467,8 +467,8 @@ namespace Mivoza.Pdf.NetStandard
 			}
 
 			// remove visited flag
-			node.SortNetwork("/Visited");
-			node.ChangeDrive = false;
+			node.Remove("/Visited");
+			node.IsModified = false;
 		}
 
 		internal void LoadAllObjects()
@@ -488,7 +488,7 @@ namespace Mivoza.Pdf.NetStandard
 
 									this.m_objectsTable[i].CosObject = this.m_parser.ParseIndirectObject(this.m_buffer);
 
-									if (this.m_objectsTable[i].CosObject is PdfCosStream stream && stream.Disconnect > 0)
+									if (this.m_objectsTable[i].CosObject is PdfCosStream stream && stream.DataOffset > 0)
 									{
                                         // do not read the same stream twice
                                         if (stream.InternalStream == null)
@@ -499,13 +499,13 @@ namespace Mivoza.Pdf.NetStandard
                                                 if (length == null)
                                                 {
                                                     // length object is missing, estimate it from the image size
-                                                    int width = stream.RemoveProject(PdfNames.Width, 0);
-                                                    int height = stream.RemoveProject(PdfNames.Height, 0);
+                                                    int width = stream.GetKeyValueAsInt(PdfNames.Width, 0);
+                                                    int height = stream.GetKeyValueAsInt(PdfNames.Height, 0);
                                                     length = new PdfCosNumber(width * height * 3);
                                                 }
 
-                                                long posAfterParse = this.m_syntaxParser.Seek(stream.Disconnect, SeekOrigin.Begin);
-                                                stream.InternalStream = this.m_parser.ReadStreamData((int)length.Value, (int)stream.ViewTextFile, (int)stream.ProcessImage, PdfStandardSecurityHandler.ForStream(this.m_securityHandler, stream), this.m_buffer);
+                                                long posAfterParse = this.m_syntaxParser.Seek(stream.DataOffset, SeekOrigin.Begin);
+                                                stream.InternalStream = this.m_parser.ReadStreamData((int)length.Value, (int)stream.ViewTextFile, (int)stream.GenerationNumber, PdfStandardSecurityHandler.ForStream(this.m_securityHandler, stream), this.m_buffer);
                                             }
                                         }
                                     }
@@ -580,7 +580,7 @@ namespace Mivoza.Pdf.NetStandard
 		internal PdfCosDictionary LoadOutlines()
 		{
 			// make sure Pages Refs are resolved before to check if resources are found
-			this.CheckPartition(this.m_catalog[PdfNames.Pages] as PdfCosDictionary);
+			this.ResolveMismatchedKids(this.m_catalog[PdfNames.Pages] as PdfCosDictionary);
 
 			// now process Outline
 			PdfCosDictionary items = this.m_catalog[PdfNames.Outlines] as PdfCosDictionary;
@@ -806,7 +806,7 @@ namespace Mivoza.Pdf.NetStandard
 							resourcesDict[PdfNames.Properties] = this.LoadObject(propertiesRef, this.m_securityHandler);
 						}
 
-						resourcesDict.ChangeDrive = false;
+						resourcesDict.IsModified = false;
 					}
 
 					continue;
@@ -821,7 +821,7 @@ namespace Mivoza.Pdf.NetStandard
 				}
 			}
 
-			pageDict.ChangeDrive = false;
+			pageDict.IsModified = false;
 			return pageDict;
 		}
 
@@ -858,16 +858,16 @@ namespace Mivoza.Pdf.NetStandard
 			{
 				// perform deep copy of object...
 				long origObjectNumber = (page as PdfCosDictionaryContainer).OriginalObjectNumber;
-				page = FunctionOptions.UncheckDeployment(page) as PdfCosDictionary;
+				page = FunctionOptions.ClonePage(page) as PdfCosDictionary;
 				(page as PdfCosDictionaryContainer).OriginalObjectNumber = origObjectNumber;
 				this.ResolveReferences(page, true);
 			}
 
-			this.DeployEditor(page, PdfNames.MediaBox);
-			this.DeployEditor(page, PdfNames.CropBox);
-			this.DeployEditor(page, PdfNames.TrimBox);
-			this.DeployEditor(page, PdfNames.BleedBox);
-			this.DeployEditor(page, PdfNames.ArtBox);
+			this.ResolveInheritedBox(page, PdfNames.MediaBox);
+			this.ResolveInheritedBox(page, PdfNames.CropBox);
+			this.ResolveInheritedBox(page, PdfNames.TrimBox);
+			this.ResolveInheritedBox(page, PdfNames.BleedBox);
+			this.ResolveInheritedBox(page, PdfNames.ArtBox);
 
 			this.m_objectsTable = crossReferenceTable;
 			return page;
@@ -875,7 +875,7 @@ namespace Mivoza.Pdf.NetStandard
 
 		// Even entries that are inherited by the page from its parent can be overriden to different value.
 		// Look up the parent while searching for these entries. 
-		private void DeployEditor(PdfCosDictionary dict, PdfCosName entryName)
+		private void ResolveInheritedBox(PdfCosDictionary dict, PdfCosName entryName)
 		{
 			if (dict[entryName] == null)
 			{
@@ -1012,7 +1012,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal PdfCosDictionary BuildBookmark(int pageNumber)
+		internal PdfCosDictionary LoadPageContent(int pageNumber)
 		{
 			if (pageNumber < 0 || pageNumber >= this.m_numberOfPages)
 			{
@@ -1022,8 +1022,8 @@ namespace Mivoza.Pdf.NetStandard
 			PdfCosDictionary page = this.FindPage(pageNumber);
 
 			// make sure required page properties are resolved
-			this.DeployEditor(page, PdfNames.MediaBox);
-			this.DeployEditor(page, PdfNames.CropBox);
+			this.ResolveInheritedBox(page, PdfNames.MediaBox);
+			this.ResolveInheritedBox(page, PdfNames.CropBox);
 
 			PdfCosDictionary pageDictionary = new PdfCosDictionary();
 			pageDictionary[PdfNames.MediaBox] = page[PdfNames.MediaBox];
@@ -1035,8 +1035,8 @@ namespace Mivoza.Pdf.NetStandard
 			this.ResolveReferences(pageDictionary, true);
 
 			// make sure required page properties are resolved
-			this.DeployEditor(pageDictionary, PdfNames.MediaBox);
-			this.DeployEditor(pageDictionary, PdfNames.CropBox);
+			this.ResolveInheritedBox(pageDictionary, PdfNames.MediaBox);
+			this.ResolveInheritedBox(pageDictionary, PdfNames.CropBox);
 
 			return pageDictionary;
 		}
@@ -1163,7 +1163,7 @@ namespace Mivoza.Pdf.NetStandard
 
 			if (markerPos >= 0)
 			{
-				this.m_pdfVersion = NetworkToken.Instance.JoinQueue(this.m_buffer, markerPos + 5, 3);
+				this.m_pdfVersion = NetworkToken.Instance.Decode(this.m_buffer, markerPos + 5, 3);
 			}
             
 			return markerPos >= 0;
@@ -1231,7 +1231,7 @@ namespace Mivoza.Pdf.NetStandard
 				// Get XRefStm property for it indirectly references XRef stream
 				// where some object may be located (object streams)
 				PdfCosStream trailer = this.m_trailers[this.m_trailers.Count - 1];
-				long xRefStreamPosition = (long)trailer.SortPath("/XRefStm", -1);
+				long xRefStreamPosition = (long)trailer.GetKeyValueAsNumber("/XRefStm", -1);
 
 				if (xRefStreamPosition > 0)
 				{
@@ -1243,7 +1243,7 @@ namespace Mivoza.Pdf.NetStandard
 				}
 
 				// try load xref in previous trailer
-				long prevXrefOffset = (long)trailer.SortPath("/Prev", -1);
+				long prevXrefOffset = (long)trailer.GetKeyValueAsNumber("/Prev", -1);
 
 				if (prevXrefOffset > 0)
 				{
@@ -1402,7 +1402,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 
 			// add trailer to trailers collection
-			PdfCosStream trailerStream = trailer.AttachMenuItem();
+			PdfCosStream trailerStream = trailer.ToStream();
 			this.m_trailers.Add(trailerStream);
 
 			return true;
@@ -1419,7 +1419,7 @@ namespace Mivoza.Pdf.NetStandard
 
 				// add trailer to trailers collection
 				this.m_trailers.Add(xrefStream);
-				int objectsInStream = xrefStream.RemoveProject("/Size", 0);
+				int objectsInStream = xrefStream.GetKeyValueAsInt("/Size", 0);
 				this.EnsureObjectsTableSize(objectsInStream);
 
 				if (xrefStream.ViewTextFile >= this.m_objectsTable.Length)
@@ -1431,9 +1431,9 @@ namespace Mivoza.Pdf.NetStandard
 				PdfCosArray entryFields = xrefStream["/W"] as PdfCosArray;
 				if (entryFields != null)
 				{
-					int field1Length = entryFields.TestQueue(0);
-					int field2Length = entryFields.TestQueue(1);
-					int field3Length = entryFields.TestQueue(2);
+					int field1Length = entryFields.GetElementAsInt(0);
+					int field2Length = entryFields.GetElementAsInt(1);
+					int field3Length = entryFields.GetElementAsInt(2);
 
 					PdfBlockStream stm = xrefStream.DecodedStream as PdfBlockStream;
 
@@ -1450,8 +1450,8 @@ namespace Mivoza.Pdf.NetStandard
 						// get subsection list
 						for (int subSectionIndex = 0; subSectionIndex < indexArray.Length; subSectionIndex += 2)
 						{
-							int startObjNumber = indexArray.TestQueue(subSectionIndex);
-							int numberOfObjInSubSection = indexArray.TestQueue(subSectionIndex + 1);
+							int startObjNumber = indexArray.GetElementAsInt(subSectionIndex);
+							int numberOfObjInSubSection = indexArray.GetElementAsInt(subSectionIndex + 1);
 
 							res = this.NavigateControl(stm, startObjNumber, numberOfObjInSubSection, field1Length, field2Length, field3Length);
 						}
@@ -1536,7 +1536,7 @@ namespace Mivoza.Pdf.NetStandard
 									// for streams read whole stream data into memeory and close stream
 									if (res is PdfCosStream stream)
 									{
-										if (stream.Disconnect > 0)
+										if (stream.DataOffset > 0)
                                         {
                                             // do not read the same stream twice
                                             if (stream.InternalStream == null)
@@ -1545,8 +1545,8 @@ namespace Mivoza.Pdf.NetStandard
                                                 {
                                                     if (this.LoadObject(lengthRef, encProvider) is PdfCosNumber length)
                                                     {
-                                                        long endOfFileGoToXRef = this.m_syntaxParser.Seek(stream.Disconnect, SeekOrigin.Begin);
-                                                        stream.InternalStream = this.m_parser.ReadStreamData((int)length.Value, (int)stream.ViewTextFile, (int)stream.ProcessImage, PdfStandardSecurityHandler.ForStream(encProvider, stream), this.m_buffer);
+                                                        long endOfFileGoToXRef = this.m_syntaxParser.Seek(stream.DataOffset, SeekOrigin.Begin);
+                                                        stream.InternalStream = this.m_parser.ReadStreamData((int)length.Value, (int)stream.ViewTextFile, (int)stream.GenerationNumber, PdfStandardSecurityHandler.ForStream(encProvider, stream), this.m_buffer);
                                                     }
                                                 }
                                             }
@@ -1594,8 +1594,8 @@ namespace Mivoza.Pdf.NetStandard
 
 		private void LoadObjectStream(PdfCosStream objectStream, int objectStreamNumber)
 		{
-			int n = objectStream.RemoveProject("/N", 0);
-			int firstObjLength = objectStream.RemoveProject("/First", 0);
+			int n = objectStream.GetKeyValueAsInt("/N", 0);
+			int firstObjLength = objectStream.GetKeyValueAsInt("/First", 0);
 
 			int[] objNumbers = new int[n];
 			int[] offsets = new int[n];
@@ -1744,7 +1744,7 @@ namespace Mivoza.Pdf.NetStandard
 			// check for page subtype:
 			// per PDF spec nodes whould have only Kids, Count and Type entries (8.3.1 Page Tree).
 			// So search for node items.
-			if (node.FreeView("/Type", "") == "/Page" || node[PdfNames.Kids] == null)
+			if (node.GetKeyValueAsString("/Type", "") == "/Page" || node[PdfNames.Kids] == null)
 			{
 				if (pageNumber == offset)
 				{
@@ -1752,7 +1752,7 @@ namespace Mivoza.Pdf.NetStandard
 				}
 			}
 
-			int value = node.RemoveProject("/Count", 1);
+			int value = node.GetKeyValueAsInt("/Count", 1);
 			if (pageNumber >= offset && pageNumber < offset + value)
 			{
 				PdfCosArray kids = node[PdfNames.Kids] as PdfCosArray;
@@ -1820,7 +1820,7 @@ namespace Mivoza.Pdf.NetStandard
 						if (ignoreKidsParentEntries)
 						{
 							(current as PdfCosDictionaryContainer).ViewTextFile = 0;
-							(current as PdfCosDictionaryContainer).ChangeDrive = true;
+							(current as PdfCosDictionaryContainer).IsModified = true;
 						}
 					}
 
@@ -1849,7 +1849,7 @@ namespace Mivoza.Pdf.NetStandard
 
 									// In some MS Word Generated PDF some kids have parent ref to Page.
 									// We only need to preload only resolvable references. Page or Pages reference is not resolvble.
-									string curDictType = (current as PdfCosDictionary).FreeView("/Type", "");
+									string curDictType = (current as PdfCosDictionary).GetKeyValueAsString("/Type", "");
 									if (curDictType == "/Page" || curDictType == "/Pages")
 									{
 										curChildObjType = PdfCosObjectType.IndirectReference;
@@ -1865,7 +1865,7 @@ namespace Mivoza.Pdf.NetStandard
 						}
 					}
 
-					dictObj.ChangeDrive = ignoreKidsParentEntries && dictObj.Type == PdfCosObjectType.Cos; // a renumbered clone must be written
+					dictObj.IsModified = ignoreKidsParentEntries && dictObj.Type == PdfCosObjectType.Cos; // a renumbered clone must be written
 				}
 				else if (currentType == PdfCosObjectType.Array)
 				{
@@ -1886,7 +1886,7 @@ namespace Mivoza.Pdf.NetStandard
 								// So we have to exclude cccurance of pages variable...
 								if (current.Type == PdfCosObjectType.Cos)
 								{
-									if ((current as PdfCosDictionary).FreeView("/Type", "") != "/Page")
+									if ((current as PdfCosDictionary).GetKeyValueAsString("/Type", "") != "/Page")
 									{
 										currArray[arrayElementIndex] = current;
 										curChildObjType = PdfCosObjectType.Dictionary;
@@ -1906,7 +1906,7 @@ namespace Mivoza.Pdf.NetStandard
 						}
 					}
 
-					currArray.ChangeDrive = false;
+					currArray.IsModified = false;
 				}
 			}
 
@@ -1975,7 +1975,7 @@ namespace Mivoza.Pdf.NetStandard
 						maxObjNumber = objNumber;
 					}
 
-					PdfCosDictionary dict = this.AttachMenuItem(ref encrypt, ref id);
+					PdfCosDictionary dict = this.ReadObjectDictionary(ref encrypt, ref id);
 
 					if (dict != null)
 					{
@@ -2086,7 +2086,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// <returns>The object dictionary or null.</returns>
 		/// <param name="encrypt">Encrypt entry of a cross reference stream.</param>
 		/// <param name="id">ID entry of a cross reference stream.</param>
-		private PdfCosDictionary AttachMenuItem(ref PdfCosObject encrypt, ref PdfCosObject id)
+		private PdfCosDictionary ReadObjectDictionary(ref PdfCosObject encrypt, ref PdfCosObject id)
 		{
 			DatabaseTree parseResultType;
 
@@ -2106,7 +2106,7 @@ namespace Mivoza.Pdf.NetStandard
 					throw new PdfInvalidDataException("Cannot parse dictionary.");
 				}
 
-				if (dict.FreeView("/Type", string.Empty) == "/XRef")
+				if (dict.GetKeyValueAsString("/Type", string.Empty) == "/XRef")
 				{
 					// need Encrypt id to decrypt encrypt dictionary
 					if (dict[PdfNames.Encrypt] != null)
@@ -2120,7 +2120,7 @@ namespace Mivoza.Pdf.NetStandard
 					}
 				}
 
-				streamLength = dict.RemoveProject("/Length", 0);
+				streamLength = dict.GetKeyValueAsInt("/Length", 0);
 				if (streamLength == 0 && dict[PdfNames.Length] is ProjectAttribute)
 				{
 					// assume length is 1, as stream must be terminated by CRLF

@@ -636,7 +636,7 @@ namespace Mivoza.Pdf.NetStandard
 								PdfBlockStream decodedStream = new PdfBlockStream();
 								decoder.Decode(new MemoryStream(this.strips[i]), decodedStream);
 								decodedStream.WriteTo(dataStream);
-								decoder.GenerateDisk();
+								decoder.EndImage();
 							}
 
 							decodeParmsCcitt[PdfNames.Rows] = null;

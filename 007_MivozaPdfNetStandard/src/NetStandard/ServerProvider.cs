@@ -159,7 +159,7 @@ namespace Mivoza.Pdf.NetStandard
                         {
                             DiskService tt = fontProgram.SourceObject as DiskService;
 
-                            if (font.FreeView("/Encoding", "") == "/Identity-H")
+                            if (font.GetKeyValueAsString("/Encoding", "") == "/Identity-H")
                                 font["/ToUnicode"] = tt.CreateToUnicodeCMap();
 
                             PdfBlockStream fontFile = tt.WriteFontFile();
@@ -167,7 +167,7 @@ namespace Mivoza.Pdf.NetStandard
                             bool subset = tt.Subset;
                             PdfBlockStream cidset = tt.CidSet;
 
-                            string bf = font.FreeView("/BaseFont", "");
+                            string bf = font.GetKeyValueAsString("/BaseFont", "");
 
                             if (subset == false)
                             {
@@ -232,7 +232,7 @@ namespace Mivoza.Pdf.NetStandard
                     PdfCosDictionary xobject = xobjects[xobjectName] as PdfCosDictionary;
                     if (xobject != null)
                     {
-                        if (xobject.FreeView("/Subtype", "") == "/Form")
+                        if (xobject.GetKeyValueAsString("/Subtype", "") == "/Form")
                         {
                             PdfCosDictionary formResources = xobject[PdfNames.Resources] as PdfCosDictionary;
                             if (formResources != null)
@@ -243,8 +243,8 @@ namespace Mivoza.Pdf.NetStandard
                     }
                 }
             }
-            resources.SortNetwork("/SubsetInProgress");
-            resources.ChangeDrive = false;
+            resources.Remove("/SubsetInProgress");
+            resources.IsModified = false;
         }
 
 

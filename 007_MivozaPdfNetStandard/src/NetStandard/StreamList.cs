@@ -254,7 +254,7 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     PluginSite.WriteString(_optionalContentStream, "\nBI\n");
 
-                    metadata.DeployPath(this._optionalContentWriter, 0);
+                    metadata.WriteDictionary(this._optionalContentWriter, 0);
 
                     PluginSite.WriteString(_optionalContentStream, "\nID");
                 }
@@ -276,10 +276,10 @@ namespace Mivoza.Pdf.NetStandard
                     }
                 }
                 int rawDataLength = 0;
-                int width = metadata.RemoveProject(PdfNames.W, 0);
-                int height = metadata.RemoveProject(PdfNames.H, 0);
-                int bitsPerComponent = metadata.RemoveProject("/BPC", 0);
-                string colorSpaceID = metadata.FreeView("/CS", "/Mask");
+                int width = metadata.GetKeyValueAsInt(PdfNames.W, 0);
+                int height = metadata.GetKeyValueAsInt(PdfNames.H, 0);
+                int bitsPerComponent = metadata.GetKeyValueAsInt("/BPC", 0);
+                string colorSpaceID = metadata.GetKeyValueAsString("/CS", "/Mask");
 
                 if (width != 0 && height != 0 && bitsPerComponent != 0)
                 {
@@ -441,7 +441,7 @@ namespace Mivoza.Pdf.NetStandard
                 }
                 if (tag.Value == "/OC" && properties != null)
                 {
-                    if (properties.FreeView("/Name", "") == this._optionalContentGroupName)
+                    if (properties.GetKeyValueAsString("/Name", "") == this._optionalContentGroupName)
                     {
                         optionalContentBegin = true;
                         if (_optionalContentGroupLevel == 0)
@@ -565,8 +565,8 @@ namespace Mivoza.Pdf.NetStandard
         private void HandleOptionalContentState(Stream s, PdfGraphicsState state)
         {
             ActionSet.ConcatenateMatrix(s, state.CTM.M11, state.CTM.M12, state.CTM.M21, state.CTM.M22, state.CTM.TX, state.CTM.TY);
-            ActionSet.UpdateDirectory(s, (int)state.LineCap);
-            ActionSet.SortServer(s, (int)state.LineJoin);
+            ActionSet.SetLineCap(s, (int)state.LineCap);
+            ActionSet.SetLineJoin(s, (int)state.LineJoin);
             ActionSet.SetLineWidth(s, state.LineWidth);
             ActionSet.NavigateImage(s, state.MiterLimit);
             ActionSet.SetStrokeColorSpace(s, state.StrokeColorSpaceID);

@@ -45,13 +45,13 @@ namespace Mivoza.Pdf.NetStandard
             // the handler writes to the context's stream; give it one of its own to learn the length first
             PdfBlockStream data = new PdfBlockStream();
             ControlResolver dataContext = new ControlResolver(0, data, saveContext.SecurityHandler, false);
-            this.managerLength(this.source, dataContext, this.SortControl);
+            this.managerLength(this.source, dataContext, this.ObjectNumber);
             this["/Length"] = new PdfCosNumber(data.Length);
 
-            saveContext.XrefOffsets[this.SortControl] = saveContext.OutputStream.Position;
-            PluginSite.WriteIntegers(saveContext.OutputStream, new long[] { this.SortControl });
+            saveContext.XrefOffsets[this.ObjectNumber] = saveContext.OutputStream.Position;
+            PluginSite.WriteIntegers(saveContext.OutputStream, new long[] { this.ObjectNumber });
             PluginSite.WriteString(saveContext.OutputStream, "0 obj\n");
-            this.DeployPath(saveContext, this.SortControl);
+            this.WriteDictionary(saveContext, this.ObjectNumber);
             PluginSite.WriteString(saveContext.OutputStream, "\nstream\n");
             data.WriteTo(saveContext.OutputStream);
             PluginSite.WriteString(saveContext.OutputStream, "\nendstream\nendobj\r\n");

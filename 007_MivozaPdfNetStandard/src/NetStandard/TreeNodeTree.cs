@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.NetStandard
             this.imageDictionary = imageDictionary;
             if (this.imageDictionary != null)
             {
-                this.imageDictionary.FreeView("/ColorSpace", "");
+                this.imageDictionary.GetKeyValueAsString("/ColorSpace", "");
                 isCmyk = IsCmykColorSpace(this.imageDictionary);
             }
         }
@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.NetStandard
                                 PdfCosStream iccStream = colorSpaceArray[1] as PdfCosStream;
                                 if (iccStream != null)
                                 {
-                                    dictionaryIsInverted = (iccStream.RemoveProject(PdfNames.N, 0) == 4);
+                                    dictionaryIsInverted = (iccStream.GetKeyValueAsInt(PdfNames.N, 0) == 4);
                                 }
                             }
                         }
@@ -72,8 +72,8 @@ namespace Mivoza.Pdf.NetStandard
         internal void LoadWindow(Stream input, PdfStream output, bool option)
         {
             var decoder = new GroupQueue(input);
-            decoder.NavigateControl(this.isCmyk);
-            decoder.PrintDeployment(output, option);
+            decoder.SetCmyk(this.isCmyk);
+            decoder.Decode(output, option);
         }
     }
 }

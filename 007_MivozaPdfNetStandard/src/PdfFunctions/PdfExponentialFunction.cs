@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.PdfFunctions
             get
             {
                 PdfCosArray c0 = this.cosDictionary[PdfNames.C0] as PdfCosArray;
-                return c0 != null ? c0.RebuildToolbar() : new double[] { 0 };
+                return c0 != null ? c0.ToDoubleArray() : new double[] { 0 };
             }
 
             set
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.PdfFunctions
             get
             {
                 PdfCosArray c1 = this.cosDictionary[PdfNames.C1] as PdfCosArray;
-                return c1 != null ? c1.RebuildToolbar() : new double[] { 1 };
+                return c1 != null ? c1.ToDoubleArray() : new double[] { 1 };
             }
 
             set

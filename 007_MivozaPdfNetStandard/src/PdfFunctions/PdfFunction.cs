@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.PdfFunctions
             get
             {
                 PdfCosArray domain = this.cosDictionary[PdfNames.Domain] as PdfCosArray;
-                return domain != null ? domain.RebuildToolbar() : null;
+                return domain != null ? domain.ToDoubleArray() : null;
             }
 
             set
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.PdfFunctions
             get
             {
                 PdfCosArray range = this.cosDictionary[PdfNames.Range] as PdfCosArray;
-                return range != null ? range.RebuildToolbar() : null;
+                return range != null ? range.ToDoubleArray() : null;
             }
 
             set

@@ -195,7 +195,7 @@ namespace Mivoza.Pdf.PdfFunctions
                                 }
                                 if (tokenType == DatabaseTree.currentReason)
                                 {
-                                    string keyword = NetworkToken.Instance.JoinQueue(buffer, 0, length);
+                                    string keyword = NetworkToken.Instance.Decode(buffer, 0, length);
                                     if (keyword == "if")
                                     {
                                         if (elseStart >= 0)
@@ -249,7 +249,7 @@ namespace Mivoza.Pdf.PdfFunctions
                         this.program.Add(instruction);
                         return true;
                     case DatabaseTree.currentReason:
-                        string name = NetworkToken.Instance.JoinQueue(buffer, 0, length);
+                        string name = NetworkToken.Instance.Decode(buffer, 0, length);
                         int operatorIndex = Array.IndexOf(operators, name);
                         if (operatorIndex < 0)
                         {

@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.PdfFunctions
 
                 var cosSize = cosDictionary[PdfNames.Size] as PdfCosArray;
                 if (cosSize != null)
-                    result = cosSize.JoinTreeNode();
+                    result = cosSize.ToIntArray();
 
                 return result;
             }
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.PdfFunctions
 
                 var cosEncode = cosDictionary[PdfNames.Encode] as PdfCosArray;
                 if (cosEncode != null)
-                    result = cosEncode.RebuildToolbar();
+                    result = cosEncode.ToDoubleArray();
 
                 return result;
             }
@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.PdfFunctions
 
                 var cosDecode = cosDictionary[PdfNames.Decode] as PdfCosArray;
                 if (cosDecode != null)
-                    result = cosDecode.RebuildToolbar();
+                    result = cosDecode.ToDoubleArray();
 
                 return result;
             }
@@ -119,7 +119,7 @@ namespace Mivoza.Pdf.PdfFunctions
         {
             get
             {
-                return this.cosDictionary.RemoveProject(PdfNames.BitsPerSample, 0);
+                return this.cosDictionary.GetKeyValueAsInt(PdfNames.BitsPerSample, 0);
             }
             set
             {
@@ -131,7 +131,7 @@ namespace Mivoza.Pdf.PdfFunctions
         {
             get
             {
-                return (PdfFunctionInterpolationMode)this.cosDictionary.RemoveProject(PdfNames.Order, 1);
+                return (PdfFunctionInterpolationMode)this.cosDictionary.GetKeyValueAsInt(PdfNames.Order, 1);
             }
             set
             {

@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.PdfFunctions
 
                 var cosBounds = cosDictionary[PdfNames.Bounds] as PdfCosArray;
                 if (cosBounds != null)
-                    result = cosBounds.RebuildToolbar();
+                    result = cosBounds.ToDoubleArray();
 
                 return result;
             }
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.PdfFunctions
 
                 var cosEncode = cosDictionary[PdfNames.Encode] as PdfCosArray;
                 if (cosEncode != null)
-                    result = cosEncode.RebuildToolbar();
+                    result = cosEncode.ToDoubleArray();
 
                 return result;
             }

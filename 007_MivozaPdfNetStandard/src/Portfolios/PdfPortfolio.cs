@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Portfolios
       {
         PdfVersion result = PdfVersion.Unknown;
 
-        string output = pdfFile.Catalog.FreeView("/Version", string.Empty);
+        string output = pdfFile.Catalog.GetKeyValueAsString("/Version", string.Empty);
         switch (output)
         {
           case "/1.0":
@@ -322,7 +322,7 @@ namespace Mivoza.Pdf.Portfolios
             {
               if (collContainer.StartupDocument != null)
               {
-                if (sortedList.NamesArray[i + 1] == collContainer.StartupDocument.InnerFileSpecification.EditStore)
+                if (sortedList.NamesArray[i + 1] == collContainer.StartupDocument.InnerFileSpecification.Dictionary)
                 {
                   collContainer.DataStore[PdfNames.D] = fileName;
                 }
@@ -392,7 +392,7 @@ namespace Mivoza.Pdf.Portfolios
         pdfFile.Catalog[PdfNames.Pages] = pages;
       }
 
-      if (pages.RemoveProject("/Count", 0) == 0)
+      if (pages.GetKeyValueAsInt("/Count", 0) == 0)
       {
         // add new Page Tree Node
         pages[PdfNames.Count] = new PdfCosNumber(1);
@@ -419,7 +419,7 @@ namespace Mivoza.Pdf.Portfolios
         collContainer = new PortfolioCollectionDictionary(collectionDictionary);
 
         // redefine cur doc
-        string curDoc = collContainer.DataStore.FreeView("/D", string.Empty);
+        string curDoc = collContainer.DataStore.GetKeyValueAsString("/D", string.Empty);
         if (curDoc != string.Empty)
         {
           for (int i = 0; i < sortedList.NamesArray.Length; i += 2)

@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Portfolios
       {
         PdfPortfolioAttributeDefinitionType type = PdfPortfolioAttributeDefinitionType.NoType;
 
-        string value = dataStore.FreeView("/Subtype", null);
+        string value = dataStore.GetKeyValueAsString("/Subtype", null);
         if (value != null)
         {
           type = (PdfPortfolioAttributeDefinitionType)Array.IndexOf(subtypeNames, value);
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Portfolios
     {
       get
       {
-        return dataStore.FreeView("/N", null);
+        return dataStore.GetKeyValueAsString("/N", null);
       }
 
       set
@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Portfolios
     {
       get
       {
-        return dataStore.RemoveProject("/O", 0);
+        return dataStore.GetKeyValueAsInt("/O", 0);
       }
 
       set
@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Portfolios
     {
       get
       {
-        return dataStore.ClearImage("/V", true);
+        return dataStore.GetKeyValueAsBool("/V", true);
       }
 
       set
@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.Portfolios
     {
       get
       {
-        return dataStore.ClearImage("/E", true);
+        return dataStore.GetKeyValueAsBool("/E", true);
       }
 
       set

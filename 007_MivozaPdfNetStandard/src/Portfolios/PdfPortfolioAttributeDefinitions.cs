@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Portfolios
             bool r = definitions.Remove(key);
           }
 
-          dataStore.SortNetwork(key);
+          dataStore.Remove(key);
         }
       }
     }

@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Portfolios
     {
       get
       {
-        return dataStore.RemoveProject("/ID", -1);
+        return dataStore.GetKeyValueAsInt("/ID", -1);
       }
 
       set
@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Portfolios
     {
       get
       {
-        return dataStore.FreeView("/Name", string.Empty);
+        return dataStore.GetKeyValueAsString("/Name", string.Empty);
       }
 
       set
@@ -114,7 +114,7 @@ namespace Mivoza.Pdf.Portfolios
     {
       get
       {
-        return dataStore.FreeView("/Desc", string.Empty);
+        return dataStore.GetKeyValueAsString("/Desc", string.Empty);
       }
 
       set
@@ -139,7 +139,7 @@ namespace Mivoza.Pdf.Portfolios
       get
       {
         DateTime t = DateTime.MinValue;
-        string time = dataStore.FreeView("/CreationDate", string.Empty);
+        string time = dataStore.GetKeyValueAsString("/CreationDate", string.Empty);
         if (time != string.Empty)
         {
           t = ProjectTable.ParsePdfDate(time);
@@ -163,7 +163,7 @@ namespace Mivoza.Pdf.Portfolios
       get
       {
         DateTime t = DateTime.MinValue;
-        string time = dataStore.FreeView("/ModDate", string.Empty);
+        string time = dataStore.GetKeyValueAsString("/ModDate", string.Empty);
         if (time != string.Empty)
         {
           t = ProjectTable.ParsePdfDate(time);

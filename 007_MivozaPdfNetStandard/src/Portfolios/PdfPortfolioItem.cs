@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Portfolios
             EmbeddedFilesDictionary embeddedFile = new EmbeddedFilesDictionary();
             embeddedFile.File = embeddedFileStream;
             mFileSpecification = new ComponentContext();
-            mFileSpecification.LoadWindow = embeddedFile;
+            mFileSpecification.EmbeddedFiles = embeddedFile;
 
             name = new PdfCosString();
 
@@ -85,11 +85,11 @@ namespace Mivoza.Pdf.Portfolios
 
                 if (mFileSpecification != null)
                 {
-                    if (mFileSpecification.LoadWindow != null)
+                    if (mFileSpecification.EmbeddedFiles != null)
                     {
-                        if (mFileSpecification.LoadWindow.File != null)
+                        if (mFileSpecification.EmbeddedFiles.File != null)
                         {
-                            payload = mFileSpecification.LoadWindow.File.Data;
+                            payload = mFileSpecification.EmbeddedFiles.File.Data;
                         }
                     }
                 }
@@ -107,20 +107,20 @@ namespace Mivoza.Pdf.Portfolios
                     mFileSpecification = new ComponentContext();
                 }
 
-                if (mFileSpecification.LoadWindow == null)
+                if (mFileSpecification.EmbeddedFiles == null)
                 {
-                    mFileSpecification.LoadWindow = new EmbeddedFilesDictionary();
+                    mFileSpecification.EmbeddedFiles = new EmbeddedFilesDictionary();
                 }
 
-                if (mFileSpecification.LoadWindow.File == null)
+                if (mFileSpecification.EmbeddedFiles.File == null)
                 {
-                    mFileSpecification.LoadWindow.File = new EmbeddedFileStream();
+                    mFileSpecification.EmbeddedFiles.File = new EmbeddedFileStream();
                 }
 
-                mFileSpecification.LoadWindow.File.Data = value;
+                mFileSpecification.EmbeddedFiles.File.Data = value;
 
-                mFileSpecification.LoadWindow.File.CreationDate = DateTime.Now;
-                mFileSpecification.LoadWindow.File.ModifyDate = DateTime.Now;
+                mFileSpecification.EmbeddedFiles.File.CreationDate = DateTime.Now;
+                mFileSpecification.EmbeddedFiles.File.ModifyDate = DateTime.Now;
             }
         }
 
@@ -131,13 +131,13 @@ namespace Mivoza.Pdf.Portfolios
         {
             get
             {
-                return mFileSpecification.BatchBuildAction;
+                return mFileSpecification.FileName;
             }
             set
             {
                 if (value != this.FileName)
                 {
-                    mFileSpecification.BatchBuildAction = value;
+                    mFileSpecification.FileName = value;
                     name.Value = value;
                 }
             }
@@ -154,11 +154,11 @@ namespace Mivoza.Pdf.Portfolios
 
                 if (mFileSpecification != null)
                 {
-                    if (mFileSpecification.LoadWindow != null)
+                    if (mFileSpecification.EmbeddedFiles != null)
                     {
-                        if (mFileSpecification.LoadWindow.File != null)
+                        if (mFileSpecification.EmbeddedFiles.File != null)
                         {
-                            mimeType = mFileSpecification.LoadWindow.File.MimeType;
+                            mimeType = mFileSpecification.EmbeddedFiles.File.MimeType;
                         }
                     }
                 }
@@ -172,19 +172,19 @@ namespace Mivoza.Pdf.Portfolios
                     mFileSpecification = new ComponentContext();
                 }
 
-                if (mFileSpecification.LoadWindow == null)
+                if (mFileSpecification.EmbeddedFiles == null)
                 {
-                    mFileSpecification.LoadWindow = new EmbeddedFilesDictionary();
+                    mFileSpecification.EmbeddedFiles = new EmbeddedFilesDictionary();
                 }
 
-                if (mFileSpecification.LoadWindow.File == null)
+                if (mFileSpecification.EmbeddedFiles.File == null)
                 {
-                    mFileSpecification.LoadWindow.File = new EmbeddedFileStream();
+                    mFileSpecification.EmbeddedFiles.File = new EmbeddedFileStream();
                 }
 
-                mFileSpecification.LoadWindow.File.MimeType = value;
+                mFileSpecification.EmbeddedFiles.File.MimeType = value;
 
-                mFileSpecification.LoadWindow.File.ModifyDate = DateTime.Now;
+                mFileSpecification.EmbeddedFiles.File.ModifyDate = DateTime.Now;
             }
         }
 
@@ -193,10 +193,10 @@ namespace Mivoza.Pdf.Portfolios
         /// </summary>
         public string Description
         {
-            get { return mFileSpecification.ExtractAddin; }
+            get { return mFileSpecification.Description; }
             set
             {
-                mFileSpecification.ExtractAddin = value;
+                mFileSpecification.Description = value;
                 ModifyDate = DateTime.Now;
             }
         }
@@ -212,11 +212,11 @@ namespace Mivoza.Pdf.Portfolios
 
                 if (mFileSpecification != null)
                 {
-                    if (mFileSpecification.LoadWindow != null)
+                    if (mFileSpecification.EmbeddedFiles != null)
                     {
-                        if (mFileSpecification.LoadWindow.File != null)
+                        if (mFileSpecification.EmbeddedFiles.File != null)
                         {
-                            result = mFileSpecification.LoadWindow.File.CreationDate;
+                            result = mFileSpecification.EmbeddedFiles.File.CreationDate;
                         }
                     }
                 }
@@ -229,17 +229,17 @@ namespace Mivoza.Pdf.Portfolios
                     mFileSpecification = new ComponentContext();
                 }
 
-                if (mFileSpecification.LoadWindow == null)
+                if (mFileSpecification.EmbeddedFiles == null)
                 {
-                    mFileSpecification.LoadWindow = new EmbeddedFilesDictionary();
+                    mFileSpecification.EmbeddedFiles = new EmbeddedFilesDictionary();
                 }
 
-                if (mFileSpecification.LoadWindow.File == null)
+                if (mFileSpecification.EmbeddedFiles.File == null)
                 {
-                    mFileSpecification.LoadWindow.File = new EmbeddedFileStream();
+                    mFileSpecification.EmbeddedFiles.File = new EmbeddedFileStream();
                 }
 
-                mFileSpecification.LoadWindow.File.CreationDate = value;
+                mFileSpecification.EmbeddedFiles.File.CreationDate = value;
             }
         }
 
@@ -254,11 +254,11 @@ namespace Mivoza.Pdf.Portfolios
 
                 if (mFileSpecification != null)
                 {
-                    if (mFileSpecification.LoadWindow != null)
+                    if (mFileSpecification.EmbeddedFiles != null)
                     {
-                        if (mFileSpecification.LoadWindow.File != null)
+                        if (mFileSpecification.EmbeddedFiles.File != null)
                         {
-                            result = mFileSpecification.LoadWindow.File.ModifyDate;
+                            result = mFileSpecification.EmbeddedFiles.File.ModifyDate;
                         }
                     }
                 }
@@ -271,17 +271,17 @@ namespace Mivoza.Pdf.Portfolios
                     mFileSpecification = new ComponentContext();
                 }
 
-                if (mFileSpecification.LoadWindow == null)
+                if (mFileSpecification.EmbeddedFiles == null)
                 {
-                    mFileSpecification.LoadWindow = new EmbeddedFilesDictionary();
+                    mFileSpecification.EmbeddedFiles = new EmbeddedFilesDictionary();
                 }
 
-                if (mFileSpecification.LoadWindow.File == null)
+                if (mFileSpecification.EmbeddedFiles.File == null)
                 {
-                    mFileSpecification.LoadWindow.File = new EmbeddedFileStream();
+                    mFileSpecification.EmbeddedFiles.File = new EmbeddedFileStream();
                 }
 
-                mFileSpecification.LoadWindow.File.ModifyDate = value;
+                mFileSpecification.EmbeddedFiles.File.ModifyDate = value;
             }
         }
 
@@ -302,11 +302,11 @@ namespace Mivoza.Pdf.Portfolios
 
                     if (pdfPortfolioItemAttributes != null)
                     {
-                        mFileSpecification.EditStore[PdfNames.CI] = pdfPortfolioItemAttributes.Dictionary;
+                        mFileSpecification.Dictionary[PdfNames.CI] = pdfPortfolioItemAttributes.Dictionary;
                     }
                     else
                     {
-                        mFileSpecification.EditStore[PdfNames.CI] = null;
+                        mFileSpecification.Dictionary[PdfNames.CI] = null;
                     }
                 }
             }

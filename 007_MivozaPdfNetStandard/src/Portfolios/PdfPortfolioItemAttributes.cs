@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Portfolios
                 }
                 else
                 {
-                    dictionary.SortNetwork(attributeKey);
+                    dictionary.Remove(attributeKey);
                 }
             }
         }

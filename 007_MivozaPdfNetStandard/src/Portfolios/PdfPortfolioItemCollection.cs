@@ -140,7 +140,7 @@ namespace Mivoza.Pdf.Portfolios
                 }
 
                 mList.Insert(index * 2, newItem.InnerName);
-                mList.Insert(index * 2 + 1, newItem.InnerFileSpecification.EditStore);
+                mList.Insert(index * 2 + 1, newItem.InnerFileSpecification.Dictionary);
             }
         }
 
@@ -153,7 +153,7 @@ namespace Mivoza.Pdf.Portfolios
         {
             base.SetItem(index, newItem);
             mList[index * 2] = newItem.InnerName;
-            mList[index * 2 + 1] = newItem.InnerFileSpecification.EditStore;
+            mList[index * 2 + 1] = newItem.InnerFileSpecification.Dictionary;
         }
 
         /// <summary>

@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Portfolios
             {
                 PdfPortfolioDisplayMode result = PdfPortfolioDisplayMode.Details;
 
-                switch (mDictionary.FreeView("/View", "/D"))
+                switch (mDictionary.GetKeyValueAsString("/View", "/D"))
                 {
                     case "/D":
                         result = PdfPortfolioDisplayMode.Details;

@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Redaction
 
                 if (annotation != null)
                 {
-                    rectangles.Add(annotation.SortNetwork);
+                    rectangles.Add(annotation.Rectangle);
                     colors.Add(null);
                     contentRedactTypes.Add(PdfContentRedactType.Text | PdfContentRedactType.Image);
 
@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Redaction
             }
 
             List<PdfStandardRectangle> rectangles = new List<PdfStandardRectangle>();
-            rectangles.Add(redactionAnnotation.SortNetwork);
+            rectangles.Add(redactionAnnotation.Rectangle);
 
             List<PdfColor> colors = new List<PdfColor>();
             colors.Add(null);

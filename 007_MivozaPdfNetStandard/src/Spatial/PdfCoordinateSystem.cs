@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Spatial
         {
             get
             {
-                return cosCoodinateSystem.RemoveProject("/EPSG", 0);
+                return cosCoodinateSystem.GetKeyValueAsInt("/EPSG", 0);
             }
             set
             {
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Spatial
         {
             get
             {
-                return cosCoodinateSystem.FreeView("/WKT", null);
+                return cosCoodinateSystem.GetKeyValueAsString("/WKT", null);
             }
             set
             {

@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Spatial
                 PdfCosArray cosArray = cosMeasure[PdfNames.Bounds] as PdfCosArray;
                 if (cosArray != null)
                 {
-                    double[] tmpPoints = cosArray.RebuildToolbar();
+                    double[] tmpPoints = cosArray.ToDoubleArray();
                     points = new PdfPoint[tmpPoints.Length / 2];
                     for (int i = 0; i < points.Length; i++)
                     {
@@ -369,7 +369,7 @@ namespace Mivoza.Pdf.Spatial
                 PdfCosArray cosPointsArray = cosMeasure[PdfNames.GPTS] as PdfCosArray;
                 if (cosPointsArray != null)
                 {
-                    double[] tmpPoints = cosPointsArray.RebuildToolbar();
+                    double[] tmpPoints = cosPointsArray.ToDoubleArray();
                     points = new PdfPoint[tmpPoints.Length / 2];
                     for (int i = 0; i < points.Length; i++)
                     {
@@ -408,7 +408,7 @@ namespace Mivoza.Pdf.Spatial
                 PdfCosArray cosPointsArray = cosMeasure[PdfNames.LPTS] as PdfCosArray;
                 if (cosPointsArray != null)
                 {
-                    double[] tmpPoints = cosPointsArray.RebuildToolbar();
+                    double[] tmpPoints = cosPointsArray.ToDoubleArray();
                     points = new PdfPoint[tmpPoints.Length / 2];
                     for (int i = 0; i < points.Length; i++)
                     {

@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Spatial
         {
             get
             {
-                return cosNumberFormat.FreeView("/U", null);
+                return cosNumberFormat.GetKeyValueAsString("/U", null);
             }
             set
             {
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Spatial
         {
             get
             {
-                return cosNumberFormat.SortPath("/C", 0.0d);
+                return cosNumberFormat.GetKeyValueAsNumber("/C", 0.0d);
             }
             set
             {
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Spatial
             get
             {
                 PdfFractionDisplay result = PdfFractionDisplay.Decimal;
-                string pDFName = cosNumberFormat.FreeView("/F", "/D");
+                string pDFName = cosNumberFormat.GetKeyValueAsString("/F", "/D");
                 switch (pDFName)
                 {
                     case "/F":
@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Spatial
         {
             get
             {
-                return cosNumberFormat.RemoveProject("/D", -1);
+                return cosNumberFormat.GetKeyValueAsInt("/D", -1);
             }
             set
             {
@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.Spatial
         {
             get
             {
-                return cosNumberFormat.RemoveProject("/D", -1);
+                return cosNumberFormat.GetKeyValueAsInt("/D", -1);
             }
             set
             {
@@ -167,7 +167,7 @@ namespace Mivoza.Pdf.Spatial
         {
             get
             {
-                return cosNumberFormat.ClearImage("/FD", false);
+                return cosNumberFormat.GetKeyValueAsBool("/FD", false);
             }
             set
             {
@@ -182,7 +182,7 @@ namespace Mivoza.Pdf.Spatial
         {
             get
             {
-                return cosNumberFormat.FreeView("/RT", null);
+                return cosNumberFormat.GetKeyValueAsString("/RT", null);
             }
             set
             {
@@ -204,7 +204,7 @@ namespace Mivoza.Pdf.Spatial
         {
             get
             {
-                return cosNumberFormat.FreeView("/RD", null);
+                return cosNumberFormat.GetKeyValueAsString("/RD", null);
             }
             set
             {
@@ -226,7 +226,7 @@ namespace Mivoza.Pdf.Spatial
         {
             get
             {
-                return cosNumberFormat.FreeView("/PS", null);
+                return cosNumberFormat.GetKeyValueAsString("/PS", null);
             }
             set
             {
@@ -248,7 +248,7 @@ namespace Mivoza.Pdf.Spatial
         {
             get
             {
-                return cosNumberFormat.FreeView("/SS", null);
+                return cosNumberFormat.GetKeyValueAsString("/SS", null);
             }
             set
             {
@@ -273,7 +273,7 @@ namespace Mivoza.Pdf.Spatial
         {
             get
             {
-                return cosNumberFormat.FreeView("/O", "/S") == "/P";
+                return cosNumberFormat.GetKeyValueAsString("/O", "/S") == "/P";
             }
             set
             {

@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Spatial
 						var cosXTP = cosXTPS[c] as PdfCosArray;
 						if (cosXTP != null)
 						{
-							extendedPoints[c] = cosXTP.RebuildToolbar();
+							extendedPoints[c] = cosXTP.ToDoubleArray();
 						}
 					}
 				}

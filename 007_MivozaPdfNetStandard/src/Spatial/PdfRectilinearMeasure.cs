@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Spatial
 		{
 			get
 			{
-				return cosMeasure.FreeView("/R", null);
+				return cosMeasure.GetKeyValueAsString("/R", null);
 			}
 
 			set
@@ -174,7 +174,7 @@ namespace Mivoza.Pdf.Spatial
 				var cosO = cosMeasure[PdfNames.O] as PdfCosArray;
 				if (cosO != null)
 				{
-					var origine = cosO.RebuildToolbar();
+					var origine = cosO.ToDoubleArray();
 					if (origine.Length == 2)
 					{
 						origin = new PdfPoint(origine[0], origine[1]);
@@ -189,7 +189,7 @@ namespace Mivoza.Pdf.Spatial
 		{
 			get
 			{
-				return cosMeasure.SortPath("/CXY", 0);
+				return cosMeasure.GetKeyValueAsNumber("/CXY", 0);
 			}
 
 			set

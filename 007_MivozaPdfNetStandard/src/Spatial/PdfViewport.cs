@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Spatial
 		{
 			get
 			{
-				return cosViewport.FreeView("/Name", null);
+				return cosViewport.GetKeyValueAsString("/Name", null);
 			}
 
 			set

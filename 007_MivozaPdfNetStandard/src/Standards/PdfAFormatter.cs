@@ -148,7 +148,7 @@ namespace Mivoza.Pdf.Standards
             PdfCosDictionary openAction = documentCatalog[PdfNames.OpenAction] as PdfCosDictionary;
             if(openAction != null)
             {
-                string name = openAction.FreeView("/S", "");
+                string name = openAction.GetKeyValueAsString("/S", "");
                 if (IsInValidAction(name))
                 {
                     m_exceptions.Add(new PdfAException(PdfAError.DocumentOpenActionTypeIsNotAllowed, "Document: The type of the document's open action is not allowed in a " + standardListKeyWords + " document."));
@@ -170,7 +170,7 @@ namespace Mivoza.Pdf.Standards
             PdfCosDictionary acroForm = documentCatalog[PdfNames.AcroForm] as PdfCosDictionary;
             if(acroForm != null)
             {
-                if(acroForm.ClearImage("/NeedAppearances", false))
+                if(acroForm.GetKeyValueAsBool("/NeedAppearances", false))
                 {
                     m_exceptions.Add(new PdfAException(PdfAError.DocumentAcroFormNeedAppearancesKeyIsNotAllowed, "Document: The /NeedAppearances key in document's AcroForm cannot be set to true in a " + standardListKeyWords + " document."));
                 }
@@ -187,13 +187,13 @@ namespace Mivoza.Pdf.Standards
                     PdfCosDictionary outputIntent = outputIntents[i] as PdfCosDictionary;
                     if (outputIntent != null)
                     {
-                        string s = outputIntent.FreeView("/S", "");
+                        string s = outputIntent.GetKeyValueAsString("/S", "");
                         if (s == "/GTS_PDFA1")
                         {
                             PdfCosStream destOutputProfile = outputIntent[PdfNames.DestOutputProfile] as PdfCosStream;
                             if(destOutputProfile != null)
                             {
-                                int n = destOutputProfile.RemoveProject("/N", 0);
+                                int n = destOutputProfile.GetKeyValueAsInt("/N", 0);
                                 if(n == 3)
                                 {
                                     m_rgboutputprofile = true;
@@ -303,13 +303,13 @@ namespace Mivoza.Pdf.Standards
 
         private void VerifyAnnotations(PdfCosDictionary page, int pageIndex, bool checkConsistency, PdfAFormat format, string standardListKeyWords)
         {
-            PdfCosArray annots = page.AddDisk("/Annots", null);
+            PdfCosArray annots = page.GetKeyValueAsArray("/Annots", null);
             if (annots != null)
             {
                 for (int i = 0; i < annots.Length; i++)
                 {
                     PdfCosDictionary annotation = annots[i] as PdfCosDictionary;
-                    string subtype = annotation.FreeView("/Subtype", "");
+                    string subtype = annotation.GetKeyValueAsString("/Subtype", "");
                     VerifyAnnotation(annotation, pageIndex, i, checkConsistency, format, standardListKeyWords);
                     if (subtype == "/Widget")
                     {
@@ -321,7 +321,7 @@ namespace Mivoza.Pdf.Standards
 
         private void VerifyAnnotation(PdfCosDictionary annotation, int pageIndex, int annotationIndex, bool checkConsistency, PdfAFormat format, string standardListKeyWords)
         {
-            string subType = annotation.FreeView("/Subtype", "");
+            string subType = annotation.GetKeyValueAsString("/Subtype", "");
             switch (subType)
             {
                 case "/Text":
@@ -352,7 +352,7 @@ namespace Mivoza.Pdf.Standards
             PdfCosDictionary actiom = annotation[PdfNames.A] as PdfCosDictionary;
             if (actiom != null)
             {
-                string type = actiom.FreeView("/S", "");
+                string type = actiom.GetKeyValueAsString("/S", "");
                 if (IsInValidAction(type))
                 {
                     m_exceptions.Add(new PdfAException(PdfAError.AnnotationActionTypeIsNotAllowed, "Page " + pageIndex + " Annotation " + annotationIndex + ": Annotation action type \"" + type + "\" is not allowed in a " + standardListKeyWords + " document."));
@@ -360,7 +360,7 @@ namespace Mivoza.Pdf.Standards
             }
             if (format == PdfAFormat.PdfA1b)
             {
-                if (annotation.SortPath("/CA", 1.0) < 1.0)
+                if (annotation.GetKeyValueAsNumber("/CA", 1.0) < 1.0)
                 {
                     m_exceptions.Add(new PdfAException(PdfAError.AnnotationOpacityIsNotAllowed, "Page " + pageIndex + " Annotation " + annotationIndex + ": Annotation opacity cannot be less than 1 in a " + standardListKeyWords + " document."));
                 }
@@ -371,7 +371,7 @@ namespace Mivoza.Pdf.Standards
             }
             else
             {
-                int flags = annotation.RemoveProject("/F", 0);
+                int flags = annotation.GetKeyValueAsInt("/F", 0);
                 if ((flags & 1) == 1)
                 {
                     m_exceptions.Add(new PdfAException(PdfAError.AnnotationIsNotVisible, "Page " + pageIndex + " Annotation " + annotationIndex + ": Invisible annotation is not allowed in a " + standardListKeyWords + " document."));
@@ -538,7 +538,7 @@ namespace Mivoza.Pdf.Standards
                 {
                     VerifyGeneralXObject(xobject, context + " " + key, standardListKeyWords);
                 }
-                string subType = xobject.FreeView("/Subtype", "");
+                string subType = xobject.GetKeyValueAsString("/Subtype", "");
                 if(subType == "/Image")
                 {
                     VerifyImage(xobject, context + " " + key, standardListKeyWords);
@@ -562,14 +562,14 @@ namespace Mivoza.Pdf.Standards
 
         private void VerifyGeneralXObject(PdfCosStream xObject, string context, string standardListKeyWords)
         {
-            if (xObject.FreeView("/SMask", "/None") != "/None")
+            if (xObject.GetKeyValueAsString("/SMask", "/None") != "/None")
             {
                 m_exceptions.Add(new PdfAException(PdfAError.XObjectSoftMaskIsNotAllowed, context + " XObject Resource: XObject softmask is not allowed in a " + standardListKeyWords + " document."));
             }
             PdfCosDictionary group = xObject[PdfNames.Group] as PdfCosDictionary;
             if(group != null)
             {
-                if(group.FreeView("/S", "") == "/Transparency")
+                if(group.GetKeyValueAsString("/S", "") == "/Transparency")
                 {
                     m_exceptions.Add(new PdfAException(PdfAError.XObjectTransparencyGroupIsNotAllowed, context + " XObject Resource: XObject transparency group is not allowed in a " + standardListKeyWords + " document."));
                 }
@@ -586,11 +586,11 @@ namespace Mivoza.Pdf.Standards
             {
                 m_exceptions.Add(new PdfAException(PdfAError.ImageOPIKeyIsNotAllowed, context + " XObject Resource: /OPI key in image XObject is not allowed in a " + standardListKeyWords + " document."));
             }
-            if(xObject.ClearImage("/Interpolate", false))
+            if(xObject.GetKeyValueAsBool("/Interpolate", false))
             {
                 m_exceptions.Add(new PdfAException(PdfAError.ImageInterpolateKeyIsNotAllowed, context + " XObject Resource: /Interpolate key in image XObject is not allowed in a " + standardListKeyWords + " document."));
             }
-            string intent = xObject.FreeView("/Intent", "/RelativeColorimetric");
+            string intent = xObject.GetKeyValueAsString("/Intent", "/RelativeColorimetric");
             switch (intent)
             {
                 case "/RelativeColorimetric":
@@ -650,7 +650,7 @@ namespace Mivoza.Pdf.Standards
             }
             if (descriptor == null)
             {
-                if (font != null && font.FreeView("/Subtype", "") == "/Type3")
+                if (font != null && font.GetKeyValueAsString("/Subtype", "") == "/Type3")
                 {
                     return;
                 }
@@ -660,7 +660,7 @@ namespace Mivoza.Pdf.Standards
             bool hasFontFile = descriptor[PdfNames.FontFile] is PdfCosStream;
             bool hasFontFile2 = descriptor[PdfNames.FontFile2] is PdfCosStream;
             bool hasFontFile3 = descriptor[PdfNames.FontFile3] is PdfCosStream;
-            string subtype = font.FreeView("/Subtype", "");
+            string subtype = font.GetKeyValueAsString("/Subtype", "");
             if (subtype == "/Type1")
             {
                 if (hasFontFile3 == false && hasFontFile == false)
@@ -693,11 +693,11 @@ namespace Mivoza.Pdf.Standards
             {
                 m_exceptions.Add(new PdfAException(PdfAError.ExtendedGraphicStateTRKeyIsNotAllowed, context + " Extended Graphic State Resource: /TR key is not allowed in an extended graphic state in a " + standardListKeyWords + " document."));
             }
-            if (gs.FreeView("/TR2", "/Default") != "/Default")
+            if (gs.GetKeyValueAsString("/TR2", "/Default") != "/Default")
             {
                 m_exceptions.Add(new PdfAException(PdfAError.ExtendedGraphicStateTR2KeyIsNotAllowed, context + " Extended Graphic State Resource: /TR2 key with a value other than \"Default\" is not allowed in an extended graphic state in a " + standardListKeyWords + " document."));
             }
-            string ri = gs.FreeView("/RI", "/RelativeColorimetric");
+            string ri = gs.GetKeyValueAsString("/RI", "/RelativeColorimetric");
             switch (ri)
             {
                 case "/RelativeColorimetric":
@@ -711,11 +711,11 @@ namespace Mivoza.Pdf.Standards
             }
             if (format == PdfAFormat.PdfA1b)
             {
-                if (gs.FreeView("/SMask", "/None") != "/None")
+                if (gs.GetKeyValueAsString("/SMask", "/None") != "/None")
                 {
                     m_exceptions.Add(new PdfAException(PdfAError.ExtendedGraphicStateSoftMaskIsNotAllowed, context + " Extended Graphic State Resource: Softmask is not allowed in an extended graphic state in a " + standardListKeyWords + " document."));
                 }
-                string bm = gs.FreeView("/BM", "/Normal");
+                string bm = gs.GetKeyValueAsString("/BM", "/Normal");
                 switch (bm)
                 {
                     case "/Normal":
@@ -725,12 +725,12 @@ namespace Mivoza.Pdf.Standards
                         m_exceptions.Add(new PdfAException(PdfAError.ExtendedGraphicStateBlendModeIsNotAllowed, context + " Extended Graphic State Resource: Blend mode \"" + bm + "\" is not allowed in an extended graphic state in a " + standardListKeyWords + " document."));
                         break;
                 }
-                double alpha = gs.SortPath("/CA", 1.0);
+                double alpha = gs.GetKeyValueAsNumber("/CA", 1.0);
                 if (alpha < 1.0 || alpha > 1.0)
                 {
                     m_exceptions.Add(new PdfAException(PdfAError.ExtendedGraphicStateAlphaChannelIsNotAllowed, context + " Extended Graphic State Resource: Stroke alpha with a value less than 1 is not allowed in an extended graphic state in a " + standardListKeyWords + " document."));
                 }
-                alpha = gs.SortPath("/ca", 1.0);
+                alpha = gs.GetKeyValueAsNumber("/ca", 1.0);
                 if (alpha < 1.0 || alpha > 1.0)
                 {
                     m_exceptions.Add(new PdfAException(PdfAError.ExtendedGraphicStateAlphaChannelIsNotAllowed, context + " Extended Graphic State Resource: Fill alpha with a value less than 1 is not allowed in an extended graphic state in a " + standardListKeyWords + " document."));
@@ -745,7 +745,7 @@ namespace Mivoza.Pdf.Standards
             bool colorTracked = false;
             foreach(string key in colorSpaceResources.Keys)
             {
-                PdfCosArray colorSpace = colorSpaceResources.AddDisk(key, null);
+                PdfCosArray colorSpace = colorSpaceResources.GetKeyValueAsArray(key, null);
                 if(colorSpace != null)
                 {
                     PdfCosName type = colorSpace[0] as PdfCosName;
@@ -810,7 +810,7 @@ namespace Mivoza.Pdf.Standards
             {
                 PdfCosName name = PdfNames.GetMatchingName(key);
                 PdfCosDictionary pattern = patternResources[name] as PdfCosDictionary;
-                int patternType = pattern.RemoveProject("/PatternType", 1);
+                int patternType = pattern.GetKeyValueAsInt("/PatternType", 1);
                 switch (patternType)
                 {
                     case 1:

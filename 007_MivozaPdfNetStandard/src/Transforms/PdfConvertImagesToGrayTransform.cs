@@ -34,7 +34,7 @@ public class PdfConvertImagesToGrayTransform : PdfPageTransform
 					PdfCosStream pdfCosStream = pdfCosDictionary2[pdfDisplayImageXObjectOperator.ImageID] as PdfCosStream;
 					if (pdfCosStream != null)
 					{
-						string colorSpaceName = pdfCosStream.FreeView("/ColorSpace", "");
+						string colorSpaceName = pdfCosStream.GetKeyValueAsString("/ColorSpace", "");
 						if (colorSpaceName != "")
 						{
 							if (colorSpaceName != "/DeviceGray")
@@ -63,7 +63,7 @@ public class PdfConvertImagesToGrayTransform : PdfPageTransform
 		}
 		else if (image.ColorSpace.Type == PdfColorSpaceType.CalGray)
 		{
-			result = new PdfCosStream(image.Dictionary.UncheckFunction)
+			result = new PdfCosStream(image.Dictionary.Items)
 			{
 				[PdfNames.Filter] = PdfNames.FlateDecode,
 				[PdfNames.ColorSpace] = PdfNames.DeviceGray,
@@ -131,7 +131,7 @@ public class PdfConvertImagesToGrayTransform : PdfPageTransform
 			return null;
 		}
 		pdfBlockStream.Position = 0L;
-		return new PdfCosStream(image.Dictionary.UncheckFunction)
+		return new PdfCosStream(image.Dictionary.Items)
 		{
 			[PdfNames.Filter] = PdfNames.FlateDecode,
 			[PdfNames.ColorSpace] = PdfNames.DeviceGray,
@@ -153,7 +153,7 @@ public class PdfConvertImagesToGrayTransform : PdfPageTransform
 		pdfIndexedColorSpace.BaseColorSpace = new PdfGrayColorSpace();
 		pdfIndexedColorSpace.ColorCount = array.Length;
 		pdfIndexedColorSpace.ColorTable = array;
-		return new PdfCosStream(image.Dictionary.UncheckFunction)
+		return new PdfCosStream(image.Dictionary.Items)
 		{
 			[PdfNames.Filter] = PdfNames.FlateDecode,
 			[PdfNames.ColorSpace] = pdfIndexedColorSpace.HideStore,
@@ -184,7 +184,7 @@ public class PdfConvertImagesToGrayTransform : PdfPageTransform
 			return null;
 		}
 		pdfBlockStream.Position = 0L;
-		return new PdfCosStream(image.Dictionary.UncheckFunction)
+		return new PdfCosStream(image.Dictionary.Items)
 		{
 			[PdfNames.Filter] = PdfNames.FlateDecode,
 			[PdfNames.ColorSpace] = PdfNames.DeviceGray,

@@ -299,7 +299,7 @@ namespace Mivoza.Pdf.Transforms
                 {
                     if (op.ImageData != null)
                     {
-                        PdfCosStream thisImage = new PdfCosStream(op.ImageDictionary.UncheckFunction);
+                        PdfCosStream thisImage = new PdfCosStream(op.ImageDictionary.Items);
                         thisImage.InternalStream = new PdfBlockStream();
                         thisImage.InternalStream.Write(op.ImageData, 0, op.ImageData.Length);
 
@@ -496,7 +496,7 @@ namespace Mivoza.Pdf.Transforms
         private PdfCosArray ConvertMatte(PdfCosArray matte, PdfColorSpace colorSpace)
         {
             double[] cmyk = new double[4];
-            double[] rgb = matte.RebuildToolbar();
+            double[] rgb = matte.ToDoubleArray();
 
             colorSpace.GenerateLine(rgb, 0, colorBuffer,0);
 

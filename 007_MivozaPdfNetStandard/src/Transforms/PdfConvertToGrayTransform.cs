@@ -278,7 +278,7 @@ namespace Mivoza.Pdf.Transforms
                         if (pdfBeginImageDataOperator.ImageData != null)
                         {
 
-                            PdfCosStream stream = new PdfCosStream(pdfBeginImageDataOperator.ImageDictionary.UncheckFunction);
+                            PdfCosStream stream = new PdfCosStream(pdfBeginImageDataOperator.ImageDictionary.Items);
                             stream.InternalStream = new PdfBlockStream();
                             stream.InternalStream.Write(pdfBeginImageDataOperator.ImageData, 0, pdfBeginImageDataOperator.ImageData.Length);
 

@@ -255,7 +255,7 @@ namespace Mivoza.Pdf.Transforms
 					{
 						if (imageBegin.ImageData != null)
 						{
-							PdfCosStream imageStream = new PdfCosStream(imageBegin.ImageDictionary.UncheckFunction);
+							PdfCosStream imageStream = new PdfCosStream(imageBegin.ImageDictionary.Items);
 							imageStream.InternalStream = new PdfBlockStream();
 							imageStream.InternalStream.Write(imageBegin.ImageData, 0, imageBegin.ImageData.Length);
 

@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Gets or sets value indicating if Cos object was modified.
         /// </summary>
-        internal bool ChangeDrive
+        internal bool IsModified
         {
             get
             {
@@ -100,9 +100,9 @@ namespace Mivoza.Pdf.Core.Cos
                     {
                         if (dict.Type == PdfCosObjectType.Dictionary)
                         {
-                            if (dict.ChangeDrive)
+                            if (dict.IsModified)
                             {
-                                return dict.ChangeDrive;
+                                return dict.IsModified;
                             }
                         }
                     }
@@ -110,9 +110,9 @@ namespace Mivoza.Pdf.Core.Cos
                     var arr = this.items[i] as PdfCosArray;
                     if (arr != null)
                     {
-                        if (arr.ChangeDrive)
+                        if (arr.IsModified)
                         {
-                            return arr.ChangeDrive;
+                            return arr.IsModified;
                         }
                     }
                 }
@@ -270,7 +270,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// </summary>
         /// <param name="index">Element index.</param>
         /// <returns>Element at specified index.</returns>
-        internal PdfCosObject SelectPath(int index)
+        internal PdfCosObject GetElement(int index)
         {
             if (index < 0 || index >= this.items.Count)
             {
@@ -287,7 +287,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <returns>PDF number.</returns>
         public double GetElementAsNumber(int index)
         {
-            var number = this.SelectPath(index) as PdfCosNumber;
+            var number = this.GetElement(index) as PdfCosNumber;
             if (number == null)
             {
                 return 0;
@@ -301,9 +301,9 @@ namespace Mivoza.Pdf.Core.Cos
         /// </summary>
         /// <param name="index">Element index.</param>
         /// <returns>PDF number.</returns>
-        internal int TestQueue(int index)
+        internal int GetElementAsInt(int index)
         {
-            var number = this.SelectPath(index) as PdfCosNumber;
+            var number = this.GetElement(index) as PdfCosNumber;
             if (number == null)
             {
                 return 0;
@@ -319,7 +319,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <returns>string.</returns>
         public string GetElementAsString(int index)
         {
-            PdfCosObject obj = this.SelectPath(index);
+            PdfCosObject obj = this.GetElement(index);
             if (obj != null)
             {
                 return obj.ToString();
@@ -335,7 +335,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <returns>PDF boolean.</returns>
         public bool GetElementAsBool(int index)
         {
-            var boolean = this.SelectPath(index) as PdfCosBoolean;
+            var boolean = this.GetElement(index) as PdfCosBoolean;
             if (boolean == null)
             {
                 return false;
@@ -348,7 +348,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// Used to get this instance as array of int values.
         /// </summary>
         /// <returns>Array of int values.</returns>
-        internal int[] JoinTreeNode()
+        internal int[] ToIntArray()
         {
             int[] arr = new int[this.items.Count];
             for (int i = 0; i < arr.Length; i++)
@@ -364,7 +364,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// Used to get this instance as array of double values.
         /// </summary>
         /// <returns>Array of double values.</returns>
-        internal double[] RebuildToolbar()
+        internal double[] ToDoubleArray()
         {
             double[] arr = new double[this.items.Count];
             for (int i = 0; i < arr.Length; i++)
@@ -392,7 +392,7 @@ namespace Mivoza.Pdf.Core.Cos
                 var dictContainer = this.items[i] as PdfCosDictionaryContainer;
                 if (dictContainer != null)
                 {
-                    PluginSite.WriteIntegers(saveContext.OutputStream, new long[] { dictContainer.SortControl });
+                    PluginSite.WriteIntegers(saveContext.OutputStream, new long[] { dictContainer.ObjectNumber });
                     PluginSite.WriteString(saveContext.OutputStream, "0 R ");
                 }
                 else
@@ -408,11 +408,11 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Recursively releases the contained objects and clears the array.
         /// </summary>
-        internal override void OpenPackage()
+        internal override void Release()
         {
             for (int i = 0; i < this.items.Count; i++)
             {
-                this.items[i].OpenPackage();
+                this.items[i].Release();
             }
 
             this.items.Clear();
@@ -421,12 +421,12 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Recursively traverses the cos object tree and converts raw cos object instances to editable ones.
         /// </summary>
-        internal override PdfCosObject DeployEditor()
+        internal override PdfCosObject Clone()
         {
             PdfCosArray arr = new PdfCosArray();
             for (int i = 0; i < this.items.Count; i++)
             {
-                arr.Add(this.items[i].DeployEditor());
+                arr.Add(this.items[i].Clone());
             }
 
             return arr;
@@ -452,8 +452,8 @@ namespace Mivoza.Pdf.Core.Cos
 
             for (int i = 0; i < this.Length; i++)
             {
-                PdfCosObject obj1 = obj.SelectPath(i);
-                if (!this.SelectPath(i).IsLogicalMatch(obj1))
+                PdfCosObject obj1 = obj.GetElement(i);
+                if (!this.GetElement(i).IsLogicalMatch(obj1))
                 {
                     return false;
                 }
@@ -476,7 +476,7 @@ namespace Mivoza.Pdf.Core.Cos
                 if (dictContainer != null)
                 {
                     builder.AppendFormat(
-                        CultureInfo.InvariantCulture, "{0} 0 R ", dictContainer.SortControl == 0 ? dictContainer.ViewTextFile : dictContainer.SortControl);
+                        CultureInfo.InvariantCulture, "{0} 0 R ", dictContainer.ObjectNumber == 0 ? dictContainer.ViewTextFile : dictContainer.ObjectNumber);
                 }
                 else
                 {

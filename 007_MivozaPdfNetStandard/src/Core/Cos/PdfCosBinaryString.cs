@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Recursively traverses the cos object tree and converts raw cos object instance to an editable one.
         /// </summary>
-        internal override PdfCosObject DeployEditor()
+        internal override PdfCosObject Clone()
         {
             return new PdfCosBinaryString(this.propValue);
         }

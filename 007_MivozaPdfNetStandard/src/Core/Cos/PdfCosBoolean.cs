@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Recursively traverses the cos object tree and converts raw cos object instance to an editable one.
         /// </summary>
-        internal override PdfCosObject DeployEditor()
+        internal override PdfCosObject Clone()
         {
             return new PdfCosBoolean(this.propValue);
         }

@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="key">Key.</param>
         /// <param name="defaultValue">Default value.</param>
         /// <returns>PdfCosArray.</returns>
-        internal PdfCosArray AddDisk(string key, PdfCosArray defaultValue)
+        internal PdfCosArray GetKeyValueAsArray(string key, PdfCosArray defaultValue)
         {
             PdfCosArray keyArr = this[key] as PdfCosArray;
             if (keyArr != null)
@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="key">Key.</param>
         /// <param name="defaultValue">Default value.</param>
         /// <returns>PdfCosDictionaryContainer.</returns>
-        internal PdfCosDictionaryContainer ReplaceBuilder(string key, PdfCosDictionaryContainer defaultValue)
+        internal PdfCosDictionaryContainer GetKeyValueAsDictionaryContainer(string key, PdfCosDictionaryContainer defaultValue)
         {
             PdfCosDictionaryContainer keyDict = this[key] as PdfCosDictionaryContainer;
             if (keyDict != null)
@@ -147,7 +147,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="key">Key.</param>
         /// <param name="defaultValue">Default value.</param>
         /// <returns>PDF number.</returns>
-        internal double SortPath(string key, double defaultValue)
+        internal double GetKeyValueAsNumber(string key, double defaultValue)
         {
             PdfCosNumber keyInt = this[key] as PdfCosNumber;
             if (keyInt != null)
@@ -185,7 +185,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="key">Key.</param>
         /// <param name="defaultValue">Default value.</param>
         /// <returns>PDF number.</returns>
-        internal int RemoveProject(string key, int defaultValue)
+        internal int GetKeyValueAsInt(string key, int defaultValue)
         {
             PdfCosNumber keyInt = this[key] as PdfCosNumber;
             if (keyInt != null)
@@ -204,7 +204,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="key">Key.</param>
         /// <param name="defaultValue">Default value.</param>
         /// <returns>PDF number.</returns>
-        internal int RemoveProject(PdfCosName key, int defaultValue)
+        internal int GetKeyValueAsInt(PdfCosName key, int defaultValue)
         {
             PdfCosNumber keyInt = this[key] as PdfCosNumber;
             if (keyInt != null)
@@ -223,7 +223,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="key">Key.</param>
         /// <param name="defaultValue">Default value.</param>
         /// <returns>string.</returns>
-        internal string FreeView(string key, string defaultValue)
+        internal string GetKeyValueAsString(string key, string defaultValue)
         {
             PdfCosObject keyObj = this[key];
             if (keyObj != null)
@@ -242,7 +242,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="key">Key.</param>
         /// <param name="defaultValue">Default value.</param>
         /// <returns>PDF boolean.</returns>
-        internal bool ClearImage(string key, bool defaultValue)
+        internal bool GetKeyValueAsBool(string key, bool defaultValue)
         {
             PdfCosBoolean keyBool = this[key] as PdfCosBoolean;
             if (keyBool != null)
@@ -316,7 +316,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// Removes the element with the specified key.
         /// </summary>
         /// <param name="key">Key.</param>
-        internal void SortNetwork(string key)
+        internal void Remove(string key)
         {
             this.ValidateKey(key);
             PdfCosName name = PdfNames.GetMatchingName(key);
@@ -328,7 +328,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// Creates a new instance of PdfCosDictionaryContainer.
         /// </summary>
         /// <returns>PdfCosDictionaryContainer.</returns>
-        internal PdfCosDictionaryContainer NavigateDisk()
+        internal PdfCosDictionaryContainer ToDictionaryContainer()
         {
             return new PdfCosDictionaryContainer(this.items);
         }
@@ -337,7 +337,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// Creates a new instance of PdfCosStream.
         /// </summary>
         /// <returns>PdfCosStream.</returns>
-        internal PdfCosStream AttachMenuItem()
+        internal PdfCosStream ToStream()
         {
             return new PdfCosStream(this.items);
         }
@@ -345,7 +345,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Gets or sets value indicating if Cos object was modified.
         /// </summary>
-        internal bool ChangeDrive
+        internal bool IsModified
         {
             get
             {
@@ -361,9 +361,9 @@ namespace Mivoza.Pdf.Core.Cos
                     {
                         if (dict.Type == PdfCosObjectType.Dictionary)
                         {
-                            if (dict.ChangeDrive)
+                            if (dict.IsModified)
                             {
-                                return dict.ChangeDrive;
+                                return dict.IsModified;
                             }
                         }
                     }
@@ -371,9 +371,9 @@ namespace Mivoza.Pdf.Core.Cos
                     var arr = pair.Value as PdfCosArray;
                     if (arr != null)
                     {
-                        if (arr.ChangeDrive)
+                        if (arr.IsModified)
                         {
-                            return arr.ChangeDrive;
+                            return arr.IsModified;
                         }
                     }
                 }
@@ -390,7 +390,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Gets internal items.
         /// </summary>
-        internal Dictionary<PdfCosName, PdfCosObject> UncheckFunction
+        internal Dictionary<PdfCosName, PdfCosObject> Items
         {
             get
             {
@@ -477,7 +477,7 @@ namespace Mivoza.Pdf.Core.Cos
                         CultureInfo.InvariantCulture,
                         "{0} {1} 0 R\n",
                         pair.Key,
-                        dictContainer.SortControl == 0 ? dictContainer.ViewTextFile : dictContainer.SortControl);
+                        dictContainer.ObjectNumber == 0 ? dictContainer.ViewTextFile : dictContainer.ObjectNumber);
                 }
                 else
                 {
@@ -521,7 +521,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="objectNumber">Object number of Cos object.</param>       
         internal override void Save(ControlResolver saveContext, long objectNumber)
         {
-            this.DeployPath(saveContext, objectNumber);
+            this.WriteDictionary(saveContext, objectNumber);
         }
 
         /// <summary>
@@ -529,7 +529,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// </summary>
         /// <param name="saveContext">Save context.</param>
         /// <param name="objectNumber">Object number of Cos object.</param>       
-        internal void DeployPath(ControlResolver saveContext, long objectNumber)
+        internal void WriteDictionary(ControlResolver saveContext, long objectNumber)
         {
             PluginSite.WriteString(saveContext.OutputStream, "<<");
             this.WriteItems(saveContext, objectNumber);

@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Core.Cos
                 this[key] = dictionary[key];
             }
 
-            this.ChangeDrive = false;
+            this.IsModified = false;
         }
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Gets or sets the generation number the object was loaded with.
         /// </summary>
-        internal long ProcessImage
+        internal long GenerationNumber
         {
             get
             {
@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Gets or sets indirect object number.
         /// </summary>
-        internal long SortControl
+        internal long ObjectNumber
         {
             get
             {
@@ -176,7 +176,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <summary>
         /// Clears the dictionary items.
         /// </summary>
-        internal override void OpenPackage()
+        internal override void Release()
         {
             this.items.Clear();
         }
@@ -187,7 +187,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="saveContext">Save context.</param>
         /// <param name="objectNumber">Next free object number.</param>
         /// <returns>Next free object number after the assignment.</returns>
-        internal virtual long BuildBookmark(ControlResolver saveContext, long objectNumber)
+        internal virtual long SetObjectNumber(ControlResolver saveContext, long objectNumber)
         {
             if (saveContext.ContextId != this.setObjectNumberContextID)
             {
@@ -220,7 +220,7 @@ namespace Mivoza.Pdf.Core.Cos
         [EditorBrowsable(EditorBrowsableState.Never)]
         public long AssignObjectNumber(object saveContext, long objectNumber)
         {
-            return this.BuildBookmark(saveContext as ControlResolver, objectNumber);
+            return this.SetObjectNumber(saveContext as ControlResolver, objectNumber);
         }
 
         /// <summary>
@@ -230,7 +230,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// <param name="objectNumber">Object number of Cos object.</param>
         internal override void Save(ControlResolver saveContext, long objectNumber)
         {
-            if (this.ChangeDrive || !saveContext.IsIncrementalUpdate)
+            if (this.IsModified || !saveContext.IsIncrementalUpdate)
             {
                 if (saveContext.ContextId != this.saveContextID)
                 {

@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Core.Cos
             return (typedObjectToMatch.Value == this.Value);
         }
 
-        internal override PdfCosObject DeployEditor()
+        internal override PdfCosObject Clone()
         {
             return new PdfCosName(this.value);
         }

@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Core.Cos
             return (typedObjectToMatch.Value == this.Value);
         }
 
-        internal override PdfCosObject DeployEditor()
+        internal override PdfCosObject Clone()
         {
             return new PdfCosNumber(this.value);
         }

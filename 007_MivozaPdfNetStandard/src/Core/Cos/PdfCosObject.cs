@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Core.Cos
         {
         }
 
-        internal virtual void OpenPackage()
+        internal virtual void Release()
         {
         }
 
@@ -36,7 +36,7 @@ namespace Mivoza.Pdf.Core.Cos
         /// Creates an exact copy of this PdfCosObject.
         /// </summary>
         /// <returns>The copy.</returns>
-        internal virtual PdfCosObject DeployEditor()
+        internal virtual PdfCosObject Clone()
         {
             return this;
         }

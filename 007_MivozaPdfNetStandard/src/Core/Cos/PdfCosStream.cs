@@ -37,13 +37,13 @@ namespace Mivoza.Pdf.Core.Cos
             set { this.listConnection = value; }
         }
 
-        internal bool SplitEmulator
+        internal bool PartialDecode
         {
             get { return this.splitEmulator; }
             set { this.splitEmulator = value; }
         }
 
-        internal long Disconnect
+        internal long DataOffset
         {
             get { return this.disconnect; }
             set { this.disconnect = value; }
@@ -164,12 +164,12 @@ namespace Mivoza.Pdf.Core.Cos
         public override string ToString()
         {
             return string.Format(CultureInfo.InvariantCulture, "{0} {1} obj\r\n{2}\r\nstream\r\n...\r\nendstream\r\nendobj",
-                this.SortControl, this.ProcessImage, base.ToString());
+                this.ObjectNumber, this.GenerationNumber, base.ToString());
         }
 
         internal override void Save(ControlResolver saveContext, long objectNumber)
         {
-            if (ChangeDrive || !saveContext.IsIncrementalUpdate)
+            if (IsModified || !saveContext.IsIncrementalUpdate)
             {
                 if (saveContext.ContextId != this.saveContextID)
                 {
@@ -180,14 +180,14 @@ namespace Mivoza.Pdf.Core.Cos
                     if (stream != null)
                     {
                         stream.Position = 0;
-                        stream = Mivoza.Pdf.Core.Security.PdfStandardSecurityHandler.ForStream(saveContext.SecurityHandler, this).EncryptObjectData(stream, (int)this.SortControl, 0) as PdfStream;
+                        stream = Mivoza.Pdf.Core.Security.PdfStandardSecurityHandler.ForStream(saveContext.SecurityHandler, this).EncryptObjectData(stream, (int)this.ObjectNumber, 0) as PdfStream;
                         this["/Length"] = new PdfCosNumber(stream.Length);
                     }
 
-                    saveContext.XrefOffsets[this.SortControl] = saveContext.OutputStream.Position;
-                    PluginSite.WriteIntegers(saveContext.OutputStream, new long[] { this.SortControl });
+                    saveContext.XrefOffsets[this.ObjectNumber] = saveContext.OutputStream.Position;
+                    PluginSite.WriteIntegers(saveContext.OutputStream, new long[] { this.ObjectNumber });
                     PluginSite.WriteString(saveContext.OutputStream, "0 obj\n");
-                    base.DeployPath(saveContext, this.SortControl);
+                    base.WriteDictionary(saveContext, this.ObjectNumber);
 
                     if (stream != null)
                     {

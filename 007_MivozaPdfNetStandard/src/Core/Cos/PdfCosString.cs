@@ -75,10 +75,10 @@ namespace Mivoza.Pdf.Core.Cos
                 capacity = saveContext.SecurityHandler.EncryptObjectData(capacity, (int)objectNumber, 0);
             }
 
-            this.QuotePciture(saveContext.OutputStream, capacity);
+            this.WriteLiteralString(saveContext.OutputStream, capacity);
         }
 
-        internal void QuotePciture(System.IO.Stream stream, byte[] data)
+        internal void WriteLiteralString(System.IO.Stream stream, byte[] data)
         {
             stream.WriteByte(40);
 
@@ -148,7 +148,7 @@ namespace Mivoza.Pdf.Core.Cos
                     : this.binaryValue != null && typedObjectToMatch.BinaryValue.SequenceEqual(this.binaryValue));
         }
 
-        internal override PdfCosObject DeployEditor()
+        internal override PdfCosObject Clone()
         {
             return new PdfCosString(this.value) { binaryValue = this.binaryValue == null ? null : (byte[])this.binaryValue.Clone() };
         }

@@ -816,7 +816,7 @@ namespace Mivoza.Pdf.Core.Encodings
         /// <summary>
         /// Gets the glyph name to character map.
         /// </summary>
-        internal static Dictionary<string, char> SortMenuItem
+        internal static Dictionary<string, char> Glyphs
         {
             get
             {

@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Core.Encodings
         /// <returns>One byte per character.</returns>
         public byte[] GetBytes(string text)
         {
-            return this.OrderQueue(text);
+            return this.Encode(text);
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Core.Encodings
         /// <returns>The text.</returns>
         public string GetString(byte[] bytes)
         {
-            return this.JoinQueue(bytes, 0, bytes.Length);
+            return this.Decode(bytes, 0, bytes.Length);
         }
     }
 }

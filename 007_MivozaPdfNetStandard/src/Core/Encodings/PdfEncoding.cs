@@ -57,13 +57,13 @@ namespace Mivoza.Pdf.Core.Encodings
         /// <param name="text">The text, usually one character.</param>
         public void SetCharacter(int code, string text)
         {
-            this.SplitNetwork(code, text);
+            this.SetText(code, text);
         }
 
         /// <summary>
         /// Gets the encoding name (same as Name).
         /// </summary>
-        internal string SortServer
+        internal string EncodingName
         {
             get { return this.name; }
         }
@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Core.Encodings
         /// <summary>
         /// Sets the text for a code (Differences array, ToUnicode CMap).
         /// </summary>
-        internal void SplitNetwork(int code, string text)
+        internal void SetText(int code, string text)
         {
             if (code >= 0 && code < 256)
             {
@@ -102,7 +102,7 @@ namespace Mivoza.Pdf.Core.Encodings
         /// <summary>
         /// Encodes text: one byte per character. Characters the encoding does not have become '?'.
         /// </summary>
-        internal virtual byte[] OrderQueue(string text)
+        internal virtual byte[] Encode(string text)
         {
             if (text == null)
             {
@@ -123,16 +123,16 @@ namespace Mivoza.Pdf.Core.Encodings
         /// <summary>
         /// Decodes all the bytes.
         /// </summary>
-        internal string JoinQueue(byte[] bytes)
+        internal string Decode(byte[] bytes)
         {
-            return this.JoinQueue(bytes, 0, bytes.Length);
+            return this.Decode(bytes, 0, bytes.Length);
         }
 
         /// <summary>
         /// Decodes count bytes starting at offset, one code per byte. A code the encoding does not use stands for the
         /// character of the same value, so that any bytes survive a decode and encode.
         /// </summary>
-        internal virtual string JoinQueue(byte[] bytes, int offset, int count)
+        internal virtual string Decode(byte[] bytes, int offset, int count)
         {
             StringBuilder sb = new StringBuilder(count);
             for (int i = offset; i < offset + count; i++)
@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Core.Encodings
         /// <summary>
         /// Tells whether every character of a text can be encoded.
         /// </summary>
-        internal bool BuildIcon(string text)
+        internal bool CanEncode(string text)
         {
             foreach (char c in text)
             {
@@ -229,7 +229,7 @@ namespace Mivoza.Pdf.Core.Encodings
         /// with WinAnsi bytes and read as PDFDocEncoding, so a character can go as one byte only when both
         /// encodings give it the same code.
         /// </summary>
-        internal static bool RebuildGroup(string text)
+        internal static bool RequiresUnicode(string text)
         {
             if (text == null)
             {
@@ -251,7 +251,7 @@ namespace Mivoza.Pdf.Core.Encodings
                     return true;
                 }
 
-                string text1 = pdfDoc.GetText(winAnsi.OrderQueue(c.ToString())[0]);
+                string text1 = pdfDoc.GetText(winAnsi.Encode(c.ToString())[0]);
                 if (text1 == null || text1[0] != c)
                 {
                     return true;
@@ -265,7 +265,7 @@ namespace Mivoza.Pdf.Core.Encodings
         /// Returns a new encoding for an encoding name ("/WinAnsiEncoding", "/MacRomanEncoding", "/PdfDocEncoding",
         /// "/StandardEncoding"); WinAnsi for other or empty names.
         /// </summary>
-        internal static PdfEncoding NavigateImage(string encodingName)
+        internal static PdfEncoding FromName(string encodingName)
         {
             switch (encodingName)
             {
@@ -282,12 +282,12 @@ namespace Mivoza.Pdf.Core.Encodings
         /// Returns a new encoding for the /Encoding entry of a simple font: a name, or a dictionary with
         /// /BaseEncoding and /Differences (glyph names are read with the Adobe glyph list and "uniXXXX").
         /// </summary>
-        internal static PdfEncoding UpdateDirectory(PdfCosObject encodingObject)
+        internal static PdfEncoding FromEncodingEntry(PdfCosObject encodingObject)
         {
             PdfCosName encodingName = encodingObject as PdfCosName;
             if (encodingName != null)
             {
-                return NavigateImage(encodingName.Value);
+                return FromName(encodingName.Value);
             }
 
             PdfCosDictionary encodingDictionary = encodingObject as PdfCosDictionary;
@@ -297,7 +297,7 @@ namespace Mivoza.Pdf.Core.Encodings
             }
 
             PdfCosName baseName = encodingDictionary[PdfNames.BaseEncoding] as PdfCosName;
-            PdfEncoding encoding = NavigateImage(baseName != null ? baseName.Value : string.Empty);
+            PdfEncoding encoding = FromName(baseName != null ? baseName.Value : string.Empty);
             PdfCosArray differences = encodingDictionary[PdfNames.Differences] as PdfCosArray;
             if (differences != null)
             {
@@ -317,7 +317,7 @@ namespace Mivoza.Pdf.Core.Encodings
                         string text = GlyphNameToText(glyphName.Value.Substring(1));
                         if (text != null)
                         {
-                            encoding.SplitNetwork(code, text);
+                            encoding.SetText(code, text);
                         }
 
                         code++;
@@ -334,7 +334,7 @@ namespace Mivoza.Pdf.Core.Encodings
         internal static string GlyphNameToText(string glyphName)
         {
             char c;
-            if (PdfAdobeGlyphList.SortMenuItem.TryGetValue(glyphName, out c))
+            if (PdfAdobeGlyphList.Glyphs.TryGetValue(glyphName, out c))
             {
                 return c.ToString();
             }

@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Core.Security
 		internal static PdfSecurityHandler ForStream(PdfSecurityHandler handler, PdfCosDictionary stream)
 		{
 			PdfStandardSecurityHandler standard = handler as PdfStandardSecurityHandler;
-			bool plain = standard != null && !standard.EncryptMetadata && stream != null && stream.FreeView("/Type", "") == "/Metadata";
+			bool plain = standard != null && !standard.EncryptMetadata && stream != null && stream.GetKeyValueAsString("/Type", "") == "/Metadata";
 			return plain ? new Mivoza.Pdf.NetStandard.WindowSerializer() : handler;
 		}
 		/// <summary>
@@ -895,13 +895,13 @@ namespace Mivoza.Pdf.Core.Security
 
 		internal static PdfStandardSecurityHandler ProcessEncryptionDictionary(PdfCosDictionaryContainer encryptionDictionary, byte[] fileIDArray, string password, out byte[] userKey, out byte[] ownerKey, out byte[] userKeyEncryptionKey, out byte[] ownerKeyEncryptionKey, out byte[] ownerPermissions)
 		{
-			if (encryptionDictionary.FreeView("/Filter", "") != "/Standard")
+			if (encryptionDictionary.GetKeyValueAsString("/Filter", "") != "/Standard")
 			{
 				throw new PdfEncryptionException("Unknown encryption filter.");
 			}
 
-			var version = encryptionDictionary.RemoveProject("/V", -1);
-			var revision = encryptionDictionary.RemoveProject("/R", -1);
+			var version = encryptionDictionary.GetKeyValueAsInt("/V", -1);
+			var revision = encryptionDictionary.GetKeyValueAsInt("/R", -1);
 
 			if (!((version == 1) && (revision == 2))
 				&& !((version == 1) && (revision == 3))
@@ -914,8 +914,8 @@ namespace Mivoza.Pdf.Core.Security
 				throw new PdfEncryptionException("Unknown encryption algorithm.");
 			}
 
-			var permissions = (long)encryptionDictionary.SortPath("/P", -1d);
-			int keyLength = encryptionDictionary.RemoveProject("/Length", version == 5 ? 256 : version == 4 ? 128 : 40);
+			var permissions = (long)encryptionDictionary.GetKeyValueAsNumber("/P", -1d);
+			int keyLength = encryptionDictionary.GetKeyValueAsInt("/Length", version == 5 ? 256 : version == 4 ? 128 : 40);
 
 			userKey = encryptionDictionary.GetKeyValueAsByteArray("/U", null);
 
@@ -933,14 +933,14 @@ namespace Mivoza.Pdf.Core.Security
 
 			if ((version == 4 && revision == 4) || (version == 5 && revision == 6) || (version == 5 && revision == 5))
 			{
-				var standardCryptFilterName = encryptionDictionary.FreeView("/StmF", "");
+				var standardCryptFilterName = encryptionDictionary.GetKeyValueAsString("/StmF", "");
 				var cryptFilterDictionary = encryptionDictionary[PdfNames.CF] as PdfCosDictionary;
 				if (cryptFilterDictionary != null)
 				{
 					var standardCryptFilter = cryptFilterDictionary[standardCryptFilterName] as PdfCosDictionary;
 					if (standardCryptFilter != null)
 					{
-						var cryptMethod = standardCryptFilter.FreeView("/CFM", "");
+						var cryptMethod = standardCryptFilter.GetKeyValueAsString("/CFM", "");
 						if (cryptMethod == "/AESV2" || cryptMethod == "/AESV3")
 						{
 							securityHandler = new PdfAesSecurityHandler();
@@ -969,7 +969,7 @@ namespace Mivoza.Pdf.Core.Security
 					}
 				}
 
-				securityHandler.EncryptMetadata = encryptionDictionary.ClearImage("/EncryptMetadata", true);
+				securityHandler.EncryptMetadata = encryptionDictionary.GetKeyValueAsBool("/EncryptMetadata", true);
 			}
 			else
 			{

@@ -76,14 +76,14 @@ namespace Mivoza.Pdf.Graphics.Operators
 				outputStream.Write("BI\n");	
 
 				ControlResolver cosResolver = new ControlResolver(0, outputStream, new WindowSerializer(), false);
-				foreach (KeyValuePair<PdfCosName, PdfCosObject> item in _dictionary.UncheckFunction)
+				foreach (KeyValuePair<PdfCosName, PdfCosObject> item in _dictionary.Items)
 				{
 					outputStream.Write(item.Key.Value);
 					outputStream.WriteByte((byte)' ');
 					PdfCosDictionaryContainer container = item.Value as PdfCosDictionaryContainer;
 					if (container != null)
 					{
-						outputStream.Write(new long[] { container.SortControl });
+						outputStream.Write(new long[] { container.ObjectNumber });
 						outputStream.Write("0 R");
 					}
 					else

@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 					{
 						var bs = m_text[i] as PdfCosString;
 						var bvalue = (bs.BinaryValue != null) ? bs.BinaryValue : ProjectTable.EncodeTextString(bs.Value);
-						bs.QuotePciture(stream, bvalue);
+						bs.WriteLiteralString(stream, bvalue);
 					}
 				}
 

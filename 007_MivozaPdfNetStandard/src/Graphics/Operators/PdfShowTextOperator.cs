@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			{
 				var bs = m_text;
 				var bvalue = (bs.BinaryValue != null) ? bs.BinaryValue : ProjectTable.EncodeTextString(bs.Value);
-				bs.QuotePciture(stream, bvalue);
+				bs.WriteLiteralString(stream, bvalue);
 				base.ConnectToolbox(stream);
 			}
 		}

@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 		{
 			get
 			{
-				return _optionalContentGroupDictionary.FreeView("/Name", null);
+				return _optionalContentGroupDictionary.GetKeyValueAsString("/Name", null);
 			}
 
 			set
@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 					PdfCosDictionary viewDictionary = usageDictionary[PdfNames.View] as PdfCosDictionary;
 					if (viewDictionary != null)
 					{
-						string viewState = viewDictionary.FreeView("/ViewState", "");
+						string viewState = viewDictionary.GetKeyValueAsString("/ViewState", "");
 						if (viewState == "/ON")
 						{
 							state = PdfOptionalContentGroupVisibilityState.AlwaysVisible;
@@ -189,7 +189,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 					PdfCosDictionary printDictionary = usageDictionary[PdfNames.Print] as PdfCosDictionary;
 					if (printDictionary != null)
 					{
-						string viewState = printDictionary.FreeView("/PrintState", "");
+						string viewState = printDictionary.GetKeyValueAsString("/PrintState", "");
 						if (viewState == "/ON")
 						{
 							state = PdfOptionalContentGroupPrintState.AlwaysPrint;
@@ -254,7 +254,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 					PdfCosDictionary exportDictionary = usageDictionary[PdfNames.Export] as PdfCosDictionary;
 					if (exportDictionary != null)
 					{
-						string exportState = exportDictionary.FreeView("/ExportState", "");
+						string exportState = exportDictionary.GetKeyValueAsString("/ExportState", "");
 						if (exportState == "/ON")
 						{
 							state = PdfOptionalContentGroupExportState.AlwaysExport;

@@ -176,8 +176,8 @@ namespace Mivoza.Pdf.Graphics.Svg
             if (node.Name.Value == "use")
             {
                 // the referenced element, moved by the use element's transform and x, y
-                XmlNode used = Mivoza.Pdf.NetStandard.ActivatorToken.UncheckDeployment(node, _names.GetName("xlink:href"))
-                    ?? Mivoza.Pdf.NetStandard.ActivatorToken.UncheckDeployment(node, _names.GetName("href"));
+                XmlNode used = Mivoza.Pdf.NetStandard.ActivatorToken.FindReferencedNode(node, _names.GetName("xlink:href"))
+                    ?? Mivoza.Pdf.NetStandard.ActivatorToken.FindReferencedNode(node, _names.GetName("href"));
                 if (used != null)
                 {
                     g.SaveGraphicsState();
@@ -1225,7 +1225,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                                 point.Y = path.SplitNetwork.Y + point.Y;
                             }
 
-                            points = Mivoza.Pdf.NetStandard.ActivatorToken.RebuildGroup(path.SplitNetwork, point, rx, ry, xAxisRotation, largeArcFlag, sweepFlag);
+                            points = Mivoza.Pdf.NetStandard.ActivatorToken.GetArcCenterParameters(path.SplitNetwork, point, rx, ry, xAxisRotation, largeArcFlag, sweepFlag);
 
                             // convert calculated points to plot path points
                             x = points[2] - points[0];
