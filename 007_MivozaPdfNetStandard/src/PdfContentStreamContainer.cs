@@ -30,15 +30,15 @@ namespace Mivoza.Pdf
 			}
 		}
 
-		internal virtual void AddPackage()
+		internal virtual void ResetPdfCoordinateSystem()
 		{
 		}
 
-		internal virtual void AllocateClient()
+		internal virtual void RestoreVisualCoordinateSystem()
 		{
 		}
 
-		internal string OpenPackage(PdfCosDictionary xObject)
+		internal string AddXObjectResource(PdfCosDictionary xObject)
 		{
 			PdfCosDictionary resources = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 			if (resources == null)
@@ -80,11 +80,11 @@ namespace Mivoza.Pdf
 			return resourceName;
 		}
 
-		internal string DeployEditor(PdfColorSpace colorSpace)
+		internal string AddColorSpaceResource(PdfColorSpace colorSpace)
 		{
 			if (colorSpace.Type == PdfColorSpaceType.Rgb || colorSpace.Type == PdfColorSpaceType.Cmyk || colorSpace.Type == PdfColorSpaceType.Gray)
 			{
-				return colorSpace.NavigateImage;
+				return colorSpace.Name;
 			}
 
 			PdfCosDictionary resources = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf
 			string resourceName = "";
 			foreach (var entry in colorSpaces.Items)
 			{
-				if (entry.Value == colorSpace.HideStore)
+				if (entry.Value == colorSpace.CosColorSpace)
 				{
 					resourceName = entry.Key.Value;
 					break;
@@ -121,13 +121,13 @@ namespace Mivoza.Pdf
 					resourceName = string.Format("/CS{0}", index);
 				}
 
-				colorSpaces[resourceName] = colorSpace.HideStore;
+				colorSpaces[resourceName] = colorSpace.CosColorSpace;
 			}
 
 			return resourceName;
 		}
 
-		internal string DisposeEditor(PdfFont font)
+		internal string AddFontResource(PdfFont font)
 		{
 			PdfCosDictionary resources = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 			if (resources == null)
@@ -146,7 +146,7 @@ namespace Mivoza.Pdf
 			string resourceName = "";
 			foreach (var entry in fonts.Items)
 			{
-				if (entry.Value == font.RegisterToolbar)
+				if (entry.Value == font.FontDictionary)
 				{
 					resourceName = entry.Key.Value;
 					break;
@@ -163,13 +163,13 @@ namespace Mivoza.Pdf
 					resourceName = string.Format("/F{0}", index);
 				}
 
-				fonts[resourceName] = font.RegisterToolbar;
+				fonts[resourceName] = font.FontDictionary;
 			}
 
 			return resourceName;
 		}
 
-		internal string BuildBookmark(PdfExtendedGraphicState graphicState)
+		internal string AddGraphicsStateResource(PdfExtendedGraphicState graphicState)
 		{
 			PdfCosDictionary resources = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 			if (resources == null)
@@ -188,7 +188,7 @@ namespace Mivoza.Pdf
 			string resourceName = "";
 			foreach (var entry in graphicStates.Items)
 			{
-				if (entry.Value == graphicState.SortMenuItem)
+				if (entry.Value == graphicState.CosDictionaryContainer)
 				{
 					resourceName = entry.Key.Value;
 					break;
@@ -205,13 +205,13 @@ namespace Mivoza.Pdf
 					resourceName = string.Format("/GS{0}", index);
 				}
 
-				graphicStates[resourceName] = graphicState.SortMenuItem;
+				graphicStates[resourceName] = graphicState.CosDictionaryContainer;
 			}
 
 			return resourceName;
 		}
 
-		internal string CleanSolution(PdfPattern pattern)
+		internal string AddPatternResource(PdfPattern pattern)
 		{
 			PdfCosDictionary resources = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 			if (resources == null)
@@ -230,7 +230,7 @@ namespace Mivoza.Pdf
 			string resourceName = "";
 			foreach (var entry in patterns.Items)
 			{
-				if (entry.Value == pattern.EditStore)
+				if (entry.Value == pattern.PatternDictionary)
 				{
 					resourceName = entry.Key.Value;
 					break;
@@ -247,7 +247,7 @@ namespace Mivoza.Pdf
 					resourceName = string.Format("/PAT{0}", index);
 				}
 
-				patterns[resourceName] = pattern.EditStore;
+				patterns[resourceName] = pattern.PatternDictionary;
 			}
 
 			PdfPage page = this as PdfPage;
@@ -260,7 +260,7 @@ namespace Mivoza.Pdf
 			return resourceName;
 		}
 
-		internal string SortFunction(PdfShading shading)
+		internal string AddShadingResource(PdfShading shading)
 		{
 			PdfCosDictionary resources = contentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 			if (resources == null)
@@ -279,7 +279,7 @@ namespace Mivoza.Pdf
 			string resourceName = "";
 			foreach (var entry in shadings.Items)
 			{
-				if (entry.Value == shading.LoadWindow)
+				if (entry.Value == shading.ShadingDictionary)
 				{
 					resourceName = entry.Key.Value;
 					break;
@@ -296,7 +296,7 @@ namespace Mivoza.Pdf
 					resourceName = string.Format("/SH{0}", index);
 				}
 
-				shadings[resourceName] = shading.LoadWindow;
+				shadings[resourceName] = shading.ShadingDictionary;
 			}
 
 			return resourceName;

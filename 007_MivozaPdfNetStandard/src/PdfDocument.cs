@@ -26,7 +26,7 @@ namespace Mivoza.Pdf
 			pdfFile = new PdfFile();
 		}
 
-		internal PdfFile SortFunction
+		internal PdfFile PdfFile
 		{
 			get { return this.pdfFile; }
 		}
@@ -75,10 +75,10 @@ namespace Mivoza.Pdf
 			}
 		}
 
-		/// <summary>
-		/// Intializes <see cref="PdfDocument"/> instance by <see cref="PdfFile"/> logical structure.
-		/// </summary>
-		protected virtual void InitDocument(PdfFile file)
+        /// <summary>
+        /// Intializes <see cref="PdfDocument"/> instance by <see cref="Core.PdfFile"/> logical structure.
+        /// </summary>
+        protected virtual void InitDocument(PdfFile file)
 		{
 			Random random = new Random();
 			id = new byte[16];

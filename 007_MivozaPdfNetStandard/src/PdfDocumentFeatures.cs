@@ -119,7 +119,7 @@ namespace Mivoza.Pdf
 			}
 		}
 
-		internal bool BuildIcon
+		internal bool EnableDocumentThreads
 		{
 			get
 			{
@@ -131,7 +131,7 @@ namespace Mivoza.Pdf
 			}
 		}
 
-		internal bool ClosePciture
+		internal bool EnableDocumentStructureTree
 		{
 			get
 			{

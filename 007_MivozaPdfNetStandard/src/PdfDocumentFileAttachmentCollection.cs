@@ -34,7 +34,7 @@ namespace Mivoza.Pdf
 			}
 		}
 
-		internal PdfCosArray EditStore
+		internal PdfCosArray Names
 		{
 			get { return this.embeddedFiles; }
 		}
@@ -146,7 +146,7 @@ namespace Mivoza.Pdf
 			base.ClearItems();
 		}
 
-		internal void LoadWindow()
+		internal void SortByName()
 		{
 			bool sorted = false;
 			

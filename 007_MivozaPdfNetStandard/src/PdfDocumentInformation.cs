@@ -28,7 +28,7 @@ namespace Mivoza.Pdf
 			this.infoDictionary = infoDictionary;
 		}
 
-		internal PdfCosDictionaryContainer SortMenuItem
+		internal PdfCosDictionaryContainer InfoDictionary
 		{
 			get { return this.infoDictionary; }
 		}

@@ -211,11 +211,11 @@ namespace Mivoza.Pdf
                 
                 if (pdfRef != null)
                 {
-                    for (int i = 0; i < this.optionalContentProperties.OrderQueue.Count; ++i)
+                    for (int i = 0; i < this.optionalContentProperties.OptionalContentGroups.Count; ++i)
                     {
-                        if ((this.optionalContentProperties.OrderQueue[i].CosObject as PdfCosDictionaryContainer).OriginalObjectNumber == pdfRef.ObjectNumber)
+                        if ((this.optionalContentProperties.OptionalContentGroups[i].CosObject as PdfCosDictionaryContainer).OriginalObjectNumber == pdfRef.ObjectNumber)
                         {
-                            displayNode = new PdfOptionalContentDisplayTreeNode(this.optionalContentProperties.OrderQueue[i]);
+                            displayNode = new PdfOptionalContentDisplayTreeNode(this.optionalContentProperties.OptionalContentGroups[i]);
                             parentNode.Nodes.Add(displayNode);
                         }
                     }
@@ -393,7 +393,7 @@ namespace Mivoza.Pdf
             }
         }
 
-        internal ControlResolver UpdateFile
+        internal ControlResolver Context
         {
             get
             {
@@ -411,11 +411,11 @@ namespace Mivoza.Pdf
             {
                 PdfVersion result = PdfVersion.Unknown;
 
-                string version = this.SortFunction.Catalog.GetKeyValueAsString(PdfNames.Version, "");
+                string version = this.PdfFile.Catalog.GetKeyValueAsString(PdfNames.Version, "");
 
                 if (version == "")
                 {
-                    version = "/" + this.pdfFile.ObjectStore.ShowControl;
+                    version = "/" + this.pdfFile.ObjectStore.HeaderVersion;
                 }
 
                 switch (version)
@@ -470,7 +470,7 @@ namespace Mivoza.Pdf
                         version = "/1.7"; break;
                 }
 
-                this.SortFunction.Catalog[PdfNames.Version] = new PdfCosName(version);
+                this.PdfFile.Catalog[PdfNames.Version] = new PdfCosName(version);
             }
         }
 
@@ -494,29 +494,29 @@ namespace Mivoza.Pdf
 
                     if (this.adbeExtension != null)
                     {
-                        PdfCosDictionary extensions = this.SortFunction.Catalog[PdfNames.Extensions] as PdfCosDictionary;
+                        PdfCosDictionary extensions = this.PdfFile.Catalog[PdfNames.Extensions] as PdfCosDictionary;
 
                         if (extensions == null)
                         {
                             extensions = new PdfCosDictionary();
-                            this.SortFunction.Catalog[PdfNames.Extensions] = extensions;
+                            this.PdfFile.Catalog[PdfNames.Extensions] = extensions;
                         }
 
                         PdfCosDictionary adbe = extensions[this.adbeExtension.ExtensionDeveloperID] as PdfCosDictionary;
 
                         if (adbe == null)
                         {
-                            extensions[this.adbeExtension.ExtensionDeveloperID] = this.adbeExtension.EditStore;
+                            extensions[this.adbeExtension.ExtensionDeveloperID] = this.adbeExtension.CosDictionary;
                         }
                         else
                         {
-                            adbe[PdfNames.ExtensionLevel] = this.adbeExtension.EditStore[PdfNames.ExtensionLevel];
-                            adbe[PdfNames.BaseVersion] = this.adbeExtension.EditStore[PdfNames.BaseVersion];
+                            adbe[PdfNames.ExtensionLevel] = this.adbeExtension.CosDictionary[PdfNames.ExtensionLevel];
+                            adbe[PdfNames.BaseVersion] = this.adbeExtension.CosDictionary[PdfNames.BaseVersion];
                         }
                     }
                     else
                     {
-                        PdfCosDictionary extensions = this.SortFunction.Catalog[PdfNames.Extensions] as PdfCosDictionary;
+                        PdfCosDictionary extensions = this.PdfFile.Catalog[PdfNames.Extensions] as PdfCosDictionary;
 
                         if (extensions != null)
                         {
@@ -651,7 +651,7 @@ namespace Mivoza.Pdf
 
                 if (this.outputIntents != null)
                 {
-                    this.pdfFile.Catalog[PdfNames.OutputIntents] = this.outputIntents.EditStore;
+                    this.pdfFile.Catalog[PdfNames.OutputIntents] = this.outputIntents.CosArray;
                 }
                 else
                 {
@@ -696,7 +696,7 @@ namespace Mivoza.Pdf
 
                 if (this.optionalContentProperties != null)
                 {
-                    this.pdfFile.Catalog[PdfNames.OCProperties] = this.optionalContentProperties.ReduceGroup;
+                    this.pdfFile.Catalog[PdfNames.OCProperties] = this.optionalContentProperties.CosDictionary;
                 }
                 else
                 {
@@ -725,7 +725,7 @@ namespace Mivoza.Pdf
 
                 if (this.xmpMetadata != null)
                 {
-                    this.pdfFile.Catalog[PdfNames.Metadata] = this.xmpMetadata.LoadWindow;
+                    this.pdfFile.Catalog[PdfNames.Metadata] = this.xmpMetadata.CosStream;
                 }
                 else
                 {
@@ -754,11 +754,11 @@ namespace Mivoza.Pdf
 
                 if (this.openAction != null)
                 {
-                    this.SortFunction.Catalog[PdfNames.OpenAction] = this.openAction.CosAction;
+                    this.PdfFile.Catalog[PdfNames.OpenAction] = this.openAction.CosAction;
                 }
                 else
                 {
-                    this.SortFunction.Catalog[PdfNames.OpenAction] = null;
+                    this.PdfFile.Catalog[PdfNames.OpenAction] = null;
                 }
             }
         }
@@ -884,12 +884,12 @@ namespace Mivoza.Pdf
 
                     if (this.documentInformation != null)
                     {
-                        this.SortFunction.DocumentInfo = this.documentInformation.SortMenuItem;
+                        this.PdfFile.DocumentInfo = this.documentInformation.InfoDictionary;
                     }
                     else
                     {
-                        this.SortFunction.DocumentInfo = null;
-                        this.SortFunction.Catalog[PdfNames.Metadata] = null;
+                        this.PdfFile.DocumentInfo = null;
+                        this.PdfFile.Catalog[PdfNames.Metadata] = null;
                     }
                 }
             }
@@ -922,11 +922,11 @@ namespace Mivoza.Pdf
 
                     if (this.viewerPreferences != null)
                     {
-                        this.SortFunction.Catalog[PdfNames.ViewerPreferences] = this.viewerPreferences.CosDictionary;
+                        this.PdfFile.Catalog[PdfNames.ViewerPreferences] = this.viewerPreferences.CosDictionary;
                     }
                     else
                     {
-                        this.SortFunction.Catalog[PdfNames.ViewerPreferences] = null;
+                        this.PdfFile.Catalog[PdfNames.ViewerPreferences] = null;
                     }
                 }
             }
@@ -945,7 +945,7 @@ namespace Mivoza.Pdf
             {
                 PdfDisplayMode result = PdfDisplayMode.UseNone;
 
-                string pageMode = this.SortFunction.Catalog.GetKeyValueAsString(PdfNames.PageMode, "/UseNone");
+                string pageMode = this.PdfFile.Catalog.GetKeyValueAsString(PdfNames.PageMode, "/UseNone");
 
                 if (pageMode == "/UseNone")
                 {
@@ -979,7 +979,7 @@ namespace Mivoza.Pdf
             {
                 if (this.DisplayMode != value)
                 {
-                    this.SortFunction.Catalog[PdfNames.PageMode] = new PdfCosName("/" + value.ToString());
+                    this.PdfFile.Catalog[PdfNames.PageMode] = new PdfCosName("/" + value.ToString());
                 }
             }
         }
@@ -997,7 +997,7 @@ namespace Mivoza.Pdf
             {
                 PdfPageLayout result = PdfPageLayout.SinglePage;
 
-                string pageLayout = this.SortFunction.Catalog.GetKeyValueAsString("/PageLayout", "/SinglePage");
+                string pageLayout = this.PdfFile.Catalog.GetKeyValueAsString("/PageLayout", "/SinglePage");
 
                 if (pageLayout == "/SinglePage")
                 {
@@ -1031,7 +1031,7 @@ namespace Mivoza.Pdf
             {
                 if (this.PageLayout != value)
                 {
-                    this.SortFunction.Catalog[PdfNames.PageLayout] = new PdfCosName("/" + value.ToString());
+                    this.PdfFile.Catalog[PdfNames.PageLayout] = new PdfCosName("/" + value.ToString());
                 }
             }
         }
@@ -1040,39 +1040,39 @@ namespace Mivoza.Pdf
         {
             if (action != null)
             {
-                PdfCosDictionary catalogAAction = this.SortFunction.Catalog[PdfNames.AA] as PdfCosDictionary;
+                PdfCosDictionary catalogAAction = this.PdfFile.Catalog[PdfNames.AA] as PdfCosDictionary;
 
                 if (catalogAAction == null)
                 {
                     catalogAAction = new PdfCosDictionary();
-                    this.SortFunction.Catalog[PdfNames.AA] = catalogAAction;
+                    this.PdfFile.Catalog[PdfNames.AA] = catalogAAction;
                 }
 
                 catalogAAction[key] = action.CosAction;
             }
             else
             {
-                PdfCosDictionary catalogAAction = this.SortFunction.Catalog[PdfNames.AA] as PdfCosDictionary;
+                PdfCosDictionary catalogAAction = this.PdfFile.Catalog[PdfNames.AA] as PdfCosDictionary;
 
                 if (catalogAAction != null)
                 {
                     catalogAAction[key] = null;
                     if (catalogAAction.Count == 0)
                     {
-                        this.SortFunction.Catalog[PdfNames.AA] = null;
+                        this.PdfFile.Catalog[PdfNames.AA] = null;
                     }
                 }
             }
         }
 
-        internal void FindProcess()
+        internal void PrepareForSave()
         {
             this.UpdateFileAttachments(); // PdfAFormatter.Save checks the catalog after this
             if (this.pages != null)
             {
                 for (int i = 0; i < this.Pages.Count; ++i)
                 {
-                    this.Pages[i].SortControl();
+                    this.Pages[i].PrepareForSave();
                 }
             }
         }
@@ -1132,8 +1132,8 @@ namespace Mivoza.Pdf
                         catalogNames[PdfNames.JavaScript] = javaScript;
                     }
 
-                    this.javaScriptBlocks.ExtractAddin();
-                    javaScript[PdfNames.Names] = this.javaScriptBlocks.SortMenuItem;
+                    this.javaScriptBlocks.SortByName();
+                    javaScript[PdfNames.Names] = this.javaScriptBlocks.Names;
                 }
             }
         }
@@ -1173,12 +1173,12 @@ namespace Mivoza.Pdf
             {
                 if (this.fileAttachments.Count > 0)
                 {
-                    PdfCosDictionary catalogNames = this.SortFunction.Catalog[PdfNames.Names] as PdfCosDictionary;
+                    PdfCosDictionary catalogNames = this.PdfFile.Catalog[PdfNames.Names] as PdfCosDictionary;
 
                     if (catalogNames == null)
                     {
                         catalogNames = new PdfCosDictionary();
-                        this.SortFunction.Catalog[PdfNames.Names] = catalogNames;
+                        this.PdfFile.Catalog[PdfNames.Names] = catalogNames;
                     }
 
                     PdfCosDictionary embeddedFiles = catalogNames[PdfNames.EmbeddedFiles] as PdfCosDictionary;
@@ -1189,8 +1189,8 @@ namespace Mivoza.Pdf
                         catalogNames[PdfNames.EmbeddedFiles] = embeddedFiles;
                     }
 
-                    this.fileAttachments.LoadWindow();
-                    embeddedFiles[PdfNames.Names] = this.fileAttachments.EditStore;
+                    this.fileAttachments.SortByName();
+                    embeddedFiles[PdfNames.Names] = this.fileAttachments.Names;
                 }
             }
         }
@@ -1220,7 +1220,7 @@ namespace Mivoza.Pdf
             if (this.pageLabelingRanges.Count == 0)
             {
                 bool changed = this.pdfFile.Catalog.IsModified;
-                this.SortFunction.Catalog[PdfNames.PageLabels] = null;
+                this.PdfFile.Catalog[PdfNames.PageLabels] = null;
                 this.pdfFile.Catalog.IsModified = changed;
             }
         }
@@ -1231,7 +1231,7 @@ namespace Mivoza.Pdf
             {
                 if (this.documentInformation != null)
                 {
-                    this.xmpMetadata.SplitNetwork(this.documentInformation);
+                    this.xmpMetadata.SyncWithDocumentInformation(this.documentInformation);
                 }
             }
         }
@@ -1240,47 +1240,47 @@ namespace Mivoza.Pdf
         {
             bool changed = this.pdfFile.Catalog.IsModified;
 
-            if ((optionalContentProperties != null) && (optionalContentProperties.OrderQueue.Count > 0))
+            if ((optionalContentProperties != null) && (optionalContentProperties.OptionalContentGroups.Count > 0))
             {
                 PdfCosArray viewOCGs = new PdfCosArray();
                 PdfCosArray printOCGs = new PdfCosArray();
                 PdfCosArray exportOCGs = new PdfCosArray();
 
-                for (int i = 0; i < this.optionalContentProperties.OrderQueue.Count; ++i)
+                for (int i = 0; i < this.optionalContentProperties.OptionalContentGroups.Count; ++i)
                 {
-                    if (this.optionalContentProperties.OrderQueue[i].DefaultState == PdfOptionalContentGroupDefaultState.On)
+                    if (this.optionalContentProperties.OptionalContentGroups[i].DefaultState == PdfOptionalContentGroupDefaultState.On)
                     {
-                        this.optionalContentProperties.JoinQueue.Add(this.optionalContentProperties.OrderQueue[i]);
-                        this.optionalContentProperties.SplitNetwork.Remove(this.optionalContentProperties.OrderQueue[i]);
+                        this.optionalContentProperties.EnabledOptionalContentGroups.Add(this.optionalContentProperties.OptionalContentGroups[i]);
+                        this.optionalContentProperties.DisabledOptionalContentGroups.Remove(this.optionalContentProperties.OptionalContentGroups[i]);
                     }
                     else
                     {
-                        this.optionalContentProperties.SplitNetwork.Add(this.optionalContentProperties.OrderQueue[i]);
-                        this.optionalContentProperties.JoinQueue.Remove(this.optionalContentProperties.OrderQueue[i]);
+                        this.optionalContentProperties.DisabledOptionalContentGroups.Add(this.optionalContentProperties.OptionalContentGroups[i]);
+                        this.optionalContentProperties.EnabledOptionalContentGroups.Remove(this.optionalContentProperties.OptionalContentGroups[i]);
                     }
 
-                    if (this.optionalContentProperties.OrderQueue[i].Locked == true)
+                    if (this.optionalContentProperties.OptionalContentGroups[i].Locked == true)
                     {
-                        this.optionalContentProperties.BuildIcon.Add(this.optionalContentProperties.OrderQueue[i]);
+                        this.optionalContentProperties.LockedOptionalContentGroups.Add(this.optionalContentProperties.OptionalContentGroups[i]);
                     }
 
-                    if (this.optionalContentProperties.OrderQueue[i].VisibilityState != PdfOptionalContentGroupVisibilityState.VisibleWhenOn)
+                    if (this.optionalContentProperties.OptionalContentGroups[i].VisibilityState != PdfOptionalContentGroupVisibilityState.VisibleWhenOn)
                     {
-                        viewOCGs.Add(this.optionalContentProperties.OrderQueue[i].CosObject);
+                        viewOCGs.Add(this.optionalContentProperties.OptionalContentGroups[i].CosObject);
                     }
 
-                    if (this.optionalContentProperties.OrderQueue[i].PrintState != PdfOptionalContentGroupPrintState.PrintWhenVisible)
+                    if (this.optionalContentProperties.OptionalContentGroups[i].PrintState != PdfOptionalContentGroupPrintState.PrintWhenVisible)
                     {
-                        printOCGs.Add(this.optionalContentProperties.OrderQueue[i].CosObject);
+                        printOCGs.Add(this.optionalContentProperties.OptionalContentGroups[i].CosObject);
                     }
 
-                    if (this.optionalContentProperties.OrderQueue[i].ExportState != PdfOptionalContentGroupExportState.ExportWhenVisible)
+                    if (this.optionalContentProperties.OptionalContentGroups[i].ExportState != PdfOptionalContentGroupExportState.ExportWhenVisible)
                     {
-                        exportOCGs.Add(this.optionalContentProperties.OrderQueue[i].CosObject);
+                        exportOCGs.Add(this.optionalContentProperties.OptionalContentGroups[i].CosObject);
                     }
                 }
 
-                PdfCosDictionary defaultConfiguration = this.optionalContentProperties.ReduceGroup[PdfNames.D] as PdfCosDictionary;
+                PdfCosDictionary defaultConfiguration = this.optionalContentProperties.CosDictionary[PdfNames.D] as PdfCosDictionary;
 
                 defaultConfiguration[PdfNames.Order] = this.optionalContentProperties.DisplayTree.Nodes.BuildDisplayTreeArray();
 
@@ -1356,7 +1356,7 @@ namespace Mivoza.Pdf
             this.UpdateFileAttachments();
             this.WriteOptionalContentProperties();
             this.SyncXmpMetadata();
-            this.FindProcess();
+            this.PrepareForSave();
             this.PrepareSignatures();
 
             if (securityHandler != null)
@@ -1437,17 +1437,17 @@ namespace Mivoza.Pdf
 
             if (this.context.Formatter != null)
             {
-                this.context.Formatter.ReduceGroup(this);
+                this.context.Formatter.Format(this);
             }
 
             this.SyncXmpMetadata();
-            this.FindProcess();
+            this.PrepareForSave();
             this.PrepareSignatures();
 
             if (this.context.Formatter != null)
             {
-                this.context.Formatter.LoadWindow(this, true);
-                this.context.Formatter.ReduceGroup(this);
+                this.context.Formatter.Verify(this, true);
+                this.context.Formatter.Format(this);
             }
 
             this.pdfFile.EndUpdate(this.context, this.id);
@@ -1676,7 +1676,7 @@ namespace Mivoza.Pdf
 
             if (this.documentFeatures != null)
             {
-                this.savesSinceModified = this.pdfFile.ObjectStore.ProcessImage;
+                this.savesSinceModified = this.pdfFile.ObjectStore.ObjectCount;
             }
 
             if (this.pdfFile.ObjectStore != null)
@@ -1698,7 +1698,7 @@ namespace Mivoza.Pdf
         /// </summary>
         private void ReadVersionExtension()
         {
-            PdfCosDictionary extensions = this.SortFunction.Catalog[PdfNames.Extensions] as PdfCosDictionary;
+            PdfCosDictionary extensions = this.PdfFile.Catalog[PdfNames.Extensions] as PdfCosDictionary;
 
             if (extensions != null)
             {
@@ -1718,7 +1718,7 @@ namespace Mivoza.Pdf
         {
             for (int i = 0; i < this.Pages.Count; ++i)
             {
-                this.Pages[i].FindProcess();
+                this.Pages[i].LoadAnnotations();
                 PdfAnnotationCollection annotations = this.Pages[i].Annotations;
 
                 for (int j = 0; j < annotations.Count; ++j)
@@ -1778,8 +1778,8 @@ namespace Mivoza.Pdf
         private void ReadOutlines()
         {
             this.outline = new PdfOutlineItemCollection(null);
-            this.outline.ExtractAddin = this;
-            PdfCosDictionary outlines = this.SortFunction.Catalog[PdfNames.Outlines] as PdfCosDictionary;
+            this.outline.Document = this;
+            PdfCosDictionary outlines = this.PdfFile.Catalog[PdfNames.Outlines] as PdfCosDictionary;
 
             if (outlines != null)
             {
@@ -1799,14 +1799,14 @@ namespace Mivoza.Pdf
                 // custom defined key, it is added here so we can track and remove it if needed
                 outlines["/Source:MIVOZA.Pdf"] = new PdfCosBoolean(true);
                 outlines.IsModified = false;
-                this.SortFunction.Catalog[PdfNames.Outlines] = outlines;
+                this.PdfFile.Catalog[PdfNames.Outlines] = outlines;
             }
         }
 
         // takes outlines, reads and creates dictionaries
         private void ReadOutlines(PdfCosDictionary this_item, PdfOutlineItemCollection parentCollection)
         {
-            parentCollection.LoadWindow = true;
+            parentCollection.SkipCountUpdate = true;
 
             while (this_item != null)
             {
@@ -1815,9 +1815,9 @@ namespace Mivoza.Pdf
                 PdfOutlineItem item = new PdfOutlineItem(this_item);
                 parentCollection.Add(item);
 
-                if (parentCollection.BatchBuildAction != null)
+                if (parentCollection.ParentItem != null)
                 {
-                    parentCollection.BatchBuildAction.LoadWindow.IsModified = false;
+                    parentCollection.ParentItem.Dictionary.IsModified = false;
                 }
 
                 PdfPageDirectDestination pageDest = item.Destination as PdfPageDirectDestination;
@@ -1833,10 +1833,10 @@ namespace Mivoza.Pdf
                 this.ReadOutlines(this_item[PdfNames.First] as PdfCosDictionary, item.Items);
 
                 this_item = next_item;
-                item.LoadWindow.IsModified = false;
+                item.Dictionary.IsModified = false;
             }
 
-            parentCollection.LoadWindow = false;
+            parentCollection.SkipCountUpdate = false;
         }
 
         private void FindDestinationPage(PdfGoToAction goToAction)
@@ -1882,7 +1882,7 @@ namespace Mivoza.Pdf
         /// </summary>
         private void ReadDocumentActions()
         {
-            PdfCosDictionary oAction = this.SortFunction.Catalog[PdfNames.OpenAction] as PdfCosDictionary;
+            PdfCosDictionary oAction = this.PdfFile.Catalog[PdfNames.OpenAction] as PdfCosDictionary;
 
             if (oAction != null)
             {
@@ -1890,7 +1890,7 @@ namespace Mivoza.Pdf
                 this.FindDestinationPage(this.openAction as PdfGoToAction);
             }
 
-            PdfCosDictionary aaNode = this.SortFunction.Catalog[PdfNames.AA] as PdfCosDictionary;
+            PdfCosDictionary aaNode = this.PdfFile.Catalog[PdfNames.AA] as PdfCosDictionary;
 
             if (aaNode != null)
             {
@@ -1931,9 +1931,9 @@ namespace Mivoza.Pdf
         /// </summary>
         private void ReadDocumentInformation()
         {
-            if (this.SortFunction.DocumentInfo != null)
+            if (this.PdfFile.DocumentInfo != null)
             {
-                this.documentInformation = new PdfDocumentInformation(this.SortFunction.DocumentInfo);
+                this.documentInformation = new PdfDocumentInformation(this.PdfFile.DocumentInfo);
             }
         }
 
@@ -1942,7 +1942,7 @@ namespace Mivoza.Pdf
         /// </summary>
         private void ReadViewerPreferences()
         {
-            PdfCosDictionary viewerPreferencesDictionary = this.SortFunction.Catalog[PdfNames.ViewerPreferences] as PdfCosDictionary;
+            PdfCosDictionary viewerPreferencesDictionary = this.PdfFile.Catalog[PdfNames.ViewerPreferences] as PdfCosDictionary;
             if (viewerPreferencesDictionary != null)
             {
                 this.viewerPreferences = new PdfViewerPreferences(viewerPreferencesDictionary);
@@ -1954,7 +1954,7 @@ namespace Mivoza.Pdf
         /// </summary>
         private void ReadMetadata()
         {
-            PdfCosStream xmpDictionary = this.SortFunction.Catalog[PdfNames.Metadata] as PdfCosStream;
+            PdfCosStream xmpDictionary = this.PdfFile.Catalog[PdfNames.Metadata] as PdfCosStream;
 
             if (xmpDictionary != null)
             {
@@ -1985,7 +1985,7 @@ namespace Mivoza.Pdf
                     PdfCosDictionaryContainer dictionary = pageDest.DestinationArray[0] as PdfCosDictionaryContainer;
                     if (dictionary != null)
                     {
-                        int pageNumber = pdfFile.ObjectStore.FreeView(dictionary.ViewTextFile);
+                        int pageNumber = pdfFile.ObjectStore.GetPageIndex(dictionary.ViewTextFile);
                         if (pageNumber >= 0)
                         {
                             pageDest.Page = this.Pages[pageNumber];
@@ -2010,7 +2010,7 @@ namespace Mivoza.Pdf
         /// </summary>
         private void ReadOutputIntents()
         {
-            PdfCosArray outputIntentsArray = this.SortFunction.Catalog[PdfNames.OutputIntents] as PdfCosArray;
+            PdfCosArray outputIntentsArray = this.PdfFile.Catalog[PdfNames.OutputIntents] as PdfCosArray;
 
             if (outputIntentsArray != null)
             {
@@ -2039,7 +2039,7 @@ namespace Mivoza.Pdf
 
                         if (pageOcgs != null)
                         {
-                            this.pages[i].OptionalContentGroups.SortMenuItem = true;
+                            this.pages[i].OptionalContentGroups.InitializationMode = true;
 
                             foreach (string key in pageOcgs.Keys)
                             {
@@ -2048,7 +2048,7 @@ namespace Mivoza.Pdf
                                 {
                                     if (ocg.GetKeyValueAsString(PdfNames.Type, "") == "/OCG")
                                     {
-                                        PdfOptionalContentGroup group = this.optionalContentProperties.OrderQueue.GetOptionalContentGroupForCosObject(ocg);
+                                        PdfOptionalContentGroup group = this.optionalContentProperties.OptionalContentGroups.GetOptionalContentGroupForCosObject(ocg);
 
                                         if (group != null)
                                         {
@@ -2058,7 +2058,7 @@ namespace Mivoza.Pdf
                                 }
                             }
 
-                            this.pages[i].OptionalContentGroups.SortMenuItem = false;
+                            this.pages[i].OptionalContentGroups.InitializationMode = false;
                         }
                     }
                 }

@@ -67,7 +67,7 @@ namespace Mivoza.Pdf
         }
 
 
-        internal PdfCosDictionary EditStore
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf
         }
 
 
-        internal PdfCosString BatchBuildAction
+        internal PdfCosString NameKey
         {
             get
             {
@@ -173,13 +173,13 @@ namespace Mivoza.Pdf
             for (int i = 0; i < this.entries.Length; i += 2)
             {
                 PdfJavaScriptBlock item = new PdfJavaScriptBlock(this.entries[i + 1] as PdfCosDictionary);
-                item.BatchBuildAction = this.entries[i] as PdfCosString;
+                item.NameKey = this.entries[i] as PdfCosString;
                 base.InsertItem(i / 2, item);
             }
         }
 
 
-        internal PdfCosArray SortMenuItem
+        internal PdfCosArray Names
         {
             get
             {
@@ -255,15 +255,15 @@ namespace Mivoza.Pdf
 
                 if (string.IsNullOrEmpty(newItem.Name))
                 {
-                    newItem.BatchBuildAction = new PdfCosString(DateTime.Now.Ticks.ToString() + Count.ToString());
-                    entries.Insert(index * 2, newItem.BatchBuildAction);
+                    newItem.NameKey = new PdfCosString(DateTime.Now.Ticks.ToString() + Count.ToString());
+                    entries.Insert(index * 2, newItem.NameKey);
                 }
                 else
                 {
-                    entries.Insert(index * 2, newItem.BatchBuildAction);
+                    entries.Insert(index * 2, newItem.NameKey);
                 }
 
-                entries.Insert(index * 2 + 1, newItem.EditStore);
+                entries.Insert(index * 2 + 1, newItem.CosDictionary);
             }
            
         }
@@ -277,8 +277,8 @@ namespace Mivoza.Pdf
         {
             base.SetItem(index, newItem);
 
-            entries[index * 2] = newItem.BatchBuildAction;
-            entries[index * 2 + 1] = newItem.EditStore;
+            entries[index * 2] = newItem.NameKey;
+            entries[index * 2 + 1] = newItem.CosDictionary;
         }
 
         /// <summary>
@@ -305,7 +305,7 @@ namespace Mivoza.Pdf
         }
 
 
-        internal void ExtractAddin()
+        internal void SortByName()
         {
             bool sorted = false;
 

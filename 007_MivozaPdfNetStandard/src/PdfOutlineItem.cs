@@ -78,7 +78,7 @@ namespace Mivoza.Pdf
             }
         }
 
-        internal PdfCosDictionary LoadWindow
+        internal PdfCosDictionary Dictionary
         {
             get
             {
@@ -143,7 +143,7 @@ namespace Mivoza.Pdf
 
                     if (parent != null)
                     {
-                        dictionary[PdfNames.Parent] = parent.LoadWindow;
+                        dictionary[PdfNames.Parent] = parent.Dictionary;
                     }
                     else
                     {
@@ -190,7 +190,7 @@ namespace Mivoza.Pdf
             {
                 if (value != null)
                 {
-                    dictionary[PdfNames.C] = new PdfCosArray(value.RebuildGroup);
+                    dictionary[PdfNames.C] = new PdfCosArray(value.Components);
                 }
                 else
                 {
@@ -308,19 +308,19 @@ namespace Mivoza.Pdf
         {
             get
             {
-                return ReduceGroup >= 0;
+                return Count >= 0;
             }
             set
             {
                 if (value != Expanded)
                 {
-                    ReduceGroup = -ReduceGroup; 
+                    Count = -Count; 
                 }
             }
         }
 
 
-        internal int ReduceGroup
+        internal int Count
         {
             get
             {
@@ -328,7 +328,7 @@ namespace Mivoza.Pdf
             }
             set
             {
-                if (value != ReduceGroup)
+                if (value != Count)
                 {
                     dictionary[PdfNames.Count] = new PdfCosNumber(value);
                 }
@@ -362,7 +362,7 @@ namespace Mivoza.Pdf
         }
 
 
-        internal PdfOutlineItem BatchBuildAction
+        internal PdfOutlineItem ParentItem
         {
             get
             {
@@ -375,7 +375,7 @@ namespace Mivoza.Pdf
         }
 
 
-        internal PdfFixedDocument ExtractAddin
+        internal PdfFixedDocument Document
         {
             get
             {
@@ -388,7 +388,7 @@ namespace Mivoza.Pdf
         }      
         
 
-        internal bool LoadWindow
+        internal bool SkipCountUpdate
         {
             get
             {
@@ -416,10 +416,10 @@ namespace Mivoza.Pdf
 
             if (parentItem == null)
             {
-                PdfCosDictionary outlines = document.SortFunction.Catalog[PdfNames.Outlines] as PdfCosDictionary;
+                PdfCosDictionary outlines = document.PdfFile.Catalog[PdfNames.Outlines] as PdfCosDictionary;
                 if (outlines != null)
                 {
-                    newItem.LoadWindow[PdfNames.Parent] = outlines;
+                    newItem.Dictionary[PdfNames.Parent] = outlines;
                 }
             }
 
@@ -430,11 +430,11 @@ namespace Mivoza.Pdf
 
             if (parentItem != null)
             {
-                parent = parentItem.LoadWindow;
+                parent = parentItem.Dictionary;
             }
             else
             {
-                parent = document.SortFunction.Catalog[PdfNames.Outlines] as PdfCosDictionary;                
+                parent = document.PdfFile.Catalog[PdfNames.Outlines] as PdfCosDictionary;                
             }
 
             if (!skipCountUpdate)
@@ -464,8 +464,8 @@ namespace Mivoza.Pdf
             if (newItem == null) throw new System.ArgumentNullException("outline");
              
             PdfOutlineItem currentItem = Items[index];
-            currentItem.LoadWindow[PdfNames.Prev] = null;
-            currentItem.LoadWindow[PdfNames.Next] = null;
+            currentItem.Dictionary[PdfNames.Prev] = null;
+            currentItem.Dictionary[PdfNames.Next] = null;
             currentItem.Parent = null;
 
             base.SetItem(index, newItem);
@@ -485,13 +485,13 @@ namespace Mivoza.Pdf
             base.RemoveItem(index);
 
             // remove and correct prev/next links in the Prev/Next of Items
-            PdfCosDictionary prev = outline.LoadWindow[PdfNames.Prev] as PdfCosDictionary;
+            PdfCosDictionary prev = outline.Dictionary[PdfNames.Prev] as PdfCosDictionary;
             if (prev != null)
             {
                 prev[PdfNames.Next] = null;                
             }
 
-            PdfCosDictionary next = outline.LoadWindow[PdfNames.Next] as PdfCosDictionary;
+            PdfCosDictionary next = outline.Dictionary[PdfNames.Next] as PdfCosDictionary;
             if (next != null)
             {
                 next[PdfNames.Prev] = null;                
@@ -499,24 +499,24 @@ namespace Mivoza.Pdf
 
             if (prev != null && next != null)
             {
-                prev[PdfNames.Next] = outline.LoadWindow[PdfNames.Next];
-                next[PdfNames.Prev] = outline.LoadWindow[PdfNames.Prev];
+                prev[PdfNames.Next] = outline.Dictionary[PdfNames.Next];
+                next[PdfNames.Prev] = outline.Dictionary[PdfNames.Prev];
             }
 
             // correct Prev/Next for removed item.
-            outline.LoadWindow[PdfNames.Prev] = null;
-            outline.LoadWindow[PdfNames.Next] = null;
+            outline.Dictionary[PdfNames.Prev] = null;
+            outline.Dictionary[PdfNames.Next] = null;
             
             // correct First/Last for Root Outlines Dictionary or Parent.
             PdfCosDictionary parent = null;
 
             if (parentItem != null)
             {
-                parent = parentItem.LoadWindow;
+                parent = parentItem.Dictionary;
             }
             else
             {
-                parent = document.SortFunction.Catalog[PdfNames.Outlines] as PdfCosDictionary;               
+                parent = document.PdfFile.Catalog[PdfNames.Outlines] as PdfCosDictionary;               
             }
 
             if (index == 0)
@@ -525,7 +525,7 @@ namespace Mivoza.Pdf
 
                 if (Count > 0)
                 {
-                    parent[PdfNames.First] = Items[0].LoadWindow;
+                    parent[PdfNames.First] = Items[0].Dictionary;
                 }
             }
 
@@ -535,7 +535,7 @@ namespace Mivoza.Pdf
 
                 if (Count > 0)
                 {
-                    parent[PdfNames.Last] = Items[Count - 1].LoadWindow;
+                    parent[PdfNames.Last] = Items[Count - 1].Dictionary;
                 }
             }
 
@@ -565,11 +565,11 @@ namespace Mivoza.Pdf
             PdfCosDictionary parent = null;
             if (parentItem != null)
             {
-                parent = parentItem.LoadWindow;
+                parent = parentItem.Dictionary;
             }
             else
             {
-                parent = document.SortFunction.Catalog[PdfNames.Outlines] as PdfCosDictionary;                
+                parent = document.PdfFile.Catalog[PdfNames.Outlines] as PdfCosDictionary;                
             }
 
             parent[PdfNames.First] = null;
@@ -590,66 +590,66 @@ namespace Mivoza.Pdf
             if (index == 0)
             {
                 // correct prev link                                        
-                item.LoadWindow[PdfNames.Prev] = null;
+                item.Dictionary[PdfNames.Prev] = null;
 
                 if (Count > 1)
                 {
                     // correct next
-                    item.LoadWindow[PdfNames.Next] = Items[1].LoadWindow;
-                    Items[1].LoadWindow[PdfNames.Prev] = item.LoadWindow;
-                    Items[1].LoadWindow.IsModified = false;
+                    item.Dictionary[PdfNames.Next] = Items[1].Dictionary;
+                    Items[1].Dictionary[PdfNames.Prev] = item.Dictionary;
+                    Items[1].Dictionary.IsModified = false;
                 }
                 else
                 {
-                    item.LoadWindow[PdfNames.Next] = null;
+                    item.Dictionary[PdfNames.Next] = null;
                 }
 
                 PdfCosDictionary parentDict = null;
 
                 if (this.parentItem != null)
                 {
-                    parentDict = this.parentItem.LoadWindow;
+                    parentDict = this.parentItem.Dictionary;
                 }
                 else
                 {
-                    parentDict = this.document.SortFunction.Catalog[PdfNames.Outlines] as PdfCosDictionary;
+                    parentDict = this.document.PdfFile.Catalog[PdfNames.Outlines] as PdfCosDictionary;
                     
                 }
 
                 // correct first element for the parent.                
-                parentDict[PdfNames.First] = item.LoadWindow;
+                parentDict[PdfNames.First] = item.Dictionary;
             }
 
             if (index == Count - 1)
             {
                 // correct next                        
-                item.LoadWindow[PdfNames.Next] = null;
+                item.Dictionary[PdfNames.Next] = null;
 
                 if (Count > 1)
                 {
                     // correct prev.
-                    item.LoadWindow[PdfNames.Prev] = Items[index - 1].LoadWindow;
-                    Items[index - 1].LoadWindow[PdfNames.Next] = item.LoadWindow;
-                    Items[index - 1].LoadWindow.IsModified = false;
+                    item.Dictionary[PdfNames.Prev] = Items[index - 1].Dictionary;
+                    Items[index - 1].Dictionary[PdfNames.Next] = item.Dictionary;
+                    Items[index - 1].Dictionary.IsModified = false;
                 }
                 else
                 {
-                    item.LoadWindow[PdfNames.Prev] = null;
+                    item.Dictionary[PdfNames.Prev] = null;
                 }
 
                 PdfCosDictionary parentDict = null;
 
                 if (this.parentItem != null)
                 {
-                    parentDict = this.parentItem.LoadWindow;
+                    parentDict = this.parentItem.Dictionary;
                 }
                 else
                 {
-                    parentDict = this.document.SortFunction.Catalog[PdfNames.Outlines] as PdfCosDictionary;
+                    parentDict = this.document.PdfFile.Catalog[PdfNames.Outlines] as PdfCosDictionary;
                 }
 
                 // correct last element for the parent.                
-                parentDict[PdfNames.Last] = item.LoadWindow;
+                parentDict[PdfNames.Last] = item.Dictionary;
             }
 
             if (index > 0)
@@ -657,13 +657,13 @@ namespace Mivoza.Pdf
                 if (index < Count - 1)
                 {
                     // correct next and prev given item.
-                    item.LoadWindow[PdfNames.Prev] = Items[index - 1].LoadWindow;
-                    Items[index - 1].LoadWindow[PdfNames.Next] = item.LoadWindow;
-                    Items[index - 1].LoadWindow.IsModified = false;
+                    item.Dictionary[PdfNames.Prev] = Items[index - 1].Dictionary;
+                    Items[index - 1].Dictionary[PdfNames.Next] = item.Dictionary;
+                    Items[index - 1].Dictionary.IsModified = false;
 
-                    item.LoadWindow[PdfNames.Next] = Items[index + 1].LoadWindow;
-                    Items[index + 1].LoadWindow[PdfNames.Prev] = item.LoadWindow;
-                    Items[index + 1].LoadWindow.IsModified = false;
+                    item.Dictionary[PdfNames.Next] = Items[index + 1].Dictionary;
+                    Items[index + 1].Dictionary[PdfNames.Prev] = item.Dictionary;
+                    Items[index + 1].Dictionary.IsModified = false;
                 }
             }
         }        

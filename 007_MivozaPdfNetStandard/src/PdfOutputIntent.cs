@@ -11,7 +11,7 @@ namespace Mivoza.Pdf
 
 		private PdfIccColorSpace _destOutputProfile;
 
-		internal PdfCosDictionary EditStore
+		internal PdfCosDictionary CosDictionary
 		{
 			get
 			{
@@ -139,7 +139,7 @@ namespace Mivoza.Pdf
 				}
 				else
 				{
-					_outputIntentDict[PdfNames.DestOutputProfile] = _destOutputProfile.ClearIcon[1];
+					_outputIntentDict[PdfNames.DestOutputProfile] = _destOutputProfile.ColorSpaceArray[1];
 				}
 			}
 		}

@@ -7,7 +7,7 @@ namespace Mivoza.Pdf
 	{
 		private PdfCosArray _outputIntentArray;
 
-		internal PdfCosArray EditStore
+		internal PdfCosArray CosArray
 		{
 			get
 			{
@@ -43,14 +43,14 @@ namespace Mivoza.Pdf
 			if (IndexOf(newItem) == -1)
 			{
 				base.InsertItem(index, newItem);
-				_outputIntentArray.Insert(index, newItem.EditStore);
+				_outputIntentArray.Insert(index, newItem.CosDictionary);
 			}
 		}
 
 		protected override void SetItem(int index, PdfOutputIntent newItem)
 		{
 			base.SetItem(index, newItem);
-			_outputIntentArray[index] = newItem.EditStore;
+			_outputIntentArray[index] = newItem.CosDictionary;
 		}
 
 		protected override void RemoveItem(int index)

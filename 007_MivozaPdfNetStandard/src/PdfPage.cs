@@ -46,7 +46,7 @@ namespace Mivoza.Pdf
             // init page graphics
             if (createGraphics)
             {
-                this.ShowSolution();
+                this.InitPageGraphics();
             }
 
             // init annotations
@@ -89,13 +89,13 @@ namespace Mivoza.Pdf
             PdfCosArray arr = new PdfCosArray();
 
             ContentStreamContainer[PdfNames.Contents] = arr;
-            arr.Add(this.overGraphics.SortServer);
-            arr.Add(this.overGraphics.ReduceGroup);
-            arr.Add(this.overGraphics.RebuildGroup);
+            arr.Add(this.overGraphics.BeginStream);
+            arr.Add(this.overGraphics.ContentStream);
+            arr.Add(this.overGraphics.EndStream);
 
             // default media box
             this.MediaBox = new PdfStandardRectangle(0, 0, 612, 792);
-            this.overGraphics.EnablePartition(this.cropBox != null ? this.cropBox : this.mediaBox);
+            this.overGraphics.SetClipBox(this.cropBox != null ? this.cropBox : this.mediaBox);
             this.graphics = this.overGraphics;
             this.annotations = new PdfAnnotationCollection(this);
             this.fields = new PdfFieldCollection(null);
@@ -183,7 +183,7 @@ namespace Mivoza.Pdf
             }
         }
 
-        internal void UpdateFile(PdfCosDictionary ocProperties)
+        internal void LoadOptionalContentGroups(PdfCosDictionary ocProperties)
         {
             PdfCosArray onArr = null;
             PdfCosArray offArr = null;
@@ -209,7 +209,7 @@ namespace Mivoza.Pdf
 
                 if (properties != null)
                 {
-                    this.optionalContentGroups.SortMenuItem = true;
+                    this.optionalContentGroups.InitializationMode = true;
                     foreach (string key in properties.Keys)
                     {
                         PdfCosDictionaryContainer ocgDictionaryContainer = properties[key] as PdfCosDictionaryContainer;
@@ -272,13 +272,13 @@ namespace Mivoza.Pdf
                         }
                     }
 
-                    this.optionalContentGroups.SortMenuItem = false;
+                    this.optionalContentGroups.InitializationMode = false;
                 }
             }
 
         }
 
-        internal void ShowSolution()
+        internal void InitPageGraphics()
         {
             PdfCosArray cosContents = null;
 
@@ -316,8 +316,8 @@ namespace Mivoza.Pdf
 
             this.underGraphics = new PdfPageGraphics(this);
             this.overGraphics = new PdfPageGraphics(this);
-            this.overGraphics.OrderQueue.StrokeColorSpace = null;
-            this.overGraphics.OrderQueue.FillColorSpace = null;
+            this.overGraphics.GraphicsState.StrokeColorSpace = null;
+            this.overGraphics.GraphicsState.FillColorSpace = null;
 
             PdfCosStream streamBegin = new PdfCosStream();
             streamBegin["/MIVOZA.Pdf:Type"] = new PdfCosName("/PageEnvelope");
@@ -331,20 +331,20 @@ namespace Mivoza.Pdf
             PluginSite.WriteString(streamEnd.InternalStream, " Q\n");
             cosContents.Add(streamEnd);
 
-            cosContents.Insert(0, this.underGraphics.SortServer);
-            cosContents.Insert(1, this.underGraphics.ReduceGroup);
-            cosContents.Insert(2, this.underGraphics.RebuildGroup);
+            cosContents.Insert(0, this.underGraphics.BeginStream);
+            cosContents.Insert(1, this.underGraphics.ContentStream);
+            cosContents.Insert(2, this.underGraphics.EndStream);
 
-            cosContents.Add(this.overGraphics.SortServer);
-            cosContents.Add(this.overGraphics.ReduceGroup);
-            cosContents.Add(this.overGraphics.RebuildGroup);
+            cosContents.Add(this.overGraphics.BeginStream);
+            cosContents.Add(this.overGraphics.ContentStream);
+            cosContents.Add(this.overGraphics.EndStream);
 
-            this.underGraphics.EnablePartition(this.cropBox != null ? this.cropBox : this.mediaBox);
-            this.overGraphics.EnablePartition(this.cropBox != null ? this.cropBox : this.mediaBox);
+            this.underGraphics.SetClipBox(this.cropBox != null ? this.cropBox : this.mediaBox);
+            this.overGraphics.SetClipBox(this.cropBox != null ? this.cropBox : this.mediaBox);
             this.graphics = this.overGraphics;
         }
 
-        internal void FindProcess()
+        internal void LoadAnnotations()
         {
             PdfCosArray annots = this.ContentStreamContainer[PdfNames.Annots] as PdfCosArray;
 
@@ -380,7 +380,7 @@ namespace Mivoza.Pdf
             }
         }
 
-        internal void ClearContext()
+        internal void LoadFields()
         {
             // replace widget annotations with form field widgets
             for (int i = 0; i < this.annotations.Count; i++)
@@ -398,7 +398,7 @@ namespace Mivoza.Pdf
             }
         }
 
-        internal void InsertCondition()
+        internal void FlattenFields()
         {
             PdfCosStream fieldsLayer = null;
             bool isNewLayer = true;
@@ -457,7 +457,7 @@ namespace Mivoza.Pdf
             }
         }
 
-        internal void SortControl()
+        internal void PrepareForSave()
         {
             PdfCosDictionary resources = this.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 
@@ -476,19 +476,19 @@ namespace Mivoza.Pdf
             }
         }
 
-        internal override void AddPackage()
+        internal override void ResetPdfCoordinateSystem()
         {
-            ActionSet.RestoreGraphicsState(this.graphics.ReduceGroup.InternalStream);
+            ActionSet.RestoreGraphicsState(this.graphics.ContentStream.InternalStream);
         }
 
-        internal override void AllocateClient()
+        internal override void RestoreVisualCoordinateSystem()
         {
-            ActionSet.SaveGraphicsState(this.graphics.ReduceGroup.InternalStream);
+            ActionSet.SaveGraphicsState(this.graphics.ContentStream.InternalStream);
             PdfStandardRectangle rect = this.cropBox != null ? this.cropBox : this.mediaBox;
-            ActionSet.SetTopLeftOrigin(this.graphics.ReduceGroup.InternalStream, rect.LLX, rect.LLY, rect.URX, rect.URY, this.Rotation);
+            ActionSet.SetTopLeftOrigin(this.graphics.ContentStream.InternalStream, rect.LLX, rect.LLY, rect.URX, rect.URY, this.Rotation);
         }
 
-        private void ProcessImage(PdfCosDictionary resources)
+        private void RemoveImageXObjects(PdfCosDictionary resources)
         {
             PdfCosDictionary xObjectDictionary = resources[PdfNames.XObject] as PdfCosDictionary;
 
@@ -509,7 +509,7 @@ namespace Mivoza.Pdf
 
                         if (childResources != null)
                         {
-                            this.ProcessImage(childResources);
+                            this.RemoveImageXObjects(childResources);
                         }
                     }
                 }
@@ -604,19 +604,19 @@ namespace Mivoza.Pdf
                 if (this.mediaBox != value)
                 {
                     this.mediaBox = value;
-                    this.ContentStreamContainer[PdfNames.MediaBox] = this.mediaBox.SortMenuItem;
+                    this.ContentStreamContainer[PdfNames.MediaBox] = this.mediaBox.CosArray;
                 }
 
                 if (this.cropBox == null)
                 {
                     if (this.underGraphics != null)
                     {
-                        this.underGraphics.EnablePartition(this.mediaBox);
+                        this.underGraphics.SetClipBox(this.mediaBox);
                     }
 
                     if (this.overGraphics != null)
                     {
-                        this.overGraphics.EnablePartition(this.mediaBox);
+                        this.overGraphics.SetClipBox(this.mediaBox);
                     }
                 }
             }
@@ -642,17 +642,17 @@ namespace Mivoza.Pdf
                 else if (this.cropBox != value)
                 {
                     this.cropBox = value;
-                    this.ContentStreamContainer[PdfNames.CropBox] = this.cropBox.SortMenuItem;
+                    this.ContentStreamContainer[PdfNames.CropBox] = this.cropBox.CosArray;
                 }
 
                 if (this.underGraphics != null)
                 {
-                    this.underGraphics.EnablePartition(this.cropBox != null ? this.cropBox : this.mediaBox);
+                    this.underGraphics.SetClipBox(this.cropBox != null ? this.cropBox : this.mediaBox);
                 }
 
                 if (this.overGraphics != null)
                 {
-                    this.overGraphics.EnablePartition(this.cropBox != null ? this.cropBox : this.mediaBox);
+                    this.overGraphics.SetClipBox(this.cropBox != null ? this.cropBox : this.mediaBox);
                 }
             }
         }
@@ -677,7 +677,7 @@ namespace Mivoza.Pdf
                 else if (this.artBox != value)
                 {
                     this.artBox = value;
-                    this.ContentStreamContainer[PdfNames.ArtBox] = this.artBox.SortMenuItem;
+                    this.ContentStreamContainer[PdfNames.ArtBox] = this.artBox.CosArray;
                 }
             }
         }
@@ -702,7 +702,7 @@ namespace Mivoza.Pdf
                 else if (this.trimBox != value)
                 {
                     this.trimBox = value;
-                    this.ContentStreamContainer[PdfNames.TrimBox] = this.trimBox.SortMenuItem;
+                    this.ContentStreamContainer[PdfNames.TrimBox] = this.trimBox.CosArray;
                 }
             }
         }
@@ -727,7 +727,7 @@ namespace Mivoza.Pdf
                 else if (this.bleedBox != value)
                 {
                     this.bleedBox = value;
-                    this.ContentStreamContainer[PdfNames.BleedBox] = this.bleedBox.SortMenuItem;
+                    this.ContentStreamContainer[PdfNames.BleedBox] = this.bleedBox.CosArray;
                 }
             }
         }
@@ -882,12 +882,12 @@ namespace Mivoza.Pdf
                             this.ContentStreamContainer["/Rotate"] = new PdfCosNumber(value);
                             if (this.underGraphics != null)
                             {
-                                this.underGraphics.EnablePartition(this.cropBox != null ? this.cropBox : this.mediaBox);
+                                this.underGraphics.SetClipBox(this.cropBox != null ? this.cropBox : this.mediaBox);
                             }
 
                             if (this.overGraphics != null)
                             {
-                                this.overGraphics.EnablePartition(this.cropBox != null ? this.cropBox : this.mediaBox);
+                                this.overGraphics.SetClipBox(this.cropBox != null ? this.cropBox : this.mediaBox);
                             }
                         }
 
@@ -913,7 +913,7 @@ namespace Mivoza.Pdf
 
                 if (this.viewports != null)
                 {
-                    this.CosDictionary[PdfNames.VP] = this.viewports.SortMenuItem;
+                    this.CosDictionary[PdfNames.VP] = this.viewports.CosArray;
                 }
                 else
                 {
@@ -959,31 +959,31 @@ namespace Mivoza.Pdf
                 throw new InvalidOperationException("The page must be included in a document before it can be saved.");
             }
 
-            if (this.document.UpdateFile == null)
+            if (this.document.Context == null)
             {
                 throw new InvalidOperationException("Save procedure must be initiated using PdfDocument.BeginSave before saving the page.");
             }
 
             // flush all pending graphics operations
-            if (this.document.UpdateFile.Formatter != null)
+            if (this.document.Context.Formatter != null)
             {
-                this.document.UpdateFile.Formatter.LoadWindow(this.document, false);
+                this.document.Context.Formatter.Verify(this.document, false);
             }
 
             // serialize page dictionary and all compressed referenced objects (font streams and images) and get objects to be saved
-            Dictionary<StoreQueue, bool> objects = this.document.SortFunction.Catalog.GetPageReferencedObjects(this.contentStreamContainer);
+            Dictionary<StoreQueue, bool> objects = this.document.PdfFile.Catalog.GetPageReferencedObjects(this.contentStreamContainer);
 
             // get position of first unused object
-            long objectNumber = this.document.UpdateFile.NextObjectNumber;
+            long objectNumber = this.document.Context.NextObjectNumber;
 
             // assign numbers to serialized objects
             foreach (StoreQueue item in objects.Keys)
             {
-                objectNumber = item.AssignObjectNumber(this.document.UpdateFile, objectNumber);
+                objectNumber = item.AssignObjectNumber(this.document.Context, objectNumber);
             }
 
             // update offset of registry to add serialized objects
-            this.document.UpdateFile.ResizeXrefOffsets(objectNumber - 1);
+            this.document.Context.ResizeXrefOffsets(objectNumber - 1);
 
             PdfCosName name = null;
             PdfCosDictionaryContainer dictionary = null;
@@ -1003,11 +1003,11 @@ namespace Mivoza.Pdf
                     }
                 }
 
-                item.Key.Write(this.document.UpdateFile, item.Key.Number);
+                item.Key.Write(this.document.Context, item.Key.Number);
             }
 
             // update object number offset
-            this.document.UpdateFile.NextObjectNumber = objectNumber;
+            this.document.Context.NextObjectNumber = objectNumber;
 
             // free memory
             this.annotations = null;
@@ -1023,7 +1023,7 @@ namespace Mivoza.Pdf
 
             if (resources != null)
             {
-                this.ProcessImage(resources);
+                this.RemoveImageXObjects(resources);
             }
         }
 
@@ -1037,7 +1037,7 @@ namespace Mivoza.Pdf
                 throw new InvalidOperationException("The page must be included in a document before images can be saved.");
             }
 
-            if (this.document.UpdateFile == null)
+            if (this.document.Context == null)
             {
                 throw new InvalidOperationException("Save procedure must be initiated using PdfDocument.BeginSave before saving the images.");
             }
@@ -1059,7 +1059,7 @@ namespace Mivoza.Pdf
 
                         if (imageStrema != null)
                         {
-                            foreach (KeyValuePair<StoreQueue, bool> item in this.document.SortFunction.Catalog.GetPageReferencedObjects(imageStrema))
+                            foreach (KeyValuePair<StoreQueue, bool> item in this.document.PdfFile.Catalog.GetPageReferencedObjects(imageStrema))
                             {
                                 imagesWithoutInternalStream.Add(item.Key);
                             }
@@ -1069,25 +1069,25 @@ namespace Mivoza.Pdf
             }
 
             // get position of first unused object
-            long objectNumber = this.document.UpdateFile.NextObjectNumber;
+            long objectNumber = this.document.Context.NextObjectNumber;
 
             // assign numbers to serialized objects
             for (int i = 0; i < imagesWithoutInternalStream.Count; i++)
             {
-                objectNumber = imagesWithoutInternalStream[i].AssignObjectNumber(this.document.UpdateFile, objectNumber);
+                objectNumber = imagesWithoutInternalStream[i].AssignObjectNumber(this.document.Context, objectNumber);
             }
 
             // update offset of registry to add serialized objects
-            this.document.UpdateFile.ResizeXrefOffsets(objectNumber - 1);
+            this.document.Context.ResizeXrefOffsets(objectNumber - 1);
 
             // save resource streams & images
             for (int i = 0; i < imagesWithoutInternalStream.Count; i++)
             {
-                imagesWithoutInternalStream[i].Write(this.document.UpdateFile, imagesWithoutInternalStream[i].Number);
+                imagesWithoutInternalStream[i].Write(this.document.Context, imagesWithoutInternalStream[i].Number);
             }
 
             // update object number offset
-            this.document.UpdateFile.NextObjectNumber = objectNumber;
+            this.document.Context.NextObjectNumber = objectNumber;
 
             // free memory
             for (int i = 0; i < imagesWithoutInternalStream.Count; i++)
@@ -1111,13 +1111,13 @@ namespace Mivoza.Pdf
                 throw new InvalidOperationException("The page must be included in a document before images can be saved.");
             }
 
-            if (this.document.UpdateFile == null)
+            if (this.document.Context == null)
             {
                 throw new InvalidOperationException("Save procedure must be initiated using PdfDocument.BeginSave before saving the images.");
             }
 
             // get position of first unused object
-            long objectNumber = this.document.UpdateFile.NextObjectNumber;
+            long objectNumber = this.document.Context.NextObjectNumber;
 
             PdfCosArray contents = this.contentStreamContainer[PdfNames.Contents] as PdfCosArray;
 
@@ -1130,12 +1130,12 @@ namespace Mivoza.Pdf
                     if (stream[PdfNames.Filter] != null)
                     {
                         // assign object numbers
-                        objectNumber = stream.SetObjectNumber(this.document.UpdateFile, objectNumber);
+                        objectNumber = stream.SetObjectNumber(this.document.Context, objectNumber);
                     }
                 }
             }
 
-            this.document.UpdateFile.ResizeXrefOffsets(objectNumber - 1);
+            this.document.Context.ResizeXrefOffsets(objectNumber - 1);
 
             for (int i = 0; i < contents.Length; i++)
             {
@@ -1146,14 +1146,14 @@ namespace Mivoza.Pdf
                     if (stream[PdfNames.Filter] != null)
                     {
                         // save content stream
-                        stream.Save(this.document.UpdateFile, stream.ObjectNumber);
+                        stream.Save(this.document.Context, stream.ObjectNumber);
                         stream.InternalStream = null;
                     }
                 }
             }
 
             // update object number offset
-            this.document.UpdateFile.NextObjectNumber = objectNumber;
+            this.document.Context.NextObjectNumber = objectNumber;
         }
 
         /// <summary>

@@ -19,7 +19,7 @@ namespace Mivoza.Pdf
 		internal PdfPageCollection(PdfFixedDocument document, bool initializeResources, bool initializeContent, bool useExternalContent)
 		{
 			_document = document;
-			_pages = _document.SortFunction.Catalog[PdfNames.Pages] as PdfCosDictionaryContainer;
+			_pages = _document.PdfFile.Catalog[PdfNames.Pages] as PdfCosDictionaryContainer;
 
 			int itemCount = _pages.GetKeyValueAsInt("/Count", 0);
 
@@ -31,14 +31,14 @@ namespace Mivoza.Pdf
 				_pages[PdfNames.Count] = new PdfCosNumber(0);
 			}
 
-			if (document.SortFunction.ObjectStore != null)
+			if (document.PdfFile.ObjectStore != null)
 			{
-				itemCount = document.SortFunction.ObjectStore.PageCount;
+				itemCount = document.PdfFile.ObjectStore.PageCount;
 			}
 
 			for (int i = 0; i < itemCount; i++)
 			{
-				var page = new PdfPage(document.SortFunction.ObjectStore.LoadPage(i, true, false) as PdfCosDictionaryContainer,
+				var page = new PdfPage(document.PdfFile.ObjectStore.LoadPage(i, true, false) as PdfCosDictionaryContainer,
 										initializeResources, initializeContent, useExternalContent);
 				page.Document = document;
 				page.ContentStreamContainer.IsModified = false;
@@ -118,19 +118,19 @@ namespace Mivoza.Pdf
 
 					for (int i = 0; i < newItem.OptionalContentGroups.Count; i++)
 					{
-						PdfOptionalContentGroup existingOptionalGroup = _document.OptionalContentProperties.OrderQueue.GetOptionalContentGroupForCosObject(newItem.OptionalContentGroups[i].CosObject);
+						PdfOptionalContentGroup existingOptionalGroup = _document.OptionalContentProperties.OptionalContentGroups.GetOptionalContentGroupForCosObject(newItem.OptionalContentGroups[i].CosObject);
 
 						if (existingOptionalGroup == null)
 						{
-							_document.OptionalContentProperties.OrderQueue.Add(newItem.OptionalContentGroups[i]);
+							_document.OptionalContentProperties.OptionalContentGroups.Add(newItem.OptionalContentGroups[i]);
 						}
 						else
 						{
-							newItem.OptionalContentGroups.SortMenuItem = true;
+							newItem.OptionalContentGroups.InitializationMode = true;
 
 							newItem.OptionalContentGroups[i] = existingOptionalGroup;
 
-							newItem.OptionalContentGroups.SortMenuItem = false;
+							newItem.OptionalContentGroups.InitializationMode = false;
 						}
 					}
 				}

@@ -9,7 +9,7 @@ namespace Mivoza.Pdf
 
 		private int _documentPageNumber;
 
-		internal PdfCosDictionary EditStore
+		internal PdfCosDictionary CosDictionary
 		{
 			get
 			{

@@ -48,7 +48,7 @@ namespace Mivoza.Pdf
 			}
 		}
 
-		private PdfCosArray EditStore(bool createNew)
+		private PdfCosArray GetNumsArray(bool createNew)
 		{
 			PdfCosArray pdfCosArray = null;
 			PdfCosDictionary pdfCosDictionary = _pdfDocumentCatalogDict[PdfNames.PageLabels] as PdfCosDictionary;
@@ -64,7 +64,7 @@ namespace Mivoza.Pdf
 				for (int i = 0; i < base.Count; i++)
 				{
 					flatNums.Insert(2 * i, new PdfCosNumber(base[i].DocumentPageNumber));
-					flatNums.Insert(2 * i + 1, base[i].EditStore);
+					flatNums.Insert(2 * i + 1, base[i].CosDictionary);
 				}
 				pdfCosDictionary[PdfNames.Nums] = flatNums;
 				_pdfDocumentCatalogDict[PdfNames.PageLabels] = pdfCosDictionary;
@@ -87,10 +87,10 @@ namespace Mivoza.Pdf
 			{
 				throw new System.ArgumentNullException("PageLabelingRange");
 			}
-			PdfCosArray pdfCosArray = EditStore(createNew: true);
+			PdfCosArray pdfCosArray = GetNumsArray(createNew: true);
 			base.InsertItem(index, newItem);
 			pdfCosArray.Insert(2 * index, new PdfCosNumber(newItem.DocumentPageNumber));
-			pdfCosArray.Insert(2 * index + 1, newItem.EditStore);
+			pdfCosArray.Insert(2 * index + 1, newItem.CosDictionary);
 		}
 
 		protected override void SetItem(int index, PdfPageLabelingRange newItem)
@@ -99,15 +99,15 @@ namespace Mivoza.Pdf
 			{
 				throw new System.ArgumentNullException("PageLabelingRange");
 			}
-			PdfCosArray pdfCosArray = EditStore(createNew: true);
+			PdfCosArray pdfCosArray = GetNumsArray(createNew: true);
 			base.SetItem(index, newItem);
 			pdfCosArray[2 * index] = new PdfCosNumber(newItem.DocumentPageNumber);
-			pdfCosArray[2 * index + 1] = newItem.EditStore;
+			pdfCosArray[2 * index + 1] = newItem.CosDictionary;
 		}
 
 		protected override void RemoveItem(int index)
 		{
-			PdfCosArray pdfCosArray = EditStore(createNew: false);
+			PdfCosArray pdfCosArray = GetNumsArray(createNew: false);
 			base.RemoveItem(index);
 			if (pdfCosArray != null)
 			{
@@ -119,7 +119,7 @@ namespace Mivoza.Pdf
 		protected override void ClearItems()
 		{
 			base.ClearItems();
-			PdfCosArray pdfCosArray = EditStore(createNew: false);
+			PdfCosArray pdfCosArray = GetNumsArray(createNew: false);
 			if (pdfCosArray != null)
 			{
 				pdfCosArray.Clear();

@@ -9,7 +9,7 @@ namespace Mivoza.Pdf
 
 		private PdfCosName _extensionDeveloperIdentifier;
 
-		internal PdfCosDictionary EditStore
+		internal PdfCosDictionary CosDictionary
 		{
 			get
 			{

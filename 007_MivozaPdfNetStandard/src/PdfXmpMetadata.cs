@@ -110,7 +110,7 @@ namespace Mivoza.Pdf
         /// <summary>
         /// Returns XMP metadata stream
         /// </summary>
-        internal PdfCosStream LoadWindow
+        internal PdfCosStream CosStream
         {
             get
             {
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf
         /// <summary>
         /// Enables/disables XMP extension upgrade
         /// </summary>
-        internal bool ReduceGroup
+        internal bool EnablePdfAExtension
         {
             get
             {
@@ -137,7 +137,7 @@ namespace Mivoza.Pdf
         /// <summary>
         /// PDF/A part identification
         /// </summary>
-        internal string OrderQueue
+        internal string PdfAPart
         {
             get
             {
@@ -152,7 +152,7 @@ namespace Mivoza.Pdf
         /// <summary>
         /// PDF/A conformance level identification, "A", "B", "U"
         /// </summary>
-        internal string JoinQueue
+        internal string PdfAConformance
         {
             get
             {
@@ -200,7 +200,7 @@ namespace Mivoza.Pdf
         /// <summary>
         /// Synchronizes xmp metadata with Document Information dictionary 
         /// </summary>
-        internal void SplitNetwork(PdfDocumentInformation documentInformation)
+        internal void SyncWithDocumentInformation(PdfDocumentInformation documentInformation)
         {
             XmlDocument xmp = new XmlDocument();
             XmlDocument xmpSource = new XmlDocument();

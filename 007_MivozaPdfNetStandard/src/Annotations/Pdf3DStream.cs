@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Annotations
                 _onInstantiate = value;
                 if (_onInstantiate != null)
                 {
-                    var stream = _onInstantiate.EditStore[PdfNames.JS] as PdfCosDictionary;
+                    var stream = _onInstantiate.CosDictionary[PdfNames.JS] as PdfCosDictionary;
                     _map[PdfNames.OnInstantiate] = stream;
                 }
                 else

@@ -542,7 +542,7 @@ namespace Mivoza.Pdf.Annotations
 					value.URY = tmp;
 				}
 
-				cosDictionary[PdfNames.Rect] = value.SortMenuItem;
+				cosDictionary[PdfNames.Rect] = value.CosArray;
 			}
 		}
 

@@ -75,7 +75,7 @@ namespace Mivoza.Pdf.Annotations
                         {
                             throw new System.ArgumentOutOfRangeException("InteriorColor", "InteriorColor must be Gray, RGB or CMYK.");
                         }
-                        double[] dekanter = value.RebuildGroup;
+                        double[] dekanter = value.Components;
                         ViewProcess[PdfNames.IC] = new PdfCosArray(dekanter);
                     }
                     else
@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Annotations
                     {
                         throw new System.ArgumentOutOfRangeException("BorderColor", "BorderColor must be Gray, RGB or CMYK.");
                     }
-                    double[] dekanter = value.RebuildGroup;
+                    double[] dekanter = value.Components;
                     ViewProcess[PdfNames.C] = new PdfCosArray(dekanter);
                 }
                 else
@@ -245,13 +245,13 @@ namespace Mivoza.Pdf.Annotations
             int index = 0;
             if (this.BorderColor != null && borderWidth > 0)
             {
-                int r1 = this.BorderColor.SortServer(doubleBuffer, 0);
+                int r1 = this.BorderColor.CopyComponents(doubleBuffer, 0);
                 PluginSite.WriteDeviceColor(pdfBuilder.InternalStream, doubleBuffer, 0, r1, true);
                 index = 2;
             }
             if (this.InteriorColor != null)
             {
-                int r2 = this.InteriorColor.SortServer(doubleBuffer, 0);
+                int r2 = this.InteriorColor.CopyComponents(doubleBuffer, 0);
                 PluginSite.WriteDeviceColor(pdfBuilder.InternalStream, doubleBuffer, 0, r2, false);
                 index++;
             }

@@ -95,7 +95,7 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
                     || value.ColorSpace.Type == PdfColorSpaceType.Rgb
                     || value.ColorSpace.Type == PdfColorSpaceType.Cmyk)
                 {
-                    double[] cArr = value.RebuildGroup;
+                    double[] cArr = value.Components;
 
                     ViewProcess[PdfNames.C] = new PdfCosArray(cArr);
                 }
@@ -362,7 +362,7 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
 
             if (drDict != null)
             {
-                textFont = PdfFont.DisposeEditor(drDict);
+                textFont = PdfFont.CreateFromFontDictionary(drDict);
 
                 if (textFont != null)
                     textFont.Size = size;
@@ -388,7 +388,7 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
 
             PdfCosDictionary fntDict = new PdfCosDictionary();
 
-            fntDict[font.OpenPackage] = font.RegisterToolbar;
+            fntDict[font.FontName] = font.FontDictionary;
 
             drDict[PdfNames.Font] = fntDict;
         }
@@ -399,13 +399,13 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
         string fontStr = "";
 
         if (font != null)
-            fontStr = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1:0.######} Tf ", new object[] { font.OpenPackage, font.Size });
+            fontStr = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1:0.######} Tf ", new object[] { font.FontName, font.Size });
 
         string colorStr = "";
 
         if (color != null)
         {
-            double[] cArr = color.RebuildGroup;
+            double[] cArr = color.Components;
 
             switch (cArr.Length)
             {
@@ -434,7 +434,7 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
     }
     internal override void CreateNormalAppearance()
     {
-        if (Rectangle.BatchBuildAction)
+        if (Rectangle.IsEmpty)
             return;
 
         PdfStandardRectangle rc = Rectangle;
@@ -453,7 +453,7 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
 
         NormalAppearance = new PdfAnnotationAppearance(width, height);
 
-        NormalAppearance.Graphics.ExtractAddin();
+        NormalAppearance.Graphics.Reset();
 
         //explicit matrix
 
@@ -501,7 +501,7 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
             resourcesTemp[PdfNames.ExtGState] = extGStateDict;
 
             //set gs
-            PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "/Opacity gs\r\n");
+            PluginSite.WriteString(appearance.Graphics.ContentStream.InternalStream, "/Opacity gs\r\n");
         }
 
         //add border and background
@@ -510,9 +510,9 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
 
         //background rectangle
 
-        ActionSet.AddRectangle(appearance.Graphics.ReduceGroup.InternalStream, mbuf[0], mbuf[1], width - mbuf[0] - mbuf[2], height - mbuf[1] - mbuf[3], 0.0);
+        ActionSet.AddRectangle(appearance.Graphics.ContentStream.InternalStream, mbuf[0], mbuf[1], width - mbuf[0] - mbuf[2], height - mbuf[1] - mbuf[3], 0.0);
 
-        ActionSet.ClipNonZero(appearance.Graphics.ReduceGroup.InternalStream);
+        ActionSet.ClipNonZero(appearance.Graphics.ContentStream.InternalStream);
 
         //fill color
 
@@ -539,7 +539,7 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
 
         drDictTemp[PdfNames.Font] = fntDict;
 
-        fntDict[Font.OpenPackage] = Font.RegisterToolbar;
+        fntDict[Font.FontName] = Font.FontDictionary;
 
         //da
 
@@ -555,7 +555,7 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
 
         if (font != this.Font)
         {
-            font.RegisterTreeNode(text);
+            font.AddUsedCharacters(text);
         }
 
         PdfCosDictionary fontDictTemp = resourcesTemp[PdfNames.Font] as PdfCosDictionary;
@@ -567,17 +567,17 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
             resourcesTemp[PdfNames.Font] = fontDictTemp;
         }
 
-        fontDictTemp[font.OpenPackage] = font.RegisterToolbar;
+        fontDictTemp[font.FontName] = font.FontDictionary;
 
         //string data
         //********************************************************************
-        PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "/Tx BMC\nBT\n");
+        PluginSite.WriteString(appearance.Graphics.ContentStream.InternalStream, "/Tx BMC\nBT\n");
 
         string fontColor = BuildAppearanceString(font, this.TextColor);
 
-        PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, fontColor);
+        PluginSite.WriteString(appearance.Graphics.ContentStream.InternalStream, fontColor);
 
-        PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "\n");
+        PluginSite.WriteString(appearance.Graphics.ContentStream.InternalStream, "\n");
 
         List<string> lines = null;
 
@@ -603,22 +603,22 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
         {
             lineXMove = Math.Max(mbuf[0] * 2, 2);
 
-            PluginSite.WriteReals(appearance.Graphics.ReduceGroup.InternalStream, new double[] { lineXMove - lineYMove, firstLineMove });
+            PluginSite.WriteReals(appearance.Graphics.ContentStream.InternalStream, new double[] { lineXMove - lineYMove, firstLineMove });
 
-            PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "Td\n");
+            PluginSite.WriteString(appearance.Graphics.ContentStream.InternalStream, "Td\n");
 
-            byte[] lineBuf = font.HideStore(lines[i].TrimEnd(new char[] { '\r', '\n' }));
+            byte[] lineBuf = font.EncodeText(lines[i].TrimEnd(new char[] { '\r', '\n' }));
 
-            appearance.Graphics.ReduceGroup.InternalStream.Write(lineBuf, 0, lineBuf.Length);
+            appearance.Graphics.ContentStream.InternalStream.Write(lineBuf, 0, lineBuf.Length);
 
-            PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, " Tj\n");
+            PluginSite.WriteString(appearance.Graphics.ContentStream.InternalStream, " Tj\n");
 
             lineYMove = lineXMove;
 
             firstLineMove = -font.Size * cLineHeightFactor;
         }
 
-        PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "ET\nEMC\n");
+        PluginSite.WriteString(appearance.Graphics.ContentStream.InternalStream, "ET\nEMC\n");
         //********************************************************************
 
         appearance.Graphics.CompressAndClose();
@@ -640,23 +640,23 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
             double aWidth = target.Width;
             double aHeight = target.Height;
 
-            ActionSet.MoveTo(target.Graphics.ReduceGroup.InternalStream, width / 2, width / 2);
+            ActionSet.MoveTo(target.Graphics.ContentStream.InternalStream, width / 2, width / 2);
 
-            ActionSet.LineTo(target.Graphics.ReduceGroup.InternalStream, aWidth - width / 2, width / 2);
-            ActionSet.LineTo(target.Graphics.ReduceGroup.InternalStream, aWidth - width / 2, aHeight - width / 2);
-            ActionSet.LineTo(target.Graphics.ReduceGroup.InternalStream, width / 2, aHeight - width / 2);
+            ActionSet.LineTo(target.Graphics.ContentStream.InternalStream, aWidth - width / 2, width / 2);
+            ActionSet.LineTo(target.Graphics.ContentStream.InternalStream, aWidth - width / 2, aHeight - width / 2);
+            ActionSet.LineTo(target.Graphics.ContentStream.InternalStream, width / 2, aHeight - width / 2);
 
-            ActionSet.CloseSubpath(target.Graphics.ReduceGroup.InternalStream);
+            ActionSet.CloseSubpath(target.Graphics.ContentStream.InternalStream);
 
-            ActionSet.SetStrokeColorSpace(target.Graphics.ReduceGroup.InternalStream, color.ColorSpace.NavigateImage); 
+            ActionSet.SetStrokeColorSpace(target.Graphics.ContentStream.InternalStream, color.ColorSpace.Name); 
 
-            int cnt = color.SortServer(doubleBuffer, 0);
+            int cnt = color.CopyComponents(doubleBuffer, 0);
 
-            ActionSet.SetStrokeColor(target.Graphics.ReduceGroup.InternalStream, color.ColorSpace, doubleBuffer, 0, cnt);
+            ActionSet.SetStrokeColor(target.Graphics.ContentStream.InternalStream, color.ColorSpace, doubleBuffer, 0, cnt);
 
-            ActionSet.SetLineWidth(target.Graphics.ReduceGroup.InternalStream, width);
+            ActionSet.SetLineWidth(target.Graphics.ContentStream.InternalStream, width);
 
-            ActionSet.Stroke(target.Graphics.ReduceGroup.InternalStream);
+            ActionSet.Stroke(target.Graphics.ContentStream.InternalStream);
 
             left = width;
             top = width;
@@ -671,20 +671,20 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
         double width = target.Width;
         double height = target.Height;
 
-        ActionSet.MoveTo(target.Graphics.ReduceGroup.InternalStream, 0 , 0 );
+        ActionSet.MoveTo(target.Graphics.ContentStream.InternalStream, 0 , 0 );
 
-        ActionSet.LineTo(target.Graphics.ReduceGroup.InternalStream, width, 0);
-        ActionSet.LineTo(target.Graphics.ReduceGroup.InternalStream, width, height);
-        ActionSet.LineTo(target.Graphics.ReduceGroup.InternalStream, 0, height);
+        ActionSet.LineTo(target.Graphics.ContentStream.InternalStream, width, 0);
+        ActionSet.LineTo(target.Graphics.ContentStream.InternalStream, width, height);
+        ActionSet.LineTo(target.Graphics.ContentStream.InternalStream, 0, height);
 
-        ActionSet.CloseSubpath(target.Graphics.ReduceGroup.InternalStream);
+        ActionSet.CloseSubpath(target.Graphics.ContentStream.InternalStream);
 
-        ActionSet.SetFillColorSpace(target.Graphics.ReduceGroup.InternalStream, fillColor.ColorSpace.NavigateImage); 
+        ActionSet.SetFillColorSpace(target.Graphics.ContentStream.InternalStream, fillColor.ColorSpace.Name); 
 
-        int cnt = fillColor.SortServer(doubleBuffer, 0);
+        int cnt = fillColor.CopyComponents(doubleBuffer, 0);
 
-        ActionSet.SetFillColor(target.Graphics.ReduceGroup.InternalStream, fillColor.ColorSpace, doubleBuffer, 0, cnt);
+        ActionSet.SetFillColor(target.Graphics.ContentStream.InternalStream, fillColor.ColorSpace, doubleBuffer, 0, cnt);
 
-        ActionSet.FillNonZero(target.Graphics.ReduceGroup.InternalStream);
+        ActionSet.FillNonZero(target.Graphics.ContentStream.InternalStream);
     }
 }

@@ -169,7 +169,7 @@ namespace Mivoza.Pdf.Annotations
                     {
                         throw new ArgumentOutOfRangeException("InkColor", "InkColor must be Gray, RGB or CMYK.");
                     }
-                    double[] buffer = value.RebuildGroup;
+                    double[] buffer = value.Components;
                     ViewProcess[PdfNames.C] = new PdfCosArray(buffer);
                 }
                 else
@@ -293,7 +293,7 @@ namespace Mivoza.Pdf.Annotations
             {
 
                 // Set ink color
-                int length = InkColor.SortServer(doubleBuffer, 0);
+                int length = InkColor.CopyComponents(doubleBuffer, 0);
                 PluginSite.WriteDeviceColor(stream.InternalStream, doubleBuffer, 0, length, true);
                 // Set line width
                 PluginSite.WriteReals(stream.InternalStream, new double[] { borderWidth });

@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Annotations
 
 					if (value != null)
 					{
-						double[] colorGroup = value.RebuildGroup;
+						double[] colorGroup = value.Components;
 						this.ViewProcess[PdfNames.IC] = new PdfCosArray(colorGroup);
 					}
 					else
@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.Annotations
 
 				if (value != null)
 				{
-					double[] colorGroup = value.RebuildGroup;
+					double[] colorGroup = value.Components;
 					this.ViewProcess[PdfNames.C] = new PdfCosArray(colorGroup);
 				}
 				else
@@ -543,7 +543,7 @@ namespace Mivoza.Pdf.Annotations
 
 			if (this.LineColor != null && lineWidth2 > 0)
 			{
-				int lenght = this.LineColor.SortServer(this.doubleBuffer, 0);
+				int lenght = this.LineColor.CopyComponents(this.doubleBuffer, 0);
 				PluginSite.WriteDeviceColor(appearanceStream.InternalStream, this.doubleBuffer, 0, lenght, true);
 
 				strokeOrFillIndex = 2;
@@ -551,7 +551,7 @@ namespace Mivoza.Pdf.Annotations
 
 			if (this.InteriorColor != null)
 			{
-				int lenght = this.InteriorColor.SortServer(this.doubleBuffer, 0);
+				int lenght = this.InteriorColor.CopyComponents(this.doubleBuffer, 0);
 				PluginSite.WriteDeviceColor(appearanceStream.InternalStream, this.doubleBuffer, 0, lenght, false);
 
 				strokeOrFillIndex += 1;

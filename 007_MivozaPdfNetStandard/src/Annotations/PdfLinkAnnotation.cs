@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     if (value.ColorSpace.Type != PdfColorSpaceType.Gray && value.ColorSpace.Type != PdfColorSpaceType.Rgb && value.ColorSpace.Type != PdfColorSpaceType.Cmyk)
                         throw new ArgumentOutOfRangeException("BorderColor", "BorderColor must be Gray, RGB or CMYK.");
-                    double[] rebuildGroup = value.RebuildGroup;
+                    double[] rebuildGroup = value.Components;
                     ViewProcess[Core.PdfNames.C] = new PdfCosArray(rebuildGroup);
                 }
                 else
@@ -234,7 +234,7 @@ namespace Mivoza.Pdf.Annotations
             double num1 = BorderWidth;
             if (BorderColor != null && num1 > 0.0)
             {
-                int length = BorderColor.SortServer(doubleBuffer, 0);
+                int length = BorderColor.CopyComponents(doubleBuffer, 0);
                 PluginSite.WriteDeviceColor(pdfCosStream1.InternalStream, doubleBuffer, 0, length, true);
                 PluginSite.WriteReals(pdfCosStream1.InternalStream, new double[] { num1 });
                 PluginSite.WriteString(pdfCosStream1.InternalStream, "w\n");

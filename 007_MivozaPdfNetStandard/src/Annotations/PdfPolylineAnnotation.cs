@@ -184,7 +184,7 @@ namespace Mivoza.Pdf.Annotations
 							throw new ArgumentOutOfRangeException("InteriorColor", "InteriorColor must be Gray, RGB or CMYK.");
 						}
 
-						double[] elements = value.RebuildGroup;
+						double[] elements = value.Components;
 						this.ViewProcess[PdfNames.IC] = new PdfCosArray(elements);
 					}
 					else
@@ -247,7 +247,7 @@ namespace Mivoza.Pdf.Annotations
 						throw new ArgumentOutOfRangeException("LineColor", "LineColor must be Gray, RGB or CMYK.");
 					}
 
-					double[] elements = value.RebuildGroup;
+					double[] elements = value.Components;
 					this.ViewProcess[PdfNames.C] = new PdfCosArray(elements);
 				}
 				else
@@ -368,7 +368,7 @@ namespace Mivoza.Pdf.Annotations
 
 			if (LineColor != null && lineWidth > 0)
 			{
-				int iLength = LineColor.SortServer(doubleBuffer, 0);
+				int iLength = LineColor.CopyComponents(doubleBuffer, 0);
 
 				PluginSite.WriteDeviceColor(xObjectStream.InternalStream, doubleBuffer, 0, iLength, true);
 
@@ -377,7 +377,7 @@ namespace Mivoza.Pdf.Annotations
 
 			if (InteriorColor != null)
 			{
-				int iLength = InteriorColor.SortServer(doubleBuffer, 0);
+				int iLength = InteriorColor.CopyComponents(doubleBuffer, 0);
 
 				PluginSite.WriteDeviceColor(xObjectStream.InternalStream, doubleBuffer, 0, iLength, false);
 

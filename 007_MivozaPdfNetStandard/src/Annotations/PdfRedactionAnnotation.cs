@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     if (value != null)
                     {
-                        var components = value.RebuildGroup;
+                        var components = value.Components;
                         ViewProcess[PdfNames.IC] = new PdfCosArray(components);
                     }
                     else
@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.Annotations
                             "BorderColor must be Gray, RGB or CMYK.");
                     }
 
-                    var components = value.RebuildGroup;
+                    var components = value.Components;
                     ViewProcess[PdfNames.C] = new PdfCosArray(components);
                 }
                 else
@@ -278,7 +278,7 @@ namespace Mivoza.Pdf.Annotations
             var mode = 0;
             if (BorderColor != null && borderWidth > 0)
             {
-                var count = BorderColor.SortServer(doubleBuffer, 0);
+                var count = BorderColor.CopyComponents(doubleBuffer, 0);
                 PluginSite.WriteDeviceColor(appearanceStream.InternalStream, doubleBuffer, 0, count, true);
                 mode = 2;
             }
@@ -375,7 +375,7 @@ namespace Mivoza.Pdf.Annotations
                 var mode = 0;
                 if (OverlayInteriorColor != null)
                 {
-                    var count = OverlayInteriorColor.SortServer(doubleBuffer, 0);
+                    var count = OverlayInteriorColor.CopyComponents(doubleBuffer, 0);
                     PluginSite.WriteDeviceColor(appearanceStream.InternalStream, doubleBuffer, 0, count, false);
                     mode++;
                 }

@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Annotations
                     {
                         throw new ArgumentOutOfRangeException("Color", "Color must be Gray, RGB or CMYK.");
                     }
-                    double[] components = value.RebuildGroup;
+                    double[] components = value.Components;
                     PdfCosArray rgbNums = new PdfCosArray(components);
                     this.ViewProcess[PdfNames.C] = rgbNums;
                 }
@@ -168,7 +168,7 @@ namespace Mivoza.Pdf.Annotations
             string stName = this.StampName ?? " ";
             string upperText = stName.ToUpper();
             PdfStandardFont standardFont = new PdfStandardFont(PdfStandardFontFace.HelveticaBold, 10);
-            PdfFormXObject xObjectForm = new PdfFormXObject(standardFont.PrintActivity(upperText), standardFont.Size);
+            PdfFormXObject xObjectForm = new PdfFormXObject(standardFont.GetTextWidth(upperText), standardFont.Size);
 
             PdfStringAppearanceOptions wOpt = new PdfStringAppearanceOptions();
             wOpt.Font = standardFont;
@@ -214,7 +214,7 @@ namespace Mivoza.Pdf.Annotations
 
             PluginSite.WriteString(stamp.InternalStream, opacityData);
 
-            double[] side = this.Rectangle.EditStore();
+            double[] side = this.Rectangle.ToArray();
 
             double[] bbox =
             {
@@ -234,15 +234,15 @@ namespace Mivoza.Pdf.Annotations
 
             if (Color != null)
             {
-                int count = Color.SortServer(doubleBuffer, 0);
-                ActionSet.SetStrokeColorSpace(stamp.InternalStream, Color.ColorSpace.NavigateImage);
+                int count = Color.CopyComponents(doubleBuffer, 0);
+                ActionSet.SetStrokeColorSpace(stamp.InternalStream, Color.ColorSpace.Name);
                 ActionSet.SetStrokeColor(stamp.InternalStream, Color.ColorSpace, doubleBuffer, 0, count);
-                ActionSet.SetFillColorSpace(stamp.InternalStream, Color.ColorSpace.NavigateImage);
+                ActionSet.SetFillColorSpace(stamp.InternalStream, Color.ColorSpace.Name);
                 ActionSet.SetFillColor(stamp.InternalStream, Color.ColorSpace, doubleBuffer, 0, count);
 
                 // build stamp border
                 ActionSet.SetLineWidth(stamp.InternalStream, 1); // line width
-                ActionSet.SortControl(stamp.InternalStream, 1, 1, bbox[2] - 2, bbox[3] - 2, 5, 5, 0);
+                ActionSet.AddRoundRectangleWithYCurves(stamp.InternalStream, 1, 1, bbox[2] - 2, bbox[3] - 2, 5, 5, 0);
                 ActionSet.Stroke(stamp.InternalStream);
                 ActionSet.ConcatenateMatrix(stamp.InternalStream, 1, 0, 0, -1, 0, 10);
 

@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Annotations
                     {
                         throw new ArgumentOutOfRangeException("InteriorColor", "InteriorColor must be Gray, RGB or CMYK.");
                     }
-                    double[] components = value.RebuildGroup;
+                    double[] components = value.Components;
                     this.ViewProcess[PdfNames.C] = new PdfCosArray(components);
                 }
                 else
@@ -160,7 +160,7 @@ namespace Mivoza.Pdf.Annotations
                 {
                     throw new ArgumentOutOfRangeException("OutlineColor", "OutlineColor must be Gray, RGB or CMYK.");
                 }
-                double[] components = value.RebuildGroup;
+                double[] components = value.Components;
                 this.ViewProcess["/XFPDF:OC"] = new PdfCosArray(components);
                 this.CreateNormalAppearance();
             }
@@ -194,7 +194,7 @@ namespace Mivoza.Pdf.Annotations
                             if (this.page != null)
                             {
                                 PdfStandardRectangle standardRectangle = ServerProvider.ConvertToStandardRectangle(visualRectangle, this.page);
-                                this.ViewProcess[PdfNames.Rect] = standardRectangle.SortMenuItem;
+                                this.ViewProcess[PdfNames.Rect] = standardRectangle.CosArray;
                             }
                         }
                     }

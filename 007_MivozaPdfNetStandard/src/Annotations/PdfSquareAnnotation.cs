@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Annotations
 						{
 							throw new ArgumentOutOfRangeException("InteriorColor", "InteriorColor must be Gray, RGB or CMYK.");
 						}
-						double[] components = value.RebuildGroup;
+						double[] components = value.Components;
 						this.ViewProcess[PdfNames.IC] = new PdfCosArray(components);
 					}
 					else
@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Annotations
 					{
 						throw new ArgumentOutOfRangeException("BorderColor", "BorderColor must be Gray, RGB or CMYK.");
 					}
-					double[] components = value.RebuildGroup;
+					double[] components = value.Components;
 					this.ViewProcess[PdfNames.C] = new PdfCosArray(components);
 				}
 				else
@@ -221,13 +221,13 @@ namespace Mivoza.Pdf.Annotations
 			int operatorIndex = 0;
 			if (this.BorderColor != null && borderWidth > 0.0)
 			{
-				int borderColorLength = this.BorderColor.SortServer(doubleBuffer, 0);
+				int borderColorLength = this.BorderColor.CopyComponents(doubleBuffer, 0);
 				PluginSite.WriteDeviceColor(appearanceStream.InternalStream, doubleBuffer, 0, borderColorLength, true);
 				operatorIndex = 2;
 			}
 			if (this.InteriorColor != null)
 			{
-				int interiorColorLength = this.InteriorColor.SortServer(doubleBuffer, 0);
+				int interiorColorLength = this.InteriorColor.CopyComponents(doubleBuffer, 0);
 				PluginSite.WriteDeviceColor(appearanceStream.InternalStream, doubleBuffer, 0, interiorColorLength, false);
 				operatorIndex++;
 			}

@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Annotations
 						throw new System.ArgumentOutOfRangeException("TextMarkupColor", "TextMarkupColor must be Gray, RGB or CMYK.");
 					}
 
-					double[] doubleArray = value.RebuildGroup;
+					double[] doubleArray = value.Components;
 
 					ViewProcess[PdfNames.C] = new PdfCosArray(doubleArray);
 				}
@@ -210,7 +210,7 @@ namespace Mivoza.Pdf.Annotations
 			PdfColor borderColor = this.TextMarkupColor;
 			if (borderColor != null)
 			{
-				int count = borderColor.SortServer(doubleBuffer, 0);
+				int count = borderColor.CopyComponents(doubleBuffer, 0);
 
 				switch (TextMarkupType)
 				{

@@ -300,7 +300,7 @@ namespace Mivoza.Pdf.Content
 
                     PdfCosDictionary resourcesDiccionary = new PdfCosDictionary();
                     resourcesDiccionary[PdfNames.Contents] = stream;
-                    resourcesDiccionary[PdfNames.Resources] = p.QuotePciture;
+                    resourcesDiccionary[PdfNames.Resources] = p.Resources;
                     resourcesDiccionary[PdfNames.MediaBox] = Page.ContentStreamContainer[PdfNames.MediaBox];
                     resourcesDiccionary[PdfNames.CropBox] = Page.ContentStreamContainer[PdfNames.CropBox];
                     resourcesDiccionary[PdfNames.Rotate] = Page.ContentStreamContainer[PdfNames.Rotate];

@@ -547,7 +547,7 @@ namespace Mivoza.Pdf.Content
 
 				if (gs.StrokeColorSpace != null)
 				{
-					gs.StrokeColorSpace.NavigateImage = colorSpaceID.Value;
+					gs.StrokeColorSpace.Name = colorSpaceID.Value;
 					switch (gs.StrokeColorSpace.Type)
 					{
 						case PdfColorSpaceType.Rgb:
@@ -598,7 +598,7 @@ namespace Mivoza.Pdf.Content
 					gs.StrokePatternColorID = "/Pattern";
 
 					gs.StrokeColorSpace = new PdfPatternColorSpace(null);
-					gs.StrokeColorSpace.NavigateImage = colorSpaceID.Value;
+					gs.StrokeColorSpace.Name = colorSpaceID.Value;
 				}
 			}
 		}
@@ -616,7 +616,7 @@ namespace Mivoza.Pdf.Content
 
 				if (gs.FillColorSpace != null)
 				{
-					gs.FillColorSpace.NavigateImage = colorSpaceID.Value;
+					gs.FillColorSpace.Name = colorSpaceID.Value;
 					switch (gs.FillColorSpace.Type)
 					{
 						case PdfColorSpaceType.Rgb:
@@ -667,7 +667,7 @@ namespace Mivoza.Pdf.Content
 					gs.FillPatternColorID = "/Pattern";
 
 					gs.FillColorSpace = new PdfPatternColorSpace(null);
-					gs.FillColorSpace.NavigateImage = colorSpaceID.Value;
+					gs.FillColorSpace.Name = colorSpaceID.Value;
 				}
 			}
 		}

@@ -350,7 +350,7 @@ namespace Mivoza.Pdf.Content
             PdfStream pdfStream = imageStream;
             if (_imageFormat == PdfVisualImageFormat.Jpeg)
             {
-              pdfStream = PdfImageDecoder.UncheckDeployment(_dictionary, true).ImageStream;
+              pdfStream = PdfImageDecoder.DecodeImage(_dictionary, true).ImageStream;
             }
 
             SaveToTiff(pdfStream, stream);
@@ -361,7 +361,7 @@ namespace Mivoza.Pdf.Content
             PdfStream pdfStream = imageStream;
             if (_imageFormat == PdfVisualImageFormat.Jpeg)
             {
-              pdfStream = PdfImageDecoder.UncheckDeployment(_dictionary, true).ImageStream;
+              pdfStream = PdfImageDecoder.DecodeImage(_dictionary, true).ImageStream;
             }
 
             SaveToPng(pdfStream, stream);
@@ -543,7 +543,7 @@ namespace Mivoza.Pdf.Content
           if (colorSpace.Type == PdfColorSpaceType.Indexed)
           {
             (colorSpace as PdfIndexedColorSpace).Init();
-            pngEncoder.JoinQueue = (colorSpace as PdfIndexedColorSpace).RgbColorTable;
+            pngEncoder.Palette = (colorSpace as PdfIndexedColorSpace).RgbColorTable;
           }
         }
         

@@ -272,7 +272,7 @@ namespace Mivoza.Pdf.Core {
                 PdfPoint pt2 = ServerProvider.ConvertVisualPointToStandardPoint(new PdfPoint(clipRectangle.Left + clipRectangle.Width, clipRectangle.Top + clipRectangle.Height), x1, y1, x2, y2, rotate);
 
                 PdfStandardRectangle newCropBox = new PdfStandardRectangle(pt1.X, pt1.Y, pt2.X, pt2.Y);
-                destinationPage[PdfNames.CropBox] = newCropBox.SortMenuItem;
+                destinationPage[PdfNames.CropBox] = newCropBox.CosArray;
             }
 
             PdfPageContent pageContent = new PdfPageContent(destinationPage);
@@ -361,7 +361,7 @@ namespace Mivoza.Pdf.Core {
                         new PdfCosDictionary()
                     {
                         [PdfNames.Contents] = contents,
-                        [PdfNames.Resources] = contentStreamBuilder.QuotePciture,
+                        [PdfNames.Resources] = contentStreamBuilder.Resources,
                         [PdfNames.MediaBox] = pageDictionary[PdfNames.MediaBox],
                         [PdfNames.CropBox] = pageDictionary[PdfNames.CropBox],
                         [PdfNames.Rotate] = pageDictionary[PdfNames.Rotate],
@@ -422,13 +422,13 @@ namespace Mivoza.Pdf.Core {
         {
             PdfPage page = new PdfPage(m_objectStore.LoadPage(pageNumber, true, disableCacheCleanup) as PdfCosDictionaryContainer, true, true, true);
 
-            page.FindProcess();
+            page.LoadAnnotations();
 
             FixupPageLinks(page);
 
-            page.ClearContext();
+            page.LoadFields();
 
-            page.UpdateFile(m_objectStore.OCProperties);
+            page.LoadOptionalContentGroups(m_objectStore.OCProperties);
 
             return page;
         }
@@ -454,7 +454,7 @@ namespace Mivoza.Pdf.Core {
                         ProjectAttribute pageBookmark = pageDestination.DestinationArray[0] as ProjectAttribute;
                         if (pageBookmark != null)
                         {
-                            int pageIndex = m_objectStore.FreeView(pageBookmark.ObjectNumber);
+                            int pageIndex = m_objectStore.GetPageIndex(pageBookmark.ObjectNumber);
                             if (pageIndex >= 0)
                             {
                                 pageDestination.DestinationArray[0] = new PdfCosNumber(pageIndex);
@@ -477,7 +477,7 @@ namespace Mivoza.Pdf.Core {
                                 ProjectAttribute pageBookmark = pageDestination.DestinationArray[0] as ProjectAttribute;
                                 if (pageBookmark != null)
                                 {
-                                    int pageIndex = m_objectStore.FreeView(pageBookmark.ObjectNumber);
+                                    int pageIndex = m_objectStore.GetPageIndex(pageBookmark.ObjectNumber);
                                     if (pageIndex >= 0)
                                     {
                                         pageDestination.DestinationArray[0] = new PdfCosNumber(pageIndex);
@@ -531,7 +531,7 @@ namespace Mivoza.Pdf.Core {
                     ProjectAttribute pageBookmark = pageDestination.DestinationArray[0] as ProjectAttribute;
                     if (pageBookmark != null)
                     {
-                        int pageIndex = m_objectStore.FreeView(pageBookmark.ObjectNumber);
+                        int pageIndex = m_objectStore.GetPageIndex(pageBookmark.ObjectNumber);
                         if (pageIndex >= 0)
                         {
                             pageDestination.DestinationArray[0] = new PdfCosNumber(pageIndex);
@@ -577,7 +577,7 @@ namespace Mivoza.Pdf.Core {
 
             // detach from document
             PdfOutlineItemCollection outlinesCollection = document.Outline;
-            outlinesCollection.ExtractAddin = null;
+            outlinesCollection.Document = null;
 
             document = null;
 
@@ -603,7 +603,7 @@ namespace Mivoza.Pdf.Core {
                     ProjectAttribute pageBookmark = pageDestination.DestinationArray[0] as ProjectAttribute;
                     if (pageBookmark != null)
                     {
-                        int pageIndex = m_objectStore.FreeView(pageBookmark.ObjectNumber);
+                        int pageIndex = m_objectStore.GetPageIndex(pageBookmark.ObjectNumber);
                         if (pageIndex >= 0)
                         {
                             pageDestination.DestinationArray[0] = new PdfCosNumber(pageIndex);
@@ -625,7 +625,7 @@ namespace Mivoza.Pdf.Core {
                             ProjectAttribute pageBookmark = pageDestination.DestinationArray[0] as ProjectAttribute;
                             if (pageBookmark != null)
                             {
-                                int pageIndex = m_objectStore.FreeView(pageBookmark.ObjectNumber);
+                                int pageIndex = m_objectStore.GetPageIndex(pageBookmark.ObjectNumber);
                                 if (pageIndex >= 0)
                                 {
                                     pageDestination.DestinationArray[0] = new PdfCosNumber(pageIndex);
@@ -773,7 +773,7 @@ namespace Mivoza.Pdf.Core {
         private void InitializeFileForUpdate(Stream stream, string password)
         {
             InitializeFile(stream, password);
-            m_objectStore.LoadEmulator();
+            m_objectStore.RepairPages();
             m_objectStore.LoadAllObjects();
             m_objectStore.ResolveAllReferences();
         }
@@ -801,7 +801,7 @@ namespace Mivoza.Pdf.Core {
                 m_objectStore.LoadDocumentInfo();
                 m_objectStore.LoadOCProperties();
                 m_objectStore.LoadPages();
-                m_objectStore.RegisterTreeNode();
+                m_objectStore.ResolvePageTree();
             }
         }
 
@@ -827,8 +827,8 @@ namespace Mivoza.Pdf.Core {
 
             if (isHeaderFound)
             {
-                pos = m_objectStore.GenerateDisk;
-                if (m_objectStore.ConnectDatabase)
+                pos = m_objectStore.XRefOffset;
+                if (m_objectStore.HasXRefStream)
                 {
                     pos = -pos;
                 }
@@ -840,7 +840,7 @@ namespace Mivoza.Pdf.Core {
                 if (features.EnablePages)
                 {
                     m_objectStore.LoadPages();
-                    m_objectStore.LoadEmulator();
+                    m_objectStore.RepairPages();
                 }
 
                 foreach (string catalogEntry in m_objectStore.Catalog.Keys)
@@ -881,14 +881,14 @@ namespace Mivoza.Pdf.Core {
                             {
                                 m_objectStore.LoadCatalogEntry("/Dests");
                             }
-                            if (features.BuildIcon)
+                            if (features.EnableDocumentThreads)
                             {
                                 m_objectStore.LoadCatalogEntry("/Threads");
                             }
                             break;
 
                         case "/StructTreeRoot":
-                            if (features.ClosePciture)
+                            if (features.EnableDocumentStructureTree)
                             {
                                 m_objectStore.LoadCatalogEntry("/StructTreeRoot");
                             }
@@ -904,7 +904,7 @@ namespace Mivoza.Pdf.Core {
                 {
                     for (int i = 0; i < m_objectStore.PageCount; i++)
                     {
-                        m_objectStore.RegisterToolbar(i, features.EnablePageAnnotations, features.EnablePageGraphics);
+                        m_objectStore.ResolvePage(i, features.EnablePageAnnotations, features.EnablePageGraphics);
                     }
                 }
 

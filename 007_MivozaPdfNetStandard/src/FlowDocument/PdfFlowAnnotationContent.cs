@@ -359,7 +359,7 @@ namespace Mivoza.Pdf.FlowDocument
                 graphics.DrawRectangle(Background, rects[1].Left, rects[1].Top, rects[1].Width, rects[1].Height);
             }
 
-            PdfPage page = graphics.LoadWindow as PdfPage;
+            PdfPage page = graphics.Container as PdfPage;
 
             if (page != null)
             {

@@ -420,7 +420,7 @@ namespace Mivoza.Pdf.Forms
 
     internal override void CreateNormalAppearance()
     {
-      if (this.Rectangle.BatchBuildAction)
+      if (this.Rectangle.IsEmpty)
         return;
       PdfStandardRectangle rectangle = this.Rectangle;
       int rotation = this.Rotation;
@@ -433,12 +433,12 @@ namespace Mivoza.Pdf.Forms
         height = swap;
       }
       this.CheckedStateNormalAppearance = new PdfAnnotationAppearance(width, height);
-      this.CheckedStateNormalAppearance.Graphics.ExtractAddin();
+      this.CheckedStateNormalAppearance.Graphics.Reset();
       PdfCosArray pdfCosArray = this.UncheckActivator();
       this.appearance.ContentStreamContainer[PdfNames.Matrix] = (PdfCosObject) pdfCosArray;
       this.BuildStream(this.appearance, "/N", true);
       this.UncheckedStateNormalAppearance = new PdfAnnotationAppearance(width, height);
-      this.UncheckedStateNormalAppearance.Graphics.ExtractAddin();
+      this.UncheckedStateNormalAppearance.Graphics.Reset();
       this.uncheckedNormalAppearance.ContentStreamContainer[PdfNames.Matrix] = (PdfCosObject) pdfCosArray;
       this.BuildStream(this.uncheckedNormalAppearance, "/N", false);
     }
@@ -458,49 +458,49 @@ namespace Mivoza.Pdf.Forms
       PdfColor textColor = this.TextColor;
       if (textColor == null)
         return;
-      int colorCount = textColor.SortServer(this.doubleBuffer, 0);
-      ActionSet.SetFillColorSpace(stateAppearance.Graphics.ReduceGroup.InternalStream, textColor.ColorSpace.NavigateImage);
-      ActionSet.SetFillColor(stateAppearance.Graphics.ReduceGroup.InternalStream, textColor.ColorSpace, this.doubleBuffer, 0, colorCount);
-      ActionSet.SetStrokeColorSpace(stateAppearance.Graphics.ReduceGroup.InternalStream, textColor.ColorSpace.NavigateImage);
-      ActionSet.SetStrokeColor(stateAppearance.Graphics.ReduceGroup.InternalStream, textColor.ColorSpace, this.doubleBuffer, 0, colorCount);
+      int colorCount = textColor.CopyComponents(this.doubleBuffer, 0);
+      ActionSet.SetFillColorSpace(stateAppearance.Graphics.ContentStream.InternalStream, textColor.ColorSpace.Name);
+      ActionSet.SetFillColor(stateAppearance.Graphics.ContentStream.InternalStream, textColor.ColorSpace, this.doubleBuffer, 0, colorCount);
+      ActionSet.SetStrokeColorSpace(stateAppearance.Graphics.ContentStream.InternalStream, textColor.ColorSpace.Name);
+      ActionSet.SetStrokeColor(stateAppearance.Graphics.ContentStream.InternalStream, textColor.ColorSpace, this.doubleBuffer, 0, colorCount);
       switch (this.CheckStyle)
       {
         case PdfCheckStyle.Check:
-          ActionSet.ConcatenateMatrix(stateAppearance.Graphics.ReduceGroup.InternalStream, 1.0, 0.0, 0.0, 1.0, markRect.LLX, markRect.URY);
-          ActionSet.ConcatenateMatrix(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.Width / 11.83, 0.0, 0.0, markRect.Height / 11.426, 0.0, 0.0);
-          ActionSet.ConcatenateMatrix(stateAppearance.Graphics.ReduceGroup.InternalStream, 1.0, 0.0, 0.0, 1.0, -1.3007813, 1.4000387);
-          ActionSet.ConcatenateMatrix(stateAppearance.Graphics.ReduceGroup.InternalStream, 1.0, 0.0, 0.0, -1.0, 0.0, 0.0);
+          ActionSet.ConcatenateMatrix(stateAppearance.Graphics.ContentStream.InternalStream, 1.0, 0.0, 0.0, 1.0, markRect.LLX, markRect.URY);
+          ActionSet.ConcatenateMatrix(stateAppearance.Graphics.ContentStream.InternalStream, markRect.Width / 11.83, 0.0, 0.0, markRect.Height / 11.426, 0.0, 0.0);
+          ActionSet.ConcatenateMatrix(stateAppearance.Graphics.ContentStream.InternalStream, 1.0, 0.0, 0.0, 1.0, -1.3007813, 1.4000387);
+          ActionSet.ConcatenateMatrix(stateAppearance.Graphics.ContentStream.InternalStream, 1.0, 0.0, 0.0, -1.0, 0.0, 0.0);
           string s1 = "12.867188 1.4000387 m 13.130859 1.85707 l 11.414063 3.0699606 9.8232422 4.6051168 8.3583984 6.4625387 c 6.8935547 8.3199606 5.8359375 10.139297 5.1855469 11.920547 c 4.7988281 12.175429 l 4.4648438 12.392226 4.1777344 12.609023 3.9375 12.82582 c 3.8964844 12.614882 3.7822266 12.275039 3.5947266 11.806289 c 3.3925781 11.305312 l 2.953125 10.221328 2.5825195 9.4640036 2.2807617 9.0333395 c 1.9790039 8.6026754 1.6523438 8.3697653 1.3007813 8.334609 c 1.7753906 7.9010153 2.1884766 7.6842184 2.5400391 7.6842184 c 3.0263672 7.6842184 3.5595703 8.3375387 4.1396484 9.6441793 c 4.4560547 10.347304 l 5.4931641 8.4898825 6.7456055 6.778945 8.2133789 5.2144918 c 9.6811523 3.6500387 11.232422 2.3785543 12.867188 1.4000387 c f ";
-          PluginSite.WriteString(stateAppearance.Graphics.ReduceGroup.InternalStream, s1);
+          PluginSite.WriteString(stateAppearance.Graphics.ContentStream.InternalStream, s1);
           break;
         case PdfCheckStyle.Circle:
-          ActionSet.AddEllipse(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.LLX, markRect.LLY, markRect.Width, markRect.Height, 0.0);
-          ActionSet.FillNonZero(stateAppearance.Graphics.ReduceGroup.InternalStream);
+          ActionSet.AddEllipse(stateAppearance.Graphics.ContentStream.InternalStream, markRect.LLX, markRect.LLY, markRect.Width, markRect.Height, 0.0);
+          ActionSet.FillNonZero(stateAppearance.Graphics.ContentStream.InternalStream);
           break;
         case PdfCheckStyle.Cross:
-          ActionSet.SetLineWidth(stateAppearance.Graphics.ReduceGroup.InternalStream, 1.0);
-          ActionSet.AddLine(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.LLX, markRect.LLY, markRect.URX, markRect.URY);
-          ActionSet.AddLine(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.LLX, markRect.URY, markRect.URX, markRect.LLY);
-          ActionSet.Stroke(stateAppearance.Graphics.ReduceGroup.InternalStream);
+          ActionSet.SetLineWidth(stateAppearance.Graphics.ContentStream.InternalStream, 1.0);
+          ActionSet.AddLine(stateAppearance.Graphics.ContentStream.InternalStream, markRect.LLX, markRect.LLY, markRect.URX, markRect.URY);
+          ActionSet.AddLine(stateAppearance.Graphics.ContentStream.InternalStream, markRect.LLX, markRect.URY, markRect.URX, markRect.LLY);
+          ActionSet.Stroke(stateAppearance.Graphics.ContentStream.InternalStream);
           break;
         case PdfCheckStyle.Diamond:
-          ActionSet.MoveTo(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.LLX, markRect.LLY + markRect.Height / 2.0);
-          ActionSet.LineTo(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.LLX + markRect.Width / 2.0, markRect.URY);
-          ActionSet.LineTo(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.URX, markRect.LLY + markRect.Height / 2.0);
-          ActionSet.LineTo(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.LLX + markRect.Width / 2.0, markRect.LLY);
-          ActionSet.FillNonZero(stateAppearance.Graphics.ReduceGroup.InternalStream);
+          ActionSet.MoveTo(stateAppearance.Graphics.ContentStream.InternalStream, markRect.LLX, markRect.LLY + markRect.Height / 2.0);
+          ActionSet.LineTo(stateAppearance.Graphics.ContentStream.InternalStream, markRect.LLX + markRect.Width / 2.0, markRect.URY);
+          ActionSet.LineTo(stateAppearance.Graphics.ContentStream.InternalStream, markRect.URX, markRect.LLY + markRect.Height / 2.0);
+          ActionSet.LineTo(stateAppearance.Graphics.ContentStream.InternalStream, markRect.LLX + markRect.Width / 2.0, markRect.LLY);
+          ActionSet.FillNonZero(stateAppearance.Graphics.ContentStream.InternalStream);
           break;
         case PdfCheckStyle.Square:
-          ActionSet.AddRectangle(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.LLX, markRect.LLY, markRect.Width, markRect.Height, 0.0);
-          ActionSet.FillNonZero(stateAppearance.Graphics.ReduceGroup.InternalStream);
+          ActionSet.AddRectangle(stateAppearance.Graphics.ContentStream.InternalStream, markRect.LLX, markRect.LLY, markRect.Width, markRect.Height, 0.0);
+          ActionSet.FillNonZero(stateAppearance.Graphics.ContentStream.InternalStream);
           break;
         case PdfCheckStyle.Star:
-          ActionSet.ConcatenateMatrix(stateAppearance.Graphics.ReduceGroup.InternalStream, 1.0, 0.0, 0.0, 1.0, markRect.LLX, markRect.URY);
-          ActionSet.ConcatenateMatrix(stateAppearance.Graphics.ReduceGroup.InternalStream, markRect.Width / 11.9, 0.0, 0.0, markRect.Height / 11.324, 0.0, 0.0);
-          ActionSet.ConcatenateMatrix(stateAppearance.Graphics.ReduceGroup.InternalStream, 1.0, 0.0, 0.0, 1.0, -1.7688802, 3.052578);
-          ActionSet.ConcatenateMatrix(stateAppearance.Graphics.ReduceGroup.InternalStream, 1.0, 0.0, 0.0, -1.0, 0.0, 0.0);
+          ActionSet.ConcatenateMatrix(stateAppearance.Graphics.ContentStream.InternalStream, 1.0, 0.0, 0.0, 1.0, markRect.LLX, markRect.URY);
+          ActionSet.ConcatenateMatrix(stateAppearance.Graphics.ContentStream.InternalStream, markRect.Width / 11.9, 0.0, 0.0, markRect.Height / 11.324, 0.0, 0.0);
+          ActionSet.ConcatenateMatrix(stateAppearance.Graphics.ContentStream.InternalStream, 1.0, 0.0, 0.0, 1.0, -1.7688802, 3.052578);
+          ActionSet.ConcatenateMatrix(stateAppearance.Graphics.ContentStream.InternalStream, 1.0, 0.0, 0.0, -1.0, 0.0, 0.0);
           string s2 = "7.71875 3.052578 m 9.1236982 7.3774481 l 13.66862 7.3774481 l 9.9954424 10.051928 l 11.400391 14.376797 l 7.71875 11.702318 l 4.0371094 14.376797 l 5.4420571 10.051928 l 1.7688802 7.3774481 l 6.3138022 7.3774481 l f";
-          PluginSite.WriteString(stateAppearance.Graphics.ReduceGroup.InternalStream, s2);
+          PluginSite.WriteString(stateAppearance.Graphics.ContentStream.InternalStream, s2);
           break;
         default:
           break;

@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Forms
         
         internal override void CreateNormalAppearance()
         {
-            if (Rectangle.BatchBuildAction == true)
+            if (Rectangle.IsEmpty == true)
             {
                 return;
             }
@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Forms
             }
 
             NormalAppearance = new PdfAnnotationAppearance(innerRectWidth, innerRectHeight);
-            NormalAppearance.Graphics.ExtractAddin();
+            NormalAppearance.Graphics.Reset();
 
             PdfCosArray matrix = UncheckActivator();
 
@@ -69,9 +69,9 @@ namespace Mivoza.Pdf.Forms
 
             double[] borderThickness = DrawBorder(appearance, false);
 
-            ActionSet.AddRectangle(appearance.Graphics.ReduceGroup.InternalStream, borderThickness[0], borderThickness[1], innerRectWidth - borderThickness[0] - borderThickness[2], innerRectHeight - borderThickness[1] - borderThickness[3], 0);
+            ActionSet.AddRectangle(appearance.Graphics.ContentStream.InternalStream, borderThickness[0], borderThickness[1], innerRectWidth - borderThickness[0] - borderThickness[2], innerRectHeight - borderThickness[1] - borderThickness[3], 0);
 
-            ActionSet.ClipNonZero(appearance.Graphics.ReduceGroup.InternalStream);
+            ActionSet.ClipNonZero(appearance.Graphics.ContentStream.InternalStream);
 
             if (Font == null)
             {
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Forms
                 fontDictionary = new PdfCosDictionary();
                 formResources[PdfNames.Font] = fontDictionary;
             }
-            fontDictionary[Font.OpenPackage] = Font.RegisterToolbar;
+            fontDictionary[Font.FontName] = Font.FontDictionary;
 
             string formAppearanceOperators = BuildDefaultAppearance(Font, TextColor);
 
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.Forms
                 appearanceResources[PdfNames.Font] = appearanceFonts;
             }
 
-            appearanceFonts[Font.OpenPackage] = Font.RegisterToolbar;
+            appearanceFonts[Font.FontName] = Font.FontDictionary;
 
             PdfCosArray procSets = new PdfCosArray();
             procSets.Add(PdfNames.PDF);
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Forms
 
             appearanceResources[PdfNames.ProcSet] = procSets;
 
-            Mivoza.Pdf.NetStandard.PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "/Tx BMC\nBT\n");
+            Mivoza.Pdf.NetStandard.PluginSite.WriteString(appearance.Graphics.ContentStream.InternalStream, "/Tx BMC\nBT\n");
 
             string appearanceAppearanceOperators = BuildDefaultAppearance(Font, TextColor);
 
@@ -143,13 +143,13 @@ namespace Mivoza.Pdf.Forms
                 Font.Size = 0;
             }
 
-            Mivoza.Pdf.NetStandard.PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, appearanceAppearanceOperators);
-            Mivoza.Pdf.NetStandard.PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "\n");
+            Mivoza.Pdf.NetStandard.PluginSite.WriteString(appearance.Graphics.ContentStream.InternalStream, appearanceAppearanceOperators);
+            Mivoza.Pdf.NetStandard.PluginSite.WriteString(appearance.Graphics.ContentStream.InternalStream, "\n");
 
             // Align the text by the left border and vertical center.
             double textX;
 
-            double textY = (innerRectHeight - Font.RebuildGroup) / 2;
+            double textY = (innerRectHeight - Font.Ascent) / 2;
 
             if (textY < 0)
             {
@@ -158,19 +158,19 @@ namespace Mivoza.Pdf.Forms
 
             textX = Math.Max(borderThickness[0] * 2, 2);
 
-            Mivoza.Pdf.NetStandard.PluginSite.WriteReals(appearance.Graphics.ReduceGroup.InternalStream, new double[] { textX, textY });
+            Mivoza.Pdf.NetStandard.PluginSite.WriteReals(appearance.Graphics.ContentStream.InternalStream, new double[] { textX, textY });
 
-            Mivoza.Pdf.NetStandard.PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "Td\n");
+            Mivoza.Pdf.NetStandard.PluginSite.WriteString(appearance.Graphics.ContentStream.InternalStream, "Td\n");
 
             // Add Text
 
-            byte[] text = Font.HideStore(ComboBoxField.SelectedItem.Name);
+            byte[] text = Font.EncodeText(ComboBoxField.SelectedItem.Name);
 
-            appearance.Graphics.ReduceGroup.InternalStream.Write(text, 0, text.Length);
+            appearance.Graphics.ContentStream.InternalStream.Write(text, 0, text.Length);
 
-            Mivoza.Pdf.NetStandard.PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, " Tj\n");
+            Mivoza.Pdf.NetStandard.PluginSite.WriteString(appearance.Graphics.ContentStream.InternalStream, " Tj\n");
 
-            Mivoza.Pdf.NetStandard.PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "ET\nEMC\n");
+            Mivoza.Pdf.NetStandard.PluginSite.WriteString(appearance.Graphics.ContentStream.InternalStream, "ET\nEMC\n");
 
             appearance.Graphics.CompressAndClose();
         }

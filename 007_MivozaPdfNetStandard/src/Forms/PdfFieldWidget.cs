@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.Forms
 						ViewProcess[PdfNames.MK] = mk;
 					}
 
-					PdfCosArray bc = new PdfCosArray(value.RebuildGroup);
+					PdfCosArray bc = new PdfCosArray(value.Components);
 					mk[PdfNames.BC] = bc;
 				}
 				else
@@ -238,7 +238,7 @@ namespace Mivoza.Pdf.Forms
 						ViewProcess[PdfNames.MK] = mk;
 					}
 
-					PdfCosArray bg = new PdfCosArray(value.RebuildGroup);
+					PdfCosArray bg = new PdfCosArray(value.Components);
 					mk[PdfNames.BG] = bg;
 				}
 				else
@@ -411,7 +411,7 @@ namespace Mivoza.Pdf.Forms
 
 				if (_font is PdfTrueTypeFont)
 				{
-					(_font as PdfTrueTypeFont).CleanSolution = false;
+					(_font as PdfTrueTypeFont).Subset = false;
 				}
 
 				this.OpenActivity(_font, this.TextColor);
@@ -601,7 +601,7 @@ namespace Mivoza.Pdf.Forms
 
 				if (daFont != null)
 				{
-					_font = PdfFont.DisposeEditor(daFont);
+					_font = PdfFont.CreateFromFontDictionary(daFont);
 					if (_font != null)
 					{
 						_font.Size = fontSize;
@@ -628,14 +628,14 @@ namespace Mivoza.Pdf.Forms
 
 			if (font != null)
 			{
-				daFont = String.Format(CultureInfo.InvariantCulture, "{0} {1:0.######} Tf ", font.OpenPackage, font.Size);
+				daFont = String.Format(CultureInfo.InvariantCulture, "{0} {1:0.######} Tf ", font.FontName, font.Size);
 			}
 
 			string daColor = "";
 
 			if (color != null)
 			{
-				switch (color.SortServer(doubleBuffer, 0))
+				switch (color.CopyComponents(doubleBuffer, 0))
 				{
 					case 1: daColor = String.Format(CultureInfo.InvariantCulture, "{0:0.######} g ", doubleBuffer[0]); break;
 					case 3: daColor = String.Format(CultureInfo.InvariantCulture, "{0:0.######} {1:0.######} {2:0.######} rg ", doubleBuffer[0], doubleBuffer[1], doubleBuffer[2]); break;
@@ -662,7 +662,7 @@ namespace Mivoza.Pdf.Forms
 				}
 
 				PdfCosDictionary fontResource = new PdfCosDictionary();
-				fontResource[font.OpenPackage] = font.RegisterToolbar;
+				fontResource[font.FontName] = font.FontDictionary;
 				dr[PdfNames.Font] = fontResource;
 			}
 		}
@@ -676,15 +676,15 @@ namespace Mivoza.Pdf.Forms
 				double width = appearance.Width;
 				double height = appearance.Height;
 
-				ActionSet.MoveTo(appearance.Graphics.ReduceGroup.InternalStream, 0, 0);
-				ActionSet.LineTo(appearance.Graphics.ReduceGroup.InternalStream, width, 0);
-				ActionSet.LineTo(appearance.Graphics.ReduceGroup.InternalStream, width, height);
-				ActionSet.LineTo(appearance.Graphics.ReduceGroup.InternalStream, 0, height);
-				ActionSet.CloseSubpath(appearance.Graphics.ReduceGroup.InternalStream);
-				ActionSet.SetFillColorSpace(appearance.Graphics.ReduceGroup.InternalStream, backgroundColor.ColorSpace.NavigateImage);
-				int components = backgroundColor.SortServer(doubleBuffer, 0);
-				ActionSet.SetFillColor(appearance.Graphics.ReduceGroup.InternalStream, backgroundColor.ColorSpace, doubleBuffer, 0, components);
-				ActionSet.FillNonZero(appearance.Graphics.ReduceGroup.InternalStream);
+				ActionSet.MoveTo(appearance.Graphics.ContentStream.InternalStream, 0, 0);
+				ActionSet.LineTo(appearance.Graphics.ContentStream.InternalStream, width, 0);
+				ActionSet.LineTo(appearance.Graphics.ContentStream.InternalStream, width, height);
+				ActionSet.LineTo(appearance.Graphics.ContentStream.InternalStream, 0, height);
+				ActionSet.CloseSubpath(appearance.Graphics.ContentStream.InternalStream);
+				ActionSet.SetFillColorSpace(appearance.Graphics.ContentStream.InternalStream, backgroundColor.ColorSpace.Name);
+				int components = backgroundColor.CopyComponents(doubleBuffer, 0);
+				ActionSet.SetFillColor(appearance.Graphics.ContentStream.InternalStream, backgroundColor.ColorSpace, doubleBuffer, 0, components);
+				ActionSet.FillNonZero(appearance.Graphics.ContentStream.InternalStream);
 			}
 		}
 
@@ -699,16 +699,16 @@ namespace Mivoza.Pdf.Forms
 				double width = appearance.Width;
 				double height = appearance.Height;
 
-				ActionSet.MoveTo(appearance.Graphics.ReduceGroup.InternalStream, borderWidth / 2, borderWidth / 2);
-				ActionSet.LineTo(appearance.Graphics.ReduceGroup.InternalStream, width - borderWidth / 2, borderWidth / 2);
-				ActionSet.LineTo(appearance.Graphics.ReduceGroup.InternalStream, width - borderWidth / 2, height - borderWidth / 2);
-				ActionSet.LineTo(appearance.Graphics.ReduceGroup.InternalStream, borderWidth / 2, height - borderWidth / 2);
-				ActionSet.CloseSubpath(appearance.Graphics.ReduceGroup.InternalStream);
-				ActionSet.SetStrokeColorSpace(appearance.Graphics.ReduceGroup.InternalStream, borderColor.ColorSpace.NavigateImage);
-				int components = borderColor.SortServer(doubleBuffer, 0);
-				ActionSet.SetStrokeColor(appearance.Graphics.ReduceGroup.InternalStream, borderColor.ColorSpace, doubleBuffer, 0, components);
-				ActionSet.SetLineWidth(appearance.Graphics.ReduceGroup.InternalStream, borderWidth);
-				ActionSet.Stroke(appearance.Graphics.ReduceGroup.InternalStream);
+				ActionSet.MoveTo(appearance.Graphics.ContentStream.InternalStream, borderWidth / 2, borderWidth / 2);
+				ActionSet.LineTo(appearance.Graphics.ContentStream.InternalStream, width - borderWidth / 2, borderWidth / 2);
+				ActionSet.LineTo(appearance.Graphics.ContentStream.InternalStream, width - borderWidth / 2, height - borderWidth / 2);
+				ActionSet.LineTo(appearance.Graphics.ContentStream.InternalStream, borderWidth / 2, height - borderWidth / 2);
+				ActionSet.CloseSubpath(appearance.Graphics.ContentStream.InternalStream);
+				ActionSet.SetStrokeColorSpace(appearance.Graphics.ContentStream.InternalStream, borderColor.ColorSpace.Name);
+				int components = borderColor.CopyComponents(doubleBuffer, 0);
+				ActionSet.SetStrokeColor(appearance.Graphics.ContentStream.InternalStream, borderColor.ColorSpace, doubleBuffer, 0, components);
+				ActionSet.SetLineWidth(appearance.Graphics.ContentStream.InternalStream, borderWidth);
+				ActionSet.Stroke(appearance.Graphics.ContentStream.InternalStream);
 				bboxUpperY = bboxUpperX = bboxLowerY = bboxLowerX = borderWidth;
 			}
 

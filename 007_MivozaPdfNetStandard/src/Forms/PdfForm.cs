@@ -321,7 +321,7 @@ namespace Mivoza.Pdf.Forms
 
             this.acroForm = new PdfCosDictionaryContainer();
             this.acroForm[PdfNames.Fields] = new PdfCosArray();
-            this.document.SortFunction.Catalog[PdfNames.AcroForm] = this.acroForm;
+            this.document.PdfFile.Catalog[PdfNames.AcroForm] = this.acroForm;
         }
 
         internal void SetFieldsModified(PdfCosArray fieldsArray, bool value, Dictionary<PdfCosDictionary, bool> visited)
@@ -771,7 +771,7 @@ namespace Mivoza.Pdf.Forms
         {
             for (int i = 0; i < this.document.Pages.Count; i++)
             {
-                this.document.Pages[i].InsertCondition();
+                this.document.Pages[i].FlattenFields();
             }
 
             this.ResetAcroForm();

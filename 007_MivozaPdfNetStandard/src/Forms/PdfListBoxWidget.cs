@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Forms
 
         internal override void CreateNormalAppearance()
         {
-            if (Rectangle.BatchBuildAction)
+            if (Rectangle.IsEmpty)
                 return;
             PdfStandardRectangle rect = Rectangle;
             int rotation = Rotation;
@@ -74,7 +74,7 @@ namespace Mivoza.Pdf.Forms
 
             NormalAppearance = new PdfAnnotationAppearance(width, height);
 
-            NormalAppearance.Graphics.ExtractAddin();
+            NormalAppearance.Graphics.Reset();
 
             PdfCosArray matrix = UncheckActivator();
 
@@ -84,9 +84,9 @@ namespace Mivoza.Pdf.Forms
 
             double[] borderSize = DrawBorder(appearance, false);
 
-            ActionSet.AddRectangle(appearance.Graphics.ReduceGroup.InternalStream, borderSize[0], borderSize[1], width - borderSize[0] - borderSize[2], height - borderSize[1] - borderSize[3], 0);
+            ActionSet.AddRectangle(appearance.Graphics.ContentStream.InternalStream, borderSize[0], borderSize[1], width - borderSize[0] - borderSize[2], height - borderSize[1] - borderSize[3], 0);
 
-            ActionSet.ClipNonZero(appearance.Graphics.ReduceGroup.InternalStream);
+            ActionSet.ClipNonZero(appearance.Graphics.ContentStream.InternalStream);
 
             //draw selection and list items.
 
@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.Forms
                 acroFormDictionary[PdfNames.Font] = fontDictionary;
             }
 
-            fontDictionary[Font.OpenPackage] = Font.RegisterToolbar;
+            fontDictionary[Font.FontName] = Font.FontDictionary;
 
             string daValue = BuildDefaultAppearance(Font, TextColor);
             ViewProcess[PdfNames.DA] = new PdfCosString(daValue);
@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Forms
                 appearanceResource[PdfNames.Font] = appearanceFonts;
             }
 
-            appearanceFonts[Font.OpenPackage] = Font.RegisterToolbar;
+            appearanceFonts[Font.FontName] = Font.FontDictionary;
 
             PdfCosArray procSet = new PdfCosArray();
             procSet.Add(PdfNames.PDF);
@@ -172,7 +172,7 @@ namespace Mivoza.Pdf.Forms
                 }
             }
 
-            PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "/Tx BMC\n");
+            PluginSite.WriteString(appearance.Graphics.ContentStream.InternalStream, "/Tx BMC\n");
 
             int[] selIndexes = ListConnection.SelectedIndexes;
             if (null == selIndexes)
@@ -197,11 +197,11 @@ namespace Mivoza.Pdf.Forms
 
             //draw items.
 
-            PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "BT\n");
+            PluginSite.WriteString(appearance.Graphics.ContentStream.InternalStream, "BT\n");
 
             string daFill = BuildDefaultAppearance(Font, TextColor);
-            PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, daFill);
-            PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "\n");
+            PluginSite.WriteString(appearance.Graphics.ContentStream.InternalStream, daFill);
+            PluginSite.WriteString(appearance.Graphics.ContentStream.InternalStream, "\n");
 
             double lineOffsetY = offsetY;
 
@@ -210,18 +210,18 @@ namespace Mivoza.Pdf.Forms
 
             for (int i = range; i <= end; i++)
             {
-                PluginSite.WriteReals(appearance.Graphics.ReduceGroup.InternalStream, new double[] { borderX, lineOffsetY });
-                PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "Td\n");
+                PluginSite.WriteReals(appearance.Graphics.ContentStream.InternalStream, new double[] { borderX, lineOffsetY });
+                PluginSite.WriteString(appearance.Graphics.ContentStream.InternalStream, "Td\n");
 
-                byte[] data = Font.HideStore(ListConnection.Items[i].Name);
-                appearance.Graphics.ReduceGroup.InternalStream.Write(data, 0, data.Length);
-                PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, " Tj\n");
+                byte[] data = Font.EncodeText(ListConnection.Items[i].Name);
+                appearance.Graphics.ContentStream.InternalStream.Write(data, 0, data.Length);
+                PluginSite.WriteString(appearance.Graphics.ContentStream.InternalStream, " Tj\n");
 
                 borderX = 0;
                 lineOffsetY = -Font.Size * lineFactor;
             }
 
-            PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "ET\nEMC\n");
+            PluginSite.WriteString(appearance.Graphics.ContentStream.InternalStream, "ET\nEMC\n");
             appearance.Graphics.CompressAndClose();
         }
 

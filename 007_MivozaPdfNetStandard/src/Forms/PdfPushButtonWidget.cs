@@ -380,7 +380,7 @@ namespace Mivoza.Pdf.Forms
 
         internal override void CreateNormalAppearance()
         {
-            if (Rectangle.BatchBuildAction)
+            if (Rectangle.IsEmpty)
             {
                 return;
             }
@@ -406,7 +406,7 @@ namespace Mivoza.Pdf.Forms
             }
 
             NormalAppearance = new PdfAnnotationAppearance(width, height);
-            NormalAppearance.Graphics.ExtractAddin();
+            NormalAppearance.Graphics.Reset();
 
             PdfCosArray matrix = UncheckActivator();
             appearance.ContentStreamContainer[PdfNames.Matrix] = matrix;
@@ -420,8 +420,8 @@ namespace Mivoza.Pdf.Forms
             double height = targetAppearance.Height;
             DrawBackground(targetAppearance);
             double[] insets = DrawBorder(targetAppearance, appearanceState == "/D");
-            ActionSet.AddRectangle(targetAppearance.Graphics.ReduceGroup.InternalStream, insets[0], insets[1], width - insets[0] - insets[2], height - insets[1] - insets[3], 0.0);
-            ActionSet.ClipNonZero(targetAppearance.Graphics.ReduceGroup.InternalStream);
+            ActionSet.AddRectangle(targetAppearance.Graphics.ContentStream.InternalStream, insets[0], insets[1], width - insets[0] - insets[2], height - insets[1] - insets[3], 0.0);
+            ActionSet.ClipNonZero(targetAppearance.Graphics.ContentStream.InternalStream);
 
             string buttonText = Caption;
 
@@ -438,7 +438,7 @@ namespace Mivoza.Pdf.Forms
 
             PdfFont textFont = appearanceFont != null ? appearanceFont : Font;
 
-            textFont.RegisterTreeNode(buttonText);
+            textFont.AddUsedCharacters(buttonText);
 
             PdfCosDictionary resourcesDictionary = targetAppearance.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
 
@@ -456,7 +456,7 @@ namespace Mivoza.Pdf.Forms
                 resourcesDictionary[PdfNames.Font] = fontDictionary;
             }
 
-            fontDictionary[textFont.OpenPackage] = textFont.RegisterToolbar;
+            fontDictionary[textFont.FontName] = textFont.FontDictionary;
 
             PdfCosArray array = new PdfCosArray();
             array.Add(PdfNames.PDF);
@@ -474,14 +474,14 @@ namespace Mivoza.Pdf.Forms
                 fontCommand = BuildDefaultAppearance(textFont, TextColor);
             }
 
-            double textY = (height - Font.RebuildGroup) / 2.0;
+            double textY = (height - Font.Ascent) / 2.0;
 
             if (textY < 0)
             {
                 textY = 1.0;
             }
 
-            double textX = (width - (insets[0] + 2.0) - (insets[1] + 2.0) - Font.PrintActivity(buttonText)) / 2.0;
+            double textX = (width - (insets[0] + 2.0) - (insets[1] + 2.0) - Font.GetTextWidth(buttonText)) / 2.0;
 
             switch (Align)
             {
@@ -491,11 +491,11 @@ namespace Mivoza.Pdf.Forms
                     break;
 
                 case PdfStringHorizontalAlign.Center:
-                    textX = (width - Font.PrintActivity(buttonText)) / 2.0;
+                    textX = (width - Font.GetTextWidth(buttonText)) / 2.0;
                     break;
 
                 case PdfStringHorizontalAlign.Right:
-                    textX = width - (insets[2] + 2.0) - Font.PrintActivity(buttonText);
+                    textX = width - (insets[2] + 2.0) - Font.GetTextWidth(buttonText);
                     break;
             }
 
@@ -511,16 +511,16 @@ namespace Mivoza.Pdf.Forms
                         }
                     case PdfPushButtonIconLayout.IconTop:
                         {
-                            double iconY = ((height - Font.RebuildGroup) - iconSize.Height) / 2.0;
+                            double iconY = ((height - Font.Ascent) - iconSize.Height) / 2.0;
                             targetAppearance.Graphics.DrawFormXObject(icon, (targetAppearance.Width - iconSize.Width) / 2.0, iconY, iconSize.Width, iconSize.Height);
-                            textY = iconY + iconSize.Height + Font.RebuildGroup + 1.0;
+                            textY = iconY + iconSize.Height + Font.Ascent + 1.0;
                             break;
                         }
                     case PdfPushButtonIconLayout.IconBottom:
                         {
-                            double iconY = ((height - Font.RebuildGroup) - iconSize.Height) / 2.0 + Font.RebuildGroup + 1.0;
+                            double iconY = ((height - Font.Ascent) - iconSize.Height) / 2.0 + Font.Ascent + 1.0;
                             targetAppearance.Graphics.DrawFormXObject(icon, (targetAppearance.Width - iconSize.Width) / 2.0, iconY, iconSize.Width, iconSize.Height);
-                            textY = iconY - Font.RebuildGroup;
+                            textY = iconY - Font.Ascent;
                             break;
                         }
                     case PdfPushButtonIconLayout.IconLeft:
@@ -550,15 +550,15 @@ namespace Mivoza.Pdf.Forms
                             {
                                 case PdfStringHorizontalAlign.Left:
                                 case PdfStringHorizontalAlign.Justified:
-                                    targetAppearance.Graphics.DrawFormXObject(icon, textX + Font.PrintActivity(buttonText) + 1.0, iconY, iconSize.Width, iconSize.Height);
+                                    targetAppearance.Graphics.DrawFormXObject(icon, textX + Font.GetTextWidth(buttonText) + 1.0, iconY, iconSize.Width, iconSize.Height);
                                     break;
                                 case PdfStringHorizontalAlign.Center:
                                     textX -= iconSize.Width / 2.0;
-                                    targetAppearance.Graphics.DrawFormXObject(icon, textX + Font.PrintActivity(buttonText) + 1.0, iconY, iconSize.Width, iconSize.Height);
+                                    targetAppearance.Graphics.DrawFormXObject(icon, textX + Font.GetTextWidth(buttonText) + 1.0, iconY, iconSize.Width, iconSize.Height);
                                     break;
                                 case PdfStringHorizontalAlign.Right:
                                     textX -= iconSize.Width;
-                                    targetAppearance.Graphics.DrawFormXObject(icon, textX + Font.PrintActivity(buttonText) + 1.0, iconY, iconSize.Width, iconSize.Height);
+                                    targetAppearance.Graphics.DrawFormXObject(icon, textX + Font.GetTextWidth(buttonText) + 1.0, iconY, iconSize.Width, iconSize.Height);
                                     break;
                             }
                             break;
@@ -574,19 +574,19 @@ namespace Mivoza.Pdf.Forms
 
             if (IconLayout != PdfPushButtonIconLayout.IconOnly)
             {
-                PluginSite.WriteString(targetAppearance.Graphics.ReduceGroup.InternalStream, "BT\n");
-                PluginSite.WriteString(targetAppearance.Graphics.ReduceGroup.InternalStream, fontCommand + "\n");
-                PluginSite.WriteReals(targetAppearance.Graphics.ReduceGroup.InternalStream, new double[]
+                PluginSite.WriteString(targetAppearance.Graphics.ContentStream.InternalStream, "BT\n");
+                PluginSite.WriteString(targetAppearance.Graphics.ContentStream.InternalStream, fontCommand + "\n");
+                PluginSite.WriteReals(targetAppearance.Graphics.ContentStream.InternalStream, new double[]
                 {
                     textX,textY
                 });
-                PluginSite.WriteString(targetAppearance.Graphics.ReduceGroup.InternalStream, "Td\n");
+                PluginSite.WriteString(targetAppearance.Graphics.ContentStream.InternalStream, "Td\n");
 
-                byte[] data = textFont.HideStore(buttonText);
-                targetAppearance.Graphics.ReduceGroup.InternalStream.Write(data, 0, data.Length);
+                byte[] data = textFont.EncodeText(buttonText);
+                targetAppearance.Graphics.ContentStream.InternalStream.Write(data, 0, data.Length);
 
-                PluginSite.WriteString(targetAppearance.Graphics.ReduceGroup.InternalStream, " Tj\n");
-                PluginSite.WriteString(targetAppearance.Graphics.ReduceGroup.InternalStream, "ET\n");
+                PluginSite.WriteString(targetAppearance.Graphics.ContentStream.InternalStream, " Tj\n");
+                PluginSite.WriteString(targetAppearance.Graphics.ContentStream.InternalStream, "ET\n");
             }
 
             targetAppearance.Graphics.CompressAndClose();

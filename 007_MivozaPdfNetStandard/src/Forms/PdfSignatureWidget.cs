@@ -74,10 +74,10 @@ public class PdfSignatureWidget : PdfFieldWidget
 			signatureLine4 = string.Format(CultureInfo.InvariantCulture, "{0}", ProjectTable.ParsePdfDate(signDate.Value));
 		}
 
-		double signatureFormWidth1 = referenceFont.PrintActivity(signatureLine1);
-		double signatureFormWidth2 = referenceFont.PrintActivity(signatureLine2);
-		double signatureFormWidth3 = referenceFont.PrintActivity(signatureLine3);
-		double signatureFormWidth4 = referenceFont.PrintActivity(signatureLine4);
+		double signatureFormWidth1 = referenceFont.GetTextWidth(signatureLine1);
+		double signatureFormWidth2 = referenceFont.GetTextWidth(signatureLine2);
+		double signatureFormWidth3 = referenceFont.GetTextWidth(signatureLine3);
+		double signatureFormWidth4 = referenceFont.GetTextWidth(signatureLine4);
 
 		double formWidth = Math.Max(Math.Max(Math.Max(signatureFormWidth1, signatureFormWidth2), signatureFormWidth3), signatureFormWidth4) + 2;
 

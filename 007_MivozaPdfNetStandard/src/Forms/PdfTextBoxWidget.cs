@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Forms
 
 		internal override void CreateNormalAppearance()
 		{
-			if (Rectangle.BatchBuildAction)
+			if (Rectangle.IsEmpty)
 			{
 				return;
 			}
@@ -83,7 +83,7 @@ namespace Mivoza.Pdf.Forms
 			}
 
 			NormalAppearance = new PdfAnnotationAppearance(width, height);
-			NormalAppearance.Graphics.ExtractAddin();
+			NormalAppearance.Graphics.Reset();
 
 			PdfCosArray matrix = UncheckActivator();
 
@@ -93,9 +93,9 @@ namespace Mivoza.Pdf.Forms
 
 			double[] borderWidth = DrawBorder(appearance, false);
 
-			ActionSet.AddRectangle(appearance.Graphics.ReduceGroup.InternalStream, borderWidth[0], borderWidth[1], width - borderWidth[0] - borderWidth[2], height - borderWidth[1] - borderWidth[3], 0);
+			ActionSet.AddRectangle(appearance.Graphics.ContentStream.InternalStream, borderWidth[0], borderWidth[1], width - borderWidth[0] - borderWidth[2], height - borderWidth[1] - borderWidth[3], 0);
 
-			ActionSet.ClipNonZero(appearance.Graphics.ReduceGroup.InternalStream);
+			ActionSet.ClipNonZero(appearance.Graphics.ContentStream.InternalStream);
 
 			#region Comb Field
 
@@ -138,7 +138,7 @@ namespace Mivoza.Pdf.Forms
 
 			resources[PdfNames.Font] = fonts;
 
-			fonts[Font.OpenPackage] = Font.RegisterToolbar;
+			fonts[Font.FontName] = Font.FontDictionary;
 
 			string fontInfo = BuildDefaultAppearance(Font, TextColor);
 
@@ -171,17 +171,17 @@ namespace Mivoza.Pdf.Forms
 						}
 					}
 
-					if ((differentSymbolSets) || (!tfont.OrderMethod.CanEncode(text)))
+					if ((differentSymbolSets) || (!tfont.Encoding.CanEncode(text)))
 					{
-						appFont = tfont.GenerateDisk();
+						appFont = tfont.CreateEmbeddedFont();
 
-						appFont.RegisterTreeNode(text);
+						appFont.AddUsedCharacters(text);
 					}
 				}
 			}
 			else
 			{
-				appFont.RegisterTreeNode(text);
+				appFont.AddUsedCharacters(text);
 			}
 
 			#endregion
@@ -202,7 +202,7 @@ namespace Mivoza.Pdf.Forms
 				resourcesAppear[PdfNames.Font] = fontAppear;
 			}
 
-			fontAppear[appFont.OpenPackage] = appFont.RegisterToolbar;
+			fontAppear[appFont.FontName] = appFont.FontDictionary;
 
 			PdfCosArray pdfText = new PdfCosArray();
 
@@ -214,7 +214,7 @@ namespace Mivoza.Pdf.Forms
 
 			resourcesAppear[PdfNames.ProcSet] = pdfText;
 
-			PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "/Tx BMC\nBT\n");				
+			PluginSite.WriteString(appearance.Graphics.ContentStream.InternalStream, "/Tx BMC\nBT\n");				
 
 			string apperanceFontInfo = BuildDefaultAppearance(appFont, TextColor);
 
@@ -230,7 +230,7 @@ namespace Mivoza.Pdf.Forms
 				{
 					if (text != "")
 					{
-						double textWidth = appFont.PrintActivity(text);
+						double textWidth = appFont.GetTextWidth(text);
 
 						double scaleWidth = (width - 4) / textWidth;		
 
@@ -255,9 +255,9 @@ namespace Mivoza.Pdf.Forms
 			
 			#endregion
 
-			PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, apperanceFontInfo);				
+			PluginSite.WriteString(appearance.Graphics.ContentStream.InternalStream, apperanceFontInfo);				
 				
-			PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "\n");
+			PluginSite.WriteString(appearance.Graphics.ContentStream.InternalStream, "\n");
 
 			bool acroformXfa = (Field.Form != null) ? (Field.Form.AcroForm[PdfNames.XFA] != null) : false;
 
@@ -282,7 +282,7 @@ namespace Mivoza.Pdf.Forms
 				}
 				else
 				{
-					topOffset = height - 1 - appFont.RebuildGroup;
+					topOffset = height - 1 - appFont.Ascent;
 				}				
 				
 			}
@@ -292,7 +292,7 @@ namespace Mivoza.Pdf.Forms
 
 				lines.Add(text);	
 				
-				topOffset = (height - appFont.RebuildGroup) / 2;							
+				topOffset = (height - appFont.Ascent) / 2;							
 			}
 
 			if (topOffset < 0)
@@ -317,22 +317,22 @@ namespace Mivoza.Pdf.Forms
 							offsetX = Math.Max(borderWidth[0] * 2, 2);
 							break;
 						case PdfStringHorizontalAlign.Center:
-							offsetX = (width - appFont.PrintActivity(lines[i])) / 2;
+							offsetX = (width - appFont.GetTextWidth(lines[i])) / 2;
 							break;
 						case PdfStringHorizontalAlign.Right:
-							offsetX = width - (borderWidth[2] + 2) - appFont.PrintActivity(lines[i]);
+							offsetX = width - (borderWidth[2] + 2) - appFont.GetTextWidth(lines[i]);
 							break;
 					}
 
-					PluginSite.WriteReals(appearance.Graphics.ReduceGroup.InternalStream, new double[] { offsetX - offsetY, _topOffset });
+					PluginSite.WriteReals(appearance.Graphics.ContentStream.InternalStream, new double[] { offsetX - offsetY, _topOffset });
 
-					PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "Td\n");
+					PluginSite.WriteString(appearance.Graphics.ContentStream.InternalStream, "Td\n");
 
-					byte[] convertedText = appFont.HideStore(lines[i].TrimEnd('\x0D', '\x0A'));
+					byte[] convertedText = appFont.EncodeText(lines[i].TrimEnd('\x0D', '\x0A'));
 
-					appearance.Graphics.ReduceGroup.InternalStream.Write(convertedText, 0, convertedText.Length);
+					appearance.Graphics.ContentStream.InternalStream.Write(convertedText, 0, convertedText.Length);
 
-					PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, " Tj\n");
+					PluginSite.WriteString(appearance.Graphics.ContentStream.InternalStream, " Tj\n");
 
 					offsetY = offsetX;
 					_topOffset = -appFont.Size * (float)linespace;
@@ -358,21 +358,21 @@ namespace Mivoza.Pdf.Forms
 				{
 					string chars = TextBoxField.Text.Substring(i, 1);
 
-					double charWidth = appFont.PrintActivity(chars);
+					double charWidth = appFont.GetTextWidth(chars);
 
 					double currCharPos = (insertPos + i) * cellWidth + (cellWidth - charWidth) / 2;
 
 					double offset = currCharPos - prevCharPos;
 
-					PluginSite.WriteReals(appearance.Graphics.ReduceGroup.InternalStream, new double[] { offset, _topOffset });
+					PluginSite.WriteReals(appearance.Graphics.ContentStream.InternalStream, new double[] { offset, _topOffset });
 
-					PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "Td\n");
+					PluginSite.WriteString(appearance.Graphics.ContentStream.InternalStream, "Td\n");
 
-					byte[] convertedText = appFont.HideStore(text.Substring(i, 1));
+					byte[] convertedText = appFont.EncodeText(text.Substring(i, 1));
 
-					appearance.Graphics.ReduceGroup.InternalStream.Write(convertedText, 0, convertedText.Length);
+					appearance.Graphics.ContentStream.InternalStream.Write(convertedText, 0, convertedText.Length);
 
-					PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, " Tj\n");
+					PluginSite.WriteString(appearance.Graphics.ContentStream.InternalStream, " Tj\n");
 
 					prevCharPos = currCharPos;
 					_topOffset = 0;
@@ -391,7 +391,7 @@ namespace Mivoza.Pdf.Forms
 			
 			#endregion
 
-			PluginSite.WriteString(appearance.Graphics.ReduceGroup.InternalStream, "ET\nEMC\n");
+			PluginSite.WriteString(appearance.Graphics.ContentStream.InternalStream, "ET\nEMC\n");
 
 			appearance.Graphics.CompressAndClose();
 		}

@@ -313,7 +313,7 @@ namespace Mivoza.Pdf.Graphics {
             string text = GetBarcodeText();
 
             if (barcodeTextPosition != PdfBarcodeTextPosition.None) {
-                textWidth = font.PrintActivity(text);
+                textWidth = font.GetTextWidth(text);
                 textHeight = font.Size;
             }
 
@@ -339,7 +339,7 @@ namespace Mivoza.Pdf.Graphics {
 
             for (int index = 0; index < symbols.Length; index++) {
 
-                double characterWidth = JoinTreeNode(symbols[index], position, effectiveTop, barHeight, xDimension);
+                double characterWidth = RenderCharacter(symbols[index], position, effectiveTop, barHeight, xDimension);
 
                 position = position + characterWidth + intercharacterGapSize * xDimension;
             }
@@ -363,7 +363,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <param name="barHeight"></param>
         /// <param name="barWidth"></param>
         /// <returns></returns>
-        internal override double JoinTreeNode(char symbol, double offset, double barTop, double barHeight, double barWidth) {
+        internal override double RenderCharacter(char symbol, double offset, double barTop, double barHeight, double barWidth) {
 
             FileCollection character = previousGenerator[symbol];
 

@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <summary>
         /// Get/Set graphics where this barcode is printed.
         /// </summary>
-        internal PdfGraphics DisconnectEditor {
+        internal PdfGraphics Graphics {
             get {
                 return outputAvailable.Graphics;
             }
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <summary>
         /// Gets or sets left coordinate for barcode.
         /// </summary>
-        internal double ConnectActivator {
+        internal double Left {
             get {
                 return left;
             }
@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <summary>
         /// Gets or sets top coordinate for barcode.
         /// </summary>
-        internal double DisposeIcon {
+        internal double Top {
             get {
                 return previousHandler;
             }
@@ -319,7 +319,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <param name="barHeight"></param>
         /// <param name="barWidth"></param>
         /// <returns></returns>
-        internal virtual double JoinTreeNode(char symbol, double offset, double barTop, double barHeight, double barWidth) {
+        internal virtual double RenderCharacter(char symbol, double offset, double barTop, double barHeight, double barWidth) {
             return 0;
         }
 

@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="colorComponents">Color components.</param>
         /// <param name="offset">Offset in the destination array.</param>
         /// <returns>Number of color components.</returns>
-        internal override int SortServer(double[] colorComponents, int offset)
+        internal override int CopyComponents(double[] colorComponents, int offset)
         {
             colorComponents[offset] = this.gray;
             return 1;

@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return base.HideStore as PdfCosArray;
+                return base.CosColorSpace as PdfCosArray;
             }
         }
 
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Gets Underlying type.
         /// </summary>
-        internal override PdfColorSpaceType DeleteDrive
+        internal override PdfColorSpaceType DeviceColorSpaceType
         {
             get
             {
@@ -177,7 +177,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="colorComponentsOffset">Offset.</param>
         /// <param name="result">Output result</param>
         /// <param name="resultOffset">Result offset</param>
-        internal override void GenerateLine(double[] colorComponents, int colorComponentsOffset, double[] result, int resultOffset)
+        internal override void ConvertToDeviceColor(double[] colorComponents, int colorComponentsOffset, double[] result, int resultOffset)
         {
             double[] whitePoint = this.WhitePoint;
             double gray = Math.Pow(colorComponents[colorComponentsOffset], this.Gamma);
@@ -201,7 +201,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         /// <param name="colorComponents">Color components.</param>
         /// <returns>Instance of <see cref="T:Mivoza.Pdf.Graphics.PdfColor" /> class that represents the specified color.</returns>
-        internal override PdfColor ReplaceRegistry(double[] colorComponents)
+        internal override PdfColor CreateColor(double[] colorComponents)
         {
             return new PdfCalGrayColor(this)
             {

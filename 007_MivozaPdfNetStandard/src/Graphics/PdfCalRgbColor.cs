@@ -145,7 +145,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="colorComponents">Color components.</param>
         /// <param name="offset">Offset in the destination array.</param>
         /// <returns>Number of color components.</returns>
-        internal override int SortServer(double[] colorComponents, int offset)
+        internal override int CopyComponents(double[] colorComponents, int offset)
         {
             colorComponents[offset] = this.red;
             colorComponents[offset + 1] = this.green;

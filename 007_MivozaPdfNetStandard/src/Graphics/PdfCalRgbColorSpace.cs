@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return base.HideStore as PdfCosArray;
+                return base.CosColorSpace as PdfCosArray;
             }
         }
 
@@ -185,7 +185,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Gets Underlying type.
         /// </summary>
-        internal override PdfColorSpaceType DeleteDrive
+        internal override PdfColorSpaceType DeviceColorSpaceType
         {
             get
             {
@@ -261,7 +261,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="colorComponentsOffset">Offset.</param>
         /// <param name="result">Output result</param>
         /// <param name="resultOffset">Result offset</param>
-        internal override void GenerateLine(double[] colorComponents, int colorComponentsOffset, double[] result, int resultOffset)
+        internal override void ConvertToDeviceColor(double[] colorComponents, int colorComponentsOffset, double[] result, int resultOffset)
         {
             double[] gamma = this.Gamma;
             if (gamma == null)
@@ -314,7 +314,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         /// <param name="colorComponents">Color components.</param>
         /// <returns>Instance of <see cref="T:Mivoza.Pdf.Graphics.PdfColor" /> class that represents the specified color.</returns>
-        internal override PdfColor ReplaceRegistry(double[] colorComponents)
+        internal override PdfColor CreateColor(double[] colorComponents)
         {
             return new PdfCalRgbColor(this)
             {

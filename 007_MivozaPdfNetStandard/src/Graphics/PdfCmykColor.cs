@@ -137,7 +137,7 @@ namespace Mivoza.Pdf.Graphics
             return (c * 1000 + m * 100 + y * 10 + k).GetHashCode();
         }
 
-        internal override int SortServer(double[] array, int arrayOffset)
+        internal override int CopyComponents(double[] array, int arrayOffset)
         {
             array[arrayOffset] = c;
             array[arrayOffset + 1] = m;

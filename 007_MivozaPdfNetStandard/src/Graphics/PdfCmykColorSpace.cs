@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Graphics
             return (obj is PdfCmykColorSpace);
         }
 
-        internal override string NavigateImage
+        internal override string Name
         {
             get
             {
@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Graphics
             get { return 4; }
         }
 
-        internal override PdfColorSpaceType DeleteDrive
+        internal override PdfColorSpaceType DeviceColorSpaceType
         {
             get
             {
@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Graphics
             rgb[rgbOffset + 2] = (byte)((b * 255) + 0.5);
         }
 
-        internal override void GenerateLine(double[] color, int colorOffset, double[] cmyk, int cmykOffset)
+        internal override void ConvertToDeviceColor(double[] color, int colorOffset, double[] cmyk, int cmykOffset)
         {
             cmyk[cmykOffset] = color[colorOffset];
             cmyk[cmykOffset + 1] = color[colorOffset + 1];
@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Graphics
             cmyk[cmykOffset + 3] = color[colorOffset + 3];
         }
 
-        internal override PdfColor ReplaceRegistry(double[] colorComponentArray)
+        internal override PdfColor CreateColor(double[] colorComponentArray)
         {
             return new PdfCmykColor(colorComponentArray[0], colorComponentArray[1], colorComponentArray[2], colorComponentArray[3]);
         }

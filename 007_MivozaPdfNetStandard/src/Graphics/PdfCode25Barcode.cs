@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="barHeight">The height.</param>
         /// <param name="barWidth">The bar width.</param>
         /// <returns>Width.</returns>
-        internal override double JoinTreeNode(char symbol, double x, double y, double barHeight, double barWidth)
+        internal override double RenderCharacter(char symbol, double x, double y, double barHeight, double barWidth)
         {
             Mivoza.Pdf.NetStandard.FileCollection fileCollection = this.previousGenerator[symbol];
             double oldX = x;

@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Graphics
             return character.GetTotalSize(wideToNarrowRatio);
         }
 
-        internal override double JoinTreeNode(char symbol, double offset, double barTop, double barHeight, double barWidth)
+        internal override double RenderCharacter(char symbol, double offset, double barTop, double barHeight, double barWidth)
         {
             FileCollection character;
             previousGenerator.TryGetValue(symbol, out character);

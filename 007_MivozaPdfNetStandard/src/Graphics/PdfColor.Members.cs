@@ -17,19 +17,19 @@ namespace Mivoza.Pdf.Graphics
         /// Writes the color components into the array, starting at the offset.
         /// </summary>
         /// <returns>Number of components written.</returns>
-        internal abstract int SortServer(double[] array, int arrayOffset);
+        internal abstract int CopyComponents(double[] array, int arrayOffset);
 
         /// <summary>
         /// Tells whether the color components of this color are the given components.
         /// </summary>
-        internal bool EnablePartition(double[] colorComponents)
+        internal bool HasComponents(double[] colorComponents)
         {
             if (colorComponents == null)
             {
                 return false;
             }
 
-            double[] components = this.RebuildGroup;
+            double[] components = this.Components;
             if (components.Length != colorComponents.Length)
             {
                 return false;

@@ -32,12 +32,12 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal double[] RebuildGroup
+        internal double[] Components
         {
             get
             {
                 double[] cs = new double[this.colorSpace.ColorComponentCount];
-                SortServer(cs, 0);
+                CopyComponents(cs, 0);
                 return cs;
             }
         }
@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Graphics
         /// <returns>Resulting RGB color.</returns>
         public virtual PdfRgbColor ToRgbColor()
         {
-            return colorSpace.GetRgb(this.RebuildGroup);
+            return colorSpace.GetRgb(this.Components);
         }
     }
 }

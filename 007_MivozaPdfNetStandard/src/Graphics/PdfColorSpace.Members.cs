@@ -15,11 +15,11 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="colorOffset">Offset of color components in source component array.</param>
         /// <param name="output">Resulting component array.</param>
         /// <param name="outputOffset">Offset of resulting components in output array.</param>
-        internal virtual void GenerateLine(double[] color, int colorOffset, double[] output, int outputOffset)
+        internal virtual void ConvertToDeviceColor(double[] color, int colorOffset, double[] output, int outputOffset)
         {
             byte[] rgb = new byte[3];
             this.ConvertToRgb(color, colorOffset, rgb, 0);
-            switch (this.DeleteDrive)
+            switch (this.DeviceColorSpaceType)
             {
                 case PdfColorSpaceType.Rgb:
                     output[outputOffset] = rgb[0] / 255.0;

@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Graphics
             workBuffer = new byte[8];
         }
 
-        internal string EnablePartition
+        internal string StrokeOperator
         {
             get
             {
@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal string LoadEmulator
+        internal string FillOperator
         {
             get
             {
@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Gets or sets the internal dictionary array object.
         /// </summary>
-        internal PdfCosObject HideStore
+        internal PdfCosObject CosColorSpace
         {
             get
             {
@@ -91,7 +91,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal virtual string NavigateImage
+        internal virtual string Name
         {
             get
             {
@@ -123,7 +123,7 @@ namespace Mivoza.Pdf.Graphics
             get { return 1; }
         }
 
-        internal virtual PdfColorSpaceType DeleteDrive
+        internal virtual PdfColorSpaceType DeviceColorSpaceType
         {
             get
             {
@@ -159,7 +159,7 @@ namespace Mivoza.Pdf.Graphics
 
         }
 
-        internal virtual PdfColor ReplaceRegistry(double[] colorComponentArray)
+        internal virtual PdfColor CreateColor(double[] colorComponentArray)
         {
             return null;
         }

@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Graphics
             b += 0.2235 * r1;
         }
 
-        internal static void UncheckDeployment(double red, double green, double blue, out double cyanComponent, out double magentaComponent, out double yellowComponent, out double blackComponent)
+        internal static void ConvertRgbToCmyk(double red, double green, double blue, out double cyanComponent, out double magentaComponent, out double yellowComponent, out double blackComponent)
         {
             if ((red == 0) && (green == 0) && (blue == 0))
             {

@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="b">The byte to write.</param>
         public void WriteByte(byte b)
         {
-            m_graphcis.ReduceGroup.InternalStream.WriteByte(b);
+            m_graphcis.ContentStream.InternalStream.WriteByte(b);
         }
 
         /// <summary>
@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="op">The operator to write.</param>
         public void AddOperator(PdfContentStreamOperator op)
         {
-            op.ConnectToolbox(m_graphcis.ReduceGroup.InternalStream);
+            op.WriteOperator(m_graphcis.ContentStream.InternalStream);
         }
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void Clear()
         {
-            m_graphcis.ExtractAddin();
+            m_graphcis.Reset();
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void ResetPdfCoordinateSystem()
         {
-            m_graphcis.LoadWindow.AddPackage();
+            m_graphcis.Container.ResetPdfCoordinateSystem();
         }
 
         /// <summary>
@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void RestoreVisualCoordinateSystem()
         {
-            m_graphcis.LoadWindow.AllocateClient();
+            m_graphcis.Container.RestoreVisualCoordinateSystem();
         }
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="count">The number of bytes to write.</param>
         public void WriteBytes(byte[] buffer, int offset, int count)
         {
-            m_graphcis.ReduceGroup.InternalStream.Write(buffer, offset, count);
+            m_graphcis.ContentStream.InternalStream.Write(buffer, offset, count);
         }
 
 
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="fillMode">The fill mode.</param>
         public void CloseFillNonZeroStroke(PdfFillMode fillMode)
         {
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "b " : "b* ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "b " : "b* ");
         }
 
         /// <summary>
@@ -110,7 +110,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="fillMode">The fill mode.</param>
         public void FillNonZeroStroke(PdfFillMode fillMode)
         {
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "B " : "B* ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "B " : "B* ");
         }
 
         /// <summary>
@@ -127,11 +127,11 @@ namespace Mivoza.Pdf.Graphics
                 throw new ArgumentOutOfRangeException(nameof(properties), "properties must be either a dictionary or a name object.");
             }
 
-            ControlResolver cache = new ControlResolver(0, m_graphcis.ReduceGroup.InternalStream, new WindowSerializer(), false);
+            ControlResolver cache = new ControlResolver(0, m_graphcis.ContentStream.InternalStream, new WindowSerializer(), false);
             tag.Save(cache, 0);
             properties.Save(cache, 0);
 
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, " BDC ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, " BDC ");
         }
 
         /// <summary>
@@ -139,7 +139,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void BeginInlineImage()
         {
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "BI ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "BI ");
         }
 
         /// <summary>
@@ -153,7 +153,7 @@ namespace Mivoza.Pdf.Graphics
             string tagValue = tag.Value;
             tagValue = StubType.EscapeName(tagValue, true);
 
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, tagValue + " BMC ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, tagValue + " BMC ");
         }
 
         /// <summary>
@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void BeginText()
         {
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "BT ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "BT ");
         }
 
         /// <summary>
@@ -169,7 +169,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void BeginCompatibilitySection()
         {
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "BX ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "BX ");
         }
 
         /// <summary>
@@ -187,8 +187,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="y3">The y coordinate of the ending point.</param>
         public void CCurveTo(double x1, double y1, double x2, double y2, double x3, double y3)
         {
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { x1, y1, x2, y2, x3, y3 });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "c ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, new double[] { x1, y1, x2, y2, x3, y3 });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "c ");
         }
 
         /// <summary>
@@ -202,8 +202,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="f">The f component of the affine transformation matrix.</param>
         public void ConcatenateMatrix(double a, double b, double c, double d, double e, double f)
         {
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { a, b, c, d, e, f });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "cm ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, new double[] { a, b, c, d, e, f });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "cm ");
         }
 
         /// <summary>
@@ -214,9 +214,9 @@ namespace Mivoza.Pdf.Graphics
         {
             if (colorSpace == null) { throw new ArgumentNullException(nameof(colorSpace)); }
 
-            string csResourceName = m_graphcis.LoadWindow.DeployEditor(colorSpace);
+            string csResourceName = m_graphcis.Container.AddColorSpaceResource(colorSpace);
 
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, csResourceName + " cs ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, csResourceName + " cs ");
         }
 
         /// <summary>
@@ -227,9 +227,9 @@ namespace Mivoza.Pdf.Graphics
         {
             if (colorSpace == null) { throw new ArgumentNullException(nameof(colorSpace)); }
 
-            string csResourceName = m_graphcis.LoadWindow.DeployEditor(colorSpace);
+            string csResourceName = m_graphcis.Container.AddColorSpaceResource(colorSpace);
 
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, csResourceName + " CS ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, csResourceName + " CS ");
         }
 
         /// <summary>
@@ -239,14 +239,14 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="dashPattern">The dash pattern.</param>
         public void SetLineDashPattern(double dashPhase, double[] dashPattern)
         {
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "[");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "[");
             if( (dashPattern != null) && (dashPattern.Length > 0) ) 
             {
-                PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, dashPattern);
+                PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, dashPattern);
             }
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "]");
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { dashPhase });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "d ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "]");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, new double[] { dashPhase });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "d ");
         }
 
         /// <summary>
@@ -255,9 +255,9 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="image">The image that will be drawn.</param>
         public void ShowImage(PdfImage image)
         {
-            string imageResourceName = m_graphcis.LoadWindow.OpenPackage(image.CosDictionary);
+            string imageResourceName = m_graphcis.Container.AddXObjectResource(image.CosDictionary);
                
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, imageResourceName + " Do ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, imageResourceName + " Do ");
         }
 
         /// <summary>
@@ -266,9 +266,9 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="xObject">The XObject that will be drawn.</param>
         public void ShowFormXObject(PdfFormXObject xObject)
         {
-            string objectName = m_graphcis.LoadWindow.OpenPackage(xObject.CosDictionary);
+            string objectName = m_graphcis.Container.AddXObjectResource(xObject.CosDictionary);
 
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, objectName + " Do ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, objectName + " Do ");
         }   
 
         /// <summary>
@@ -285,11 +285,11 @@ namespace Mivoza.Pdf.Graphics
                 throw new ArgumentOutOfRangeException(nameof(properties), "properties must be either a dictionary or a name object.");
             }
 
-            ControlResolver cache = new ControlResolver(0, m_graphcis.ReduceGroup.InternalStream, new WindowSerializer(), false);
+            ControlResolver cache = new ControlResolver(0, m_graphcis.ContentStream.InternalStream, new WindowSerializer(), false);
             tag.Save(cache, 0);
             properties.Save(cache, 0);
 
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, " DP ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, " DP ");
         }
 
         /// <summary>
@@ -297,7 +297,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void EndInlineImage()
         {
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "EI ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "EI ");
         }
 
         /// <summary>
@@ -305,7 +305,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void EndMarkedContent()
         {
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "EMC ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "EMC ");
         }
 
         /// <summary>
@@ -313,7 +313,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void EndText()
         {
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "ET ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "ET ");
         }
 
         /// <summary>
@@ -321,7 +321,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void EndCompatibilitySection()
         {
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "EX ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "EX ");
         }
 
         /// <summary>
@@ -331,7 +331,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="fillMode">The fill mode.</param>
         public void FillPath(PdfFillMode fillMode)
         {
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "f " : "f* ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "f " : "f* ");
         }
 
         /// <summary>
@@ -342,8 +342,8 @@ namespace Mivoza.Pdf.Graphics
         public void SetGrayFillColor(double g)
         {
             g = (g < 0) ? 0 : (g > 1) ? 1 : g;
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { g });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "g ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, new double[] { g });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "g ");
         }
 
         /// <summary>
@@ -354,8 +354,8 @@ namespace Mivoza.Pdf.Graphics
         public void SetGrayStrokeColor(double g)
         {
             g = (g < 0) ? 0 : (g > 1) ? 1 : g;
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { g });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "G ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, new double[] { g });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "G ");
         }
 
         /// <summary>
@@ -364,9 +364,9 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="gs">The extended graphics state parameter dictionary.</param>
         public void SetExtendedGraphicsState(PdfExtendedGraphicState gs)
         {
-            string gsResourceName = m_graphcis.LoadWindow.BuildBookmark(gs);
+            string gsResourceName = m_graphcis.Container.AddGraphicsStateResource(gs);
 
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, gsResourceName + " gs ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, gsResourceName + " gs ");
         }
 
         /// <summary>
@@ -375,7 +375,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void CloseSubpath()
         {
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "h ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "h ");
         }
 
         /// <summary>
@@ -386,8 +386,8 @@ namespace Mivoza.Pdf.Graphics
         public void SetFlatnessTolerance(double flatness)
         {
             flatness = (flatness < 0) ? 0 : (flatness > 100) ? 100 : flatness;
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { flatness });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "i ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, new double[] { flatness });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "i ");
         }
 
         /// <summary>
@@ -395,7 +395,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void BeginInlineImageData()
         {
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "ID ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "ID ");
         }
 
         /// <summary>
@@ -404,8 +404,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="lineJoin">The line join style.</param>
         public void SetLineJoin(PdfLineJoin lineJoin)
         {
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { (int)lineJoin });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "j ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, new double[] { (int)lineJoin });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "j ");
         }
 
         /// <summary>
@@ -414,8 +414,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="lineCap">The line cap style.</param>
         public void SetLineCap(PdfLineCap lineCap)
         {
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { (int)lineCap });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "J ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, new double[] { (int)lineCap });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "J ");
         }
 
         /// <summary>
@@ -428,8 +428,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="k">A number between 0.0 and 1.0 indicating the black tint.</param>
         public void SetCmykFillColor(double c, double m, double y, double k)
         {
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { c, m, y, k });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "k ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, new double[] { c, m, y, k });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "k ");
         }
 
         /// <summary>
@@ -442,8 +442,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="k">A number between 0.0 and 1.0 indicating the black tint.</param>
         public void SetCmykStrokeColor(double c, double m, double y, double k)
         {
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { c, m, y, k });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "K ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, new double[] { c, m, y, k });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "K ");
         }
 
         /// <summary>
@@ -454,8 +454,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="y">The y coordinate to draw a line to.</param>
         public void LineTo(double x, double y)
         {
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { x, y });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "l ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, new double[] { x, y });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "l ");
         }
 
         
@@ -467,8 +467,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="y">The y coordinate to move to.</param>
         public void MoveTo(double x, double y)
         {
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { x, y });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "m ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, new double[] { x, y });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "m ");
         }
 
         /// <summary>
@@ -477,8 +477,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="miterLimit">The value of the miter limit.</param>
         public void SetMiterLimit(double miterLimit)
         {
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { miterLimit });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "M ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, new double[] { miterLimit });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "M ");
         }
 
         /// <summary>
@@ -492,7 +492,7 @@ namespace Mivoza.Pdf.Graphics
             string tagValue = tag.Value;
             tagValue = StubType.EscapeName(tagValue, true);
 
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, tagValue + " MP ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, tagValue + " MP ");
         }
 
         /// <summary>
@@ -502,7 +502,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void EndPath()
         {
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "n ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "n ");
         }
 
         /// <summary>
@@ -510,7 +510,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void SaveGraphicsState()
         {
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "q ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "q ");
         }
 
         /// <summary>
@@ -519,7 +519,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void RestoreGraphicsState()
         {
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "Q ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "Q ");
         }
 
         /// <summary>
@@ -533,8 +533,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="height">The height of the rectangle.</param>
         public void Rectangle(double x, double y, double width, double height)
         {
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { x, y, width, height });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "re ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, new double[] { x, y, width, height });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "re ");
         }
 
         /// <summary>
@@ -547,8 +547,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="b">The blue color component.</param>
         public void SetRgbFillColor(double r, double g, double b)
         {
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { r, g, b });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "rg ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, new double[] { r, g, b });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "rg ");
         }
 
         /// <summary>
@@ -561,8 +561,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="b">The blue color component.</param>
         public void SetRgbStrokeColor(double r, double g, double b)
         {
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { r, g, b });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "RG ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, new double[] { r, g, b });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "RG ");
         }
 
         /// <summary>
@@ -570,7 +570,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void CloseAndStrokePath()
         {
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "s ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "s ");
         }
 
         /// <summary>
@@ -578,7 +578,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>
         public void StrokePath()
         {
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "S ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "S ");
         }
 
         /// <summary>
@@ -587,8 +587,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="color">The color components to use for filling, given in the color space specified by using SetFillColorSpace.</param>
         public void SetFillColor(params double[] color)
         {
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, color);
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "sc ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, color);
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "sc ");
         }
 
         /// <summary>
@@ -597,8 +597,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="color">The color components to use for filling, given in the color space specified by using SetStrokeColorSpace.</param>
         public void SetStrokeColor(params double[] color)
         {
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, color);
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "SC ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, color);
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "SC ");
         }
 
         /// <summary>
@@ -639,16 +639,16 @@ namespace Mivoza.Pdf.Graphics
 
             if (color != null)
             {
-                PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, color);
+                PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, color);
             }
 
             if (pattern != null)
             {
-                string patternResourceName = m_graphcis.LoadWindow.CleanSolution(pattern);
-                PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, patternResourceName + " ");
+                string patternResourceName = m_graphcis.Container.AddPatternResource(pattern);
+                PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, patternResourceName + " ");
             }
 
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "scn ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "scn ");
         }
 
         /// <summary>
@@ -689,16 +689,16 @@ namespace Mivoza.Pdf.Graphics
 
             if (color != null)
             {
-                PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, color);
+                PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, color);
             }
 
             if (pattern != null)
             {
-                string patternResourceName = m_graphcis.LoadWindow.CleanSolution(pattern);
-                PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, patternResourceName + " ");
+                string patternResourceName = m_graphcis.Container.AddPatternResource(pattern);
+                PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, patternResourceName + " ");
             }
 
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "SCN ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "SCN ");
         }
 
         /// <summary>
@@ -711,9 +711,9 @@ namespace Mivoza.Pdf.Graphics
         {
             if (sh == null) { throw new ArgumentNullException(nameof(sh)); }
 
-            string shResourceName = m_graphcis.LoadWindow.SortFunction(sh);        
+            string shResourceName = m_graphcis.Container.AddShadingResource(sh);        
 
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, shResourceName + " sh ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, shResourceName + " sh ");
         }
 
         /// <summary>
@@ -721,7 +721,7 @@ namespace Mivoza.Pdf.Graphics
         /// </summary>             
         public void MoveToStartOfNextTextLine()
         {
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "T* ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "T* ");
         }
 
         /// <summary>
@@ -730,8 +730,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="characterSpacing">The character spacing.</param>
         public void SetCharacterSpacing(double characterSpacing)
         {
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { characterSpacing });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "Tc ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, new double[] { characterSpacing });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "Tc ");
         }
 
         /// <summary>
@@ -741,8 +741,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="ty">The y offset from the start of the current line.</param>
         public void MoveTextPosition(double tx, double ty)
         {
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { tx, ty });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "Td ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, new double[] { tx, ty });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "Td ");
         }
 
         /// <summary>
@@ -753,8 +753,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="ty">The y offset from the start of the current line.</param>
         public void MoveTextPositionAndSetLeading(double tx, double ty)
         {
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { tx, ty });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "TD ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, new double[] { tx, ty });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "TD ");
         }
 
         /// <summary>
@@ -766,11 +766,11 @@ namespace Mivoza.Pdf.Graphics
         {
             if (font == null) { throw new ArgumentNullException(nameof(font)); }
 
-            string fontResourceName = m_graphcis.LoadWindow.DisposeEditor(font);
+            string fontResourceName = m_graphcis.Container.AddFontResource(font);
 
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, fontResourceName + " ");
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { size });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "Tf ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, fontResourceName + " ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, new double[] { size });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "Tf ");
         }
 
         /// <summary>
@@ -781,9 +781,9 @@ namespace Mivoza.Pdf.Graphics
         {
             if (text == null) { throw new ArgumentNullException(nameof(text)); }
 
-            ControlResolver cache = new ControlResolver(0, m_graphcis.ReduceGroup.InternalStream, new WindowSerializer(), false);
+            ControlResolver cache = new ControlResolver(0, m_graphcis.ContentStream.InternalStream, new WindowSerializer(), false);
             text.Save(cache, 0);
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "Tj ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "Tj ");
         }
 
         /// <summary>
@@ -794,9 +794,9 @@ namespace Mivoza.Pdf.Graphics
         {
             if (textArray == null) { throw new ArgumentNullException(nameof(textArray)); }
 
-            ControlResolver cache = new ControlResolver(0, m_graphcis.ReduceGroup.InternalStream, new WindowSerializer(), false);
+            ControlResolver cache = new ControlResolver(0, m_graphcis.ContentStream.InternalStream, new WindowSerializer(), false);
             textArray.Save(cache, 0);
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "TJ ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "TJ ");
         }
 
         /// <summary>
@@ -806,8 +806,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="textLeading">The text leading.</param>
         public void SetTextLeading(double textLeading)
         {
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { textLeading });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "TL ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, new double[] { textLeading });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "TL ");
         }
 
         /// <summary>
@@ -821,8 +821,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="f">The f component of the affine transformation matrix.</param>
         public void SetTextMatrix(double a, double b, double c, double d, double e, double f)
         {
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { a, b, c, d, e, f });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "Tm ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, new double[] { a, b, c, d, e, f });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "Tm ");
         }
 
         /// <summary>
@@ -831,8 +831,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="textRenderingMode">The text rendering mode.</param>
         public void SetTextRendering(PdfTextRenderingMode textRenderingMode)
         {
-            PluginSite.WriteIntegers(m_graphcis.ReduceGroup.InternalStream, new long[] { (int)textRenderingMode });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "Tr ");
+            PluginSite.WriteIntegers(m_graphcis.ContentStream.InternalStream, new long[] { (int)textRenderingMode });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "Tr ");
         }
 
         /// <summary>
@@ -841,8 +841,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="textRise">The text rise.</param>
         public void SetTextRise(double textRise)
         {
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { textRise });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "Ts ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, new double[] { textRise });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "Ts ");
         }
 
         /// <summary>
@@ -855,8 +855,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="wordSpacing">The word spacing.</param>
         public void SetWordSpacing(double wordSpacing)
         {
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { wordSpacing });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "Tw ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, new double[] { wordSpacing });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "Tw ");
         }
 
         /// <summary>
@@ -868,8 +868,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="horizontalScaling">The horizontal scaling.</param>
         public void SetTextHorizontalScaling(double horizontalScaling)
         {
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { horizontalScaling });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "Tz ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, new double[] { horizontalScaling });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "Tz ");
         }
 
         /// <summary>
@@ -883,8 +883,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="y3">The y coordinate of the ending point.</param>
         public void VCurveTo(double x2, double y2, double x3, double y3)
         {
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { x2, y2, x3, y3 });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "v ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, new double[] { x2, y2, x3, y3 });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "v ");
         }
 
         /// <summary>
@@ -893,8 +893,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="lineWidth">The linewidth to use in stroke operations.</param>
         public void SetLineWidth(double lineWidth)
         {
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { lineWidth });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "w ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, new double[] { lineWidth });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "w ");
         }
 
         /// <summary>
@@ -904,7 +904,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="fillMode">The fill mode.</param>
         public void SetClipPath(PdfFillMode fillMode)
         {
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "W " : "W* ");
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, fillMode == PdfFillMode.NonZeroWinding ? "W " : "W* ");
         }
 
         /// <summary>
@@ -918,8 +918,8 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="y3">The y coordinate of the ending point.</param>
         public void YCurveTo(double x1, double y1, double x3, double y3)
         {
-            PluginSite.WriteReals((Stream)m_graphcis.ReduceGroup.InternalStream, new double[] { x1, y1, x3, y3 });
-            PluginSite.WriteString(m_graphcis.ReduceGroup.InternalStream, "y ");
+            PluginSite.WriteReals((Stream)m_graphcis.ContentStream.InternalStream, new double[] { x1, y1, x3, y3 });
+            PluginSite.WriteString(m_graphcis.ContentStream.InternalStream, "y ");
         }
 
     }

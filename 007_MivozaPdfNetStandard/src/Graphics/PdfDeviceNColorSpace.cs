@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Graphics
             namedColorantNames = new PdfDeviceNColorantNameCollection(namesArray);
 
             alternateColorSpace = new PdfCmykColorSpace();
-            CosArray.Add(alternateColorSpace.HideStore);
+            CosArray.Add(alternateColorSpace.CosColorSpace);
 
             tintTransform = new PdfPostScriptFunction();
             tintTransform.Domain = new double[] { 0, 1 };
@@ -80,7 +80,7 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return this.HideStore as PdfCosArray;
+                return this.CosColorSpace as PdfCosArray;
             }
         }
 
@@ -131,7 +131,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentNullException("AlternateColorSpace", "AlternateColorSpace cannot be null");
                 }
                 alternateColorSpace = value;
-                CosArray[2] = alternateColorSpace.HideStore;
+                CosArray[2] = alternateColorSpace.CosColorSpace;
             }
         }
 
@@ -169,11 +169,11 @@ namespace Mivoza.Pdf.Graphics
             get { return namedColorantNames.Count; }
         }
 
-        internal override PdfColorSpaceType DeleteDrive
+        internal override PdfColorSpaceType DeviceColorSpaceType
         {
             get
             {
-                return alternateColorSpace.DeleteDrive;
+                return alternateColorSpace.DeviceColorSpaceType;
             }
         }
 
@@ -221,13 +221,13 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override void GenerateLine(double[] color, int colorOffset, double[] cmyk, int cmykOffset)
+        internal override void ConvertToDeviceColor(double[] color, int colorOffset, double[] cmyk, int cmykOffset)
         {
             double[] tcomp = tintTransform.Calculate(color);
-            alternateColorSpace.GenerateLine(tcomp, 0, cmyk, cmykOffset);
+            alternateColorSpace.ConvertToDeviceColor(tcomp, 0, cmyk, cmykOffset);
         }
 
-        internal override PdfColor ReplaceRegistry(double[] colorComponentArray)
+        internal override PdfColor CreateColor(double[] colorComponentArray)
         {
             PdfDeviceNColor color = new PdfDeviceNColor(this);
             color.ColorComponents = new double[this.ColorComponentCount];

@@ -259,7 +259,7 @@ namespace Mivoza.Pdf.Graphics
 
                 if (firstDigit.Length > 0)
                 {
-                    actualWidth += this.font.PrintActivity(firstDigit);
+                    actualWidth += this.font.GetTextWidth(firstDigit);
                 }
 
                 if (separateCheckDigit == true)
@@ -272,13 +272,13 @@ namespace Mivoza.Pdf.Graphics
                         checkSumString.Append(checkSumSymbols[i]);
                     }
 
-                    actualWidth += this.font.PrintActivity(checkSumString.ToString());
+                    actualWidth += this.font.GetTextWidth(checkSumString.ToString());
                 }
                 else
                 {
                     if (firstDigit.Length > 0)
                     {
-                        actualWidth += this.font.PrintActivity(firstDigit);
+                        actualWidth += this.font.GetTextWidth(firstDigit);
                     }
                 }
             }
@@ -529,7 +529,7 @@ namespace Mivoza.Pdf.Graphics
             double keywords = 0;
 
             string value = GetBarcodeText();
-            keywords = this.font.PrintActivity(value);
+            keywords = this.font.GetTextWidth(value);
             double fontHeight = this.font.Size;
 
             if ((barcodeTextPosition != PdfBarcodeTextPosition.TopEmbedded) &&
@@ -558,7 +558,7 @@ namespace Mivoza.Pdf.Graphics
 
             actualHeight -= (EnableLine + ViewBookmark) * xDim;
 
-            double firstDigitWidth = this.font.PrintActivity(GetFirstDigit());
+            double firstDigitWidth = this.font.GetTextWidth(GetFirstDigit());
 
             double checkSummWidth = 0;
             if (separateCheckDigit == true)
@@ -570,7 +570,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     builder.Append(checkSumSymbols[i]);
                 }
-                checkSummWidth = this.font.PrintActivity(builder.ToString());
+                checkSummWidth = this.font.GetTextWidth(builder.ToString());
             }
 
             double actualLeft = firstDigitWidth + AllocateQueue * xDim;
@@ -595,7 +595,7 @@ namespace Mivoza.Pdf.Graphics
                     embeddedFont = (fontHeight / 2) + embeddedTop;
                 }
 
-                symbolWidth = JoinTreeNode(barcodeSymbols[i], actualLeft,
+                symbolWidth = RenderCharacter(barcodeSymbols[i], actualLeft,
                     top + embeddedFont, yDim - embeddedTop, xDim);
                 actualLeft += symbolWidth;
             }
@@ -622,7 +622,7 @@ namespace Mivoza.Pdf.Graphics
                 int textStart = firstDigitWidth > 0 ? 1 : 0;
                 double groupTextWidth = symbolModules * xDim * groupEncodeCount;
                 string value1 = value.Substring(textStart, groupDisplayCount);
-                keywords = this.font.PrintActivity(value1);
+                keywords = this.font.GetTextWidth(value1);
 
                 // Draw left grouped datastring
                 outputAvailable.DrawText(value1, this.font,
@@ -637,7 +637,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     value2 = value2.Substring(0, value2.Length - 1);
                 }
-                keywords = this.font.PrintActivity(value2);
+                keywords = this.font.GetTextWidth(value2);
 
                 // Draw right grouped datastring
                 outputAvailable.DrawText(value2, this.font,
@@ -697,7 +697,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="height">Symbol height.</param>
         /// <param name="xDimension">X dimension.</param>
         /// <returns>Returns symbol width.</returns>
-        internal override double JoinTreeNode(char symbol, double left, double top,
+        internal override double RenderCharacter(char symbol, double left, double top,
             double height, double xDimension)
         {
             int lastColor = 1;
@@ -827,7 +827,7 @@ namespace Mivoza.Pdf.Graphics
                 string barcodeSymbols = GetSupplementSymbols();
                 for (int i = 0; i < barcodeSymbols.Length; i++)
                 {
-                    symbolWidth = JoinTreeNode(barcodeSymbols[i], actualWidth, supplementTopMod,
+                    symbolWidth = RenderCharacter(barcodeSymbols[i], actualWidth, supplementTopMod,
                         ySupplementDim, xDim);
                     actualWidth += symbolWidth;
                 }
@@ -840,7 +840,7 @@ namespace Mivoza.Pdf.Graphics
                             ? PdfStringVerticalAlign.Top
                             : PdfStringVerticalAlign.Bottom;
 
-                    double supplementSize = this.font.PrintActivity(supplement);
+                    double supplementSize = this.font.GetTextWidth(supplement);
 
                     // Draw supplement text
                     outputAvailable.DrawText(supplement, this.font, left + Width - supplementWidth,

@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Graphics
             m_cosDictionaryContainer = cosDictionaryContainer;
         }
 
-        internal PdfCosDictionaryContainer SortMenuItem
+        internal PdfCosDictionaryContainer CosDictionaryContainer
         {
             get { return m_cosDictionaryContainer; }
             set { m_cosDictionaryContainer = value; }

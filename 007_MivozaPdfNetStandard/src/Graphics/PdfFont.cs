@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <summary>
         /// Encoding that used to draw characters that form text.
         /// </summary>
-        internal PdfEncoding OrderMethod {
+        internal PdfEncoding Encoding {
             get {
                 return this.encoding;
             }
@@ -116,7 +116,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <summary>
         /// Gets or sets PdfOwl font dictionary container.
         /// </summary>
-        internal PdfCosDictionary RegisterToolbar {
+        internal PdfCosDictionary FontDictionary {
             get {
                 return this.fontDictionary;
             }
@@ -128,9 +128,9 @@ namespace Mivoza.Pdf.Graphics {
         /// <summary>
         /// Gets clean font name without +BK symbols.
         /// </summary>
-        internal string OpenPackage {
+        internal string FontName {
             get {
-                string fontName = this.DeployEditor;
+                string fontName = this.BaseFont;
                 int plusIndex = fontName.IndexOf("+");
                 if (plusIndex >= 0) {
                     fontName = "/" + fontName.Substring(plusIndex + 1);
@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <summary>
         /// Gets font name with +BK symbols.
         /// </summary>
-        internal string DeployEditor {
+        internal string BaseFont {
             get {
                 return this.fontDictionary.GetKeyValueAsString("/BaseFont", "");
             }
@@ -151,7 +151,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <summary>
         /// This is height of normal line of text (distance between baselines of two lines of text)
         /// </summary>
-        internal virtual double RebuildGroup {
+        internal virtual double Ascent {
             get {
                 throw new NotSupportedException();
             }
@@ -160,7 +160,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <summary>
         /// This is height adjustable with font size.
         /// </summary>
-        internal virtual double EnablePartition {
+        internal virtual double LineHeight {
             get {
                 throw new NotSupportedException();
             }
@@ -175,7 +175,7 @@ namespace Mivoza.Pdf.Graphics {
         public virtual byte[] EncodeString(string text) {
             if (text == null)
                 throw new ArgumentNullException("text");
-            byte[] temp = this.HideStore(text);
+            byte[] temp = this.EncodeText(text);
             byte[] retVal = new byte[temp.Length - 2];
             Array.Copy(temp, 1, retVal, 0, retVal.Length);
             return retVal;
@@ -184,7 +184,7 @@ namespace Mivoza.Pdf.Graphics {
         /// <summary>
         /// Determines if the BaseFont or DW and W are emulated.
         /// </summary>
-        internal virtual bool LoadEmulator {
+        internal virtual bool IsSimpleFont {
             get {
                 throw new NotSupportedException();
             }
@@ -194,7 +194,7 @@ namespace Mivoza.Pdf.Graphics {
         /// Converts normal text string to hex string.
         /// </summary>
         /// <returns>Hex string.</returns>
-        internal virtual byte[] HideStore(string text) {
+        internal virtual byte[] EncodeText(string text) {
             throw new NotSupportedException();
         }
 
@@ -202,7 +202,7 @@ namespace Mivoza.Pdf.Graphics {
         /// Correctly converts justified text line to a hex string.
         /// </summary>
         /// <returns>Justified text line.</returns>
-        internal virtual byte[] CheckPartition(string text, double width) {
+        internal virtual byte[] EncodeJustifiedText(string text, double width) {
             // in order to achive justified text we insert extra spaces between the words
             // but other than that we need adjust 'kerning'
             // that way; we are calculating kerning needed for all (non-zero) extra spaces
@@ -216,12 +216,12 @@ namespace Mivoza.Pdf.Graphics {
                     spaceCoount++;
             }
 
-            text = this.ClearIcon(text);
+            text = this.EscapeText(text);
 
             double extraSpaceSize = 0;
             if (spaceCoount > 0) {
                 // calculate space width needed to achive justified text
-                extraSpaceSize = ((1000 * (width - this.PrintActivity(text))) / spaceCoount) / this.Size;
+                extraSpaceSize = ((1000 * (width - this.GetTextWidth(text))) / spaceCoount) / this.Size;
                 // create space string witn correct kerning included
                 string str = string.Format(CultureInfo.InvariantCulture, ")-{0:0.######}( ", extraSpaceSize);
                 text = text.Replace(" ", str);
@@ -232,7 +232,7 @@ namespace Mivoza.Pdf.Graphics {
             return NetworkToken.Instance.Encode(text);
         }
 
-        internal virtual string ClearIcon(string text) {
+        internal virtual string EscapeText(string text) {
             System.Text.StringBuilder builder = new System.Text.StringBuilder(text);
 
             System.Text.StringBuilder temp = builder.Replace("\\", "\\\\");
@@ -252,7 +252,7 @@ namespace Mivoza.Pdf.Graphics {
         /// Register new glyphs (widths) if needed.
         /// </summary>
         /// <param name="text">Text to register.</param>
-        internal virtual void RegisterTreeNode(string text) {
+        internal virtual void AddUsedCharacters(string text) {
         }
 
         /// <summary>
@@ -321,7 +321,7 @@ namespace Mivoza.Pdf.Graphics {
                     @break = true;
                 }
 
-                wordWidth = this.PrintActivity(temp);
+                wordWidth = this.GetTextWidth(temp);
 
                 // check if temp fits into the width 
                 if (@break && (lineWidth + wordWidth > width) && !firstRun)
@@ -353,7 +353,7 @@ namespace Mivoza.Pdf.Graphics {
                             textLen = 0;
 
                             while (textLen < temp.Length) {
-                                charWidth = this.PrintActivity(temp.Substring(textLen, 1));
+                                charWidth = this.GetTextWidth(temp.Substring(textLen, 1));
                                 if (localWidth + charWidth > width)
                                     break;
 
@@ -460,13 +460,13 @@ namespace Mivoza.Pdf.Graphics {
         /// This is predicted width of the text without any possible offsets from 
         /// char spacing, word spacing, horizontal scaling, rise or kerning.
         /// </summary>
-        internal virtual double PrintActivity(string text) {
+        internal virtual double GetTextWidth(string text) {
             double width = 0;
 
             // by default simply accumulating the widths of glyphs.
             if (text != null) {
                 for (int i = 0; i < text.Length; i++) {
-                    width = width + this.SortServer(text[i]);
+                    width = width + this.GetCharacterWidth(text[i]);
                 }
             }
 
@@ -486,11 +486,11 @@ namespace Mivoza.Pdf.Graphics {
         /// This is predicted width of the text without any possible offsets from 
         /// char spacing, word spacing, horizontal scaling, rise or kerning.
         /// </summary>
-        internal virtual double SortServer(char character) {
+        internal virtual double GetCharacterWidth(char character) {
             throw new NotSupportedException();
         }
 
-        internal static PdfFont DisposeEditor(PdfCosDictionary fontDictionary) {
+        internal static PdfFont CreateFromFontDictionary(PdfCosDictionary fontDictionary) {
             PdfFont returnFont = null;
 
             string subtype = fontDictionary.GetKeyValueAsString("/Subtype", "");

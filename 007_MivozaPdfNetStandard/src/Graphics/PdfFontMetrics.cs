@@ -138,12 +138,12 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal virtual int GenerateLine(int code)
+        internal virtual int GetWidth(int code)
         {
             return 0;
         }
 
-        internal static PdfFontMetrics ReplaceRegistry(PdfCosDictionary fontDictionary, PdfEncoding encoding)
+        internal static PdfFontMetrics CreateFromFontDictionary(PdfCosDictionary fontDictionary, PdfEncoding encoding)
         {
             PdfFontMetrics metrics = null;
             string baseFont = fontDictionary.GetKeyValueAsString("/BaseFont", "");

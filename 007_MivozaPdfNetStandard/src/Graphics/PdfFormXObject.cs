@@ -43,9 +43,9 @@ namespace Mivoza.Pdf.Graphics
 			resources[PdfNames.ProcSet] = procSet;
 			contentStreamContainer[PdfNames.Resources] = resources;
 			m_graphics = new PdfGraphics(this);
-			m_graphics.ReduceGroup = contentStreamContainer as PdfCosStream;
-			m_graphics.ReduceGroup.InternalStream = new PdfBlockStream();
-			ActionSet.SetTopLeftOrigin(m_graphics.ReduceGroup.InternalStream, 0, 0, width, height, 0);
+			m_graphics.ContentStream = contentStreamContainer as PdfCosStream;
+			m_graphics.ContentStream.InternalStream = new PdfBlockStream();
+			ActionSet.SetTopLeftOrigin(m_graphics.ContentStream.InternalStream, 0, 0, width, height, 0);
 		}
 
 		/// <summary>
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			contentStreamContainer[PdfNames.Subtype] = PdfNames.Form;
 			m_graphics = new PdfGraphics(this);
-			m_graphics.ReduceGroup = contentStreamContainer as PdfCosStream;
+			m_graphics.ContentStream = contentStreamContainer as PdfCosStream;
 			PdfCosDictionary groupAccess = contentStreamContainer[PdfNames.Group] as PdfCosDictionary;
 
 			if (groupAccess != null)
@@ -82,9 +82,9 @@ namespace Mivoza.Pdf.Graphics
 			resources[PdfNames.ProcSet] = procSet;
 			contentStreamContainer[PdfNames.Resources] = resources;
 			m_graphics = new PdfGraphics(this);
-			m_graphics.ReduceGroup = contentStreamContainer as PdfCosStream;
-			m_graphics.ReduceGroup.InternalStream = new PdfBlockStream();
-			ActionSet.SetTopLeftOrigin(m_graphics.ReduceGroup.InternalStream, 0, 0, width, height, 0);
+			m_graphics.ContentStream = contentStreamContainer as PdfCosStream;
+			m_graphics.ContentStream.InternalStream = new PdfBlockStream();
+			ActionSet.SetTopLeftOrigin(m_graphics.ContentStream.InternalStream, 0, 0, width, height, 0);
 			var val = image.Orientation;
 			image.Orientation = ProjectType.propStoreID;
 
@@ -194,7 +194,7 @@ namespace Mivoza.Pdf.Graphics
 
 				if (m_measure != null)
 				{
-					contentStreamContainer[PdfNames.Measure] = m_measure.JoinQueue;
+					contentStreamContainer[PdfNames.Measure] = m_measure.CosDictionary;
 				}
 				else
 				{
@@ -218,7 +218,7 @@ namespace Mivoza.Pdf.Graphics
 
 				if (m_pointData != null)
 				{
-					contentStreamContainer[PdfNames.PtData] = m_pointData.SortMenuItem;
+					contentStreamContainer[PdfNames.PtData] = m_pointData.CosDictionary;
 				}
 				else
 				{
@@ -289,20 +289,20 @@ namespace Mivoza.Pdf.Graphics
 
 		#region Methods
 
-		internal override void AddPackage()
+		internal override void ResetPdfCoordinateSystem()
 		{
-			ActionSet.ConcatenateMatrix(m_graphics.ReduceGroup.InternalStream, 1, 0, 0, 1, 0, Height);
-			ActionSet.ConcatenateMatrix(m_graphics.ReduceGroup.InternalStream, 1, 0, 0, -1, 0, 0);
+			ActionSet.ConcatenateMatrix(m_graphics.ContentStream.InternalStream, 1, 0, 0, 1, 0, Height);
+			ActionSet.ConcatenateMatrix(m_graphics.ContentStream.InternalStream, 1, 0, 0, -1, 0, 0);
 		}
 
-		internal override void AllocateClient()
+		internal override void RestoreVisualCoordinateSystem()
 		{
 			PdfCosArray bbox = contentStreamContainer[PdfNames.BBox] as PdfCosArray;
 			double left = bbox.GetElementAsNumber(0);
 			double bottom = bbox.GetElementAsNumber(1);
 			double right = bbox.GetElementAsNumber(2);
 			double top = bbox.GetElementAsNumber(3);
-			ActionSet.SetTopLeftOrigin(m_graphics.ReduceGroup.InternalStream, left, bottom, right, top, 0);
+			ActionSet.SetTopLeftOrigin(m_graphics.ContentStream.InternalStream, left, bottom, right, top, 0);
 		}
 
 		#endregion

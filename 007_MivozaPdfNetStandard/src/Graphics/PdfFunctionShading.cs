@@ -14,7 +14,7 @@ namespace Mivoza.Pdf.Graphics
 		#region Constructors
 		public PdfFunctionShading()
 		{
-			this.LoadWindow[PdfNames.ShadingType] = new PdfCosNumber(1);
+			this.ShadingDictionary[PdfNames.ShadingType] = new PdfCosNumber(1);
 		}
 
 		internal PdfFunctionShading(PdfCosDictionaryContainer shadingDict)
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Graphics
 					throw new ArgumentNullException("Function", "Function cannot be null.");
 
 				this._function = value;
-				this.LoadWindow[PdfNames.Function] = this._function.LoadWindow;
+				this.ShadingDictionary[PdfNames.Function] = this._function.CosDictionary;
 			}
 		}
 
@@ -52,7 +52,7 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				double[] domain = null;
-				PdfCosArray dom = this.LoadWindow[PdfNames.Domain] as PdfCosArray;
+				PdfCosArray dom = this.ShadingDictionary[PdfNames.Domain] as PdfCosArray;
 
 				if (dom != null)
 				{
@@ -92,11 +92,11 @@ namespace Mivoza.Pdf.Graphics
 					if (value[3] > 1)
 						value[3] = 1;
 
-					this.LoadWindow[PdfNames.Domain] = new PdfCosArray(value);
+					this.ShadingDictionary[PdfNames.Domain] = new PdfCosArray(value);
 					return;
 				}
 
-				this.LoadWindow[PdfNames.Domain] = null;
+				this.ShadingDictionary[PdfNames.Domain] = null;
 			}
 		}
 
@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				double[] matrix = null;
-				PdfCosArray m = this.LoadWindow[PdfNames.Matrix] as PdfCosArray;
+				PdfCosArray m = this.ShadingDictionary[PdfNames.Matrix] as PdfCosArray;
 
 				if (m != null)
 				{
@@ -121,11 +121,11 @@ namespace Mivoza.Pdf.Graphics
 					if (value.Length != 6)
 						throw new ArgumentOutOfRangeException("Matrix", "Matrix array must have 6 elements.");
 
-					this.LoadWindow[PdfNames.Matrix] = new PdfCosArray(value);
+					this.ShadingDictionary[PdfNames.Matrix] = new PdfCosArray(value);
 					return;
 				}
 
-				this.LoadWindow[PdfNames.Matrix] = null;
+				this.ShadingDictionary[PdfNames.Matrix] = null;
 			}
 		}
 		#endregion

@@ -48,20 +48,20 @@ namespace Mivoza.Pdf.Graphics
 
         #region Internal Properties
 
-        internal PdfContentStreamContainer LoadWindow 
+        internal PdfContentStreamContainer Container 
         { 
             get { return this.graphicsContainer; } 
         }
 
 
-        internal PdfCosStream ReduceGroup
+        internal PdfCosStream ContentStream
         {
             get { return this.contentStream; }
             set { this.contentStream = value; }
         }
 
 
-        internal PdfGraphicsState OrderQueue
+        internal PdfGraphicsState GraphicsState
         {
             get { return this.graphicsStates.Peek(); }
         }
@@ -71,7 +71,7 @@ namespace Mivoza.Pdf.Graphics
 
         #region Internal Methods
 
-        internal virtual void ExtractAddin()
+        internal virtual void Reset()
         {
             this.contentStream[PdfNames.Filter] = null;
 
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Graphics
         {
             if (pen != null)
             {
-                this.OrderQueue.FindProcess(this.contentStream.InternalStream, pen, this.graphicsContainer);
+                this.GraphicsState.Apply(this.contentStream.InternalStream, pen, this.graphicsContainer);
 
                 ActionSet.AddLine(this.contentStream.InternalStream, x1, y1, x2, y2);
 
@@ -144,8 +144,8 @@ namespace Mivoza.Pdf.Graphics
         {
             if (pen != null || brush != null)
             {
-                this.OrderQueue.FindProcess(this.contentStream.InternalStream, pen, this.graphicsContainer);
-                this.OrderQueue.FindProcess(this.contentStream.InternalStream, brush, this.graphicsContainer);
+                this.GraphicsState.Apply(this.contentStream.InternalStream, pen, this.graphicsContainer);
+                this.GraphicsState.Apply(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
                 ActionSet.AddRectangle(this.contentStream.InternalStream, x, y, width, height, rotation);
 
@@ -199,10 +199,10 @@ namespace Mivoza.Pdf.Graphics
         {
             if (pen != null || brush != null)
             {
-                this.OrderQueue.FindProcess(this.contentStream.InternalStream, pen, this.graphicsContainer);
-                this.OrderQueue.FindProcess(this.contentStream.InternalStream, brush, this.graphicsContainer);
+                this.GraphicsState.Apply(this.contentStream.InternalStream, pen, this.graphicsContainer);
+                this.GraphicsState.Apply(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
-                ActionSet.ProcessImage(this.contentStream.InternalStream, x, y, width, height, ellipseWidth, ellipseHeight, rotation);
+                ActionSet.AddRoundRectangle(this.contentStream.InternalStream, x, y, width, height, ellipseWidth, ellipseHeight, rotation);
 
                 if (pen != null && brush != null)
                 {
@@ -252,8 +252,8 @@ namespace Mivoza.Pdf.Graphics
             }
             if (pen != null || brush != null)
             {
-                this.OrderQueue.FindProcess(this.contentStream.InternalStream, pen, this.graphicsContainer);
-                this.OrderQueue.FindProcess(this.contentStream.InternalStream, brush, this.graphicsContainer);
+                this.GraphicsState.Apply(this.contentStream.InternalStream, pen, this.graphicsContainer);
+                this.GraphicsState.Apply(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
                 path.Stream.WriteTo(this.contentStream.InternalStream);
 
@@ -262,7 +262,7 @@ namespace Mivoza.Pdf.Graphics
                     if (fillMode == PdfFillMode.NonZeroWinding)
                         ActionSet.FillNonZeroStroke(this.contentStream.InternalStream);
                     else
-                        ActionSet.BuildBookmark(this.contentStream.InternalStream);
+                        ActionSet.FillEvenOddStroke(this.contentStream.InternalStream);
                 }
                 else
                 {
@@ -273,7 +273,7 @@ namespace Mivoza.Pdf.Graphics
                         if (fillMode == PdfFillMode.NonZeroWinding)
                             ActionSet.FillNonZero(this.contentStream.InternalStream);
                         else
-                            ActionSet.DeployEditor(this.contentStream.InternalStream);
+                            ActionSet.FillEvenOdd(this.contentStream.InternalStream);
                     }
                 }
             }
@@ -313,8 +313,8 @@ namespace Mivoza.Pdf.Graphics
         {
             if (pen != null || brush != null)
             {
-                this.OrderQueue.FindProcess(this.contentStream.InternalStream, pen, this.graphicsContainer);
-                this.OrderQueue.FindProcess(this.contentStream.InternalStream, brush, this.graphicsContainer);
+                this.GraphicsState.Apply(this.contentStream.InternalStream, pen, this.graphicsContainer);
+                this.GraphicsState.Apply(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
                 ActionSet.AddEllipse(this.contentStream.InternalStream, x, y, width, height, rotation);
 
@@ -367,8 +367,8 @@ namespace Mivoza.Pdf.Graphics
         {
             if (pen != null || brush != null)
             {
-                this.OrderQueue.FindProcess(this.contentStream.InternalStream, pen, this.graphicsContainer);
-                this.OrderQueue.FindProcess(this.contentStream.InternalStream, brush, this.graphicsContainer);
+                this.GraphicsState.Apply(this.contentStream.InternalStream, pen, this.graphicsContainer);
+                this.GraphicsState.Apply(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
                 ActionSet.AddArc(this.contentStream.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 0);
 
@@ -420,8 +420,8 @@ namespace Mivoza.Pdf.Graphics
         {
             if (pen != null || brush != null)
             {
-                this.OrderQueue.FindProcess(this.contentStream.InternalStream, pen, this.graphicsContainer);
-                this.OrderQueue.FindProcess(this.contentStream.InternalStream, brush, this.graphicsContainer);
+                this.GraphicsState.Apply(this.contentStream.InternalStream, pen, this.graphicsContainer);
+                this.GraphicsState.Apply(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
                 ActionSet.AddArc(this.contentStream.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 1);
 
@@ -473,8 +473,8 @@ namespace Mivoza.Pdf.Graphics
         {
             if (pen != null || brush != null)
             {
-                this.OrderQueue.FindProcess(this.contentStream.InternalStream, pen, this.graphicsContainer);
-                this.OrderQueue.FindProcess(this.contentStream.InternalStream, brush, this.graphicsContainer);
+                this.GraphicsState.Apply(this.contentStream.InternalStream, pen, this.graphicsContainer);
+                this.GraphicsState.Apply(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
                 ActionSet.AddArc(this.contentStream.InternalStream, x, y, width, height, startAngle, sweepAngle, rotation, 2);
 
@@ -507,7 +507,7 @@ namespace Mivoza.Pdf.Graphics
         {
             if (pen != null)
             {
-                this.OrderQueue.FindProcess(this.contentStream.InternalStream, pen, this.graphicsContainer);
+                this.GraphicsState.Apply(this.contentStream.InternalStream, pen, this.graphicsContainer);
 
                 ActionSet.AddBezier(this.contentStream.InternalStream, x1, y1, x2, y2, x3, y3, x4, y4);
 
@@ -585,7 +585,7 @@ namespace Mivoza.Pdf.Graphics
 
             if (image.Orientation == ProjectType.propStoreID)
             {
-                string imageResourceName = this.graphicsContainer.OpenPackage(image.ImageStream);
+                string imageResourceName = this.graphicsContainer.AddXObjectResource(image.ImageStream);
 
                 int verticalFlip = (flipDirection & PdfFlipDirection.VerticalFlip) == PdfFlipDirection.VerticalFlip ? -1 : 1;
                 int horizontalFlip = (flipDirection & PdfFlipDirection.HorizontalFlip) == PdfFlipDirection.HorizontalFlip ? -1 : 1;
@@ -629,7 +629,7 @@ namespace Mivoza.Pdf.Graphics
 
             PdfCosStream stencilStencilMaskStream = stencilMask.GetMaskObject() as PdfCosStream;
 
-            string imageResourceName = this.graphicsContainer.OpenPackage(stencilStencilMaskStream);
+            string imageResourceName = this.graphicsContainer.AddXObjectResource(stencilStencilMaskStream);
 
             double imageWidth = stencilStencilMaskStream.GetKeyValueAsNumber("/Width", 0);
             double imageHeight = stencilStencilMaskStream.GetKeyValueAsNumber("/Height", 0);
@@ -677,7 +677,7 @@ namespace Mivoza.Pdf.Graphics
             int verticalFlip = (flipDirection & PdfFlipDirection.VerticalFlip) == PdfFlipDirection.VerticalFlip ? -1 : 1;
             int horizontalFlip = (flipDirection & PdfFlipDirection.HorizontalFlip) == PdfFlipDirection.HorizontalFlip ? -1 : 1;
 
-            this.OrderQueue.FindProcess(this.contentStream.InternalStream, brush, this.graphicsContainer);
+            this.GraphicsState.Apply(this.contentStream.InternalStream, brush, this.graphicsContainer);
 
             ActionSet.DrawXObject(this.contentStream.InternalStream, imageResourceName, x, y, width, height, rotation, width, height, verticalFlip, horizontalFlip);
 
@@ -785,24 +785,24 @@ namespace Mivoza.Pdf.Graphics
 
             if (pen != null || brush != null)
             {
-                this.OrderQueue.FindProcess(this.contentStream.InternalStream, pen, this.graphicsContainer);
-                this.OrderQueue.FindProcess(this.contentStream.InternalStream, brush, this.graphicsContainer);
+                this.GraphicsState.Apply(this.contentStream.InternalStream, pen, this.graphicsContainer);
+                this.GraphicsState.Apply(this.contentStream.InternalStream, brush, this.graphicsContainer);
             }
 
-            string fontResourceName = this.graphicsContainer.DisposeEditor(font);
+            string fontResourceName = this.graphicsContainer.AddFontResource(font);
 
             PdfTrueTypeFont trueTypeFont = font as PdfTrueTypeFont;
 
             if (trueTypeFont != null)
             {
-                PackageType graphicsState = font.RegisterToolbar["/XFPDF:P"] as PackageType;
+                PackageType graphicsState = font.FontDictionary["/XFPDF:P"] as PackageType;
 
                 if (graphicsState != null)
                 {
-                    trueTypeFont.BuildBookmark = graphicsState.SourceObject as DiskService;
+                    trueTypeFont.FontFile = graphicsState.SourceObject as DiskService;
                 }
 
-                trueTypeFont.RegisterTreeNode(text);
+                trueTypeFont.AddUsedCharacters(text);
             }
 
             int textRenderingMode = (int)font.TextRenderingMode;
@@ -812,18 +812,18 @@ namespace Mivoza.Pdf.Graphics
 
 
 
-            byte[] encodedText = font.HideStore(text);
+            byte[] encodedText = font.EncodeText(text);
 
             PackageSite.AlignPosition(text, font, horizontalAlign, verticalAlign, ref x, ref y, rotation);
 
 
-            ActionSet.HideReference(this.contentStream.InternalStream, encodedText, fontResourceName, font.Size, textRenderingMode, x, y, rotation);
+            ActionSet.DrawText(this.contentStream.InternalStream, encodedText, fontResourceName, font.Size, textRenderingMode, x, y, rotation);
 
 
             if (font.Underline || font.Strikethrough)
             {
-                double smallEm = font.PrintActivity("i");
-                double mediumEm = font.PrintActivity("m");
+                double smallEm = font.GetTextWidth("i");
+                double mediumEm = font.GetTextWidth("m");
 
                 double textLineWidth = smallEm == mediumEm ? smallEm / 10 : smallEm / 3;
 
@@ -834,7 +834,7 @@ namespace Mivoza.Pdf.Graphics
                     double x1 = x;
                     double y1 = y + textLineWidth;
 
-                    double x2 = x + font.PrintActivity(text);
+                    double x2 = x + font.GetTextWidth(text);
                     double y2 = y + textLineWidth;
 
                     ActionSet.RotatePoint(x, y, x1, y1, rotation, out x1, out y1);
@@ -846,15 +846,15 @@ namespace Mivoza.Pdf.Graphics
                 if (font.Strikethrough == true)
                 {
                     double x1 = x;
-                    double x2 = x1 + font.PrintActivity(text);
+                    double x2 = x1 + font.GetTextWidth(text);
 
                     double y1 = y;
                     double y2 = y;
 
                     if (font.StrikethroughOffset == 0)
                     {
-                        y1 = y1 - font.RebuildGroup / 2 + textLineWidth;
-                        y2 = y2 - font.RebuildGroup / 2 + textLineWidth;
+                        y1 = y1 - font.Ascent / 2 + textLineWidth;
+                        y2 = y2 - font.Ascent / 2 + textLineWidth;
                     }
                     else
                     {
@@ -893,24 +893,24 @@ namespace Mivoza.Pdf.Graphics
 
             if ((appearanceOptions.Pen != null && appearanceOptions.Pen.Color != null) || (appearanceOptions.Brush != null && appearanceOptions.Brush.Color != null))
             {
-                this.OrderQueue.FindProcess(this.contentStream.InternalStream, appearanceOptions.Pen, this.graphicsContainer);
-                this.OrderQueue.FindProcess(this.contentStream.InternalStream, appearanceOptions.Brush, this.graphicsContainer);
+                this.GraphicsState.Apply(this.contentStream.InternalStream, appearanceOptions.Pen, this.graphicsContainer);
+                this.GraphicsState.Apply(this.contentStream.InternalStream, appearanceOptions.Brush, this.graphicsContainer);
             }
 
-            string fontResourceName = this.graphicsContainer.DisposeEditor(appearanceOptions.Font);
+            string fontResourceName = this.graphicsContainer.AddFontResource(appearanceOptions.Font);
 
             PdfTrueTypeFont trueTypeFont = appearanceOptions.Font as PdfTrueTypeFont;
 
             if (trueTypeFont != null)
             {
-                PackageType graphicsState = appearanceOptions.Font.RegisterToolbar["/XFPDF:P"] as PackageType;
+                PackageType graphicsState = appearanceOptions.Font.FontDictionary["/XFPDF:P"] as PackageType;
 
                 if (graphicsState != null)
                 {
-                    trueTypeFont.BuildBookmark = graphicsState.SourceObject as DiskService;
+                    trueTypeFont.FontFile = graphicsState.SourceObject as DiskService;
                 }
 
-                trueTypeFont.RegisterTreeNode(text);
+                trueTypeFont.AddUsedCharacters(text);
             }
 
             int textRenderingMode = (int)appearanceOptions.Font.TextRenderingMode;
@@ -959,7 +959,7 @@ namespace Mivoza.Pdf.Graphics
 
 
                     double diffX = 0;
-                    double textLineWidth = appearanceOptions.Font.PrintActivity(line);
+                    double textLineWidth = appearanceOptions.Font.GetTextWidth(line);
 
                     if (layoutOptions.HorizontalAlign == PdfStringHorizontalAlign.Left)
                     {
@@ -986,16 +986,16 @@ namespace Mivoza.Pdf.Graphics
                     {
                         if (j != textLines.Count - 1)
                         {
-                            encodedText = appearanceOptions.Font.CheckPartition(line, layoutOptions.Width);
+                            encodedText = appearanceOptions.Font.EncodeJustifiedText(line, layoutOptions.Width);
                         }
                         else
                         {
-                            encodedText = appearanceOptions.Font.HideStore(line);
+                            encodedText = appearanceOptions.Font.EncodeText(line);
                         }
                     }
                     else
                     {
-                        encodedText = appearanceOptions.Font.HideStore(line);
+                        encodedText = appearanceOptions.Font.EncodeText(line);
                     }
 
 
@@ -1008,7 +1008,7 @@ namespace Mivoza.Pdf.Graphics
 
 
 
-                    _y = -(appearanceOptions.Font.EnablePartition + layoutOptions.LineSpacingAdjustment);
+                    _y = -(appearanceOptions.Font.LineHeight + layoutOptions.LineSpacingAdjustment);
                     prevTextLineDiff = diffX;
                     diffY -= _y;
                 }
@@ -1017,8 +1017,8 @@ namespace Mivoza.Pdf.Graphics
 
                 if (appearanceOptions.Font.Underline || appearanceOptions.Font.Strikethrough)
                 {
-                    double smallEm = appearanceOptions.Font.PrintActivity("i");
-                    double mediumEm = appearanceOptions.Font.PrintActivity("m");
+                    double smallEm = appearanceOptions.Font.GetTextWidth("i");
+                    double mediumEm = appearanceOptions.Font.GetTextWidth("m");
 
                     double textLineWidth = smallEm == mediumEm ? smallEm / 10 : smallEm / 3;
 
@@ -1043,10 +1043,10 @@ namespace Mivoza.Pdf.Graphics
                         if (appearanceOptions.Font.Strikethrough == true)
                         {
                             double x1 = ul[i];
-                            double y1 = ul[i + 1] - appearanceOptions.Font.RebuildGroup / 2;
+                            double y1 = ul[i + 1] - appearanceOptions.Font.Ascent / 2;
 
                             double x2 = ul[i] + ul[i + 2];
-                            double y2 = ul[i + 1] - appearanceOptions.Font.RebuildGroup / 2;
+                            double y2 = ul[i + 1] - appearanceOptions.Font.Ascent / 2;
 
                             ActionSet.RotatePoint(x, y, x1, y1, layoutOptions.Rotation, out x1, out y1);
                             ActionSet.RotatePoint(x, y, x2, y2, layoutOptions.Rotation, out x2, out y2);
@@ -1125,7 +1125,7 @@ namespace Mivoza.Pdf.Graphics
 
 
 
-            PdfGraphicsState newState = new PdfGraphicsState(this.OrderQueue);
+            PdfGraphicsState newState = new PdfGraphicsState(this.GraphicsState);
 
             this.graphicsStates.Push(newState);
 
@@ -1178,7 +1178,7 @@ namespace Mivoza.Pdf.Graphics
                     {
                         if (lines[k].SourceParagraph.BackgroundColor.Color != null)
                         {
-                            this.OrderQueue.FindProcess(this.contentStream.InternalStream, lines[k].SourceParagraph.BackgroundColor, this.graphicsContainer);
+                            this.GraphicsState.Apply(this.contentStream.InternalStream, lines[k].SourceParagraph.BackgroundColor, this.graphicsContainer);
 
                             ActionSet.AddRectangle(this.contentStream.InternalStream, 0, locationY - lines[k].SourceParagraph.BackgroundBaselineOffset, contentWidth, -(locationY - columnLocationY + firstParagraphBeforeSpacing), 0);
                             ActionSet.FillNonZero(this.contentStream.InternalStream);
@@ -1245,7 +1245,7 @@ namespace Mivoza.Pdf.Graphics
                     {
                         if (textBlock.BackgroundColor.Color != null)
                         {
-                            this.OrderQueue.FindProcess(this.contentStream.InternalStream, textBlock.BackgroundColor, this.graphicsContainer);
+                            this.GraphicsState.Apply(this.contentStream.InternalStream, textBlock.BackgroundColor, this.graphicsContainer);
 
                             ActionSet.AddRectangle(this.contentStream.InternalStream, columnLocationX, locationY - textBlock.BackgroundBaselineOffset, adjustedWidth, -lines[k].Height, 0);
                             ActionSet.FillNonZero(this.contentStream.InternalStream);
@@ -1286,7 +1286,7 @@ namespace Mivoza.Pdf.Graphics
                             {
                                 if (textBlockAdditionalItem.BackgroundColor.Color != null)
                                 {
-                                    this.OrderQueue.FindProcess(this.contentStream.InternalStream, textBlockAdditionalItem.BackgroundColor, this.graphicsContainer);
+                                    this.GraphicsState.Apply(this.contentStream.InternalStream, textBlockAdditionalItem.BackgroundColor, this.graphicsContainer);
 
                                     ActionSet.AddRectangle(this.contentStream.InternalStream, lastLocationX, -baselineOffsetMod + locationY, width, -textBlockAdditionalItem.BlockHeight, 0);
                                     ActionSet.FillNonZero(this.contentStream.InternalStream);
@@ -1374,7 +1374,7 @@ namespace Mivoza.Pdf.Graphics
                     {
                         if (textBlock.TextColor.Color != null)
                         {
-                            this.OrderQueue.FindProcess(this.contentStream.InternalStream, textBlock.TextColor, this.graphicsContainer);
+                            this.GraphicsState.Apply(this.contentStream.InternalStream, textBlock.TextColor, this.graphicsContainer);
                         }
                     }
 
@@ -1383,22 +1383,22 @@ namespace Mivoza.Pdf.Graphics
                     if (textRenderingMode == -1)
                         textRenderingMode = PackageSite.GetTextRenderingMode(null, textBlock.TextColor);
 
-                    ActionSet.PrintDeployment(this.contentStream.InternalStream, textRenderingMode);
+                    ActionSet.SetTextRenderingMode(this.contentStream.InternalStream, textRenderingMode);
 
-                    string fontResourceName = this.graphicsContainer.DisposeEditor(textBlock.Font);
+                    string fontResourceName = this.graphicsContainer.AddFontResource(textBlock.Font);
 
                     PdfTrueTypeFont trueTypeFont = textBlock.Font as PdfTrueTypeFont;
 
                     if (trueTypeFont != null)
                     {
-                        PackageType graphicsState = textBlock.Font.RegisterToolbar["/XFPDF:P"] as PackageType;
+                        PackageType graphicsState = textBlock.Font.FontDictionary["/XFPDF:P"] as PackageType;
 
                         if (graphicsState != null)
                         {
-                            trueTypeFont.BuildBookmark = graphicsState.SourceObject as DiskService;
+                            trueTypeFont.FontFile = graphicsState.SourceObject as DiskService;
                         }
 
-                        trueTypeFont.RegisterTreeNode(textToRender);
+                        trueTypeFont.AddUsedCharacters(textToRender);
                     }
 
                     ActionSet.SetTextFontAndSize(this.contentStream.InternalStream, fontResourceName, textBlock.Font.Size);
@@ -1415,18 +1415,18 @@ namespace Mivoza.Pdf.Graphics
                         if (lines[k].IsParagraphEnd == false && lines[k].IsLineEnd == false)
                         {
                             blockWidth = textBlock.JustifiedWidth;
-                            encodedText = textBlock.Font.CheckPartition(textToRender, blockWidth);
+                            encodedText = textBlock.Font.EncodeJustifiedText(textToRender, blockWidth);
                         }
                         else
                         {
                             blockWidth = textBlock.BlockWidth;
-                            encodedText = textBlock.Font.HideStore(textToRender);
+                            encodedText = textBlock.Font.EncodeText(textToRender);
                         }
                     }
                     else
                     {
                         blockWidth = textBlock.BlockWidth;
-                        encodedText = textBlock.Font.HideStore(textToRender);
+                        encodedText = textBlock.Font.EncodeText(textToRender);
                     }
 
                     blockWidth -= adjustedOffset;
@@ -1441,7 +1441,7 @@ namespace Mivoza.Pdf.Graphics
 
                         if (fillCharacter.PrefixSequence != 0)
                         {
-                            double charWidth = textBlock.Font.PrintActivity(fillCharacter.PrefixSequence.ToString());
+                            double charWidth = textBlock.Font.GetTextWidth(fillCharacter.PrefixSequence.ToString());
 
                             int charCount = (int)(diffX / charWidth);
 
@@ -1451,7 +1451,7 @@ namespace Mivoza.Pdf.Graphics
 
                                 string repeatedString = "".PadLeft(charCount, fillCharacter.PrefixSequence);
 
-                                byte[] encodedRepeatedString = fillCharacter.Font.HideStore(repeatedString);
+                                byte[] encodedRepeatedString = fillCharacter.Font.EncodeText(repeatedString);
 
                                 ActionSet.ShowTextArray(this.contentStream.InternalStream, encodedRepeatedString);
 
@@ -1552,7 +1552,7 @@ namespace Mivoza.Pdf.Graphics
                     {
                         if (textBlockAdditionalItem.TextColor.Color != null)
                         {
-                            this.OrderQueue.FindProcess(this.contentStream.InternalStream, textBlockAdditionalItem.TextColor, this.graphicsContainer);
+                            this.GraphicsState.Apply(this.contentStream.InternalStream, textBlockAdditionalItem.TextColor, this.graphicsContainer);
                         }
                     }
 
@@ -1561,23 +1561,23 @@ namespace Mivoza.Pdf.Graphics
                     if (textRenderingMode == -1)
                         textRenderingMode = PackageSite.GetTextRenderingMode(null, textBlockAdditionalItem.TextColor);
 
-                    ActionSet.PrintDeployment(this.contentStream.InternalStream, textRenderingMode);
+                    ActionSet.SetTextRenderingMode(this.contentStream.InternalStream, textRenderingMode);
 
 
-                    string fontResourceName = this.graphicsContainer.DisposeEditor(textBlockAdditionalItem.Font);
+                    string fontResourceName = this.graphicsContainer.AddFontResource(textBlockAdditionalItem.Font);
 
                     PdfTrueTypeFont trueTypeFont = textBlockAdditionalItem.Font as PdfTrueTypeFont;
 
                     if (trueTypeFont != null)
                     {
-                        PackageType graphicsState = textBlockAdditionalItem.Font.RegisterToolbar["/XFPDF:P"] as PackageType;
+                        PackageType graphicsState = textBlockAdditionalItem.Font.FontDictionary["/XFPDF:P"] as PackageType;
 
                         if (graphicsState != null)
                         {
-                            trueTypeFont.BuildBookmark = graphicsState.SourceObject as DiskService;
+                            trueTypeFont.FontFile = graphicsState.SourceObject as DiskService;
                         }
 
-                        trueTypeFont.RegisterTreeNode(textBlockAdditionalItem.Text);
+                        trueTypeFont.AddUsedCharacters(textBlockAdditionalItem.Text);
                     }
 
                     ActionSet.SetTextFontAndSize(this.contentStream.InternalStream, fontResourceName, textBlockAdditionalItem.Font.Size);
@@ -1588,7 +1588,7 @@ namespace Mivoza.Pdf.Graphics
 
 
                     blockWidth = textBlockAdditionalItem.BlockWidth;
-                    encodedText = textBlockAdditionalItem.Font.HideStore(textBlockAdditionalItem.Text);
+                    encodedText = textBlockAdditionalItem.Font.EncodeText(textBlockAdditionalItem.Text);
 
 
                     blockWidth -= adjustedOffset;
@@ -1645,14 +1645,14 @@ namespace Mivoza.Pdf.Graphics
                         {
                             if (textBlock.Font.Underline || textBlock.Font.Strikethrough)
                             {
-                                double smallEm = textBlock.Font.PrintActivity("i");
-                                double mediumEm = textBlock.Font.PrintActivity("m");
+                                double smallEm = textBlock.Font.GetTextWidth("i");
+                                double mediumEm = textBlock.Font.GetTextWidth("m");
 
                                 double textLineWidth = smallEm == mediumEm ? smallEm / 10 : smallEm / 3;
 
                                 PdfPen textLinePen = new PdfPen(textBlock.TextColor.Color, textLineWidth * 0.75);
 
-                                this.OrderQueue.FindProcess(this.contentStream.InternalStream, textLinePen, this.graphicsContainer);
+                                this.GraphicsState.Apply(this.contentStream.InternalStream, textLinePen, this.graphicsContainer);
 
 
                                 if (textBlock.Font.Underline == true)
@@ -1663,7 +1663,7 @@ namespace Mivoza.Pdf.Graphics
 
                                 if (textBlock.Font.Strikethrough == true)
                                 {
-                                    double stroffset = textBlock.Font.StrikethroughOffset == 0 ? textBlock.Font.RebuildGroup / 2 : textBlock.Font.StrikethroughOffset;
+                                    double stroffset = textBlock.Font.StrikethroughOffset == 0 ? textBlock.Font.Ascent / 2 : textBlock.Font.StrikethroughOffset;
 
                                     ActionSet.MoveTo(this.contentStream.InternalStream, columnLocationX, locationY - stroffset);
                                     ActionSet.LineTo(this.contentStream.InternalStream, columnLocationX + adjustedWidth, locationY - stroffset);
@@ -1711,14 +1711,14 @@ namespace Mivoza.Pdf.Graphics
                                 {
                                     if (textBlockAdditionalItem.Font.Underline || textBlockAdditionalItem.Font.Strikethrough)
                                     {
-                                        double smallEm = textBlockAdditionalItem.Font.PrintActivity("i");
-                                        double mediumEm = textBlockAdditionalItem.Font.PrintActivity("m");
+                                        double smallEm = textBlockAdditionalItem.Font.GetTextWidth("i");
+                                        double mediumEm = textBlockAdditionalItem.Font.GetTextWidth("m");
 
                                         double textLineWidth = smallEm == mediumEm ? smallEm / 10 : smallEm / 3;
 
                                         PdfPen textLinePen = new PdfPen(textBlockAdditionalItem.TextColor.Color, textLineWidth * 0.75);
 
-                                        this.OrderQueue.FindProcess(this.contentStream.InternalStream, textLinePen, this.graphicsContainer);
+                                        this.GraphicsState.Apply(this.contentStream.InternalStream, textLinePen, this.graphicsContainer);
 
                                         if (textBlockAdditionalItem.Font.Underline == true)
                                         {
@@ -1728,8 +1728,8 @@ namespace Mivoza.Pdf.Graphics
 
                                         if (textBlockAdditionalItem.Font.Strikethrough == true)
                                         {
-                                            ActionSet.MoveTo(this.contentStream.InternalStream, lastLocationX, -baselineOffsetMod + locationY - textBlockAdditionalItem.Font.RebuildGroup / 2);
-                                            ActionSet.LineTo(this.contentStream.InternalStream, lastLocationX + width, -baselineOffsetMod + locationY - textBlockAdditionalItem.Font.RebuildGroup / 2);
+                                            ActionSet.MoveTo(this.contentStream.InternalStream, lastLocationX, -baselineOffsetMod + locationY - textBlockAdditionalItem.Font.Ascent / 2);
+                                            ActionSet.LineTo(this.contentStream.InternalStream, lastLocationX + width, -baselineOffsetMod + locationY - textBlockAdditionalItem.Font.Ascent / 2);
                                         }
 
                                         ActionSet.Stroke(this.contentStream.InternalStream);
@@ -1924,9 +1924,9 @@ namespace Mivoza.Pdf.Graphics
                 throw new ArgumentNullException("shading", "shading cannot be null.");
             }
 
-            string shadingResourceName = this.graphicsContainer.SortFunction(shading);
+            string shadingResourceName = this.graphicsContainer.AddShadingResource(shading);
 
-            ActionSet.SortFunction(this.contentStream.InternalStream, shadingResourceName);
+            ActionSet.PaintShading(this.contentStream.InternalStream, shadingResourceName);
         }
 
         #endregion
@@ -1954,7 +1954,7 @@ namespace Mivoza.Pdf.Graphics
             }
             else
             {
-                ActionSet.RegisterTreeNode(this.contentStream.InternalStream);
+                ActionSet.ClipEvenOdd(this.contentStream.InternalStream);
             }
         }
 
@@ -1965,7 +1965,7 @@ namespace Mivoza.Pdf.Graphics
 
         public void SaveGraphicsState()
         {
-            PdfGraphicsState newState = new PdfGraphicsState(this.OrderQueue);
+            PdfGraphicsState newState = new PdfGraphicsState(this.GraphicsState);
 
             this.graphicsStates.Push(newState);
 
@@ -2003,9 +2003,9 @@ namespace Mivoza.Pdf.Graphics
 
         public void SetExtendedGraphicState(PdfExtendedGraphicState extendedGraphicState)
         {
-            string graphicsStateResourceName = this.graphicsContainer.BuildBookmark(extendedGraphicState);
+            string graphicsStateResourceName = this.graphicsContainer.AddGraphicsStateResource(extendedGraphicState);
 
-            ActionSet.LoadEmulator(this.contentStream.InternalStream, graphicsStateResourceName);
+            ActionSet.SetGraphicsState(this.contentStream.InternalStream, graphicsStateResourceName);
         }
 
         #endregion
@@ -2042,9 +2042,9 @@ namespace Mivoza.Pdf.Graphics
 
         public void DrawBarcode(PdfBarcode barcode, double x, double y)
         {
-            barcode.ConnectActivator = x;
-            barcode.DisposeIcon = y;
-            barcode.DisconnectEditor = this;
+            barcode.Left = x;
+            barcode.Top = y;
+            barcode.Graphics = this;
             barcode.Render();
         }
 
@@ -2087,13 +2087,13 @@ namespace Mivoza.Pdf.Graphics
             PdfSvgDrawing svgDrawing = formXObject as PdfSvgDrawing;
             if (svgDrawing != null)
             {
-                if (svgDrawing.IncreaseFunction == false)
+                if (svgDrawing.IsRendered == false)
                 {
                     svgDrawing.RenderSvgDrawing();
                 }
             }
 
-            string formXObjectResourceName = this.graphicsContainer.OpenPackage(formXObject.ContentStreamContainer);
+            string formXObjectResourceName = this.graphicsContainer.AddXObjectResource(formXObject.ContentStreamContainer);
 
             int verticalFlip = (flipDirection & PdfFlipDirection.VerticalFlip) == PdfFlipDirection.VerticalFlip ? -1 : 1;
             int horizontalFlip = (flipDirection & PdfFlipDirection.HorizontalFlip) == PdfFlipDirection.HorizontalFlip ? -1 : 1;
@@ -2110,12 +2110,12 @@ namespace Mivoza.Pdf.Graphics
 
         public void BeginMarkedContent(string tag)
         {
-            ActionSet.NavigateDisk(this.contentStream.InternalStream, tag);
+            ActionSet.BeginMarkedContent(this.contentStream.InternalStream, tag);
         }
 
         public void BeginMarkedContent(string tag, PdfCosDictionary inlineDictionary)
         {
-            ActionSet.NavigateDisk(this.contentStream.InternalStream, tag, inlineDictionary);
+            ActionSet.BeginMarkedContent(this.contentStream.InternalStream, tag, inlineDictionary);
         }
 
         public void EndMarkedContent()

@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Graphics
             //other states
             m_clipDepth = source.ClipDepth;
             m_blendMode = source.BlendMode;
-            m_showSolution = source.ShowSolution;
+            m_showSolution = source.ExtGStateName;
             m_pathVisualObject = source.m_pathVisualObject;
         }
 
@@ -153,7 +153,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Gets or sets current visual object.
         /// </summary>
-        internal PdfPathVisualObject UpdateFile
+        internal PdfPathVisualObject ClippingPath
         {
             get { return m_pathVisualObject; }
             set { m_pathVisualObject = value; }
@@ -162,7 +162,7 @@ namespace Mivoza.Pdf.Graphics
         /// <summary>
         /// Gets or sets the show solution value.
         /// </summary>
-        internal string ShowSolution
+        internal string ExtGStateName
         {
             get { return m_showSolution; }
             set { m_showSolution = value; }
@@ -466,7 +466,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="pageContext">
         /// Stream container object to obtain string representation of objects.
         /// </param>
-        internal void FindProcess(Stream pageContentStream, PdfPen pen, PdfContentStreamContainer pageContext)
+        internal void Apply(Stream pageContentStream, PdfPen pen, PdfContentStreamContainer pageContext)
         {
             if (pen == null)
             {
@@ -487,28 +487,28 @@ namespace Mivoza.Pdf.Graphics
                         {
                             throw new ArgumentException("The pattern pen uses an uncolored pattern but it does not specify a color for painting the pattern.");
                         }
-                        hatchPatternwPaintColorComponents = patternPen.UncoloredPatternPaintColor.RebuildGroup;
-                        string paletteColorSpaceID = pageContext.DeployEditor(patternPen.UncoloredPatternPaintColor.ColorSpace);
-                        savedColorSpaceID = pageContext.DeployEditor(pen.Color.ColorSpace);
-                        (pen.Color.ColorSpace as PdfPatternColorSpace).OrderPartition[1] = new PdfCosName(paletteColorSpaceID);
+                        hatchPatternwPaintColorComponents = patternPen.UncoloredPatternPaintColor.Components;
+                        string paletteColorSpaceID = pageContext.AddColorSpaceResource(patternPen.UncoloredPatternPaintColor.ColorSpace);
+                        savedColorSpaceID = pageContext.AddColorSpaceResource(pen.Color.ColorSpace);
+                        (pen.Color.ColorSpace as PdfPatternColorSpace).ColorSpaceArray[1] = new PdfCosName(paletteColorSpaceID);
                     }
                     else
                     {
                         savedColorSpaceID = "/Pattern";
                     }
-                    savedPatternID = pageContext.CleanSolution(pattern);
+                    savedPatternID = pageContext.AddPatternResource(pattern);
                 }
                 else
                 {
-                    savedColorSpaceID = pageContext.DeployEditor(pen.Color.ColorSpace);
+                    savedColorSpaceID = pageContext.AddColorSpaceResource(pen.Color.ColorSpace);
                 }
-                if (savedPatternID != null || !pen.Color.ColorSpace.Equals(m_strokeColorSpace) || !pen.Color.EnablePartition(m_strokeColor))
+                if (savedPatternID != null || !pen.Color.ColorSpace.Equals(m_strokeColorSpace) || !pen.Color.HasComponents(m_strokeColor))
                 {
                     if (!pen.Color.ColorSpace.Equals(m_strokeColorSpace))
                     {
                         ActionSet.SetStrokeColorSpace(pageContentStream, savedColorSpaceID);
                     }
-                    m_strokeColor = pen.Color.RebuildGroup;
+                    m_strokeColor = pen.Color.Components;
                     m_strokeColorSpace = pen.Color.ColorSpace;
                     if (savedPatternID == null)
                     {
@@ -547,7 +547,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 m_dashPhase = pen.DashOffset;
                 m_dashPattern = pen.DashPattern != null ? (double[])pen.DashPattern.Clone() : null;
-                ActionSet.RebuildGroup(pageContentStream, m_dashPattern, m_dashPhase);
+                ActionSet.SetLineDashPattern(pageContentStream, m_dashPattern, m_dashPhase);
             }
         }
 
@@ -565,7 +565,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="pageContext">
         /// Stream container object to obtain string representation of objects.
         /// </param>
-        internal void FindProcess(Stream pageContentStream, PdfBrush brush, PdfContentStreamContainer pageContext)
+        internal void Apply(Stream pageContentStream, PdfBrush brush, PdfContentStreamContainer pageContext)
         {
             if (brush == null || brush.Color == null)
             {
@@ -584,29 +584,29 @@ namespace Mivoza.Pdf.Graphics
                     {
                         throw new ArgumentException("The pattern brush uses an uncolored pattern but it does not specify a color for painting the pattern.");
                     }
-                    hatchPatternwPaintColorComponents = patternBrush.UncoloredPatternPaintColor.RebuildGroup;
-                    string paletteColorSpaceID = pageContext.DeployEditor(patternBrush.UncoloredPatternPaintColor.ColorSpace);
-                    savedColorSpaceID = pageContext.DeployEditor(brush.Color.ColorSpace);
-                    (brush.Color.ColorSpace as PdfPatternColorSpace).OrderPartition[1] = new PdfCosName(paletteColorSpaceID);
+                    hatchPatternwPaintColorComponents = patternBrush.UncoloredPatternPaintColor.Components;
+                    string paletteColorSpaceID = pageContext.AddColorSpaceResource(patternBrush.UncoloredPatternPaintColor.ColorSpace);
+                    savedColorSpaceID = pageContext.AddColorSpaceResource(brush.Color.ColorSpace);
+                    (brush.Color.ColorSpace as PdfPatternColorSpace).ColorSpaceArray[1] = new PdfCosName(paletteColorSpaceID);
                 }
                 else
                 {
                     savedColorSpaceID = "/Pattern";
                 }
-                savedPatternID = pageContext.CleanSolution(pattern);
+                savedPatternID = pageContext.AddPatternResource(pattern);
             }
             else
             {
-                savedColorSpaceID = pageContext.DeployEditor(brush.Color.ColorSpace);
+                savedColorSpaceID = pageContext.AddColorSpaceResource(brush.Color.ColorSpace);
             }
             // a pattern, or another colour space with the same components, is a different colour
-            if (savedPatternID != null || !brush.Color.ColorSpace.Equals(m_fillColorSpace) || !brush.Color.EnablePartition(m_fillColor))
+            if (savedPatternID != null || !brush.Color.ColorSpace.Equals(m_fillColorSpace) || !brush.Color.HasComponents(m_fillColor))
             {
                 if (!brush.Color.ColorSpace.Equals(m_fillColorSpace))
                 {
                     ActionSet.SetFillColorSpace(pageContentStream, savedColorSpaceID);
                 }
-                m_fillColor = brush.Color.RebuildGroup;
+                m_fillColor = brush.Color.Components;
                 m_fillColorSpace = brush.Color.ColorSpace;
                 if (savedPatternID == null)
                 {
@@ -630,7 +630,7 @@ namespace Mivoza.Pdf.Graphics
         /// Get font name from state.
         /// </summary>
         /// <returns>The font name or empty string.</returns>
-        internal string ClearContext()
+        internal string GetFontName()
         {
             string fontName = "";
             if (m_fontDictionary != null)

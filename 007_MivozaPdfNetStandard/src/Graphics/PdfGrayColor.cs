@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.Graphics
             return new PdfGrayColor(g);
         }
 
-        internal override int SortServer(double[] array, int arrayOffset)
+        internal override int CopyComponents(double[] array, int arrayOffset)
         {
             array[arrayOffset] = g;
             return 1;

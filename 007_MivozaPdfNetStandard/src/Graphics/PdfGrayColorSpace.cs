@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Graphics
             return base.GetHashCode();
         }
 
-        internal override string NavigateImage
+        internal override string Name
         {
             get { return "/DeviceGray"; }
         }
@@ -53,7 +53,7 @@ namespace Mivoza.Pdf.Graphics
             get { return 1; }
         }
 
-        internal override PdfColorSpaceType DeleteDrive
+        internal override PdfColorSpaceType DeviceColorSpaceType
         {
             get
             {
@@ -74,12 +74,12 @@ namespace Mivoza.Pdf.Graphics
             rgb[rgbOffset] = rgb[rgbOffset + 1] = rgb[rgbOffset + 2] = (byte)((color[colorOffset] * 255) + 0.5);
         }
 
-        internal override void GenerateLine(double[] color, int colorOffset, double[] cmyk, int cmykOffset)
+        internal override void ConvertToDeviceColor(double[] color, int colorOffset, double[] cmyk, int cmykOffset)
         {
             cmyk[cmykOffset] = color[colorOffset];
         }
 
-        internal override PdfColor ReplaceRegistry(double[] colorComponentArray)
+        internal override PdfColor CreateColor(double[] colorComponentArray)
         {
             if (colorComponentArray == null || colorComponentArray.Length == 0)
             {

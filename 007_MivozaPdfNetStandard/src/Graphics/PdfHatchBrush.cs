@@ -83,8 +83,8 @@ namespace Mivoza.Pdf.Graphics
             double height = Height;
 
             PdfGraphics pg = ((Color.ColorSpace as PdfPatternColorSpace).Pattern as PdfColoredTilingPattern).Graphics;
-            pg.ExtractAddin();
-            pg.LoadWindow.AllocateClient();
+            pg.Reset();
+            pg.Container.RestoreVisualCoordinateSystem();
 
             if (m_hatchBackgroundColor != null)
             {

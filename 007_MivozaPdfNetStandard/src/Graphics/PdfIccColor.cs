@@ -94,7 +94,7 @@ namespace Mivoza.Pdf.Graphics
             return sum.GetHashCode();
         }
 
-        internal override int SortServer(double[] array, int arrayOffset)
+        internal override int CopyComponents(double[] array, int arrayOffset)
         {
             int count = colorComponents.Length;
             Array.Copy(colorComponents, 0, array, arrayOffset, count);

@@ -11,7 +11,7 @@ namespace Mivoza.Pdf.Graphics
 
         internal PdfIccColorSpace(PdfCosArray cosArray) : base(cosArray)
         {
-            PdfCosStream stream = this.ClearIcon[1] as PdfCosStream;
+            PdfCosStream stream = this.ColorSpaceArray[1] as PdfCosStream;
 
             PdfCosObject alternate = stream[PdfNames.Alternate];
 
@@ -46,10 +46,10 @@ namespace Mivoza.Pdf.Graphics
 
         public PdfIccColorSpace() : base(new PdfCosArray())
         {
-            this.ClearIcon.Add(new PdfCosName("/ICCBased"));
+            this.ColorSpaceArray.Add(new PdfCosName("/ICCBased"));
 
             PdfCosStream stream = new PdfCosStream();
-            this.ClearIcon.Add(stream);
+            this.ColorSpaceArray.Add(stream);
 
             this.AlternateColorSpace = new PdfRgbColorSpace();
 
@@ -61,15 +61,15 @@ namespace Mivoza.Pdf.Graphics
             this.fillOperator = "scn";
         }
 
-        internal PdfCosArray ClearIcon
+        internal PdfCosArray ColorSpaceArray
         {
-            get { return this.HideStore as PdfCosArray; }
+            get { return this.CosColorSpace as PdfCosArray; }
         }
 
         public byte[] IccProfile
         {
-            get { return ((this.ClearIcon[1] as PdfCosStream).Stream); }
-            set { (this.ClearIcon[1] as PdfCosStream).Stream = value; }
+            get { return ((this.ColorSpaceArray[1] as PdfCosStream).Stream); }
+            set { (this.ColorSpaceArray[1] as PdfCosStream).Stream = value; }
         }
 
         public PdfColorSpace AlternateColorSpace
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Graphics
             get { return alternateColorSpace; }
             set
             {
-                PdfCosStream stream = this.ClearIcon[1] as PdfCosStream;
+                PdfCosStream stream = this.ColorSpaceArray[1] as PdfCosStream;
 
                 if (value == null)
                 {
@@ -88,28 +88,28 @@ namespace Mivoza.Pdf.Graphics
 
                 if (alternateColorSpace != null)
                 {
-                    stream[PdfNames.Alternate] = alternateColorSpace.HideStore;
+                    stream[PdfNames.Alternate] = alternateColorSpace.CosColorSpace;
                 }
             }
         }
 
         public int ColorComponents
         {
-            get { return (this.ClearIcon[1] as PdfCosStream).GetKeyValueAsInt("/N", 0); }
+            get { return (this.ColorSpaceArray[1] as PdfCosStream).GetKeyValueAsInt("/N", 0); }
             set
             {
                 switch (value)
                 {
                     case (1):
-                        (this.ClearIcon[1] as PdfCosStream)[PdfNames.N] = new PdfCosNumber(value);
+                        (this.ColorSpaceArray[1] as PdfCosStream)[PdfNames.N] = new PdfCosNumber(value);
                         break;
 
                     case (3):
-                        (this.ClearIcon[1] as PdfCosStream)[PdfNames.N] = new PdfCosNumber(value);
+                        (this.ColorSpaceArray[1] as PdfCosStream)[PdfNames.N] = new PdfCosNumber(value);
                         break;
 
                     case (4):
-                        (this.ClearIcon[1] as PdfCosStream)[PdfNames.N] = new PdfCosNumber(value);
+                        (this.ColorSpaceArray[1] as PdfCosStream)[PdfNames.N] = new PdfCosNumber(value);
                         break;
 
                     default:
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 double[] rng = null;
 
-                PdfCosArray cosrng = (this.ClearIcon[1] as PdfCosStream)[PdfNames.Range] as PdfCosArray;
+                PdfCosArray cosrng = (this.ColorSpaceArray[1] as PdfCosStream)[PdfNames.Range] as PdfCosArray;
 
                 if (cosrng != null)
                 {
@@ -135,7 +135,7 @@ namespace Mivoza.Pdf.Graphics
             }
             set
             {
-                PdfCosStream stream = this.ClearIcon[1] as PdfCosStream;
+                PdfCosStream stream = this.ColorSpaceArray[1] as PdfCosStream;
 
                 if (value != null)
                 {
@@ -154,9 +154,9 @@ namespace Mivoza.Pdf.Graphics
             get { return (this.ColorComponents); }
         }
 
-        internal override PdfColorSpaceType DeleteDrive
+        internal override PdfColorSpaceType DeviceColorSpaceType
         {
-            get { return (this.alternateColorSpace.DeleteDrive); }
+            get { return (this.alternateColorSpace.DeviceColorSpaceType); }
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
@@ -165,12 +165,12 @@ namespace Mivoza.Pdf.Graphics
             this.alternateColorSpace.ConvertToRgb(color, colorOffset, rgb, rgbOffset);
         }
 
-        internal override void GenerateLine(double[] color, int colorOffset, double[] output, int outputOffset)
+        internal override void ConvertToDeviceColor(double[] color, int colorOffset, double[] output, int outputOffset)
         {
-            this.alternateColorSpace.GenerateLine(color, colorOffset, output, outputOffset);
+            this.alternateColorSpace.ConvertToDeviceColor(color, colorOffset, output, outputOffset);
         }
 
-        internal override PdfColor ReplaceRegistry(double[] components)
+        internal override PdfColor CreateColor(double[] components)
         {
             PdfIccColor color = new PdfIccColor(this);
             color.ColorComponents = new double[this.ColorComponents];

@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Graphics
             return (new PdfIndexedColor(this.ColorSpace as PdfIndexedColorSpace) { ColorIndex = this.ColorIndex });
         }
 
-        internal override int SortServer(double[] components, int offset)
+        internal override int CopyComponents(double[] components, int offset)
         {
             components[offset] = colorIndex;
             return (1);

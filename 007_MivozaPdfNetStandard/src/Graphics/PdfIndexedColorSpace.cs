@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Graphics
 
         internal PdfIndexedColorSpace(PdfCosArray cosArray) : base(cosArray)
         {
-            PdfCosObject pdfCosObject = this.RegisterTreeNode.GetElement(1);
+            PdfCosObject pdfCosObject = this.ColorSpaceArray.GetElement(1);
 
             this.baseColorSpace = PdfColorSpace.CreateFromCosColorSpace(pdfCosObject);
 
@@ -41,23 +41,23 @@ namespace Mivoza.Pdf.Graphics
 
         public PdfIndexedColorSpace() : base(new PdfCosArray())
         {
-            this.RegisterTreeNode.Add(PdfNames.Indexed);
+            this.ColorSpaceArray.Add(PdfNames.Indexed);
 
             this.baseColorSpace = new PdfRgbColorSpace();
-            this.RegisterTreeNode.Add(this.baseColorSpace.HideStore);
+            this.ColorSpaceArray.Add(this.baseColorSpace.CosColorSpace);
 
-            this.RegisterTreeNode.Add(new PdfCosNumber(0));
+            this.ColorSpaceArray.Add(new PdfCosNumber(0));
 
             PdfCosStream cosTable = new PdfCosStream();
             cosTable.Stream = new byte[3];
-            this.RegisterTreeNode.Add(cosTable);
+            this.ColorSpaceArray.Add(cosTable);
 
             this.type = PdfColorSpaceType.Indexed;
         }
 
-        internal PdfCosArray RegisterTreeNode
+        internal PdfCosArray ColorSpaceArray
         {
-            get { return this.HideStore as PdfCosArray; }
+            get { return this.CosColorSpace as PdfCosArray; }
         }
 
         public PdfColorSpace BaseColorSpace
@@ -71,13 +71,13 @@ namespace Mivoza.Pdf.Graphics
                 }
 
                 this.baseColorSpace = value;
-                this.RegisterTreeNode[1] = this.baseColorSpace.HideStore;
+                this.ColorSpaceArray[1] = this.baseColorSpace.CosColorSpace;
             }
         }
 
         public int ColorCount
         {
-            get { return (this.RegisterTreeNode.GetElementAsInt(2) + 1); }
+            get { return (this.ColorSpaceArray.GetElementAsInt(2) + 1); }
             set
             {
                 if (value <= 0)
@@ -85,7 +85,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException("ColorCount", "ColorCount cannot be less than or equal to zero.");
                 }
 
-                this.RegisterTreeNode[2] = new PdfCosNumber(value - 1);
+                this.ColorSpaceArray[2] = new PdfCosNumber(value - 1);
             }
         }
 
@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 byte[] colorTable = null;
 
-                PdfCosStream cosTable = this.RegisterTreeNode[3] as PdfCosStream;
+                PdfCosStream cosTable = this.ColorSpaceArray[3] as PdfCosStream;
 
                 if (cosTable != null)
                 {
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Graphics
 
                 else
                 {
-                    PdfCosString cosString = this.RegisterTreeNode.GetElement(3) as PdfCosString;
+                    PdfCosString cosString = this.ColorSpaceArray.GetElement(3) as PdfCosString;
 
                     if (cosString != null)
                     {
@@ -121,7 +121,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new System.ArgumentNullException("ColorTable", "ColorTable cannot be null");
                 }
 
-                PdfCosStream cosTable = this.RegisterTreeNode[3] as PdfCosStream;
+                PdfCosStream cosTable = this.ColorSpaceArray[3] as PdfCosStream;
 
                 if (cosTable != null)
                 {
@@ -131,7 +131,7 @@ namespace Mivoza.Pdf.Graphics
                 }
                 else
                 {
-                    PdfCosString cosString = this.RegisterTreeNode[3] as PdfCosString;
+                    PdfCosString cosString = this.ColorSpaceArray[3] as PdfCosString;
 
                     if (cosString != null)
                     {
@@ -147,7 +147,7 @@ namespace Mivoza.Pdf.Graphics
             get { return (this.rgbColorTable); }
         }
 
-        internal double[] PrintActivity
+        internal double[] DecodedColorTable
         {
             get { return (this.decodedColorTable); }
         }
@@ -157,9 +157,9 @@ namespace Mivoza.Pdf.Graphics
             get { return (1); }
         }
 
-        internal override PdfColorSpaceType DeleteDrive
+        internal override PdfColorSpaceType DeviceColorSpaceType
         {
-            get { return (this.baseColorSpace.DeleteDrive); }
+            get { return (this.baseColorSpace.DeviceColorSpaceType); }
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
@@ -272,7 +272,7 @@ namespace Mivoza.Pdf.Graphics
                                     data[j] = (double)color_table[i * numberOfComponents + j] / 255;
                                 }
 
-                                this.baseColorSpace.GenerateLine(data, 0, this.decodedColorTable, i * alternate_color_components);
+                                this.baseColorSpace.ConvertToDeviceColor(data, 0, this.decodedColorTable, i * alternate_color_components);
                             }
                         }
                         return;
@@ -304,7 +304,7 @@ namespace Mivoza.Pdf.Graphics
                         data2[j] = (double)color_table2[i * numberOfComponents2 + j] / 255;
                     }
 
-                    this.baseColorSpace.GenerateLine(data2, 0, this.decodedColorTable, i * numberOfAlternateColorComponents2);
+                    this.baseColorSpace.ConvertToDeviceColor(data2, 0, this.decodedColorTable, i * numberOfAlternateColorComponents2);
                 }
             }
         }
@@ -338,7 +338,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override void GenerateLine(double[] color, int colorOffset, double[] output, int outputOffset)
+        internal override void ConvertToDeviceColor(double[] color, int colorOffset, double[] output, int outputOffset)
         {
             int index = (int)color[colorOffset];
 
@@ -367,7 +367,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override PdfColor ReplaceRegistry(double[] components)
+        internal override PdfColor CreateColor(double[] components)
         {
             return (new PdfIndexedColor(this) { ColorIndex = (int)components[0] });
         }

@@ -89,7 +89,7 @@ namespace Mivoza.Pdf.Graphics
             return (new PdfLabColor(this.ColorSpace as PdfLabColorSpace) { L = this.lValue, A = this.aValue, B = this.bValue });
         }
 
-        internal override int SortServer(double[] components, int offset)
+        internal override int CopyComponents(double[] components, int offset)
         {
             components[offset] = this.lValue;
             components[offset + 1] = this.aValue;

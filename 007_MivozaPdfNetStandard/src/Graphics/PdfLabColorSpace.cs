@@ -14,16 +14,16 @@ namespace Mivoza.Pdf.Graphics
 
         public PdfLabColorSpace() : base(new PdfCosArray())
         {
-            this.ClearDirectory.Add(PdfNames.Lab);
-            this.ClearDirectory.Add(new PdfCosDictionary());
+            this.ColorSpaceArray.Add(PdfNames.Lab);
+            this.ColorSpaceArray.Add(new PdfCosDictionary());
 
             this.WhitePoint = new double[] { 0.9505, 1.000, 1.0890 };
             this.type = PdfColorSpaceType.Lab;
         }
 
-        internal PdfCosArray ClearDirectory
+        internal PdfCosArray ColorSpaceArray
         {
-            get { return this.HideStore as PdfCosArray; }
+            get { return this.CosColorSpace as PdfCosArray; }
         }
 
         public double[] WhitePoint
@@ -32,7 +32,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 double[] wp = null;
 
-                PdfCosArray cosWp = (this.ClearDirectory[1] as PdfCosDictionary)[PdfNames.WhitePoint] as PdfCosArray;
+                PdfCosArray cosWp = (this.ColorSpaceArray[1] as PdfCosDictionary)[PdfNames.WhitePoint] as PdfCosArray;
                 if (cosWp != null)
                 {
                     wp = cosWp.ToDoubleArray();
@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException("WhitePoint", "WhitePoint array must have 3 elements.");
                 }
 
-                (this.ClearDirectory[1] as PdfCosDictionary)[PdfNames.WhitePoint] = new PdfCosArray(value);
+                (this.ColorSpaceArray[1] as PdfCosDictionary)[PdfNames.WhitePoint] = new PdfCosArray(value);
             }
         }
 
@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 double[] bp = null;
 
-                PdfCosArray cosBp = (this.ClearDirectory[1] as PdfCosDictionary)[PdfNames.BlackPoint] as PdfCosArray;
+                PdfCosArray cosBp = (this.ColorSpaceArray[1] as PdfCosDictionary)[PdfNames.BlackPoint] as PdfCosArray;
 
                 if (cosBp != null)
                 {
@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException("BlackPoint", "BlackPoint array must have 3 elements.");
                 }
 
-                PdfCosDictionary dict = this.ClearDirectory[1] as PdfCosDictionary;
+                PdfCosDictionary dict = this.ColorSpaceArray[1] as PdfCosDictionary;
 
                 if (value != null)
                 {
@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 double[] rng = null;
 
-                PdfCosArray cosrng = (this.ClearDirectory[1] as PdfCosDictionary)[PdfNames.Range] as PdfCosArray;
+                PdfCosArray cosrng = (this.ColorSpaceArray[1] as PdfCosDictionary)[PdfNames.Range] as PdfCosArray;
 
                 if (cosrng != null)
                 {
@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Graphics
                     throw new ArgumentOutOfRangeException("Range", "Range array must have 4 elements.");
                 }
 
-                PdfCosDictionary dict = this.ClearDirectory[1] as PdfCosDictionary;
+                PdfCosDictionary dict = this.ColorSpaceArray[1] as PdfCosDictionary;
 
                 if (value != null)
                 {
@@ -128,7 +128,7 @@ namespace Mivoza.Pdf.Graphics
             get { return (3); }
         }
 
-        internal override PdfColorSpaceType DeleteDrive
+        internal override PdfColorSpaceType DeviceColorSpaceType
         {
             get { return (PdfColorSpaceType.Rgb); }
         }
@@ -161,7 +161,7 @@ namespace Mivoza.Pdf.Graphics
             rgb[rgbOffset + 2] = (byte)(Math.Sqrt(bf < 0 ? 0 : (bf > 1 ? 1 : bf)) * 255 + 0.5);
         }
 
-        internal override void GenerateLine(double[] color, int colorOffset, double[] output, int outputOffset)
+        internal override void ConvertToDeviceColor(double[] color, int colorOffset, double[] output, int outputOffset)
         {
             double l = color[colorOffset];
             double a = color[colorOffset + 1];
@@ -188,7 +188,7 @@ namespace Mivoza.Pdf.Graphics
             output[outputOffset + 2] = Math.Sqrt(bf < 0 ? 0 : (bf > 1 ? 1 : bf));
         }
 
-        internal override PdfColor ReplaceRegistry(double[] components)
+        internal override PdfColor CreateColor(double[] components)
         {
             return (new PdfLabColor(this) { L = components[0], A = components[1], B = components[2] });
         }

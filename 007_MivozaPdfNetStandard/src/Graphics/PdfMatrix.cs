@@ -384,12 +384,12 @@ namespace Mivoza.Pdf.Graphics
 			return result;
 		}
 
-		internal double JoinQueue()
+		internal double GetRotationAngle()
 		{
 			return Math.Atan2(this.m12, this.m11);
 		}
 
-		internal PdfPoint BuildIcon()
+		internal PdfPoint GetScaleFactors()
 		{
 			PdfPoint[] array = new PdfPoint[]
 			{
@@ -399,7 +399,7 @@ namespace Mivoza.Pdf.Graphics
 			{
 				new PdfPoint(1.0, 1.0)
 			};
-			double num = this.JoinQueue() * 180.0 / Math.PI;
+			double num = this.GetRotationAngle() * 180.0 / Math.PI;
 			PdfMatrix pdfMatrix = new PdfMatrix();
 			pdfMatrix.Rotate((double)((float)num));
 			pdfMatrix.TransformVectors(array);

@@ -19,7 +19,7 @@ namespace Mivoza.Pdf.Graphics
 			this.qStream.InternalStream.SupportBatchWrite(" Q\n");
 		}
 
-		internal PdfCosStream SortServer
+		internal PdfCosStream BeginStream
 		{
 			get
 			{
@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal PdfCosStream RebuildGroup
+		internal PdfCosStream EndStream
 		{
 			get
 			{
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal void EnablePartition(PdfStandardRectangle clipBox)
+		internal void SetClipBox(PdfStandardRectangle clipBox)
 		{
 			this.gsStream.InternalStream.Position = 0L;
 			this.gsStream.InternalStream.SetLength(0L);
@@ -52,29 +52,29 @@ namespace Mivoza.Pdf.Graphics
 			PdfContentStreamExtensions.BuildClip(this.gsStream.InternalStream, clipBox.LLX, clipBox.LLY, clipBox.URX, clipBox.URY, rotation);
 		}
 
-		internal override void ExtractAddin()
+		internal override void Reset()
 		{
 			(this.graphicsContainer as PdfPage).GenerateDisk = false;
 			(this.graphicsContainer as PdfPage).SetGraphicsPosition(PdfPageGraphicsPosition.UnderExistingPageContent);
 			(this.graphicsContainer as PdfPage).Graphics = null;
 			PdfCosArray pdfCosArray = this.graphicsContainer.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
 			pdfCosArray.Clear();
-			this.ReduceGroup = new PdfCosStream();
-			this.ReduceGroup.InternalStream = new PdfBlockStream();
-			this.ReduceGroup.ListConnection = true;
-			pdfCosArray.Add(this.ReduceGroup);
+			this.ContentStream = new PdfCosStream();
+			this.ContentStream.InternalStream = new PdfBlockStream();
+			this.ContentStream.ListConnection = true;
+			pdfCosArray.Add(this.ContentStream);
 		}
 
 		public void Compress()
 		{
-			this.ReduceGroup[PdfNames.Filter] = PdfNames.FlateDecode;
-			this.ReduceGroup.InternalStream = LineType.FlateEncode(this.ReduceGroup.InternalStream);
+			this.ContentStream[PdfNames.Filter] = PdfNames.FlateDecode;
+			this.ContentStream.InternalStream = LineType.FlateEncode(this.ContentStream.InternalStream);
 			PdfCosArray pdfCosArray = this.graphicsContainer.ContentStreamContainer[PdfNames.Contents] as PdfCosArray;
-			int index = pdfCosArray.IndexOf(this.ReduceGroup);
-			this.ReduceGroup = new PdfCosStream();
-			this.ReduceGroup.InternalStream = new PdfBlockStream();
-			this.ReduceGroup.ListConnection = true;
-			pdfCosArray.Insert(index + 1, this.ReduceGroup);
+			int index = pdfCosArray.IndexOf(this.ContentStream);
+			this.ContentStream = new PdfCosStream();
+			this.ContentStream.InternalStream = new PdfBlockStream();
+			this.ContentStream.ListConnection = true;
+			pdfCosArray.Insert(index + 1, this.ContentStream);
 		}
 
 		public void BeginOptionalContentGroup(PdfOptionalContentGroup ocg)
@@ -100,20 +100,20 @@ namespace Mivoza.Pdf.Graphics
 				pdfCosDictionary[PdfNames.Properties] = pdfCosDictionary2;
 			}
 			pdfCosDictionary2[ocg.MarkedContent] = ocg.CosObject;
-			pdfPage.Document.OptionalContentProperties.OrderQueue.Add(ocg);
+			pdfPage.Document.OptionalContentProperties.OptionalContentGroups.Add(ocg);
 			bool flag4 = pdfPage.OptionalContentGroups.IndexOf(ocg) == -1;
 			if (flag4)
 			{
-				pdfPage.OptionalContentGroups.SortMenuItem = true;
+				pdfPage.OptionalContentGroups.InitializationMode = true;
 				pdfPage.OptionalContentGroups.Add(ocg);
-				pdfPage.OptionalContentGroups.SortMenuItem = false;
+				pdfPage.OptionalContentGroups.InitializationMode = false;
 			}
-			ActionSet.AttachMenuItem(this.ReduceGroup.InternalStream, ocg.MarkedContent);
+			ActionSet.BeginOptionalContent(this.ContentStream.InternalStream, ocg.MarkedContent);
 		}
 
 		public void EndOptionalContentGroup()
 		{
-			ActionSet.EndMarkedContent(this.ReduceGroup.InternalStream);
+			ActionSet.EndMarkedContent(this.ContentStream.InternalStream);
 		}
 
 		private PdfCosStream gsStream;

@@ -50,7 +50,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal PdfPoint SplitNetwork
+		internal PdfPoint CurrentPoint
 		{
 			get
 			{
@@ -130,7 +130,7 @@ namespace Mivoza.Pdf.Graphics
 			UpdateBoundingBox(m_lastPoint.X, m_lastPoint.Y);
 		}
 
-		internal void GenerateLine(double dx, double dy)
+		internal void AddRelativeLineTo(double dx, double dy)
 		{
 			m_lastPoint.X += dx;
 			m_lastPoint.Y += dy;
@@ -200,7 +200,7 @@ namespace Mivoza.Pdf.Graphics
 		/// </summary>
 		public void AddRoundRectangle(double left, double top, double width, double height, double ellipseWidth, double ellipseHeight)
 		{
-			ActionSet.SortControl(m_stream, left, top, width, height, ellipseWidth, ellipseHeight, 0);
+			ActionSet.AddRoundRectangleWithYCurves(m_stream, left, top, width, height, ellipseWidth, ellipseHeight, 0);
 			UpdateBoundingBox(left, top);
 			UpdateBoundingBox(left + width, top + height);
 		}

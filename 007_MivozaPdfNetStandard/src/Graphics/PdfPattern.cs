@@ -6,12 +6,12 @@ namespace Mivoza.Pdf.Graphics {
     /// </summary>
     public abstract class PdfPattern {
         protected PdfPattern() { }
-        internal virtual PdfCosDictionaryContainer EditStore {
+        internal virtual PdfCosDictionaryContainer PatternDictionary {
             get {
                 return null;
             }
         }
-        internal static PdfPattern BatchBuildAction(PdfCosDictionary dictionary) {
+        internal static PdfPattern CreateFromDictionary(PdfCosDictionary dictionary) {
             PdfPattern result = null;
             int patternType = dictionary.GetKeyValueAsInt(PdfNames.PatternType, 0);
             switch (patternType) {

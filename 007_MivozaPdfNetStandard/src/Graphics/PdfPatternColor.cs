@@ -28,7 +28,7 @@ public class PdfPatternColor : PdfColor
 		return base.GetHashCode();
 	}
 
-	internal override int SortServer(double[] components, int start)
+	internal override int CopyComponents(double[] components, int start)
 	{
 		return 0;
 	}

@@ -16,15 +16,15 @@ public class PdfPatternColorSpace : PdfColorSpace
 		strokeOperator = "SCN";
 		fillOperator = "scn";
 
-		OrderPartition.Add(PdfNames.Pattern);
-		OrderPartition.Add(PdfNames.DeviceRGB);
+		ColorSpaceArray.Add(PdfNames.Pattern);
+		ColorSpaceArray.Add(PdfNames.DeviceRGB);
 	}
 
-	internal PdfCosArray OrderPartition => HideStore as PdfCosArray;
+	internal PdfCosArray ColorSpaceArray => CosColorSpace as PdfCosArray;
 
 	public PdfPattern Pattern => pattern;
 
-	internal override PdfColor ReplaceRegistry(double[] components)
+	internal override PdfColor CreateColor(double[] components)
 	{
 		return new PdfPatternColor(this);
 	}

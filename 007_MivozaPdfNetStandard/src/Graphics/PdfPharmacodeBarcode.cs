@@ -82,7 +82,7 @@ namespace Mivoza.Pdf.Graphics
 		/// <param name="height">Distance of cross-inline direction (y - axis when horizontal)</param>
 		/// <param name="width">Distance of inline progression (x - axis when horizontal)</param>
 		/// <returns>The width of encoded character.</returns>
-		internal override double JoinTreeNode(char symbol, double x, double y, double height, double width)
+		internal override double RenderCharacter(char symbol, double x, double y, double height, double width)
 		{
 			BarcodeSymbol character = (BarcodeSymbol)previousGenerator[symbol];
 

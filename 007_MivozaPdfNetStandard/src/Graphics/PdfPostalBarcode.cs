@@ -59,7 +59,7 @@ namespace Mivoza.Pdf.Graphics
             string barcode = GetBarcodeText();
             if ((barcodeTextPosition != PdfBarcodeTextPosition.None))
             {
-                keywords = this.font.PrintActivity(barcode);
+                keywords = this.font.GetTextWidth(barcode);
                 fontHeight = this.font.Size;
 
                 actualHeight = actualHeight - fontHeight - 1;
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Graphics
             // draw barcode
             for (int i = 0; i < barcodeSymbols.Length; i++)
             {
-                double symbolWidth = JoinTreeNode(barcodeSymbols[i], left1, top, actualHeight,
+                double symbolWidth = RenderCharacter(barcodeSymbols[i], left1, top, actualHeight,
                     this.xDimension);
                 left1 = left1 + symbolWidth + (intercharacterGapSize * xDimension);
             }
@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="height">Symbol height.</param>
         /// <param name="xDimension">X dimension.</param>
         /// <returns>Returns symbol width.</returns>
-        internal override double JoinTreeNode(char symbol, double left, double top, double height,
+        internal override double RenderCharacter(char symbol, double left, double top, double height,
             double xDimension)
         {
             UnitBarcodeCharacter barcodeSymbol = (UnitBarcodeCharacter)(object)this.previousGenerator[symbol];

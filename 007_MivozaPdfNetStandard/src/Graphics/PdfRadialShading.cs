@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Graphics
 		#region Constructors
 		public PdfRadialShading()
 		{
-			this.LoadWindow[PdfNames.ShadingType] = new PdfCosNumber(3);
+			this.ShadingDictionary[PdfNames.ShadingType] = new PdfCosNumber(3);
 
 			PdfExponentialFunction defFunction = new PdfExponentialFunction();
 			defFunction.Domain = new double[] { 0, 1 };
@@ -28,7 +28,7 @@ namespace Mivoza.Pdf.Graphics
 			this.StartColor = new PdfRgbColor((byte)0, (byte)0, (byte)0);
 			this.EndColor = new PdfRgbColor((byte)1, (byte)1, (byte)1);
 
-			this.LoadWindow[PdfNames.Coords] = new PdfCosArray(new double[6]);
+			this.ShadingDictionary[PdfNames.Coords] = new PdfCosArray(new double[6]);
 		}
 
 		internal PdfRadialShading(PdfCosDictionaryContainer shadingDict)
@@ -47,8 +47,8 @@ namespace Mivoza.Pdf.Graphics
 
 				if (exFnc != null)
 				{
-					this._startColor = this.ColorSpace.ReplaceRegistry(exFnc.C0);
-					this._endColor = this.ColorSpace.ReplaceRegistry(exFnc.C1);
+					this._startColor = this.ColorSpace.CreateColor(exFnc.C0);
+					this._endColor = this.ColorSpace.CreateColor(exFnc.C1);
 				}
 			}
 		}
@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Graphics
 					throw new ArgumentNullException("Function", "Function cannot be null.");
 
 				this._function = value;
-				this.LoadWindow[PdfNames.Function] = this._function.LoadWindow;
+				this.ShadingDictionary[PdfNames.Function] = this._function.CosDictionary;
 			}
 		}
 
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				PdfPoint startPoint = null;
-				PdfCosArray coord = this.LoadWindow[PdfNames.Coords] as PdfCosArray;
+				PdfCosArray coord = this.ShadingDictionary[PdfNames.Coords] as PdfCosArray;
 
 				if (coord != null)
 				{
@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Graphics
 				if (value == null)
 					throw new ArgumentNullException("StartCircleCenter cannot be null.");
 
-				PdfCosArray coord = this.LoadWindow[PdfNames.Coords] as PdfCosArray;
+				PdfCosArray coord = this.ShadingDictionary[PdfNames.Coords] as PdfCosArray;
 
 				coord[0] = new PdfCosNumber(value.X);
 				coord[1] = new PdfCosNumber(value.Y);
@@ -104,7 +104,7 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				double radius = 0;
-				PdfCosArray coord = this.LoadWindow[PdfNames.Coords] as PdfCosArray;
+				PdfCosArray coord = this.ShadingDictionary[PdfNames.Coords] as PdfCosArray;
 
 				if (coord != null)
 				{
@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Graphics
 				if (value < 0)
 					value = 0;
 
-				PdfCosArray coord = this.LoadWindow[PdfNames.Coords] as PdfCosArray;
+				PdfCosArray coord = this.ShadingDictionary[PdfNames.Coords] as PdfCosArray;
 
 				coord[2] = new PdfCosNumber(value);
 			}
@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				PdfPoint endPoint = null;
-				PdfCosArray coord = this.LoadWindow[PdfNames.Coords] as PdfCosArray;
+				PdfCosArray coord = this.ShadingDictionary[PdfNames.Coords] as PdfCosArray;
 
 				if (coord != null)
 				{
@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.Graphics
 				if (value == null)
 					throw new ArgumentNullException("EndCircleCenter cannot be null.");
 
-				PdfCosArray coord = this.LoadWindow[PdfNames.Coords] as PdfCosArray;
+				PdfCosArray coord = this.ShadingDictionary[PdfNames.Coords] as PdfCosArray;
 
 				coord[3] = new PdfCosNumber(value.X);
 				coord[4] = new PdfCosNumber(value.Y);
@@ -156,7 +156,7 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				double radius = 0;
-				PdfCosArray coord = this.LoadWindow[PdfNames.Coords] as PdfCosArray;
+				PdfCosArray coord = this.ShadingDictionary[PdfNames.Coords] as PdfCosArray;
 
 				if (coord != null)
 				{
@@ -170,7 +170,7 @@ namespace Mivoza.Pdf.Graphics
 				if (value < 0)
 					value = 0;
 
-				PdfCosArray coord = this.LoadWindow[PdfNames.Coords] as PdfCosArray;
+				PdfCosArray coord = this.ShadingDictionary[PdfNames.Coords] as PdfCosArray;
 
 				coord[5] = new PdfCosNumber(value);
 			}
@@ -181,7 +181,7 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				double[] domain = null;
-				PdfCosArray dom = this.LoadWindow[PdfNames.Domain] as PdfCosArray;
+				PdfCosArray dom = this.ShadingDictionary[PdfNames.Domain] as PdfCosArray;
 
 				if (dom != null)
 				{
@@ -209,11 +209,11 @@ namespace Mivoza.Pdf.Graphics
 					if (value[1] > 1)
 						value[1] = 1;
 
-					this.LoadWindow[PdfNames.Domain] = new PdfCosArray(value);
+					this.ShadingDictionary[PdfNames.Domain] = new PdfCosArray(value);
 					return;
 				}
 
-				this.LoadWindow[PdfNames.Domain] = null;
+				this.ShadingDictionary[PdfNames.Domain] = null;
 			}
 		}
 
@@ -236,7 +236,7 @@ namespace Mivoza.Pdf.Graphics
 				if (exFunc == null)
 					throw new ArgumentException("StartColor can be set only when the shading function is a PdfExponentialFunction object.");
 
-				exFunc.C0 = this._startColor.RebuildGroup;
+				exFunc.C0 = this._startColor.Components;
 			}
 		}
 
@@ -259,7 +259,7 @@ namespace Mivoza.Pdf.Graphics
 				if (exFunc == null)
 					throw new ArgumentException("EndColor can be set only when the shading function is a PdfExponentialFunction object.");
 
-				exFunc.C1 = this._endColor.RebuildGroup;
+				exFunc.C1 = this._endColor.Components;
 			}
 		}
 
@@ -268,7 +268,7 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				var extendStart = false;
-				var ext = this.LoadWindow[PdfNames.Extend] as PdfCosArray;
+				var ext = this.ShadingDictionary[PdfNames.Extend] as PdfCosArray;
 
 				if (ext != null)
 				{
@@ -286,14 +286,14 @@ namespace Mivoza.Pdf.Graphics
 			}
 			set
 			{
-				var ext = this.LoadWindow[PdfNames.Extend] as PdfCosArray;
+				var ext = this.ShadingDictionary[PdfNames.Extend] as PdfCosArray;
 
 				if (ext == null)
 				{
 					ext = new PdfCosArray();
 					ext.Add(new PdfCosBoolean(false));
 					ext.Add(new PdfCosBoolean(false));
-					this.LoadWindow[PdfNames.Extend] = ext;
+					this.ShadingDictionary[PdfNames.Extend] = ext;
 				}
 
 				if (ext.Length == 1)
@@ -313,7 +313,7 @@ namespace Mivoza.Pdf.Graphics
 			get
 			{
 				var extendEnd = false;
-				var ext = this.LoadWindow[PdfNames.Extend] as PdfCosArray;
+				var ext = this.ShadingDictionary[PdfNames.Extend] as PdfCosArray;
 
 				if (ext != null)
 				{
@@ -331,14 +331,14 @@ namespace Mivoza.Pdf.Graphics
 			}
 			set
 			{
-				var ext = this.LoadWindow[PdfNames.Extend] as PdfCosArray;
+				var ext = this.ShadingDictionary[PdfNames.Extend] as PdfCosArray;
 
 				if (ext == null)
 				{
 					ext = new PdfCosArray();
 					ext.Add(new PdfCosBoolean(false));
 					ext.Add(new PdfCosBoolean(false));
-					this.LoadWindow[PdfNames.Extend] = ext;
+					this.ShadingDictionary[PdfNames.Extend] = ext;
 				}
 
 				if (ext.Length == 1)

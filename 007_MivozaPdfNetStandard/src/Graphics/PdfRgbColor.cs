@@ -147,7 +147,7 @@ namespace Mivoza.Pdf.Graphics
 
 		#region Internal methods Region
 
-		internal override int SortServer(double[] col, int offset)
+		internal override int CopyComponents(double[] col, int offset)
 		{
 			col[offset] = red / 255.0;
 			col[offset + 1] = green / 255.0;

@@ -45,7 +45,7 @@ namespace Mivoza.Pdf.Graphics
 
 		#region Internal properties Region
 
-        internal override string NavigateImage
+        internal override string Name
         {
             get
             {
@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Graphics
 
 		#region Internal methods Region
 
-		internal override PdfColorSpaceType DeleteDrive
+		internal override PdfColorSpaceType DeviceColorSpaceType
 		{
 			get
 			{
@@ -91,14 +91,14 @@ namespace Mivoza.Pdf.Graphics
 			rgb[rgbOffset + 2] = (byte)(color[colorOffset + 2] * 255.0 + 0.5);
 		}
 
-		internal override void GenerateLine(double[] colorValues, int colorOffset, double[] grayValues, int grayOffset)
+		internal override void ConvertToDeviceColor(double[] colorValues, int colorOffset, double[] grayValues, int grayOffset)
 		{
 			grayValues[grayOffset] = colorValues[colorOffset];
 			grayValues[grayOffset + 1] = colorValues[colorOffset + 1];
 			grayValues[grayOffset + 2] = colorValues[colorOffset + 2];
 		}
 
-		internal override PdfColor ReplaceRegistry(double[] colorValues)
+		internal override PdfColor CreateColor(double[] colorValues)
 		{
 			if (colorValues == null || colorValues.Length != 3)
 			{

@@ -93,7 +93,7 @@ namespace Mivoza.Pdf.Graphics
 
 		#region Internal methods Region
 
-		internal override int SortServer(double[] col, int offset)
+		internal override int CopyComponents(double[] col, int offset)
 		{
 			col[offset] = tint;
 			return 1;

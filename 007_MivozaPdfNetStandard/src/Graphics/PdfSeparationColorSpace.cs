@@ -25,9 +25,9 @@ namespace Mivoza.Pdf.Graphics
 
 		internal PdfSeparationColorSpace(PdfCosArray array) : base(array)
 		{
-			PdfCosObject cosObject = AddPackage.GetElement(2);
+			PdfCosObject cosObject = ColorSpaceArray.GetElement(2);
 			alternateColorSpace = PdfColorSpace.CreateFromCosColorSpace(cosObject);
-			PdfCosDictionary cosDictionary = AddPackage[3] as PdfCosDictionary;
+			PdfCosDictionary cosDictionary = ColorSpaceArray[3] as PdfCosDictionary;
 			if (cosDictionary != null)
 			{
 				tintTransform = PdfFunction.CreateFromCosFunction(cosDictionary);
@@ -47,15 +47,15 @@ namespace Mivoza.Pdf.Graphics
 		/// </summary>
 		public PdfSeparationColorSpace() : base(new PdfCosArray())
 		{
-			AddPackage.Add(PdfNames.Separation);
-			AddPackage.Add(PdfNames.All);
+			ColorSpaceArray.Add(PdfNames.Separation);
+			ColorSpaceArray.Add(PdfNames.All);
 			alternateColorSpace = new PdfCmykColorSpace();
-			AddPackage.Add(alternateColorSpace.HideStore);
+			ColorSpaceArray.Add(alternateColorSpace.CosColorSpace);
 			tintTransform = new PdfPostScriptFunction();
 			tintTransform.Domain = new double[] { 0, 1 };
 			tintTransform.Range = new double[] { 0, 1, 0, 1, 0, 1, 0, 1 };
 			(tintTransform as PdfPostScriptFunction).PostScript = NetworkToken.Instance.Encode("{dup dup dup}");
-			AddPackage.Add(tintTransform.LoadWindow);
+			ColorSpaceArray.Add(tintTransform.CosDictionary);
 			type = PdfColorSpaceType.Separation;
 			strokeOperator = "SCN";
 			fillOperator = "scn";
@@ -64,11 +64,11 @@ namespace Mivoza.Pdf.Graphics
 
 		#endregion
 
-        internal PdfCosArray AddPackage
+        internal PdfCosArray ColorSpaceArray
         {
             get
             {
-                return HideStore as PdfCosArray;
+                return CosColorSpace as PdfCosArray;
             }
         }
 
@@ -90,7 +90,7 @@ namespace Mivoza.Pdf.Graphics
 					throw new ArgumentNullException("TintTransform", "TintTransform cannot be null");
 				}
 				tintTransform = value;
-				AddPackage[3] = tintTransform.LoadWindow;
+				ColorSpaceArray[3] = tintTransform.CosDictionary;
 			}
 		}
 
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Graphics
 		{
 			get
 			{
-				return StubType.UnescapeName(AddPackage.GetElementAsString(1).Substring(1));
+				return StubType.UnescapeName(ColorSpaceArray.GetElementAsString(1).Substring(1));
 			}
 			set
 			{
@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.Graphics
 				{
 					throw new ArgumentNullException("Colorant", "Colorant cannot be null or empty.");
 				}
-				AddPackage[1] = new PdfCosName("/" + StubType.EscapeName(value));
+				ColorSpaceArray[1] = new PdfCosName("/" + StubType.EscapeName(value));
 			}
 		}
 
@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.Graphics
 					throw new ArgumentNullException("AlternateColorSpace", "AlternateColorSpace cannot be null");
 				}
 				alternateColorSpace = value;
-				AddPackage[2] = alternateColorSpace.HideStore;
+				ColorSpaceArray[2] = alternateColorSpace.CosColorSpace;
 			}
 		}
 
@@ -148,11 +148,11 @@ namespace Mivoza.Pdf.Graphics
 
 		#region Internal methods Region
 
-		internal override PdfColorSpaceType DeleteDrive
+		internal override PdfColorSpaceType DeviceColorSpaceType
 		{
 			get
 			{
-				return alternateColorSpace.DeleteDrive;
+				return alternateColorSpace.DeviceColorSpaceType;
 			}
 		}
 
@@ -177,13 +177,13 @@ namespace Mivoza.Pdf.Graphics
 			rgbStore[color[colorOffset]] = rgbColors2;
 		}
 
-		internal override void GenerateLine(double[] colorValues, int colorOffset, double[] grayValues, int grayOffset)
+		internal override void ConvertToDeviceColor(double[] colorValues, int colorOffset, double[] grayValues, int grayOffset)
 		{
 			double[] tempColorValues = tintTransform.Calculate(new double[] { colorValues[colorOffset] });
-			alternateColorSpace.GenerateLine(tempColorValues, 0, grayValues, grayOffset);
+			alternateColorSpace.ConvertToDeviceColor(tempColorValues, 0, grayValues, grayOffset);
 		}
 
-		internal override PdfColor ReplaceRegistry(double[] colorValues)
+		internal override PdfColor CreateColor(double[] colorValues)
 		{
 			return new PdfSeparationColor(this)
 			{

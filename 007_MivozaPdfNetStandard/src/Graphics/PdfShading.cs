@@ -34,7 +34,7 @@ namespace Mivoza.Pdf.Graphics
 
 		#region Public Properties
 
-		internal PdfCosDictionaryContainer LoadWindow
+		internal PdfCosDictionaryContainer ShadingDictionary
 		{
 			get
 			{
@@ -54,7 +54,7 @@ namespace Mivoza.Pdf.Graphics
 					throw new ArgumentNullException("ColorSpace", "ColorSpace cannot be null.");
 
 				this._colorSpace = value;
-				this._shadingDict["/ColorSpace"] = this._colorSpace.HideStore;
+				this._shadingDict["/ColorSpace"] = this._colorSpace.CosColorSpace;
 			}
 		}
 
@@ -72,7 +72,7 @@ namespace Mivoza.Pdf.Graphics
 		#endregion
 
 		#region Internal Methods
-		internal static PdfShading ReduceGroup(PdfCosDictionaryContainer shadingDict)
+		internal static PdfShading CreateFromDictionary(PdfCosDictionaryContainer shadingDict)
 		{
 			PdfShading shading = null;
 			int shadingType = (int)shadingDict.GetKeyValueAsNumber(PdfNames.ShadingType, 0);

@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Graphics {
             : this() {
             Shading = shading;
         }
-        internal override PdfCosDictionaryContainer EditStore {
+        internal override PdfCosDictionaryContainer PatternDictionary {
             get {
                 return patternContainer;
             }
@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Graphics {
             set {
                 shading = value;
                 if (shading != null) {
-                    patternContainer[PdfNames.Shading] = shading.LoadWindow;
+                    patternContainer[PdfNames.Shading] = shading.ShadingDictionary;
                 }
                 else {
                     patternContainer[PdfNames.Shading] = null;

@@ -13,7 +13,7 @@ namespace Mivoza.Pdf.Graphics
 
         internal PdfStandardFont(PdfCosDictionary fontDictionary)
         {
-            this.RegisterToolbar = fontDictionary;
+            this.FontDictionary = fontDictionary;
             string baseFont = fontDictionary.GetKeyValueAsString("/BaseFont", null);
             if (baseFont == "/Helvetica")
             {
@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.Graphics
             this.fontFace = fontFace;
             this.Underline = false;
             this.Strikethrough = false;
-            this.RegisterToolbar = this.CreateFontDictionary();
+            this.FontDictionary = this.CreateFontDictionary();
         }
 
         public PdfStandardFont(PdfStandardFont font)
@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.Graphics
             this.Bold = font.Bold;
             this.Underline = font.Underline;
             this.Strikethrough = font.Strikethrough;
-            this.RegisterToolbar = this.CreateFontDictionary();
+            this.FontDictionary = this.CreateFontDictionary();
         }
 
         public PdfStandardFontFace FontFace
@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Graphics
                 if (this.fontFace != value)
                 {
                     this.fontFace = value;
-                    this.RegisterToolbar = this.CreateFontDictionary();
+                    this.FontDictionary = this.CreateFontDictionary();
                 }
             }
         }
@@ -402,7 +402,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override double SortServer(char ch)
+        internal override double GetCharacterWidth(char ch)
         {
             if (this.extendedFont == null)
             {
@@ -413,7 +413,7 @@ namespace Mivoza.Pdf.Graphics
             return this.extendedFont.GetCjkCharWidth(ch);
         }
 
-        internal override double RebuildGroup
+        internal override double Ascent
         {
             get
             {
@@ -422,11 +422,11 @@ namespace Mivoza.Pdf.Graphics
                     return this.Size * DomainCollection.addressCache[(int)this.fontFace] / 1000d;
                 }
 
-                return this.extendedFont.RebuildGroup;
+                return this.extendedFont.Ascent;
             }
         }
 
-        internal override double EnablePartition
+        internal override double LineHeight
         {
             get
             {
@@ -435,11 +435,11 @@ namespace Mivoza.Pdf.Graphics
                     return this.Size;
                 }
 
-                return this.extendedFont.EnablePartition;
+                return this.extendedFont.LineHeight;
             }
         }
 
-        internal override bool LoadEmulator
+        internal override bool IsSimpleFont
         {
             get
             {
@@ -448,7 +448,7 @@ namespace Mivoza.Pdf.Graphics
                     return true;
                 }
 
-                return this.extendedFont.LoadEmulator;
+                return this.extendedFont.IsSimpleFont;
             }
         }
 
@@ -473,7 +473,7 @@ namespace Mivoza.Pdf.Graphics
             else
             {
                 this.extendedFont = new BookmarkToken(this.fontFace, this.Size);
-                fontDictionary = this.extendedFont.RegisterToolbar as PdfCosDictionaryContainer;
+                fontDictionary = this.extendedFont.FontDictionary as PdfCosDictionaryContainer;
                 this.encoding = new EmulatorDesigner();
             }
 
@@ -505,15 +505,15 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override byte[] HideStore(string text)
+        internal override byte[] EncodeText(string text)
         {
             if (this.extendedFont == null)
             {
-                text = "(" + ClearIcon(text) + ")";
+                text = "(" + EscapeText(text) + ")";
                 return NetworkToken.Instance.Encode(text);
             }
 
-            return this.extendedFont.HideStore(text);
+            return this.extendedFont.EncodeText(text);
         }
     }
 }

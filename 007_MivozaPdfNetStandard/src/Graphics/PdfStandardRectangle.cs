@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.Graphics
 			this.data = new PdfCosArray(newData);
 		}
 
-		internal PdfCosArray SortMenuItem
+		internal PdfCosArray CosArray
 		{
 			get
 			{
@@ -241,12 +241,12 @@ namespace Mivoza.Pdf.Graphics
 			return result;
 		}
 
-		internal double[] EditStore()
+		internal double[] ToArray()
 		{
 			return this.data.ToDoubleArray();
 		}
 
-		internal bool BatchBuildAction
+		internal bool IsEmpty
 		{
 			get
 			{
@@ -254,7 +254,7 @@ namespace Mivoza.Pdf.Graphics
 			}
 		}
 
-		internal PdfPoint[] ExtractAddin(PdfPoint[] points)
+		internal PdfPoint[] ClipPolygon(PdfPoint[] points)
 		{
 			return PdfContentStreamExtensions.Transform(new PdfPoint[]
 			{

@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Graphics {
                 patternContainer = value;
             }
         }
-        internal override PdfCosDictionaryContainer EditStore {
+        internal override PdfCosDictionaryContainer PatternDictionary {
             get {
                 return patternContainer.ContentStreamContainer;
             }

@@ -31,7 +31,7 @@ namespace Mivoza.Pdf.Graphics {
             set {
                 colorSpace = value;
                 if (colorSpace != null) {
-                    cosGroup[PdfNames.CS] = colorSpace.HideStore;
+                    cosGroup[PdfNames.CS] = colorSpace.CosColorSpace;
                 }
                 else {
                     cosGroup[PdfNames.CS] = null;

@@ -22,8 +22,8 @@ namespace Mivoza.Pdf.Graphics
 
         internal PdfTrueTypeFont(PdfCosDictionary fontDictionary, bool loadFontFile)
         {
-            RegisterToolbar = fontDictionary;
-            PdfCosDictionary fontDescriptor = RegisterToolbar[PdfNames.FontDescriptor] as PdfCosDictionary;
+            FontDictionary = fontDictionary;
+            PdfCosDictionary fontDescriptor = FontDictionary[PdfNames.FontDescriptor] as PdfCosDictionary;
             if (fontDescriptor != null)
             {
                 PdfCosStream fontStream = fontDescriptor[PdfNames.FontFile2] as PdfCosStream;
@@ -68,10 +68,10 @@ namespace Mivoza.Pdf.Graphics
         internal PdfTrueTypeFont(PdfTrueTypeFont font)
         {
             Size = font.Size;
-            fontFile = font.BuildBookmark;
-            RegisterToolbar = font.RegisterToolbar;
+            fontFile = font.FontFile;
+            FontDictionary = font.FontDictionary;
             fontMetrics = font.fontMetrics;
-            encoding = font.OrderMethod;
+            encoding = font.Encoding;
         }
         internal PdfTrueTypeFont(Stream stream, int fontIndex, double size, bool firstFlag, bool secondFlag)
         {
@@ -81,7 +81,7 @@ namespace Mivoza.Pdf.Graphics
             InitializeFont(firstFlag, secondFlag);
         }
 
-        internal DiskService BuildBookmark
+        internal DiskService FontFile
         {
             get
             {
@@ -92,7 +92,7 @@ namespace Mivoza.Pdf.Graphics
                 fontFile = value;
             }
         }
-        internal bool CleanSolution
+        internal bool Subset
         {
             get
             {
@@ -106,32 +106,32 @@ namespace Mivoza.Pdf.Graphics
                     fontFile.Subset = subset;
                     if (!subset)
                     {
-                        string baseFont = RegisterToolbar.GetKeyValueAsString("/BaseFont", "");
+                        string baseFont = FontDictionary.GetKeyValueAsString("/BaseFont", "");
                         int plusIndex = baseFont.IndexOf("+");
                         if (plusIndex >= 0)
                         {
                             baseFont = "/" + baseFont.Substring(plusIndex + 1);
                         }
-                        RegisterToolbar[PdfNames.BaseFont] = new PdfCosName(baseFont);
-                        RegisterToolbar[PdfNames.Name] = new PdfCosName(baseFont);
+                        FontDictionary[PdfNames.BaseFont] = new PdfCosName(baseFont);
+                        FontDictionary[PdfNames.Name] = new PdfCosName(baseFont);
                     }
                 }
             }
         }
 
-        internal override double RebuildGroup
+        internal override double Ascent
         {
             get
             {
                 double ascent = 750.0;
                 PdfCosDictionary fontDescriptor = null;
-                if (LoadEmulator)
+                if (IsSimpleFont)
                 {
-                    fontDescriptor = RegisterToolbar[PdfNames.FontDescriptor] as PdfCosDictionary;
+                    fontDescriptor = FontDictionary[PdfNames.FontDescriptor] as PdfCosDictionary;
                 }
                 else
                 {
-                    fontDescriptor = (RegisterToolbar[PdfNames.DescendantFonts] as PdfCosArray)[0] as PdfCosDictionary;
+                    fontDescriptor = (FontDictionary[PdfNames.DescendantFonts] as PdfCosArray)[0] as PdfCosDictionary;
                     fontDescriptor = fontDescriptor[PdfNames.FontDescriptor] as PdfCosDictionary;
                 }
                 ascent = fontDescriptor.GetKeyValueAsNumber("/Ascent", -1.0);
@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.Graphics
                 return Size * ascent / 1000.0;
             }
         }
-        internal override double EnablePartition
+        internal override double LineHeight
         {
             get
             {
@@ -159,11 +159,11 @@ namespace Mivoza.Pdf.Graphics
                 return height;
             }
         }
-        internal override bool LoadEmulator
+        internal override bool IsSimpleFont
         {
             get
             {
-                return RegisterToolbar.GetKeyValueAsString("/Subtype", "") == "/TrueType";
+                return FontDictionary.GetKeyValueAsString("/Subtype", "") == "/TrueType";
             }
         }
         public string Name
@@ -181,16 +181,16 @@ namespace Mivoza.Pdf.Graphics
             encoding = NetworkToken.Instance;
             fontFile.ReadFont();
             fontName = fontFile.PostScriptName;
-            RegisterToolbar = fontFile.CreateFontDictionary(firstFlag, secondFlag);
+            FontDictionary = fontFile.CreateFontDictionary(firstFlag, secondFlag);
             LoadFontMetrics();
         }
         private void LoadFontMetrics()
         {
             LoadWidths();
-            PdfCosDictionary fontDescriptor = RegisterToolbar[PdfNames.FontDescriptor] as PdfCosDictionary;
+            PdfCosDictionary fontDescriptor = FontDictionary[PdfNames.FontDescriptor] as PdfCosDictionary;
             if (fontDescriptor == null)
             {
-                PdfCosArray descendantFonts = RegisterToolbar[PdfNames.DescendantFonts] as PdfCosArray;
+                PdfCosArray descendantFonts = FontDictionary[PdfNames.DescendantFonts] as PdfCosArray;
                 if (descendantFonts != null)
                 {
                     PdfCosDictionary descendantFont = descendantFonts[0] as PdfCosDictionary;
@@ -225,10 +225,10 @@ namespace Mivoza.Pdf.Graphics
             List<ushort> ranges = new List<ushort>();
             PdfCosArray cidWidths = null;
             PdfCosNumber defaultWidth = null;
-            PdfCosArray simpleWidths = RegisterToolbar[PdfNames.Widths] as PdfCosArray;
+            PdfCosArray simpleWidths = FontDictionary[PdfNames.Widths] as PdfCosArray;
             if (simpleWidths == null)
             {
-                PdfCosArray descendantFonts = RegisterToolbar[PdfNames.DescendantFonts] as PdfCosArray;
+                PdfCosArray descendantFonts = FontDictionary[PdfNames.DescendantFonts] as PdfCosArray;
                 if (descendantFonts != null)
                 {
                     PdfCosDictionary descendantFont = descendantFonts[0] as PdfCosDictionary;
@@ -241,7 +241,7 @@ namespace Mivoza.Pdf.Graphics
             }
             if (simpleWidths != null)
             {
-                int code = RegisterToolbar.GetKeyValueAsInt("/FirstChar", 0);
+                int code = FontDictionary.GetKeyValueAsInt("/FirstChar", 0);
                 for (int index = 0; index < simpleWidths.Length; index++)
                 {
                     double width = simpleWidths.GetElementAsNumber(index);
@@ -297,12 +297,12 @@ namespace Mivoza.Pdf.Graphics
             }
             widths = ranges.ToArray();
         }
-        internal PdfTrueTypeFont GenerateDisk()
+        internal PdfTrueTypeFont CreateEmbeddedFont()
         {
             PdfTrueTypeFont font = this;
             if (fontFile == null)
             {
-                PdfCosDictionary fontDescriptor = RegisterToolbar[PdfNames.FontDescriptor] as PdfCosDictionary;
+                PdfCosDictionary fontDescriptor = FontDictionary[PdfNames.FontDescriptor] as PdfCosDictionary;
                 if (fontDescriptor != null)
                 {
                     PdfCosStream fontStream = fontDescriptor[PdfNames.FontFile2] as PdfCosStream;
@@ -313,7 +313,7 @@ namespace Mivoza.Pdf.Graphics
                     }
                     else
                     {
-                        Stream stream = DiskService.OpenSystemFont(OpenPackage, 0);
+                        Stream stream = DiskService.OpenSystemFont(FontName, 0);
                         if (stream != null)
                         {
                             fontFile = new EditorTable(stream);
@@ -325,9 +325,9 @@ namespace Mivoza.Pdf.Graphics
             }
             if (fontFile != null)
             {
-                font = new PdfTrueTypeFont(RegisterToolbar, false);
-                font.BuildBookmark = fontFile;
-                font.RegisterToolbar = fontFile.CreateFontDictionary(true, true);
+                font = new PdfTrueTypeFont(FontDictionary, false);
+                font.FontFile = fontFile;
+                font.FontDictionary = fontFile.CreateFontDictionary(true, true);
                 font.Size = Size;
                 font.LoadFontMetrics();
             }
@@ -340,9 +340,9 @@ namespace Mivoza.Pdf.Graphics
                 throw new ArgumentNullException("text");
             }
             byte[] result = null;
-            if (LoadEmulator)
+            if (IsSimpleFont)
             {
-                text = ClearIcon(text);
+                text = EscapeText(text);
                 result = NetworkToken.Instance.Encode(text);
             }
             else if (fontFile != null)
@@ -364,12 +364,12 @@ namespace Mivoza.Pdf.Graphics
             }
             return result;
         }
-        internal override byte[] HideStore(string text)
+        internal override byte[] EncodeText(string text)
         {
             byte[] result = null;
-            if (LoadEmulator)
+            if (IsSimpleFont)
             {
-                text = "(" + ClearIcon(text) + ")";
+                text = "(" + EscapeText(text) + ")";
                 result = encoding.Encode(text);
             }
             else
@@ -399,7 +399,7 @@ namespace Mivoza.Pdf.Graphics
             }
             return result;
         }
-        internal byte[] ConnectDatabase(int[] glyphs)
+        internal byte[] EncodeGlyphs(int[] glyphs)
         {
             StringBuilder hexString = new StringBuilder("<");
             for (int index = 0; index < glyphs.Length; index++)
@@ -413,12 +413,12 @@ namespace Mivoza.Pdf.Graphics
             hexString.Append(">");
             return NetworkToken.Instance.Encode(hexString.ToString());
         }
-        internal override byte[] CheckPartition(string text, double width)
+        internal override byte[] EncodeJustifiedText(string text, double width)
         {
             byte[] result = null;
-            if (LoadEmulator)
+            if (IsSimpleFont)
             {
-                result = base.CheckPartition(text, width);
+                result = base.EncodeJustifiedText(text, width);
             }
             else
             {
@@ -433,7 +433,7 @@ namespace Mivoza.Pdf.Graphics
                 string spacing = "";
                 if (spaceCount > 0)
                 {
-                    double adjustment = 1000.0 * (width - PrintActivity(text)) / spaceCount / Size;
+                    double adjustment = 1000.0 * (width - GetTextWidth(text)) / spaceCount / Size;
                     spacing = string.Format(CultureInfo.InvariantCulture, ">-{0:0.######}<", adjustment);
                 }
                 StringBuilder hexString = new StringBuilder("<");
@@ -464,12 +464,12 @@ namespace Mivoza.Pdf.Graphics
             }
             return result;
         }
-        internal void UpdateFile(int[] glyphs)
+        internal void AddUsedGlyphs(int[] glyphs)
         {
             fontFile.AddUsedGlyphs(glyphs);
-            if (!LoadEmulator)
+            if (!IsSimpleFont)
             {
-                PdfCosArray widthArray = ((RegisterToolbar[PdfNames.DescendantFonts] as PdfCosArray)[0] as PdfCosDictionary)[PdfNames.W] as PdfCosArray;
+                PdfCosArray widthArray = ((FontDictionary[PdfNames.DescendantFonts] as PdfCosArray)[0] as PdfCosDictionary)[PdfNames.W] as PdfCosArray;
                 for (int index = 0; index < glyphs.Length; index++)
                 {
                     bool found = false;
@@ -517,7 +517,7 @@ namespace Mivoza.Pdf.Graphics
                 }
             }
         }
-        internal override void RegisterTreeNode(string text)
+        internal override void AddUsedCharacters(string text)
         {
             if (fontFile != null)
             {
@@ -530,14 +530,14 @@ namespace Mivoza.Pdf.Graphics
                         glyphs.Add(glyph);
                     }
                 }
-                UpdateFile(glyphs.ToArray());
+                AddUsedGlyphs(glyphs.ToArray());
                 if (enableTextCopy)
                 {
                     fontFile.AddUsedGlyphs(text);
                 }
             }
         }
-        internal ushort ShowSolution(int glyph)
+        internal ushort GetGlyphAdvanceWidth(int glyph)
         {
             ushort width = 0;
             if (fontFile != null)
@@ -546,12 +546,12 @@ namespace Mivoza.Pdf.Graphics
             }
             return width;
         }
-        internal int FindProcess(int[] glyphs)
+        internal int GetTotalAdvanceWidth(int[] glyphs)
         {
             int total = 0;
             for (int index = 0; index < glyphs.Length; index++)
             {
-                total += ShowSolution(glyphs[index]);
+                total += GetGlyphAdvanceWidth(glyphs[index]);
             }
             return total;
         }
@@ -567,13 +567,13 @@ namespace Mivoza.Pdf.Graphics
         public void UpdateCharsSubset(char[] chars)
         {
             string text = new string(chars);
-            RegisterTreeNode(text);
+            AddUsedCharacters(text);
         }
         public void UpdateGlyphsSubset(int[] glyphs)
         {
-            UpdateFile(glyphs);
+            AddUsedGlyphs(glyphs);
         }
-        internal override double SortServer(char character)
+        internal override double GetCharacterWidth(char character)
         {
             double width = 0.0;
             if (fontFile != null)

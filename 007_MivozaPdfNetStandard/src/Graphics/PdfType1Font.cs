@@ -31,16 +31,16 @@ namespace Mivoza.Pdf.Graphics
             }
 
             Stream fileStream = childData ? colorLength : null;
-            RegisterToolbar = AddPackage(fontMetrics, fileStream);
+            FontDictionary = CreateFontDictionary(fontMetrics, fileStream);
 
             encoding = NetworkToken.Instance;
 
-            AllocateClient();
+            LoadFontMetrics();
         }
 
         internal PdfType1Font (PdfCosDictionary propStoreID)
         {
-            RegisterToolbar = propStoreID;
+            FontDictionary = propStoreID;
 
             // First and Last chars will be 0 and 255 by default,
             // even if Widths array is not provided.
@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Graphics
 
             encoding = PdfEncoding.FromEncodingEntry(propStoreID[PdfNames.Encoding]);
 
-            AllocateClient();
+            LoadFontMetrics();
         }
 
         #endregion
@@ -103,7 +103,7 @@ namespace Mivoza.Pdf.Graphics
         /// <param name="propStoreID">The font metrics object.</param>
         /// <param name="keywordsList">The Type1 font stream.</param>
         /// <returns>The Type1 font dictionary.</returns>
-        private PdfCosDictionaryContainer AddPackage(ToolboxScope propStoreID, Stream keywordsList)
+        private PdfCosDictionaryContainer CreateFontDictionary(ToolboxScope propStoreID, Stream keywordsList)
         {
             urlHandle = new double[256];
             for (int i = 0; i < 256; i++)
@@ -134,7 +134,7 @@ namespace Mivoza.Pdf.Graphics
             {
                 int[] fragmentSizes = new int[3];
 
-                PdfBlockStream pfbStream = ToolbarScope.UncheckDeployment(keywordsList, out fragmentSizes);
+                PdfBlockStream pfbStream = ToolbarScope.ReadPfbSegments(keywordsList, out fragmentSizes);
 
                 // embed font file in flate encoded stream
                 PdfCosStream fontFileStream = new PdfCosStream();
@@ -166,9 +166,9 @@ namespace Mivoza.Pdf.Graphics
             return fontDictionary;
         }
 
-        private void AllocateClient()
+        private void LoadFontMetrics()
         {
-            PdfCosDictionary fontDescriptor = RegisterToolbar[PdfNames.FontDescriptor] as PdfCosDictionary;
+            PdfCosDictionary fontDescriptor = FontDictionary[PdfNames.FontDescriptor] as PdfCosDictionary;
             if (fontDescriptor != null)
             {
                 string fontName = StubType.UnescapeName(fontDescriptor.GetKeyValueAsString("/FontName", "/").Substring(1));
@@ -207,7 +207,7 @@ namespace Mivoza.Pdf.Graphics
 
         #region Internal Properties
 
-        internal override double RebuildGroup
+        internal override double Ascent
         {
             get
             {
@@ -216,7 +216,7 @@ namespace Mivoza.Pdf.Graphics
                 // PDF 1.7 Reference: Table 5.9 Entries common to all font descriptors
                 // The height for uppercase "H" characters (measured from the baseline).
                 // If capHeight is not defined use Ascent instead.
-                PdfCosDictionary descriptor = RegisterToolbar[PdfNames.FontDescriptor] as PdfCosDictionary;
+                PdfCosDictionary descriptor = FontDictionary[PdfNames.FontDescriptor] as PdfCosDictionary;
 
                 capitalHeight = descriptor != null ? descriptor.GetKeyValueAsNumber("/CapHeight", -1) : -1;
 
@@ -233,7 +233,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override double EnablePartition
+        internal override double LineHeight
         {
             get
             {
@@ -241,7 +241,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override bool LoadEmulator
+        internal override bool IsSimpleFont
         {
             get
             {
@@ -249,13 +249,13 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override byte[] HideStore(string propStoreID)
+        internal override byte[] EncodeText(string propStoreID)
         {
-            propStoreID = "(" + ClearIcon(propStoreID) + ")";
+            propStoreID = "(" + EscapeText(propStoreID) + ")";
             return encoding.Encode(propStoreID);
         }
 
-        internal override double SortServer(char propStoreID)
+        internal override double GetCharacterWidth(char propStoreID)
         {
             byte[] encoded = NetworkToken.Instance.Encode(propStoreID.ToString());
             double width = 0.0;

@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Graphics
             string barcodeText = this.GetBarcodeText();
             if (this.barcodeTextPosition != PdfBarcodeTextPosition.None)
             {
-                num = this.font.PrintActivity(barcodeText);
+                num = this.font.GetTextWidth(barcodeText);
                 num2 = this.font.Size;
             }
             if (this.backgroundColor != null)

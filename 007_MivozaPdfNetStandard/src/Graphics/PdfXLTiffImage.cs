@@ -58,7 +58,7 @@ namespace Mivoza.Pdf.Graphics
             lineInfo.Read(stream, 0L, false, true);
             lineInfoCount = lineInfo.Frames.Count;
 
-            NavigateImage(frameIndex, disposeStream);
+            LoadFrame(frameIndex, disposeStream);
         }
                 
         /// <summary>
@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        private void NavigateImage(int activeFrame, bool disposeStream)
+        private void LoadFrame(int activeFrame, bool disposeStream)
         {
             // adjust value to valid frame index.
             if (activeFrame > lineInfo.Frames.Count - 1)

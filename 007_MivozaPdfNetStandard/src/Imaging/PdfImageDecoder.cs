@@ -26,7 +26,7 @@ namespace Mivoza.Pdf.Imaging
         /// <param name="imageObject">PDF image object.</param>
         /// <param name="forceJpegDecoding">True to force jpeg decoding.</param>
         /// <returns>Instance of PdfVisualImage.</returns>
-        internal static PdfVisualImage UncheckDeployment(PdfCosStream imageObject, bool forceJpegDecoding)
+        internal static PdfVisualImage DecodeImage(PdfCosStream imageObject, bool forceJpegDecoding)
         {
             return (Decode(imageObject, forceJpegDecoding, false, null));
         }
@@ -346,7 +346,7 @@ namespace Mivoza.Pdf.Imaging
                     case "/JBIG2":
                         {
                             RegistryProvider decoder = new RegistryProvider(decodeParams[i] as PdfCosDictionary);
-                            decoder.SortMenuItem(workStream, decodedStream);
+                            decoder.DecodeFirstPage(workStream, decodedStream);
                         }
                         break;
 
@@ -501,8 +501,8 @@ namespace Mivoza.Pdf.Imaging
             PdfArgbStream result = new PdfArgbStream(width * height);
 
             imageObject.InternalStream.Position = 0;
-            TreeNodeTree decoder = new TreeNodeTree(imageObject) { BatchBuildAction = false };
-            decoder.LoadWindow(imageObject.InternalStream, result, true);
+            TreeNodeTree decoder = new TreeNodeTree(imageObject) { PartialDecode = false };
+            decoder.Decode(imageObject.InternalStream, result, true);
             return result;
         }
 

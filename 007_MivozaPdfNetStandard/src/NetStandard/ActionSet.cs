@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.NetStandard
         internal static double GetRotationAngle(double[] propStoreID)
         {
             PdfMatrix matrix = new PdfMatrix(propStoreID);
-            return matrix.JoinQueue();
+            return matrix.GetRotationAngle();
         }
 
         internal static double[] GetRotationMatrix(double[] propStoreID, int keywordsList)
@@ -50,22 +50,22 @@ namespace Mivoza.Pdf.NetStandard
             return rem;
         }
 
-        internal static bool BatchBuildAction(PdfStandardRectangle propStoreID, PdfPoint[] keywordsList)
+        internal static bool IntersectsPolygon(PdfStandardRectangle propStoreID, PdfPoint[] keywordsList)
         {
-            return propStoreID.ExtractAddin(keywordsList).Length != 0;
+            return propStoreID.ClipPolygon(keywordsList).Length != 0;
         }
 
-        internal static PdfPoint[] ExtractAddin(PdfPoint[] propStoreID, PdfPoint[] keywordsList)
+        internal static PdfPoint[] ClipPolygon(PdfPoint[] propStoreID, PdfPoint[] keywordsList)
         {
-            List<PdfPoint> poly = ActionSet.LoadWindow(propStoreID[1].Y, new List<PdfPoint>(keywordsList));
-            poly = ActionSet.ReduceGroup(propStoreID[1].X, poly);
-            poly = ActionSet.OrderQueue(propStoreID[0].Y, poly);
-            poly = ActionSet.JoinQueue(propStoreID[0].X, poly);
+            List<PdfPoint> poly = ActionSet.ClipToMaxY(propStoreID[1].Y, new List<PdfPoint>(keywordsList));
+            poly = ActionSet.ClipToMaxX(propStoreID[1].X, poly);
+            poly = ActionSet.ClipToMinY(propStoreID[0].Y, poly);
+            poly = ActionSet.ClipToMinX(propStoreID[0].X, poly);
 
             return poly.ToArray();
         }
 
-        private static List<PdfPoint> LoadWindow(double propStoreID, List<PdfPoint> keywordsList)
+        private static List<PdfPoint> ClipToMaxY(double propStoreID, List<PdfPoint> keywordsList)
         {
             List<PdfPoint> vertice = new List<PdfPoint>();
 
@@ -84,7 +84,7 @@ namespace Mivoza.Pdf.NetStandard
                         vertice.Add(new PdfPoint(elem.X, propStoreID));
                     else
                     {
-                        PdfPoint p = ActionSet.BuildIcon(propStoreID, elem, next);
+                        PdfPoint p = ActionSet.IntersectAtY(propStoreID, elem, next);
                         vertice.Add(p);
                     }
                 }
@@ -95,7 +95,7 @@ namespace Mivoza.Pdf.NetStandard
             return vertice;
         }
 
-        private static List<PdfPoint> ReduceGroup(double propStoreID, List<PdfPoint> keywordsList)
+        private static List<PdfPoint> ClipToMaxX(double propStoreID, List<PdfPoint> keywordsList)
         {
             List<PdfPoint> vertice = new List<PdfPoint>();
 
@@ -125,7 +125,7 @@ namespace Mivoza.Pdf.NetStandard
             return vertice;
         }
 
-        private static List<PdfPoint> OrderQueue(double propStoreID, List<PdfPoint> keywordsList)
+        private static List<PdfPoint> ClipToMinY(double propStoreID, List<PdfPoint> keywordsList)
         {
             List<PdfPoint> vertice = new List<PdfPoint>();
 
@@ -144,7 +144,7 @@ namespace Mivoza.Pdf.NetStandard
                         vertice.Add(new PdfPoint(elem.X, propStoreID));
                     else
                     {
-                        PdfPoint p = ActionSet.BuildIcon(propStoreID, elem, next);
+                        PdfPoint p = ActionSet.IntersectAtY(propStoreID, elem, next);
                         vertice.Add(p);
                     }
                 }
@@ -155,7 +155,7 @@ namespace Mivoza.Pdf.NetStandard
             return vertice;
         }
 
-        private static List<PdfPoint> JoinQueue(double propStoreID, List<PdfPoint> keywordsList)
+        private static List<PdfPoint> ClipToMinX(double propStoreID, List<PdfPoint> keywordsList)
         {
             List<PdfPoint> vertice = new List<PdfPoint>();
 
@@ -192,7 +192,7 @@ namespace Mivoza.Pdf.NetStandard
         {
             double slope;
             double intercept;
-            ActionSet.ClosePciture(keywordsList, colorLength, out slope, out intercept);
+            ActionSet.GetSlopeAndIntercept(keywordsList, colorLength, out slope, out intercept);
 
             PdfPoint t = new PdfPoint();
             t.X = propStoreID;
@@ -201,11 +201,11 @@ namespace Mivoza.Pdf.NetStandard
             return t;
         }
 
-        private static PdfPoint BuildIcon(double propStoreID, PdfPoint keywordsList, PdfPoint colorLength)
+        private static PdfPoint IntersectAtY(double propStoreID, PdfPoint keywordsList, PdfPoint colorLength)
         {
             double slope;
             double intercept;
-            ActionSet.ClosePciture(keywordsList, colorLength, out slope, out intercept);
+            ActionSet.GetSlopeAndIntercept(keywordsList, colorLength, out slope, out intercept);
 
             PdfPoint t = new PdfPoint();
             t.X = (propStoreID - intercept) / slope;
@@ -214,13 +214,13 @@ namespace Mivoza.Pdf.NetStandard
             return t;
         }
 
-        private static void ClosePciture(PdfPoint propStoreID, PdfPoint keywordsList, out double colorLength, out double filterDisposed)
+        private static void GetSlopeAndIntercept(PdfPoint propStoreID, PdfPoint keywordsList, out double colorLength, out double filterDisposed)
         {
             colorLength = (keywordsList.Y - propStoreID.Y) / (keywordsList.X - propStoreID.X);
             filterDisposed = ((propStoreID.Y * keywordsList.X) - (keywordsList.Y * propStoreID.X)) / (keywordsList.X - propStoreID.X);
         }
 
-        internal static double[] DeleteDrive(double propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData, double windowEnabled)
+        internal static double[] GetArcBezierPoints(double propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData, double windowEnabled)
         {
             int nEdge;
             double tgEdge;
@@ -323,7 +323,7 @@ namespace Mivoza.Pdf.NetStandard
             PluginSite.WriteString(propStoreID, "w\n");            
         }
         
-        internal static void NavigateImage(Stream propStoreID, double keywordsList)
+        internal static void SetMiterLimit(Stream propStoreID, double keywordsList)
         {
             PluginSite.WriteReals(propStoreID, new double[] { keywordsList });
             PluginSite.WriteString(propStoreID, "M\n");
@@ -341,7 +341,7 @@ namespace Mivoza.Pdf.NetStandard
             PluginSite.WriteString(propStoreID, "j\n");
         }
 
-        internal static void RebuildGroup(Stream propStoreID, double[] keywordsList, double colorLength)
+        internal static void SetLineDashPattern(Stream propStoreID, double[] keywordsList, double colorLength)
         {
             if (keywordsList == null)
                 PluginSite.WriteString(propStoreID, "[] 0 d\n");
@@ -361,7 +361,7 @@ namespace Mivoza.Pdf.NetStandard
             PluginSite.WriteString(propStoreID, "cm\n");
         }
 
-        internal static void LoadEmulator(Stream propStoreID, string keywordsList)
+        internal static void SetGraphicsState(Stream propStoreID, string keywordsList)
         {
             PluginSite.WriteString(propStoreID, keywordsList);
             PluginSite.WriteString(propStoreID, " gs\n");
@@ -382,7 +382,7 @@ namespace Mivoza.Pdf.NetStandard
             PluginSite.WriteString(propStoreID, "W\nn\n");
         }
 
-        internal static void RegisterTreeNode(Stream propStoreID)
+        internal static void ClipEvenOdd(Stream propStoreID)
         {
             PluginSite.WriteString(propStoreID, "W*\nn\n");
         }
@@ -402,7 +402,7 @@ namespace Mivoza.Pdf.NetStandard
         internal static void SetStrokeColor(Stream propStoreID, PdfColorSpace keywordsList, double[] colorLength, int filterDisposed, int childData)
         {
             PluginSite.WriteReals(propStoreID, colorLength, filterDisposed, childData);
-            PluginSite.WriteString(propStoreID, keywordsList.EnablePartition + "\n");
+            PluginSite.WriteString(propStoreID, keywordsList.StrokeOperator + "\n");
         }
 
         internal static void SetStrokeColorN(Stream propStoreID, PdfColorSpace keywordsList, string colorLength, double[] filterDisposed, int childData, int windowEnabled)
@@ -419,7 +419,7 @@ namespace Mivoza.Pdf.NetStandard
         internal static void SetFillColor(Stream propStoreID, PdfColorSpace keywordsList, double[] colorLength, int filterDisposed, int childData)
         {
             PluginSite.WriteReals(propStoreID, colorLength, filterDisposed, childData);
-            PluginSite.WriteString(propStoreID, keywordsList.LoadEmulator + "\n");
+            PluginSite.WriteString(propStoreID, keywordsList.FillOperator + "\n");
         }
 
         internal static void SetFillColorN(Stream propStoreID, PdfColorSpace keywordsList, string colorLength, double[] filterDisposed, int childData, int windowEnabled)
@@ -443,7 +443,7 @@ namespace Mivoza.Pdf.NetStandard
             PluginSite.WriteString(propStoreID, "f\n");
         }
 
-        internal static void DeployEditor(Stream propStoreID)
+        internal static void FillEvenOdd(Stream propStoreID)
         {
             PluginSite.WriteString(propStoreID, "f*\n");
         }
@@ -453,17 +453,17 @@ namespace Mivoza.Pdf.NetStandard
             PluginSite.WriteString(propStoreID, "B\n");
         }
 
-        internal static void BuildBookmark(Stream propStoreID)
+        internal static void FillEvenOddStroke(Stream propStoreID)
         {
             PluginSite.WriteString(propStoreID, "B*\n");
         }
 
-        internal static void CleanSolution(Stream propStoreID)
+        internal static void EndPath(Stream propStoreID)
         {
             PluginSite.WriteString(propStoreID, "n\n");
         }
 
-        internal static void SortFunction(Stream propStoreID, string keywordsList)
+        internal static void PaintShading(Stream propStoreID, string keywordsList)
         {
             PluginSite.WriteString(propStoreID, keywordsList);
             PluginSite.WriteString(propStoreID, " sh\n");
@@ -492,7 +492,7 @@ namespace Mivoza.Pdf.NetStandard
             PluginSite.WriteString(propStoreID, "c\n");
         }
 
-        internal static void ShowSolution(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData)
+        internal static void VCurveTo(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData)
         {
             PluginSite.WriteReals(propStoreID, new double[] { keywordsList, colorLength, filterDisposed, childData });
             PluginSite.WriteString(propStoreID, "v\n");
@@ -534,7 +534,7 @@ namespace Mivoza.Pdf.NetStandard
             ActionSet.CloseSubpath(propStoreID);
         }
 
-        internal static void SortControl(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData, double windowEnabled, double propStoreInitialized, double dataAvailable)
+        internal static void AddRoundRectangleWithYCurves(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData, double windowEnabled, double propStoreInitialized, double dataAvailable)
         {
             double x =    keywordsList;
             double y =    colorLength;
@@ -597,7 +597,7 @@ namespace Mivoza.Pdf.NetStandard
             ActionSet.YCurveTo(propStoreID, x, y, x_1, y_1);
         }
 
-        internal static void ProcessImage(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData, double windowEnabled, double propStoreInitialized, double dataAvailable)
+        internal static void AddRoundRectangle(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed, double childData, double windowEnabled, double propStoreInitialized, double dataAvailable)
         {
             double c = 0.55;
 
@@ -686,7 +686,7 @@ namespace Mivoza.Pdf.NetStandard
             ActionSet.CurveTo(propStoreID, c4_x1, c4_y1, c4_x2, c4_y2, s_x, s_y);
         }
 
-        internal static void ChangeNetwork(Stream propStoreID, double[] keywordsList)
+        internal static void AddPolygon(Stream propStoreID, double[] keywordsList)
         {
             ActionSet.MoveTo(propStoreID, keywordsList[0], keywordsList[1]);
 
@@ -696,10 +696,10 @@ namespace Mivoza.Pdf.NetStandard
             ActionSet.CloseSubpath(propStoreID);
         }
 
-        internal static void ChangeDrive(Stream propStoreID, double[][] keywordsList)
+        internal static void AddPolygons(Stream propStoreID, double[][] keywordsList)
         {
             for (int i = 0; i < keywordsList.Length; i++)
-                ActionSet.ChangeNetwork(propStoreID, keywordsList[i]);
+                ActionSet.AddPolygon(propStoreID, keywordsList[i]);
         }
 
         internal static void AddEllipse(Stream propStoreID, double keywordsList, double colorLength, double filterDisposed,
@@ -872,7 +872,7 @@ namespace Mivoza.Pdf.NetStandard
             ActionSet.CurveTo(propStoreID, filterDisposed, childData, windowEnabled, propStoreInitialized, dataAvailable, childAddress);
         }
 
-        internal static void JoinTreeNode(Stream propStoreID, double[] keywordsList)
+        internal static void AddClosedCurve(Stream propStoreID, double[] keywordsList)
         {
             ActionSet.MoveTo(propStoreID, keywordsList[0], keywordsList[1]);
 
@@ -909,7 +909,7 @@ namespace Mivoza.Pdf.NetStandard
             PluginSite.WriteString(propStoreID, keywordsList + " Do\nQ\n");
         }
 
-        internal static void HideReference(Stream propStoreID, byte[] keywordsList, string colorLength, double filterDisposed, int childData, double windowEnabled, double propStoreInitialized, double dataAvailable)
+        internal static void DrawText(Stream propStoreID, byte[] keywordsList, string colorLength, double filterDisposed, int childData, double windowEnabled, double propStoreInitialized, double dataAvailable)
         {
             ActionSet.BeginText(propStoreID, childData, windowEnabled, propStoreInitialized, dataAvailable);
 
@@ -932,7 +932,7 @@ namespace Mivoza.Pdf.NetStandard
             PluginSite.WriteString(propStoreID, keywordsList + " Tr\n");
         }
 
-        internal static void PrintDeployment(Stream propStoreID, int keywordsList)
+        internal static void SetTextRenderingMode(Stream propStoreID, int keywordsList)
         {
             PluginSite.WriteIntegers(propStoreID, new long[] { keywordsList });
             PluginSite.WriteString(propStoreID, "Tr\n");
@@ -945,7 +945,7 @@ namespace Mivoza.Pdf.NetStandard
             PluginSite.WriteString(propStoreID, "] TJ\n");
         }
 
-        internal static void ReplaceBuilder(Stream propStoreID, double keywordsList)
+        internal static void SetWordSpacing(Stream propStoreID, double keywordsList)
         {
             PluginSite.WriteReals(propStoreID, new double[] { keywordsList });
             PluginSite.WriteString(propStoreID, "Tw\n");
@@ -969,7 +969,7 @@ namespace Mivoza.Pdf.NetStandard
             PluginSite.WriteString(propStoreID, "ET\n");
         }
 
-        internal static void ClearImage(Stream propStoreID, double keywordsList)
+        internal static void SetCharacterSpacing(Stream propStoreID, double keywordsList)
         {
             PluginSite.WriteReals(propStoreID, new double[] { keywordsList });
             PluginSite.WriteString(propStoreID, "Tc\n");
@@ -981,14 +981,14 @@ namespace Mivoza.Pdf.NetStandard
             PluginSite.WriteString(propStoreID, "Tz\n");
         }
 
-        internal static void NavigateDisk(Stream propStoreID, string keywordsList)
+        internal static void BeginMarkedContent(Stream propStoreID, string keywordsList)
         {
             string n = StubType.EscapeName(keywordsList, keywordsList.StartsWith("/"));
 
             PluginSite.WriteString(propStoreID, n + " BMC\n");
         }
 
-        internal static void NavigateDisk(Stream propStoreID, string keywordsList, PdfCosDictionary colorLength)
+        internal static void BeginMarkedContent(Stream propStoreID, string keywordsList, PdfCosDictionary colorLength)
         {
             string n = StubType.EscapeName(keywordsList, keywordsList.StartsWith("/"));
 
@@ -1000,7 +1000,7 @@ namespace Mivoza.Pdf.NetStandard
             PluginSite.WriteString(propStoreID, " BDC\n");
         }
 
-        internal static void AttachMenuItem(Stream propStoreID, string keywordsList)
+        internal static void BeginOptionalContent(Stream propStoreID, string keywordsList)
         {
             PluginSite.WriteString(propStoreID, "/OC " + keywordsList + " BDC\n");
         }

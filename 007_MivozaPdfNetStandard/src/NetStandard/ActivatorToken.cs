@@ -293,8 +293,8 @@ namespace Mivoza.Pdf.NetStandard {
                             0.0,
                             1.0
                         },
-                    C0 = list2[0].RebuildGroup,
-                    C1 = list2[1].RebuildGroup
+                    C0 = list2[0].Components,
+                    C1 = list2[1].Components
                 };
             } else {
                 Mivoza.Pdf.PdfFunctions.PdfStitchingFunction pdfStitchingFunction = new Mivoza.Pdf.PdfFunctions.PdfStitchingFunction();
@@ -310,8 +310,8 @@ namespace Mivoza.Pdf.NetStandard {
                                 0.0,
                                 1.0
                             },
-                        C0 = list2[j].RebuildGroup,
-                        C1 = list2[j + 1].RebuildGroup
+                        C0 = list2[j].Components,
+                        C1 = list2[j + 1].Components
                     };
                     pdfStitchingFunction.Functions.Add(item);
                     list3.Add(0.0);

@@ -17,13 +17,13 @@ namespace Mivoza.Pdf.NetStandard {
             this.fontFace = fontFace;
             this.Size = size;
 
-            this.RegisterToolbar = this.BuildFontDictionary();
+            this.FontDictionary = this.BuildFontDictionary();
             this.BuildFontMetrics();
         }
 
         internal BookmarkToken(PdfCosDictionary fontDictionary)
             : base() {
-            this.RegisterToolbar = fontDictionary;
+            this.FontDictionary = fontDictionary;
             this.BuildFontMetrics();
         }
 
@@ -34,12 +34,12 @@ namespace Mivoza.Pdf.NetStandard {
             set {
                 if (value != this.fontFace) {
                     this.fontFace = value;
-                    this.RegisterToolbar = this.BuildFontDictionary();
+                    this.FontDictionary = this.BuildFontDictionary();
                 }
             }
         }
 
-        internal override double SortServer(char character) {
+        internal override double GetCharacterWidth(char character) {
             return this.GetCjkCharWidth(character);
         }
 
@@ -117,7 +117,7 @@ namespace Mivoza.Pdf.NetStandard {
         /// Builds PdfOwl font metrics
         /// </summary>
         private void BuildFontMetrics() {
-            PdfCosDictionary cosFontDescriptor = (this.RegisterToolbar[PdfNames.DescendantFonts] as PdfCosArray)[0] as PdfCosDictionary;
+            PdfCosDictionary cosFontDescriptor = (this.FontDictionary[PdfNames.DescendantFonts] as PdfCosArray)[0] as PdfCosDictionary;
             cosFontDescriptor = cosFontDescriptor[PdfNames.FontDescriptor] as PdfCosDictionary;
 
             // FontName
@@ -189,7 +189,7 @@ namespace Mivoza.Pdf.NetStandard {
             this.fontMetrics = new PdfFontMetrics(fontName, bAscentValue, bDescendValue, bLeadingValue, bCapHeightValue, bXHeightValue, bVValue, bHValue, bAvgValue, bMaxValue, cosFontBBoxValues.ToDoubleArray());
         }
 
-        internal override double RebuildGroup {
+        internal override double Ascent {
             get {
                 // NOTE: Ideographic CIDFonts do not have an Encoding entry. One predefined CMap, however, has the CJK name 
                 // specified in its identity.
@@ -200,13 +200,13 @@ namespace Mivoza.Pdf.NetStandard {
             }
         }
 
-        internal override double EnablePartition {
+        internal override double LineHeight {
             get {
                 return this.Size;
             }
         }
 
-        internal override bool LoadEmulator {
+        internal override bool IsSimpleFont {
             get {
                 return false;
             }
@@ -237,7 +237,7 @@ namespace Mivoza.Pdf.NetStandard {
                     break;
                 }
 
-                charWidth = this.SortServer(text[lastPos]) * this.Size / 1000;
+                charWidth = this.GetCharacterWidth(text[lastPos]) * this.Size / 1000;
                 if (currentWidth + charWidth > width) {
                     break;
                 }
@@ -286,7 +286,7 @@ namespace Mivoza.Pdf.NetStandard {
         /// Builds byte array from original text string.
         /// </summary>
         /// <returns>Byte array.</returns>
-        internal override byte[] HideStore(string text) {
+        internal override byte[] EncodeText(string text) {
 
             StringBuilder sb = new StringBuilder("<");
 
@@ -301,7 +301,7 @@ namespace Mivoza.Pdf.NetStandard {
             return NetworkToken.Instance.Encode(sb.ToString());
         }
 
-        internal override byte[] CheckPartition(string text, double width) {
+        internal override byte[] EncodeJustifiedText(string text, double width) {
             // in order to achive justified text we insert extra spaces between the words
             // but other than that we need adjust 'kerning'
             // that way; we are calculating kerning needed for all (non-zero) extra spaces
@@ -318,7 +318,7 @@ namespace Mivoza.Pdf.NetStandard {
             string extraString = "";
             if (spaceCount > 0) {
                 // calculate space width needed to achive justified text
-                double extraSpaceSize = ((1000 * (width - this.PrintActivity(text))) / spaceCount) / this.Size;
+                double extraSpaceSize = ((1000 * (width - this.GetTextWidth(text))) / spaceCount) / this.Size;
                 // create space string witn correct kerning included
                 extraString = string.Format(CultureInfo.InvariantCulture, ">-{0:0.######}<", extraSpaceSize);
             }

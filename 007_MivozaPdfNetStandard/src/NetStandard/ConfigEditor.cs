@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.NetStandard {
             set { this.defaultWidth = value; }
         }
 
-        internal override int GenerateLine(int code)
+        internal override int GetWidth(int code)
         {
             double width = 0;
             if (!this.widths.TryGetValue(code, out width))

@@ -59,11 +59,11 @@ namespace Mivoza.Pdf.NetStandard
                             break;
 
                         case "FullName":
-                            fontMetrics.ClearIcon = lineParts[1];
+                            fontMetrics.FullName = lineParts[1];
                             break;
 
                         case "FamilyName":
-                            fontMetrics.RegisterTreeNode = lineParts[1];
+                            fontMetrics.FamilyName = lineParts[1];
                             break;
 
                         case "Weight":
@@ -79,7 +79,7 @@ namespace Mivoza.Pdf.NetStandard
                             break;
 
                         case "CharacterSet":
-                            fontMetrics.AddPackage = lineParts[1];
+                            fontMetrics.CharacterSet = lineParts[1];
                             break;
 
                         case "CapHeight":
@@ -87,7 +87,7 @@ namespace Mivoza.Pdf.NetStandard
                             break;
 
                         case "XHeight":
-                            fontMetrics.DisposeEditor = double.Parse(lineParts[1], CultureInfo.InvariantCulture);
+                            fontMetrics.XHeight = double.Parse(lineParts[1], CultureInfo.InvariantCulture);
                             break;
 
                         case "Ascender":
@@ -99,7 +99,7 @@ namespace Mivoza.Pdf.NetStandard
                             break;
 
                         case "StdHW":
-                            fontMetrics.SortFunction = double.Parse(lineParts[1], CultureInfo.InvariantCulture);
+                            fontMetrics.StdHW = double.Parse(lineParts[1], CultureInfo.InvariantCulture);
                             break;
 
                         case "StdVW":
@@ -107,11 +107,11 @@ namespace Mivoza.Pdf.NetStandard
                             break;
 
                         case "UnderlinePosition":
-                            fontMetrics.OrderMethod = double.Parse(lineParts[1], CultureInfo.InvariantCulture);
+                            fontMetrics.UnderlinePosition = double.Parse(lineParts[1], CultureInfo.InvariantCulture);
                             break;
 
                         case "UnderlineThickness":
-                            fontMetrics.RegisterToolbar = double.Parse(lineParts[1], CultureInfo.InvariantCulture);
+                            fontMetrics.UnderlineThickness = double.Parse(lineParts[1], CultureInfo.InvariantCulture);
                             break;
 
                         case "ItalicAngle":
@@ -194,9 +194,9 @@ namespace Mivoza.Pdf.NetStandard
                 code = -1;
             }
             fontMetrics.SpaceWidth = capitalA;
-            fontMetrics.FindProcess = minCharCode;
-            fontMetrics.ClearContext = maxCharCode;
-            fontMetrics.ShowSolution = maxWidth;
+            fontMetrics.FirstChar = minCharCode;
+            fontMetrics.LastChar = maxCharCode;
+            fontMetrics.MaxWidth = maxWidth;
 
             if (!endCharMetricsFound)
             {

@@ -7,7 +7,7 @@ namespace Mivoza.Pdf.NetStandard
 		internal DomainEditor()
 		{
 		}
-		internal override byte[] UncheckDeployment(byte[] data)
+		internal override byte[] Encode(byte[] data)
 		{
 			if (data == null)
 			{

@@ -39,7 +39,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal override void JoinQueue()
+		internal override void TransformContent()
 		{
 
 			this.transformedStreams.Push(new PdfBlockStream());

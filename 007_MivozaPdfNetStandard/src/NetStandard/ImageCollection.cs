@@ -165,7 +165,7 @@ namespace Mivoza.Pdf.NetStandard
 
                     if (!g.FontMetrics.ContainsKey(currentState.FontDictionary))
                     {
-                        PdfFontMetrics fm = PdfFontMetrics.ReplaceRegistry(currentState.FontDictionary, g.FontDecoders[currentState.FontDictionary].DecodingEncoding);
+                        PdfFontMetrics fm = PdfFontMetrics.CreateFromFontDictionary(currentState.FontDictionary, g.FontDecoders[currentState.FontDictionary].DecodingEncoding);
                         if (fm != null)
                         {
                             g.FontMetrics[currentState.FontDictionary] = fm;
@@ -231,12 +231,12 @@ namespace Mivoza.Pdf.NetStandard
 
                         PdfMatrix m = new PdfMatrix(currentState.CTM);
                         m.Multiply(currentState.Tm);
-                        PdfPoint baselineScale = m.BuildIcon();
+                        PdfPoint baselineScale = m.GetScaleFactors();
 
                         PdfTextFragment textFragment = new PdfTextFragment();
                         textFragment.FontSize = currentState.FontSize;
                         textFragment.TransformedFontSize = currentState.FontSize * baselineScale.Y;
-                        textFragment.PostScriptFontName = currentState.ClearContext();
+                        textFragment.PostScriptFontName = currentState.GetFontName();
                         textFragment.FontDictionary = currentState.FontDictionary as PdfCosDictionary;
                         textFragment.Glyphs = new PdfTextGlyphCollection(glyphs);
                         fragments.Add(textFragment);
@@ -270,12 +270,12 @@ namespace Mivoza.Pdf.NetStandard
 
                     PdfMatrix m = new PdfMatrix(gs.CTM);
                     m.Multiply(gs.Tm);
-                    PdfPoint baselineScale = m.BuildIcon();
+                    PdfPoint baselineScale = m.GetScaleFactors();
 
                     PdfTextFragment textFragment = new PdfTextFragment();
                     textFragment.FontSize = gs.FontSize;
                     textFragment.TransformedFontSize = gs.FontSize * baselineScale.Y;
-                    textFragment.PostScriptFontName = gs.ClearContext();
+                    textFragment.PostScriptFontName = gs.GetFontName();
                     textFragment.FontDictionary = gs.FontDictionary as PdfCosDictionary;
                     textFragment.Glyphs = new PdfTextGlyphCollection(glyphs);
                     fragments.Add(textFragment);
@@ -313,7 +313,7 @@ namespace Mivoza.Pdf.NetStandard
 			{
 
 				corners = glyphs[i].GlyphCorners;
-				width = fm.GenerateLine(glyphs[i].CharCode) + (gs.CharacterSpacing * 1000 / gs.FontSize);
+				width = fm.GetWidth(glyphs[i].CharCode) + (gs.CharacterSpacing * 1000 / gs.FontSize);
 
 				if (glyphs[i].CharCode == 32)
 				{

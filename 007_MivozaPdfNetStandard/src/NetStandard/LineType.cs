@@ -109,7 +109,7 @@ namespace Mivoza.Pdf.NetStandard
 	                        try
 	                        {
 		                        var groupParams = new RegistryProvider(decodeParameters[i] as PdfCosDictionary);
-		                        groupParams.SortMenuItem(inData, unfilteredData);
+		                        groupParams.DecodeFirstPage(inData, unfilteredData);
 	                        }
 	                        catch
 	                        {
@@ -121,8 +121,8 @@ namespace Mivoza.Pdf.NetStandard
                         else if (filterName == "/DCTDecode" || filterName == "/DCT")
                         {
                             var decoder = new TreeNodeTree(decodeParameters[i] as PdfCosDictionary);
-                            decoder.BatchBuildAction = partialDecode;
-                            decoder.LoadWindow(inData, unfilteredData, false);
+                            decoder.PartialDecode = partialDecode;
+                            decoder.Decode(inData, unfilteredData, false);
 
                             filterIsFinal = true;
                         }
@@ -131,7 +131,7 @@ namespace Mivoza.Pdf.NetStandard
 	                        try
 	                        {
 		                        var decoder = new PackageService();
-		                        decoder.BatchBuildAction(inData, unfilteredData);
+		                        decoder.Decode(inData, unfilteredData);
 	                        }
 	                        catch (Exception)
 	                        {

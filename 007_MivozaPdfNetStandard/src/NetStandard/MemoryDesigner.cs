@@ -120,11 +120,11 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     if (gs.FillColorSpace.Type == PdfColorSpaceType.Pattern)
                     {
-                        textFragment.Brush = new PdfPatternBrush(gs.FillColorSpace.ReplaceRegistry(gs.FillColor) as PdfPatternColor);
+                        textFragment.Brush = new PdfPatternBrush(gs.FillColorSpace.CreateColor(gs.FillColor) as PdfPatternColor);
                     }
                     else
                     {
-                        textFragment.Brush = new PdfBrush(gs.FillColorSpace.ReplaceRegistry(gs.FillColor));
+                        textFragment.Brush = new PdfBrush(gs.FillColorSpace.CreateColor(gs.FillColor));
                     }
                 }
             }
@@ -138,11 +138,11 @@ namespace Mivoza.Pdf.NetStandard
                 {
                     if (gs.StrokeColorSpace.Type == PdfColorSpaceType.Pattern)
                     {
-                        textFragment.Pen = new PdfPatternPen(gs.StrokeColorSpace.ReplaceRegistry(gs.StrokeColor) as PdfPatternColor, gs.LineWidth);
+                        textFragment.Pen = new PdfPatternPen(gs.StrokeColorSpace.CreateColor(gs.StrokeColor) as PdfPatternColor, gs.LineWidth);
                     }
                     else
                     {
-                        textFragment.Pen = new PdfPen(gs.StrokeColorSpace.ReplaceRegistry(gs.StrokeColor), gs.LineWidth);
+                        textFragment.Pen = new PdfPen(gs.StrokeColorSpace.CreateColor(gs.StrokeColor), gs.LineWidth);
                     }
                     textFragment.Pen.LineCap = gs.LineCap;
                     textFragment.Pen.LineJoin = gs.LineJoin;

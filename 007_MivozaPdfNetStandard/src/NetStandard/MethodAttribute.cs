@@ -468,17 +468,17 @@ namespace Mivoza.Pdf.NetStandard
                             {
                                 PdfTrueTypeFont true_type_font = propStoreID as PdfTrueTypeFont;
 
-                                if (true_type_font != null && true_type_font.LoadEmulator)
+                                if (true_type_font != null && true_type_font.IsSimpleFont)
                                 {
-                                    if (colorLength.ContainsKey("Font:" + true_type_font.OpenPackage))
+                                    if (colorLength.ContainsKey("Font:" + true_type_font.FontName))
                                     {
-                                        result = colorLength["Font:" + true_type_font.OpenPackage] as PdfTrueTypeFont;
+                                        result = colorLength["Font:" + true_type_font.FontName] as PdfTrueTypeFont;
                                     }
                                     else
                                     {
-                                        result = true_type_font.GenerateDisk();
+                                        result = true_type_font.CreateEmbeddedFont();
 
-                                        colorLength["Font:" + true_type_font.OpenPackage] = result;
+                                        colorLength["Font:" + true_type_font.FontName] = result;
                                     }
                                 }
                             }
@@ -488,7 +488,7 @@ namespace Mivoza.Pdf.NetStandard
 
                     case 3: // SinoTypeSongLight - Chinese
                         {
-                            if (propStoreID.OrderMethod != null && propStoreID.OrderMethod is EmulatorDesigner)
+                            if (propStoreID.Encoding != null && propStoreID.Encoding is EmulatorDesigner)
                                 result = propStoreID;
                             else if (colorLength.ContainsKey("Font:SinoTypeSongLight"))
                             {
@@ -505,7 +505,7 @@ namespace Mivoza.Pdf.NetStandard
 
                     case 4: // KozMinProVIRegular - Japanese
                         {
-                            if (propStoreID.OrderMethod != null && propStoreID.OrderMethod is EmulatorDesigner)
+                            if (propStoreID.Encoding != null && propStoreID.Encoding is EmulatorDesigner)
                                 result = propStoreID;
                             else if (colorLength.ContainsKey("Font:KozMinProVIRegular"))
                             {
@@ -521,7 +521,7 @@ namespace Mivoza.Pdf.NetStandard
 
                     case 2: // Korean - HYGoThic-Medium - named as HanyangSystemsGothicMedium in pdf file
                         {
-                            if (propStoreID.OrderMethod != null && propStoreID.OrderMethod is EmulatorDesigner)
+                            if (propStoreID.Encoding != null && propStoreID.Encoding is EmulatorDesigner)
                                 result = propStoreID;
                             else if (colorLength.ContainsKey("Font:HanyangSystemsGothicMedium"))
                             {

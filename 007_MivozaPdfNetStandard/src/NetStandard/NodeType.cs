@@ -382,7 +382,7 @@ namespace Mivoza.Pdf.NetStandard
 
 					if (fontDictionary != null)
 					{
-						font = PdfFont.DisposeEditor(fontDictionary);
+						font = PdfFont.CreateFromFontDictionary(fontDictionary);
 					}
 				}
 
@@ -391,7 +391,7 @@ namespace Mivoza.Pdf.NetStandard
 
 				if (font != null)
 				{
-					currentFontHelper = new DriveService(font.RegisterToolbar, null);
+					currentFontHelper = new DriveService(font.FontDictionary, null);
 				}
 				else
 				{
@@ -469,7 +469,7 @@ namespace Mivoza.Pdf.NetStandard
 
 			if (pdfContentStreamOperator != null)
 			{
-				pageTransform.HideStore(pdfContentStreamOperator);
+				pageTransform.HandleOperator(pdfContentStreamOperator);
 			}
 		}
 	}

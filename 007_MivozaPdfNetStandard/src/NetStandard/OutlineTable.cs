@@ -109,8 +109,8 @@ namespace Mivoza.Pdf.NetStandard
 
                     if (op == PdfContentStreamOperatorType.ShowText4)
                     {
-                        ActionSet.ReplaceBuilder(this.outputStream, graphicsState.WordSpacing);
-                        ActionSet.ClearImage(this.outputStream, graphicsState.CharacterSpacing);
+                        ActionSet.SetWordSpacing(this.outputStream, graphicsState.WordSpacing);
+                        ActionSet.SetCharacterSpacing(this.outputStream, graphicsState.CharacterSpacing);
                     }
 
                     PluginSite.WriteString(this.outputStream, "T*\n");
@@ -230,7 +230,7 @@ namespace Mivoza.Pdf.NetStandard
                         {
                             if ((dialogScope.RedactTypes[j] & PdfContentRedactType.Text) != 0)
                             {
-                                if (ActionSet.BatchBuildAction(dialogScope.Rectangles[j], glyphs[i].GlyphCorners))
+                                if (ActionSet.IntersectsPolygon(dialogScope.Rectangles[j], glyphs[i].GlyphCorners))
                                 {
                                     if (detailsSection.Count == 0)
                                     {
@@ -360,7 +360,7 @@ namespace Mivoza.Pdf.NetStandard
             {
                 if ((dialogScope.RedactTypes[i] & PdfContentRedactType.Image) != 0)
                 {
-                    PdfPoint[] points1 = dialogScope.Rectangles[i].ExtractAddin(points);
+                    PdfPoint[] points1 = dialogScope.Rectangles[i].ClipPolygon(points);
 
                     if (points1 != null && points1.Length != 0)
                     {   
@@ -368,7 +368,7 @@ namespace Mivoza.Pdf.NetStandard
 
                         if (image1 == null)
                         {
-                            image1 = PdfImageDecoder.UncheckDeployment(image, true);
+                            image1 = PdfImageDecoder.DecodeImage(image, true);
 
                             if (image1.ImageFormat == PdfVisualImageFormat.Jpeg2000)
                             {

@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.NetStandard
 
         internal static void AlignPosition(string text, PdfFont font, PdfStringHorizontalAlign horizontalAlign, PdfStringVerticalAlign verticalAlign, ref double x, ref double y, double rotation)
         {
-            AlignPosition(font.PrintActivity(text), font, horizontalAlign, verticalAlign, ref x, ref y, rotation);
+            AlignPosition(font.GetTextWidth(text), font, horizontalAlign, verticalAlign, ref x, ref y, rotation);
         }
 
         internal static void AlignPosition(double boundingsBoxActualWidth, PdfFont font, PdfStringHorizontalAlign horizontalAlign, PdfStringVerticalAlign verticalAlign, ref double x, ref double y, double rotation)
@@ -69,9 +69,9 @@ namespace Mivoza.Pdf.NetStandard
             double _y = 0;
 
             if (verticalAlign == PdfStringVerticalAlign.Top)
-                _y = font.RebuildGroup;
+                _y = font.Ascent;
             if (verticalAlign == PdfStringVerticalAlign.Middle)
-                _y = font.RebuildGroup / 2;
+                _y = font.Ascent / 2;
             if (verticalAlign == PdfStringVerticalAlign.Bottom)
                 _y = 0;
 
@@ -134,13 +134,13 @@ namespace Mivoza.Pdf.NetStandard
         {
             y = double.NaN;
 
-            double lineHeight = option.Font.EnablePartition;
+            double lineHeight = option.Font.LineHeight;
             bool unlimitedHeight = layout.Height <= 0;
             List<string> trimmedLines = new List<string>();
 
             if (layout.VerticalAlign == PdfStringVerticalAlign.Top)
             {
-                y = option.Font.RebuildGroup;
+                y = option.Font.Ascent;
 
                 double _height = 0;
 
@@ -163,34 +163,34 @@ namespace Mivoza.Pdf.NetStandard
                         _height += lineHeight;
 
                         if (i > 0)
-                            lineHeight = option.Font.EnablePartition + layout.LineSpacingAdjustment;
+                            lineHeight = option.Font.LineHeight + layout.LineSpacingAdjustment;
                     }
                 }
             }
 
             if (layout.VerticalAlign == PdfStringVerticalAlign.Middle)
             {
-                double totalTextHeight = option.Font.RebuildGroup + (lines.Count - 1) * (lineHeight + layout.LineSpacingAdjustment);
+                double totalTextHeight = option.Font.Ascent + (lines.Count - 1) * (lineHeight + layout.LineSpacingAdjustment);
 
                 double valign = (layout.Height - totalTextHeight) / 2;
                 double _lineHeight = lineHeight;
 
                 for (int i = 0; i < lines.Count; i++)
                 {
-                    _lineHeight = i == 0 ? option.Font.RebuildGroup : lineHeight;
+                    _lineHeight = i == 0 ? option.Font.Ascent : lineHeight;
 
                     if (unlimitedHeight)
                     {
                         if (double.IsNaN(y))
-                            y = valign + option.Font.RebuildGroup;
+                            y = valign + option.Font.Ascent;
                         trimmedLines.Add(lines[i]);
                     }
                     else
                     {
-                        if (valign + lineHeight > option.Font.RebuildGroup)
+                        if (valign + lineHeight > option.Font.Ascent)
                         {
                             if (double.IsNaN(y))
-                                y = valign + option.Font.RebuildGroup;
+                                y = valign + option.Font.Ascent;
 
                             if (valign + _lineHeight > layout.Height)
                             {
@@ -204,7 +204,7 @@ namespace Mivoza.Pdf.NetStandard
                         valign += _lineHeight;
 
                         if (i > 0)
-                            lineHeight = option.Font.EnablePartition + layout.LineSpacingAdjustment;
+                            lineHeight = option.Font.LineHeight + layout.LineSpacingAdjustment;
                     }
                 }
             }
@@ -225,7 +225,7 @@ namespace Mivoza.Pdf.NetStandard
                     }
                     else
                     {
-                        if (_height - option.Font.RebuildGroup > 0)
+                        if (_height - option.Font.Ascent > 0)
                         {
                             trimmedLines.Insert(0, lines[i]);
                             _height -= lineHeight;
@@ -240,7 +240,7 @@ namespace Mivoza.Pdf.NetStandard
                             continue;
                         }
                         if (i > 0)
-                            lineHeight = option.Font.EnablePartition + layout.LineSpacingAdjustment;
+                            lineHeight = option.Font.LineHeight + layout.LineSpacingAdjustment;
                     }
                 }
             }

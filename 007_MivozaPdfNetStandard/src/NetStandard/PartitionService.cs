@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.NetStandard
 			{
 				PdfCosName gsName = objectOperands[0] as PdfCosName;
 
-				graphicsState.ShowSolution = gsName.Value;
+				graphicsState.ExtGStateName = gsName.Value;
 
 				PdfCosDictionary gsDict = FindExtGStateInResources(ctx.Resources, gsName);
 
@@ -244,12 +244,12 @@ namespace Mivoza.Pdf.NetStandard
 
 						visualObject.CTM = new PdfMatrix(graphicsState.CTM);
 						visualObject.GraphicsState = new PdfVisualObjectGraphicsState();
-						visualObject.GraphicsState.ClippingPath = graphicsState.UpdateFile;
+						visualObject.GraphicsState.ClippingPath = graphicsState.ClippingPath;
 
 						visualObject.GraphicsState.FillAlpha = graphicsState.FillAlpha;
 						visualObject.GraphicsState.StrokeAlpha = graphicsState.StrokeAlpha;
 
-						visualObject.GraphicsState.ExtGStateName = graphicsState.ShowSolution;
+						visualObject.GraphicsState.ExtGStateName = graphicsState.ExtGStateName;
 
 						visualObjects.Add(visualObject);
 					}
@@ -328,8 +328,8 @@ namespace Mivoza.Pdf.NetStandard
 							visualObject.GraphicsState.FillAlpha = graphicsState.FillAlpha;
 							visualObject.GraphicsState.StrokeAlpha = graphicsState.StrokeAlpha;
 
-							visualObject.GraphicsState.ClippingPath = graphicsState.UpdateFile;
-							visualObject.GraphicsState.ExtGStateName = graphicsState.ShowSolution;
+							visualObject.GraphicsState.ClippingPath = graphicsState.ClippingPath;
+							visualObject.GraphicsState.ExtGStateName = graphicsState.ExtGStateName;
 							visualObject.FormXObjectCorners = xObjectCorners;
 							visualObject.Width = xObjectCornersMaxX - xObjectCornersMinX;
 							visualObject.Height = xObjectCornersMaxY - xObjectCornersMinY; 
@@ -404,11 +404,11 @@ namespace Mivoza.Pdf.NetStandard
 
 				visualObject.CTM = new PdfMatrix(graphicsState.CTM);
 				visualObject.GraphicsState = new PdfVisualObjectGraphicsState();
-				visualObject.GraphicsState.ClippingPath = graphicsState.UpdateFile;
+				visualObject.GraphicsState.ClippingPath = graphicsState.ClippingPath;
 
 				visualObject.GraphicsState.FillAlpha = graphicsState.FillAlpha;
 				visualObject.GraphicsState.StrokeAlpha = graphicsState.StrokeAlpha;
-				visualObject.GraphicsState.ExtGStateName = graphicsState.ShowSolution;
+				visualObject.GraphicsState.ExtGStateName = graphicsState.ExtGStateName;
 
 				visualObjects.Add(visualObject);
 			}
@@ -444,7 +444,7 @@ namespace Mivoza.Pdf.NetStandard
 						graphicsState.StrokePatternColorID = strokePatternNameAsCos.Value;
                         
 						graphicsState.StrokeColorSpace = new PdfPatternColorSpace(null);
-						graphicsState.StrokeColorSpace.NavigateImage = strokePatternNameAsCos.Value;
+						graphicsState.StrokeColorSpace.Name = strokePatternNameAsCos.Value;
 					}
 				}
 			}
@@ -465,7 +465,7 @@ namespace Mivoza.Pdf.NetStandard
 						graphicsState.FillPatternColorID = fillPatternNameAsCos.Value;
 
 						graphicsState.FillColorSpace = new PdfPatternColorSpace(null);
-						graphicsState.FillColorSpace.NavigateImage = fillPatternNameAsCos.Value;
+						graphicsState.FillColorSpace.Name = fillPatternNameAsCos.Value;
 					}
 				}
 			}
@@ -514,17 +514,17 @@ namespace Mivoza.Pdf.NetStandard
 
 					if (shadingContainer != null)
 					{
-						PdfShading pdfShading = PdfShading.ReduceGroup(shadingContainer);
+						PdfShading pdfShading = PdfShading.CreateFromDictionary(shadingContainer);
 
 						PdfShadingVisualObject visualObject = new PdfShadingVisualObject();
 						visualObject.Shading = pdfShading;
 						visualObject.ShadingID = shadingName.Value;
 						visualObject.CTM = new PdfMatrix(graphicsState.CTM);
 						visualObject.GraphicsState = new PdfVisualObjectGraphicsState();
-						visualObject.GraphicsState.ClippingPath = graphicsState.UpdateFile;
+						visualObject.GraphicsState.ClippingPath = graphicsState.ClippingPath;
 						visualObject.GraphicsState.FillAlpha = graphicsState.FillAlpha;
 						visualObject.GraphicsState.StrokeAlpha = graphicsState.StrokeAlpha;
-						visualObject.GraphicsState.ExtGStateName = graphicsState.ShowSolution;
+						visualObject.GraphicsState.ExtGStateName = graphicsState.ExtGStateName;
                         
 						visualObjects.Add(visualObject);
 					}
@@ -611,11 +611,11 @@ namespace Mivoza.Pdf.NetStandard
 					visualObject.CTM = new PdfMatrix(graphicsState.CTM);
 					visualObject.TextMatrix = new PdfMatrix(graphicsState.Tm);
 					visualObject.GraphicsState = new PdfVisualObjectGraphicsState();
-					visualObject.GraphicsState.ClippingPath = graphicsState.UpdateFile;
+					visualObject.GraphicsState.ClippingPath = graphicsState.ClippingPath;
 
 					visualObject.GraphicsState.FillAlpha = graphicsState.FillAlpha;
 					visualObject.GraphicsState.StrokeAlpha = graphicsState.StrokeAlpha;
-					visualObject.GraphicsState.ExtGStateName = graphicsState.ShowSolution;
+					visualObject.GraphicsState.ExtGStateName = graphicsState.ExtGStateName;
                     
 					visualObject.CharacterSpacing = graphicsState.CharacterSpacing;
 					visualObject.WordSpacing = graphicsState.WordSpacing;
@@ -653,11 +653,11 @@ namespace Mivoza.Pdf.NetStandard
 
 			if (graphicsState.StrokeColorSpace.Type == PdfColorSpaceType.Pattern)
 			{
-				visualObject.Pen = new PdfPatternPen(graphicsState.StrokeColorSpace.ReplaceRegistry(graphicsState.StrokeColor) as PdfPatternColor, graphicsState.LineWidth);
+				visualObject.Pen = new PdfPatternPen(graphicsState.StrokeColorSpace.CreateColor(graphicsState.StrokeColor) as PdfPatternColor, graphicsState.LineWidth);
 			}
 			else
 			{
-				visualObject.Pen = new PdfPen(graphicsState.StrokeColorSpace.ReplaceRegistry(graphicsState.StrokeColor), graphicsState.LineWidth);
+				visualObject.Pen = new PdfPen(graphicsState.StrokeColorSpace.CreateColor(graphicsState.StrokeColor), graphicsState.LineWidth);
 			}
 
 			visualObject.Pen.LineCap = graphicsState.LineCap;
@@ -699,10 +699,10 @@ namespace Mivoza.Pdf.NetStandard
 
 			pathVisualObject.CTM = new PdfMatrix(graphicsState.CTM);
 			pathVisualObject.GraphicsState = new PdfVisualObjectGraphicsState();
-			pathVisualObject.GraphicsState.ClippingPath = graphicsState.UpdateFile;
+			pathVisualObject.GraphicsState.ClippingPath = graphicsState.ClippingPath;
 			pathVisualObject.GraphicsState.FillAlpha = graphicsState.FillAlpha;
 			pathVisualObject.GraphicsState.StrokeAlpha = graphicsState.StrokeAlpha;
-			pathVisualObject.GraphicsState.ExtGStateName = graphicsState.ShowSolution;
+			pathVisualObject.GraphicsState.ExtGStateName = graphicsState.ExtGStateName;
 
 			visualObjects.Add(pathVisualObject);
             
@@ -724,19 +724,19 @@ namespace Mivoza.Pdf.NetStandard
             
 			if (graphicsState.FillColorSpace.Type == PdfColorSpaceType.Pattern)
 			{
-				pathVisualObject.Brush = new PdfPatternBrush(graphicsState.FillColorSpace.ReplaceRegistry(graphicsState.FillColor) as PdfPatternColor);
+				pathVisualObject.Brush = new PdfPatternBrush(graphicsState.FillColorSpace.CreateColor(graphicsState.FillColor) as PdfPatternColor);
 			}
 			else
 			{
-				pathVisualObject.Brush = new PdfBrush(graphicsState.FillColorSpace.ReplaceRegistry(graphicsState.FillColor));
+				pathVisualObject.Brush = new PdfBrush(graphicsState.FillColorSpace.CreateColor(graphicsState.FillColor));
 			}
 
 			pathVisualObject.CTM = new PdfMatrix(graphicsState.CTM);
 			pathVisualObject.GraphicsState = new PdfVisualObjectGraphicsState();
-			pathVisualObject.GraphicsState.ClippingPath = graphicsState.UpdateFile;
+			pathVisualObject.GraphicsState.ClippingPath = graphicsState.ClippingPath;
 			pathVisualObject.GraphicsState.FillAlpha = graphicsState.FillAlpha;
 			pathVisualObject.GraphicsState.StrokeAlpha = graphicsState.StrokeAlpha;
-			pathVisualObject.GraphicsState.ExtGStateName = graphicsState.ShowSolution;
+			pathVisualObject.GraphicsState.ExtGStateName = graphicsState.ExtGStateName;
 
 			visualObjects.Add(pathVisualObject);
             
@@ -755,19 +755,19 @@ namespace Mivoza.Pdf.NetStandard
 
 			if (graphicsState.FillColorSpace.Type == PdfColorSpaceType.Pattern)
 			{
-				pathVisualObject.Brush = new PdfPatternBrush(graphicsState.FillColorSpace.ReplaceRegistry(graphicsState.FillColor) as PdfPatternColor);
+				pathVisualObject.Brush = new PdfPatternBrush(graphicsState.FillColorSpace.CreateColor(graphicsState.FillColor) as PdfPatternColor);
 			}
 			else
 			{
-				pathVisualObject.Brush = new PdfBrush(graphicsState.FillColorSpace.ReplaceRegistry(graphicsState.FillColor));
+				pathVisualObject.Brush = new PdfBrush(graphicsState.FillColorSpace.CreateColor(graphicsState.FillColor));
 			}
 
 			pathVisualObject.CTM = new PdfMatrix(graphicsState.CTM);
 			pathVisualObject.GraphicsState = new PdfVisualObjectGraphicsState();
-			pathVisualObject.GraphicsState.ClippingPath = graphicsState.UpdateFile;
+			pathVisualObject.GraphicsState.ClippingPath = graphicsState.ClippingPath;
 			pathVisualObject.GraphicsState.FillAlpha = graphicsState.FillAlpha;
 			pathVisualObject.GraphicsState.StrokeAlpha = graphicsState.StrokeAlpha;
-			pathVisualObject.GraphicsState.ExtGStateName = graphicsState.ShowSolution;
+			pathVisualObject.GraphicsState.ExtGStateName = graphicsState.ExtGStateName;
 
 			visualObjects.Add(pathVisualObject);
 
@@ -786,13 +786,13 @@ namespace Mivoza.Pdf.NetStandard
 
 			pathVisualObject.CTM = new PdfMatrix(graphicsState.CTM);
 			pathVisualObject.GraphicsState = new PdfVisualObjectGraphicsState();
-			pathVisualObject.GraphicsState.ClippingPath = graphicsState.UpdateFile;
+			pathVisualObject.GraphicsState.ClippingPath = graphicsState.ClippingPath;
 			pathVisualObject.GraphicsState.FillAlpha = graphicsState.FillAlpha;
 			pathVisualObject.GraphicsState.StrokeAlpha = graphicsState.StrokeAlpha;
-			pathVisualObject.GraphicsState.ExtGStateName = graphicsState.ShowSolution;
+			pathVisualObject.GraphicsState.ExtGStateName = graphicsState.ExtGStateName;
 
 			visualObjects.Add(pathVisualObject);
-			graphicsState.UpdateFile = pathVisualObject;
+			graphicsState.ClippingPath = pathVisualObject;
 
 		}
 
@@ -827,10 +827,10 @@ namespace Mivoza.Pdf.NetStandard
 
 			pathVisualObject.CTM = new PdfMatrix(graphicsState.CTM);
 			pathVisualObject.GraphicsState = new PdfVisualObjectGraphicsState();
-			pathVisualObject.GraphicsState.ClippingPath = graphicsState.UpdateFile;
+			pathVisualObject.GraphicsState.ClippingPath = graphicsState.ClippingPath;
 			pathVisualObject.GraphicsState.FillAlpha = graphicsState.FillAlpha;
 			pathVisualObject.GraphicsState.StrokeAlpha = graphicsState.StrokeAlpha;
-			pathVisualObject.GraphicsState.ExtGStateName = graphicsState.ShowSolution;
+			pathVisualObject.GraphicsState.ExtGStateName = graphicsState.ExtGStateName;
 			visualObjects.Add(pathVisualObject);
 
 			currentPath = new List<PdfPathItem>();

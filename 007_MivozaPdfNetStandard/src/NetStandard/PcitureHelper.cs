@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.NetStandard {
             set { this.widths = value; }
         }
 
-        internal override int GenerateLine(int code)
+        internal override int GetWidth(int code)
         {
             int width = 0;
             if (code >= 0)

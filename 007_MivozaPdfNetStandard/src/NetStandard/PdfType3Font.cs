@@ -41,9 +41,9 @@ namespace Mivoza.Pdf.NetStandard
             metrics.FontBBox = new double[4] { metrics.IsFixedPitch ? -20 : -100, -(extendedMetrics.windowEnabled + 5), header.childVersion + 10, header.dataAvailable + 5 };
             metrics.ItalicAngle = extendedMetrics.propStoreInitialized / 10f;
             metrics.StdVW = 80d;
-            metrics.DisposeEditor = extendedMetrics.filterDisposed;
-            metrics.FindProcess = header.messageHandle;
-            metrics.ClearContext = header.windowCount;
+            metrics.XHeight = extendedMetrics.filterDisposed;
+            metrics.FirstChar = header.messageHandle;
+            metrics.LastChar = header.windowCount;
             double spaceWidth = 0d;
             for (int code = header.messageHandle; code <= header.windowCount; code++)
             {
@@ -161,17 +161,17 @@ namespace Mivoza.Pdf.Graphics
             {
                 name = "Unknown";
             }
-            RegisterToolbar = new PdfCosDictionaryContainer();
-            RegisterToolbar[PdfNames.Name] = new PdfCosName("/" + name);
-            RegisterToolbar[PdfNames.Type] = PdfNames.Font;
-            RegisterToolbar[PdfNames.Subtype] = PdfNames.Type3;
-            RegisterToolbar[PdfNames.FirstChar] = new PdfCosNumber(0);
-            RegisterToolbar[PdfNames.LastChar] = new PdfCosNumber(255);
-            RegisterToolbar[PdfNames.Widths] = new PdfCosArray(new double[256]);
+            FontDictionary = new PdfCosDictionaryContainer();
+            FontDictionary[PdfNames.Name] = new PdfCosName("/" + name);
+            FontDictionary[PdfNames.Type] = PdfNames.Font;
+            FontDictionary[PdfNames.Subtype] = PdfNames.Type3;
+            FontDictionary[PdfNames.FirstChar] = new PdfCosNumber(0);
+            FontDictionary[PdfNames.LastChar] = new PdfCosNumber(255);
+            FontDictionary[PdfNames.Widths] = new PdfCosArray(new double[256]);
             FontBBox = new PdfStandardRectangle(0, 0, 0, 0);
             FontMatrix = new PdfMatrix(1, 0, 0, 1, 0, 0);
-            RegisterToolbar[PdfNames.Encoding] = CreateDefaultEncoding();
-            RegisterToolbar[PdfNames.CharProcs] = new PdfCosDictionaryContainer();
+            FontDictionary[PdfNames.Encoding] = CreateDefaultEncoding();
+            FontDictionary[PdfNames.CharProcs] = new PdfCosDictionaryContainer();
             glyphs = new PdfType3GlyphCollection(this);
         }
 
@@ -193,11 +193,11 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return (byte)RegisterToolbar.GetKeyValueAsInt(PdfNames.FirstChar, 0);
+                return (byte)FontDictionary.GetKeyValueAsInt(PdfNames.FirstChar, 0);
             }
             set
             {
-                RegisterToolbar[PdfNames.FirstChar] = new PdfCosNumber(value);
+                FontDictionary[PdfNames.FirstChar] = new PdfCosNumber(value);
             }
         }
 
@@ -208,11 +208,11 @@ namespace Mivoza.Pdf.Graphics
         {
             get
             {
-                return (byte)RegisterToolbar.GetKeyValueAsInt(PdfNames.LastChar, 255);
+                return (byte)FontDictionary.GetKeyValueAsInt(PdfNames.LastChar, 255);
             }
             set
             {
-                RegisterToolbar[PdfNames.LastChar] = new PdfCosNumber(value);
+                FontDictionary[PdfNames.LastChar] = new PdfCosNumber(value);
             }
         }
 
@@ -224,7 +224,7 @@ namespace Mivoza.Pdf.Graphics
             get
             {
                 double[] widths = null;
-                PdfCosArray widthsArray = RegisterToolbar[PdfNames.Widths] as PdfCosArray;
+                PdfCosArray widthsArray = FontDictionary[PdfNames.Widths] as PdfCosArray;
                 if (widthsArray != null)
                 {
                     widths = widthsArray.ToDoubleArray();
@@ -237,7 +237,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     throw new ArgumentNullException("Widths");
                 }
-                RegisterToolbar[PdfNames.Widths] = new PdfCosArray(value);
+                FontDictionary[PdfNames.Widths] = new PdfCosArray(value);
             }
         }
 
@@ -249,7 +249,7 @@ namespace Mivoza.Pdf.Graphics
             get
             {
                 PdfStandardRectangle fontBBox = null;
-                PdfCosArray bboxArray = RegisterToolbar[PdfNames.FontBBox] as PdfCosArray;
+                PdfCosArray bboxArray = FontDictionary[PdfNames.FontBBox] as PdfCosArray;
                 if (bboxArray != null)
                 {
                     if (bboxArray.Length >= 4)
@@ -265,7 +265,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     throw new ArgumentNullException("FontBBox");
                 }
-                RegisterToolbar[PdfNames.FontBBox] = value.SortMenuItem;
+                FontDictionary[PdfNames.FontBBox] = value.CosArray;
             }
         }
 
@@ -277,7 +277,7 @@ namespace Mivoza.Pdf.Graphics
             get
             {
                 PdfMatrix fontMatrix = null;
-                PdfCosArray matrixArray = RegisterToolbar[PdfNames.FontMatrix] as PdfCosArray;
+                PdfCosArray matrixArray = FontDictionary[PdfNames.FontMatrix] as PdfCosArray;
                 if (matrixArray != null)
                 {
                     if (matrixArray.Length >= 6)
@@ -293,7 +293,7 @@ namespace Mivoza.Pdf.Graphics
                 {
                     throw new ArgumentNullException("FontMatrix");
                 }
-                RegisterToolbar[PdfNames.FontMatrix] = new PdfCosArray(new double[] { value.M11, value.M12, value.M21, value.M22, value.TX, value.TY });
+                FontDictionary[PdfNames.FontMatrix] = new PdfCosArray(new double[] { value.M11, value.M12, value.M21, value.M22, value.TX, value.TY });
             }
         }
 
@@ -312,7 +312,7 @@ namespace Mivoza.Pdf.Graphics
             return encoding;
         }
 
-        internal override bool LoadEmulator
+        internal override bool IsSimpleFont
         {
             get
             {
@@ -320,7 +320,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override double RebuildGroup
+        internal override double Ascent
         {
             get
             {
@@ -328,7 +328,7 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override double EnablePartition
+        internal override double LineHeight
         {
             get
             {
@@ -336,13 +336,13 @@ namespace Mivoza.Pdf.Graphics
             }
         }
 
-        internal override byte[] HideStore(string text)
+        internal override byte[] EncodeText(string text)
         {
-            text = "(" + ClearIcon(text) + ")";
+            text = "(" + EscapeText(text) + ")";
             return NetworkToken.Instance.Encode(text);
         }
 
-        internal override double SortServer(char character)
+        internal override double GetCharacterWidth(char character)
         {
             double width = 0d;
             int index = (byte)character - FirstChar;
@@ -357,7 +357,7 @@ namespace Mivoza.Pdf.Graphics
                     }
                 }
             }
-            PdfPoint scale = FontMatrix.BuildIcon();
+            PdfPoint scale = FontMatrix.GetScaleFactors();
             return ((width * scale.X) * 1000d);
         }
     }
@@ -424,19 +424,19 @@ namespace Mivoza.Pdf.Graphics
                 bbox = new PdfStandardRectangle();
             }
             graphics = new PdfGraphics(this);
-            graphics.ReduceGroup = contentStreamContainer as PdfCosStream;
-            graphics.ReduceGroup.InternalStream = new PdfBlockStream();
+            graphics.ContentStream = contentStreamContainer as PdfCosStream;
+            graphics.ContentStream.InternalStream = new PdfBlockStream();
             if (coloredGlyph)
             {
-                PluginSite.WriteReals((Stream)graphics.ReduceGroup.InternalStream, new double[] { size.Width });
-                PluginSite.WriteString(graphics.ReduceGroup.InternalStream, " 0 d0\n");
+                PluginSite.WriteReals((Stream)graphics.ContentStream.InternalStream, new double[] { size.Width });
+                PluginSite.WriteString(graphics.ContentStream.InternalStream, " 0 d0\n");
             }
             else
             {
-                PluginSite.WriteReals((Stream)graphics.ReduceGroup.InternalStream, new double[] { size.Width, 0, bbox.LLX, bbox.LLY, bbox.URX, bbox.URY });
-                PluginSite.WriteString(graphics.ReduceGroup.InternalStream, " d1\n");
+                PluginSite.WriteReals((Stream)graphics.ContentStream.InternalStream, new double[] { size.Width, 0, bbox.LLX, bbox.LLY, bbox.URX, bbox.URY });
+                PluginSite.WriteString(graphics.ContentStream.InternalStream, " d1\n");
             }
-            ActionSet.SetTopLeftOrigin(graphics.ReduceGroup.InternalStream, 0, 0, size.Width, size.Height, 0);
+            ActionSet.SetTopLeftOrigin(graphics.ContentStream.InternalStream, 0, 0, size.Width, size.Height, 0);
         }
 
         /// <summary>
@@ -479,7 +479,7 @@ namespace Mivoza.Pdf.Graphics
         internal PdfType3GlyphCollection(PdfType3Font font)
         {
             this.font = font;
-            this.charProcs = font.RegisterToolbar[PdfNames.CharProcs] as PdfCosDictionary;
+            this.charProcs = font.FontDictionary[PdfNames.CharProcs] as PdfCosDictionary;
         }
 
         protected override void InsertItem(int index, PdfType3Glyph newItem)
@@ -574,12 +574,12 @@ namespace Mivoza.Pdf.Graphics
             {
                 if (endColor != null)
                 {
-                    double[] startComponents = startColor.RebuildGroup;
+                    double[] startComponents = startColor.Components;
                     if (startColor.ColorSpace.Type == PdfColorSpaceType.Rgb)
                     {
                         startComponents = new double[] { (int)(startComponents[0] * 255d + 0.5), (int)(startComponents[1] * 255d + 0.5), (int)(startComponents[2] * 255d + 0.5) };
                     }
-                    double[] endComponents = endColor.RebuildGroup;
+                    double[] endComponents = endColor.Components;
                     if (endColor.ColorSpace.Type == PdfColorSpaceType.Rgb)
                     {
                         endComponents = new double[] { (int)(endComponents[0] * 255d + 0.5), (int)(endComponents[1] * 255d + 0.5), (int)(endComponents[2] * 255d + 0.5) };
@@ -937,7 +937,7 @@ namespace Mivoza.Pdf.Graphics
                 colorSpace = value;
                 if (colorSpace != null)
                 {
-                    ImageStream[PdfNames.ColorSpace] = colorSpace.HideStore;
+                    ImageStream[PdfNames.ColorSpace] = colorSpace.CosColorSpace;
                 }
                 else
                 {
@@ -1047,7 +1047,7 @@ namespace Mivoza.Pdf.Graphics
                 measure = value;
                 if (measure != null)
                 {
-                    imageStream[PdfNames.Measure] = measure.JoinQueue;
+                    imageStream[PdfNames.Measure] = measure.CosDictionary;
                 }
                 else
                 {
@@ -1070,7 +1070,7 @@ namespace Mivoza.Pdf.Graphics
                 pointData = value;
                 if (pointData != null)
                 {
-                    imageStream[PdfNames.PtData] = pointData.SortMenuItem;
+                    imageStream[PdfNames.PtData] = pointData.CosDictionary;
                 }
                 else
                 {

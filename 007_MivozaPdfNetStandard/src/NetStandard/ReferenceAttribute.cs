@@ -203,7 +203,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal void LoadEmulator()
+		internal void RepairPages()
 		{
 			PdfCosDictionary pages = this.m_catalog[PdfNames.Pages] as PdfCosDictionary;
 			this.ResolveMismatchedKids(pages);
@@ -405,13 +405,13 @@ namespace Mivoza.Pdf.NetStandard
 			node.IsModified = false;
 		}
 
-		internal void RegisterTreeNode()
+		internal void ResolvePageTree()
 		{
 			PdfCosDictionary pages = this.m_catalog[PdfNames.Pages] as PdfCosDictionary;
-			this.RegisterTreeNode(pages);
+			this.ResolvePageTree(pages);
 		}
 
-		private void RegisterTreeNode(PdfCosDictionary node)
+		private void ResolvePageTree(PdfCosDictionary node)
 		{
 			// Visited flag is used check nodes.
 			if (node["/Visited"] != null)
@@ -710,7 +710,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal PdfCosDictionary RegisterToolbar(int pageNumber, bool keepGlobalAnnotationsInitialState, bool fullyResolved)
+		internal PdfCosDictionary ResolvePage(int pageNumber, bool keepGlobalAnnotationsInitialState, bool fullyResolved)
 		{
 			if (pageNumber < 0 || pageNumber >= this.m_numberOfPages)
 			{
@@ -852,7 +852,7 @@ namespace Mivoza.Pdf.NetStandard
 			PdfCosDictionary page = this.FindPage(pageNumber);
 
 			// make sure required page properties are resolved
-			this.DisposeEditor(page);
+			this.ResolveInheritedResources(page);
 
 			if (deepClone)
 			{
@@ -956,7 +956,7 @@ namespace Mivoza.Pdf.NetStandard
 
 		// Even entries that are inherited by the page from its parent can be overriden to different value.
 		// Look up the parent while searching for these entries.
-		private void DisposeEditor(PdfCosDictionary dict)
+		private void ResolveInheritedResources(PdfCosDictionary dict)
 		{
 			if (dict[PdfNames.Resources] == null)
 			{
@@ -1041,7 +1041,7 @@ namespace Mivoza.Pdf.NetStandard
 			return pageDictionary;
 		}
 
-		internal BitmapAttribute CleanSolution
+		internal BitmapAttribute Parser
 		{
 			get { return this.m_parser; }
 		}
@@ -1051,17 +1051,17 @@ namespace Mivoza.Pdf.NetStandard
 			get { return this.m_securityHandler; }
 		}
 
-		internal string ShowControl
+		internal string HeaderVersion
 		{
 			get { return this.m_pdfVersion; }
 		}
 
-		internal long GenerateDisk
+		internal long XRefOffset
 		{
 			get { return this.m_xRefStreamOffset; }
 		}
 
-		internal bool ConnectDatabase
+		internal bool HasXRefStream
 		{
 			get { return this.m_documentTrailerLoaded; }
 		}
@@ -1086,7 +1086,7 @@ namespace Mivoza.Pdf.NetStandard
 			get { return this.m_objectsTable; }
 		}
 
-		internal List<PdfCosObject> InsertCondition
+		internal List<PdfCosObject> PageTreeInconsistentNodes
 		{
 			get { return this.m_pageTreeInconsistentNodes; }
 		}
@@ -1096,7 +1096,7 @@ namespace Mivoza.Pdf.NetStandard
 			get { return this.m_numberOfPages; }
 		}
 
-		internal long ProcessImage
+		internal long ObjectCount
 		{
 			get { return this.m_objectsTable.Length; }
 		}
@@ -1443,7 +1443,7 @@ namespace Mivoza.Pdf.NetStandard
 					{
 						// here assumed "Index" array is not there and objects are from [0...ObjCount] diapason.
 						// http://www.adobe.com/content/dam/Adobe/en/devnet/acrobat/pdfs/PDF32000_2008.pdf - section 7.5.8.2
-						res = this.NavigateControl(stm, 0, objectsInStream, field1Length, field2Length, field3Length);
+						res = this.ReadXRefStreamSubsection(stm, 0, objectsInStream, field1Length, field2Length, field3Length);
 					}
 					else
 					{
@@ -1453,7 +1453,7 @@ namespace Mivoza.Pdf.NetStandard
 							int startObjNumber = indexArray.GetElementAsInt(subSectionIndex);
 							int numberOfObjInSubSection = indexArray.GetElementAsInt(subSectionIndex + 1);
 
-							res = this.NavigateControl(stm, startObjNumber, numberOfObjInSubSection, field1Length, field2Length, field3Length);
+							res = this.ReadXRefStreamSubsection(stm, startObjNumber, numberOfObjInSubSection, field1Length, field2Length, field3Length);
 						}
 					}
 				}
@@ -1462,7 +1462,7 @@ namespace Mivoza.Pdf.NetStandard
 			return res;
 		}
 
-		internal bool NavigateControl(PdfBlockStream stm, int startObjNumber, int numberOfObjInSubSection, int entryFieldType, int entryFieldOffest, int entryFiledRevision)
+		internal bool ReadXRefStreamSubsection(PdfBlockStream stm, int startObjNumber, int numberOfObjInSubSection, int entryFieldType, int entryFieldOffest, int entryFiledRevision)
 		{
 			int i;
 			int field1 = 0;
@@ -1719,7 +1719,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
         
-		internal int FreeView(long pageRef)
+		internal int GetPageIndex(long pageRef)
 		{
 			return this.m_pageTreeInconsistentNodesObjNumbers.IndexOf(pageRef);
 		}
@@ -2200,7 +2200,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// <summary>
 		/// Gets the document catalog from the objects table
 		/// </summary>
-		internal void UncheckFunction()
+		internal void LoadCatalogFromObjectsTable()
 		{
 			// get root dictionary
 			if (this.m_trailers[0][PdfNames.Root] is ProjectAttribute rootRef)

@@ -48,7 +48,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal List<byte[]> ReplaceRegistry
+		internal List<byte[]> Strips
 		{
 			get
 			{
@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal List<byte[]> NavigateImage
+		internal List<byte[]> Tiles
 		{
 			get
 			{
@@ -64,7 +64,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal byte[] UpdateDirectory
+		internal byte[] Palette
 		{
 			get
 			{
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal uint[] SortServer
+		internal uint[] BitsPerSample
 		{
 			get
 			{
@@ -88,7 +88,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal uint[] RebuildGroup
+		internal uint[] ExtraSamples
 		{
 			get
 			{
@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal int HideStore
+		internal int TileWidth
 		{
 			get
 			{
@@ -139,7 +139,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		internal int CheckPartition
+		internal int TileHeight
 		{
 			get
 			{
@@ -160,16 +160,16 @@ namespace Mivoza.Pdf.NetStandard
 		{
 			if (this.entries.ContainsKey(DatabaseScope.colorHeader) && this.entries.ContainsKey(DatabaseScope.keywordsMap))
 			{
-				this.RegisterTreeNode();
+				this.ReadTiles();
 				return;
 			}
 			if (this.entries.ContainsKey(DatabaseScope.urlHandle) && this.entries.ContainsKey(DatabaseScope.childVersion))
 			{
-				this.ClearDirectory();
+				this.ReadStrips();
 			}
 		}
 
-		internal void RegisterTreeNode()
+		internal void ReadTiles()
 		{
 			if (this.entries.ContainsKey(DatabaseScope.colorHeader) && this.entries.ContainsKey(DatabaseScope.keywordsMap))
 			{
@@ -234,7 +234,7 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		private void PrintActivity()
+		private void ReadStripOffsetsAndByteCounts()
 		{
 			if (this.entries.ContainsKey(DatabaseScope.urlHandle) && this.entries.ContainsKey(DatabaseScope.childVersion))
 			{
@@ -289,9 +289,9 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		private void ClearDirectory()
+		private void ReadStrips()
 		{
-			this.PrintActivity();
+			this.ReadStripOffsetsAndByteCounts();
 
 			if (this.stripOffsets != null)
 			{
@@ -414,7 +414,7 @@ namespace Mivoza.Pdf.NetStandard
 				this.filterDisposed = (int)predictor.Value;
 			}
 
-			PdfCosStream returnValue = this.RegisterToolbar(this.compressionScheme, this.filterDisposed, this.photometric, disposeSource);
+			PdfCosStream returnValue = this.BuildImageStream(this.compressionScheme, this.filterDisposed, this.photometric, disposeSource);
 
 			switch (this.photometric)
 			{
@@ -455,7 +455,7 @@ namespace Mivoza.Pdf.NetStandard
 			return returnValue;
 		}
 
-		private PdfCosStream RegisterToolbar(NodeSet compression, int predictor, ClientHelper photometric, bool disposeSource)
+		private PdfCosStream BuildImageStream(NodeSet compression, int predictor, ClientHelper photometric, bool disposeSource)
 		{
 			PdfCosStream imageStream = null;
 			if (!this.deferData)
@@ -465,7 +465,7 @@ namespace Mivoza.Pdf.NetStandard
 			else
 			{
 				ToolbarList imageWriteStream = new ToolbarList(this.reader.BaseStream, this.extraSampleTypes == null ? disposeSource : false);
-				imageWriteStream.managerLength += this.DeployEditor;
+				imageWriteStream.managerLength += this.WriteImageData;
 				imageStream = imageWriteStream;
 			}
 
@@ -505,7 +505,7 @@ namespace Mivoza.Pdf.NetStandard
 						{
 							for (int i = 0; i < this.strips.Count; i++)
 							{
-								this.OpenPackage(new MemoryStream(this.strips[i]), photometric, maskStream).WriteTo(dataStream);
+								this.SplitAlphaChannel(new MemoryStream(this.strips[i]), photometric, maskStream).WriteTo(dataStream);
 							}
 						}
 						else
@@ -532,7 +532,7 @@ namespace Mivoza.Pdf.NetStandard
 							PdfBlockStream writeStream = LineType.FlateDecode(new MemoryStream(this.strips[i]));
 							if (this.extraSampleTypes != null)
 							{
-								writeStream = this.OpenPackage(writeStream, photometric, maskStream);
+								writeStream = this.SplitAlphaChannel(writeStream, photometric, maskStream);
 							}
 							writeStream.WriteTo(dataStream);
 						}
@@ -569,7 +569,7 @@ namespace Mivoza.Pdf.NetStandard
 
 							if (this.extraSampleTypes != null)
 							{
-								readStream = this.OpenPackage(readStream, photometric, maskStream);
+								readStream = this.SplitAlphaChannel(readStream, photometric, maskStream);
 							}
 
 							readStream.WriteTo(dataStream);
@@ -621,7 +621,7 @@ namespace Mivoza.Pdf.NetStandard
 							}
 
 							ViewDesigner specialDecoder = new ViewDesigner(compression, this.Width, this.Height, rowsPerStrip, this.strips, fillOrder);
-							dataStream = specialDecoder.SelectPath();
+							dataStream = specialDecoder.Decode();
 						}
 						else
 						{
@@ -667,7 +667,7 @@ namespace Mivoza.Pdf.NetStandard
 				if (this.deferData)
 				{
 					ToolbarList maskWriteStream = new ToolbarList(this.reader.BaseStream, disposeSource);
-					maskWriteStream.managerLength += this.DisposeEditor;
+					maskWriteStream.managerLength += this.WriteMaskData;
 					smaskStream = maskWriteStream;
 				}
 				else
@@ -693,7 +693,7 @@ namespace Mivoza.Pdf.NetStandard
 			return imageStream;
 		}
 
-		private PdfBlockStream OpenPackage(Stream pixelStream, ClientHelper colorLength, Stream maskStream)
+		private PdfBlockStream SplitAlphaChannel(Stream pixelStream, ClientHelper colorLength, Stream maskStream)
 		{
 			PdfBlockStream stream = new PdfBlockStream();
 
@@ -741,9 +741,9 @@ namespace Mivoza.Pdf.NetStandard
 			return stream;
 		}
 
-		private void DeployEditor(Stream outputStream, ControlResolver colorMode, long height)
+		private void WriteImageData(Stream outputStream, ControlResolver colorMode, long height)
 		{
-			PrintActivity();
+			ReadStripOffsetsAndByteCounts();
 
 			if (this.stripOffsets == null)
 			{
@@ -1022,11 +1022,11 @@ namespace Mivoza.Pdf.NetStandard
 			}
 		}
 
-		private void DisposeEditor(Stream outputStream, ControlResolver colorMode, long height)
+		private void WriteMaskData(Stream outputStream, ControlResolver colorMode, long height)
 		{
 			if (this.stripOffsets == null)
 			{
-				this.PrintActivity();
+				this.ReadStripOffsetsAndByteCounts();
 			}
 
 			if (this.stripOffsets == null)

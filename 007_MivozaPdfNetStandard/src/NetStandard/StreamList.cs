@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal PdfCosDictionary QuotePciture
+        internal PdfCosDictionary Resources
         {
             get
             {
@@ -568,7 +568,7 @@ namespace Mivoza.Pdf.NetStandard
             ActionSet.SetLineCap(s, (int)state.LineCap);
             ActionSet.SetLineJoin(s, (int)state.LineJoin);
             ActionSet.SetLineWidth(s, state.LineWidth);
-            ActionSet.NavigateImage(s, state.MiterLimit);
+            ActionSet.SetMiterLimit(s, state.MiterLimit);
             ActionSet.SetStrokeColorSpace(s, state.StrokeColorSpaceID);
             if (state.StrokeColorSpaceID == "/Pattern" || ((state.StrokeColorSpace != null) && state.StrokeColorSpace.Type == PdfColorSpaceType.Pattern))
             {
@@ -588,7 +588,7 @@ namespace Mivoza.Pdf.NetStandard
                 ActionSet.SetFillColor(s, state.FillColorSpace, state.FillColor, 0, state.FillColor.Length);
             }
 
-            ActionSet.RebuildGroup(s, state.DashPattern, state.DashPhase);
+            ActionSet.SetLineDashPattern(s, state.DashPattern, state.DashPhase);
 
             PluginSite.WriteString(s, "BT\n");
             if (!String.IsNullOrEmpty(state.FontDictionaryID))

@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.NetStandard
 
         #region Internal Methods
 
-        internal static PdfBlockStream UncheckDeployment(Stream propStoreID, out int[] keywordsList)
+        internal static PdfBlockStream ReadPfbSegments(Stream propStoreID, out int[] keywordsList)
         {
             int fileSize = (int)propStoreID.Length;
             int binSegmentLength = 0;

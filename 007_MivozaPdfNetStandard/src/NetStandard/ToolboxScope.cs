@@ -86,7 +86,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal string ClearIcon
+        internal string FullName
         {
             get
             {
@@ -98,7 +98,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal string RegisterTreeNode
+        internal string FamilyName
         {
             get
             {
@@ -146,7 +146,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal string AddPackage
+        internal string CharacterSet
         {
             get
             {
@@ -170,7 +170,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal double OrderMethod
+        internal double UnderlinePosition
         {
             get
             {
@@ -182,7 +182,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal double RegisterToolbar
+        internal double UnderlineThickness
         {
             get
             {
@@ -218,7 +218,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal double DisposeEditor
+        internal double XHeight
         {
             get
             {
@@ -254,7 +254,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal double SortFunction
+        internal double StdHW
         {
             get
             {
@@ -331,7 +331,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal double ShowSolution
+        internal double MaxWidth
         {
             get
             {
@@ -343,7 +343,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal int FindProcess
+        internal int FirstChar
         {
             get
             {
@@ -355,7 +355,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal int ClearContext
+        internal int LastChar
         {
             get
             {

@@ -10,6 +10,6 @@ namespace Mivoza.Pdf.NetStandard
 		/// </summary>
 		/// <param name="data">The data bytes.</param>
 		/// <returns>The codewords, or null for null data.</returns>
-		internal abstract byte[] UncheckDeployment(byte[] data);
+		internal abstract byte[] Encode(byte[] data);
 	}
 }

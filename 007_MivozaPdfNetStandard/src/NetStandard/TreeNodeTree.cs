@@ -23,7 +23,7 @@ namespace Mivoza.Pdf.NetStandard
             }
         }
 
-        internal bool BatchBuildAction
+        internal bool PartialDecode
         {
             get
             {
@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.NetStandard
             return dictionaryIsInverted;
         }
 
-        internal void LoadWindow(Stream input, PdfStream output, bool option)
+        internal void Decode(Stream input, PdfStream output, bool option)
         {
             var decoder = new GroupQueue(input);
             decoder.SetCmyk(this.isCmyk);

@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.NetStandard
 		/// bytes, 1 for the coding's black pixels. Each strip starts from an all-white reference line; with fill order 2
 		/// the bits of each byte come least significant first.
 		/// </summary>
-		internal PdfBlockStream SelectPath()
+		internal PdfBlockStream Decode()
 		{
 			PdfBlockStream output = new PdfBlockStream();
 			int rowsLeft = keywordsList;

@@ -97,7 +97,7 @@ namespace Mivoza.Pdf.PdfFunctions
         /// <summary>
         /// Gets the function dictionary (same as CosFunction).
         /// </summary>
-        internal PdfCosDictionary LoadWindow
+        internal PdfCosDictionary CosDictionary
         {
             get { return this.cosDictionary; }
         }
@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.PdfFunctions
         /// <summary>
         /// Gets the number of inputs (same as InputCount).
         /// </summary>
-        internal int ReduceGroup
+        internal int NumberOfInputs
         {
             get { return this.InputCount; }
         }
@@ -113,7 +113,7 @@ namespace Mivoza.Pdf.PdfFunctions
         /// <summary>
         /// Gets the number of outputs (same as OutputCount).
         /// </summary>
-        internal int ExtractAddin
+        internal int NumberOfOutputs
         {
             get { return this.OutputCount; }
         }

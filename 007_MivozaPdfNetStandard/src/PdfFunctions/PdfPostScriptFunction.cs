@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.PdfFunctions
         /// </summary>
         public PdfPostScriptFunction() : base(new PdfCosStream())
         {
-            LoadWindow[PdfNames.FunctionType] = new PdfCosNumber(4);
+            CosDictionary[PdfNames.FunctionType] = new PdfCosNumber(4);
         }
 
         /// <summary>
@@ -67,7 +67,7 @@ namespace Mivoza.Pdf.PdfFunctions
             : this()
         {
             PostScript = postScript;
-            LoadWindow[PdfNames.FunctionType] = new PdfCosNumber(4);
+            CosDictionary[PdfNames.FunctionType] = new PdfCosNumber(4);
         }
 
         private static string[] operators = new string[]{"abs","add","and","atan",
@@ -81,14 +81,14 @@ namespace Mivoza.Pdf.PdfFunctions
         /// </summary>
         public byte[] PostScript
         {
-            get { return (LoadWindow as PdfCosStream).Stream; }
+            get { return (CosDictionary as PdfCosStream).Stream; }
             set
             {
                 if (value == null)
                 {
                     throw new ArgumentNullException("Stream", "Stream cannot be null.");
                 }
-                (LoadWindow as PdfCosStream).Stream = value;
+                (CosDictionary as PdfCosStream).Stream = value;
             }
         }
 
@@ -98,7 +98,7 @@ namespace Mivoza.Pdf.PdfFunctions
             {
                 program = new List<Instruction>();
                 byte[] buffer = new byte[64];
-                ProjectInvoker lexer = new ProjectInvoker((LoadWindow as PdfCosStream).DecodedStream);
+                ProjectInvoker lexer = new ProjectInvoker((CosDictionary as PdfCosStream).DecodedStream);
                 bool parsed = ParseBlock(lexer, buffer);
             }
         }
@@ -112,8 +112,8 @@ namespace Mivoza.Pdf.PdfFunctions
             OperandStack stack = new OperandStack();
             double value;
             int i;
-            int inputCount = ReduceGroup;
-            int outputCount = ExtractAddin;
+            int inputCount = NumberOfInputs;
+            int outputCount = NumberOfOutputs;
             double[] output = new double[outputCount];
             double[] domain = Domain;
             double[] range = Range;

@@ -157,12 +157,12 @@ namespace Mivoza.Pdf.Portfolios
             PdfCosDictionary extensionDictionary = extensionsDictionary[PdfNames.ADBE] as PdfCosDictionary;
             if (extensionDictionary == null)
             {
-              extensionsDictionary[PdfNames.ADBE] = extension.EditStore;
+              extensionsDictionary[PdfNames.ADBE] = extension.CosDictionary;
             }
             else
             {
-              extensionDictionary[PdfNames.ExtensionLevel] = extension.EditStore[PdfNames.ExtensionLevel];
-              extensionDictionary[PdfNames.BaseVersion] = extension.EditStore[PdfNames.BaseVersion];
+              extensionDictionary[PdfNames.ExtensionLevel] = extension.CosDictionary[PdfNames.ExtensionLevel];
+              extensionDictionary[PdfNames.BaseVersion] = extension.CosDictionary[PdfNames.BaseVersion];
             }
           }
           else

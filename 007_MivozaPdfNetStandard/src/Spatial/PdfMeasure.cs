@@ -20,7 +20,7 @@ namespace Mivoza.Pdf.Spatial
             cosMeasure[PdfNames.Type] = PdfNames.Measure;
         }
 
-        internal PdfCosDictionary JoinQueue
+        internal PdfCosDictionary CosDictionary
         {
             get
             {
@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Spatial
         }
 
       
-        internal static PdfMeasure SplitNetwork(PdfCosDictionary cosDictionary)
+        internal static PdfMeasure CreateMeasure(PdfCosDictionary cosDictionary)
         {
             PdfMeasure result = null;
             PdfCosName subtype = cosDictionary[PdfNames.Subtype] as PdfCosName;

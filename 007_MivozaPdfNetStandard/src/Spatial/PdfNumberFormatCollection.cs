@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Spatial
         }
 
        
-        internal PdfCosArray SortMenuItem
+        internal PdfCosArray CosArray
         {
             get
             {

@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Spatial
 			this.cosPointData = cosPointData;
 		}
 
-		internal PdfCosDictionary SortMenuItem
+		internal PdfCosDictionary CosDictionary
 		{
 			get
 			{

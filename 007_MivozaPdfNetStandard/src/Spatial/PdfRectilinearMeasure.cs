@@ -61,7 +61,7 @@ namespace Mivoza.Pdf.Spatial
 				}
 
 				xAxis = value;
-				cosMeasure[PdfNames.X] = xAxis.SortMenuItem;
+				cosMeasure[PdfNames.X] = xAxis.CosArray;
 			}
 		}
 
@@ -77,7 +77,7 @@ namespace Mivoza.Pdf.Spatial
 				yAxis = value;
 				if (yAxis != null)
 				{
-					cosMeasure[PdfNames.Y] = yAxis.SortMenuItem;
+					cosMeasure[PdfNames.Y] = yAxis.CosArray;
 				}
 				else
 				{
@@ -101,7 +101,7 @@ namespace Mivoza.Pdf.Spatial
 				}
 
 				distance = value;
-				cosMeasure[PdfNames.D] = distance.SortMenuItem;
+				cosMeasure[PdfNames.D] = distance.CosArray;
 			}
 		}
 
@@ -120,7 +120,7 @@ namespace Mivoza.Pdf.Spatial
 				}
 
 				area = value;
-				cosMeasure[PdfNames.A] = area.SortMenuItem;
+				cosMeasure[PdfNames.A] = area.CosArray;
 			}
 		}
 
@@ -136,7 +136,7 @@ namespace Mivoza.Pdf.Spatial
 				this.angle = value;
 				if (angle != null)
 				{
-					cosMeasure[PdfNames.T] = angle.SortMenuItem;
+					cosMeasure[PdfNames.T] = angle.CosArray;
 				}
 				else
 				{
@@ -157,7 +157,7 @@ namespace Mivoza.Pdf.Spatial
 				this.slope = value;
 				if (slope != null)
 				{
-					cosMeasure[PdfNames.S] = slope.SortMenuItem;
+					cosMeasure[PdfNames.S] = slope.CosArray;
 				}
 				else
 				{

@@ -24,14 +24,14 @@ namespace Mivoza.Pdf.Spatial
 			if (cosBoundBox != null)
 			{
 				bounds = new PdfStandardRectangle();
-				bounds.SortMenuItem = cosBoundBox;
+				bounds.CosArray = cosBoundBox;
 			}
 
 			// measure
 			var cosMeasure = cosViewport[PdfNames.Measure] as PdfCosDictionary;
 			if (cosMeasure != null)
 			{
-				measure = PdfMeasure.SplitNetwork(cosMeasure);
+				measure = PdfMeasure.CreateMeasure(cosMeasure);
 			}
 
 			// point data
@@ -46,7 +46,7 @@ namespace Mivoza.Pdf.Spatial
 
 		#region Properties
 
-		internal PdfCosDictionary ExtractAddin
+		internal PdfCosDictionary CosDictionary
 		{
 			get
 			{
@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Spatial
 				}
 
 				bounds = value;
-				cosViewport[PdfNames.BBox] = bounds.SortMenuItem;
+				cosViewport[PdfNames.BBox] = bounds.CosArray;
 			}
 		}
 
@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Spatial
 				measure = value;
 				if (measure != null)
 				{
-					cosViewport[PdfNames.Measure] = measure.JoinQueue;
+					cosViewport[PdfNames.Measure] = measure.CosDictionary;
 				}
 				else
 				{
@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Spatial
 				pointData = value;
 				if (pointData != null)
 				{
-					cosViewport[PdfNames.PtData] = pointData.SortMenuItem;
+					cosViewport[PdfNames.PtData] = pointData.CosDictionary;
 				}
 				else
 				{

@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Spatial
 			}
 		}
 
-		internal PdfCosArray SortMenuItem
+		internal PdfCosArray CosArray
 		{
 			get
 			{
@@ -36,9 +36,9 @@ namespace Mivoza.Pdf.Spatial
 		protected override void InsertItem(int index, PdfViewport newViewport)
 		{
 			base.InsertItem(index, newViewport);
-			if (cosViewport.IndexOf(newViewport.ExtractAddin) == -1)
+			if (cosViewport.IndexOf(newViewport.CosDictionary) == -1)
 			{
-				cosViewport.Insert(index, newViewport.ExtractAddin);
+				cosViewport.Insert(index, newViewport.CosDictionary);
 			}
 		}
 
@@ -46,15 +46,15 @@ namespace Mivoza.Pdf.Spatial
 		{
 			var oldViewport = this[index];
 			base.SetItem(index, viewport);
-			var cosIndex = cosViewport.IndexOf(oldViewport.ExtractAddin);
+			var cosIndex = cosViewport.IndexOf(oldViewport.CosDictionary);
 			if (cosIndex != -1)
 			{
-				cosViewport.Remove(oldViewport.ExtractAddin);
-				cosViewport.Insert(cosIndex, viewport.ExtractAddin);
+				cosViewport.Remove(oldViewport.CosDictionary);
+				cosViewport.Insert(cosIndex, viewport.CosDictionary);
 			}
 			else
 			{
-				cosViewport.Insert(index, viewport.ExtractAddin);
+				cosViewport.Insert(index, viewport.CosDictionary);
 			}
 		}
 
@@ -62,7 +62,7 @@ namespace Mivoza.Pdf.Spatial
 		{
 			var viewport = this[index];
 			base.RemoveItem(index);
-			cosViewport.Remove(viewport.ExtractAddin);
+			cosViewport.Remove(viewport.CosDictionary);
 		}
 
 		protected override void ClearItems()

@@ -46,17 +46,17 @@ namespace Mivoza.Pdf.Standards
         public static void Save(PdfFixedDocument document, System.IO.Stream stream, PdfAFormat format)
         {
             PdfAFormatter formatter = new PdfAFormatter(format);
-            document.FindProcess();
+            document.PrepareForSave();
             formatter.VerifyDocument(document.CosDictionary, true);
             if (formatter.m_exceptions.Count > 0)
             {
                 throw new PdfAAggregateException(PdfAError.InvalidPdfADocument, "One or more errors have occured.", formatter.m_exceptions);
             }
-            formatter.ReduceGroup(document);
+            formatter.Format(document);
             document.Save(stream);
         }
 
-        internal override void LoadWindow(PdfFixedDocument document, bool checkConsistency)
+        internal override void Verify(PdfFixedDocument document, bool checkConsistency)
         {
             m_exceptions.Clear();
             VerifyDocument(document.CosDictionary, checkConsistency);
@@ -66,38 +66,38 @@ namespace Mivoza.Pdf.Standards
             }
         }
 
-        internal override void ReduceGroup(PdfFixedDocument document)
+        internal override void Format(PdfFixedDocument document)
         {
-            document.XmpMetadata.ReduceGroup = true;
+            document.XmpMetadata.EnablePdfAExtension = true;
             switch (m_format)
             {
                 case PdfAFormat.PdfA1b:
-                    document.XmpMetadata.OrderQueue = "1";
-                    document.XmpMetadata.JoinQueue = "B";
+                    document.XmpMetadata.PdfAPart = "1";
+                    document.XmpMetadata.PdfAConformance = "B";
                     break;
                 case PdfAFormat.PdfA2a:
-                    document.XmpMetadata.OrderQueue = "2";
-                    document.XmpMetadata.JoinQueue = "A";
+                    document.XmpMetadata.PdfAPart = "2";
+                    document.XmpMetadata.PdfAConformance = "A";
                     break;
                 case PdfAFormat.PdfA2b:
-                    document.XmpMetadata.OrderQueue = "2";
-                    document.XmpMetadata.JoinQueue = "B";
+                    document.XmpMetadata.PdfAPart = "2";
+                    document.XmpMetadata.PdfAConformance = "B";
                     break;
                 case PdfAFormat.PdfA2u:
-                    document.XmpMetadata.OrderQueue = "2";
-                    document.XmpMetadata.JoinQueue = "U";
+                    document.XmpMetadata.PdfAPart = "2";
+                    document.XmpMetadata.PdfAConformance = "U";
                     break;
                 case PdfAFormat.PdfA3a:
-                    document.XmpMetadata.OrderQueue = "3";
-                    document.XmpMetadata.JoinQueue = "A";
+                    document.XmpMetadata.PdfAPart = "3";
+                    document.XmpMetadata.PdfAConformance = "A";
                     break;
                 case PdfAFormat.PdfA3b:
-                    document.XmpMetadata.OrderQueue = "3";
-                    document.XmpMetadata.JoinQueue = "B";
+                    document.XmpMetadata.PdfAPart = "3";
+                    document.XmpMetadata.PdfAConformance = "B";
                     break;
                 case PdfAFormat.PdfA3u:
-                    document.XmpMetadata.OrderQueue = "3";
-                    document.XmpMetadata.JoinQueue = "U";
+                    document.XmpMetadata.PdfAPart = "3";
+                    document.XmpMetadata.PdfAConformance = "U";
                     break;
             }
         }

@@ -17,7 +17,7 @@ namespace Mivoza.Pdf.Standards
 		/// </summary>
 		/// <param name="document">Content to be written to PDF file.</param>
 		/// <param name="updateMetadata">Additional formatting option.</param>
-		internal virtual void LoadWindow(PdfFixedDocument document, bool updateMetadata)
+		internal virtual void Verify(PdfFixedDocument document, bool updateMetadata)
 		{
 		}
 		
@@ -25,7 +25,7 @@ namespace Mivoza.Pdf.Standards
 		/// Applies standard-specific formatting to the document catalog. 
 		/// </summary>
 		/// <param name="document">Content to be written to PDF file.</param>
-		internal virtual void ReduceGroup(PdfFixedDocument document)
+		internal virtual void Format(PdfFixedDocument document)
 		{
 		}
 	}

@@ -39,7 +39,7 @@ public class PdfConvertImagesToGrayTransform : PdfPageTransform
 						{
 							if (colorSpaceName != "/DeviceGray")
 							{
-								PdfVisualImage input2 = PdfImageDecoder.UncheckDeployment(pdfCosStream, true);
+								PdfVisualImage input2 = PdfImageDecoder.DecodeImage(pdfCosStream, true);
 								PdfCosStream value = ConvertImageToGray(input2);
 								if (value != null)
 								{
@@ -156,7 +156,7 @@ public class PdfConvertImagesToGrayTransform : PdfPageTransform
 		return new PdfCosStream(image.Dictionary.Items)
 		{
 			[PdfNames.Filter] = PdfNames.FlateDecode,
-			[PdfNames.ColorSpace] = pdfIndexedColorSpace.HideStore,
+			[PdfNames.ColorSpace] = pdfIndexedColorSpace.CosColorSpace,
 			InternalStream = LineType.FlateEncode(image.ImageStream)
 		};
 	}

@@ -149,20 +149,20 @@ namespace Mivoza.Pdf.Transforms
 
                 PdfSetStrokeColorOperator op = input as PdfSetStrokeColorOperator;
 
-                strokeColorSpaces[strokeColorSpaces.Count - 1].GenerateLine(op.ColorComponents, 0, colorBuffer, 0);
+                strokeColorSpaces[strokeColorSpaces.Count - 1].ConvertToDeviceColor(op.ColorComponents, 0, colorBuffer, 0);
 
-                if (strokeColorSpaces[strokeColorSpaces.Count - 1].DeleteDrive == PdfColorSpaceType.Rgb)
+                if (strokeColorSpaces[strokeColorSpaces.Count - 1].DeviceColorSpaceType == PdfColorSpaceType.Rgb)
                 {
-                    PdfColorUtility.UncheckDeployment(colorBuffer[0], colorBuffer[1], colorBuffer[2], out newColorValues[0], out newColorValues[1], out newColorValues[2], out newColorValues[3]);
+                    PdfColorUtility.ConvertRgbToCmyk(colorBuffer[0], colorBuffer[1], colorBuffer[2], out newColorValues[0], out newColorValues[1], out newColorValues[2], out newColorValues[3]);
                 }
-                else if (strokeColorSpaces[strokeColorSpaces.Count - 1].DeleteDrive == PdfColorSpaceType.Cmyk)
+                else if (strokeColorSpaces[strokeColorSpaces.Count - 1].DeviceColorSpaceType == PdfColorSpaceType.Cmyk)
                 {
                     for (int i = 0; i < newColorValues.Length; i++)
                     {
                         newColorValues[i] = colorBuffer[i];
                     }
                 }
-                else if (strokeColorSpaces[strokeColorSpaces.Count - 1].DeleteDrive == PdfColorSpaceType.Gray)
+                else if (strokeColorSpaces[strokeColorSpaces.Count - 1].DeviceColorSpaceType == PdfColorSpaceType.Gray)
                 {
                     newColorValues[3] = 1 - colorBuffer[0];
                 }
@@ -175,20 +175,20 @@ namespace Mivoza.Pdf.Transforms
 
                 PdfSetFillColorOperator op = input as PdfSetFillColorOperator;
 
-                fillColorSpaces[fillColorSpaces.Count - 1].GenerateLine(op.ColorComponents, 0, colorBuffer,0);
+                fillColorSpaces[fillColorSpaces.Count - 1].ConvertToDeviceColor(op.ColorComponents, 0, colorBuffer,0);
 
-                if (fillColorSpaces[fillColorSpaces.Count - 1].DeleteDrive == PdfColorSpaceType.Rgb)
+                if (fillColorSpaces[fillColorSpaces.Count - 1].DeviceColorSpaceType == PdfColorSpaceType.Rgb)
                 {
-                    PdfColorUtility.UncheckDeployment(colorBuffer[0], colorBuffer[1], colorBuffer[2], out newColorValues[0], out newColorValues[1], out newColorValues[2], out newColorValues[3]);
+                    PdfColorUtility.ConvertRgbToCmyk(colorBuffer[0], colorBuffer[1], colorBuffer[2], out newColorValues[0], out newColorValues[1], out newColorValues[2], out newColorValues[3]);
                 }
-                else if (fillColorSpaces[fillColorSpaces.Count - 1].DeleteDrive == PdfColorSpaceType.Cmyk)
+                else if (fillColorSpaces[fillColorSpaces.Count - 1].DeviceColorSpaceType == PdfColorSpaceType.Cmyk)
                 {
                     for (int i = 0; i < newColorValues.Length; i++)
                     {
                         newColorValues[i] = colorBuffer[i];
                     }
                 }
-                else if (fillColorSpaces[fillColorSpaces.Count - 1].DeleteDrive == PdfColorSpaceType.Gray)
+                else if (fillColorSpaces[fillColorSpaces.Count - 1].DeviceColorSpaceType == PdfColorSpaceType.Gray)
                 {
                     newColorValues[3] = 1 - colorBuffer[0];
                 }
@@ -204,20 +204,20 @@ namespace Mivoza.Pdf.Transforms
 
                 if (strokeColorSpaces[strokeColorSpaces.Count - 1].Type != PdfColorSpaceType.Pattern)
                 {
-                    strokeColorSpaces[strokeColorSpaces.Count - 1].GenerateLine(op.ColorComponents, 0, colorBuffer, 0);
+                    strokeColorSpaces[strokeColorSpaces.Count - 1].ConvertToDeviceColor(op.ColorComponents, 0, colorBuffer, 0);
 
-                    if (strokeColorSpaces[strokeColorSpaces.Count - 1].DeleteDrive == PdfColorSpaceType.Rgb)
+                    if (strokeColorSpaces[strokeColorSpaces.Count - 1].DeviceColorSpaceType == PdfColorSpaceType.Rgb)
                     {
-                        PdfColorUtility.UncheckDeployment(colorBuffer[0], colorBuffer[1], colorBuffer[2], out newColorValues[0], out newColorValues[1], out newColorValues[2], out newColorValues[3]);
+                        PdfColorUtility.ConvertRgbToCmyk(colorBuffer[0], colorBuffer[1], colorBuffer[2], out newColorValues[0], out newColorValues[1], out newColorValues[2], out newColorValues[3]);
                     }
-                    else if (strokeColorSpaces[strokeColorSpaces.Count - 1].DeleteDrive == PdfColorSpaceType.Cmyk)
+                    else if (strokeColorSpaces[strokeColorSpaces.Count - 1].DeviceColorSpaceType == PdfColorSpaceType.Cmyk)
                     {
                         for (int i = 0; i < newColorValues.Length; i++)
                         {
                             newColorValues[i] = colorBuffer[i];
                         }
                     }
-                    else if (strokeColorSpaces[strokeColorSpaces.Count - 1].DeleteDrive == PdfColorSpaceType.Gray)
+                    else if (strokeColorSpaces[strokeColorSpaces.Count - 1].DeviceColorSpaceType == PdfColorSpaceType.Gray)
                     {
                         newColorValues[3] = 1 - colorBuffer[0];
                     }
@@ -233,20 +233,20 @@ namespace Mivoza.Pdf.Transforms
 
                 if (fillColorSpaces[fillColorSpaces.Count - 1].Type != PdfColorSpaceType.Pattern)
                 {
-                    fillColorSpaces[fillColorSpaces.Count - 1].GenerateLine(op.ColorComponents, 0, colorBuffer, 0);
+                    fillColorSpaces[fillColorSpaces.Count - 1].ConvertToDeviceColor(op.ColorComponents, 0, colorBuffer, 0);
 
-                    if (fillColorSpaces[fillColorSpaces.Count - 1].DeleteDrive == PdfColorSpaceType.Rgb)
+                    if (fillColorSpaces[fillColorSpaces.Count - 1].DeviceColorSpaceType == PdfColorSpaceType.Rgb)
                     {
-                        PdfColorUtility.UncheckDeployment(colorBuffer[0], colorBuffer[1], colorBuffer[2], out newColorValues[0], out newColorValues[1], out newColorValues[2], out newColorValues[3]);
+                        PdfColorUtility.ConvertRgbToCmyk(colorBuffer[0], colorBuffer[1], colorBuffer[2], out newColorValues[0], out newColorValues[1], out newColorValues[2], out newColorValues[3]);
                     }
-                    else if (fillColorSpaces[fillColorSpaces.Count - 1].DeleteDrive == PdfColorSpaceType.Cmyk)
+                    else if (fillColorSpaces[fillColorSpaces.Count - 1].DeviceColorSpaceType == PdfColorSpaceType.Cmyk)
                     {
                         for (int i = 0; i < newColorValues.Length; i++)
                         {
                             newColorValues[i] = colorBuffer[i];
                         }
                     }
-                    else if (fillColorSpaces[fillColorSpaces.Count - 1].DeleteDrive == PdfColorSpaceType.Gray)
+                    else if (fillColorSpaces[fillColorSpaces.Count - 1].DeviceColorSpaceType == PdfColorSpaceType.Gray)
                     {
                         newColorValues[3] = 1 - colorBuffer[0];
                     }
@@ -273,7 +273,7 @@ namespace Mivoza.Pdf.Transforms
                 double[] rgb = { op.R, op.G, op.B };
                 double[] cmyk = new double[4];
 
-                PdfColorUtility.UncheckDeployment(rgb[0], rgb[1], rgb[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
+                PdfColorUtility.ConvertRgbToCmyk(rgb[0], rgb[1], rgb[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
 
                 input = new PdfSetCmykStrokeOperator(cmyk[0], cmyk[1], cmyk[2], cmyk[3]);
 
@@ -285,7 +285,7 @@ namespace Mivoza.Pdf.Transforms
                 double[] rgb = { op.R, op.G, op.B };
                 double[] cmyk = new double[4];
 
-                PdfColorUtility.UncheckDeployment(rgb[0], rgb[1], rgb[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
+                PdfColorUtility.ConvertRgbToCmyk(rgb[0], rgb[1], rgb[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
 
                 input = new PdfSetCmykFillOperator(cmyk[0], cmyk[1], cmyk[2], cmyk[3]);
             }
@@ -373,10 +373,10 @@ namespace Mivoza.Pdf.Transforms
                 PdfIndexedColorSpace iCS = colorSpace as PdfIndexedColorSpace;
 
 
-                if (iCS.BaseColorSpace.DeleteDrive != PdfColorSpaceType.Gray && iCS.BaseColorSpace.DeleteDrive != PdfColorSpaceType.Cmyk)
+                if (iCS.BaseColorSpace.DeviceColorSpaceType != PdfColorSpaceType.Gray && iCS.BaseColorSpace.DeviceColorSpaceType != PdfColorSpaceType.Cmyk)
                 {
                     iCS.Init();
-                    double[] colorTable = iCS.PrintActivity;
+                    double[] colorTable = iCS.DecodedColorTable;
                     int colorCount = colorTable.Length / 3;
 
                     double[] cmyk = new double[4];
@@ -385,7 +385,7 @@ namespace Mivoza.Pdf.Transforms
 
                     for (int j = 0; j < colorCount; j++)
                     {
-                        PdfColorUtility.UncheckDeployment(colorTable[3 * j], colorTable[3 * j + 1], colorTable[3 * j + 2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
+                        PdfColorUtility.ConvertRgbToCmyk(colorTable[3 * j], colorTable[3 * j + 1], colorTable[3 * j + 2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
 
                         NewColorTable[4 * j] = (byte)((cmyk[0] * 255) + 0.5);
                         NewColorTable[4 * j + 1] = (byte)((cmyk[1] * 255) + 0.5);
@@ -401,7 +401,7 @@ namespace Mivoza.Pdf.Transforms
             else
             {
 
-                PdfVisualImage visualImage = PdfImageDecoder.UncheckDeployment(image, true);
+                PdfVisualImage visualImage = PdfImageDecoder.DecodeImage(image, true);
                 if (visualImage.BitsPerComponent != 8)
                 {
                     return image;
@@ -444,20 +444,20 @@ namespace Mivoza.Pdf.Transforms
                         cc[i] = workBufferBufferCopy[i] / 255.0;
                     }
 
-                    image.ColorSpace.GenerateLine(cc, 0, colorBuffer, 0);
+                    image.ColorSpace.ConvertToDeviceColor(cc, 0, colorBuffer, 0);
 
-                    if (image.ColorSpace.DeleteDrive == PdfColorSpaceType.Rgb)
+                    if (image.ColorSpace.DeviceColorSpaceType == PdfColorSpaceType.Rgb)
                     {
-                        PdfColorUtility.UncheckDeployment(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
+                        PdfColorUtility.ConvertRgbToCmyk(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
                     }
-                    else if (image.ColorSpace.DeleteDrive == PdfColorSpaceType.Cmyk)
+                    else if (image.ColorSpace.DeviceColorSpaceType == PdfColorSpaceType.Cmyk)
                     {
                         for (int i = 0; i < cmyk.Length; i++)
                         {
                             cmyk[i] = colorBuffer[i];
                         }
                     }
-                    else if (image.ColorSpace.DeleteDrive == PdfColorSpaceType.Gray)
+                    else if (image.ColorSpace.DeviceColorSpaceType == PdfColorSpaceType.Gray)
                     {
                         cmyk[0] = cmyk[1] = cmyk[2] = 0;
                         cmyk[3] = 1 - colorBuffer[0];
@@ -498,20 +498,20 @@ namespace Mivoza.Pdf.Transforms
             double[] cmyk = new double[4];
             double[] rgb = matte.ToDoubleArray();
 
-            colorSpace.GenerateLine(rgb, 0, colorBuffer,0);
+            colorSpace.ConvertToDeviceColor(rgb, 0, colorBuffer,0);
 
-            if (colorSpace.DeleteDrive == PdfColorSpaceType.Rgb)
+            if (colorSpace.DeviceColorSpaceType == PdfColorSpaceType.Rgb)
             {
-                PdfColorUtility.UncheckDeployment(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
+                PdfColorUtility.ConvertRgbToCmyk(colorBuffer[0], colorBuffer[1], colorBuffer[2], out cmyk[0], out cmyk[1], out cmyk[2], out cmyk[3]);
             }
-            else if (colorSpace.DeleteDrive == PdfColorSpaceType.Cmyk)
+            else if (colorSpace.DeviceColorSpaceType == PdfColorSpaceType.Cmyk)
             {
                 for (int i = 0; i < cmyk.Length; i++)
                 {
                     cmyk[i] = colorBuffer[i];
                 }
             }
-            else if (colorSpace.DeleteDrive == PdfColorSpaceType.Gray)
+            else if (colorSpace.DeviceColorSpaceType == PdfColorSpaceType.Gray)
             {
                 cmyk[0] = cmyk[1] = cmyk[2] = 0;
                 cmyk[3] = 1 - colorBuffer[0];

@@ -135,21 +135,21 @@ namespace Mivoza.Pdf.Transforms
             {
                 PdfSetStrokeColorOperator pdfSetStrokeColorOperator = input as PdfSetStrokeColorOperator;
                 PdfColorSpace colorSpace = strokeColorSpaces[strokeColorSpaces.Count - 1];
-                colorSpace.GenerateLine(pdfSetStrokeColorOperator.ColorComponents, 0, colorBuffer, 0);
+                colorSpace.ConvertToDeviceColor(pdfSetStrokeColorOperator.ColorComponents, 0, colorBuffer, 0);
                 double[] grayComponents = new double[1];
 
 
-                if (colorSpace.DeleteDrive == PdfColorSpaceType.Rgb)
+                if (colorSpace.DeviceColorSpaceType == PdfColorSpaceType.Rgb)
                 {
                     grayComponents[0] = 0.21d * colorBuffer[0] + 0.72d * colorBuffer[1] + 0.07d * colorBuffer[2];
                 }
-                else if (colorSpace.DeleteDrive == PdfColorSpaceType.Cmyk)
+                else if (colorSpace.DeviceColorSpaceType == PdfColorSpaceType.Cmyk)
                 {
                     double red = 0, green = 0, blue = 0;
                     PdfColorUtility.ConvertCmykToRgb(colorBuffer, 0, ref red, ref green, ref blue);
                     grayComponents[0] = 0.21d * red + 0.72d * green + 0.07d * blue;
                 }
-                else if (colorSpace.DeleteDrive == PdfColorSpaceType.Gray)
+                else if (colorSpace.DeviceColorSpaceType == PdfColorSpaceType.Gray)
                 {
                     grayComponents[0] = colorBuffer[0];
                 }
@@ -160,20 +160,20 @@ namespace Mivoza.Pdf.Transforms
             {
                 PdfSetFillColorOperator pdfSetFillColorOperator = input as PdfSetFillColorOperator;
                 PdfColorSpace colorSpace = fillColorSpaces[fillColorSpaces.Count - 1];
-                colorSpace.GenerateLine(pdfSetFillColorOperator.ColorComponents, 0, colorBuffer, 0);
+                colorSpace.ConvertToDeviceColor(pdfSetFillColorOperator.ColorComponents, 0, colorBuffer, 0);
                 double[] grayComponents = new double[1];
 
-                if (colorSpace.DeleteDrive == PdfColorSpaceType.Rgb)
+                if (colorSpace.DeviceColorSpaceType == PdfColorSpaceType.Rgb)
                 {
                     grayComponents[0] = 0.21d * colorBuffer[0] + 0.72d * colorBuffer[1] + 0.07d * colorBuffer[2];
                 }
-                else if (colorSpace.DeleteDrive == PdfColorSpaceType.Cmyk)
+                else if (colorSpace.DeviceColorSpaceType == PdfColorSpaceType.Cmyk)
                 {
                     double red = 0, green = 0, blue = 0;
                     PdfColorUtility.ConvertCmykToRgb(colorBuffer, 0, ref red, ref green, ref blue);
                     grayComponents[0] = 0.21d * red + 0.72d * green + 0.07d * blue;
                 }
-                else if (colorSpace.DeleteDrive == PdfColorSpaceType.Gray)
+                else if (colorSpace.DeviceColorSpaceType == PdfColorSpaceType.Gray)
                 {
                     grayComponents[0] = colorBuffer[0];
                 }
@@ -186,20 +186,20 @@ namespace Mivoza.Pdf.Transforms
                 PdfColorSpace colorSpace = strokeColorSpaces[strokeColorSpaces.Count - 1];
                 if (colorSpace.Type != PdfColorSpaceType.Pattern)
                 {
-                    colorSpace.GenerateLine(pdfSetStrokeColorNOperator.ColorComponents, 0, colorBuffer, 0);
+                    colorSpace.ConvertToDeviceColor(pdfSetStrokeColorNOperator.ColorComponents, 0, colorBuffer, 0);
                     double[] grayComponents = new double[1];
 
-                    if (colorSpace.DeleteDrive == PdfColorSpaceType.Rgb)
+                    if (colorSpace.DeviceColorSpaceType == PdfColorSpaceType.Rgb)
                     {
                         grayComponents[0] = 0.21d * colorBuffer[0] + 0.72d * colorBuffer[1] + 0.07d * colorBuffer[2];
                     }
-                    else if (colorSpace.DeleteDrive == PdfColorSpaceType.Cmyk)
+                    else if (colorSpace.DeviceColorSpaceType == PdfColorSpaceType.Cmyk)
                     {
                         double red = 0, green = 0, blue = 0;
                         PdfColorUtility.ConvertCmykToRgb(colorBuffer, 0, ref red, ref green, ref blue);
                         grayComponents[0] = 0.21d * red + 0.72d * green + 0.07d * blue;
                     }
-                    else if (colorSpace.DeleteDrive == PdfColorSpaceType.Gray)
+                    else if (colorSpace.DeviceColorSpaceType == PdfColorSpaceType.Gray)
                     {
                         grayComponents[0] = colorBuffer[0];
                     }
@@ -213,21 +213,21 @@ namespace Mivoza.Pdf.Transforms
                 PdfColorSpace colorSpace = fillColorSpaces[fillColorSpaces.Count - 1];
                 if (colorSpace.Type != PdfColorSpaceType.Pattern)
                 {
-                    colorSpace.GenerateLine(pdfSetFillColorNOperator.ColorComponents, 0, colorBuffer, 0);
+                    colorSpace.ConvertToDeviceColor(pdfSetFillColorNOperator.ColorComponents, 0, colorBuffer, 0);
                     double[] grayComponents = new double[1];
 
 
-                    if (colorSpace.DeleteDrive == PdfColorSpaceType.Rgb)
+                    if (colorSpace.DeviceColorSpaceType == PdfColorSpaceType.Rgb)
                     {
                         grayComponents[0] = 0.21d * colorBuffer[0] + 0.72d * colorBuffer[1] + 0.07d * colorBuffer[2];
                     }
-                    else if (colorSpace.DeleteDrive == PdfColorSpaceType.Cmyk)
+                    else if (colorSpace.DeviceColorSpaceType == PdfColorSpaceType.Cmyk)
                     {
                         double red = 0, green = 0, blue = 0;
                         PdfColorUtility.ConvertCmykToRgb(colorBuffer, 0, ref red, ref green, ref blue);
                         grayComponents[0] = 0.21d * red + 0.72d * green + 0.07d * blue;
                     }
-                    else if (colorSpace.DeleteDrive == PdfColorSpaceType.Gray)
+                    else if (colorSpace.DeviceColorSpaceType == PdfColorSpaceType.Gray)
                     {
                         grayComponents[0] = colorBuffer[0];
                     }
@@ -348,7 +348,7 @@ namespace Mivoza.Pdf.Transforms
             if (colorSpace.Type == PdfColorSpaceType.Indexed)
             {
                 PdfIndexedColorSpace indexedColorSpace = colorSpace as PdfIndexedColorSpace;
-                if (indexedColorSpace.BaseColorSpace.DeleteDrive != PdfColorSpaceType.Gray)
+                if (indexedColorSpace.BaseColorSpace.DeviceColorSpaceType != PdfColorSpaceType.Gray)
                 {
                     indexedColorSpace.Init();
 
@@ -367,7 +367,7 @@ namespace Mivoza.Pdf.Transforms
             }
             else
             {
-                PdfVisualImage image = PdfImageDecoder.UncheckDeployment(cosStream, true);
+                PdfVisualImage image = PdfImageDecoder.DecodeImage(cosStream, true);
                 if (image.BitsPerComponent == 8)
                 {
                     cosStream = CreateGrayImageStream(image, isImageMask);
@@ -416,18 +416,18 @@ namespace Mivoza.Pdf.Transforms
                                 colorComponents[k] = lineBuffer[j * colorComponentCount + k] / 255d;
                             }
 
-                            image.ColorSpace.GenerateLine(colorComponents, 0, colorBuffer, 0);
+                            image.ColorSpace.ConvertToDeviceColor(colorComponents, 0, colorBuffer, 0);
 
-                            if (image.ColorSpace.DeleteDrive == PdfColorSpaceType.Rgb)
+                            if (image.ColorSpace.DeviceColorSpaceType == PdfColorSpaceType.Rgb)
                             {
                                 gray = 0.21d * colorBuffer[0] + 0.72d * colorBuffer[1] + 0.07d * colorBuffer[2];
                             }
-                            else if (image.ColorSpace.DeleteDrive == PdfColorSpaceType.Cmyk)
+                            else if (image.ColorSpace.DeviceColorSpaceType == PdfColorSpaceType.Cmyk)
                             {
                                 PdfColorUtility.ConvertCmykToRgb(colorBuffer, 0, ref red, ref green, ref blue);
                                 gray = 0.21d * red + 0.72d * green + 0.07d * blue;
                             }
-                            else if (image.ColorSpace.DeleteDrive == PdfColorSpaceType.Gray)
+                            else if (image.ColorSpace.DeviceColorSpaceType == PdfColorSpaceType.Gray)
                             {
                                 gray = colorBuffer[0];
                             }

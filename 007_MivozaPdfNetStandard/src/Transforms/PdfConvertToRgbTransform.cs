@@ -335,7 +335,7 @@ namespace Mivoza.Pdf.Transforms
 			}
 			else
 			{
-				PdfVisualImage image = PdfImageDecoder.UncheckDeployment(gray, true);
+				PdfVisualImage image = PdfImageDecoder.DecodeImage(gray, true);
 				if (image.BitsPerComponent == 8)
 				{
 					gray = this.CreateRgbImage(image, initColorComponents);

@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Transforms
 			this.context = container;
 			try
 			{
-				this.JoinQueue();
+				this.TransformContent();
 			}
 			finally
 			{
@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Transforms
 		protected Stack<PdfBlockStream> transformedStreams;
 		protected byte[] workBuffer;
 
-		internal virtual void JoinQueue()
+		internal virtual void TransformContent()
 		{
 			this.transformedStreams.Push(new PdfBlockStream());
 
@@ -118,7 +118,7 @@ namespace Mivoza.Pdf.Transforms
 
 				this.context.ContentStreamContainer[PdfNames.Contents] = cosStream;
 
-				(this.context as PdfPage).ShowSolution();
+				(this.context as PdfPage).InitPageGraphics();
 			}
 			else
 			{
@@ -129,7 +129,7 @@ namespace Mivoza.Pdf.Transforms
 			this.CleanUp();
 		}
 
-		internal void HideStore(PdfContentStreamOperator input)
+		internal void HandleOperator(PdfContentStreamOperator input)
 		{
 			input.Context = this.context;
 			this.TransformOperator(input, this.outputOperators);
@@ -138,7 +138,7 @@ namespace Mivoza.Pdf.Transforms
 
 			for (int i = 0; i < this.outputOperators.Count; i++)
 			{
-				this.outputOperators[i].ConnectToolbox(transformedStream);
+				this.outputOperators[i].WriteOperator(transformedStream);
 				transformedStream.WriteByte((byte)'\n');
 			}
 
@@ -160,7 +160,7 @@ namespace Mivoza.Pdf.Transforms
 				{
 					if (setStrokeColorNOperator.PatternID != null)
 					{
-						PdfTilingPattern tiling = PdfPattern.BatchBuildAction(this.context.GetPatternResource(setStrokeColorNOperator.PatternID)) as PdfTilingPattern;
+						PdfTilingPattern tiling = PdfPattern.CreateFromDictionary(this.context.GetPatternResource(setStrokeColorNOperator.PatternID)) as PdfTilingPattern;
 
 						if (tiling != null)
 						{
@@ -179,7 +179,7 @@ namespace Mivoza.Pdf.Transforms
 				{
 					if (setFillColorNOperator.PatternID != null)
 					{
-						PdfTilingPattern tiling = PdfPattern.BatchBuildAction(this.context.GetPatternResource(setFillColorNOperator.PatternID)) as PdfTilingPattern;
+						PdfTilingPattern tiling = PdfPattern.CreateFromDictionary(this.context.GetPatternResource(setFillColorNOperator.PatternID)) as PdfTilingPattern;
 
 						if (tiling != null)
 						{

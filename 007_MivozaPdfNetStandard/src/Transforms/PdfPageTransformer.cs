@@ -18,7 +18,7 @@ namespace Mivoza.Pdf.Transforms
 		public void ApplyTransform(PdfPageTransform pageTransform)
 		{
 			pageTransform.Context = this.page;
-			pageTransform.JoinQueue();
+			pageTransform.TransformContent();
 		}
 	}
 }

@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.Transforms
 			get { return this.oldImageID; }
 		}
 
-		internal bool LoadWindow
+		internal bool ImageChanged
 		{
 			get { return this.onImage; }
 			set { this.onImage = value; }

@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Transforms
                     {
                         PdfCosStream pdfImageStream = pdfXObjectsDictionary[imageOperator.ImageID] as PdfCosStream;
 
-                        PdfVisualImage oldImage = pdfImageStream != null ? (mOldImage ? PdfImageDecoder.UncheckDeployment(pdfImageStream, true) : null) : null;
+                        PdfVisualImage oldImage = pdfImageStream != null ? (mOldImage ? PdfImageDecoder.DecodeImage(pdfImageStream, true) : null) : null;
 
                         if (ReplaceImage != null)
                         {
@@ -65,7 +65,7 @@ namespace Mivoza.Pdf.Transforms
 
                             ReplaceImage(this, eventArgs);
 
-                            if (eventArgs.LoadWindow)
+                            if (eventArgs.ImageChanged)
                             {
                                 if (eventArgs.NewImage != null)
                                 {

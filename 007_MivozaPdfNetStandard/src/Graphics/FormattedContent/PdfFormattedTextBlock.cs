@@ -151,7 +151,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
         /// </summary>
         internal double TextWidth
         {
-            get { return this.font.PrintActivity(this.text); }
+            get { return this.font.GetTextWidth(this.text); }
         }
 
         /// <summary>
@@ -220,7 +220,7 @@ namespace Mivoza.Pdf.Graphics.FormattedContent
         /// </summary>
         internal override double Height
         {
-            get { return this.font.EnablePartition; }
+            get { return this.font.LineHeight; }
         }
 
         /// <summary>

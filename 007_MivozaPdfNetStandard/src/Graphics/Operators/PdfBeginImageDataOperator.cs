@@ -69,7 +69,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			}
 		}
 
-		internal override void ConnectToolbox(Stream outputStream)
+		internal override void WriteOperator(Stream outputStream)
 		{
 			if (_dictionary != null)
 			{

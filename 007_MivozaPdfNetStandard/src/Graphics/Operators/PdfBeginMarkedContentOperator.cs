@@ -50,14 +50,14 @@ namespace Mivoza.Pdf.Graphics.Operators
 			}
 		}
 
-		internal override void ConnectToolbox(Stream outputStream)
+		internal override void WriteOperator(Stream outputStream)
 		{
 			if (_tag != null)
 			{
 				outputStream.Write(_tag.Value);
 				outputStream.WriteByte((byte)' ');
 			}
-			base.ConnectToolbox(outputStream);
+			base.WriteOperator(outputStream);
 		}
 	}
 }

@@ -55,7 +55,7 @@ namespace Mivoza.Pdf.Graphics.Operators
             }
         }
 
-        internal override void ConnectToolbox(Stream output)
+        internal override void WriteOperator(Stream output)
         {
             if (tag != null)
             {
@@ -68,7 +68,7 @@ namespace Mivoza.Pdf.Graphics.Operators
                 properties.Save(writer, 0);
                 output.WriteByte((byte)' ');
             }
-            base.ConnectToolbox(output);
+            base.WriteOperator(output);
         }
     }
 }

@@ -101,10 +101,10 @@ namespace Mivoza.Pdf.Graphics.Operators
             }
         }
 
-        internal override void ConnectToolbox(Stream output)
+        internal override void WriteOperator(Stream output)
         {
             PluginSite.WriteReals(output, new[] { x1, y1, x2, y2, x3, y3 });
-            base.ConnectToolbox(output);
+            base.WriteOperator(output);
         }
     }
 }

@@ -101,10 +101,10 @@ namespace Mivoza.Pdf.Graphics.Operators
             }
         }
 
-        internal override void ConnectToolbox(Stream output)
+        internal override void WriteOperator(Stream output)
         {
             PluginSite.WriteReals(output, new[] { m11, m12, m21, m22, dx, dy });
-            base.ConnectToolbox(output);
+            base.WriteOperator(output);
         }
     }
 }

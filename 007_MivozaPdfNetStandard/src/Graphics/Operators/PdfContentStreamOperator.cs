@@ -126,7 +126,7 @@ namespace Mivoza.Pdf.Graphics.Operators
             }
         }
 
-        internal virtual void ConnectToolbox(Stream output)
+        internal virtual void WriteOperator(Stream output)
         {
             PluginSite.WriteString(output, opCodes[operatorType]);
         }

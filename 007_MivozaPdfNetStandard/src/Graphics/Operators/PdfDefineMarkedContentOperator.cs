@@ -34,14 +34,14 @@ namespace Mivoza.Pdf.Graphics.Operators
             }
         }
 
-        internal override void ConnectToolbox(Stream output)
+        internal override void WriteOperator(Stream output)
         {
             if (tag != null)
             {
                 PluginSite.WriteString(output, tag.Value);
                 output.WriteByte((byte)' ');
             }
-            base.ConnectToolbox(output);
+            base.WriteOperator(output);
         }
     }
 }

@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Graphics.Operators
             }
         }
 
-        internal override void ConnectToolbox(Stream output)
+        internal override void WriteOperator(Stream output)
         {
             if (tag != null)
             {
@@ -70,7 +70,7 @@ namespace Mivoza.Pdf.Graphics.Operators
                 properties.Save(writer, 0);
                 output.WriteByte((byte)' ');
             }
-            base.ConnectToolbox(output);
+            base.WriteOperator(output);
         }
     }
 }

@@ -66,13 +66,13 @@ namespace Mivoza.Pdf.Graphics.Operators
             }
         }
 
-        internal override void ConnectToolbox(Stream output)
+        internal override void WriteOperator(Stream output)
         {
             if (formXObjectID != null)
             {
                 PluginSite.WriteString(output, formXObjectID.Value);
                 output.WriteByte((byte)' ');
-                base.ConnectToolbox(output);
+                base.WriteOperator(output);
             }
         }
     }

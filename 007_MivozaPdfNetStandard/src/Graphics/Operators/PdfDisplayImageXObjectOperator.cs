@@ -50,19 +50,19 @@ namespace Mivoza.Pdf.Graphics.Operators
             {
                 if (image == null)
                 {
-                    image = PdfImageDecoder.UncheckDeployment(imageStream, false);
+                    image = PdfImageDecoder.DecodeImage(imageStream, false);
                 }
                 return image;
             }
         }
 
-        internal override void ConnectToolbox(Stream output)
+        internal override void WriteOperator(Stream output)
         {
             if (imageID != null)
             {
                 PluginSite.WriteString(output, imageID.Value);
                 output.WriteByte((byte)' ');
-                base.ConnectToolbox(output);
+                base.WriteOperator(output);
             }
         }
     }

@@ -72,10 +72,10 @@ namespace Mivoza.Pdf.Graphics.Operators
             }
         }
 
-        internal override void ConnectToolbox(Stream output)
+        internal override void WriteOperator(Stream output)
         {
             PluginSite.WriteReals(output, new[] { x, y, width, height });
-            base.ConnectToolbox(output);
+            base.WriteOperator(output);
         }
     }
 }

@@ -30,10 +30,10 @@ namespace Mivoza.Pdf.Graphics.Operators
             }
         }
 
-        internal override void ConnectToolbox(Stream output)
+        internal override void WriteOperator(Stream output)
         {
             PluginSite.WriteReals(output, new[] { characterSpacing });
-            base.ConnectToolbox(output);
+            base.WriteOperator(output);
         }
     }
 }

@@ -72,10 +72,10 @@ namespace Mivoza.Pdf.Graphics.Operators
             }
         }
 
-        internal override void ConnectToolbox(Stream output)
+        internal override void WriteOperator(Stream output)
         {
             PluginSite.WriteReals(output, new[] { cyan, magenta, yellow, black });
-            base.ConnectToolbox(output);
+            base.WriteOperator(output);
         }
     }
 }

@@ -36,10 +36,10 @@ namespace Mivoza.Pdf.Graphics.Operators
 			this.colorComponents = colorComponents;
 		}
 
-		internal override void ConnectToolbox(Stream stream)
+		internal override void WriteOperator(Stream stream)
 		{
 			PluginSite.WriteReals(stream, colorComponents);
-			base.ConnectToolbox(stream);
+			base.WriteOperator(stream);
 		}
 	}
 }

@@ -40,10 +40,10 @@ namespace Mivoza.Pdf.Graphics.Operators
 			flatness = i;
 		}
 
-		internal override void ConnectToolbox(Stream stream)
+		internal override void WriteOperator(Stream stream)
 		{
 			PluginSite.WriteReals(stream, new double[1] { flatness });
-			base.ConnectToolbox(stream);
+			base.WriteOperator(stream);
 		}
 	}
 }

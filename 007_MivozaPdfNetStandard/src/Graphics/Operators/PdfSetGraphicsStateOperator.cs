@@ -37,13 +37,13 @@ namespace Mivoza.Pdf.Graphics.Operators
 			this.graphicsStateID = graphicsStateID;
 		}
 
-		internal override void ConnectToolbox(Stream stream)
+		internal override void WriteOperator(Stream stream)
 		{
 			if (graphicsStateID != null)
 			{
 				PluginSite.WriteString(stream, graphicsStateID.Value);
 				stream.WriteByte((byte)32);
-				base.ConnectToolbox(stream);
+				base.WriteOperator(stream);
 			}
 		}
 	}

@@ -41,10 +41,10 @@ namespace Mivoza.Pdf.Graphics.Operators
 			G = g;
 		}
 
-		internal override void ConnectToolbox(Stream stream)
+		internal override void WriteOperator(Stream stream)
 		{
 			PluginSite.WriteReals(stream, new double[1] { gray });
-			base.ConnectToolbox(stream);
+			base.WriteOperator(stream);
 		}
 	}
 }

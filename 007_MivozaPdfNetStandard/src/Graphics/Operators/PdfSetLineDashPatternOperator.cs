@@ -47,7 +47,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			this.dashPhase = dashPhase;
 		}
 
-		internal override void ConnectToolbox(Stream stream)
+		internal override void WriteOperator(Stream stream)
 		{
 			stream.WriteByte((byte)91);
 			if (dashArray != null)
@@ -57,7 +57,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			stream.WriteByte((byte)93);
 			stream.WriteByte((byte)32);
 			PluginSite.WriteReals(stream, new double[1] { dashPhase });
-			base.ConnectToolbox(stream);
+			base.WriteOperator(stream);
 		}
 	}
 }

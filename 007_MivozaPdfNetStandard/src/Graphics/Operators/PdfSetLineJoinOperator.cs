@@ -31,10 +31,10 @@ namespace Mivoza.Pdf.Graphics.Operators
 			this.lineJoin = lineJoin;
 		}
 
-		internal override void ConnectToolbox(Stream stream)
+		internal override void WriteOperator(Stream stream)
 		{
 			PluginSite.WriteIntegers(stream, new long[1] { (long)lineJoin });
-			base.ConnectToolbox(stream);
+			base.WriteOperator(stream);
 		}
 	}
 }

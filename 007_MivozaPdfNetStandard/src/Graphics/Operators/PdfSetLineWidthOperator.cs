@@ -31,10 +31,10 @@ namespace Mivoza.Pdf.Graphics.Operators
 			lineWidth = w;
 		}
 
-		internal override void ConnectToolbox(Stream stream)
+		internal override void WriteOperator(Stream stream)
 		{
 			PluginSite.WriteReals(stream, new double[1] { lineWidth });
-			base.ConnectToolbox(stream);
+			base.WriteOperator(stream);
 		}
 	}
 }

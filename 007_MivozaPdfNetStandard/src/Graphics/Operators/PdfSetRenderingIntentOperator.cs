@@ -37,13 +37,13 @@ namespace Mivoza.Pdf.Graphics.Operators
 			this.renderingIntent = renderingIntent;
 		}
 
-		internal override void ConnectToolbox(Stream stream)
+		internal override void WriteOperator(Stream stream)
 		{
 			if (renderingIntent != null)
 			{
 				PluginSite.WriteString(stream, renderingIntent.Value);
 				stream.WriteByte((byte)32);
-				base.ConnectToolbox(stream);
+				base.WriteOperator(stream);
 			}
 		}
 	}

@@ -97,10 +97,10 @@ namespace Mivoza.Pdf.Graphics.Operators
 			B = b;
 		}
 
-		internal override void ConnectToolbox(Stream stream)
+		internal override void WriteOperator(Stream stream)
 		{
 			PluginSite.WriteReals(stream, new double[3] { red, green, blue });
-			base.ConnectToolbox(stream);
+			base.WriteOperator(stream);
 		}
 	}
 }

@@ -37,7 +37,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			{
 				if (shading == null && shadingContainer != null)
 				{
-					shading = PdfShading.ReduceGroup(shadingContainer);
+					shading = PdfShading.CreateFromDictionary(shadingContainer);
 				}
 				PdfShading result = shading;
 				return result;
@@ -61,13 +61,13 @@ namespace Mivoza.Pdf.Graphics.Operators
 			this.shadingContainer = shadingContainer;
 		}
 
-		internal override void ConnectToolbox(Stream stream)
+		internal override void WriteOperator(Stream stream)
 		{
 			if (shadingID != null)
 			{
 				PluginSite.WriteString(stream, shadingID.Value);
 				stream.WriteByte((byte)32);
-				base.ConnectToolbox(stream);
+				base.WriteOperator(stream);
 			}
 		}
 	}

@@ -49,7 +49,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 			this.patternID = patternID;
 		}
 
-		internal override void ConnectToolbox(Stream stream)
+		internal override void WriteOperator(Stream stream)
 		{
 			if (colorComponents != null)
 			{
@@ -60,7 +60,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				PluginSite.WriteString(stream, patternID.Value);
 				stream.WriteByte((byte)32);
 			}
-			base.ConnectToolbox(stream);
+			base.WriteOperator(stream);
 		}
 	}
 }

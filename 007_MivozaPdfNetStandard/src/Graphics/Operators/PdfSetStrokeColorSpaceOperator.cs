@@ -62,13 +62,13 @@ namespace Mivoza.Pdf.Graphics.Operators
 			this.colorSpace = colorSpace;
 		}
 
-		internal override void ConnectToolbox(Stream stream)
+		internal override void WriteOperator(Stream stream)
 		{
 			if (colorSpaceID != null)
 			{
 				PluginSite.WriteString(stream, colorSpaceID.Value);
 				stream.WriteByte((byte)32);
-				base.ConnectToolbox(stream);
+				base.WriteOperator(stream);
 				if (colorSpaceChanged && colorSpace != null && base.Context != null)
 				{
 					PdfCosDictionary pdfCosDictionary = base.Context.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
@@ -83,7 +83,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 						pdfCosDictionary2 = new PdfCosDictionary();
 						pdfCosDictionary[PdfNames.ColorSpace] = pdfCosDictionary2;
 					}
-					pdfCosDictionary2[colorSpaceID] = colorSpace.HideStore;
+					pdfCosDictionary2[colorSpaceID] = colorSpace.CosColorSpace;
 				}
 			}
 		}

@@ -78,14 +78,14 @@ namespace Mivoza.Pdf.Graphics.Operators
 			this.font = font;
 		}
 
-		internal override void ConnectToolbox(Stream stream)
+		internal override void WriteOperator(Stream stream)
 		{
 			if (fontID != null)
 			{
 				PluginSite.WriteString(stream, fontID.Value);
 				stream.WriteByte((byte)32);
 				PluginSite.WriteReals(stream, new double[1] { fontSize });
-				base.ConnectToolbox(stream);
+				base.WriteOperator(stream);
 				if (fontChanged && font != null && base.Context != null)
 				{
 					PdfCosDictionary pdfCosDictionary = base.Context.ContentStreamContainer[PdfNames.Resources] as PdfCosDictionary;
@@ -100,7 +100,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 						pdfCosDictionary2 = new PdfCosDictionary();
 						pdfCosDictionary[PdfNames.Font] = pdfCosDictionary2;
 					}
-					pdfCosDictionary2[fontID] = (PdfCosObject)font.RegisterToolbar;
+					pdfCosDictionary2[fontID] = (PdfCosObject)font.FontDictionary;
 				}
 			}
 		}

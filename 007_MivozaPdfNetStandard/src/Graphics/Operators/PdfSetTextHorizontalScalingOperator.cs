@@ -31,10 +31,10 @@ namespace Mivoza.Pdf.Graphics.Operators
 			this.horizontalScaling = horizontalScaling;
 		}
 
-		internal override void ConnectToolbox(Stream stream)
+		internal override void WriteOperator(Stream stream)
 		{
 			PluginSite.WriteReals(stream, new double[1] { horizontalScaling });
-			base.ConnectToolbox(stream);
+			base.WriteOperator(stream);
 		}
 	}
 }

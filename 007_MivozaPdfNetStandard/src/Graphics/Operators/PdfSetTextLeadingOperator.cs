@@ -31,10 +31,10 @@ namespace Mivoza.Pdf.Graphics.Operators
 			this.textLeading = textLeading;
 		}
 
-		internal override void ConnectToolbox(Stream stream)
+		internal override void WriteOperator(Stream stream)
 		{
 			PluginSite.WriteReals(stream, new double[1] { textLeading });
-			base.ConnectToolbox(stream);
+			base.WriteOperator(stream);
 		}
 	}
 }

@@ -111,10 +111,10 @@ namespace Mivoza.Pdf.Graphics.Operators
 			this.dy = dy;
 		}
 
-		internal override void ConnectToolbox(Stream stream)
+		internal override void WriteOperator(Stream stream)
 		{
 			PluginSite.WriteReals(stream, new double[6] { m11, m12, m21, m22, dx, dy });
-			base.ConnectToolbox(stream);
+			base.WriteOperator(stream);
 		}
 	}
 }

@@ -41,10 +41,10 @@ namespace Mivoza.Pdf.Graphics.Operators
 			this.textRendering = textRendering;
 		}
 
-		internal override void ConnectToolbox(Stream stream)
+		internal override void WriteOperator(Stream stream)
 		{
 			PluginSite.WriteIntegers(stream, new long[1] { textRendering });
-			base.ConnectToolbox(stream);
+			base.WriteOperator(stream);
 		}
 	}
 }

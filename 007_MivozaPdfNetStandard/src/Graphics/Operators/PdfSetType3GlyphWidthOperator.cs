@@ -73,10 +73,10 @@ namespace Mivoza.Pdf.Graphics.Operators
         /// Writes operator to specified stream
         /// </summary>
         /// <param name="stream">Stream to write operator data to.</param>
-        internal override void ConnectToolbox(Stream stream)
+        internal override void WriteOperator(Stream stream)
         {
             PluginSite.WriteReals(stream, new double[] { m_wx, m_wy });
-            base.ConnectToolbox(stream);
+            base.WriteOperator(stream);
         }
 	}
 }

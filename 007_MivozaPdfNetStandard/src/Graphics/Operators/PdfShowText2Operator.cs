@@ -56,7 +56,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		/// Writes operator to specified stream
 		/// </summary>
 		/// <param name="stream">Stream to write operator data to.</param>
-		internal override void ConnectToolbox(Stream stream)
+		internal override void WriteOperator(Stream stream)
 		{
 			if (m_text != null)
 			{
@@ -76,7 +76,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				}
 
 				stream.WriteByte((byte)']');
-				base.ConnectToolbox(stream);
+				base.WriteOperator(stream);
 			}
 		}
 	}

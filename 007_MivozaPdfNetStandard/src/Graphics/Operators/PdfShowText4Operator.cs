@@ -96,7 +96,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 		/// Writes operator to specified stream
 		/// </summary>
 		/// <param name="stream">Stream to write operator data to.</param>
-		internal override void ConnectToolbox(Stream stream)
+		internal override void WriteOperator(Stream stream)
 		{
 			if (m_text != null)
 			{
@@ -105,7 +105,7 @@ namespace Mivoza.Pdf.Graphics.Operators
 				var bs = m_text;
 				var bvalue = (bs.BinaryValue != null) ? bs.BinaryValue : ProjectTable.EncodeTextString(bs.Value);
 				bs.WriteLiteralString(stream, bvalue);
-				base.ConnectToolbox(stream);
+				base.WriteOperator(stream);
 			}
 		}
 	}

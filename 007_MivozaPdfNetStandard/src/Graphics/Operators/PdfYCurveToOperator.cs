@@ -114,10 +114,10 @@ namespace Mivoza.Pdf.Graphics.Operators
 		/// Writes operator to specified stream
 		/// </summary>
 		/// <param name="stream">Stream to write operator data to.</param>
-		internal override void ConnectToolbox(Stream stream)
+		internal override void WriteOperator(Stream stream)
 		{
 			PluginSite.WriteReals(stream, new double[] { m_x1, m_y1, m_x3, m_y3 });
-			base.ConnectToolbox(stream);
+			base.WriteOperator(stream);
 		}
 	}
 }

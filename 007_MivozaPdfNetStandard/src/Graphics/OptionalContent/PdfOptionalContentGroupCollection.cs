@@ -16,7 +16,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 			_initializationMode = false;
 		}
 
-		internal bool SortMenuItem
+		internal bool InitializationMode
 		{
 			get
 			{

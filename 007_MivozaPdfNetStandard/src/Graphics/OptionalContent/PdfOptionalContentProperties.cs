@@ -112,7 +112,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 			_optionalContentDisplayTree = new PdfOptionalContentDisplayTree(displayTreeArray, _optionalContentGroupList);
 		}
 
-		internal PdfCosDictionary ReduceGroup
+		internal PdfCosDictionary CosDictionary
 		{
 			get
 			{
@@ -124,7 +124,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 			}
 		}
 
-		internal PdfOptionalContentGroupList OrderQueue
+		internal PdfOptionalContentGroupList OptionalContentGroups
 		{
 			get
 			{
@@ -132,7 +132,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 			}
 		}
 
-		internal PdfOptionalContentGroupList JoinQueue
+		internal PdfOptionalContentGroupList EnabledOptionalContentGroups
 		{
 			get
 			{
@@ -140,7 +140,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 			}
 		}
 
-		internal PdfOptionalContentGroupList SplitNetwork
+		internal PdfOptionalContentGroupList DisabledOptionalContentGroups
 		{
 			get
 			{
@@ -148,7 +148,7 @@ namespace Mivoza.Pdf.Graphics.OptionalContent
 			}
 		}
 
-		internal PdfOptionalContentGroupList BuildIcon
+		internal PdfOptionalContentGroupList LockedOptionalContentGroups
 		{
 			get
 			{

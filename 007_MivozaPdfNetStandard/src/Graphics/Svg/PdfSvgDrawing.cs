@@ -33,7 +33,7 @@ namespace Mivoza.Pdf.Graphics.Svg
             Initialize(stream);
         }
 
-        internal bool IncreaseFunction { get { return this._isRendered; } }
+        internal bool IsRendered { get { return this._isRendered; } }
 
         private void Initialize(Stream stream)
         {
@@ -140,8 +140,8 @@ namespace Mivoza.Pdf.Graphics.Svg
                 PdfCosArray viewPortArray = new PdfCosArray(new double[] { 0, 0, width, height });
                 contentStreamContainer[PdfNames.BBox] = viewPortArray;
 
-                this.Graphics.ReduceGroup.InternalStream = new PdfBlockStream();
-                Mivoza.Pdf.NetStandard.ActionSet.SetTopLeftOrigin(this.Graphics.ReduceGroup.InternalStream, 0, 0, width, height, 0);
+                this.Graphics.ContentStream.InternalStream = new PdfBlockStream();
+                Mivoza.Pdf.NetStandard.ActionSet.SetTopLeftOrigin(this.Graphics.ContentStream.InternalStream, 0, 0, width, height, 0);
 
                 // start rendering nodes at page 0,0 coordinates and apply page transforms
                 PdfGraphics g = this.Graphics;
@@ -1073,7 +1073,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                         }
                         for (int i = 2; i < argCount - 1; i += 2)
                         {
-                            path.GenerateLine(args[i], args[i + 1]);
+                            path.AddRelativeLineTo(args[i], args[i + 1]);
                         }
                         break;
                     }
@@ -1090,7 +1090,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                     {
                         for (int i = 0; i < argCount - 1; i += 2)
                         {
-                            path.GenerateLine(args[i], args[i + 1]);
+                            path.AddRelativeLineTo(args[i], args[i + 1]);
                         }
                         break;
                     }
@@ -1099,7 +1099,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                         // draw horizontal line to points
                         for (int i = 0; i < argCount; i++)
                         {
-                            path.AddLineTo(args[i], path.SplitNetwork.Y);
+                            path.AddLineTo(args[i], path.CurrentPoint.Y);
                         }
                         break;
                     }
@@ -1107,7 +1107,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                     {
                         for (int i = 0; i < argCount; i++)
                         {
-                            path.GenerateLine(args[i], 0);
+                            path.AddRelativeLineTo(args[i], 0);
                         }
                         break;
                     }
@@ -1116,7 +1116,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                         // draw vertical line to points
                         for (int i = 0; i < argCount; i++)
                         {
-                            path.AddLineTo(path.SplitNetwork.X, args[i]);
+                            path.AddLineTo(path.CurrentPoint.X, args[i]);
                         }
                         break;
                     }
@@ -1124,7 +1124,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                     {
                         for (int i = 0; i < argCount; i++)
                         {
-                            path.GenerateLine(0, args[i]);
+                            path.AddRelativeLineTo(0, args[i]);
                         }
                         break;
                     }
@@ -1221,11 +1221,11 @@ namespace Mivoza.Pdf.Graphics.Svg
                             point = new PdfPoint(x, y);
                             if (command == 'a')
                             {
-                                point.X = path.SplitNetwork.X + point.X;
-                                point.Y = path.SplitNetwork.Y + point.Y;
+                                point.X = path.CurrentPoint.X + point.X;
+                                point.Y = path.CurrentPoint.Y + point.Y;
                             }
 
-                            points = Mivoza.Pdf.NetStandard.ActivatorToken.GetArcCenterParameters(path.SplitNetwork, point, rx, ry, xAxisRotation, largeArcFlag, sweepFlag);
+                            points = Mivoza.Pdf.NetStandard.ActivatorToken.GetArcCenterParameters(path.CurrentPoint, point, rx, ry, xAxisRotation, largeArcFlag, sweepFlag);
 
                             // convert calculated points to plot path points
                             x = points[2] - points[0];
@@ -1234,7 +1234,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                             double height = points[1] * 2;
                             double startAngle = -points[4];
                             double sweepAngle = -points[5];
-                            polypoints = Mivoza.Pdf.NetStandard.ActionSet.DeleteDrive(x, y, width, height, startAngle, sweepAngle);
+                            polypoints = Mivoza.Pdf.NetStandard.ActionSet.GetArcBezierPoints(x, y, width, height, startAngle, sweepAngle);
 
                             // apply transforms
                             PdfMatrix translate1 = new PdfMatrix();
@@ -1379,7 +1379,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 
                 PdfPen pen = null;
                 PdfBrush brush = null;
-                Mivoza.Pdf.NetStandard.ActivatorToken.GetPenAndBrush(node, _names.GetName("stroke"), _names.GetName("fill"), new PdfVisualRectangle(x, y, font.PrintActivity(node.Content), fontSize), out pen, out brush);
+                Mivoza.Pdf.NetStandard.ActivatorToken.GetPenAndBrush(node, _names.GetName("stroke"), _names.GetName("fill"), new PdfVisualRectangle(x, y, font.GetTextWidth(node.Content), fontSize), out pen, out brush);
 
                 PdfStringLayoutOptions layout = new PdfStringLayoutOptions();
                 layout.X = x;
@@ -1393,7 +1393,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                 ap.Pen = pen;
 
                 g.DrawString(node.Content + " ", ap, layout);
-                double width = font.PrintActivity(node.Content + " ");
+                double width = font.GetTextWidth(node.Content + " ");
                 returnVal.Width = dx + width;
                 returnVal.Height = dy;
 

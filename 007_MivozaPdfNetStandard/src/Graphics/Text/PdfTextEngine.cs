@@ -29,7 +29,7 @@ namespace Mivoza.Pdf.Graphics.Text
             if (font == null)
                 throw new ArgumentNullException("font cannot be null.");
 
-            return new PdfSize { Width = font.PrintActivity(s), Height = font.EnablePartition };
+            return new PdfSize { Width = font.GetTextWidth(s), Height = font.LineHeight };
         }
 
         /// <summary>
@@ -73,7 +73,7 @@ namespace Mivoza.Pdf.Graphics.Text
             for (int i = 0; i < stringLines.Count; i++)
             {
                 string ss = stringLines[i].TrimEnd(new char[] { ' ', '\r', '\n', '\t' });
-                PdfTextLine textLine = new PdfTextLine(ss, new PdfVisualRectangle(0, 0, font.PrintActivity(ss), font.EnablePartition));
+                PdfTextLine textLine = new PdfTextLine(ss, new PdfVisualRectangle(0, 0, font.GetTextWidth(ss), font.LineHeight));
                 lines.Add(textLine);
             }
             return new PdfTextLineCollection(lines);
@@ -106,7 +106,7 @@ namespace Mivoza.Pdf.Graphics.Text
         public static double GetStringHeight(string s, PdfFont font, double width, bool forceLongWordsWrap)
         {
             PdfTextLineCollection lines = WrapString(s, font, width, forceLongWordsWrap);
-            return lines.Count * font.EnablePartition;
+            return lines.Count * font.LineHeight;
         }
 
         /// <summary>
@@ -148,7 +148,7 @@ namespace Mivoza.Pdf.Graphics.Text
 
             PdfStringLayoutOptions options = new PdfStringLayoutOptions { Width = width, ForceLongWordsWrap = forceLongWordsWrap };
             List<string> lines = PackageSite.SplitLines(s, font, options);
-            int count = Math.Min((int)(height / font.EnablePartition), lines.Count);
+            int count = Math.Min((int)(height / font.LineHeight), lines.Count);
             StringBuilder builder = new StringBuilder();
             for (int i = 0; i < count; i++)
             {

@@ -35,7 +35,7 @@ namespace Mivoza.Pdf.Imaging.Png
         /// <summary>
         /// Gets or sets the palette (RGB triplets) of an indexed image.
         /// </summary>
-        internal byte[] JoinQueue { get; set; }
+        internal byte[] Palette { get; set; }
 
         /// <summary>
         /// Writes the PNG file.
@@ -43,7 +43,7 @@ namespace Mivoza.Pdf.Imaging.Png
         internal void Encode(Stream output)
         {
             int bits = this.BitsPerComponent;
-            bool indexed = this.ColorSpaceType == PdfColorSpaceType.Indexed && this.JoinQueue != null;
+            bool indexed = this.ColorSpaceType == PdfColorSpaceType.Indexed && this.Palette != null;
             int channels = 1;
             int colorType = indexed ? 3 : 0;
             if (bits >= 8 && !indexed)
@@ -67,8 +67,8 @@ namespace Mivoza.Pdf.Imaging.Png
 
             if (indexed)
             {
-                int entries = Math.Min(this.JoinQueue.Length / 3, 1 << bits);
-                WriteChunk(output, "PLTE", this.JoinQueue, entries * 3);
+                int entries = Math.Min(this.Palette.Length / 3, 1 << bits);
+                WriteChunk(output, "PLTE", this.Palette, entries * 3);
             }
 
             MemoryStream compressed = new MemoryStream();
