@@ -8,7 +8,7 @@ namespace Mivoza.Pdf.Graphics
     public partial class PdfColorSpace
     {
         /// <summary>
-        /// Converts color components in this color space to components in the color space given by DeleteDrive
+        /// Converts color components in this color space to components in the color space given by DeviceColorSpaceType
         /// (gray, RGB or CMYK, each component in the 0..1 range).
         /// </summary>
         /// <param name="color">Source color component array.</param>

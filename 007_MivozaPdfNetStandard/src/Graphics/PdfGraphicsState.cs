@@ -78,7 +78,7 @@ namespace Mivoza.Pdf.Graphics
 
             m_clipDepth = 0;
             m_blendMode = PdfBlendMode.Normal;
-            m_showSolution = "";
+            m_extGStateName = "";
             
             m_pathVisualObject = null;
         }
@@ -142,7 +142,7 @@ namespace Mivoza.Pdf.Graphics
             //other states
             m_clipDepth = source.ClipDepth;
             m_blendMode = source.BlendMode;
-            m_showSolution = source.ExtGStateName;
+            m_extGStateName = source.ExtGStateName;
             m_pathVisualObject = source.m_pathVisualObject;
         }
 
@@ -160,12 +160,12 @@ namespace Mivoza.Pdf.Graphics
         }
 
         /// <summary>
-        /// Gets or sets the show solution value.
+        /// Gets or sets the name of the ExtGState resource for this state.
         /// </summary>
         internal string ExtGStateName
         {
-            get { return m_showSolution; }
-            set { m_showSolution = value; }
+            get { return m_extGStateName; }
+            set { m_extGStateName = value; }
         }
 
         #endregion
@@ -691,7 +691,7 @@ namespace Mivoza.Pdf.Graphics
 
         // param indicating blend mode
         private PdfBlendMode m_blendMode;
-        private string m_showSolution;
+        private string m_extGStateName;
 
         //visual object
         private PdfPathVisualObject m_pathVisualObject;

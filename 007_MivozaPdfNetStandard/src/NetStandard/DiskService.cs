@@ -191,7 +191,7 @@ namespace Mivoza.Pdf.NetStandard
         }
 
         /// <summary>
-        /// Reads the file header and the table directory, then calls UpdateFile.
+        /// Reads the file header and the table directory, then calls ReadTables.
         /// </summary>
         protected abstract void ReadTableDirectory();
 

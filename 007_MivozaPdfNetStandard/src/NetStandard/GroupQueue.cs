@@ -111,7 +111,7 @@ namespace Mivoza.Pdf.NetStandard
         /// <summary>
         /// Decodes the image (baseline or progressive Huffman JPEG) into output: 8-bit samples, components interleaved,
         /// YCbCr and YCCK turned into RGB and CMYK; or, when argb is true and output is a PdfArgbStream, one ARGB pixel
-        /// per int (CMYK is inverted first when the image says so, see NavigateControl).
+        /// per int (CMYK is inverted first when the image says so, see SetCmyk).
         /// </summary>
         internal void Decode(PdfStream output, bool argb)
         {

@@ -107,7 +107,7 @@ namespace Mivoza.Pdf.NetStandard
         }
 
         /// <summary>
-        /// Ends one image; the next ChangeNetwork starts from a white reference line.
+        /// Ends one image; the next Decode starts from a white reference line.
         /// </summary>
         internal void EndImage()
         {
