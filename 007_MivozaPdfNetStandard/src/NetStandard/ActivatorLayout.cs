@@ -2,50 +2,50 @@ namespace Mivoza.Pdf.NetStandard
 {
     internal class ActivatorLayout
     {
-        internal ushort propStoreID = 0;
-        internal ulong keywordsList = 0;
-        internal byte[] colorLength;
-        internal ushort filterDisposed = 0;
-        internal ushort childData = 0;
-        internal ushort windowEnabled = 0;
+        internal ushort version = 0;
+        internal ulong size = 0;
+        internal byte[] copyright;
+        internal ushort type = 0;
+        internal ushort points = 0;
+        internal ushort vertRes = 0;
 
-        internal ushort propStoreInitialized = 0;
-        internal ushort dataAvailable = 0;
-        internal ushort childAddress = 0;
-        internal ushort managerLength = 0;
+        internal ushort horizRes = 0;
+        internal ushort ascent = 0;
+        internal ushort internalLeading = 0;
+        internal ushort externalLeading = 0;
 
-        internal byte nextValues = 0;
-        internal byte nextVersion = 0;
-        internal byte containerCollection = 0;
-        internal ushort currentReason = 0;
+        internal byte italic = 0;
+        internal byte underline = 0;
+        internal byte strikeOut = 0;
+        internal ushort weight = 0;
 
-        internal byte keywords = 0;
-        internal ushort urlHandle = 0;
-        internal ushort captionPosition = 0;
-        internal byte sessionSet = 0;
+        internal byte charSet = 0;
+        internal ushort pixWidth = 0;
+        internal ushort pixHeight = 0;
+        internal byte pitchAndFamily = 0;
 
-        internal ushort addressCache = 0;
-        internal ushort childVersion = 0;
-        internal byte messageHandle = 0;
-        internal byte windowCount = 0;
-        internal byte valuesLength = 0;
+        internal ushort avgWidth = 0;
+        internal ushort maxWidth = 0;
+        internal byte firstChar = 0;
+        internal byte lastChar = 0;
+        internal byte defaultChar = 0;
 
-        internal byte versionSet = 0;
-        internal ushort reasonInitialized = 0;
-        internal ulong lastWrapper = 0;
-        internal ulong outputMap = 0;
+        internal byte breakChar = 0;
+        internal ushort widthBytes = 0;
+        internal ulong device = 0;
+        internal ulong face = 0;
 
-        internal ulong idCount = 0;
-        internal ulong uriHandle = 0;
-        internal ushort url = 0;
-        internal ulong keywordsCollection = 0;
+        internal ulong bitsPointer = 0;
+        internal ulong bitsOffset = 0;
+        internal ushort sizeFields = 0;
+        internal ulong extMetricsOffset = 0;
 
-        internal ulong timerHeader = 0;
-        internal ulong reasonToken = 0;
-        internal ulong userDataInitialized = 0;
-        internal ulong logCount = 0;
+        internal ulong extentTable = 0;
+        internal ulong originTable = 0;
+        internal ulong pairKernTable = 0;
+        internal ulong trackKernTable = 0;
 
-        internal ulong keywordsHeader = 0;
+        internal ulong driverInfo = 0;
 
       
     }

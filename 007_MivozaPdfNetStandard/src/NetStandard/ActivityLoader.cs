@@ -2,20 +2,20 @@ namespace Mivoza.Pdf.NetStandard
 {
     internal class ActivityLoader
     {
-        internal ushort propStoreID = 0;
-        internal byte[] keywordsList;
-        internal ushort colorLength = 0;
-        internal ushort filterDisposed = 0;
-        internal ushort childData = 0;
-        internal ushort windowEnabled = 0;
+        internal ushort size = 0;
+        internal byte[] scaling;
+        internal ushort capHeight = 0;
+        internal ushort xHeight = 0;
+        internal ushort lowerCaseAscent = 0;
+        internal ushort lowerCaseDescent = 0;
 
-        internal short propStoreInitialized = 0;
-        internal short dataAvailable = 0;
-        internal short childAddress = 0;
-        internal short managerLength = 0;
+        internal short slant = 0;
+        internal short superScript = 0;
+        internal short subScript = 0;
+        internal short superScriptSize = 0;
 
-        internal short nextValues = 0;
-        internal short nextVersion = 0;
-        internal short containerCollection = 0;
+        internal short subScriptSize = 0;
+        internal short underlineOffset = 0;
+        internal short underlineWidth = 0;
     }
 }

@@ -10,46 +10,46 @@ namespace Mivoza.Pdf.NetStandard
 {
     internal class Emulator
     {
-        protected string propStoreID;
+        protected string fileName;
 
-        internal Emulator(string propStoreID)
+        internal Emulator(string fileName)
         {
-            this.propStoreID = propStoreID;
+            this.fileName = fileName;
         }
 
         internal ToolboxScope ReadMetrics(Stream stream)
         {
             DatabaseEventArgs reader = new DatabaseEventArgs(stream);
             ActivatorLayout header = ReadHeader(reader);
-            ActivityLoader extendedMetrics = ReadExtendedMetrics(reader, (long)header.keywordsCollection);
-            string fontName = ReadFontName(reader, (long)header.keywordsHeader);
+            ActivityLoader extendedMetrics = ReadExtendedMetrics(reader, (long)header.extMetricsOffset);
+            string fontName = ReadFontName(reader, (long)header.driverInfo);
             if (fontName == "")
             {
-                int start = this.propStoreID.LastIndexOf(@"\");
+                int start = this.fileName.LastIndexOf(@"\");
                 start = start == -1 ? 0 : start + 1;
-                int end = this.propStoreID.LastIndexOf(".");
-                end = end == -1 ? this.propStoreID.Length : end;
-                fontName = this.propStoreID.Substring(start, (end - start));
+                int end = this.fileName.LastIndexOf(".");
+                end = end == -1 ? this.fileName.Length : end;
+                fontName = this.fileName.Substring(start, (end - start));
             }
-            int[] widths = ReadWidths(reader, (long)header.timerHeader, header.messageHandle, header.windowCount);
+            int[] widths = ReadWidths(reader, (long)header.extentTable, header.firstChar, header.lastChar);
             ToolboxScope metrics = new ToolboxScope();
             metrics.FontName = fontName;
-            metrics.IsFixedPitch = ((header.sessionSet & 1) != 1 && header.addressCache != header.childVersion) ? false : true;
-            metrics.Ascender = header.dataAvailable;
-            metrics.CapHeight = extendedMetrics.colorLength;
-            metrics.Descender = extendedMetrics.windowEnabled;
-            metrics.FontBBox = new double[4] { metrics.IsFixedPitch ? -20 : -100, -(extendedMetrics.windowEnabled + 5), header.childVersion + 10, header.dataAvailable + 5 };
-            metrics.ItalicAngle = extendedMetrics.propStoreInitialized / 10f;
+            metrics.IsFixedPitch = ((header.pitchAndFamily & 1) != 1 && header.avgWidth != header.maxWidth) ? false : true;
+            metrics.Ascender = header.ascent;
+            metrics.CapHeight = extendedMetrics.capHeight;
+            metrics.Descender = extendedMetrics.lowerCaseDescent;
+            metrics.FontBBox = new double[4] { metrics.IsFixedPitch ? -20 : -100, -(extendedMetrics.lowerCaseDescent + 5), header.maxWidth + 10, header.ascent + 5 };
+            metrics.ItalicAngle = extendedMetrics.slant / 10f;
             metrics.StdVW = 80d;
-            metrics.XHeight = extendedMetrics.filterDisposed;
-            metrics.FirstChar = header.messageHandle;
-            metrics.LastChar = header.windowCount;
+            metrics.XHeight = extendedMetrics.xHeight;
+            metrics.FirstChar = header.firstChar;
+            metrics.LastChar = header.lastChar;
             double spaceWidth = 0d;
-            for (int code = header.messageHandle; code <= header.windowCount; code++)
+            for (int code = header.firstChar; code <= header.lastChar; code++)
             {
-                metrics.CharWidths[code] = widths[code - header.messageHandle];
+                metrics.CharWidths[code] = widths[code - header.firstChar];
                 if (code == 32)
-                    spaceWidth = widths[code - header.messageHandle];
+                    spaceWidth = widths[code - header.firstChar];
             }
             metrics.SpaceWidth = spaceWidth;
             return metrics;
@@ -59,42 +59,42 @@ namespace Mivoza.Pdf.NetStandard
         {
             return new ActivatorLayout()
             {
-                propStoreID = reader.ReadUInt16(),
-                keywordsList = reader.ReadUInt32(),
-                colorLength = reader.ReadBytes(60),
-                filterDisposed = reader.ReadUInt16(),
-                childData = reader.ReadUInt16(),
-                windowEnabled = reader.ReadUInt16(),
-                propStoreInitialized = reader.ReadUInt16(),
-                dataAvailable = reader.ReadUInt16(),
-                childAddress = reader.ReadUInt16(),
-                managerLength = reader.ReadUInt16(),
-                nextValues = (byte)reader.ReadByte(),
-                nextVersion = (byte)reader.ReadByte(),
-                containerCollection = (byte)reader.ReadByte(),
-                currentReason = reader.ReadUInt16(),
-                keywords = (byte)reader.ReadByte(),
-                urlHandle = reader.ReadUInt16(),
-                captionPosition = reader.ReadUInt16(),
-                sessionSet = (byte)reader.ReadByte(),
-                addressCache = reader.ReadUInt16(),
-                childVersion = reader.ReadUInt16(),
-                messageHandle = (byte)reader.ReadByte(),
-                windowCount = (byte)reader.ReadByte(),
-                valuesLength = (byte)reader.ReadByte(),
-                versionSet = (byte)reader.ReadByte(),
-                reasonInitialized = reader.ReadUInt16(),
-                lastWrapper = reader.ReadUInt32(),
-                outputMap = reader.ReadUInt32(),
-                idCount = reader.ReadUInt32(),
-                uriHandle = reader.ReadUInt32(),
-                url = reader.ReadUInt16(),
-                keywordsCollection = reader.ReadUInt32(),
-                timerHeader = reader.ReadUInt32(),
-                reasonToken = reader.ReadUInt32(),
-                userDataInitialized = reader.ReadUInt32(),
-                logCount = reader.ReadUInt32(),
-                keywordsHeader = reader.ReadUInt32()
+                version = reader.ReadUInt16(),
+                size = reader.ReadUInt32(),
+                copyright = reader.ReadBytes(60),
+                type = reader.ReadUInt16(),
+                points = reader.ReadUInt16(),
+                vertRes = reader.ReadUInt16(),
+                horizRes = reader.ReadUInt16(),
+                ascent = reader.ReadUInt16(),
+                internalLeading = reader.ReadUInt16(),
+                externalLeading = reader.ReadUInt16(),
+                italic = (byte)reader.ReadByte(),
+                underline = (byte)reader.ReadByte(),
+                strikeOut = (byte)reader.ReadByte(),
+                weight = reader.ReadUInt16(),
+                charSet = (byte)reader.ReadByte(),
+                pixWidth = reader.ReadUInt16(),
+                pixHeight = reader.ReadUInt16(),
+                pitchAndFamily = (byte)reader.ReadByte(),
+                avgWidth = reader.ReadUInt16(),
+                maxWidth = reader.ReadUInt16(),
+                firstChar = (byte)reader.ReadByte(),
+                lastChar = (byte)reader.ReadByte(),
+                defaultChar = (byte)reader.ReadByte(),
+                breakChar = (byte)reader.ReadByte(),
+                widthBytes = reader.ReadUInt16(),
+                device = reader.ReadUInt32(),
+                face = reader.ReadUInt32(),
+                bitsPointer = reader.ReadUInt32(),
+                bitsOffset = reader.ReadUInt32(),
+                sizeFields = reader.ReadUInt16(),
+                extMetricsOffset = reader.ReadUInt32(),
+                extentTable = reader.ReadUInt32(),
+                originTable = reader.ReadUInt32(),
+                pairKernTable = reader.ReadUInt32(),
+                trackKernTable = reader.ReadUInt32(),
+                driverInfo = reader.ReadUInt32()
             };
         }
 
@@ -103,19 +103,19 @@ namespace Mivoza.Pdf.NetStandard
             reader.BaseStream.Seek(offset, SeekOrigin.Begin);
             return new ActivityLoader()
             {
-                propStoreID = reader.ReadUInt16(),
-                keywordsList = reader.ReadBytes(12),
-                colorLength = reader.ReadUInt16(),
-                filterDisposed = reader.ReadUInt16(),
-                childData = reader.ReadUInt16(),
-                windowEnabled = reader.ReadUInt16(),
-                propStoreInitialized = reader.ReadInt16(),
-                dataAvailable = reader.ReadInt16(),
-                childAddress = reader.ReadInt16(),
-                managerLength = reader.ReadInt16(),
-                nextValues = reader.ReadInt16(),
-                nextVersion = reader.ReadInt16(),
-                containerCollection = reader.ReadInt16()
+                size = reader.ReadUInt16(),
+                scaling = reader.ReadBytes(12),
+                capHeight = reader.ReadUInt16(),
+                xHeight = reader.ReadUInt16(),
+                lowerCaseAscent = reader.ReadUInt16(),
+                lowerCaseDescent = reader.ReadUInt16(),
+                slant = reader.ReadInt16(),
+                superScript = reader.ReadInt16(),
+                subScript = reader.ReadInt16(),
+                superScriptSize = reader.ReadInt16(),
+                subScriptSize = reader.ReadInt16(),
+                underlineOffset = reader.ReadInt16(),
+                underlineWidth = reader.ReadInt16()
             };
         }
 
