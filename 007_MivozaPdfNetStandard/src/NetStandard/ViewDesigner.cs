@@ -4,13 +4,13 @@ namespace Mivoza.Pdf.NetStandard
 {
 	internal partial class ViewDesigner
 	{
-		private int propStoreID;
-		private int keywordsList;
-		private int colorLength;
-		private global::System.Collections.Generic.List<byte[]> filterDisposed;
-		private int childData;
-		private int windowEnabled;
-		private byte[] propStoreInitialized;
+		private int imageWidth;
+		private int imageHeight;
+		private int rowsPerStrip;
+		private global::System.Collections.Generic.List<byte[]> strips;
+		private int fillOrder;
+		private int bytesPerRow;
+		private byte[] stripData;
 		private const int dataAvailable = 1;
 		private const byte childAddress = 0;
 		private const byte managerLength = 1;
@@ -40,7 +40,7 @@ namespace Mivoza.Pdf.NetStandard
 		private bool userDataInitialized;
 		private byte[] logCount;
 		private int keywordsHeader;
-		private int outputAvailable;
+		private int bitPosition;
 		private int previousHandler;
 		private byte[] rootManager;
 		private int previousGenerator;
@@ -49,15 +49,15 @@ namespace Mivoza.Pdf.NetStandard
 		private int cancelAvailable;
 		private int previousWrapper;
 		private byte[] activeContainer;
-		internal ViewDesigner(NodeSet propStoreID, int keywordsList, int colorLength, int filterDisposed, global::System.Collections.Generic.List<byte[]> childData, int windowEnabled)
+		internal ViewDesigner(NodeSet compression, int width, int height, int rowsPerStrip, global::System.Collections.Generic.List<byte[]> strips, int fillOrder)
 		{
-			nameList = propStoreID;
-			this.propStoreID = keywordsList;
-			this.keywordsList = colorLength;
-			this.colorLength = filterDisposed;
-			this.filterDisposed = childData;
-			this.childData = windowEnabled;
-			this.windowEnabled = (keywordsList + 7) / 8;
+			nameList = compression;
+			this.imageWidth = width;
+			this.imageHeight = height;
+			this.rowsPerStrip = rowsPerStrip;
+			this.strips = strips;
+			this.fillOrder = fillOrder;
+			this.bytesPerRow = (width + 7) / 8;
 		}
 
 		/// <summary>
@@ -68,13 +68,13 @@ namespace Mivoza.Pdf.NetStandard
 		internal PdfBlockStream Decode()
 		{
 			PdfBlockStream output = new PdfBlockStream();
-			int rowsLeft = keywordsList;
+			int rowsLeft = imageHeight;
 
-			for (int strip = 0; strip < filterDisposed.Count && rowsLeft > 0; strip++)
+			for (int strip = 0; strip < strips.Count && rowsLeft > 0; strip++)
 			{
-				int rows = colorLength > 0 ? global::System.Math.Min(colorLength, rowsLeft) : rowsLeft;
-				byte[] data = filterDisposed[strip];
-				if (childData == 2)
+				int rows = rowsPerStrip > 0 ? global::System.Math.Min(rowsPerStrip, rowsLeft) : rowsLeft;
+				byte[] data = strips[strip];
+				if (fillOrder == 2)
 				{
 					byte[] reversed = new byte[data.Length];
 					for (int i = 0; i < data.Length; i++)
@@ -99,15 +99,15 @@ namespace Mivoza.Pdf.NetStandard
 
 		private void DecodeStrip(byte[] data, int rows, PdfBlockStream output)
 		{
-			int width = propStoreID;
-			propStoreInitialized = data;
-			outputAvailable = 0;
+			int width = imageWidth;
+			stripData = data;
+			bitPosition = 0;
 
 			// changing elements: even index = start of a black run, odd index = start of a white run
 			int[] reference = new int[width + 4];
 			int[] current = new int[width + 4];
 			int referenceCount = 0;
-			byte[] row = new byte[this.windowEnabled];
+			byte[] row = new byte[this.bytesPerRow];
 
 			for (int y = 0; y < rows; y++)
 			{
@@ -317,13 +317,13 @@ namespace Mivoza.Pdf.NetStandard
 
 		private int ReadBit()
 		{
-			int byteIndex = outputAvailable >> 3;
-			if (byteIndex >= propStoreInitialized.Length)
+			int byteIndex = bitPosition >> 3;
+			if (byteIndex >= stripData.Length)
 			{
 				return -1;
 			}
-			int bit = (propStoreInitialized[byteIndex] >> (7 - (outputAvailable & 7))) & 1;
-			outputAvailable++;
+			int bit = (stripData[byteIndex] >> (7 - (bitPosition & 7))) & 1;
+			bitPosition++;
 			return bit;
 		}
 
