@@ -1,7 +1,10 @@
 // Stands in for Android.Content, Android.Content.PM, Android.Content.Res and Android.Net.Uri: the phone's context,
 // package manager, secure-settings resolver, broadcast receivers, intents to open files and resources, with values
 // from devices.json ("phone").
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using Android.App;
 using Android.Bluetooth;
 using Android.Content.PM;
@@ -178,23 +181,25 @@ namespace Android.Content.Res
         /// <summary>The system resources; their display metrics are the phone's screen.</summary>
         public static Resources System => system;
 
+        /// <summary>The id of the first drawable, as aapt numbers them.</summary>
+        const int FirstDrawableId = 0x7f020000;
+
         /// <summary>The app's packaged drawables: the pictures copied beside the program, numbered by name.</summary>
-        static string[] Drawables() => global::System.Linq.Enumerable.ToArray(global::System.Linq.Enumerable.OrderBy(
-            global::System.IO.Directory.GetFiles(global::System.AppContext.BaseDirectory, "*.png"), f => f, global::System.StringComparer.Ordinal));
+        static string[] Drawables() => Directory.GetFiles(AppContext.BaseDirectory, "*.png").OrderBy(f => f, StringComparer.Ordinal).ToArray();
 
         /// <summary>A drawable's id by its name (no extension); 0 when the app has none of that name.</summary>
         public virtual int GetIdentifier(string name, string defType, string defPackage)
         {
-            int index = global::System.Array.FindIndex(Drawables(), f => global::System.IO.Path.GetFileNameWithoutExtension(f) == name);
-            return defType == "drawable" && index >= 0 ? 0x7f020000 + index : 0;
+            int index = Array.FindIndex(Drawables(), f => Path.GetFileNameWithoutExtension(f) == name);
+            return defType == "drawable" && index >= 0 ? FirstDrawableId + index : 0;
         }
 
-        public virtual global::System.IO.Stream OpenRawResource(int id)
+        public virtual Stream OpenRawResource(int id)
         {
             string[] drawables = Drawables();
-            if (id < 0x7f020000 || id - 0x7f020000 >= drawables.Length)
+            if (id < FirstDrawableId || id - FirstDrawableId >= drawables.Length)
                 throw new NotFoundException("Resource ID #0x" + id.ToString("x"));
-            return global::System.IO.File.OpenRead(drawables[id - 0x7f020000]);
+            return File.OpenRead(drawables[id - FirstDrawableId]);
         }
 
         public class NotFoundException : Java.Lang.Exception
