@@ -288,6 +288,7 @@ namespace Mivoza.Pdf
 						directDestination.Page = null;
 					}
 				}
+				ClearOutlineDestinations(outlineItems[i].Items, page);
 			}
 		}
 

@@ -155,19 +155,20 @@ namespace Mivoza.Pdf.Graphics
                 int currentPosition = fileCollection.Value;
                 string data = this.GetDataForChecksum();
 
-                if (data.Length % 2 == 1)
+                if (data.Replace("ð", string.Empty).Length % 2 == 1)
                 {
                     data = "0" + data;
                 }
 
-                for (int i = 0; i < data.Length; i += 2)
+                data = this.GetDataToEncode(data);
+
+                for (int i = 0; i < data.Length; i++)
                 {
-                    int t = int.Parse(data.Substring(i, 2));
-                    fileCollection = this.previousGenerator[(char)t];
+                    fileCollection = this.previousGenerator[data[i]];
 
                     if (fileCollection != null)
                     {
-                        currentPosition += fileCollection.Value * ((i / 2) + 1);
+                        currentPosition += fileCollection.Value * (i + 1);
                     }
                 }
 
@@ -200,13 +201,19 @@ namespace Mivoza.Pdf.Graphics
             StringBuilder encodeData = new StringBuilder();
             string code128CData = originalData;
 
-            if (originalData.Length % 2 == 1)
+            if (originalData.Replace("ð", string.Empty).Length % 2 == 1)
             {
                 code128CData = "0" + code128CData;
             }
 
             for (int i = 0; i < code128CData.Length; i += 2)
             {
+                if (code128CData[i] == 'ð')
+                {
+                    encodeData.Append(code128CData[i--]);
+                    continue;
+                }
+
                 char encodeChar = (char)int.Parse(code128CData.Substring(i, 2));
                 encodeData.Append(encodeChar);
             }

@@ -126,9 +126,11 @@ namespace SmartADMS.Tests.Pdf
             var document = ThreePages();
             document.Outline.Add(new PdfOutlineItem { Title = "Photos", Destination = new PdfPageDirectDestination { Page = document.Pages[1] } });
             document.Outline.Add(new PdfOutlineItem { Title = "Summary", Action = new PdfGoToAction { Destination = new PdfPageDirectDestination { Page = document.Pages[2] } } });
+            document.Outline[1].Items.Add(new PdfOutlineItem { Title = "Photo 1", Destination = new PdfPageDirectDestination { Page = document.Pages[1] } });
 
             var read = PdfDocumentTests.Reload(document);
             read.Pages.RemoveAt(1);
+            Assert.Null(((PdfPageDirectDestination)read.Outline[1].Items[0].Destination).Page);
             Assert.Null(((PdfPageDirectDestination)read.Outline[0].Destination).Page);
             Assert.Same(read.Pages[1], ((PdfPageDirectDestination)((PdfGoToAction)read.Outline[1].Action).Destination).Page);
         }

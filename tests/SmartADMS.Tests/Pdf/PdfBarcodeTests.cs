@@ -119,6 +119,8 @@ namespace SmartADMS.Tests.Pdf
             { new PdfCode32Barcode("12345678"), new ZXing.OneD.Code39Reader(), "3PRM8N" },
             // a single character takes a path of its own in Code 128
             { new PdfCode128Barcode("A"), new ZXing.OneD.Code128Reader(), "A" },
+            // FNC1 (ð) is a symbol of its own among the digit pairs of Code 128C
+            { new PdfCode128CBarcode("ð1234"), new ZXing.OneD.Code128Reader(), "1234" },
         };
 
         [Theory]
