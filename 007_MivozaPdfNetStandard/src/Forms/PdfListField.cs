@@ -269,12 +269,12 @@ namespace Mivoza.Pdf.Forms
 
                     if (!found)
                     {
+                        this.SelectedIndexCore = -1;
                         if (this.edit)
                         {
                             this.isUnlistedValue = true;
                             base.SetFieldValue(value);
                         }
-                        this.SelectedIndexCore = -1;
                     }
                 }
             }

@@ -61,6 +61,11 @@ namespace SmartADMS.Tests.Pdf
             Assert.Equal(2, material.Items.Count);
             Assert.Equal(1, material.SelectedIndex);
             Assert.Equal("CD", material.SelectedItem.Value);
+            // an editable combo keeps a value its list doesn't hold, in place of the selected item
+            material.Editable = true;
+            material.Value = "Mixed";
+            Assert.Equal(-1, material.SelectedIndex);
+            Assert.Equal("Mixed", material.Value);
             var site = Assert.IsType<PdfRadioButtonField>(read.Form.Fields["site"]);
             Assert.Equal(2, site.Widgets.Count);
             Assert.Equal(1, site.SelectedIndex);
