@@ -35,6 +35,7 @@ namespace Mivoza.Pdf.NetStandard {
                 if (value != this.fontFace) {
                     this.fontFace = value;
                     this.FontDictionary = this.BuildFontDictionary();
+                    this.BuildFontMetrics();
                 }
             }
         }
