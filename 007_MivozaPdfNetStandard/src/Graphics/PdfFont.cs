@@ -216,12 +216,13 @@ namespace Mivoza.Pdf.Graphics {
                     spaceCoount++;
             }
 
+            double textWidth = this.GetTextWidth(text);
             text = this.EscapeText(text);
 
             double extraSpaceSize = 0;
             if (spaceCoount > 0) {
                 // calculate space width needed to achive justified text
-                extraSpaceSize = ((1000 * (width - this.GetTextWidth(text))) / spaceCoount) / this.Size;
+                extraSpaceSize = ((1000 * (width - textWidth)) / spaceCoount) / this.Size;
                 // create space string witn correct kerning included
                 string str = string.Format(CultureInfo.InvariantCulture, ")-{0:0.######}( ", extraSpaceSize);
                 text = text.Replace(" ", str);

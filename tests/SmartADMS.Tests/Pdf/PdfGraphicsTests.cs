@@ -201,8 +201,14 @@ namespace SmartADMS.Tests.Pdf
             var appearance = new PdfStringAppearanceOptions { Font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10), Brush = new PdfBrush(PdfRgbColor.Black) };
             graphics.DrawString("Right aligned", appearance, new PdfStringLayoutOptions { X = 200, Y = 50, HorizontalAlign = PdfStringHorizontalAlign.Right });
             graphics.DrawString("wrapped words in a narrow box of text", appearance, new PdfStringLayoutOptions { X = 50, Y = 100, Width = 60 });
+            // a justified line reaches the right edge, parentheses and backslashes counted at their own width
+            graphics.DrawString("(T-1042) \\ (north) site, then the south site", appearance, new PdfStringLayoutOptions { X = 50, Y = 300, Width = 150, HorizontalAlign = PdfStringHorizontalAlign.Justified });
 
-            var fragments = new PdfContentExtractor(ReloadPage(document)).ExtractTextFragments();
+            var all = new PdfContentExtractor(ReloadPage(document)).ExtractTextFragments();
+            var justified = all.Where(f => f.FragmentCorners.Min(p => p.Y) > 290).ToList();
+            var fragments = all.Except(justified).ToList();
+            double firstLine = justified.Min(f => f.FragmentCorners.Min(p => p.Y));
+            Assert.Equal(200, justified.Where(f => f.FragmentCorners.Min(p => p.Y) < firstLine + 1).Max(f => f.FragmentCorners.Max(p => p.X)), 1);
             Assert.Equal(200, fragments[0].FragmentCorners.Max(p => p.X), 1);
             var lines = fragments.Skip(1).ToList();
             Assert.Equal("wrapped words in a narrow box of text", string.Join(" ", lines.Select(f => f.Text)));
