@@ -551,7 +551,7 @@ public class PdfFreeTextAnnotation : PdfMarkupAnnotation
 
         string text = Contents;
 
-        PdfFont font = MethodAttribute.GetFontForText(this.Font, text, null);
+        PdfFont font = MethodAttribute.GetFontForText(this.Font, text, new Dictionary<string, object>());
 
         if (font != this.Font)
         {

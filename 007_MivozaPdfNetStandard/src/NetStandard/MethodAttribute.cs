@@ -536,6 +536,9 @@ namespace Mivoza.Pdf.NetStandard
                             break;
                         }
                 }
+
+                // a cached font is shared by texts of other sizes
+                result.Size = propStoreID.Size;
             }
 
             return result; 

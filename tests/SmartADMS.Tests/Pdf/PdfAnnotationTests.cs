@@ -116,18 +116,18 @@ namespace SmartADMS.Tests.Pdf
         public void FlattenedFreeTextBecomesPageText()
         {
             var document = new PdfFixedDocument();
-            var note = new PdfFreeTextAnnotation { Contents = "Dumped at site 3", Font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10) };
+            var note = new PdfFreeTextAnnotation { Contents = "Dumped at site 3 – north", Font = new PdfStandardFont(PdfStandardFontFace.Helvetica, 10) };
             document.Pages.Add().Annotations.Add(note);
             note.VisualRectangle = new PdfVisualRectangle(10, 10, 150, 30);
 
             var read = PdfDocumentTests.Reload(document);
             var readNote = Assert.IsType<PdfFreeTextAnnotation>(Assert.Single(read.Pages[0].Annotations));
-            Assert.Equal("Dumped at site 3", readNote.Contents);
+            Assert.Equal("Dumped at site 3 – north", readNote.Contents);
             readNote.Flatten();
 
             var flattened = PdfDocumentTests.Reload(read).Pages[0];
             Assert.Empty(flattened.Annotations);
-            Assert.Contains("Dumped at site 3", new Mivoza.Pdf.Content.PdfContentExtractor(flattened).ExtractText());
+            Assert.Contains("Dumped at site 3 – north", new Mivoza.Pdf.Content.PdfContentExtractor(flattened).ExtractText());
         }
 
         [Fact]
