@@ -162,8 +162,11 @@ namespace Mivoza.Pdf.NetStandard
         private void ProcessEncodingName(PdfCosName encodingName, bool differencesMapped)
         {
             if (encodingName.Value == "/StandardEncoding" ||
-                encodingName.Value == "/AdobeStandardEncoding" ||
-                encodingName.Value == "/WinAnsiEncoding")
+                encodingName.Value == "/AdobeStandardEncoding")
+            {
+                mDecodingEncoding = new StandardEncoding();
+            }
+            else if (encodingName.Value == "/WinAnsiEncoding")
             {
 				mDecodingEncoding = differencesMapped ? new NetworkToken() : NetworkToken.Instance;
 			}

@@ -99,6 +99,35 @@ namespace Mivoza.Pdf.NetStandard
     }
 
     /// <summary>
+    /// StandardEncoding (PDF 32000-1, Annex D): Adobe's standard Latin text encoding.
+    /// </summary>
+    internal class StandardEncoding : BitmapHelper
+    {
+        internal const string Table =
+            "\0\0\0\0\0\0\0\0\0\0\0\0\0\0\0\0" +
+            "\0\0\0\0\0\0\0\0\0\0\0\0\0\0\0\0" +
+            " !\u0022#$%&\u2019()*+,-./" +
+            "0123456789:;<=>?" +
+            "@ABCDEFGHIJKLMNO" +
+            "PQRSTUVWXYZ[\u005C]^_" +
+            "\u2018abcdefghijklmno" +
+            "pqrstuvwxyz{|}~\0" +
+            "\0\0\0\0\0\0\0\0\0\0\0\0\0\0\0\0" +
+            "\0\0\0\0\0\0\0\0\0\0\0\0\0\0\0\0" +
+            "\0\u00A1\u00A2\u00A3\u2044\u00A5\u0192\u00A7\u00A4\u0027\u201C\u00AB\u2039\u203A\uFB01\uFB02" +
+            "\0\u2013\u2020\u2021\u00B7\0\u00B6\u2022\u201A\u201E\u201D\u00BB\u2026\u2030\0\u00BF" +
+            "\0\u0060\u00B4\u02C6\u02DC\u00AF\u02D8\u02D9\u00A8\0\u02DA\u00B8\0\u02DD\u02DB\u02C7" +
+            "\u2014\0\0\0\0\0\0\0\0\0\0\0\0\0\0\0" +
+            "\0\u00C6\0\u00AA\0\0\0\0\u0141\u00D8\u0152\u00BA\0\0\0\0" +
+            "\0\u00E6\0\0\0\u0131\0\0\u0142\u00F8\u0153\u00DF\0\0\0\0";
+
+        internal StandardEncoding()
+            : base("/StandardEncoding", Table)
+        {
+        }
+    }
+
+    /// <summary>
     /// Base of the single-byte encodings (one code per byte, text decoders read them byte by byte); also used alone
     /// for encodings built code by code (font-specific encodings, e.g. Type 3 fonts), where unset codes are unused.
     /// </summary>

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace SmartADMS.Tests.Pdf
 {
-    // Text read back from fonts with the simple encodings (WinAnsi, MacRoman, PDFDoc) and Differences arrays.
+    // Text read back from fonts with the simple encodings (WinAnsi, MacRoman, PDFDoc, Standard) and Differences arrays.
     public class PdfTextEncodingTests
     {
         // A one-page PDF showing the string (a PDF string literal, escapes allowed) in Helvetica with the given /Encoding value.
@@ -37,6 +37,7 @@ namespace SmartADMS.Tests.Pdf
         [InlineData("/WinAnsiEncoding", "\\200 \\344 \\337", "€ ä ß")]
         [InlineData("/MacRomanEncoding", "\\212 \\247 \\333", "ä ß ¤")]
         [InlineData("/PdfDocEncoding", "\\240 \\204 \\030", "€ — ˘")]
+        [InlineData("/StandardEncoding", "\\047 \\320 \\341", "’ — Æ")]
         public void SingleByteEncodingsGiveTheirCharacters(string encoding, string pdfString, string expected)
         {
             Assert.Equal(expected, ExtractedText(encoding, pdfString));

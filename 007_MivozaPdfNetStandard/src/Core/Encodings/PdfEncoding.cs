@@ -273,6 +273,8 @@ namespace Mivoza.Pdf.Core.Encodings
                     return new DatabaseFactory();
                 case "/PdfDocEncoding":
                     return new Database();
+                case "/StandardEncoding":
+                    return new StandardEncoding();
                 default:
                     return new NetworkToken();
             }
