@@ -22,9 +22,10 @@ namespace com.alvitra.SmartADMS.Droid
             File.WriteAllBytes(path, documentdata);
 
             var intent = new Intent(Intent.ActionView);
-            intent.AddFlags(ActivityFlags.NewTask);
-            intent.SetDataAndType(Android.Net.Uri.Parse(new Uri(path).AbsoluteUri), mimetype);
-            Android.App.Application.Context.StartActivity(intent);
+            intent.AddFlags(ActivityFlags.NewTask | ActivityFlags.GrantReadUriPermission);
+            var context = Android.App.Application.Context;
+            intent.SetDataAndType(AndroidX.Core.Content.FileProvider.GetUriForFile(context, context.PackageName + ".fileprovider", new Java.IO.File(path)), mimetype);
+            context.StartActivity(intent);
             return Task.CompletedTask;
         }
 

@@ -55,6 +55,9 @@ namespace Android.Content
                 throw new ActivityNotFoundException("No Activity found to handle Intent { act=" + intent?.Action + " }");
             if (!(this is Activity) && (intent.Flags & ActivityFlags.NewTask) == 0)
                 throw new Android.Util.AndroidRuntimeException("Calling startActivity() from outside of an Activity context requires the FLAG_ACTIVITY_NEW_TASK flag.");
+            // an app for Android 7 (N) or later may not hand out a file:// URI
+            if (intent.Data.ToString().StartsWith("file:") && Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.N)
+                throw new Android.OS.FileUriExposedException(intent.Data + " exposed beyond app through Intent.getData()");
             System.Console.WriteLine("(phone) opened " + intent.Data + " (" + intent.Type + ") in its viewer");
         }
 
@@ -105,6 +108,7 @@ namespace Android.Content
     [System.Flags]
     public enum ActivityFlags
     {
+        GrantReadUriPermission = 0x1,
         NewTask = 0x10000000
     }
 

@@ -1,6 +1,6 @@
 // Stands in for Android.OS: Build (the phone's make and Android version from devices.json "phone"), the main
 // Looper with Handler/Message/Bundle (messages are handled in order on one background "main" thread, as on a
-// phone), and ParcelUuid.
+// phone), ParcelUuid and FileUriExposedException.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -141,5 +141,12 @@ namespace Android.OS
         public static ParcelUuid FromString(string uuid) => new ParcelUuid(Guid.ParseExact(uuid, "D"));
 
         public override string ToString() => Uuid.ToString("D");
+    }
+
+    public class FileUriExposedException : Java.Lang.Exception
+    {
+        public FileUriExposedException(string message) : base(message)
+        {
+        }
     }
 }
