@@ -191,7 +191,18 @@ namespace SmartADMS.Tests.Pdf
             Assert.Equal(6, image.Width);
             Assert.Equal(11, image.Height);
             Assert.Equal(55, image.DisplayHeight, 3);
+
+            // a JPEG 2000 codestream too, its size read from its header (SIZ: 6 x 11, one 8-bit component)
+            document = new PdfFixedDocument();
+            document.Pages.Add().Graphics.DrawImage(new PdfJpeg2000Image(new MemoryStream(Jpeg2000Header)), 10, 10, 30, 55);
+            image = Assert.Single(new PdfContentExtractor(ReloadPage(document)).ExtractImages(true));
+            Assert.Equal(PdfVisualImageFormat.Jpeg2000, image.ImageFormat);
+            Assert.Equal(6, image.Width);
+            Assert.Equal(11, image.Height);
         }
+
+        internal static readonly byte[] Jpeg2000Header = Convert.FromHexString(
+            "FF4FFF5100290000000000060000000B0000000000000000000000060000000B00000000000000000001070101FFD9");
 
         [Fact]
         public void LaidOutStringsAlignRightAndWrapInTheirWidth()
