@@ -68,8 +68,10 @@ namespace Mivoza.Pdf.NetStandard
 
                     if (subtype == "/Image")
                     {
-                        this.RedactImage(this.graphicsState.Peek() as PdfGraphicsState, this.context as DialogScope, xObject);
-                        PluginSite.WriteString(this.outputStream, ninst.Value + " Do\n");
+                        if (this.RedactImage(this.graphicsState.Peek() as PdfGraphicsState, this.context as DialogScope, xObject))
+                        {
+                            PluginSite.WriteString(this.outputStream, ninst.Value + " Do\n");
+                        }
                     }
                     else if (subtype == "/Form")
                     {
@@ -342,7 +344,8 @@ namespace Mivoza.Pdf.NetStandard
             return cosArray;
         }
 
-        private void RedactImage(PdfGraphicsState graphicsState, DialogScope dialogScope, PdfCosStream image)
+        // false when the image can't be redacted (its data, such as JPEG 2000, isn't decoded here) and must not be drawn
+        private bool RedactImage(PdfGraphicsState graphicsState, DialogScope dialogScope, PdfCosStream image)
         {
             PdfPoint[] points = new PdfPoint[] 
             {
@@ -370,9 +373,9 @@ namespace Mivoza.Pdf.NetStandard
                         {
                             image1 = PdfImageDecoder.DecodeImage(image, true);
 
-                            if (image1.ImageFormat == PdfVisualImageFormat.Jpeg2000)
+                            if (image1.ImageFormat == PdfVisualImageFormat.Jpeg2000 || image1.ImageStream == null)
                             {
-                                return;
+                                return false;
                             }
                         }
 
@@ -480,6 +483,8 @@ namespace Mivoza.Pdf.NetStandard
                     image[PdfNames.DecodeParms] = null;                   
                 }
             }
+
+            return true;
         }
 
         private void ScanEdge(int x0, int y0, int x1, int y1, int[][] buffer, int startIndex)

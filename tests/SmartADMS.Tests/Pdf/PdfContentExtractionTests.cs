@@ -261,6 +261,16 @@ namespace SmartADMS.Tests.Pdf
                 Assert.NotEqual(Pixels.Skip(y * 12).Take(6), pixels.Skip(y * 12).Take(6));
                 Assert.Equal(Pixels.Skip(y * 12 + 6).Take(6), pixels.Skip(y * 12 + 6).Take(6));
             }
+
+            // a JPEG 2000 image, whose pixels aren't decoded here, is no longer drawn
+            document = new PdfFixedDocument();
+            page = document.Pages.Add();
+            page.Graphics.DrawImage(new PdfJpeg2000Image(new MemoryStream(PdfGraphicsTests.Jpeg2000Header)), 100, 100, 80, 40);
+            redactor = new PdfContentRedactor(page);
+            redactor.BeginRedaction();
+            redactor.RedactArea(new PdfVisualRectangle(90, 90, 40, 60), null, PdfContentRedactType.Image);
+            redactor.ApplyRedaction();
+            Assert.Empty(new PdfContentExtractor(Reload(document).Pages[0]).ExtractImages(true));
         }
 
         [Fact]
