@@ -105,6 +105,30 @@ namespace SmartADMS.Tests.Pdf
             return path.PathItems.Where(item => item.Points != null).SelectMany(item => item.Points).ToArray();
         }
 
+        // The points of the filled shapes of a drawing placed at the page's top left corner.
+        private static PdfPoint[][] FilledShapes(string body, double width, double height)
+        {
+            var svg = new PdfSvgDrawing(Svg(body));
+            var document = new PdfFixedDocument();
+            document.Pages.Add().Graphics.DrawFormXObject(svg, 0, 0, width, height);
+            var stream = new MemoryStream();
+            document.Save(stream);
+            stream.Position = 0;
+            return new PdfContentExtractor(new PdfFixedDocument(stream).Pages[0]).ExtractVisualObjects(false)
+                .OfType<PdfPathVisualObject>().Where(p => p.Brush != null && !p.IsClippingPath).Select(PointsOf).ToArray();
+        }
+
+        [Fact]
+        public void ViewBoxOriginAndSizeMapTheContentOntoTheViewport()
+        {
+            // the root viewBox 50 50 100 100 shown at 100 x 100: the box filling the viewBox fills the drawing
+            var box = Assert.Single(FilledShapes(
+                "<svg xmlns=\"http://www.w3.org/2000/svg\" width=\"100\" height=\"100\" viewBox=\"50 50 100 100\">" +
+                "<rect x=\"50\" y=\"50\" width=\"100\" height=\"100\" fill=\"red\"/></svg>", 100, 100));
+            Assert.Equal(100, box.Max(q => q.X) - box.Min(q => q.X), 3);
+            Assert.Equal(100, box.Max(q => q.Y) - box.Min(q => q.Y), 3);
+        }
+
         [Fact]
         public void UseIsPlacedAtItsOffsetAndRotationTurnsAboutItsCentre()
         {

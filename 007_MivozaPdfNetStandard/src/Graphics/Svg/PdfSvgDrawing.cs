@@ -114,6 +114,9 @@ namespace Mivoza.Pdf.Graphics.Svg
                 parseResult = double.TryParse(viewBoxAttributes[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out top);
                 parseResult = double.TryParse(viewBoxAttributes[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out right);
                 parseResult = double.TryParse(viewBoxAttributes[3], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out bottom);
+                // the viewBox gives width and height, not the right and bottom edges
+                right += left;
+                bottom += top;
             }
 
             // automatically calculate width and height if they are not specified
