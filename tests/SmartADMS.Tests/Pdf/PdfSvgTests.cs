@@ -127,6 +127,8 @@ namespace SmartADMS.Tests.Pdf
                 "<rect x=\"50\" y=\"50\" width=\"100\" height=\"100\" fill=\"red\"/></svg>", 100, 100));
             Assert.Equal(100, box.Max(q => q.X) - box.Min(q => q.X), 3);
             Assert.Equal(100, box.Max(q => q.Y) - box.Min(q => q.Y), 3);
+            Assert.Equal(0, box.Min(q => q.X), 3);
+            Assert.Equal(0, box.Min(q => q.Y), 3);
         }
 
         [Fact]

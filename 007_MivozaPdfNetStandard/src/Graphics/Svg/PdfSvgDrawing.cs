@@ -157,6 +157,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                     this.Graphics.DrawFormXObject(formXObject, 0, 0, formXObject.Width, formXObject.Height);
 
                     g = formXObject.Graphics;
+                    g.TranslateTransform(-left, -top);
                 }
 
                 for (int i = 0; i < root.ChildNodes.Count; i++)
