@@ -129,6 +129,13 @@ namespace SmartADMS.Tests.Pdf
             Assert.Equal(100, box.Max(q => q.Y) - box.Min(q => q.Y), 3);
             Assert.Equal(0, box.Min(q => q.X), 3);
             Assert.Equal(0, box.Min(q => q.Y), 3);
+
+            // so does a nested svg's viewBox, shown at its width and height
+            var inner = Assert.Single(FilledShapes(
+                "<svg xmlns=\"http://www.w3.org/2000/svg\" width=\"200\" height=\"200\">" +
+                "<svg width=\"100\" height=\"100\" viewBox=\"50 50 100 100\"><rect x=\"50\" y=\"50\" width=\"100\" height=\"100\" fill=\"red\"/></svg></svg>", 200, 200));
+            Assert.Equal(100, inner.Max(q => q.X) - inner.Min(q => q.X), 3);
+            Assert.Equal(100, inner.Max(q => q.Y) - inner.Min(q => q.Y), 3);
         }
 
         [Fact]

@@ -425,6 +425,9 @@ namespace Mivoza.Pdf.Graphics.Svg
                 parseResult = double.TryParse(viewBoxAttributes[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out top);
                 parseResult = double.TryParse(viewBoxAttributes[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out right);
                 parseResult = double.TryParse(viewBoxAttributes[3], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out bottom);
+                // the viewBox gives width and height, not the right and bottom edges
+                right += left;
+                bottom += top;
                 if ((right - left > 0) && (bottom - top > 0))
                 {
                     double viewPortWidth = right - left;
