@@ -136,6 +136,8 @@ namespace SmartADMS.Tests.Pdf
                 "<svg width=\"100\" height=\"100\" viewBox=\"50 50 100 100\"><rect x=\"50\" y=\"50\" width=\"100\" height=\"100\" fill=\"red\"/></svg></svg>", 200, 200));
             Assert.Equal(100, inner.Max(q => q.X) - inner.Min(q => q.X), 3);
             Assert.Equal(100, inner.Max(q => q.Y) - inner.Min(q => q.Y), 3);
+            Assert.Equal(0, inner.Min(q => q.X), 3);
+            Assert.Equal(0, inner.Min(q => q.Y), 3);
         }
 
         [Fact]

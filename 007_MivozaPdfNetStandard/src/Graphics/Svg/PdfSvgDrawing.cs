@@ -685,6 +685,7 @@ namespace Mivoza.Pdf.Graphics.Svg
                     {
                         g.ScaleTransform(width / (right - left), height / (bottom - top));
                     }
+                    g.TranslateTransform(-left, -top);
                 }
             }
         }
