@@ -141,6 +141,17 @@ namespace SmartADMS.Tests.Pdf
         }
 
         [Fact]
+        public void NestedSvgWithoutWidthAndHeightFillsTheViewportItIsIn()
+        {
+            // the inner svg is 100% of the root's viewBox, 100 x 100 units shown at 200 x 200
+            var box = Assert.Single(FilledShapes(
+                "<svg xmlns=\"http://www.w3.org/2000/svg\" width=\"200\" height=\"200\" viewBox=\"0 0 100 100\">" +
+                "<svg viewBox=\"0 0 50 50\"><rect width=\"50\" height=\"50\" fill=\"red\"/></svg></svg>", 200, 200));
+            Assert.Equal(200, box.Max(q => q.X) - box.Min(q => q.X), 3);
+            Assert.Equal(200, box.Max(q => q.Y) - box.Min(q => q.Y), 3);
+        }
+
+        [Fact]
         public void UseIsPlacedAtItsOffsetAndRotationTurnsAboutItsCentre()
         {
             var svg = new PdfSvgDrawing(Svg(

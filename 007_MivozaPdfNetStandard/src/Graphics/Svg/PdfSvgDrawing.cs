@@ -18,6 +18,7 @@ namespace Mivoza.Pdf.Graphics.Svg
         private XmlNameCache _names;
         private bool _isRendered;
         private Dictionary<XmlNode, bool> _groups;
+        private Stack<double[]> _viewports;
         private PdfFont _defaultRegularFont;
         private PdfFont _defaultBoldFont;
         private PdfFont _defaultItalicFont;
@@ -48,6 +49,7 @@ namespace Mivoza.Pdf.Graphics.Svg
             _xml.Load(stream);
             _names = new XmlNameCache();
             _groups = new Dictionary<XmlNode, bool>();
+            _viewports = new Stack<double[]>();
 
             if ((_xml.Root == null) || (_xml.Root.Name.LocalName != "svg"))
             {
@@ -160,6 +162,8 @@ namespace Mivoza.Pdf.Graphics.Svg
                     g.TranslateTransform(-left, -top);
                 }
 
+                // the viewport the children are in, in their units: the viewBox when one is set
+                _viewports.Push(right - left > 0 && bottom - top > 0 ? new double[] { right - left, bottom - top } : new double[] { width, height });
                 for (int i = 0; i < root.ChildNodes.Count; i++)
                 {
                     RenderOneNode(g, root.ChildNodes[i]);
@@ -406,13 +410,18 @@ namespace Mivoza.Pdf.Graphics.Svg
 
         private void RenderViewport(PdfGraphics g, XmlNode node)
         {
-            double width = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("width"), 0);
-            double height = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("height"), 0);
+            // missing width and height are 100% of the viewport the element is in
+            double width = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("width"), _viewports.Peek()[0]);
+            double height = Mivoza.Pdf.NetStandard.ActivatorToken.GetLengthAttribute(node, _names.GetName("height"), _viewports.Peek()[1]);
 
             // set clip path 
             PdfPath clip = new PdfPath();
             clip.AddRectangle(0, 0, width, height);
             g.SetClip(clip);
+
+            // the viewport the children are in, in their units: the viewBox when one is set
+            double[] viewport = new double[] { width, height };
+            _viewports.Push(viewport);
 
             // some element attributes can establish a new viewport, which in turn affects how percentage values in the element and its children are evaluated
             string viewBoxStr = "";
@@ -432,6 +441,8 @@ namespace Mivoza.Pdf.Graphics.Svg
                 {
                     double viewPortWidth = right - left;
                     double viewPortHeight = bottom - top;
+                    viewport[0] = viewPortWidth;
+                    viewport[1] = viewPortHeight;
 
                     bool applyDefault = true;
                     string preserveAspectRatio = "";
@@ -692,6 +703,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 
         private void EndSvg(PdfGraphics g, XmlNode node)
         {
+            _viewports.Pop();
             g.RestoreGraphicsState();
         }
 
