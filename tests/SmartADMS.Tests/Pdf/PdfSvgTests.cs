@@ -105,6 +105,17 @@ namespace SmartADMS.Tests.Pdf
             return path.PathItems.Where(item => item.Points != null).SelectMany(item => item.Points).ToArray();
         }
 
+        [Fact]
+        public void LongPathDataIsDrawnWhole()
+        {
+            // one L followed by 600 points, 1200 numbers
+            var path = Assert.Single(FilledShapes(
+                "<svg xmlns=\"http://www.w3.org/2000/svg\" width=\"600\" height=\"600\"><path d=\"M 0 0 L " +
+                string.Join(" ", Enumerable.Range(1, 600).Select(i => i + " " + i)) + "\"/></svg>", 600, 600));
+            Assert.Equal(601, path.Length);
+            Assert.Equal(600, path.Max(q => q.X), 3);
+        }
+
         // The points of the filled shapes of a drawing placed at the page's top left corner.
         private static PdfPoint[][] FilledShapes(string body, double width, double height)
         {

@@ -938,6 +938,7 @@ namespace Mivoza.Pdf.Graphics.Svg
 
             for (int i = 0; i < d.Length; i++)
             {
+                if (argCount == args.Length) Array.Resize(ref args, args.Length * 2); // a character stores one number at most
                 if (d[i] == 'M' || d[i] == 'm' || d[i] == 'L' || d[i] == 'l' || d[i] == 'H' || d[i] == 'h' || d[i] == 'V' || d[i] == 'v' || d[i] == 'C' || d[i] == 'c' || d[i] == 'S' || d[i] == 's' || d[i] == 'Q' || d[i] == 'q' || d[i] == 'T' || d[i] == 't' || d[i] == 'A' || d[i] == 'a')
                 {
                     // store last number
