@@ -145,6 +145,10 @@ namespace Mivoza.Pdf.NetStandard {
                 if (xmlNode.Attributes.ContainsKey(xmlName2)) {
                     XmlNode xmlNode4 = FindGradient(xmlNode, xmlName2, visited);
                     if (xmlNode4 != null) {
+                        // the base gradient may be shared: this gradient's attributes go onto a copy of it
+                        XmlNode xmlNode5 = new XmlNode(xmlNode4.Name) { Attributes = xmlNode4.Attributes.ToDictionary(a => a.Key, a => a.Value) };
+                        xmlNode5.ChildNodes.AddRange(xmlNode4.ChildNodes);
+                        xmlNode4 = xmlNode5;
                         CopyAttributes(xmlNode, xmlNode4, new string[]
                         {
                     "gradientUnits",

@@ -98,6 +98,14 @@ namespace SmartADMS.Tests.Pdf
             Assert.Equal(new double[] { 20, 40, 20, 90 }, Assert.Single(ShadingCoords("<linearGradient id=\"g\" x1=\"0%\" y1=\"0%\" x2=\"0%\" y2=\"100%\">" + stops + "</linearGradient>", box)));
             // a radial gradient is centred in the box, its focus at the centre, radius half the width
             Assert.Equal(new double[] { 70, 65, 0, 70, 65, 50 }, Assert.Single(ShadingCoords("<radialGradient id=\"g\">" + stops + "</radialGradient>", box)));
+            // two gradients based on one: the second keeps the defaults, not the first's coordinates
+            var based = ShadingCoords("<linearGradient id=\"g\">" + stops + "</linearGradient>" +
+                "<linearGradient id=\"a\" xmlns:xlink=\"http://www.w3.org/1999/xlink\" xlink:href=\"#g\" x2=\"0%\" y2=\"100%\"/>" +
+                "<linearGradient id=\"b\" xmlns:xlink=\"http://www.w3.org/1999/xlink\" xlink:href=\"#g\"/>",
+                "<rect x=\"20\" y=\"40\" width=\"100\" height=\"50\" fill=\"url(#a)\"/><rect x=\"20\" y=\"100\" width=\"100\" height=\"50\" fill=\"url(#b)\"/>");
+            Assert.Equal(2, based.Length);
+            Assert.Contains(new double[] { 20, 40, 20, 90 }, based);
+            Assert.Contains(new double[] { 20, 100, 120, 100 }, based);
         }
 
         private static PdfPoint[] PointsOf(PdfPathVisualObject path)
