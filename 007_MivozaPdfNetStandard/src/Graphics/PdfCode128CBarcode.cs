@@ -153,14 +153,8 @@ namespace Mivoza.Pdf.Graphics
             {
                 var fileCollection = this.previousGenerator[this.startSymbol];
                 int currentPosition = fileCollection.Value;
-                string data = this.GetDataForChecksum();
-
-                if (data.Replace("ð", string.Empty).Length % 2 == 1)
-                {
-                    data = "0" + data;
-                }
-
-                data = this.GetDataToEncode(data);
+                // the symbols as encoded (digits padded to pairs, FNC1 on its own)
+                string data = this.GetDataToEncode(this.GetDataForChecksum());
 
                 for (int i = 0; i < data.Length; i++)
                 {
