@@ -137,6 +137,15 @@ namespace SmartADMS.Tests.Pdf
                 .OfType<PdfPathVisualObject>().Where(p => p.Brush != null && !p.IsClippingPath).Select(PointsOf).ToArray();
         }
 
+        // The points span a square of the given side whose top left corner is at (corner, corner).
+        private static void AssertSquare(PdfPoint[] points, double corner, double side)
+        {
+            Assert.Equal(corner, points.Min(q => q.X), 3);
+            Assert.Equal(corner, points.Min(q => q.Y), 3);
+            Assert.Equal(side, points.Max(q => q.X) - points.Min(q => q.X), 3);
+            Assert.Equal(side, points.Max(q => q.Y) - points.Min(q => q.Y), 3);
+        }
+
         [Fact]
         public void ViewBoxOriginAndSizeMapTheContentOntoTheViewport()
         {
@@ -144,19 +153,13 @@ namespace SmartADMS.Tests.Pdf
             var box = Assert.Single(FilledShapes(
                 "<svg xmlns=\"http://www.w3.org/2000/svg\" width=\"100\" height=\"100\" viewBox=\"50 50 100 100\">" +
                 "<rect x=\"50\" y=\"50\" width=\"100\" height=\"100\" fill=\"red\"/></svg>", 100, 100));
-            Assert.Equal(100, box.Max(q => q.X) - box.Min(q => q.X), 3);
-            Assert.Equal(100, box.Max(q => q.Y) - box.Min(q => q.Y), 3);
-            Assert.Equal(0, box.Min(q => q.X), 3);
-            Assert.Equal(0, box.Min(q => q.Y), 3);
+            AssertSquare(box, 0, 100);
 
             // so does a nested svg's viewBox, shown at its width and height
             var inner = Assert.Single(FilledShapes(
                 "<svg xmlns=\"http://www.w3.org/2000/svg\" width=\"200\" height=\"200\">" +
                 "<svg width=\"100\" height=\"100\" viewBox=\"50 50 100 100\"><rect x=\"50\" y=\"50\" width=\"100\" height=\"100\" fill=\"red\"/></svg></svg>", 200, 200));
-            Assert.Equal(100, inner.Max(q => q.X) - inner.Min(q => q.X), 3);
-            Assert.Equal(100, inner.Max(q => q.Y) - inner.Min(q => q.Y), 3);
-            Assert.Equal(0, inner.Min(q => q.X), 3);
-            Assert.Equal(0, inner.Min(q => q.Y), 3);
+            AssertSquare(inner, 0, 100);
         }
 
         [Fact]
@@ -166,8 +169,7 @@ namespace SmartADMS.Tests.Pdf
             var box = Assert.Single(FilledShapes(
                 "<svg xmlns=\"http://www.w3.org/2000/svg\" width=\"200\" height=\"200\" viewBox=\"0 0 100 100\">" +
                 "<svg viewBox=\"0 0 50 50\"><rect width=\"50\" height=\"50\" fill=\"red\"/></svg></svg>", 200, 200));
-            Assert.Equal(200, box.Max(q => q.X) - box.Min(q => q.X), 3);
-            Assert.Equal(200, box.Max(q => q.Y) - box.Min(q => q.Y), 3);
+            AssertSquare(box, 0, 200);
         }
 
         [Fact]
